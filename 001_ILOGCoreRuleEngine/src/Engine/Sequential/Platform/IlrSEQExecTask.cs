@@ -1,0 +1,25 @@
+using ILOG.J2CsMapping.Attributes;
+using ILOG.J2CsMapping.FileStream;
+using ILOG.J2CsMapping.NamingConventions;
+using ILOG.J2CsMapping.Collections;
+using ILOG.J2CsMapping.Text;
+using ILOG.J2CsMapping.Util;
+using ILOG.Rules;
+using ILOG.CoreRuleEngine.Engine;
+using ILOG.CoreRuleEngine.Engine.Sequential;
+using ILOG.CoreRuleEngine.Engine.Sequential.Runtime;
+using ILOG.CoreRuleEngine.Jit;
+using ILOG.CoreRuleEngine.Jit.CodeDom;
+using ILOG.CoreRuleEngine.Inset;
+
+namespace ILOG.CoreRuleEngine.Engine.Sequential.Platform {
+	/// <summary>
+	/// Sequential rule task that holds a class builder and a task, neither of which the constructor
+	/// sets.
+	/// </summary>
+	public class IlrSEQExecTask : IlrSEQBaseExecTask {
+		internal ClassBuilder jitClassBuilder;
+		internal IlrSEQTask seqTask;
+		public IlrSEQExecTask(IlrExecRuleTask task) : base(task) {}
+	}
+}

@@ -1,0 +1,14 @@
+namespace ILOG.CoreRuleEngine.Engine.Sequential.Test
+{
+    using System.ComponentModel;
+    
+    [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
+    public class IlrRtValueProperties_Constants
+    {
+        /// <summary>
+        /// Property key used to mark a value as costly.
+        /// </summary>
+        [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
+        public const string COSTLY="ilog.rules.engine.costly";
+    }
+}

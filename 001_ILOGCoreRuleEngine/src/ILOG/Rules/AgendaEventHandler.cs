@@ -1,0 +1,6 @@
+namespace ILOG.Rules {
+    /// <summary>
+    /// Raised for agenda events.
+    /// </summary>
+    public delegate void AgendaEventHandler(object sender, AgendaEventArgs instance);
+}

@@ -1,0 +1,10 @@
+namespace ILOG.Rules {
+    /// <summary>
+    /// Rule exposing its name.
+    /// </summary>
+    public interface IRule {
+        string Name {
+            get;
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace ILOG.Rules {
+    /// <summary>
+    /// Raised for rule events.
+    /// </summary>
+    internal delegate void RuleEventHandler(object sender, RuleEventArgs args);
+}

@@ -1,0 +1,9 @@
+namespace ILOG.Rules {
+    /// <summary>
+    /// Task execution algorithm.
+    /// </summary>
+    public enum RuleTaskAlgorithm : byte {
+        Default,
+        Sequential
+    }
+}

@@ -1,0 +1,6 @@
+namespace ILOG.Rules {
+    /// <summary>
+    /// Raised for working-memory changes.
+    /// </summary>
+    public delegate void WorkingMemoryEventHandler(object sender, WorkingMemoryEventArgs args);
+}

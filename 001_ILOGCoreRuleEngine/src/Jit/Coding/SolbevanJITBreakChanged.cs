@@ -1,0 +1,29 @@
+using ILOG.J2CsMapping.Collections;
+using ILOG.J2CsMapping.Exceptions;
+using ILOG.CoreRuleEngine.Jit.Lang;
+using ILOG.CoreRuleEngine.Jit.Code;
+
+namespace ILOG.CoreRuleEngine.Jit.Coding
+{
+	using System.ComponentModel;
+
+    [EditorBrowsable(EditorBrowsableState.Never)]
+    internal class SolbevanJITBreakChanged : SolbevanJITGotoChanged
+	{
+		[EditorBrowsable(EditorBrowsableState.Never)]
+		private SolbevanJITBreakChanged()
+		{
+		}
+		
+		[EditorBrowsable(EditorBrowsableState.Never)]
+		internal SolbevanJITBreakChanged(SolbevanJITStat oldStatement_0, SolbevanJITStat newStatement_1):base(oldStatement_0, newStatement_1)
+		{
+		}
+		
+		[EditorBrowsable(EditorBrowsableState.Never)]
+		internal override void  Accept(SolbevanJITCodingEventVisitor visitor)
+		{
+			visitor.Visit(this);
+		}
+	}
+}

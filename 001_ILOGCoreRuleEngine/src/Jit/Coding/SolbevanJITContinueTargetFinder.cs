@@ -1,0 +1,47 @@
+using ILOG.J2CsMapping.Collections;
+using ILOG.J2CsMapping.Exceptions;
+using ILOG.CoreRuleEngine.Jit.Lang;
+using ILOG.CoreRuleEngine.Jit.Code;
+
+namespace ILOG.CoreRuleEngine.Jit.Coding
+{
+    using System;
+	using System.ComponentModel;
+
+    [EditorBrowsable(EditorBrowsableState.Never)]
+    internal class SolbevanJITContinueTargetFinder : SolbevanJITGotoTargetFinder
+	{
+		[EditorBrowsable(EditorBrowsableState.Never)]
+		internal SolbevanJITContinueTargetFinder()
+		{
+		}
+		
+        [EditorBrowsable(EditorBrowsableState.Never)]
+		public override void  Visit(SolbevanJITBreakPushed evt0)
+		{
+		}
+		
+        [EditorBrowsable(EditorBrowsableState.Never)]
+		public override void  Visit(SolbevanJITContinuePushed evt0)
+		{
+			SolbevanJITStat evtStat = evt0.GetStatement();
+			if (evtStat.Equals(statement))
+				target = evt0.GetTarget();
+		}
+		
+        [EditorBrowsable(EditorBrowsableState.Never)]
+		public override void  Visit(SolbevanJITFinallyPushed evt0)
+		{
+		}
+		
+        [EditorBrowsable(EditorBrowsableState.Never)]
+		public override void  Visit(SolbevanJITBreakChanged evt0)
+		{
+		}
+		
+        [EditorBrowsable(EditorBrowsableState.Never)]
+		public override void  Visit(SolbevanJITContinueChanged evt0)
+		{
+		}
+	}
+}

@@ -1,0 +1,46 @@
+using ILOG.CoreRuleEngine.Jit.Lang.Visitor;
+namespace ILOG.CoreRuleEngine.Jit.Lang
+{
+	using Ext = ILOG.J2CsMapping.Extensions.Extensions;
+	using EnumExt = ILOG.J2CsMapping.Extensions.EnumExtensions;
+
+	/// <summary>
+	/// String constant; a null string makes IsNull true while IsString stays true.
+	/// </summary>
+	public class SolbevanJITStringExpr : SolbevanJITConstantExpr
+	{
+		private string value;
+		/// <summary>
+		/// Leaves the type unset and the value null.
+		/// </summary>
+		public SolbevanJITStringExpr()
+		{
+			value = null;
+		}
+		public SolbevanJITStringExpr(string value, SolbevanJITType type)
+			: base(type)
+		{
+			this.value = value;
+		}
+		public sealed override bool IsNull()
+		{
+			return value == null;
+		}
+		public sealed override bool IsString()
+		{
+			return true;
+		}
+		public sealed override string GetString()
+		{
+			return value;
+		}
+		public void SetString(string value)
+		{
+			this.value = value;
+		}
+		public sealed override void Accept(SolbevanJITExprVisitor visitor)
+		{
+			visitor.Visit(this);
+		}
+	}
+}

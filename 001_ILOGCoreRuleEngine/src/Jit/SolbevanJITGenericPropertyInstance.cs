@@ -1,0 +1,160 @@
+namespace ILOG.CoreRuleEngine.Jit
+{
+
+    /// <summary>
+    /// A property which corresponds to a generic property instantiation.
+    /// </summary>
+    public class SolbevanJITGenericPropertyInstance : SolbevanJITGenericMemberInstance,
+        SolbevanJITProperty
+    {
+        private SolbevanJITProperty property;
+        private SolbevanJITType type;
+        private SolbevanJITType[] indexParameterTypes;
+
+        /// <summary>
+        /// Creates a new SolbevanJITGenericPropertyInstance from the given
+        /// declaring type and property.
+        /// </summary>
+        /// <param name="declaringType">generic property's declaring type
+        /// instantiation</param>
+        /// <param name="property">generic property</param>
+        public SolbevanJITGenericPropertyInstance(SolbevanJITType declaringType, SolbevanJITProperty property_0)
+            : base(declaringType, property_0)
+        {
+            this.property = property_0;
+            this.type = null;
+            this.indexParameterTypes = null;
+
+            InitializeType();
+            InitializeIndexParameterTypes();
+        }
+
+        /// <summary>
+        /// The property type is instantiated with the declaring type's substitution; when
+        /// Instantiate returns null the declared type is kept.
+        /// </summary>
+        private void InitializeType()
+        {
+            SolbevanJITType declaringType_0 = GetDeclaringType();
+            SolbevanJITTypeSubstitution declaringTypeSubstitution = declaringType_0.GetTypeSubstitution();
+            SolbevanJITType type_1 = property.GetType();
+            SolbevanJITType instantiatedType = type_1.Instantiate(declaringTypeSubstitution);
+            if (instantiatedType == null)
+            {
+                instantiatedType = type_1;
+            }
+            this.type = instantiatedType;
+        }
+
+        private void InitializeIndexParameterTypes()
+        {
+            int count_0 = property.GetIndexParameterCount();
+            // Properties without indexes share the empty NO_TYPES array instead of allocating one.
+            if (count_0 == 0)
+            {
+                this.indexParameterTypes = SolbevanJITReflect.NO_TYPES;
+                return;
+            }
+
+            SolbevanJITType declaringType_1 = GetDeclaringType();
+            SolbevanJITTypeSubstitution substitution = declaringType_1.GetTypeSubstitution();
+
+            SolbevanJITType[] jitTypes = new SolbevanJITType[count_0];
+
+            // Each index parameter type is instantiated with the declaring type's substitution and
+            // kept unchanged when that gives null.
+            for (int i = 0; i < count_0; i++)
+            {
+                SolbevanJITType indexParameterType = property.GetIndexParameterTypeAt(i);
+                SolbevanJITType instantiatedIndexParameterType
+                    = indexParameterType.Instantiate(substitution);
+                if (instantiatedIndexParameterType == null)
+                {
+                    instantiatedIndexParameterType = indexParameterType;
+                }
+                jitTypes[i] = instantiatedIndexParameterType;
+            }
+            this.indexParameterTypes = jitTypes;
+
+        }
+        /// <summary>
+        /// If this is a generic property instance,
+        /// returns the generic property this
+        /// instance was created from.
+        /// </summary>
+        /// <returns>null if not a generic property instance</returns>
+        public SolbevanJITProperty GetGenericProperty()
+        {
+            return property;
+        }
+
+        /// <summary>
+        /// Returns the set of modifiers from <code>SolbevanJITModifier</code>.
+        /// </summary>
+        public int GetAccessModifiers()
+        {
+            return property.GetAccessModifiers();
+        }
+
+        /// <summary>
+        /// Returns the type of this property.
+        /// </summary>
+        public SolbevanJITType GetType()
+        {
+            return type;
+        }
+
+        /// <summary>
+        /// Returns the name of this property.
+        /// </summary>
+        public string GetName()
+        {
+            return property.GetName();
+        }
+
+        /// <summary>
+        /// Returns the number of index parameters (for indexed properties).
+        /// </summary>
+        public int GetIndexParameterCount()
+        {
+            // The count comes from the generic property, so it matches the length of the array
+            // built in InitializeIndexParameterTypes.
+            return property.GetIndexParameterCount();
+        }
+
+        /// <summary>
+        /// Returns the type of the index parameter at the given index.
+        /// </summary>
+        public SolbevanJITType GetIndexParameterTypeAt(int index)
+        {
+            return indexParameterTypes[index];
+        }
+
+        /// <summary>
+        /// Returns the get method of this property if readable.
+        /// </summary>
+        /// <returns>null if property not readable</returns>
+        public SolbevanJITMethod GetGetMethod()
+        {
+            // Accessors are returned from the generic property as they are, not instantiated for
+            // this declaring type.
+            return property.GetGetMethod();
+        }
+
+        /// <summary>
+        /// Returns the set method of this property if readable.
+        /// </summary>
+        /// <returns>null if property not writable</returns>
+        public SolbevanJITMethod GetSetMethod()
+        {
+            return property.GetSetMethod();
+        }
+
+        public bool IsIndexedBy(SolbevanJITType[] indexTypes)
+        {
+            SolbevanJITReflect reflect = GetReflect();
+            return reflect.IsIndexedBy(this, indexTypes);
+        }
+    }
+
+}

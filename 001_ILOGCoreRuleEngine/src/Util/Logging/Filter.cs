@@ -1,0 +1,8 @@
+namespace ILOG.CoreRuleEngine.Util.Logging {
+    /// <summary>
+    /// Decides whether a log record is written.
+    /// </summary>
+    public interface Filter {
+        bool IsLoggable(LogRecord logrecord);
+    }
+}

@@ -1,0 +1,3 @@
+namespace ILOG.Rules.ExecutionServer.Xu
+{
+}
