@@ -1,7 +1,5 @@
 using ILOG.J2CsMapping.Collections;
 using ILOG.J2CsMapping.Collections.Generics;
-using ILOG.J2CsMapping.NamingConvention;
-using ILOG.J2CsMapping.Threading;
 using ILOG.J2CsMapping.Util;
 using System;
 using System.IO;

@@ -22,11 +22,11 @@ namespace ILOG.Rules
     /// </summary>
     public class BinaryRuleSetGenerator
     {
-        private const string RuleLanguageNamespace = "http://schemas.vendor.example/Rules/7.0/RuleLanguage";
-        private const string RuleflowNamespace = "http://schemas.vendor.example/Rules/7.0/Ruleflow";
-        private const string DecisionTableNamespace = "http://schemas.vendor.example/Rules/7.0/DecisionTable";
-        private const string RuleSetNamespace = "http://schemas.vendor.example/Rules/3.0/RuleSet";
-        private const string PropertiesNamespace = "http://schemas.vendor.example/Rules/1.1/Properties";
+        private const string RuleLanguageNamespace = "http://schemas.ilog.com/Rules/7.0/RuleLanguage";
+        private const string RuleflowNamespace = "http://schemas.ilog.com/Rules/7.0/Ruleflow";
+        private const string DecisionTableNamespace = "http://schemas.ilog.com/Rules/7.0/DecisionTable";
+        private const string RuleSetNamespace = "http://schemas.ilog.com/Rules/3.0/RuleSet";
+        private const string PropertiesNamespace = "http://schemas.ilog.com/Rules/1.1/Properties";
 
         /// <summary>
         /// Set once any properties are read; after that EmbedRuleProperties can no longer be

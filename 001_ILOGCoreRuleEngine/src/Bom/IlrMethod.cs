@@ -1,7 +1,6 @@
 namespace ILOG.CoreRuleEngine.Bom
 {
     using IlrSelector = ILOG.CoreRuleEngine.Util.IlrSelector;
-    using IlrVisibility = ILOG.CoreRuleEngine.Util.IlrVisibility;
 
     /// <summary>
     /// <para>Represents a method in the
@@ -14,7 +13,7 @@ namespace ILOG.CoreRuleEngine.Bom
     /// </summary>
     /// <seealso cref="IlrMemberWithParameter"></seealso>
     [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
-    public partial interface IlrMethod : IlrMemberWithParameter
+    public interface IlrMethod : IlrMemberWithParameter
     {
         /// <summary>
         /// Indicates whether a method is abstract.
@@ -175,6 +174,18 @@ namespace ILOG.CoreRuleEngine.Bom
         /// </returns>
         [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
         IlrMethod_Constants.IlrGenericMethodInfo GetGenericInfo();
+        
+        /// <summary>
+        /// Accepts a visitor on this method.
+        /// </summary>
+        [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
+        System.Boolean Visit(IlrObjectModel_Constants.Visitor visitor);
+        
+        [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
+        System.Reflection.MethodInfo GetJavaMethod();
+        
+        [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
+        System.Reflection.MethodInfo GetNativeMethod();
         
         /// <summary>
         /// Gets a string representation of this method.

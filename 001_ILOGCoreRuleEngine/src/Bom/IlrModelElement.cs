@@ -1,11 +1,6 @@
 using System.ComponentModel;
 
-using ILOG.CoreRuleEngine.Util;
-using ILOG.CoreRuleEngine.Util.Resources;
 using ILOG.J2CsMapping.Collections;
-using ILOG.CoreRuleEngine.Bom.Util.Platform;
-using ILOG.J2CsMapping.Resources;
-using ILOG.CoreRuleEngine.Bom.Util;
 
 namespace ILOG.CoreRuleEngine.Bom
 {

@@ -7,7 +7,6 @@ using System.Reflection;
 using ILOG.CoreRuleEngine.Util;
 using ILOG.CoreRuleEngine.Util.Resources;
 using ILOG.J2CsMapping.Collections;
-using ILOG.J2CsMapping.Resources;
 using ILOG.J2CsMapping.Util;
 using ILOG.CoreRuleEngine.Bom.Util;
 using ILOG.CoreRuleEngine.Bom.Util.Platform;

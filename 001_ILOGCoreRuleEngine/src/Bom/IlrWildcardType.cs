@@ -1,9 +1,6 @@
 using System.ComponentModel;
 
 using ILOG.J2CsMapping.Collections;
-using ILOG.CoreRuleEngine.Bom.Util;
-using ILOG.CoreRuleEngine.Bom.Util.Platform;
-using ILOG.J2CsMapping.Resources;
 
 namespace ILOG.CoreRuleEngine.Bom
 {

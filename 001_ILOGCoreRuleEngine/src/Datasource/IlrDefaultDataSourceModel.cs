@@ -3,7 +3,6 @@ using System.Collections;
 using System.ComponentModel;
 using ILOG.CoreRuleEngine.Base;
 using ILOG.J2CsMapping.Collections;
-using ILOG.J2CsMapping.Extensions;
 using ILOG.J2CsMapping.Util;
 
 namespace ILOG.CoreRuleEngine.Datasource

@@ -3,7 +3,6 @@ using System.Collections;
 using System.ComponentModel;
 using ILOG.CoreRuleEngine.Base;
 using ILOG.J2CsMapping.Collections;
-using ILOG.J2CsMapping.Extensions;
 
 namespace ILOG.CoreRuleEngine.Datasource
 {

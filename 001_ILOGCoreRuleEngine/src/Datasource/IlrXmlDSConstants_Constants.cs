@@ -5,6 +5,13 @@ using ILOG.CoreRuleEngine.Base.Xml;
 namespace ILOG.CoreRuleEngine.Datasource
 {
     /// <summary>
+    /// Marker interface with no members; the values are held in IlrXmlDSConstants_Constants.
+    /// </summary>
+    public interface IlrXmlDSConstants
+    {
+    }
+
+    /// <summary>
     /// These are the names shared by the data source XML converters. Writers and readers depend on
     /// the same values, so changing one breaks documents that were written earlier.
     /// </summary>

@@ -4,16 +4,11 @@ using ILOG.CoreRuleEngine.Engine;
 using ILOG.CoreRuleEngine.Engine.Util;
 using ILOG.CoreRuleEngine.Inset;
 using ILOG.J2CsMapping.Collections;
-using ILOG.J2CsMapping.Concurrent;
 using ILOG.J2CsMapping.IO;
 using ILOG.J2CsMapping.Reflect;
 using ILOG.J2CsMapping.Text;
-using ILOG.J2CsMapping.Threading;
 using ILOG.J2CsMapping.Util;
 using ILOG.J2CsMapping.Util.Logging;
-using ILOG.Rules.Runtime;
-using ILOG.Rules.Runtime.Util;
-using ILOG.Rules.Runtime.Xml;
 
 namespace ILOG.CoreRuleEngine.Engine
 {

@@ -3,7 +3,6 @@
 
 using ILOG.CoreRuleEngine.Inset;
 
-using ILOG.J2CsMapping.NamingConvention;
 using ILOG.CoreRuleEngine.Engine.Util;
 
 namespace ILOG.CoreRuleEngine.Engine

@@ -4,7 +4,6 @@ using System;
 
 using ILOG.CoreRuleEngine.Inset;
 
-using ILOG.J2CsMapping.NamingConvention;
 
 namespace ILOG.CoreRuleEngine.Engine
 {

@@ -5,7 +5,6 @@
 
 using ILOG.CoreRuleEngine.Inset;
 
-using ILOG.J2CsMapping.NamingConvention;
 
 namespace ILOG.CoreRuleEngine.Engine
 {

@@ -16,7 +16,7 @@ namespace ILOG.CoreRuleEngine.Engine
 		/// </summary>
 		public static IlrAgenda GetAgenda(IlrEngine engine,int mode)
 		{
-			IlrNetwork network = engine.context.GetRuleset().network;
+			IlrNetwork network = (IlrNetwork)engine.context.GetRuleset().network;
 			bool networkStaticAgenda = network.UseStaticAgenda();
 			IlrAgenda agenda = engine.agenda;
 			if (networkStaticAgenda)

@@ -461,7 +461,7 @@ namespace ILOG.CoreRuleEngine.Engine
 				for (int i = 0;i < l;i++)
 				{
 					mem = (IlrPartialMem)partialMems.ElementAt(i);
-					if (mem.activated)
+					if (((IlrMem)mem).activated)
 					{
 						return ;
 					}

@@ -189,7 +189,7 @@ namespace ILOG.CoreRuleEngine.Engine
 			for (int c = partialMems.Size(), i = 0; i < c; i++)
 			{
 				IlrPartialMem mem = (IlrPartialMem)partialMems.ElementAt(i);
-				if (mem.activated) return;
+				if (((IlrMem)mem).activated) return;
 			}
 			activated = false;
 			ClearMemory();

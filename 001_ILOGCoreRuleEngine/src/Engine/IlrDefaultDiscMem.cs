@@ -3,8 +3,6 @@ using System.Collections;
 using ILOG.J2CsMapping.Util.Logging;
 using ILOG.J2CsMapping.Collections;
 using ILOG.J2CsMapping.Text;
-using ILOG.J2CsMapping.Threading;
-using ILOG.J2CsMapping.NamingConvention;
 
 
 

@@ -2,8 +2,6 @@ using System;
 using ILOG.J2CsMapping.Util.Logging;
 using ILOG.J2CsMapping.Collections;
 using ILOG.J2CsMapping.Text;
-using ILOG.J2CsMapping.Threading;
-using ILOG.J2CsMapping.NamingConvention;
 
 
 

@@ -1,8 +1,6 @@
 using ILOG.J2CsMapping.Util.Logging;
 using ILOG.J2CsMapping.Collections;
 using ILOG.J2CsMapping.Text;
-using ILOG.J2CsMapping.Threading;
-using ILOG.J2CsMapping.NamingConvention;
 namespace ILOG.CoreRuleEngine.Engine 
 {
 using System.ComponentModel;

@@ -4,7 +4,6 @@ using ILOG.J2CsMapping.IO;
 using ILOG.Rules;
 using ILOG.CoreRuleEngine.Inset;
 using ILOG.CoreRuleEngine.Engine.Base;
-using ILOG.CoreRuleEngine.Logical;
 
 namespace ILOG.CoreRuleEngine.Engine
 {

@@ -5,7 +5,6 @@ using System.Reflection;
 
 using ILOG.CoreRuleEngine.Inset;
 using ILOG.CoreRuleEngine.Engine.Util;
-using ILOG.J2CsMapping.NamingConvention;
 using ILOG.J2CsMapping.IO;
 using ILOG.J2CsMapping.Util;
 using Object = System.Object;
@@ -195,16 +194,16 @@ namespace ILOG.CoreRuleEngine.Engine
 			}
 			switch (enumNode_0.GetEnumeratorType())
 			{
-				case IlrEnumNode.IlrEnumeratorType.ITERATOR: 
+				case IlrEnumNode.SINGLE: 
 					return new IlrSingleDiscMem(engine, discNode_0);
 				
-				case IlrEnumNode.IlrEnumeratorType.ARRAY: 
+				case IlrEnumNode.ARRAY: 
 					return new IlrArrayDiscMem(engine, discNode_0, false);
 				
-				case IlrEnumNode.IlrEnumeratorType.DYNAMIC_ARRAY: 
+				case IlrEnumNode.DYNAMIC_ARRAY: 
 					return new IlrArrayDiscMem(engine, discNode_0, true);
 				
-				case IlrEnumNode.IlrEnumeratorType.COLLECTION: 
+				case IlrEnumNode.COLLECTION: 
 					return new IlrCollectionDiscMem(engine, discNode_0);
 				
 				default: 

@@ -811,14 +811,14 @@ namespace ILOG.CoreRuleEngine.Engine
             if (obj0 == null)
             {
                 // With a null object, the message names only the operation.
-                ex.AddStackElement(3, "'" + func + "' ");
+                ex.AddStackElement(3, new String[] { "'" + func + "' " });
             }
             else
             {
                 IlrReflect reflect = context.GetRuleset().GetReflect();
                 String classInfo = reflect.GetXOMClass(obj0).GetFullyQualifiedName();
                 String extentMsg = "'" + func + "' of a " + classInfo;
-                ex.AddStackElement(3, extentMsg);
+                ex.AddStackElement(3, new String[] { extentMsg });
             }
         }
 

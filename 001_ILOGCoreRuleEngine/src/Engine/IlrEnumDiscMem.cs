@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using Collections = System.Collections.Generic;
 using ILOG.J2CsMapping.Collections;
-using ILOG.J2CsMapping.NamingConvention;
 using ILOG.J2CsMapping.Util;
 using ILOG.CoreRuleEngine.Inset;
 

@@ -1,7 +1,6 @@
 using System;
 using Collections = System.Collections.Generic;
 using ILOG.J2CsMapping.Collections;
-using ILOG.J2CsMapping.NamingConvention;
 using ILOG.J2CsMapping.Util;
 using ILOG.CoreRuleEngine.Inset;
 

@@ -1,6 +1,5 @@
 using System;
 using ILOG.J2CsMapping.Collections;
-using ILOG.J2CsMapping.NamingConvention;
 using ILOG.J2CsMapping.Util;
 using ILOG.J2CsMapping.IO;
 using ILOG.CoreRuleEngine.Engine.Base;

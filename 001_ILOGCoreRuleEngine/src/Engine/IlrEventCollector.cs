@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using ILOG.J2CsMapping.Collections;
-using ILOG.J2CsMapping.NamingConvention;
 using ILOG.J2CsMapping.Util;
 using ILOG.CoreRuleEngine.Inset;
 using ILOG.CoreRuleEngine.Engine.Util;

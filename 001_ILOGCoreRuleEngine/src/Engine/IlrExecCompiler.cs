@@ -5,16 +5,12 @@ using System.Linq;
 
 using ILOG.CoreRuleEngine;
 using ILOG.CoreRuleEngine.Bom;
-using ILOG.CoreRuleEngine.Cvs;
-using ILOG.CoreRuleEngine.Edd;
 using ILOG.CoreRuleEngine.Engine;
 using ILOG.CoreRuleEngine.Engine.Base;
 using ILOG.CoreRuleEngine.Factory;
-using ILOG.CoreRuleEngine.Factory.Base;
 using ILOG.CoreRuleEngine.Inset;
 using ILOG.CoreRuleEngine.Lut.Runtime;
 using ILOG.J2CsMapping.Collections;
-using ILOG.J2CsMapping.Collections.Generics;
 using ILOG.J2CsMapping.Reflect;
 using System.Reflection;
 using ILOG.Rules;

@@ -9,81 +9,13 @@ using ILOG.CoreRuleEngine.Factory;
 using ILOG.CoreRuleEngine.Lut.Model;
 using ILOG.CoreRuleEngine.Util.Prefs;
 using ILOG.J2CsMapping.Collections;
-using ILOG.J2CsMapping.NamingConventions;
 using ILOG.J2CsMapping.Text;
 using ILOG.Rules;
 
 namespace ILOG.CoreRuleEngine.Engine {
 
-	[EditorBrowsable(EditorBrowsableState.Never)]
-	public class IlrFactoryParser : IlrFactoryExplorer {
+	public partial class IlrFactoryParser : IlrFactoryExplorer {
 	
-		[EditorBrowsable(EditorBrowsableState.Never)]
-		internal IlrReflect reflect;
-
-		[EditorBrowsable(EditorBrowsableState.Never)]
-		internal RuleSetBase ruleset;
-		
-		[EditorBrowsable(EditorBrowsableState.Never)]
-		internal IlrRuleFactory ruleFactory;
-		
-		[EditorBrowsable(EditorBrowsableState.Never)]
-		internal IlrFunctionFactory functionFactory;
-		
-		[EditorBrowsable(EditorBrowsableState.Never)]
-		internal IDictionary factoryToRtRules;
-		
-		[EditorBrowsable(EditorBrowsableState.Never)]
-		internal RuleBase rule;
-		
-		[EditorBrowsable(EditorBrowsableState.Never)]
-		internal Hashtable rules;
-		
-		[EditorBrowsable(EditorBrowsableState.Never)]
-		internal Hashtable functions;
-		
-		[EditorBrowsable(EditorBrowsableState.Never)]
-		internal IDictionary factoryToNewRtFunctions;
-		
-		[EditorBrowsable(EditorBrowsableState.Never)]
-		internal IDictionary factoryToModifiedRtFunctions;
-		
-		[EditorBrowsable(EditorBrowsableState.Never)]
-		internal IlrPackage currentPackage;
-		
-		[EditorBrowsable(EditorBrowsableState.Never)]
-		internal IlrRtValue objectValue;
-		
-		[EditorBrowsable(EditorBrowsableState.Never)]
-		internal IlrRtInstanceValue instanceValue;
-		
-		[EditorBrowsable(EditorBrowsableState.Never)]
-		internal int conditionCount = 0;
-		
-		[EditorBrowsable(EditorBrowsableState.Never)]
-		internal bool inConditionPart = false;
-		
-		[EditorBrowsable(EditorBrowsableState.Never)]
-		internal bool inEvaluateForElse = false;
-		
-		[EditorBrowsable(EditorBrowsableState.Never)]
-		internal IDictionary pkgPackageBindings;
-
-		[EditorBrowsable(EditorBrowsableState.Never)]
-		internal IDictionary packageBindings;
-
-		[EditorBrowsable(EditorBrowsableState.Never)]
-		internal Result result;
-		
-		[EditorBrowsable(EditorBrowsableState.Never)]
-		private IlrObjectStack variableStack;
-		
-		[EditorBrowsable(EditorBrowsableState.Never)]
-		private Hashtable packageVariableStacks;
-		
-		[EditorBrowsable(EditorBrowsableState.Never)]
-		private Hashtable packageVariableStack;
-		
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		internal void MakePackageDeclaration(IlrReflectClass contextClass,
 					  IlrPackageFactory pkgF) {
@@ -271,7 +203,7 @@ namespace ILOG.CoreRuleEngine.Engine {
 			}
 			// The initial rule is only created when the factory has initial actions. While its
 			// actions are compiled, this.rule points to it.
-			RuleBase initial = new RuleBase(this.ruleset.GetReflectContextClass(), pkg, RuleConstants.INITIAL_RULE_SHORT_NAME);
+			RuleBase initial = new RuleBase(this.ruleset.GetReflectContextClass(), pkg, "initialRule");
 			pkg.SetInitialRule(initial);
 			this.rule = initial;
 			for (int i = 0, I = actions.Length; i < I; i++) {

@@ -1,5 +1,4 @@
 using System;
-using ILOG.J2CsMapping.NamingConventions;
 using ILOG.J2CsMapping.Util.Logging;
 using ILOG.J2CsMapping.Collections;
 using ILOG.J2CsMapping.Util;
@@ -7,19 +6,15 @@ using ILOG.J2CsMapping.Util;
 
 using System.Collections;
 
-using ILOG.Rules.Runtime;
 
-using ILOG.Rules.Parser;
 
 using ILOG.CoreRuleEngine.Factory;
 
 using ILOG.CoreRuleEngine.Engine.Base;
 
-using ILOG.CoreRuleEngine.Monitor;
 
 using ILOG.CoreRuleEngine.Util.Prefs;
 
-using ILOG.Rules.Runtime.Monitoring;
 namespace ILOG.CoreRuleEngine.Engine
 {
 

@@ -4,17 +4,10 @@ namespace ILOG.CoreRuleEngine.Engine {
 	using System;
 	using System.Collections;
 
-	using ILOG.CoreRuleEngine.Weaver;
 	using ILOG.CoreRuleEngine.Util;
 	using ILOG.CoreRuleEngine.Util.Prefs;
-	using ILOG.CoreRuleEngine.Util.Trace;
-	using ILOG.CoreRuleEngine.Expr;
-	using ILOG.CoreRuleEngine.Expr.Language;
-	using ILOG.CoreRuleEngine.Expr.Stubgen;
 	using ILOG.CoreRuleEngine.Bom;
-	using ILOG.CoreRuleEngine.Xtt;
 	using ILOG.CoreRuleEngine.Factory;
-	using ILOG.CoreRuleEngine.Translator.ObjectModel;
 	using ILOG.CoreRuleEngine.Engine.Base;
 	using ILOG.Rules;
 	using ILOG.J2CsMapping.Util;

@@ -10,7 +10,6 @@ using ILOG.CoreRuleEngine.Inset;
 using ILOG.CoreRuleEngine.Lut.Runtime;
 using ILOG.J2CsMapping.Collections;
 using ILOG.J2CsMapping.Text;
-using ILOG.J2CsMapping.Support;
 using ILOG.J2CsMapping.Util;
 using ILOG.J2CsMapping.Util.Logging;
 using ILOG.Rules;

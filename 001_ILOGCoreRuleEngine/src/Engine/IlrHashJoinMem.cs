@@ -1,8 +1,6 @@
 using System;
 using ILOG.J2CsMapping.Collections;
-using ILOG.J2CsMapping.Extensions;
 using ILOG.J2CsMapping.IO;
-using ILOG.J2CsMapping.Retrogression;
 using ILOG.CoreRuleEngine.Engine.Util;
 using ILOG.CoreRuleEngine.Inset;
 using System.Collections;

@@ -264,7 +264,7 @@ namespace ILOG.CoreRuleEngine.Engine
       public void ProcessTest(IlrRtBinaryTest test)
       {
         // Only equality testers produce pairs. Every other comparison stays an ordinary test.
-        if (test.tester.GetKind() == IlrEvalKind.EQUAL)
+        if (test.tester.GetKind() == IlrBinaryTester_Constants.EQUAL)
           ProcessEqualValues(test.first, test.second);
       }
 

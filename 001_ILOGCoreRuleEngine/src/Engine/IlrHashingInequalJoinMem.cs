@@ -57,13 +57,13 @@ namespace ILOG.CoreRuleEngine.Engine {
             // default of false, so the memory then behaves as if the left side were at most the
             // right.
             switch (joinNode.hasherInfo.leftRightTestKind) {
-                case IlrLeftRightTest.LEFT_FROM_RIGHT_GT:
-                case IlrLeftRightTest.RIGHT_UPTO_LEFT_GE: {
+                case ILOG.CoreRuleEngine.Factory.IlrBinaryTester_Constants.GREATER_THAN:
+                case ILOG.CoreRuleEngine.Factory.IlrBinaryTester_Constants.GREATER_OR_EQUAL: {
                     leftGreaterThanRight = true;
                     break;
                 }
-                case IlrLeftRightTest.LEFT_FROM_RIGHT_GE:
-                case IlrLeftRightTest.RIGHT_UPTO_LEFT_GT: {
+                case ILOG.CoreRuleEngine.Factory.IlrBinaryTester_Constants.LESS_THAN:
+                case ILOG.CoreRuleEngine.Factory.IlrBinaryTester_Constants.LESS_OR_EQUAL: {
                     leftGreaterThanRight = false;
                     break;
                 }

@@ -7,25 +7,15 @@ using System.Text;
 using System.Diagnostics;
 using System.Runtime.CompilerServices;
 using ILOG.J2CsMapping.Collections;
-using ILOG.J2CsMapping.Commons;
 
 using ILOG.CoreRuleEngine.Util;
 using ILOG.CoreRuleEngine.Util.Prefs;
-using ILOG.CoreRuleEngine.Compiler;
-using ILOG.CoreRuleEngine.Interpreter;
 using ILOG.CoreRuleEngine.Parser;
 using ILOG.CoreRuleEngine.Factory;
 using ILOG.CoreRuleEngine.Bom;
 using ILOG.CoreRuleEngine.Engine.Base;
-using ILOG.CoreRuleEngine.Engine.Checker;
-using ILOG.CoreRuleEngine.Engine.Compiler;
-using ILOG.CoreRuleEngine.Elt;
-using ILOG.CoreRuleEngine.Factory.Compiler;
-using ILOG.CoreRuleEngine.Generator;
-using ILOG.CoreRuleEngine.Helpers;
 using ILOG.CoreRuleEngine.Inset;
 using ILOG.Rules;
-using ILOG.Rules.Util.Refinst;
 
 namespace ILOG.CoreRuleEngine.Engine
 {

@@ -5,15 +5,11 @@ using ILOG.CoreRuleEngine.Engine.Base;
 using ILOG.CoreRuleEngine.Engine.Util;
 using ILOG.CoreRuleEngine.Inset;
 using ILOG.J2CsMapping.Collections;
-using ILOG.J2CsMapping.Conversions;
-using ILOG.J2CsMapping.Enum;
-using ILOG.J2CsMapping.NamingConvention;
 using ILOG.J2CsMapping.Reflect;
 using ILOG.J2CsMapping.Text;
 using ILOG.J2CsMapping.Util;
 using ILOG.Rules;
 using ILOG.CoreRuleEngine.Engine;
-using ILOG.CoreRuleEngine.Inset.Tester;
 
 namespace ILOG.CoreRuleEngine.Engine
 {

@@ -3,14 +3,10 @@ using System.ComponentModel;
 using ILOG.CoreRuleEngine.Engine.Util;
 using ILOG.CoreRuleEngine.Inset;
 using ILOG.J2CsMapping.Collections;
-using ILOG.J2CsMapping.Conversions;
-using ILOG.J2CsMapping.Enum;
-using ILOG.J2CsMapping.NamingConvention;
 using ILOG.J2CsMapping.Reflect;
 using ILOG.J2CsMapping.Text;
 using ILOG.J2CsMapping.Util;
 using ILOG.CoreRuleEngine.Engine;
-using ILOG.CoreRuleEngine.Inset.Tester;
 
 namespace ILOG.CoreRuleEngine.Engine {
 	/// <summary>

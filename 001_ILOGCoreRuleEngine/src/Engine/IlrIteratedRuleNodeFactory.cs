@@ -9,8 +9,6 @@ namespace ILOG.CoreRuleEngine.Engine
     using ILOG.CoreRuleEngine.Factory;
     using ILOG.CoreRuleEngine.Inset;
     using ILOG.J2CsMapping.Collections;
-    using ILOG.J2CsMapping.Exceptions;
-    using ILOG.J2CsMapping.Extensions;
     using ILOG.Rules;
 
     /// <summary>

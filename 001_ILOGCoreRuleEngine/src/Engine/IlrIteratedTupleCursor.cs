@@ -6,8 +6,6 @@ namespace ILOG.CoreRuleEngine.Engine
     using ILOG.CoreRuleEngine.Factory;
     using ILOG.CoreRuleEngine.Inset;
     using ILOG.J2CsMapping.Collections;
-    using ILOG.J2CsMapping.Exceptions;
-    using ILOG.J2CsMapping.Extensions;
     using System;
     using System.ComponentModel;
 

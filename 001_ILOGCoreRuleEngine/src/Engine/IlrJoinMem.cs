@@ -5,7 +5,6 @@ using System.Reflection;
 
 using ILOG.CoreRuleEngine.Inset;
 using ILOG.CoreRuleEngine.Engine.Util;
-using ILOG.J2CsMapping.NamingConvention;
 using ILOG.J2CsMapping.IO;
 using ILOG.J2CsMapping.Util;
 using Object = System.Object;
@@ -209,16 +208,16 @@ namespace ILOG.CoreRuleEngine.Engine
 			{
 				switch (enumNode_0.GetEnumeratorType())
 				{
-					case IlrEnumNode.IlrEnumeratorType.ITERATOR: 
+					case IlrEnumNode.SINGLE: 
 						return new IlrSingleJoinMem(engine, joinNode_0);
 					
-					case IlrEnumNode.IlrEnumeratorType.ARRAY: 
+					case IlrEnumNode.ARRAY: 
 						return new IlrArrayJoinMem(engine, joinNode_0, false);
 					
-					case IlrEnumNode.IlrEnumeratorType.DYNAMIC_ARRAY: 
+					case IlrEnumNode.DYNAMIC_ARRAY: 
 						return new IlrArrayJoinMem(engine, joinNode_0, true);
 					
-					case IlrEnumNode.IlrEnumeratorType.COLLECTION: 
+					case IlrEnumNode.COLLECTION: 
 						return new IlrCollectionJoinMem(engine, joinNode_0);
 					
 					default: 

@@ -10,7 +10,6 @@ namespace ILOG.CoreRuleEngine.Engine
   using ILOG.CoreRuleEngine;
   using ILOG.CoreRuleEngine.Engine.Base;
   using ILOG.CoreRuleEngine.Factory;
-  using ILOG.J2CsMapping.Extensions;
   using ILOG.J2CsMapping.Collections;
 
   [ComponentModel.EditorBrowsable(ComponentModel.EditorBrowsableState.Never)]

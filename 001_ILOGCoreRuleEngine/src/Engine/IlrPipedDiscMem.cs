@@ -40,7 +40,7 @@ namespace ILOG.CoreRuleEngine.Engine
 				for (int i = 0; i < infoMemCount; i++)
 				{
 					IlrInfoMem infoMem = (IlrInfoMem)infoMems[i];
-					if (infoMem.activated)
+					if (((IlrMem)infoMem).activated)
 					{
 						return ;
 					}

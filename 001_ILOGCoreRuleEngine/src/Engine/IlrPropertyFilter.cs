@@ -1,5 +1,4 @@
 using System;
-using ILOG.J2CsMapping.NamingConvention;
 
 namespace ILOG.CoreRuleEngine.Engine
 {

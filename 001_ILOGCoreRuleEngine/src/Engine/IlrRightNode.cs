@@ -1,6 +1,5 @@
 using System.Collections;
 using ILOG.J2CsMapping.Collections;
-using ILOG.J2CsMapping.NamingConvention;
 
 namespace ILOG.CoreRuleEngine.Engine
 {

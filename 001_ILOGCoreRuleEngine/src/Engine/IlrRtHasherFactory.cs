@@ -1,13 +1,10 @@
 namespace ILOG.CoreRuleEngine.Engine
 {
     using ILOG.J2CsMapping.Collections;
-    using ILOG.J2CsMapping.NamingConvention;
     using ILOG.J2CsMapping.Text;
     using System;
     using System.Collections;
     using System.ComponentModel;
-    using Container = ILOG.J2CsMapping.Collections.Generic.Container;
-    using DotNetListIterator= ILOG.J2CsMapping.Collections.Generic.ListIterator;
     using DotNetCollections= ILOG.J2CsMapping.Collections;
     using ILOG.CoreRuleEngine.Util.Prefs;
     using ILOG.CoreRuleEngine.Engine.Base;

@@ -526,7 +526,7 @@ namespace ILOG.CoreRuleEngine.Engine {
             }
             
             internal void BuildGenerationDate(XmlElement rootEl, object ns) {
-                GregorianCalendar gregorianCalendar = new GregorianCalendar();
+                ILOG.J2CsMapping.Util.GregorianCalendar gregorianCalendar = new ILOG.J2CsMapping.Util.GregorianCalendar();
                 StringBuilder delta = new StringBuilder();
                 // The generation date carries a "Z" suffix, marking UTC time.
                 delta.Append('Z');

@@ -2,7 +2,6 @@ using System;
 using ILOG.J2CsMapping.Text;
 using ILOG.J2CsMapping.Util;
 using ILOG.J2CsMapping.Collections;
-using ILOG.J2CsMapping.NamingConvention;
 using System.ComponentModel;
 
 namespace ILOG.CoreRuleEngine.Engine

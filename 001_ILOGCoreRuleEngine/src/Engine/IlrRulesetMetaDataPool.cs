@@ -5,7 +5,6 @@ using System.IO;
 using System.Text;
 
 using ILOG.J2CsMapping.Collections;
-using ILOG.J2CsMapping.Extensions;
 
 using ILOG.Rules;
 using ILOG.CoreRuleEngine.Engine.Base;

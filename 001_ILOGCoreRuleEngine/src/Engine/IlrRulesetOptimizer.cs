@@ -4,7 +4,6 @@ using ILOG.CoreRuleEngine.Bom;
 using ILOG.CoreRuleEngine.Engine.Analysis;
 using ILOG.CoreRuleEngine.Factory;
 using ILOG.J2CsMapping.Collections;
-using ILOG.J2CsMapping.NamingConvention;
 using ILOG.Rules;
 namespace ILOG.CoreRuleEngine.Engine
 {

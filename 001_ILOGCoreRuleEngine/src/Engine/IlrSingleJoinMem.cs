@@ -1,5 +1,4 @@
 using ILOG.CoreRuleEngine.Inset;
-using ILOG.J2CsMapping.NamingConvention;
 using System;
 namespace ILOG.CoreRuleEngine.Engine
 {

@@ -1,4 +1,3 @@
-using ILOG.J2CsMapping.NamingConvention;
 using System;
 namespace ILOG.CoreRuleEngine.Engine
 {

@@ -192,8 +192,8 @@ namespace ILOG.CoreRuleEngine.Engine
             [EditorBrowsable(EditorBrowsableState.Never)]
             public bool IsRuleMemBefore(IlrPullRuleMem mem1, IlrPullRuleMem mem2)
             {
-                IlrRule rule1 = mem1.ruleNode.rule;
-                IlrRule rule2 = mem2.ruleNode.rule;
+                RuleBase rule1 = mem1.ruleNode.rule;
+                RuleBase rule2 = mem2.ruleNode.rule;
                 // A deeper level goes first. At equal level a name length greater than or equal to
                 // the other's also goes first, so a newcomer that ties is put ahead of the
                 // existing entry.

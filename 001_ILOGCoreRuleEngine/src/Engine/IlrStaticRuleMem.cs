@@ -2,8 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Collections;
 using ILOG.J2CsMapping.Collections;
-using ILOG.J2CsMapping.Extensions;
-using ILOG.J2CsMapping.NamingConventions;
 using Thread = System.Threading.Thread;
 using ILOG.J2CsMapping.Reflect;
 using ILOG.J2CsMapping.IO;

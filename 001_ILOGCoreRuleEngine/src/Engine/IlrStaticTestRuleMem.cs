@@ -1,6 +1,4 @@
 using System.ComponentModel;
-using ILOG.J2CsMapping.Extensions;
-using ILOG.J2CsMapping.NamingConventions;
 using Thread = System.Threading.Thread;
 using ILOG.J2CsMapping.Reflect;
 using ILOG.J2CsMapping.IO;

@@ -1,8 +1,6 @@
 using ILOG.J2CsMapping.Util;
 using System.ComponentModel;
 using ILOG.J2CsMapping.Collections;
-using ILOG.J2CsMapping.Extensions;
-using ILOG.J2CsMapping.NamingConventions;
 using Thread = System.Threading.Thread;
 using ILOG.J2CsMapping.Reflect;
 using ILOG.J2CsMapping.IO;using ILOG.CoreRuleEngine.Engine.Util;

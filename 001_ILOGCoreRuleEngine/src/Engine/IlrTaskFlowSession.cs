@@ -177,7 +177,7 @@ namespace ILOG.CoreRuleEngine.Engine
 		/// in OCL only the serialization is specified. All seriale methods
 		/// should be reimplemented if we want to write XML serialization for
 		/// compiled rulesets...
-		protected void  WriteObject(IlrSerializationStream stream)
+		protected void  WriteObject(IlObjectOutputStream stream)
 		{
 			stream.DefaultWriteObject();
 		}
@@ -187,7 +187,7 @@ namespace ILOG.CoreRuleEngine.Engine
 		/// in OCL only the serialization is specified. All seriale methods
 		/// should be reimplemented if we want to write XML serialization for
 		/// compiled rulesets...
-		protected void  ReadObject(IlrSerializationStream stream)
+		protected void  ReadObject(IlObjectInputStream stream)
 		{
 			stream.DefaultReadObject();
 		}

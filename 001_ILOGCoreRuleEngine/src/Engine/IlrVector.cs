@@ -3,7 +3,6 @@ using System;
 namespace ILOG.CoreRuleEngine.Engine
 {
   using System;
-  using ILOG.J2CsMapping.GenericBridges;
   using ILOG.J2CsMapping.IO;
 
   /// <summary>

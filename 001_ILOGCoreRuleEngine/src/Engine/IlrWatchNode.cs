@@ -1,17 +1,12 @@
 using System;
 using System.Collections;
-using ILOG.J2CsMapping.GenericBridges;
-using ILOG.J2CsMapping.Extensions;
-using ILOG.J2CsMapping.Expressions;
 using ILOG.J2CsMapping.Collections;
 using ILOG.J2CsMapping.Reflect;
 using ILOG.J2CsMapping.IO;
 using ILOG.J2CsMapping.Util;
-using ILOG.J2CsMapping.Threading;
 
 
 using ILOG.CoreRuleEngine.Inset;
-using ILOG.CoreRuleEngine.Reflect;
 using ILOG.CoreRuleEngine.Engine.Util;
 using ILOG.CoreRuleEngine.Factory;
 using ILOG.CoreRuleEngine.Util;
@@ -22,7 +17,6 @@ namespace ILOG.CoreRuleEngine.Engine
 {
   using System;
   using System.Collections;
-  using ILOG.J2CsMapping.GenericBridges;
   using ILOG.CoreRuleEngine.Engine.Base;
 
   /// <summary>

@@ -1,13 +1,11 @@
 using System;
 using System.Collections;
 using ILOG.Rules;
-using ILOG.CoreRuleEngine.Util.Errors;
 using ILOG.CoreRuleEngine.Base;
 using ILOG.CoreRuleEngine.Bom;
 using ILOG.CoreRuleEngine.Factory;
 using ILOG.CoreRuleEngine.Engine;
 using ILOG.CoreRuleEngine.Engine.Util;
-using ILOG.J2CsMapping.Extensions;
 using System.Text;
 
 
@@ -25,9 +23,9 @@ namespace ILOG.CoreRuleEngine.Engine
         /// </summary>
         public static bool HasHasherOnMember(RuleSetBase ruleset, Type memberClass, String memberName, bool constantHasher)
         {
-            LansaraReflectClass rClass = ruleset.GetReflect().MapClass(memberClass);
+            IlrReflectClass rClass = ruleset.GetReflect().MapClass(memberClass);
 
-            LansaraMember member = rClass.GetAttribute(memberName);
+            IlrMember member = rClass.GetAttribute(memberName);
             if (member == null)
             {
                 member = rClass.GetComponentProperty(memberName);
@@ -38,7 +36,7 @@ namespace ILOG.CoreRuleEngine.Engine
                 ruleset.GetHashers(rClass, hashers);
                 for (int i = 0; i < hashers.Count; i++)
                 {
-                    LansaraRtHasher hasher = (LansaraRtHasher)hashers[i];
+                    IlrRtHasher hasher = (IlrRtHasher)hashers[i];
                     if (hasher.GetFieldMapping()[0] == member
                         && hasher.IsConstant() == constantHasher)
                     {
@@ -50,27 +48,27 @@ namespace ILOG.CoreRuleEngine.Engine
         }
         public static bool IsIteratedRule(RuleBase rule)
         {
-            return rule.ruleNode is LansaraIteratedRuleNode;
+            return rule.ruleNode is IlrIteratedRuleNode;
         }
-        public static LansaraNetwork GetNetwork(RuleSetBase ruleset)
+        public static IlrNetwork GetNetwork(RuleSetBase ruleset)
         {
-            return (LansaraNetwork)ruleset.network;
+            return (IlrNetwork)ruleset.network;
         }
         /// <summary>
         /// Gives an empty list when the class has no node. Only children of disc nodes are
         /// collected, never the disc nodes themselves.
         /// </summary>
-        public static ArrayList GetHasherDiscNodes(LansaraNetwork network, String className)
+        public static ArrayList GetHasherDiscNodes(IlrNetwork network, String className)
         {
             ArrayList result = new ArrayList();
-            LansaraClassNode cnode = network.GetClassNode(className);
+            IlrClassNode cnode = network.GetClassNode(className);
             if (cnode != null)
             {
                 ArrayList discNodes = cnode.discNodes;
                 result = new ArrayList();
                 for (int i = 0; i < discNodes.Count; i++)
                 {
-                    LansaraDiscNode discNode = (LansaraDiscNode)discNodes[i];
+                    IlrDiscNode discNode = (IlrDiscNode)discNodes[i];
                     // We want only hasher nodes.
                     if (discNode.childDiscNodes.Count != 0)
                     {
@@ -86,10 +84,10 @@ namespace ILOG.CoreRuleEngine.Engine
         public static String GetDiscHasherName(Object node)
         {
             String nodeText = null;
-            if (node is LansaraDiscNode)
+            if (node is IlrDiscNode)
             {
-                LansaraDiscNode discNode = (LansaraDiscNode)node;
-                LansaraRtHasher hasher = discNode.hasherInfo.hasher;
+                IlrDiscNode discNode = (IlrDiscNode)node;
+                IlrRtHasher hasher = discNode.hasherInfo.hasher;
                 StringBuilder sbuffer = new StringBuilder("hasher");
                 sbuffer.Append('(');
                 sbuffer.Append(hasher.GetVariable().type.GetFullyQualifiedName());
@@ -105,41 +103,41 @@ namespace ILOG.CoreRuleEngine.Engine
         /// </summary>
         public static ArrayList GetDiscJoinNodes(Object node)
         {
-            if (node is LansaraDiscNode)
+            if (node is IlrDiscNode)
             {
-                LansaraDiscNode discNode = (LansaraDiscNode)node;
+                IlrDiscNode discNode = (IlrDiscNode)node;
                 return discNode.rightNode.joinNodes;
             }
             return null;
         }
         public static bool IsAutoFinderJoinNode(Object node)
         {
-            if (node is LansaraJoinNode)
+            if (node is IlrJoinNode)
             {
-                LansaraJoinNode joinNode = (LansaraJoinNode)node;
+                IlrJoinNode joinNode = (IlrJoinNode)node;
                 return joinNode.IsHasherNode();
             }
             return false;
         }
-        public static LansaraDiscMem GetDiscMem(RuleEngineBase engine, Object node)
+        public static IlrDiscMem GetDiscMem(RuleEngineBase engine, Object node)
         {
-            if (node is LansaraDiscNode)
+            if (node is IlrDiscNode)
             {
-                LansaraDiscNode discNode = (LansaraDiscNode)node;
+                IlrDiscNode discNode = (IlrDiscNode)node;
                 return engine.engine.GetDiscMem(discNode);
             }
             return null;
         }
-        public static LansaraJoinMem GetJoinMem(RuleEngineBase engine, Object node)
+        public static IlrJoinMem GetJoinMem(RuleEngineBase engine, Object node)
         {
-            if (node is LansaraJoinNode)
+            if (node is IlrJoinNode)
             {
-                LansaraJoinNode joinNode = (LansaraJoinNode)node;
+                IlrJoinNode joinNode = (IlrJoinNode)node;
                 return engine.engine.GetJoinMem(joinNode);
             }
             return null;
         }
-        public static Object GetJoinMemNode(LansaraHashingJoinMem mem)
+        public static Object GetJoinMemNode(IlrHashingJoinMem mem)
         {
             return mem.joinNode;
         }
@@ -147,61 +145,61 @@ namespace ILOG.CoreRuleEngine.Engine
         /// <summary>
         /// check whether the disc memory node is the single key accurate mem.
         /// </summary>
-        public static Boolean IsDiscSingleKeyAccurateMem(LansaraHashingDiscMem discMem)
+        public static Boolean IsDiscSingleKeyAccurateMem(IlrHashingDiscMem discMem)
         {
             // The memory kind is detected by exact comparison of the runtime type's full name.
             // Renaming or moving that type makes these checks return false.
             String memClassName = discMem.GetInternalMemory().GetType().FullName;
-            return "ilog.rules.engine.LansaraHashingMemory$SingleKeyAccurateMem".Equals(memClassName);
+            return "ILOG.CoreRuleEngine.Engine.IlrHashingMemory+SingleKeyAccurateMem".Equals(memClassName);
         }
 
-        public static bool IsDiscEqualityHashMem(LansaraHashingDiscMem discMem)
+        public static bool IsDiscEqualityHashMem(IlrHashingDiscMem discMem)
         {
             String memClassName = discMem.GetInternalMemory().GetType().FullName;
-            return "ilog.rules.engine.LansaraHashingMemory$EqualityHashMem".Equals(memClassName);
+            return "ILOG.CoreRuleEngine.Engine.IlrHashingMemory+EqualityHashMem".Equals(memClassName);
         }
 
-        public static bool IsDiscInequalityHashMem(LansaraHashingDiscMem discMem)
+        public static bool IsDiscInequalityHashMem(IlrHashingDiscMem discMem)
         {
             String memClassName = discMem.GetInternalMemory().GetType().FullName;
-            return "ilog.rules.engine.LansaraHashingMemory$InequalityHashMem".Equals(memClassName);
+            return "ILOG.CoreRuleEngine.Engine.IlrHashingMemory+InequalityHashMem".Equals(memClassName);
         }
 
-        public static bool IsJoinInequalityMem(LansaraJoinMem joinMem, bool leftHashing)
+        public static bool IsJoinInequalityMem(IlrJoinMem joinMem, bool leftHashing)
         {
             // leftHashing chooses which nested memory type is tested.
             if (!leftHashing)
             {
-                return joinMem is LansaraHashingInequalJoinMem.StandardMem;
+                return joinMem is IlrHashingInequalJoinMem.StandardMem;
             }
             else
             {
-                return joinMem is LansaraHashingInequalJoinMem.HashMem;
+                return joinMem is IlrHashingInequalJoinMem.HashMem;
             }
         }
-        public static bool IsJoinEqualityMem(LansaraJoinMem joinMem, bool leftHashing)
+        public static bool IsJoinEqualityMem(IlrJoinMem joinMem, bool leftHashing)
         {
             if (!leftHashing)
             {
-                return joinMem is LansaraHashingEqualJoinMem.StandardMem;
+                return joinMem is IlrHashingEqualJoinMem.StandardMem;
             }
             else
             {
-                return joinMem is LansaraHashingEqualJoinMem.HashMem;
+                return joinMem is IlrHashingEqualJoinMem.HashMem;
             }
         }
 
-        public static ArrayList GetDiscJoinMems(LansaraHashingDiscMem discMem)
+        public static ArrayList GetDiscJoinMems(IlrHashingDiscMem discMem)
         {
             return discMem.infoMems;
         }
 
-        public static LansaraDiscMem GetJoinRightDiscMem(LansaraHashingJoinMem joinMem)
+        public static IlrDiscMem GetJoinRightDiscMem(IlrHashingJoinMem joinMem)
         {
             return joinMem.discMem;
         }
 
-        public static ILOG.CoreRuleEngine.Engine.Util.LansaraInfo[] GetAutoFinderDiscInfoMem(LansaraHashingDiscMem mem, Object[] keys)
+        public static ILOG.CoreRuleEngine.Engine.Util.IlrInfo[] GetAutoFinderDiscInfoMem(IlrHashingDiscMem mem, Object[] keys)
         {
             return null;
         }
@@ -209,7 +207,7 @@ namespace ILOG.CoreRuleEngine.Engine
         /// <summary>
         /// if sets false, the specified key is hashCode() value.
         /// </summary>
-        public static ILOG.CoreRuleEngine.Engine.Util.LansaraInfo[] GetHashingDiscInfoMem(LansaraHashingDiscMem mem, Object intermediateKey, Boolean accurate)
+        public static ILOG.CoreRuleEngine.Engine.Util.IlrInfo[] GetHashingDiscInfoMem(IlrHashingDiscMem mem, Object intermediateKey, Boolean accurate)
         {
             // intermediateKey must not be null, because GetType is called first. The array has one
             // entry per cell, in list order from the head.
@@ -220,13 +218,13 @@ namespace ILOG.CoreRuleEngine.Engine
             }
             Object memKey = mem.GetInternalMemory().FinalizeMemoryKey(intermediateKey);
 
-            LansaraList infos = mem.GetInternalMemory().GetInstances(memKey);
+            IlrList infos = mem.GetInternalMemory().GetInstances(memKey);
             int infoCount = infos.Length();
-            ILOG.CoreRuleEngine.Engine.Util.LansaraInfo[] infoArray = new ILOG.CoreRuleEngine.Engine.Util.LansaraInfo[infoCount];
-            LansaraCell cell = infos.Get();
+            ILOG.CoreRuleEngine.Engine.Util.IlrInfo[] infoArray = new ILOG.CoreRuleEngine.Engine.Util.IlrInfo[infoCount];
+            IlrCell cell = infos.Get();
             for (int i = 0; i < infoCount; i++)
             {
-                infoArray[i] = (ILOG.CoreRuleEngine.Engine.Util.LansaraInfo)(cell.value_ren);
+                infoArray[i] = (ILOG.CoreRuleEngine.Engine.Util.IlrInfo)(cell.value_ren);
                 cell = cell.next;
             }
 
@@ -235,8 +233,8 @@ namespace ILOG.CoreRuleEngine.Engine
 
         public static int GetJoinNodeLeftRightValueTest(Object node)
         {
-            // The node must be a LansaraJoinNode, or the cast throws.
-            return ((LansaraJoinNode)node).hasherInfo.leftRightTestKind;
+            // The node must be a IlrJoinNode, or the cast throws.
+            return ((IlrJoinNode)node).hasherInfo.leftRightTestKind;
         }
 
     }

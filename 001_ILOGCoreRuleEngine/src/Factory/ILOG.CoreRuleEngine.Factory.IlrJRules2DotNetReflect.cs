@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Resources;
 
 using ILOG.CoreRuleEngine.Bom;
-using ILOG.CoreRuleEngine.Bom.Mutable;
 using ILOG.CoreRuleEngine.Bom.Serializer;
 using ILOG.CoreRuleEngine.Bom.Util;
 using ILOG.CoreRuleEngine.Bom.Util.Platform;

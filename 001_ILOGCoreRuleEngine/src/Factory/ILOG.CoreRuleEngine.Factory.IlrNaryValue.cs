@@ -3,7 +3,6 @@ using System.Collections;
 using System.ComponentModel;
 
 using ILOG.CoreRuleEngine.Bom;
-using ILOG.CoreRuleEngine.Factory.Expression;
 using ILOG.J2CsMapping.Collections;
 
 

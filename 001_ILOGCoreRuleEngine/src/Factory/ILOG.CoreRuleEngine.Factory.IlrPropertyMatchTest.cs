@@ -2,7 +2,6 @@ namespace ILOG.CoreRuleEngine.Factory
 {
 	using System;
     using System.ComponentModel;
-    using ILOG.CoreRuleEngine.Bom;
 
 	/// <summary>
 	/// A binary test between two values that checks class matching. Its kind picks one of four

@@ -10,7 +10,7 @@ namespace ILOG.CoreRuleEngine.Factory
 	public class IlrFunctionFactory : ILOG.CoreRuleEngine.Factory.IlrFunctionElement, ILOG.CoreRuleEngine.Factory.IlrRulesetElement
 	{
 		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
-		internal ILOG.CoreRuleEngine.Bom.IlrReflect reflect;
+		internal ILOG.CoreRuleEngine.Factory.IlrReflect reflect;
 		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
 		protected internal string name;
 		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
@@ -18,7 +18,7 @@ namespace ILOG.CoreRuleEngine.Factory
 		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
 		private string formalComment;
 		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
-		private ILOG.CoreRuleEngine.Bom.IlrReflectClass returnType;
+		private ILOG.CoreRuleEngine.Factory.IlrReflectClass returnType;
 		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
 		internal ArrayList arguments = new ArrayList(5);
 		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
@@ -30,7 +30,7 @@ namespace ILOG.CoreRuleEngine.Factory
 		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
 		private ILOG.CoreRuleEngine.Factory.IlrPackageFactory packageFactory;
 		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
-		public IlrFunctionFactory(ILOG.CoreRuleEngine.Bom.IlrReflect reflect, ILOG.CoreRuleEngine.Factory.IlrPackageFactory pkg, string definitionName)
+		public IlrFunctionFactory(ILOG.CoreRuleEngine.Factory.IlrReflect reflect, ILOG.CoreRuleEngine.Factory.IlrPackageFactory pkg, string definitionName)
 		{
 			this.reflect = reflect;
 			this.shortName = definitionName;
@@ -43,7 +43,7 @@ namespace ILOG.CoreRuleEngine.Factory
 		}
 
 		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
-		public IlrFunctionFactory(ILOG.CoreRuleEngine.Bom.IlrReflect reflect, ILOG.CoreRuleEngine.Factory.IlrPackageFactory pkg, string definitionName, ILOG.CoreRuleEngine.Lut.Model.IlrLutModel lutModel)
+		public IlrFunctionFactory(ILOG.CoreRuleEngine.Factory.IlrReflect reflect, ILOG.CoreRuleEngine.Factory.IlrPackageFactory pkg, string definitionName, ILOG.CoreRuleEngine.Lut.Model.IlrLutModel lutModel)
 		{
 			this.reflect = reflect;
 			this.shortName = definitionName;
@@ -60,7 +60,7 @@ namespace ILOG.CoreRuleEngine.Factory
 			lutBody.DeclareArguments(this);
 		}
 		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
-		public IlrFunctionFactory(ILOG.CoreRuleEngine.Bom.IlrReflect reflect, ILOG.CoreRuleEngine.Factory.IlrPackageFactory pkg, string definitionName, System.Type returnType)
+		public IlrFunctionFactory(ILOG.CoreRuleEngine.Factory.IlrReflect reflect, ILOG.CoreRuleEngine.Factory.IlrPackageFactory pkg, string definitionName, System.Type returnType)
 		{
 			this.reflect = reflect;
 			this.shortName = definitionName;
@@ -75,7 +75,7 @@ namespace ILOG.CoreRuleEngine.Factory
 		{
 			// The reflect object is taken from the return type's object model, so the return type
 			// must not be null and must come from a reflect model.
-			this.reflect = (ILOG.CoreRuleEngine.Bom.IlrReflect)returnType.GetObjectModel();
+			this.reflect = (ILOG.CoreRuleEngine.Factory.IlrReflect)returnType.GetObjectModel();
 			this.shortName = definitionName;
 			string pkgName = pkg == null ? null : pkg.name;
 			name = IlrPackageUtilities.ComputeFQName(shortName, pkgName);
@@ -84,7 +84,7 @@ namespace ILOG.CoreRuleEngine.Factory
 			body = new ILOG.CoreRuleEngine.Factory.IlrFunctionBodyFactory.StatementBody();
 		}
 		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
-		public IlrFunctionFactory(string definitionName, ILOG.CoreRuleEngine.Factory.IlrPackageFactory pkg, ILOG.CoreRuleEngine.Bom.IlrReflectClass returnType)
+		public IlrFunctionFactory(string definitionName, ILOG.CoreRuleEngine.Factory.IlrPackageFactory pkg, ILOG.CoreRuleEngine.Factory.IlrReflectClass returnType)
 		{
 			this.reflect = returnType.GetReflect();
 			this.shortName = definitionName;
@@ -163,13 +163,13 @@ namespace ILOG.CoreRuleEngine.Factory
 		}
 
 		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
-		public virtual ILOG.CoreRuleEngine.Bom.IlrReflectClass GetReflectReturnType()
+		public virtual ILOG.CoreRuleEngine.Factory.IlrReflectClass GetReflectReturnType()
 		{
 			return returnType;
 		}
 
 		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
-		public void SetReflectReturnType(ILOG.CoreRuleEngine.Bom.IlrReflectClass returnType)
+		public void SetReflectReturnType(ILOG.CoreRuleEngine.Factory.IlrReflectClass returnType)
 		{
 			this.returnType = returnType;
 		}
@@ -200,7 +200,7 @@ namespace ILOG.CoreRuleEngine.Factory
 		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
 		public virtual string GetIdentifier()
 		{
-			ILOG.CoreRuleEngine.Bom.IlrReflectClass[] argTypes = GetArgumentTypes();
+			ILOG.CoreRuleEngine.Factory.IlrReflectClass[] argTypes = GetArgumentTypes();
 			// The identifier uses the short name and fully qualified argument types only, so
 			// functions that differ just in return type or package share it.
 			return FormatIdentifier(shortName, (ILOG.CoreRuleEngine.Bom.IlrType[])argTypes);
@@ -209,7 +209,7 @@ namespace ILOG.CoreRuleEngine.Factory
 		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
 		public virtual string GetSignature()
 		{
-			ILOG.CoreRuleEngine.Bom.IlrReflectClass[] argTypes = GetArgumentTypes();
+			ILOG.CoreRuleEngine.Factory.IlrReflectClass[] argTypes = GetArgumentTypes();
 			// Unlike the identifier, the signature also carries the return type name.
 			return FormatSignature(shortName, (ILOG.CoreRuleEngine.Bom.IlrType[])argTypes, (ILOG.CoreRuleEngine.Bom.IlrType)returnType);
 		}
@@ -221,7 +221,7 @@ namespace ILOG.CoreRuleEngine.Factory
 			return (object)returnType == (object)reflect.VoidType();
 		}
 		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
-		public virtual bool MatchReturnType(ILOG.CoreRuleEngine.Bom.IlrReflectClass returnType)
+		public virtual bool MatchReturnType(ILOG.CoreRuleEngine.Factory.IlrReflectClass returnType)
 		{
 			return ((ILOG.CoreRuleEngine.Bom.IlrType)this.returnType).IsApplicable(returnType);
 		}
@@ -238,10 +238,10 @@ namespace ILOG.CoreRuleEngine.Factory
 			}
 			for (int i = 0; i < nbArgs; i++)
 			{
-				ILOG.CoreRuleEngine.Bom.IlrReflectClass type = ((ILOG.CoreRuleEngine.Factory.IlrValue)this.arguments[i]).GetReflectType();
+				ILOG.CoreRuleEngine.Factory.IlrReflectClass type = ((ILOG.CoreRuleEngine.Factory.IlrValue)this.arguments[i]).GetReflectType();
 				// Only NOT_APPLICABLE rejects an argument, so any looser applicability result the
 				// extended check reports still counts as a match.
-				if (type.IsApplicableExtended(arguments[i].GetReflectType()) == ILOG.CoreRuleEngine.Bom.IlrReflectClass_Constants.Applicable.NOT_APPLICABLE)
+				if (type.IsApplicableExtended(arguments[i].GetReflectType()) == ILOG.CoreRuleEngine.Factory.IlrReflectClass_Constants.Applicable.NOT_APPLICABLE)
 				{
 					return false;
 				}
@@ -252,19 +252,19 @@ namespace ILOG.CoreRuleEngine.Factory
 		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
 		public virtual bool Match(ILOG.CoreRuleEngine.Bom.IlrType[] callTypes)
 		{
-			ILOG.CoreRuleEngine.Bom.IlrReflectArgument funArg = new ILOG.CoreRuleEngine.Bom.IlrReflectArgument(GetArgumentTypes());
+			ILOG.CoreRuleEngine.Factory.IlrReflectArgument funArg = new ILOG.CoreRuleEngine.Factory.IlrReflectArgument(GetArgumentTypes());
 			return funArg.Match(callTypes);
 		}
 
 		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
-		public virtual ILOG.CoreRuleEngine.Bom.IlrReflectArgument GetArgument()
+		public virtual ILOG.CoreRuleEngine.Factory.IlrReflectArgument GetArgument()
 		{
-			return new ILOG.CoreRuleEngine.Bom.IlrReflectArgument(GetArgumentTypes());
+			return new ILOG.CoreRuleEngine.Factory.IlrReflectArgument(GetArgumentTypes());
 		}
 		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
 		public bool Match(System.Type[] callTypes)
 		{
-			ILOG.CoreRuleEngine.Bom.IlrReflectArgument funArg = new ILOG.CoreRuleEngine.Bom.IlrReflectArgument(GetArgumentTypes());
+			ILOG.CoreRuleEngine.Factory.IlrReflectArgument funArg = new ILOG.CoreRuleEngine.Factory.IlrReflectArgument(GetArgumentTypes());
 			return funArg.Match(callTypes);
 		}
 
@@ -334,10 +334,10 @@ namespace ILOG.CoreRuleEngine.Factory
 			return new ILOG.J2CsMapping.Collections.IteratorAdapter(arguments.GetEnumerator());
 		}
 		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
-		public virtual ILOG.CoreRuleEngine.Bom.IlrReflectClass[] GetArgumentTypes()
+		public virtual ILOG.CoreRuleEngine.Factory.IlrReflectClass[] GetArgumentTypes()
 		{
 			int nbArgs = arguments.Count;
-			ILOG.CoreRuleEngine.Bom.IlrReflectClass[] types = new ILOG.CoreRuleEngine.Bom.IlrReflectClass[nbArgs];
+			ILOG.CoreRuleEngine.Factory.IlrReflectClass[] types = new ILOG.CoreRuleEngine.Factory.IlrReflectClass[nbArgs];
 			for (int i = 0; i < nbArgs; i++)
 			{
 				types[i] = ((ILOG.CoreRuleEngine.Factory.IlrValue)arguments[i]).GetReflectType();
@@ -560,7 +560,7 @@ namespace ILOG.CoreRuleEngine.Factory
 			ILOG.J2CsMapping.Collections.IIterator iter = new ILOG.J2CsMapping.Collections.IteratorAdapter(classColl.GetEnumerator());
 			while (iter.HasNext())
 			{
-				ILOG.CoreRuleEngine.Bom.IlrReflectClass clazz = (ILOG.CoreRuleEngine.Bom.IlrReflectClass)iter.Next();
+				ILOG.CoreRuleEngine.Factory.IlrReflectClass clazz = (ILOG.CoreRuleEngine.Factory.IlrReflectClass)iter.Next();
 				// Dynamic classes have no native class to report, so they are skipped here but
 				// still appear in GetReflectClasses.
 				if (!clazz.IsDynamic())
@@ -675,7 +675,7 @@ namespace ILOG.CoreRuleEngine.Factory
 		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
 		private ILOG.CoreRuleEngine.Factory.IlrFunctionElement element;
 		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
-		public IlrFunctionElementFactory(string name, ILOG.CoreRuleEngine.Bom.IlrReflectClass clazz, ILOG.CoreRuleEngine.Factory.IlrFunctionElement elt) : base(name, null, clazz)
+		public IlrFunctionElementFactory(string name, ILOG.CoreRuleEngine.Factory.IlrReflectClass clazz, ILOG.CoreRuleEngine.Factory.IlrFunctionElement elt) : base(name, null, clazz)
 		{
 			SetElement(elt);
 		}
@@ -704,7 +704,7 @@ namespace ILOG.CoreRuleEngine.Factory
 		{
 			// Despite the variable name, this is the wrapped function's actual return type, which
 			// need not be void.
-			ILOG.CoreRuleEngine.Bom.IlrReflectClass voidType = function.GetReflectReturnType();
+			ILOG.CoreRuleEngine.Factory.IlrReflectClass voidType = function.GetReflectReturnType();
 			ILOG.CoreRuleEngine.Factory.IlrFunctionElementFactory fct = new ILOG.CoreRuleEngine.Factory.IlrFunctionElementFactory(fctName, voidType, function);
 			ILOG.CoreRuleEngine.Factory.IlrVariableElement[] variables = function.GetFunctionArguments();
 			for (int i = 0, count = variables.Length; i < count; i++)
@@ -731,7 +731,7 @@ namespace ILOG.CoreRuleEngine.Factory
 		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
 		private ILOG.CoreRuleEngine.Factory.IlrFunctionFactory function;
 		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
-		public IlrFunctionInvocation(ILOG.CoreRuleEngine.Bom.IlrReflect reflect) : base(reflect, null)
+		public IlrFunctionInvocation(ILOG.CoreRuleEngine.Factory.IlrReflect reflect) : base(reflect, null)
 		{
 		}
 		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
@@ -768,7 +768,7 @@ namespace ILOG.CoreRuleEngine.Factory
 			return function.GetShortName();
 		}
 		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
-		public override ILOG.CoreRuleEngine.Bom.IlrReflectClass GetReflectType()
+		public override ILOG.CoreRuleEngine.Factory.IlrReflectClass GetReflectType()
 		{
 			return function.GetReflectReturnType();
 		}

@@ -624,10 +624,10 @@ namespace ILOG.CoreRuleEngine.Factory
             bool useVarArgs = false;
             if (this.genericArgs == null)
             {
-                // The regular match comes first. On NETCF with autoboxing on, an autoboxing match
+                // The regular match comes first. On Java with autoboxing on, an autoboxing match
                 // then replaces its result, even when the regular match succeeded.
                 this.method = type.GetMethod(name, types, IlrReflectArgument.MatchKind.REGULAR);
-                if ((reflect.GetPlatform() == ILOG.CoreRuleEngine.Bom.IlrPlatform.NETCF) && reflect.IsAutoboxing())
+                if ((reflect.GetPlatform() == ILOG.CoreRuleEngine.Bom.IlrObjectModel_Constants.Platform.JAVA) && reflect.IsAutoboxing())
                 {
                     this.method = type.GetMethod(name, types, IlrReflectArgument.MatchKind.AUTOBOXING);
                     if (this.method != null)
@@ -650,7 +650,7 @@ namespace ILOG.CoreRuleEngine.Factory
                 // This is the same lookup order with explicit generic arguments. Here autoboxing
                 // is tried only when the regular match fails.
                 this.method = type.GetMethod(name, types, this.genericArgs, IlrReflectArgument.MatchKind.REGULAR);
-                if (this.method == null && (reflect.GetPlatform() == ILOG.CoreRuleEngine.Bom.IlrPlatform.NETCF) && reflect.IsAutoboxing())
+                if (this.method == null && (reflect.GetPlatform() == ILOG.CoreRuleEngine.Bom.IlrObjectModel_Constants.Platform.JAVA) && reflect.IsAutoboxing())
                 {
                     this.method = type.GetMethod(name, types, this.genericArgs, IlrReflectArgument.MatchKind.AUTOBOXING);
                     if (this.method != null)

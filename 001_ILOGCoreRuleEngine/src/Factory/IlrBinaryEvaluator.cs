@@ -1,6 +1,5 @@
 using System;
 using System.Text;
-using ILOG.CoreRuleEngine.Bom;
 using Math = System.Math;
 namespace ILOG.CoreRuleEngine.Factory
 {

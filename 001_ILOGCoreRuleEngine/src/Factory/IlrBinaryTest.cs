@@ -90,7 +90,7 @@ public class IlrBinaryTest : IlrBaseTest
 	{
 		IlrReflectClass c1 = first.GetReflectType();
 		IlrReflectClass c2 = second.GetReflectType();
-		if (c1 != null && c2 != null && c1.GetReflect().GetPlatform() == IlrReflect.JAVA && c1.GetReflect().IsAutoboxing())
+		if (c1 != null && c2 != null && c1.GetReflect().GetPlatform() == ILOG.CoreRuleEngine.Bom.IlrObjectModel_Constants.Platform.JAVA && c1.GetReflect().IsAutoboxing())
 		{
 			// For in and !in a primitive left side is matched against the array's element type,
 			// not the array itself.
@@ -142,7 +142,7 @@ public class IlrBinaryTest : IlrBaseTest
 	[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
 	public static IlrBinaryTester GetTesterByUnboxing(IlrReflectClass c1, IlrReflectClass c2, int kind)
 	{
-		if (c1 != null && c2 != null && c1.GetReflect().GetPlatform() == IlrReflect.JAVA && c1.GetReflect().IsAutoboxing())
+		if (c1 != null && c2 != null && c1.GetReflect().GetPlatform() == ILOG.CoreRuleEngine.Bom.IlrObjectModel_Constants.Platform.JAVA && c1.GetReflect().IsAutoboxing())
 		{
 			if (c1.IsPrimitive())
 			{

@@ -1,6 +1,4 @@
 using System;
-using ILOG.CoreRuleEngine.Util;
-using ILOG.CoreRuleEngine.Reflect;
 namespace ILOG.CoreRuleEngine.Factory {
 /// <summary>
 /// Binary test that yields a bool and hands the reflect context to the predefined tester on every

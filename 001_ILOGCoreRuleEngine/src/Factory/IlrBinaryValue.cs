@@ -112,7 +112,7 @@ public class IlrBinaryValue : IlrValue
 	{
 		// Unboxes each side it can; when neither unboxes there is nothing new to try and null is
 		// returned.
-		if (t1.GetReflect().GetPlatform() == IlrReflect.JAVA && t1.GetReflect().IsAutoboxing())
+		if (t1.GetReflect().GetPlatform() == ILOG.CoreRuleEngine.Bom.IlrObjectModel_Constants.Platform.JAVA && t1.GetReflect().IsAutoboxing())
 		{
 			IlrType clazz = IlrValue.UnboxType(t1);
 			if (clazz != null)

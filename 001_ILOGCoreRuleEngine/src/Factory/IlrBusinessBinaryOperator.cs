@@ -1,5 +1,3 @@
-using ILOG.CoreRuleEngine.Util;
-using ILOG.CoreRuleEngine.Reflect;
 namespace ILOG.CoreRuleEngine.Factory {
 /// <summary>
 /// Binary operator whose result type is described by an integer code instead of a runtime type.

@@ -1,5 +1,3 @@
-using ILOG.CoreRuleEngine.Util;
-using ILOG.CoreRuleEngine.Reflect;
 namespace ILOG.CoreRuleEngine.Factory {
 /// <summary>
 /// Unary operator used for casts; two casts are alike when they produce the same result type.

@@ -1,4 +1,3 @@
-using ILOG.CoreRuleEngine.Util.Prefs;
 
 using System.ComponentModel;
 namespace ILOG.CoreRuleEngine.Factory

@@ -1,6 +1,4 @@
 using System;
-using ILOG.CoreRuleEngine.Util;
-using ILOG.CoreRuleEngine.Reflect;
 namespace ILOG.CoreRuleEngine.Factory {
 /// <summary>
 /// Tags an evaluator with either a TypeCode or a string code; each constructor sets only one of the

@@ -2,9 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using ILOG.J2CsMapping.Collections;
-using ILOG.J2CsMapping.Extensions;
 using System.ComponentModel;
-using ILOG.CoreRuleEngine.Bom;
 using ILOG.CoreRuleEngine.Factory;
 
 namespace ILOG.CoreRuleEngine.Factory

@@ -2,8 +2,6 @@ using System;
 using System.ComponentModel;
 using ILOG.CoreRuleEngine.Factory;
 using ILOG.CoreRuleEngine.Bom;
-using ILOG.J2CsMapping.NamingConventions;
-using ILOG.J2CsMapping.Extensions;
 
 namespace ILOG.CoreRuleEngine.Factory
 {

@@ -4,7 +4,6 @@ using ILOG.J2CsMapping.Collections;
 using ILOG.J2CsMapping.IO;
 using ILOG.J2CsMapping.Text;
 using ILOG.J2CsMapping.Util.Logging;
-using ILOG.Rules.Runtime.Exec;
 
 namespace ILOG.CoreRuleEngine.Factory
 {

@@ -148,7 +148,7 @@ string msg;IlrFlowFactory.IlrBadFormedGraphException e0;object[] append1 = new o
 			{
 				IlrTaskGotoNodeStatement gotoNode = (IlrTaskGotoNodeStatement) gotoNodes[i];
 				outWhile = LookForWhile(gotoNode);
-				if (gotoNode.kind == IlrTaskGotoNodeStatement.BREAK || gotoNode.kind == IlrTaskGotoNodeStatement.CONTINUE)
+				if (gotoNode.kind == IlrTaskGotoNodeStatement.Break || gotoNode.kind == IlrTaskGotoNodeStatement.Continue)
 				{
 					if (outWhile == null)
 					{

@@ -1,11 +1,8 @@
 using System.Collections;
-using ILOG.CoreRuleEngine.Bom;
 using ILOG.J2CsMapping.Collections;
 using ILOG.J2CsMapping.IO;
 using ILOG.J2CsMapping.Text;
 using ILOG.J2CsMapping.Util.Logging;
-using ILOG.Rules.Shared.Text;
-using ILOG.Rules.Shared.Model;
 
 namespace ILOG.CoreRuleEngine.Factory
 {

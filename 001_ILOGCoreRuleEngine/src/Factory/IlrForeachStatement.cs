@@ -11,7 +11,7 @@ namespace ILOG.CoreRuleEngine.Factory {
         /// <param name="stats">The statement body's statements</param>
         /// <since>1.1</since>
         [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
-        public IlrForeachStatement(ILOG.CoreRuleEngine.Bom.IlrReflectClass type, string name, ILOG.CoreRuleEngine.Bom.IlrValue value, ILOG.CoreRuleEngine.Bom.IlrValue collection, bool asArray, IlrStatement[] stats) : base(stats) {
+        public IlrForeachStatement(ILOG.CoreRuleEngine.Factory.IlrReflectClass type, string name, ILOG.CoreRuleEngine.Factory.IlrValue value, ILOG.CoreRuleEngine.Factory.IlrValue collection, bool asArray, IlrStatement[] stats) : base(stats) {
             // This constructor trusts the caller. It does not check that the element type matches
             // the collection, or that asArray agrees with the collection's actual type.
             this.type = type;
@@ -23,19 +23,19 @@ namespace ILOG.CoreRuleEngine.Factory {
 
         /// <since>1.1</since>
         [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
-        public IlrForeachStatement(ILOG.CoreRuleEngine.Bom.IlrType type, string name, ILOG.CoreRuleEngine.Bom.IlrValue collection, IlrStatement[] stats) : base(stats) {
+        public IlrForeachStatement(ILOG.CoreRuleEngine.Bom.IlrType type, string name, ILOG.CoreRuleEngine.Factory.IlrValue collection, IlrStatement[] stats) : base(stats) {
             // The element type is mapped through the object model that owns the declared type, so
             // the collection class and the element class are compared within the same reflect
             // model.
-            ILOG.CoreRuleEngine.Bom.IlrReflect reflect = (ILOG.CoreRuleEngine.Bom.IlrReflect) type.GetObjectModel();
-            ILOG.CoreRuleEngine.Bom.IlrReflectClass elementType = reflect.MapClass(type);
-            ILOG.CoreRuleEngine.Bom.IlrReflectClass collectionType = collection.GetReflectType();
-            ILOG.CoreRuleEngine.Bom.IlrReflectClass coll = reflect.CollectionClass();
+            ILOG.CoreRuleEngine.Factory.IlrReflect reflect = (ILOG.CoreRuleEngine.Factory.IlrReflect) type.GetObjectModel();
+            ILOG.CoreRuleEngine.Factory.IlrReflectClass elementType = reflect.MapClass(type);
+            ILOG.CoreRuleEngine.Factory.IlrReflectClass collectionType = collection.GetReflectType();
+            ILOG.CoreRuleEngine.Factory.IlrReflectClass coll = reflect.CollectionClass();
             // Any value assignable to the model's collection class is iterated as a collection,
             // even if it is also an array type. Arrays are only considered when this test fails.
             if (!coll.IsAssignableFrom(collectionType)) {
                 if (collectionType.IsArray()) {
-                    ILOG.CoreRuleEngine.Bom.IlrReflectClass component = collectionType.GetComponentClass();
+                    ILOG.CoreRuleEngine.Factory.IlrReflectClass component = collectionType.GetComponentClass();
                     // For an array, the declared element type must be related to the array's
                     // component type in either direction. A widening or a narrowing cast is
                     // accepted; unrelated types are rejected with a localized message that
@@ -83,19 +83,19 @@ namespace ILOG.CoreRuleEngine.Factory {
 
         /// <since>1.1</since>
         [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
-        public ILOG.CoreRuleEngine.Bom.IlrValue GetValue() {
+        public ILOG.CoreRuleEngine.Factory.IlrValue GetValue() {
             return value;
         }
 
         /// <since>1.1</since>
         [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
-        public ILOG.CoreRuleEngine.Bom.IlrValue GetCollection() {
+        public ILOG.CoreRuleEngine.Factory.IlrValue GetCollection() {
             return collection;
         }
 
         /// <since>1.1</since>
         [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
-        public new ILOG.CoreRuleEngine.Bom.IlrReflectClass GetType() {
+        public new ILOG.CoreRuleEngine.Factory.IlrReflectClass GetType() {
             // This hides object.GetType with 'new'. A call through an object or base-class
             // reference gets the CLR type, not the element type.
             return type;
@@ -106,7 +106,7 @@ namespace ILOG.CoreRuleEngine.Factory {
         public ILOG.CoreRuleEngine.Bom.IlrType GetXOMType() {
             // This returns null when no element type was given, for example when the first
             // constructor received null.
-            ILOG.CoreRuleEngine.Bom.IlrReflectClass reflect = GetType();
+            ILOG.CoreRuleEngine.Factory.IlrReflectClass reflect = GetType();
             if (reflect != null) {
                 return reflect.GetXOMClass();
             }
@@ -120,18 +120,18 @@ namespace ILOG.CoreRuleEngine.Factory {
         }
 
         [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
-        private ILOG.CoreRuleEngine.Bom.IlrReflectClass type = null;
+        private ILOG.CoreRuleEngine.Factory.IlrReflectClass type = null;
 
         [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
         private string name = null;
 
         [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
-        private ILOG.CoreRuleEngine.Bom.IlrValue collection = null;
+        private ILOG.CoreRuleEngine.Factory.IlrValue collection = null;
 
         [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
         private bool asArray = false;
 
         [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
-        private ILOG.CoreRuleEngine.Bom.IlrValue value = null;
+        private ILOG.CoreRuleEngine.Factory.IlrValue value = null;
     }
 }

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Text;
 using ILOG.CoreRuleEngine.Bom;
 using ILOG.CoreRuleEngine;
-using ILOG.CoreRuleEngine.Util;
 using ILOG.CoreRuleEngine.Bom.Mutable;
 
 namespace ILOG.CoreRuleEngine.Factory {

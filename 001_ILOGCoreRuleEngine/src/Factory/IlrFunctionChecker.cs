@@ -1,5 +1,4 @@
 using ILOG.J2CsMapping.Collections;
-using ILOG.J2CsMapping.NamingConvention;
 using ILOG.CoreRuleEngine.Factory;
 using ILOG.CoreRuleEngine.Util.Prefs;
 using System.ComponentModel;

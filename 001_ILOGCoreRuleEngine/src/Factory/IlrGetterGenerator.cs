@@ -5,8 +5,6 @@ using System.Reflection.Emit;
 using System.IO;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
-using ILOG.CoreRuleEngine.Util;
-using ILOG.CoreRuleEngine.Reflect;
 using ILOG.CoreRuleEngine.Util.Resources;
 
 namespace ILOG.CoreRuleEngine.Factory {

@@ -1,6 +1,5 @@
 using System;
 using System.ComponentModel;
-using ILOG.CoreRuleEngine.Bom;
 
 namespace ILOG.CoreRuleEngine.Factory
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Reflection;
 using System.Reflection.Emit;
-using ILOG.CoreRuleEngine.Util.Resources;
 namespace ILOG.CoreRuleEngine.Factory {
 /// <summary>
 /// Keeps a parent assembly and an alternate assembly that the static generators set before each

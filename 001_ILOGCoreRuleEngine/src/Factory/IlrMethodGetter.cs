@@ -1,4 +1,3 @@
-using ILOG.CoreRuleEngine.Util;
 using System.Reflection;
 namespace ILOG.CoreRuleEngine.Factory {
 /// <summary>

@@ -56,11 +56,11 @@ namespace ILOG.CoreRuleEngine.Factory
 			
 			if (this.genericArgs == null)
 			{
-				// Lookup tries exact matching first, then autoboxing (only on the default platform
+				// Lookup tries exact matching first, then autoboxing (only on the Java platform
 				// with autoboxing on), then varargs. This order makes an exact overload win over a
 				// boxed or variadic one.
 				method = reflectClazz.GetMethod(name, types, IlrReflectArgument.MatchKind.REGULAR);
-				if (method == null && this.reflect.GetPlatform() == IlrReflect.DefaultPlatform && this.reflect.IsAutoboxing())
+				if (method == null && this.reflect.GetPlatform() == ILOG.CoreRuleEngine.Bom.IlrObjectModel_Constants.Platform.JAVA && this.reflect.IsAutoboxing())
 				{
 					method = reflectClazz.GetMethod(name, types, IlrReflectArgument.MatchKind.AUTOBOXING);
 					if (method != null)
@@ -79,7 +79,7 @@ namespace ILOG.CoreRuleEngine.Factory
 			else
 			{
 				method = reflectClazz.GetMethod(name, types, genericArgs, IlrReflectArgument.MatchKind.REGULAR);
-				if (method == null && this.reflect.GetPlatform() == IlrReflect.DefaultPlatform && this.reflect.IsAutoboxing())
+				if (method == null && this.reflect.GetPlatform() == ILOG.CoreRuleEngine.Bom.IlrObjectModel_Constants.Platform.JAVA && this.reflect.IsAutoboxing())
 				{
 					method = reflectClazz.GetMethod(name, types, genericArgs, IlrReflectArgument.MatchKind.AUTOBOXING);
 					if (method != null)

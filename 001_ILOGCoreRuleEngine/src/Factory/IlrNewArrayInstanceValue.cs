@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using ILOG.J2CsMapping.Collections;
 using ILOG.CoreRuleEngine.Bom;
 using ILOG.J2CsMapping.IO;
-using ILOG.CoreRuleEngine.Interpreter;
 using ILOG.CoreRuleEngine.Engine;
 using System.ComponentModel;
 

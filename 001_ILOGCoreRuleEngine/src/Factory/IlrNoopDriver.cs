@@ -2,7 +2,6 @@ using System;
 using ILOG.J2CsMapping.Collections;
 using ILOG.CoreRuleEngine.Bom;
 using ILOG.J2CsMapping.IO;
-using ILOG.CoreRuleEngine.Interpreter;
 using ILOG.CoreRuleEngine.Engine;
 using System.ComponentModel;
 

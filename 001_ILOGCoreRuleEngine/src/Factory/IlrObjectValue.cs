@@ -1,4 +1,3 @@
-using ILOG.CoreRuleEngine.Bom;
 using System.ComponentModel;
 
 

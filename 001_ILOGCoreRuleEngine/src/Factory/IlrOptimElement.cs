@@ -14,7 +14,7 @@ namespace ILOG.CoreRuleEngine.Factory
     public abstract class IlrOptimElement
     {
         [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
-        protected internal ILOG.CoreRuleEngine.Bom.IlrReflectMember[] mapping;
+        protected internal ILOG.CoreRuleEngine.Factory.IlrReflectMember[] mapping;
 
         [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
         protected internal bool unary;

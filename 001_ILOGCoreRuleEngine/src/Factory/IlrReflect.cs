@@ -11,11 +11,8 @@ using System.Text;
 
 using ILOG.J2CsMapping;
 using ILOG.J2CsMapping.Collections;
-using ILOG.J2CsMapping.Collections.Generics;
 using ILOG.J2CsMapping.IO;
-using ILOG.J2CsMapping.NamedParameters;
 using ILOG.J2CsMapping.Reflect;
-using ILOG.J2CsMapping.Resources;
 using ILOG.J2CsMapping.Security;
 using ILOG.J2CsMapping.Util;
 
@@ -27,7 +24,6 @@ using ILOG.CoreRuleEngine.Bom.Util;
 using ILOG.CoreRuleEngine.Bom.Util.Platform;
 using ILOG.CoreRuleEngine.Util;
 using ILOG.CoreRuleEngine.Util.Resources;
-using ILOG.CoreRuleEngine.Util.Zip;
 namespace ILOG.CoreRuleEngine.Factory {
 	/// <summary>Object model definition read at run-time</summary>
 	/// <remarks>
@@ -864,7 +860,7 @@ namespace ILOG.CoreRuleEngine.Factory {
 					return result;
 				}
 			}
-			return MapClass(obj0.GetType()).GetXOMClass();
+			return (IlrClass)MapClass(obj0.GetType()).GetXOMClass();
 		}
 
 		/// <summary>
@@ -885,7 +881,7 @@ namespace ILOG.CoreRuleEngine.Factory {
 					return result;
 				}
 			}
-			IlrClass resultInBom = MapClass(obj0.GetType()).GetXOMClass();
+			IlrClass resultInBom = (IlrClass)MapClass(obj0.GetType()).GetXOMClass();
 			if (resultInBom != null && superClass.IsAssignableFrom(resultInBom))
 				return resultInBom;
 			return null;

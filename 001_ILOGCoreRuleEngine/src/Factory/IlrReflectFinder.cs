@@ -4,7 +4,6 @@ using System;
 using System.Collections;
 using ILOG.J2CsMapping.Collections;
 using ILOG.J2CsMapping.Util;
-using ILOG.CoreRuleEngine.Util;
 
 using System.ComponentModel;
 using System.Collections.Generic;

@@ -5,7 +5,6 @@ using System.Collections;
 using System.ComponentModel;
 using ILOG.J2CsMapping.Collections;
 using ILOG.J2CsMapping.Text;
-using ILOG.J2CsMapping.Threading;
 
 namespace ILOG.CoreRuleEngine.Factory
 {

@@ -53,7 +53,7 @@ namespace ILOG.CoreRuleEngine.Factory
 			IlrConstantValue res = null;
 			if (rtype == reflect.StringClass())
 			{
-				res = new IlrConstantValue(reflect, rtype, null);
+				res = new IlrConstantValue(reflect, rtype, (object)null);
 			}
 			else
 			{
@@ -145,12 +145,12 @@ namespace ILOG.CoreRuleEngine.Factory
 																	}
 																	else
 																	{
-																		res = new IlrConstantValue(reflect, rtype, null);
+																		res = new IlrConstantValue(reflect, rtype, (object)null);
 																	}
 																}
 																else
 																{
-																	res = new IlrConstantValue(reflect, rtype, null);
+																	res = new IlrConstantValue(reflect, rtype, (object)null);
 																}
 															}
 														}

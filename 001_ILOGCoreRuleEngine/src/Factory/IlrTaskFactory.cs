@@ -6,11 +6,7 @@ using ILOG.J2CsMapping.Collections;
 using ILOG.J2CsMapping.IO;
 using ILOG.J2CsMapping.Text;
 using ILOG.J2CsMapping.Util.Logging;
-using ILOG.Rules.Shared.Text;
-using ILOG.Rules.Runtime.Exec;
-using ILOG.Rules.Shared.Model;
 using ILOG.CoreRuleEngine.Util.Prefs;
-using ILOG.Rules.Api.Properties;
 
 namespace ILOG.CoreRuleEngine.Factory
 {

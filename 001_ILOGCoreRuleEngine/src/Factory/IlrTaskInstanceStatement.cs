@@ -1,6 +1,5 @@
 namespace ILOG.CoreRuleEngine.Factory
 {
-	using ILOG.J2CsMapping.NamingConvention;
 	using System;
     using System.ComponentModel;
 

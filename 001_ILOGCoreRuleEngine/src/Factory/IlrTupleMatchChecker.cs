@@ -1,7 +1,6 @@
 namespace ILOG.CoreRuleEngine.Factory {
 using System.Collections;
 
-using ILOG.J2CsMapping.NamingConvention;
 using ILOG.J2CsMapping.Collections;
 using ILOG.CoreRuleEngine.Util.Prefs;
 

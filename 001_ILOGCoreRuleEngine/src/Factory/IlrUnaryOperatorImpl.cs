@@ -1,6 +1,4 @@
 using System;
-using ILOG.CoreRuleEngine.Util;
-using ILOG.CoreRuleEngine.Reflect;
 namespace ILOG.CoreRuleEngine.Factory {
 /// <summary>
 /// Wraps a predefined unary evaluator; kind is stored as given and only read back by GetKind.

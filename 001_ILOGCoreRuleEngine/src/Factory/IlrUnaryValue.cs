@@ -1,11 +1,6 @@
 using System;
 using ILOG.CoreRuleEngine.Bom;
 using ILOG.J2CsMapping.Collections;
-using ILOG.J2CsMapping.Enum;
-using ILOG.J2CsMapping.Extensions;
-using ILOG.J2CsMapping.NamingConvention;
-using ILOG.J2CsMapping.Reflection;
-using ILOG.J2CsMapping.Threading;
 using ILOG.J2CsMapping.Util;
 using ILOG.J2CsMapping.Util.Logging;
 
@@ -127,13 +122,13 @@ namespace ILOG.CoreRuleEngine.Factory {
         /// </summary>
         [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
         public static IlrUnaryOperator GetOperatorByUnboxing(IlrReflectClass type, int kind_0) {
-            if (type.GetReflect().GetPlatform() == IlrReflect.PLATFORM_JAVASE
+            if (type.GetReflect().GetPlatform() == ILOG.CoreRuleEngine.Bom.IlrObjectModel_Constants.Platform.JAVA
                 && type.GetReflect().IsAutoboxing()) {
                 switch (kind_0) {
                     case IlrUnaryOperator_Constants.POSITIVE:
                     case IlrUnaryOperator_Constants.NEGATIVE:
                     case IlrUnaryOperator_Constants.NOT: {
-                            IlrReflectClass eType = IlrValue.UnboxType(type);
+                            IlrReflectClass eType = (IlrReflectClass)IlrValue.UnboxType(type);
                             // UnboxType returns null for a type that has no unboxed form, and the
                             // lookup then falls through to null.
                             if (eType != null) {

@@ -1,10 +1,5 @@
 using System;
 using ILOG.J2CsMapping.Collections;
-using ILOG.J2CsMapping.Enum;
-using ILOG.J2CsMapping.Extensions;
-using ILOG.J2CsMapping.NamingConvention;
-using ILOG.J2CsMapping.Reflection;
-using ILOG.J2CsMapping.Threading;
 using ILOG.J2CsMapping.Util;
 using ILOG.J2CsMapping.Util.Logging;
 

@@ -785,20 +785,20 @@ namespace ILOG.CoreRuleEngine.Factory
         : base((IlrStatement[])null)
         {
             // This constructor passes a null statement array to the base class.
-            this.value = obj0;
+            this.value_ren = obj0;
         }
 
         [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
         public IlrAssertAction(IlrValue obj0, IlrStatement[] statements)
         : base(statements)
         {
-            this.value = obj0;
+            this.value_ren = obj0;
         }
 
         [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
         public IlrValue GetObject()
         {
-            return value;
+            return value_ren;
         }
 
         [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]

@@ -2,11 +2,6 @@ using System;
 using ILOG.CoreRuleEngine.Bom;
 using ILOG.CoreRuleEngine.Util;
 using ILOG.J2CsMapping.Collections;
-using ILOG.J2CsMapping.Enum;
-using ILOG.J2CsMapping.Extensions;
-using ILOG.J2CsMapping.NamingConvention;
-using ILOG.J2CsMapping.Reflection;
-using ILOG.J2CsMapping.Threading;
 using ILOG.J2CsMapping.Util;
 using ILOG.J2CsMapping.Util.Logging;
 
@@ -148,7 +143,7 @@ namespace ILOG.CoreRuleEngine.Factory {
         /// Maps the platform type through the reflect and never qualifies the name.
         /// </summary>
         [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
-        public IlrVariable(ILOG.CoreRuleEngine.IlrReflect reflect, String definitionName, System.Type type_0)
+        public IlrVariable(ILOG.CoreRuleEngine.Factory.IlrReflect reflect, String definitionName, System.Type type_0)
             : base(reflect) {
             packageFactory = null;
             rulesetVariable = false;

@@ -1,7 +1,6 @@
 namespace ILOG.CoreRuleEngine.Factory
 {
     using System;
-    using ILOG.CoreRuleEngine.Bom;
 
     /// <summary>
     /// This class is the .NET specialization of IlrXomClass.

@@ -3,7 +3,6 @@ using System.Reflection;
 using ILOG.CoreRuleEngine.Bom;
 using ILOG.CoreRuleEngine.Bom.Dynamic;
 using ILOG.CoreRuleEngine.Bom.Mutable;
-using ILOG.CoreRuleEngine.Bom.Util;
 using ILOG.J2CsMapping.IO;
 using ILOG.J2CsMapping.Reflect;
 

@@ -3,7 +3,6 @@ using System.Collections;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using ILOG.J2CsMapping.Collections;
-using ILOG.J2CsMapping.NamingConventions;
 using ILOG.CoreRuleEngine.Bom;
 using ILOG.CoreRuleEngine.Bom.Mutable;
 using ILOG.CoreRuleEngine.Bom.Util;

@@ -6,11 +6,7 @@ using ILOG.J2CsMapping.Reflect;
 using ILOG.J2CsMapping.Util;
 using ILOG.J2CsMapping.Collections;
 using ILOG.J2CsMapping.Text;
-using ILOG.J2CsMapping.NIO;
-using ILOG.J2CsMapping.NIO.Channels;
-using ILOG.J2CsMapping.Concurrent;
 using ILOG.CoreRuleEngine.Bom;
-using ILOG.CoreRuleEngine.Debug;
 using ILOG.CoreRuleEngine.Factory;
 
     [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
@@ -202,7 +198,7 @@ using ILOG.CoreRuleEngine.Factory;
             }
             // Boxing and unboxing are only looked for on the Java platform. Every other platform
             // reports a failed direct match as not applicable.
-            if (par.GetObjectModel().GetPlatform() == IlrPlatform.JAVA) {
+            if (par.GetObjectModel().GetPlatform() == IlrObjectModel_Constants.Platform.JAVA) {
                 if (arg == null) {
                     return IlrReflectClass_Constants.Applicable.NOT_APPLICABLE;
                 }

@@ -1,8 +1,6 @@
 namespace ILOG.CoreRuleEngine.Factory {
     using System;
     using System.Collections;
-    using ILOG.J2CsMapping.NamingConventions;
-    using ILOG.J2CsMapping.Compare;
     using System.ComponentModel;
     using Type = ILOG.CoreRuleEngine.Bom.IlrType;
     /// <summary>

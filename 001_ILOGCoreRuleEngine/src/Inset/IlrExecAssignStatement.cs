@@ -11,7 +11,7 @@ namespace ILOG.CoreRuleEngine.Inset {
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public IlrExecAssignable assignable;
 		[EditorBrowsable(EditorBrowsableState.Never)]
-		public IlrExecValue value;
+		public IlrExecValue value_ren;
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public IlrUnaryOperator converter;
 		[EditorBrowsable(EditorBrowsableState.Never)]
@@ -19,7 +19,7 @@ namespace ILOG.CoreRuleEngine.Inset {
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		internal IlrExecAssignStatement(IlrExecAssignable ass, IlrExecValue value, IlrUnaryOperator eval) {
             this.assignable = ass;
-            this.value = value;
+            this.value_ren = value;
             this.converter = eval;
         }
 		[EditorBrowsable(EditorBrowsableState.Never)]

@@ -7,14 +7,14 @@ namespace ILOG.CoreRuleEngine.Inset {
 	[EditorBrowsable(EditorBrowsableState.Never)]
 	public sealed class IlrExecConstantValue : IlrExecValue {
 		[EditorBrowsable(EditorBrowsableState.Never)]
-		public object value;
+		public object value_ren;
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public IlrExecConstantValue(object value) {
-			this.value = value;
+			this.value_ren = value;
         }
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public override object GetValue(IlrMatchContext env) {
-            return this.value;
+            return this.value_ren;
         }
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public override object Explore(IlrExecValueExplorer explorer) {

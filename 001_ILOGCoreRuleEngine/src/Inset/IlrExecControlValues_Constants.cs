@@ -1,6 +1,13 @@
 namespace ILOG.CoreRuleEngine.Inset {
     using System.ComponentModel;
 	/// <summary>
+	/// Marker interface with no members; the values are held in IlrExecControlValues_Constants.
+	/// </summary>
+	public interface IlrExecControlValues
+	{
+	}
+
+	/// <summary>
 	/// Control-flow codes set on the match context by return, break and continue statements; NONE
 	/// means normal flow.
 	/// </summary>

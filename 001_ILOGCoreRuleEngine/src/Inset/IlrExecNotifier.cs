@@ -1,8 +1,5 @@
 using System;
 using System.ComponentModel;
-using ILOG.CoreRuleEngine.Diagnostics;
-using ILOG.CoreRuleEngine.Script;
-using ILOG.CoreRuleEngine.Data.Resources;
 using ILOG.CoreRuleEngine.Engine;
 using ILOG.CoreRuleEngine.Factory;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 
 using ILOG.J2CsMapping.Collections;
-using ILOG.J2CsMapping.NamingConvention;
 
 using ILOG.CoreRuleEngine.Data;
 using ILOG.CoreRuleEngine.Engine.Base;

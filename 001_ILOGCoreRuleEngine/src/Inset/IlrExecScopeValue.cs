@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using ILOG.CoreRuleEngine.Factory;
-using ILOG.CoreRuleEngine.Impl;
 using ILOG.CoreRuleEngine.Util;
 using ILOG.J2CsMapping.Collections;
 using ILOG.J2CsMapping.Util;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 
-using ILOG.J2CsMapping.NamingConvention;
 using ILOG.CoreRuleEngine.Engine;
 using ILOG.J2CsMapping.Collections;
 using IlrActionKey = ILOG.CoreRuleEngine.Data.IlrActionKey;

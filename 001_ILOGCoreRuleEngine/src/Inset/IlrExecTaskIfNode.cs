@@ -1,6 +1,5 @@
 using System;
 
-using ILOG.J2CsMapping.NamingConvention;
 using ILOG.CoreRuleEngine.Engine.Base;
 using ILOG.CoreRuleEngine.Engine;
 

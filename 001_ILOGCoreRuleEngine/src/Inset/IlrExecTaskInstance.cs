@@ -1,8 +1,6 @@
 using System;
 
-using ILOG.J2CsMapping.NamingConvention;
 
-using ILOG.CoreRuleEngine.Util.Log;
 using ILOG.CoreRuleEngine.Engine.Base;
 using ILOG.CoreRuleEngine.Engine;
 using IlrActionKey = ILOG.CoreRuleEngine.Data.IlrActionKey;

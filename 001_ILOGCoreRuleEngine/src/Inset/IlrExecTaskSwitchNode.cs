@@ -1,7 +1,6 @@
 using ILOG.CoreRuleEngine.Engine;
 using ILOG.CoreRuleEngine.Engine.Base;
 using ILOG.J2CsMapping.Collections;
-using ILOG.J2CsMapping.NamingConvention;
 using System.Collections;
 using System.ComponentModel;
 using System;

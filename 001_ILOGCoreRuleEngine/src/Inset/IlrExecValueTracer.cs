@@ -1,6 +1,5 @@
 using System.Text;
 using ILOG.CoreRuleEngine.Bom;
-using ILOG.CoreRuleEngine.Builder;
 using ILOG.J2CsMapping.Collections;
 
 namespace ILOG.CoreRuleEngine.Inset 
@@ -304,6 +303,35 @@ namespace ILOG.CoreRuleEngine.Inset
 			// ".aField".
 			buf.Append(".aField");
 			return buf.ToString();
+		}
+
+		/// <summary>
+		/// Returns the string representation of a getter method call; like the field getter,
+		/// the method is not named.
+		/// </summary>
+		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
+		public virtual System.Object ExploreValue(IlrExecObjectGetterMethod value_ren)
+		{
+			string target = value_ren.index < 0 ? ValueDescription(value_ren.execobj) : GetterTarget(value_ren.index, value_ren.checkIlrDefaultEvent);
+			return target + ".aMethod" + ArgumentsDescription(value_ren.args);
+		}
+
+		/// <summary>
+		/// Returns the string representation of a property getter value.
+		/// </summary>
+		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
+		public virtual System.Object ExploreValue(IlrExecObjectPropertyGetterValue value_ren)
+		{
+			return GetterTarget(value_ren.index, value_ren.checkIlrDefaultEvent) + ".aProperty";
+		}
+
+		/// <summary>
+		/// The object a getter reads, written as in ExploreValue(IlrExecObjectGetterValue).
+		/// </summary>
+		private static string GetterTarget(int index, bool checkIlrDefaultEvent)
+		{
+			string target = index == IlrMatchContext.VARIABLE_INDEX ? "this" : "env[" + index + "]";
+			return checkIlrDefaultEvent ? "((IlrDefaultEvent)" + target + ".object)" : target;
 		}
 		
 		/// <summary> 

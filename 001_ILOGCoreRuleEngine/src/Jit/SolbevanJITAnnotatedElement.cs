@@ -1,5 +1,4 @@
 using System;
-using ILOG.CoreRuleEngine.Diagnostics;
 
 namespace ILOG.CoreRuleEngine.Jit
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using ILOG.J2CsMapping.Collections.Generics;
-using ILOG.J2CsMapping.NamingConvention;
 namespace ILOG.CoreRuleEngine.Jit
 {
     /// <summary>

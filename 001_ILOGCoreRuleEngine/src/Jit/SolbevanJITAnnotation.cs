@@ -1,4 +1,3 @@
-using ILOG.CoreRuleEngine.Diagnostics;
 
 namespace ILOG.CoreRuleEngine.Jit
 {

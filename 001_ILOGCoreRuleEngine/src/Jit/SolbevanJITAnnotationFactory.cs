@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using ILOG.J2CsMapping.Collections.Generics;
 using ILOG.CoreRuleEngine.Jit.Lang;
-using ILOG.J2CsMapping.NamingConvention;
 namespace ILOG.CoreRuleEngine.Jit
 {
     /// <summary>

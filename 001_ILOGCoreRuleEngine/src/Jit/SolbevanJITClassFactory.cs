@@ -5,7 +5,6 @@ using ILOG.J2CsMapping.Reflect;
 using ILOG.J2CsMapping.Util;
 using ILOG.J2CsMapping;
 using ILOG.J2CsMapping.Collections.Generics;
-using ILOG.J2CsMapping.NamingConventions;
 namespace ILOG.CoreRuleEngine.Jit
 {
 	public class SolbevanJITClassFactory : SolbevanJITMemberFactory, SolbevanJITType

@@ -449,22 +449,22 @@ namespace ILOG.CoreRuleEngine.Jit {
 
         public bool IsVariable() 
         {
-            return kind == SolbevanJITType_Constants.VARIABLE_KIND;
+            return kind == SolbevanJITType_Constants.VARIABLE;
         }
 
         public bool IsWildcard()
         {
-            return kind == SolbevanJITType_Constants.WILDCARD_KIND;
+            return kind == SolbevanJITType_Constants.WILDCARD;
         }
 
         public bool IsArray() 
         {
-            return kind == SolbevanJITType_Constants.ARRAY_KIND;
+            return kind == SolbevanJITType_Constants.ARRAY;
         }
 
         public bool IsEnum() 
         {
-            return kind == SolbevanJITType_Constants.ENUM_KIND;
+            return kind == SolbevanJITType_Constants.ENUM;
         }
 
         public bool IsAnnotation() 
@@ -939,52 +939,52 @@ namespace ILOG.CoreRuleEngine.Jit {
 
                 if (clazz.IsValueType) {
                     if (clazz.Equals(typeof(bool))) {
-                        kind = SolbevanJITType_Constants.BOOLEAN_KIND;
+                        kind = SolbevanJITType_Constants.BOOLEAN;
                     } else if (clazz.Equals(typeof(byte))) {
-                        kind = SolbevanJITType_Constants.BYTE_KIND;
+                        kind = SolbevanJITType_Constants.BYTE;
                     } else if (clazz.Equals(typeof(short))) {
-                        kind = SolbevanJITType_Constants.SHORT_KIND;
+                        kind = SolbevanJITType_Constants.SHORT;
                     } else if (clazz.Equals(typeof(int))) {
-                        kind = SolbevanJITType_Constants.INT_KIND;
+                        kind = SolbevanJITType_Constants.INT;
                     } else if (clazz.Equals(typeof(long))) {
-                        kind = SolbevanJITType_Constants.LONG_KIND;
+                        kind = SolbevanJITType_Constants.LONG;
                     } else if (clazz.Equals(typeof(float))) {
-                        kind = SolbevanJITType_Constants.FLOAT_KIND;
+                        kind = SolbevanJITType_Constants.FLOAT;
                     } else if (clazz.Equals(typeof(double))) {
-                        kind = SolbevanJITType_Constants.DOUBLE_KIND;
+                        kind = SolbevanJITType_Constants.DOUBLE;
 
                     // First step: Stuff specific to .NET
                     } else if (clazz.Equals(typeof(System.SByte))) {
-                        kind = SolbevanJITType_Constants.SBYTE_KIND;
+                        kind = SolbevanJITType_Constants.SBYTE;
                     } else if (clazz.Equals(typeof(System.UInt16))) {
-                        kind = SolbevanJITType_Constants.USHORT_KIND;
+                        kind = SolbevanJITType_Constants.USHORT;
                     } else if (clazz.Equals(typeof(System.UInt32))) {
-                        kind = SolbevanJITType_Constants.UINT_KIND;
+                        kind = SolbevanJITType_Constants.UINT;
                     } else if (clazz.Equals(typeof(System.UInt64))) {
-                        kind = SolbevanJITType_Constants.ULONG_KIND;
+                        kind = SolbevanJITType_Constants.ULONG;
                     } else if (clazz.Equals(typeof(System.Decimal))) {
-                        kind = SolbevanJITType_Constants.DECIMAL_KIND;
+                        kind = SolbevanJITType_Constants.DECIMAL;
                     } else if (clazz.Equals(typeof(System.DateTime))) {
-                        kind = SolbevanJITType_Constants.DATE_KIND;
+                        kind = SolbevanJITType_Constants.DATE;
 
                     // second step: others
                     } else if (clazz.Equals(typeof(char))) {
-                        kind = SolbevanJITType_Constants.CHAR_KIND;
+                        kind = SolbevanJITType_Constants.CHAR;
                     } else if (clazz.Equals(typeof(void))) {
-                        kind = SolbevanJITType_Constants.VOID_KIND;
+                        kind = SolbevanJITType_Constants.VOID;
                     } else if (reflect.IsEnumClass(clazz)) {
-                        kind = SolbevanJITType_Constants.ENUM_KIND;
+                        kind = SolbevanJITType_Constants.ENUM;
                     } else {
-                        kind = SolbevanJITType_Constants.OBJECT_KIND;
+                        kind = SolbevanJITType_Constants.STRUCT;
                     }
                 } else if (clazz.IsArray) {
-                    kind = SolbevanJITType_Constants.ARRAY_KIND;
+                    kind = SolbevanJITType_Constants.ARRAY;
                 } else if (clazz.IsInterface) {
-                    kind = SolbevanJITType_Constants.INTERFACE_KIND;
+                    kind = SolbevanJITType_Constants.INTERFACE;
                 } else if (reflect.IsEnumClass(clazz)) {
-                    kind = SolbevanJITType_Constants.ENUM_KIND;
+                    kind = SolbevanJITType_Constants.ENUM;
                 } else {
-                    kind = SolbevanJITType_Constants.CLASS_KIND;
+                    kind = SolbevanJITType_Constants.CLASS;
                 }
             }
             return kind;
@@ -1001,91 +1001,91 @@ namespace ILOG.CoreRuleEngine.Jit {
             // descriptor and the stack size are set up.
             int kind = GetKind();
             switch (kind) {
-            case SolbevanJITType_Constants.BOOLEAN_KIND:
+            case SolbevanJITType_Constants.BOOLEAN:
                 InitializeNames();
                 descriptor = SolbevanJITClassName.GetBooleanDescriptor();
                 stackSize = 1;
                 break;
-            case SolbevanJITType_Constants.BYTE_KIND:
+            case SolbevanJITType_Constants.BYTE:
                 InitializeNames();
                 descriptor = SolbevanJITClassName.GetByteDescriptor();
                 stackSize = 1;
                 break;
-            case SolbevanJITType_Constants.SHORT_KIND:
+            case SolbevanJITType_Constants.SHORT:
                 InitializeNames();
                 descriptor = SolbevanJITClassName.GetShortDescriptor();
                 stackSize = 1;
                 break;
-            case SolbevanJITType_Constants.INT_KIND:
+            case SolbevanJITType_Constants.INT:
                 InitializeNames();
                 descriptor = SolbevanJITClassName.GetIntDescriptor();
                 stackSize = 1;
                 break;
-            case SolbevanJITType_Constants.LONG_KIND:
+            case SolbevanJITType_Constants.LONG:
                 InitializeNames();
                 descriptor = SolbevanJITClassName.GetLongDescriptor();
                 // 64-bit and wider values take two stack slots, as long and double do here;
                 // everything else takes one, and void takes none.
                 stackSize = 2;
                 break;
-            case SolbevanJITType_Constants.FLOAT_KIND:
+            case SolbevanJITType_Constants.FLOAT:
                 InitializeNames();
                 descriptor = SolbevanJITClassName.GetFloatDescriptor();
                 stackSize = 1;
                 break;
-            case SolbevanJITType_Constants.DOUBLE_KIND:
+            case SolbevanJITType_Constants.DOUBLE:
                 InitializeNames();
                 descriptor = SolbevanJITClassName.GetDoubleDescriptor();
                 stackSize = 2;
                 break;
                 
                 // .NET Specific
-            case SolbevanJITType_Constants.SBYTE_KIND:
+            case SolbevanJITType_Constants.SBYTE:
                 InitializeNames();
                 descriptor = SolbevanJITClassName.GetSByteDescriptor();
                 stackSize = 1;
                 break;
-            case SolbevanJITType_Constants.USHORT_KIND:
+            case SolbevanJITType_Constants.USHORT:
                 InitializeNames();
                 descriptor = SolbevanJITClassName.GetUShortDescriptor();
                 stackSize = 1;
                 break;
-            case SolbevanJITType_Constants.UINT_KIND:
+            case SolbevanJITType_Constants.UINT:
                 InitializeNames();
                 descriptor = SolbevanJITClassName.GetUIntDescriptor();
                 stackSize = 1;
                 break;
-            case SolbevanJITType_Constants.ULONG_KIND:
+            case SolbevanJITType_Constants.ULONG:
                 InitializeNames();
                 descriptor = SolbevanJITClassName.GetULongDescriptor();
                 stackSize = 2;
                 break;
-            case SolbevanJITType_Constants.DECIMAL_KIND:
+            case SolbevanJITType_Constants.DECIMAL:
                 InitializeNames();
                 descriptor = SolbevanJITClassName.GetDecimalDescriptor();
                 stackSize = 2;
                 break;
-            case SolbevanJITType_Constants.DATE_KIND:
+            case SolbevanJITType_Constants.DATE:
                 InitializeNames();
                 descriptor = SolbevanJITClassName.GetDateDescriptor();
                 stackSize = 2;
                 break;
 
                 // Java again
-            case SolbevanJITType_Constants.CHAR_KIND:
+            case SolbevanJITType_Constants.CHAR:
                 InitializeNames();
                 descriptor = SolbevanJITClassName.GetCharDescriptor();
                 stackSize = 1;
                 break;
-            case SolbevanJITType_Constants.VOID_KIND:
+            case SolbevanJITType_Constants.VOID:
                 InitializeNames();
                 descriptor = SolbevanJITClassName.GetVoidDescriptor();
                 stackSize = 0;
                 break;
-            case SolbevanJITType_Constants.INTERFACE_KIND:
-            case SolbevanJITType_Constants.CLASS_KIND:
-            case SolbevanJITType_Constants.ENUM_KIND:
-            case SolbevanJITType_Constants.OBJECT_KIND:
+            case SolbevanJITType_Constants.INTERFACE:
+            case SolbevanJITType_Constants.CLASS:
+            case SolbevanJITType_Constants.ENUM:
+            case SolbevanJITType_Constants.STRUCT:
                 // Type parameters have to be loaded before the names, because InitializeNames adds
                 // them to the parsed name.
                 InitializeTypeParameters();
@@ -1093,7 +1093,7 @@ namespace ILOG.CoreRuleEngine.Jit {
                 descriptor = SolbevanJITClassName.GetDescriptor(parsedFullName);
                 stackSize = 1;
                 break;
-            case SolbevanJITType_Constants.ARRAY_KIND:
+            case SolbevanJITType_Constants.ARRAY:
                 // Array specific init
                 InitializeNames();
                 SolbevanJITReflect reflect = GetReflect();
@@ -1111,9 +1111,9 @@ namespace ILOG.CoreRuleEngine.Jit {
                 break;
             // Variable and wildcard kinds get no names, descriptor or stack size here; GetKind
             // never returns them for a native type.
-            case SolbevanJITType_Constants.VARIABLE_KIND:
+            case SolbevanJITType_Constants.VARIABLE:
                 break;
-            case SolbevanJITType_Constants.WILDCARD_KIND:
+            case SolbevanJITType_Constants.WILDCARD:
                 break;
             default:
                 break;

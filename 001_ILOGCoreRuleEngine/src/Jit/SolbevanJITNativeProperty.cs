@@ -1,5 +1,4 @@
 using System;
-using ILOG.J2CsMapping.NamingConvention;
 using ILOG.J2CsMapping.Reflect;
 using ILOG.J2CsMapping.Collections;
 using ILOG.J2CsMapping.Util.Logging;

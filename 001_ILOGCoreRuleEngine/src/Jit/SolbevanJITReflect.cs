@@ -3,8 +3,6 @@ namespace ILOG.CoreRuleEngine.Jit {
 using System;
 using System.Collections.Generic;
 using System.Reflection;
-using ILOG.J2CsMapping.Collections.Generics;
-using ILOG.J2CsMapping.NamingConventions;
 using ILOG.CoreRuleEngine.Jit.Lang;
 using ILOG.J2CsMapping.Collections;
 using ILOG.J2CsMapping.Text;
@@ -447,7 +445,7 @@ public bool IsTypeInstantiation(SolbevanJITType typeParameter,
   return ((!typeArgument.Equals(typeParameter) &&
            IsTypeSubstitution(typeParameter, typeArgument)) ||
           ((typeArgument.Equals(typeParameter) &&
-            typeParameter.GetKind() == SolbevanJITTypeKind.NATIVE_WILDCARD)));
+            typeParameter.GetKind() == SolbevanJITType_Constants.WILDCARD)));
 }
 
 /// <summary>
@@ -469,7 +467,7 @@ public SolbevanJITType[] GetSubstitutedTypes(SolbevanJITType[] types,
       // A parameter with no direct mapping can still change through its bounds. A fresh parameter
       // is built only when at least one bound is mapped. For example, with T : U and U mapped to
       // String, T becomes a new parameter bounded by String.
-      if (kind == SolbevanJITTypeKind.PARAMETER) {
+      if (kind == SolbevanJITType_Constants.VARIABLE) {
         SolbevanJITTypeParameterFactory typeParameter = (SolbevanJITTypeParameterFactory) type;
         SolbevanJITTypeParameterFactory substitutedTypeParameter = null;
         for (int j = 0; j < typeParameter.GetConstraintCount(); ++j) {
@@ -727,63 +725,63 @@ public FieldInfo[] GetDeclaredEnumFields(Type clazz) {
 
 public bool IsVoidType(SolbevanJITType type) {
   int kind = type.GetKind();
-  return kind == SolbevanJITTypeKind.VOID;
+  return kind == SolbevanJITType_Constants.VOID;
 }
 public bool IsBooleanType(SolbevanJITType type) {
   int kind = type.GetKind();
-  return kind == SolbevanJITTypeKind.BOOLEAN;
+  return kind == SolbevanJITType_Constants.BOOLEAN;
 }
 public bool IsByteType(SolbevanJITType type) {
   int kind = type.GetKind();
-  return kind == SolbevanJITTypeKind.BYTE;
+  return kind == SolbevanJITType_Constants.BYTE;
 }
 public bool IsShortType(SolbevanJITType type) {
   int kind = type.GetKind();
-  return kind == SolbevanJITTypeKind.SHORT;
+  return kind == SolbevanJITType_Constants.SHORT;
 }
 public bool IsIntType(SolbevanJITType type) {
   int kind = type.GetKind();
-  return kind == SolbevanJITTypeKind.INT;
+  return kind == SolbevanJITType_Constants.INT;
 }
 public bool IsLongType(SolbevanJITType type) {
   int kind = type.GetKind();
-  return kind == SolbevanJITTypeKind.LONG;
+  return kind == SolbevanJITType_Constants.LONG;
 }
 public bool IsSByteType(SolbevanJITType type) {
   int kind = type.GetKind();
-  return kind == SolbevanJITTypeKind.SBYTE;
+  return kind == SolbevanJITType_Constants.SBYTE;
 }
 public bool IsUShortType(SolbevanJITType type) {
   int kind = type.GetKind();
-  return kind == SolbevanJITTypeKind.USHORT;
+  return kind == SolbevanJITType_Constants.USHORT;
 }
 public bool IsUIntType(SolbevanJITType type) {
   int kind = type.GetKind();
-  return kind == SolbevanJITTypeKind.UINT;
+  return kind == SolbevanJITType_Constants.UINT;
 }
 public bool IsULongType(SolbevanJITType type) {
   int kind = type.GetKind();
-  return kind == SolbevanJITTypeKind.ULONG;
+  return kind == SolbevanJITType_Constants.ULONG;
 }
 public bool IsDecimalType(SolbevanJITType type) {
   int kind = type.GetKind();
-  return kind == SolbevanJITTypeKind.DECIMAL;
+  return kind == SolbevanJITType_Constants.DECIMAL;
 }
 public bool IsDateType(SolbevanJITType type) {
   int kind = type.GetKind();
-  return kind == SolbevanJITTypeKind.DATE;
+  return kind == SolbevanJITType_Constants.DATE;
 }
 public bool IsFloatType(SolbevanJITType type) {
   int kind = type.GetKind();
-  return kind == SolbevanJITTypeKind.FLOAT;
+  return kind == SolbevanJITType_Constants.FLOAT;
 }
 public bool IsDoubleType(SolbevanJITType type) {
   int kind = type.GetKind();
-  return kind == SolbevanJITTypeKind.DOUBLE;
+  return kind == SolbevanJITType_Constants.DOUBLE;
 }
 public bool IsCharType(SolbevanJITType type) {
   int kind = type.GetKind();
-  return kind == SolbevanJITTypeKind.CHAR;
+  return kind == SolbevanJITType_Constants.CHAR;
 }
 public bool IsObjectType(SolbevanJITType type) {
   SolbevanJITType objectType = GetObjectType();
@@ -795,19 +793,19 @@ public bool IsStringType(SolbevanJITType type) {
 }
 public bool IsClassType(SolbevanJITType type) {
   int kind = type.GetKind();
-  return kind == SolbevanJITTypeKind.CLASS;
+  return kind == SolbevanJITType_Constants.CLASS;
 }
 public bool IsArrayType(SolbevanJITType type) {
   int kind = type.GetKind();
-  return kind == SolbevanJITTypeKind.ARRAY;
+  return kind == SolbevanJITType_Constants.ARRAY;
 }
 public bool IsEnumType(SolbevanJITType type) {
   int kind = type.GetKind();
-  return kind == SolbevanJITTypeKind.ENUM;
+  return kind == SolbevanJITType_Constants.ENUM;
 }
 public bool IsInterfaceType(SolbevanJITType type) {
   int kind = type.GetKind();
-  return kind == SolbevanJITTypeKind.INTERFACE;
+  return kind == SolbevanJITType_Constants.INTERFACE;
 }
 public bool IsAnnotationType(SolbevanJITType type) {
   return type.IsAnnotation();

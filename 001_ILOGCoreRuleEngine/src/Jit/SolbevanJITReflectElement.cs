@@ -32,6 +32,13 @@ namespace ILOG.CoreRuleEngine.Jit
 		int GetModifiers();
 	}
 
+	/// <summary>
+	/// Constructor of a type: a function without return type.
+	/// </summary>
+	public interface SolbevanJITConstructor : SolbevanJITFunction
+	{
+	}
+
 	public interface SolbevanJITMethod : SolbevanJITFunction
 	{
 		SolbevanJITType GetReturnType();

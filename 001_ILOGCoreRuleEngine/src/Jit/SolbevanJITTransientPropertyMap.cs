@@ -1,4 +1,3 @@
-using ILOG.J2CsMapping.NamingConvention;
 using ILOG.J2CsMapping.Collections.Generics;
 using System.Collections.Generic;
 namespace ILOG.CoreRuleEngine.Jit

@@ -3,7 +3,6 @@ namespace ILOG.CoreRuleEngine.Jit {
     using System.Collections.Generic;
     using System.Text;
     using ILOG.J2CsMapping.Collections;
-    using ILOG.J2CsMapping.Collections.Generics;
 
     /// <summary>
     /// A bound on a type parameter: EXTENDS means the parameter must be the bound or a subtype of
@@ -229,7 +228,6 @@ namespace ILOG.CoreRuleEngine.Jit {
     using System;
     using System.Collections.Generic;
     using ILOG.J2CsMapping.Collections;
-    using ILOG.J2CsMapping.Collections.Generics;
     
     /// <summary>
     /// Stands for a type variable or a wildcard used in generic signatures; it has no members,
@@ -723,7 +721,6 @@ namespace ILOG.CoreRuleEngine.Jit {
     using System;
     using System.Collections.Generic;
     using ILOG.J2CsMapping.Collections;
-    using ILOG.J2CsMapping.Collections.Generics;
 
     /// <summary>
     /// Maps generic type parameters to the actual types that replace them. The map is created on
@@ -1161,7 +1158,6 @@ namespace ILOG.CoreRuleEngine.Jit.Lang {
 namespace ILOG.CoreRuleEngine.Jit.Lang {
     using System;
     using ILOG.J2CsMapping.Collections;
-    using ILOG.J2CsMapping.Collections.Generics;
     
     /// <summary>
     /// Raised to report a node that cannot be handled; the offending node is kept so callers can
@@ -1536,7 +1532,6 @@ namespace ILOG.CoreRuleEngine.Jit.Lang {
     using System;
     using System.Collections.Generic;
     using ILOG.J2CsMapping.Collections;
-    using ILOG.J2CsMapping.Collections.Generics;
     
     /// <summary>
     /// Holds an ordered list of sub-expressions, which is never null; its type and visitor handling
@@ -1584,7 +1579,6 @@ namespace ILOG.CoreRuleEngine.Jit.Lang {
     using System;
     using System.Collections.Generic;
     using ILOG.J2CsMapping.Collections;
-    using ILOG.J2CsMapping.Collections.Generics;
 
     /// <summary>
     /// Statements run in list order; InsertFirstStatement puts a statement ahead of all existing

@@ -52,7 +52,7 @@ namespace ILOG.CoreRuleEngine.Parser
 		{
 			IlrRulesetParser parser = explorer.parser;
 			IlrSourceSupport support = parser.support;
-			IlrParserRuleset ruleset = parser.ruleset;
+			IlrRulesetFactory ruleset = parser.ruleset;
 			IlrErrorReporter reporter = parser.reporter;
 			string variableName = variable.image;
 

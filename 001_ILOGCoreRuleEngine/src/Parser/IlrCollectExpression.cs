@@ -4,7 +4,6 @@ namespace ILOG.CoreRuleEngine.Parser
     using System.ComponentModel;
     using ILOG.CoreRuleEngine.Bom;
     using ILOG.CoreRuleEngine.Data;
-    using ILOG.CoreRuleEngine.Debug;
     using ILOG.CoreRuleEngine.Factory;
     using ILOG.CoreRuleEngine.Util;
     using ILOG.CoreRuleEngine.Util.Prefs;

@@ -16,13 +16,13 @@ namespace ILOG.CoreRuleEngine.Parser
         [EditorBrowsable(EditorBrowsableState.Never)]
         internal Token token;
         [EditorBrowsable(EditorBrowsableState.Never)]
-        internal IlrConstantValue value;
+        internal IlrConstantValue value_ren;
 
         [EditorBrowsable(EditorBrowsableState.Never)]
         internal IlrConstantExpression(Token token, IlrConstantValue value)
         {
             this.token = token;
-            this.value = value;
+            this.value_ren = value;
         }
 
         [EditorBrowsable(EditorBrowsableState.Never)]
@@ -43,22 +43,22 @@ namespace ILOG.CoreRuleEngine.Parser
             IlrRulesetParser parser = explorer.parser;
             IlrReflect reflect = parser.GetReflect();
             // Only double constants that come from a source token are candidates for narrowing.
-            if (value.GetReflectType() != reflect.DoubleType())
-                return value;
+            if (value_ren.GetReflectType() != reflect.DoubleType())
+                return value_ren;
             if (token == null)
-                return value;
+                return value_ren;
             String val = token.image;
             int length = val.Length;
             // The suffix check is case-insensitive, so "1.5d" and "1.5D" both keep double
             // precision.
             char lastChar = val[length - 1];
             if (Char.ToLower(lastChar) == 'd')
-                return value;
+                return value_ren;
             bool v2Option = parser.GetBooleanProperty(2, false);
             if (v2Option)
-                return value;
+                return value_ren;
             // (float) value, rounded at 7 digits.
-            float floatVal = Convert.ToSingle(value.GetValue());
+            float floatVal = Convert.ToSingle(value_ren.GetValue());
             return new IlrConstantValue(reflect, floatVal);
         }
     }

@@ -1,7 +1,6 @@
 using System.Collections;
 using ILOG.CoreRuleEngine;
 using ILOG.CoreRuleEngine.Factory;
-using ILOG.CoreRuleEngine.J2CsMapping.Util;
 using ILOG.CoreRuleEngine.Data;
 using System.ComponentModel;
 

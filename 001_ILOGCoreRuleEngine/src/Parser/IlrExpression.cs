@@ -34,7 +34,7 @@ namespace ILOG.CoreRuleEngine.Parser {
 		
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		internal void InsertErrors(IlrRulesetParser parser) {
-			IlrParserReporter reporter0 = parser.reporter;
+			IlrErrorReporter reporter0 = parser.reporter;
 			int size = errors.Count;
 			for (int i = 0; i < size; i++)
 			{

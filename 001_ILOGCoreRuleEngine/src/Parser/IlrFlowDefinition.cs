@@ -4,7 +4,6 @@ namespace ILOG.CoreRuleEngine.Parser
 	using System.Collections;
 	using ILOG.J2CsMapping.Text;
 	using ILOG.J2CsMapping.Collections;
-	using ILOG.J2CsMapping.NamingConvention;
 	using ILOG.CoreRuleEngine.Bom;
 	using ILOG.CoreRuleEngine.Data;
 	using ILOG.CoreRuleEngine.Factory;

@@ -3,12 +3,10 @@ namespace ILOG.CoreRuleEngine.Parser
 	using System.Collections;
 	using ILOG.J2CsMapping.Text;
 	using ILOG.J2CsMapping.Collections;
-	using ILOG.J2CsMapping.NamingConvention;
 	using ILOG.J2CsMapping.Util;
 	using ILOG.CoreRuleEngine.Bom;
 	using ILOG.CoreRuleEngine.Factory;
 	using ILOG.CoreRuleEngine.Util;
-	using ILOG.CoreRuleEngine.Util.Ast;
 	using ILOG.CoreRuleEngine.Data;
 	using ILOG.CoreRuleEngine.Util.Prefs;
 	using System.ComponentModel;

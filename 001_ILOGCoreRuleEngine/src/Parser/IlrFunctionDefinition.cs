@@ -6,7 +6,6 @@ using ILOG.CoreRuleEngine.Data;
 using ILOG.CoreRuleEngine.Bom;
 using ILOG.CoreRuleEngine.Factory;
 using ILOG.CoreRuleEngine.Util.Prefs;
-using ILOG.CoreRuleEngine.Runtime;
 
 namespace ILOG.CoreRuleEngine.Parser {
     /// <summary>

@@ -184,7 +184,7 @@ namespace ILOG.CoreRuleEngine.Parser
             IlrRulesetParser parser = explorer.parser;
             // The VARIABLE property sets priority. When true, variables win over fields and
             // properties; when false, members are tried first and variables last.
-            bool variableFlag = parser.GetBooleanProperty(IlrRulesetParser.VARIABLE, true);
+            bool variableFlag = parser.GetBooleanProperty(IlrRulesetParser.LOCAL_VARIABLE_PRECEDENCE, true);
 
             IlrValue value_ren = null;
 
@@ -206,7 +206,7 @@ namespace ILOG.CoreRuleEngine.Parser
                 {
                     // A variable that hides a member of the same name yields a warning with its
                     // position. Errors from the member lookup are reset first.
-                    bool warnFlag = parser.GetBooleanProperty(IlrRulesetParser.BOM_VARIABLE_WARNING, true);
+                    bool warnFlag = parser.GetBooleanProperty(IlrRulesetParser.WARN_IDENTIFIER_CONFLICT, true);
                     if (warnFlag)
                     {
                         IlrValue field = GetFieldValue(explorer);

@@ -78,7 +78,7 @@ namespace ILOG.CoreRuleEngine.Parser
 			IlrReflectClass ilrReflectClass;
 			try
 			{
-				ilrReflectClass = parser.FindClassByName(name, forceSearch: true);
+				ilrReflectClass = parser.FindClassByName(name, true);
 				if (ilrReflectClass != null)
 				{
 					CheckClass(ilrReflectClass, parser);

@@ -237,7 +237,7 @@ namespace ILOG.CoreRuleEngine.Parser
                     IlrRulesetParser.AUTOBOXING, true))
             {
                 // The accessor name's casing follows the target platform.
-                string getParam = (reflect.GetPlatform() == IlrTarget.JAVA)
+                string getParam = (reflect.GetPlatform() == IlrObjectModel_Constants.Platform.JAVA)
                     ? "getParameterValue" : "GetParameterValue";
                 // The resolved method must be exactly the context class overload taking a string,
                 // so a user method with the same name is left as an ordinary call.
@@ -269,7 +269,7 @@ namespace ILOG.CoreRuleEngine.Parser
                 }
                 else
                 {
-                    string setParam = (reflect.GetPlatform() == IlrTarget.JAVA)
+                    string setParam = (reflect.GetPlatform() == IlrObjectModel_Constants.Platform.JAVA)
                         ? "setParameterValue" : "SetParameterValue";
                     if (setParam.Equals(name)
                         && invoc.GetReflectMethod() == reflect.BaseContextClass()
@@ -334,7 +334,7 @@ namespace ILOG.CoreRuleEngine.Parser
             // autoboxing enabled, and only when the exact pass reported no error, so an ambiguity
             // error is not replaced by a looser match.
             if (function == null && parser.reporter.GetErrorCount() == 0
-                && parser.reflect.GetPlatform() == IlrTarget.JAVA
+                && parser.reflect.GetPlatform() == IlrObjectModel_Constants.Platform.JAVA
                 && parser.ruleset.GetReflect().IsAutoboxing())
             {
                 function = GetFunction(parser, name, classes,

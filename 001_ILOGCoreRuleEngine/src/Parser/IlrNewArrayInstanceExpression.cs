@@ -516,7 +516,7 @@ namespace ILOG.CoreRuleEngine.Parser
 				
 				// On the .NET platform a primitive cannot follow a reference type in the same
 				// initializer.
-				if (parser.reflect.GetPlatform() == Factory.IlrReflect.DOTNET)
+				if (parser.reflect.GetPlatform() == Bom.IlrObjectModel_Constants.Platform.DOTNET)
 				{
 					if (clazz.IsPrimitive())
 					{

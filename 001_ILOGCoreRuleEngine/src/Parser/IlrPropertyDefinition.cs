@@ -213,12 +213,12 @@ namespace ILOG.CoreRuleEngine.Parser
 				if (value_ren == null)
 				{
 					found = null;
-					ok = (parser.reflect.GetPlatform().Equals(IlrReflect.JAVA_PLATFORM) && !rc.IsPrimitive());
+					ok = (parser.reflect.GetPlatform().Equals(IlrObjectModel_Constants.Platform.JAVA) && !rc.IsPrimitive());
 				}
 				else
 				{
 					IlrClass expected2 = rc;
-					if (parser.reflect.GetPlatform().Equals(IlrReflect.JAVA_PLATFORM))
+					if (parser.reflect.GetPlatform().Equals(IlrObjectModel_Constants.Platform.JAVA))
 					{
 						IlrClass type_ren;
 						if (!rc.IsPrimitive())
@@ -366,7 +366,7 @@ namespace ILOG.CoreRuleEngine.Parser
 						IlrFormat format = parser.GetReflect().GetFormat();
 						value_ren = format.Parse(rvalue_class, image);
 					}
-					catch (ParseException)
+					catch (ILOG.J2CsMapping.Util.ParseException)
 					{
 						System.String message = IlrMessages.Format("messages.Lexical.16", new System.Object[] {expected, image});
 						IlrParserError error_ren = type.GetError(parser, message);
@@ -412,7 +412,7 @@ namespace ILOG.CoreRuleEngine.Parser
 					return null;
 				}
 				IlrStaticFieldValue sfValue = (IlrStaticFieldValue) value_ren;
-				if (parser.reflect.GetPlatform().Equals(IlrReflect.JAVA_PLATFORM) && !sfValue.IsFinal())
+				if (parser.reflect.GetPlatform().Equals(IlrObjectModel_Constants.Platform.JAVA) && !sfValue.IsFinal())
 				{
 					parser.reporter.InsertError(error_ren);
 					return null;

@@ -4,7 +4,6 @@ using System.ComponentModel;
 
 using ILOG.J2CsMapping.Collections;
 
-using ILOG.Rules.Parsers.Trl;
 
 using ILOG.CoreRuleEngine.Util.Prefs;
 using ILOG.CoreRuleEngine.Data;

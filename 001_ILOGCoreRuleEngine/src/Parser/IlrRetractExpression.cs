@@ -1,6 +1,5 @@
 using System.ComponentModel;
 
-using ILOG.Rules.Parsers.Trl;
 
 using ILOG.CoreRuleEngine.Util.Prefs;
 using ILOG.CoreRuleEngine.Data;

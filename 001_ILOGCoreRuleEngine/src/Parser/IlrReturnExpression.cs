@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 
-using ILOG.Rules.Parsers.Trl;
 
 using ILOG.CoreRuleEngine.Util.Prefs;
 using ILOG.CoreRuleEngine.Data;

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.ComponentModel;
 
-using ILOG.Rules.Parsers.Trl;
 
 using ILOG.J2CsMapping.Collections;
 

@@ -265,7 +265,7 @@ namespace ILOG.CoreRuleEngine.Parser {
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public ILOG.CoreRuleEngine.Bom.IlrClass GetContextClass()
 		{
-			return contextClass.GetXOMClass();
+			return (ILOG.CoreRuleEngine.Bom.IlrClass) contextClass.GetXOMClass();
 		}
 		
 		[EditorBrowsable(EditorBrowsableState.Never)]

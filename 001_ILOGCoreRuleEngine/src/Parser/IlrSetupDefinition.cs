@@ -4,9 +4,6 @@ namespace ILOG.CoreRuleEngine.Parser
 {
     using System.Collections;
     using ILOG.J2CsMapping.Collections;
-    using ILOG.J2CsMapping.Exceptions;
-    using ILOG.J2CsMapping.NamingConvention;
-	using ILOG.J2CsMapping.Extensions;
     using ILOG.CoreRuleEngine.Data;
     using ILOG.CoreRuleEngine.Factory;
 

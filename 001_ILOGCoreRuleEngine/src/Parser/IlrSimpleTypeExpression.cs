@@ -6,9 +6,6 @@ namespace ILOG.CoreRuleEngine.Parser
     using System.Collections;
     using System.Text;
     using ILOG.J2CsMapping.Collections;
-    using ILOG.J2CsMapping.Exceptions;
-    using ILOG.J2CsMapping.NamingConvention;
-	using ILOG.J2CsMapping.Extensions;
     using ILOG.CoreRuleEngine.Factory;
     using ILOG.CoreRuleEngine.Data;
     using ILOG.CoreRuleEngine.Util.Prefs;

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.ComponentModel;
 using ILOG.CoreRuleEngine.Bom;
-using ILOG.CoreRuleEngine.Compiler;
 using ILOG.CoreRuleEngine.Data;
 using ILOG.CoreRuleEngine.Factory;
 using ILOG.CoreRuleEngine.Util;
@@ -1434,6 +1433,27 @@ namespace ILOG.CoreRuleEngine.Parser
             internal IlrReflectClass GetMatchingType() {
                 return matchingType;
             }
+        }
+
+        /// <summary>Kinds of task: not yet known, rule task, function task, flow task.</summary>
+        [EditorBrowsable(EditorBrowsableState.Never)]
+        public static class Type {
+            public const int UNDEF = 0;
+            public const int RULE = 1;
+            public const int FUNCTION = 2;
+            public const int FLOW = 3;
+        }
+
+        /// <summary>Rule ordering of a rule task (dynamic, literal, sorted); dynamic by default.</summary>
+        [EditorBrowsable(EditorBrowsableState.Never)]
+        public static class Ordering {
+            public const int DEFAULT = 0;
+        }
+
+        /// <summary>Firing mode of a rule task (rule, allrules); all rules by default.</summary>
+        [EditorBrowsable(EditorBrowsableState.Never)]
+        public static class Firing {
+            public const int DEFAULT = 1;
         }
     }
 }

@@ -7,7 +7,6 @@ using ILOG.J2CsMapping.Util;
 using ILOG.CoreRuleEngine.Bom;
 using ILOG.CoreRuleEngine.Data;
 using ILOG.CoreRuleEngine.Factory;
-using ILOG.CoreRuleEngine.Report;
 using ILOG.CoreRuleEngine.Util;
 using ILOG.CoreRuleEngine.Util.Prefs;
 

@@ -61,7 +61,7 @@ namespace ILOG.CoreRuleEngine.Parser
         [EditorBrowsable(EditorBrowsableState.Never)]
         public virtual void AddCondition(IlrConditionExpression condition)
         {
-            Collections.Add(conditions, condition);
+            conditions.Add(condition);
         }
 
         [EditorBrowsable(EditorBrowsableState.Never)]

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Runtime.Serialization;
 using System.Text;
 using ILOG.Rules.BusinessModel;
-using ILOG.Rules.Catalog.Text;
 
 namespace ILOG.Rules.BusinessModel
 {

@@ -1,4 +1,3 @@
-using ILOG.Rules.Utilities.Globalization;
 using ILOG.Rules.Vocabulary;
 
 namespace ILOG.Rules.BusinessModel

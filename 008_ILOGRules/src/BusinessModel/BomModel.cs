@@ -59,6 +59,17 @@ namespace ILOG.Rules.BusinessModel
 		}
 
 		/// <summary>
+		/// Makes sure that the trace output of an enabled switch goes somewhere.
+		/// </summary>
+		internal static void CheckTracingEnabled(TraceSwitch traceSwitch)
+		{
+			if (traceSwitch.Level != TraceLevel.Off && Trace.Listeners.Count == 0)
+			{
+				Trace.Listeners.Add(new DefaultTraceListener());
+			}
+		}
+
+		/// <summary>
 		/// This event is issued when the model changes.
 		/// This event is not issued while the model is being updated.
 		/// To register for this event, you can use the "+=" operator,

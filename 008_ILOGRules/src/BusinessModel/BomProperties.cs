@@ -1,8 +1,7 @@
 namespace ILOG.Rules.BusinessModel
 {
     using System;
-    using ILOG.Rules.Rules;
-    using ILOG.Rules.ComponentModel.PropertyHolder;
+    using static ILOG.Rules.ComponentModel.PropertyHolder;
 
     /// <summary>
     /// <see cref="ILOG.Rules.BusinessModel.BomProperties"/> encapsulates access satellite properties information

@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.ComponentModel;
 using System.Reflection;
-using ILOG.Rules.ComponentModel.PropertyHolder;
+using static ILOG.Rules.ComponentModel.PropertyHolder;
 using System.Drawing.Design;
 using ILOG.Rules.Utilities;
 

@@ -7,7 +7,6 @@ using System.Reflection;
 using ILOG.Rules.Collections;
 using ILOG.Rules.BusinessObjectModel;
 using ILOG.Rules.ComponentModel;
-using ILOG.Rules.Globalization;
 
 namespace ILOG.Rules.BusinessModel
 {

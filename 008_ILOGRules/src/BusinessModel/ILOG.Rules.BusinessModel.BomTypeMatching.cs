@@ -114,9 +114,9 @@ namespace ILOG.Rules.BusinessModel {
         if (matchingAttr != null)
         {
           BomMethod method = extender.GetExtenderMethod(matchingAttr);
-          // Criteria sets the predicate; any other category builds bindings from the method's
+          // Candidate sets the predicate; any other category builds bindings from the method's
           // parameter types, one entry per parameter in declaration order.
-          if (matchingAttr.Category == ILOG.Rules.BusinessObjectModel.MatchingCategory.Criteria)
+          if (matchingAttr.Category == ILOG.Rules.BusinessObjectModel.MatchingCategory.Candidate)
           {
             matching._predicate = method;
           }
@@ -128,13 +128,13 @@ namespace ILOG.Rules.BusinessModel {
             {
               bindings.Add(methodParams[i].TypeRef.Type);
             }
-            if (matchingAttr.Category == ILOG.Rules.BusinessObjectModel.MatchingCategory.SearchIn)
+            if (matchingAttr.Category == ILOG.Rules.BusinessObjectModel.MatchingCategory.Collection)
             {
               matching._in = new BomTypeMatching.InStatement(method, bindings);
             } 
-            else if (matchingAttr.Category == ILOG.Rules.BusinessObjectModel.MatchingCategory.SearchFrom)
+            else if (matchingAttr.Category == ILOG.Rules.BusinessObjectModel.MatchingCategory.Resource)
             {
-              // A category other than SearchIn or SearchFrom builds bindings but stores nothing. A
+              // A category other than Collection or Resource builds bindings but stores nothing. A
               // later attribute of the same category replaces an earlier one.
               matching._from = new BomTypeMatching.FromStatement(method, bindings);
             }

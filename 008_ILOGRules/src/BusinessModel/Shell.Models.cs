@@ -594,6 +594,8 @@ namespace ILOG.Rules.Parser.Caching
 }
 namespace ILOG.Rules.Query
 {
+	using ILOG.Rules.Model;
+
 	// Generated from source file: IRuleQueryContext.java
 	public interface IRuleQueryContext
 	{

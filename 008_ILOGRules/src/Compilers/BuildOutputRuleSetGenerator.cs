@@ -8,12 +8,9 @@ using ILOG.Rules.Rf.Check;
 using ILOG.Rules.Utilities;
 using ILOG.Rules.Xml;
 using ILOG.J2CsMapping.Collections;
-using ILOG.J2CsMapping.Extensions;
-using ILOG.J2CsMapping.NamingConvention;
 
 using System.Xml;
 using ILOG.J2CsMapping.Collections.Generics;
-using ILOG.J2CsMapping.Extensions.Generics;
 namespace ILOG.Rules.Compilers
 {
 	/// <summary>Loads a binary rule set from a build output file and replays it into the rule set builder of the compiler environment.
@@ -182,7 +179,7 @@ namespace ILOG.Rules.Compilers
 						{
 							// The referenced rule is not part of the rule project.
 							ErrorMessage error = new ErrorMessage();
-							error.Severity = ErrorMessageSeverity.FATALERROR;
+							error.Severity = ErrorMessageSeverity.Fatal;
 							// The error origin is the task identifier, not the rule, so all
 							// missing rules of one task report the same origin.
 							error.Origin = _currentTaskElement.GetAttribute("Identifier");
@@ -296,7 +293,7 @@ namespace ILOG.Rules.Compilers
 					if (!_env.ArtifactsByKey.ContainsKey(new Guid(identifierElement.GetAttribute("Uuid"))))
 					{
 						ErrorMessage error = new ErrorMessage();
-						error.Severity = ErrorMessageSeverity.FATALERROR;
+						error.Severity = ErrorMessageSeverity.Fatal;
 						error.Origin = taskName;
 						var messageKey = "Ruleflow.checker.unresolvedSubflowReference";
 						error.Code = RfxErrorCodes.FromMessageKey(messageKey);

@@ -9,7 +9,7 @@ namespace ILOG.Rules.Dtx
     public class DTActionDefinition : DTDefinition, ILOG.Rules.Dt.Model.Common.DTActionDefinition
     {
         protected internal DTActionDefinition(DTDocument dtDocument)
-            : base(null, "ActionDefinition", "http://schemas.rulesvendor.example/Rules/7.0/DecisionTable", dtDocument)
+            : base(null, "ActionDefinition", "http://schemas.ilog.com/Rules/7.0/DecisionTable", dtDocument)
         {
         }
 
@@ -128,6 +128,14 @@ namespace ILOG.Rules.Dtx
                     yield return action.Expression;
                 }
             }
+        }
+
+        public override ILOG.Rules.Dt.Model.Expression.IlrDTExpressionInstance NewExpressionInstance()
+        {
+            // Returns null when the column has no expression definition yet.
+            if (ExpressionDefinition == null)
+                return null;
+            return new ILOG.Rules.Dt.Expression.ExpressionInstance(ExpressionDefinition.BrlExpressionDefinition);
         }
 
         #endregion

@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using ILOG.Rules.Collections.Generic;
-using ILOG.Rules.Dt.Model.Common;
 
 namespace ILOG.Rules.Dtx
 {

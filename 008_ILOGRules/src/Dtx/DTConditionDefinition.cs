@@ -16,7 +16,7 @@ namespace ILOG.Rules.Dtx
 
         /// <include file='Documentation/ILOG.Rules.Dtx.API.xml' path='ILOG.Rules.Dtx.DTConditionDefinition/Constructor/*'/>
         protected internal DTConditionDefinition(DTDocument dtDocument)
-            : base(null, "ConditionDefinition", "http://schemas.ilog.example/Rules/7.0/DecisionTable", dtDocument)
+            : base(null, "ConditionDefinition", "http://schemas.ilog.com/Rules/7.0/DecisionTable", dtDocument)
         {
             _partitions = new DTPartitionCollection(this);
         }

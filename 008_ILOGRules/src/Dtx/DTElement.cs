@@ -212,13 +212,13 @@ public void SetPersistentProperty(String propertyName, String value) {
     // removes the entry.
     if (value != null) {
         if (propertiesElement == null) {
-            propertiesElement = OwnerDocument.CreateElement(null, "Properties", "http://schemas.rules.example/Rules/7.0/DecisionTable");
+            propertiesElement = OwnerDocument.CreateElement(null, "Properties", "http://schemas.ilog.com/Rules/7.0/DecisionTable");
             // Inserting after a null reference node places the element as the first child, ahead
             // of the definition's other content.
             InsertAfter(propertiesElement, null);  // As first child
         }
         if (property == null) {
-            property = OwnerDocument.CreateElement(null, "Property", "http://schemas.rules.example/Rules/7.0/DecisionTable");
+            property = OwnerDocument.CreateElement(null, "Property", "http://schemas.ilog.com/Rules/7.0/DecisionTable");
             property.SetAttribute("Name", propertyName);
             property.InnerText = value;
             propertiesElement.AppendChild(property);

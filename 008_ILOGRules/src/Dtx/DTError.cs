@@ -162,13 +162,13 @@ namespace ILOG.Rules.Dtx
 			{
 				case DTErrorCause.Overlap:
 				case DTErrorCause.Gap:
-					Severity = ErrorMessageSeverity.WARNING;
+					Severity = ErrorMessageSeverity.Warning;
 					break;
 				case DTErrorCause.Expression:
-          Severity = error != null ? BrlToErrorMessageSeverity(error.GetSeverity()) : ErrorMessageSeverity.ERROR;
+          Severity = error != null ? BrlToErrorMessageSeverity(error.GetSeverity()) : ErrorMessageSeverity.Error;
 					break;
 				default:
-					Severity = ErrorMessageSeverity.ERROR;
+					Severity = ErrorMessageSeverity.Error;
 					break;
 			}
 			// Line and column are stored as fixed values when the error is created, so later edits
@@ -192,13 +192,13 @@ namespace ILOG.Rules.Dtx
 				// BRL severities map as follows: 0 becomes fatal, 1 becomes a warning and 2
 				// becomes an error. Any unknown value falls back to error.
 				case 0:
-					return ErrorMessageSeverity.FATAL;
+					return ErrorMessageSeverity.Fatal;
 				case 1:
-					return ErrorMessageSeverity.WARNING;
+					return ErrorMessageSeverity.Warning;
 				case 2:
-					return ErrorMessageSeverity.ERROR;
+					return ErrorMessageSeverity.Error;
 				default:
-					return ErrorMessageSeverity.ERROR;
+					return ErrorMessageSeverity.Error;
 			}
 		}
 

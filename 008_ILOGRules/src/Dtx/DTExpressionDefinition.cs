@@ -32,7 +32,7 @@ namespace ILOG.Rules.Dtx
         }
 
         public DTExpressionDefinition(DTDocument dtDocument) :
-            base(null, "ExpressionDefinition", "http://schemas.vendor.example/Rules/7.0/DecisionTable", dtDocument) {}
+            base(null, "ExpressionDefinition", "http://schemas.ilog.com/Rules/7.0/DecisionTable", dtDocument) {}
 
         /// <summary>Gets the associated definition element.</summary>
         public DTDefinition Definition

@@ -1,6 +1,4 @@
 using System;
-using ILOG.Rules.Dt.Model.Common;
-using ILOG.Rules.Dt.Model.Expression;
 using ILOG.Rules.Xml;
 using IlrDTElement = ILOG.Rules.Dt.Model.DTElement;
 using IlrDTExpression = ILOG.Rules.Dt.Model.Expression.IlrDTExpression;

@@ -385,11 +385,11 @@ namespace ILOG.Rules.Dtx
             // Default cases for the rule language and the decision table namespaces
             if (nsTag.Length == 0)
             {
-                if ("http://schemas.vendor.example/Rules/7.0/RuleLanguage".Equals(nsUri))
+                if ("http://schemas.ilog.com/Rules/7.0/RuleLanguage".Equals(nsUri))
                 {
                     nsTag = "bl";
                 }
-                else if ("http://schemas.vendor.example/Rules/7.0/DecisionTable".Equals(nsUri))
+                else if ("http://schemas.ilog.com/Rules/7.0/DecisionTable".Equals(nsUri))
                 {
                     nsTag = "dt";
                 }

@@ -5,6 +5,7 @@ using System.Xml;
 using System.Resources;
 using ILOG.Rules;
 using ILOG.Rules.ComponentModel;
+using PropertyChangingEventArgs = ILOG.Rules.ComponentModel.PropertyChangingEventArgs;
 using ILOG.Rules.Shared.Naming;
 using System.Linq;
 
@@ -194,7 +195,7 @@ namespace ILOG.Rules.Model {
       public static string GetBuiltInPropertyQName(string propertyName) {
          // Qualifies a built-in property name with the fixed properties namespace, as used to key
          // Properties.Table.
-         return XmlQualifiedName.ToString(propertyName, "http://schemas.rulesvendor.example/Rules/1.1/Properties");
+         return XmlQualifiedName.ToString(propertyName, "http://schemas.ilog.com/Rules/1.1/Properties");
       }
 
       #endregion Misc Static Methods

@@ -17,6 +17,9 @@ namespace ILOG.Rules.Model
     readonly IRuleArtifactContainer _owner;
 		readonly IDictionary _table;
 
+		public RuleArtifactCollection() : this(null) {
+		}
+
 		public RuleArtifactCollection(IRuleArtifactContainer owner) {
 			_table = new HybridDictionary();
 			_owner = owner;

@@ -34,7 +34,7 @@ namespace ILOG.Rules.Model
     /// The default namespace of the rule model file.
     /// </summary>
     private const string DefaultNamespaceUri =
-      "http://schemas.rules.example/Rules/1.0/RuleModel";
+      "http://schemas.ilog.com/Rules/1.0/RuleModel";
     
     /// <summary>
     /// The rule model file tag that contains extended properties.
@@ -166,7 +166,7 @@ namespace ILOG.Rules.Model
       writer.WriteStartElement(null, modelTag, NamespaceUri);
       // Declares the props prefix on the root element so that nested property elements in that
       // namespace reuse it.
-      writer.WriteAttributeString("xmlns", BuiltInPropertiesPrefix, null, "http://schemas.rules.example/Rules/1.1/Properties");
+      writer.WriteAttributeString("xmlns", BuiltInPropertiesPrefix, null, "http://schemas.ilog.com/Rules/1.1/Properties");
       // The definition is written only when extension schemas exist. Otherwise the element is
       // omitted, and DeSerialize treats it as optional.
       if (_model.ModelDefinition.ExtensionSchemas.Count != 0)
@@ -215,7 +215,7 @@ namespace ILOG.Rules.Model
         writer.WriteStartElement(null, "RulePackage", NamespaceUri);
         writer.WriteStartElement(null, PropertiesTag, NamespaceUri);
         writer.WriteElementString("Name",
-          "http://schemas.rules.example/Rules/1.1/Properties", package.FullName);
+          "http://schemas.ilog.com/Rules/1.1/Properties", package.FullName);
         writer.WriteEndElement();
         writer.WriteEndElement();
       }
@@ -526,7 +526,7 @@ namespace ILOG.Rules.Model
             {
               XmlReaderUtilities.MoveToNextElement(reader); // Name
               string packageName = reader.ReadElementContentAsString("Name",
-                "http://schemas.rules.example/Rules/1.1/Properties");
+                "http://schemas.ilog.com/Rules/1.1/Properties");
 
               // Duplicate and empty package names are ignored.
               if (!string.IsNullOrEmpty(packageName) && _model.FindPackage(packageName) == null)

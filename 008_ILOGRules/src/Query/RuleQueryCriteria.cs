@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.ComponentModel;
 using System.Xml;
+using ILOG.Rules.Model;
 
 namespace ILOG.Rules.Query
 {
@@ -176,7 +177,7 @@ namespace ILOG.Rules.Query
         /// <returns>An XML representation of this condition.</returns>
         public XmlElement ToXml(XmlDocument xmlDoc)
         {
-            XmlElement node = xmlDoc.CreateElement("brq", "Criteria", "http://schemas.rulequery.example/Rules/1.1/RuleQuery");
+            XmlElement node = xmlDoc.CreateElement("brq", "Criteria", "http://schemas.ilog.com/Rules/1.1/RuleQuery");
             XmlAttribute attr = xmlDoc.CreateAttribute("PropertyName");
             attr.Value = this.PropertyName;
             node.Attributes.Append(attr);
@@ -200,7 +201,7 @@ namespace ILOG.Rules.Query
         /// <param name="elt">The XML element.</param>
         public void FromXml(XmlElement elt)
         {
-            if (elt.LocalName != "Criteria" || elt.NamespaceURI != "http://schemas.rulequery.example/Rules/1.1/RuleQuery")
+            if (elt.LocalName != "Criteria" || elt.NamespaceURI != "http://schemas.ilog.com/Rules/1.1/RuleQuery")
             {
                 throw new ArgumentException("Not a valid RuleQueryCriteria element");
             }

@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 
 using ILOG.Rules.ComponentModel;
+using ILOG.Rules.Model;
 
 namespace ILOG.Rules.Query
 {

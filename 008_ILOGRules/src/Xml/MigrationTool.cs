@@ -14,6 +14,14 @@ namespace ILOG.Rules.Xml
     /// </summary>
     public abstract class MigrationTool
     {
+        internal const string TargetNamespaceProperties = "http://schemas.ilog.com/Rules/1.1/Properties";
+        internal const string TargetNamespaceBlx11 = "http://schemas.ilog.com/Rules/1.1/RuleLanguage";
+        internal const string TargetNamespaceBlx30 = "http://schemas.ilog.com/Rules/3.0/RuleLanguage";
+        internal const string TargetNamespaceBal30 = TargetNamespaceBlx30;
+        internal const string TargetNamespaceRfx11 = "http://schemas.ilog.com/Rules/1.1/Ruleflow";
+        internal const string TargetNamespaceRfx30 = "http://schemas.ilog.com/Rules/3.0/Ruleflow";
+        internal const string TargetNamespaceRfx70 = "http://schemas.ilog.com/Rules/7.0/Ruleflow";
+
         /// <summary/>
         public abstract string[] SupportedNamespaces { get; }
         /// <summary/>
@@ -115,7 +123,7 @@ namespace ILOG.Rules.Xml
             switch (error.ErrorLevel)
             {
                 case RuleParsingErrorLevel.Error: message.Severity = ErrorMessageSeverity.Error; break;
-                case RuleParsingErrorLevel.Information: message.Severity = ErrorMessageSeverity.Information; break;
+                case RuleParsingErrorLevel.Information: message.Severity = ErrorMessageSeverity.Info; break;
                 case RuleParsingErrorLevel.Warning: message.Severity = ErrorMessageSeverity.Warning; break;
             }
             message.MessageText = ShellResources.GetString("MigrationTool.RuleParsingError", rule, error.Message);

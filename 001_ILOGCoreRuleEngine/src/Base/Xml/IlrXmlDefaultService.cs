@@ -4,7 +4,6 @@ using System.Xml;
 using System.Collections;
 using System.ComponentModel;
 
-using ILOG.CoreRuleEngine.Base.Impl;
 using ILOG.CoreRuleEngine.Base.Xml;
 using ILOG.CoreRuleEngine.Util;
 using ILOG.CoreRuleEngine.Util.Xml;
@@ -85,7 +84,7 @@ namespace ILOG.CoreRuleEngine.Base.Xml
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public object ReadObject(TextReader reader,
 								 String readerPublicId,
-								 Hashtable datas,
+								 IDictionary datas,
                                  Type expectedType)
 		{
 			// Warnings and errors from an earlier call are cleared first, so GetWarnings reports
@@ -104,18 +103,26 @@ namespace ILOG.CoreRuleEngine.Base.Xml
 			return obj_ret;
 		}
 
-        public object ReadObject(Stream mask, String readerPublicId, Hashtable datas, Type expectedType)
+        public object ReadObject(Stream mask, String readerPublicId, IDictionary datas, Type expectedType)
 		{
-			object obj_ret = null;
-            return obj_ret;
+			return ReadObject(new StreamReader(mask), readerPublicId, datas, expectedType);
 		}
 
-        public virtual void WriteObject(object obj, Stream os, Hashtable datas)
+        public virtual void WriteObject(object obj, Stream os, IDictionary datas)
         {
+            WriteObject(obj, null, os, datas);
         }
 
-        public virtual void WriteObject(object obj, IlrQName elementQName, Stream os, Hashtable datas)
+        public virtual void WriteObject(object obj, IlrQName elementQName, Stream os, IDictionary datas)
         {
+            StreamWriter writer = new StreamWriter(os);
+            WriteObject(obj, elementQName, writer, datas);
+            writer.Flush();
+        }
+
+        public void AddSingleton(String id, object singleton)
+        {
+            converterManager.AddSingleton(id, singleton);
         }
 
 		private IlrXmlNamespaceManager CreateNamespaceManager() {
@@ -134,7 +141,7 @@ namespace ILOG.CoreRuleEngine.Base.Xml
 		/// <param name="writer">The output text stream.</param>
 		/// <param name="datas">A hashtable containing additional data.</param>
 		[EditorBrowsable(EditorBrowsableState.Never)]
-		public virtual void WriteObject(object obj, TextWriter writer, Hashtable datas)
+		public virtual void WriteObject(object obj, TextWriter writer, IDictionary datas)
 		{
 			// A null element name leaves the choice of root element to the converter manager.
 			WriteObject(obj, null, writer, datas);
@@ -148,7 +155,7 @@ namespace ILOG.CoreRuleEngine.Base.Xml
 		/// <param name="writer">The output text stream.</param>
 		/// <param name="datas">A hashtable containing additional data.</param>
 		[EditorBrowsable(EditorBrowsableState.Never)]
-		public virtual void WriteObject(object obj, IlrQName elementQName, TextWriter writer, Hashtable datas)
+		public virtual void WriteObject(object obj, IlrQName elementQName, TextWriter writer, IDictionary datas)
 		{
 			// Errors are cleared first so that the check after writing sees only this call's
 			// errors.

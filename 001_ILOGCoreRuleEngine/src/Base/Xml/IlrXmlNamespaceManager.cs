@@ -1,7 +1,6 @@
 using System.Collections;
 using System.ComponentModel;
 using ILOG.J2CsMapping.Collections;
-using ILOG.J2CsMapping.Extensions;
 
 namespace ILOG.CoreRuleEngine.Base.Xml
 {

@@ -6,7 +6,6 @@ namespace ILOG.CoreRuleEngine.Bom.Dynamic
     using ILOG.CoreRuleEngine.Util;
     using ILOG.J2CsMapping.Collections;
     using ILOG.J2CsMapping.IO;
-    using ILOG.J2CsMapping.NamingSupport;
     using ILOG.J2CsMapping.Util;
     using ILOG.J2CsMapping.Util.Logging;
     using System;
@@ -556,7 +555,6 @@ namespace ILOG.CoreRuleEngine.Bom.Dynamic
     using ILOG.CoreRuleEngine.Bom;
     using ILOG.CoreRuleEngine.Bom.Mutable;
     using ILOG.CoreRuleEngine.Util;
-    using ILOG.J2CsMapping.NamingSupport;
     using ILOG.J2CsMapping.Util;
     using ILOG.J2CsMapping.Util.Logging;
     using System;

@@ -8,7 +8,7 @@ namespace ILOG.CoreRuleEngine.Bom.Dynamic
     /// Mutable value holding a raw object and its type.
     /// </summary>
     [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
-    public class IlrDynamicActualValue : ILOG.CoreRuleEngine.Bom.Dynamic.IlrDynamicValue, ILOG.CoreRuleEngine.Bom.Mutable.IlrMutableActualValue, ILOG.CoreRuleEngine.Bom.Dynamic.IlrActualValue, ILOG.CoreRuleEngine.Bom.Dynamic.IlrAbstractValue, ILOG.CoreRuleEngine.Bom.Dynamic.IlrProperties, ILOG.CoreRuleEngine.Bom.Dynamic.IlrTransientProperties
+    public class IlrDynamicActualValue : ILOG.CoreRuleEngine.Bom.Dynamic.IlrDynamicValue, ILOG.CoreRuleEngine.Bom.Mutable.IlrMutableActualValue, ILOG.CoreRuleEngine.Bom.IlrActualValue, ILOG.CoreRuleEngine.Bom.IlrAbstractValue, ILOG.CoreRuleEngine.Bom.IlrProperties, ILOG.CoreRuleEngine.Bom.IlrTransientProperties
     {
         [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
         private object value_ren;

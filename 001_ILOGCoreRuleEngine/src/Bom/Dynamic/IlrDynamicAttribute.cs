@@ -8,7 +8,6 @@ namespace ILOG.CoreRuleEngine.Bom.Dynamic
     using ILOG.CoreRuleEngine.Bom;
     using ILOG.CoreRuleEngine.Bom.Mutable;
     using ILOG.J2CsMapping.IO;
-    using ILOG.J2CsMapping.NamingConventions;
     using ILOG.J2CsMapping.Reflect;
 
     /// <exclude/>

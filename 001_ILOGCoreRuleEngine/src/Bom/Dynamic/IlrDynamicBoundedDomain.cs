@@ -8,13 +8,13 @@ namespace ILOG.CoreRuleEngine.Bom.Dynamic
     /// Domain bounded by a lower and a higher value, each of which may be included or excluded.
     /// </summary>
     [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
-    public class IlrDynamicBoundedDomain : ILOG.CoreRuleEngine.Bom.Dynamic.IlrDynamicDomain, ILOG.CoreRuleEngine.Bom.Mutable.IlrMutableBoundedDomain, ILOG.CoreRuleEngine.Bom.IlrBoundedDomain, ILOG.CoreRuleEngine.Bom.IlrDomain, ILOG.CoreRuleEngine.Bom.Dynamic.IlrTransientProperties
+    public class IlrDynamicBoundedDomain : ILOG.CoreRuleEngine.Bom.Dynamic.IlrDynamicDomain, ILOG.CoreRuleEngine.Bom.Mutable.IlrMutableBoundedDomain, ILOG.CoreRuleEngine.Bom.IlrBoundedDomain, ILOG.CoreRuleEngine.Bom.IlrDomain, ILOG.CoreRuleEngine.Bom.IlrTransientProperties
     {
         [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
-        private ILOG.CoreRuleEngine.Bom.Dynamic.IlrAbstractValue higherBound;
+        private ILOG.CoreRuleEngine.Bom.IlrAbstractValue higherBound;
 
         [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
-        private ILOG.CoreRuleEngine.Bom.Dynamic.IlrAbstractValue lowerBound;
+        private ILOG.CoreRuleEngine.Bom.IlrAbstractValue lowerBound;
 
         [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
         private bool lowerBoundIncluded;
@@ -31,13 +31,13 @@ namespace ILOG.CoreRuleEngine.Bom.Dynamic
         }
 
         [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
-        public virtual ILOG.CoreRuleEngine.Bom.Dynamic.IlrAbstractValue GetHigherBound()
+        public virtual ILOG.CoreRuleEngine.Bom.IlrAbstractValue GetHigherBound()
         {
             return this.higherBound;
         }
 
         [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
-        public virtual ILOG.CoreRuleEngine.Bom.Dynamic.IlrAbstractValue GetLowerBound()
+        public virtual ILOG.CoreRuleEngine.Bom.IlrAbstractValue GetLowerBound()
         {
             return this.lowerBound;
         }
@@ -55,19 +55,19 @@ namespace ILOG.CoreRuleEngine.Bom.Dynamic
         }
 
         [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
-        public virtual void SetHigherBound(ILOG.CoreRuleEngine.Bom.Dynamic.IlrAbstractValue higherBound)
+        public virtual void SetHigherBound(ILOG.CoreRuleEngine.Bom.IlrAbstractValue higherBound)
         {
             // The previous bound is captured before assignment so listeners get both old and new
             // values.
-            ILOG.CoreRuleEngine.Bom.Dynamic.IlrAbstractValue oldHigherBound = this.higherBound;
+            ILOG.CoreRuleEngine.Bom.IlrAbstractValue oldHigherBound = this.higherBound;
             this.higherBound = higherBound;
             this.FireUpdate("higherBound", (object)oldHigherBound, (object)higherBound);
         }
 
         [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
-        public virtual void SetLowerBound(ILOG.CoreRuleEngine.Bom.Dynamic.IlrAbstractValue lowerBound)
+        public virtual void SetLowerBound(ILOG.CoreRuleEngine.Bom.IlrAbstractValue lowerBound)
         {
-            ILOG.CoreRuleEngine.Bom.Dynamic.IlrAbstractValue oldLowerBound = this.lowerBound;
+            ILOG.CoreRuleEngine.Bom.IlrAbstractValue oldLowerBound = this.lowerBound;
             this.lowerBound = lowerBound;
             this.FireUpdate("lowerBound", (object)oldLowerBound, (object)lowerBound);
         }

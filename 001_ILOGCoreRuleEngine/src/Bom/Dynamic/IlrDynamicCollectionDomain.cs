@@ -9,7 +9,7 @@ namespace ILOG.CoreRuleEngine.Bom.Dynamic
     /// set semantics.
     /// </summary>
     [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
-    public class IlrDynamicCollectionDomain : ILOG.CoreRuleEngine.Bom.Dynamic.IlrDynamicDomain, ILOG.CoreRuleEngine.Bom.Mutable.IlrMutableCollectionDomain, ILOG.CoreRuleEngine.Bom.IlrCollectionDomain, ILOG.CoreRuleEngine.Bom.IlrDomain, ILOG.CoreRuleEngine.Bom.Dynamic.IlrTransientProperties
+    public class IlrDynamicCollectionDomain : ILOG.CoreRuleEngine.Bom.Dynamic.IlrDynamicDomain, ILOG.CoreRuleEngine.Bom.Mutable.IlrMutableCollectionDomain, ILOG.CoreRuleEngine.Bom.IlrCollectionDomain, ILOG.CoreRuleEngine.Bom.IlrDomain, ILOG.CoreRuleEngine.Bom.IlrTransientProperties
     {
         [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
         private ILOG.CoreRuleEngine.Bom.IlrDomain elementDomain;

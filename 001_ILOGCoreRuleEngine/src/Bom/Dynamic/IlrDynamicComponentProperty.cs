@@ -3,9 +3,7 @@ using System.Reflection;
 using ILOG.CoreRuleEngine.Bom.Mutable;
 using ILOG.CoreRuleEngine.Bom.Util;
 using ILOG.J2CsMapping.Collections;
-using ILOG.J2CsMapping.NamingConventions;
 using ILOG.J2CsMapping.IO;
-using ILOG.J2CsMapping.Enum;
 
 namespace ILOG.CoreRuleEngine.Bom.Dynamic
 {

@@ -11,7 +11,7 @@ namespace ILOG.CoreRuleEngine.Bom.Dynamic
     /// </summary>
     [System.Serializable]
     [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
-    public class IlrDynamicDestructor : ILOG.CoreRuleEngine.Bom.Dynamic.IlrDynamicMethod, ILOG.CoreRuleEngine.Bom.Mutable.IlrMutableDestructor, ILOG.CoreRuleEngine.Bom.Mutable.IlrMutableMethod, ILOG.CoreRuleEngine.Bom.Mutable.IlrMutableMemberWithParameter, ILOG.CoreRuleEngine.Bom.Mutable.IlrMutableMember, ILOG.CoreRuleEngine.Bom.Mutable.IlrMutableModelElement, ILOG.CoreRuleEngine.Bom.IlrDestructor, ILOG.CoreRuleEngine.Bom.IlrMethod, ILOG.CoreRuleEngine.Bom.IlrMemberWithParameter, ILOG.CoreRuleEngine.Bom.IlrMember, ILOG.CoreRuleEngine.Bom.IlrModelElement, ILOG.CoreRuleEngine.Bom.Dynamic.IlrProperties, ILOG.CoreRuleEngine.Bom.Dynamic.IlrTransientProperties
+    public class IlrDynamicDestructor : ILOG.CoreRuleEngine.Bom.Dynamic.IlrDynamicMethod, ILOG.CoreRuleEngine.Bom.Mutable.IlrMutableDestructor, ILOG.CoreRuleEngine.Bom.Mutable.IlrMutableMethod, ILOG.CoreRuleEngine.Bom.Mutable.IlrMutableMemberWithParameter, ILOG.CoreRuleEngine.Bom.Mutable.IlrMutableMember, ILOG.CoreRuleEngine.Bom.Mutable.IlrMutableModelElement, ILOG.CoreRuleEngine.Bom.IlrDestructor, ILOG.CoreRuleEngine.Bom.IlrMethod, ILOG.CoreRuleEngine.Bom.IlrMemberWithParameter, ILOG.CoreRuleEngine.Bom.IlrMember, ILOG.CoreRuleEngine.Bom.IlrModelElement, ILOG.CoreRuleEngine.Bom.IlrProperties, ILOG.CoreRuleEngine.Bom.IlrTransientProperties
     {
         [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
         public IlrDynamicDestructor()

@@ -11,7 +11,7 @@ namespace ILOG.CoreRuleEngine.Bom.Dynamic
     /// </summary>
     [System.Serializable]
     [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
-    public class IlrDynamicDomain : ILOG.CoreRuleEngine.Bom.IlrDomain, ILOG.CoreRuleEngine.Bom.Dynamic.IlrTransientProperties
+    public class IlrDynamicDomain : ILOG.CoreRuleEngine.Bom.IlrDomain, ILOG.CoreRuleEngine.Bom.IlrTransientProperties
     {
         [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
         private ILOG.CoreRuleEngine.Bom.IlrObjectModel objectModel;
@@ -23,7 +23,7 @@ namespace ILOG.CoreRuleEngine.Bom.Dynamic
         protected internal System.Collections.IList referenceList;
 
         [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
-        private ILOG.CoreRuleEngine.Bom.Dynamic.IlrProperties properties;
+        private ILOG.CoreRuleEngine.Bom.IlrProperties properties;
 
         /// <summary>
         /// Leaves the object model and reference list null; SetRelatedElement or

@@ -9,7 +9,7 @@ namespace ILOG.CoreRuleEngine.Bom.Dynamic
     /// Domain formed from a list of domains that the values must all belong to.
     /// </summary>
     [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
-    public class IlrDynamicDomainIntersection : ILOG.CoreRuleEngine.Bom.Dynamic.IlrDynamicDomain, ILOG.CoreRuleEngine.Bom.Mutable.IlrMutableDomainIntersection, ILOG.CoreRuleEngine.Bom.IlrDomainIntersection, ILOG.CoreRuleEngine.Bom.IlrDomain, ILOG.CoreRuleEngine.Bom.Dynamic.IlrTransientProperties
+    public class IlrDynamicDomainIntersection : ILOG.CoreRuleEngine.Bom.Dynamic.IlrDynamicDomain, ILOG.CoreRuleEngine.Bom.Mutable.IlrMutableDomainIntersection, ILOG.CoreRuleEngine.Bom.IlrDomainIntersection, ILOG.CoreRuleEngine.Bom.IlrDomain, ILOG.CoreRuleEngine.Bom.IlrTransientProperties
     {
         [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
         private System.Collections.IList domains;

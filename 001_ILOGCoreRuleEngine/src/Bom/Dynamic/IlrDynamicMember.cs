@@ -1,11 +1,8 @@
 using System;
 using ILOG.CoreRuleEngine.Bom.Mutable;
-using ILOG.J2CsMapping.Extensions;
 using ILOG.J2CsMapping.IO;
-using ILOG.J2CsMapping.NamingConventions;
 using ILOG.J2CsMapping.Reflect;
 using ILOG.J2CsMapping.Util;
-using ILOG.J2CsMapping.Enum;
 
 namespace ILOG.CoreRuleEngine.Bom.Dynamic
 {

@@ -235,7 +235,7 @@ namespace ILOG.CoreRuleEngine.Bom.Dynamic
         : base(originMethod.GetObjectModel(), originMethod.GetName())
         {
             method = null;
-            parameters = null;
+            this.parameters = null;
             exceptions = null;
             SetPersistentProperty(IlrMethod_Constants.METHOD_KIND_PROPERTY, IlrMethod_Constants.RAW_METHOD_KIND
             );

@@ -7,14 +7,12 @@ using System.Globalization;
 using System.Reflection;
 using ILOG.J2CsMapping.Collections;
 using ILOG.J2CsMapping.Collections.Generics;
-using ILOG.J2CsMapping.Extensions;
 using ILOG.J2CsMapping.IO;
 using ILOG.J2CsMapping.Reflect;
 using ILOG.J2CsMapping.Text;
 using ILOG.J2CsMapping.Util;
 using ILOG.J2CsMapping.Util.Logging;
 using ILOG.CoreRuleEngine.Bom;
-using ILOG.CoreRuleEngine.Bom.Platform;
 using ILOG.CoreRuleEngine.Bom.Util;
 using ILOG.CoreRuleEngine.Util;
 using ILOG.CoreRuleEngine.Util.Prefs;
@@ -2977,6 +2975,77 @@ namespace ILOG.CoreRuleEngine.Bom.Dynamic
         public IlrType GetWrapperType(IlrType type)
         {
             return type;
+        }
+
+        /// <summary>
+        /// Copies into this model the elements of another model that the selector picks (all of
+        /// them for a null selector), with the elements they need, starting from the given types
+        /// when there are some. Returns false when references remain unresolved in this model.
+        /// </summary>
+        [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
+        public virtual bool Merge(IlrObjectModel objectModel, IlrSelector selector, IIterator initialTypes)
+        {
+            ILOG.CoreRuleEngine.Bom.Serializer.IlrJavaSerializer serializer = new ILOG.CoreRuleEngine.Bom.Serializer.IlrJavaSerializer();
+            System.IO.StringWriter writer = new System.IO.StringWriter();
+            serializer.WriteObjectModel(objectModel, writer, selector, initialTypes);
+            return serializer.ReadPartialObjectModel(this, new System.IO.StringReader(writer.ToString())).Count == 0;
+        }
+
+        [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
+        public virtual bool Merge(IlrObjectModel objectModel, IlrSelector selector)
+        {
+            return Merge(objectModel, selector, null);
+        }
+
+        [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
+        public virtual bool Merge(IlrObjectModel objectModel)
+        {
+            return Merge(objectModel, null, null);
+        }
+
+        /// <summary>
+        /// Copies a type of another model, with what it needs, into this model and returns the copy.
+        /// </summary>
+        [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
+        public virtual IlrType AddForeignClass(IlrType type)
+        {
+            Merge(type.GetObjectModel(), new IlrDynamicObjectModel.ModelElementSelector(type));
+            return GetType(type.GetFullyQualifiedName());
+        }
+
+        /// <summary>
+        /// Removes from this model the classes, enums and packages that the selector accepts.
+        /// Returns true when something was removed.
+        /// </summary>
+        [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
+        public virtual bool Remove(IlrSelector selector)
+        {
+            bool removed = false;
+            foreach (object element in IlrCollections.Vector(new IlrConcatenationIterator(AllClasses(), AllEnums(), AllPackages())))
+            {
+                if (!selector.IsAccepted(element))
+                {
+                    continue;
+                }
+                IlrNamespace ns = ((IlrModelElement)element).GetEnclosingNamespace();
+                if (element is IlrClass && ns is IlrMutableClass)
+                {
+                    removed |= ((IlrMutableClass)ns).RemoveNestedClass((IlrClass)element);
+                }
+                else if (element is IlrClass && ns is IlrMutablePackage)
+                {
+                    removed |= ((IlrMutablePackage)ns).RemoveClass((IlrClass)element);
+                }
+                else if (element is IlrEnum && ns is IlrMutablePackage)
+                {
+                    removed |= ((IlrMutablePackage)ns).RemoveEnum((IlrEnum)element);
+                }
+                else if (element is IlrBomPackage && ns is IlrMutablePackage)
+                {
+                    removed |= ((IlrMutablePackage)ns).RemovePackage((IlrBomPackage)element);
+                }
+            }
+            return removed;
         }
     }
 }

@@ -10,7 +10,7 @@ namespace ILOG.CoreRuleEngine.Bom.Dynamic
     /// </summary>
     [System.Serializable]
     [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
-    public abstract class IlrDynamicValue : ILOG.CoreRuleEngine.Bom.Dynamic.IlrAbstractValue, ILOG.CoreRuleEngine.Bom.Dynamic.IlrProperties, ILOG.CoreRuleEngine.Bom.Dynamic.IlrTransientProperties
+    public abstract class IlrDynamicValue : ILOG.CoreRuleEngine.Bom.IlrAbstractValue, ILOG.CoreRuleEngine.Bom.IlrProperties, ILOG.CoreRuleEngine.Bom.IlrTransientProperties
     {
         [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
         private ILOG.CoreRuleEngine.Bom.Dynamic.IlrDynamicProperties properties;
@@ -77,7 +77,7 @@ namespace ILOG.CoreRuleEngine.Bom.Dynamic
         }
 
         [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
-        public virtual void SetPersistentProperty(string propertyName, ILOG.CoreRuleEngine.Bom.Dynamic.IlrProperties value_ren)
+        public virtual void SetPersistentProperty(string propertyName, ILOG.CoreRuleEngine.Bom.IlrProperties value_ren)
         {
             if (this.properties == null)
             {
@@ -94,7 +94,7 @@ namespace ILOG.CoreRuleEngine.Bom.Dynamic
         }
 
         [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
-        public virtual void AddAll(ILOG.CoreRuleEngine.Bom.Dynamic.IlrProperties properties)
+        public virtual void AddAll(ILOG.CoreRuleEngine.Bom.IlrProperties properties)
         {
             if (this.properties == null)
             {

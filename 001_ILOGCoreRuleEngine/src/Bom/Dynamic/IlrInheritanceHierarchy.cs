@@ -211,7 +211,7 @@ namespace ILOG.CoreRuleEngine.Bom.Dynamic
 			// here sees a partial entry rather than recursing without end.
 			inheritanceHierarchy[classIndex] = bitSet;
 			// On the Java platform, a generic class's raw class is treated as a superclass too.
-			if (clazz.GetObjectModel().GetPlatform() == ILOG.CoreRuleEngine.Bom.IlrPlatform.JAVA)
+			if (clazz.GetObjectModel().GetPlatform() == ILOG.CoreRuleEngine.Bom.IlrObjectModel_Constants.Platform.JAVA)
 			{
 				ILOG.CoreRuleEngine.Bom.IlrClass_Constants.IlrGenericClassInfo genericInfo = clazz.GetGenericInfo();
 				if (genericInfo != null)

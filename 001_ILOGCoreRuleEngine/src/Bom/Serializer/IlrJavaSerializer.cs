@@ -6,8 +6,6 @@ using ILOG.CoreRuleEngine.Bom.Dynamic;
 using ILOG.CoreRuleEngine.Bom.Mutable;
 using ILOG.CoreRuleEngine.Util;
 using ILOG.CoreRuleEngine.Bom.Util;
-using ILOG.CoreRuleEngine.ElementSelection;
-using ILOG.CoreRuleEngine.XML;
 
 namespace ILOG.CoreRuleEngine.Bom.Serializer
 {

@@ -1,9 +1,6 @@
 using ILOG.J2CsMapping.Collections;
-using ILOG.J2CsMapping.Collections.Generics;
 using System;
-using ILOG.J2CsMapping.Extensions;
 using System.Runtime.CompilerServices;
-using ILOG.J2CsMapping.Enum;
 using ILOG.J2CsMapping.Reflect;
 
 namespace ILOG.CoreRuleEngine.Bom.Serializer
@@ -12,11 +9,9 @@ namespace ILOG.CoreRuleEngine.Bom.Serializer
 	using ILOG.CoreRuleEngine.Bom.Util;
 	using ILOG.CoreRuleEngine.Bom.Dynamic;
 	using ILOG.CoreRuleEngine.Bom.Mutable;
-	using ILOG.CoreRuleEngine.XML;
 	using ILOG.CoreRuleEngine.Util.Prefs;
 	using ILOG.J2CsMapping.XML.Sax;
 	using ILOG.J2CsMapping.Text;
-	using ILOG.J2CsMapping.Collections.Generics;
 	using ILOG.J2CsMapping.Collections;
 	using ILOG.J2CsMapping.Util;
 	using System.Collections;

@@ -175,7 +175,7 @@ namespace ILOG.CoreRuleEngine.Bom.Serializer
 						if (ori != null)
 						{
 							IlrMutableAttribute ra = objectModel.GetModelFactory().CreateRestrictedAttribute(aClass, ori);
-							ra.SetInitialValue(candidate.GetInitialValue());
+							ra.SetInitialValue((IlrAbstractValue) candidate.GetInitialValue());
 							ra.SetDomain(candidate.GetDomain());
 							l[i] = ra;
 							J2CsMapping.Collections.IIterator propNames = candidate.PropertyNames();

@@ -24,7 +24,6 @@ namespace ILOG.CoreRuleEngine.Bom.Util.Platform {
    using System.ComponentModel;
    using System.Reflection;
    using ILOG.CoreRuleEngine.Bom.Mutable;
-   using IlrNativeBinding = ILOG.CoreRuleEngine.Bom.Util.IlrNativeBinding;
    /// <exclude/>
    [EditorBrowsable(EditorBrowsableState.Never)]
    public abstract class IlrAbstractJavaLookup: IlrClassLookup {
@@ -174,7 +173,6 @@ namespace ILOG.CoreRuleEngine.Bom.Util {
    using System;
    using System.Collections;
    using System.ComponentModel;
-   using IlrConcatenationIterator = ILOG.CoreRuleEngine.Util.IlrConcatenationIterator;
    using IIterator = ILOG.J2CsMapping.Collections.IIterator;
    using IlrSelector = ILOG.CoreRuleEngine.Util.IlrSelector;
    using Collections = ILOG.J2CsMapping.Collections.Collections;

@@ -11,16 +11,16 @@ namespace ILOG.CoreRuleEngine.Bom.Util {
     public class IlrGenericParameters
     {
         [EditorBrowsable(EditorBrowsableState.Never)]
-        readonly ILOG.CoreRuleEngine.Bom.Util.IlrType[] typeParameters;
+        readonly ILOG.CoreRuleEngine.Bom.IlrType[] typeParameters;
 
         [EditorBrowsable(EditorBrowsableState.Never)]
-        public IlrGenericParameters(ILOG.CoreRuleEngine.Bom.Util.IlrType[] typeParameters)
+        public IlrGenericParameters(ILOG.CoreRuleEngine.Bom.IlrType[] typeParameters)
         {
             this.typeParameters = typeParameters;
         }
 
         [EditorBrowsable(EditorBrowsableState.Never)]
-        public ILOG.CoreRuleEngine.Bom.Util.IlrType[] GetTypeParameters()
+        public ILOG.CoreRuleEngine.Bom.IlrType[] GetTypeParameters()
         {
             return typeParameters;
         }
@@ -33,18 +33,18 @@ namespace ILOG.CoreRuleEngine.Bom.Util {
         [EditorBrowsable(EditorBrowsableState.Never)]
         public bool IsExecutable()
         {
-            foreach (ILOG.CoreRuleEngine.Bom.Util.IlrType typeParameter in typeParameters)
+            foreach (ILOG.CoreRuleEngine.Bom.IlrType typeParameter in typeParameters)
             {
-                if (typeParameter is ILOG.CoreRuleEngine.Bom.Util.IlrClass)
+                if (typeParameter is ILOG.CoreRuleEngine.Bom.IlrClass)
                 {
-                    ILOG.CoreRuleEngine.Bom.Util.IlrGenericInfo genericInfo = ((ILOG.CoreRuleEngine.Bom.Util.IlrClass)typeParameter).GetGenericInfo();
+                    ILOG.CoreRuleEngine.Bom.IlrGenericInfo genericInfo = ((ILOG.CoreRuleEngine.Bom.IlrClass)typeParameter).GetGenericInfo();
                     // A class without generic info is treated as bound.
                     if (genericInfo != null && !genericInfo.IsFullyBound())
                         return false;
                 } 
-                else if (typeParameter is ILOG.CoreRuleEngine.Bom.Util.IlrTypeVariable)
+                else if (typeParameter is ILOG.CoreRuleEngine.Bom.IlrTypeVariable)
                     return false;
-                else if (typeParameter is ILOG.CoreRuleEngine.Bom.Util.IlrWildcardType)
+                else if (typeParameter is ILOG.CoreRuleEngine.Bom.IlrWildcardType)
                     return false;
             }
             return true;

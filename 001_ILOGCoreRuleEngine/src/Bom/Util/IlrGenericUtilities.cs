@@ -17,18 +17,18 @@ namespace ILOG.CoreRuleEngine.Bom.Util {
         /// unchanged.
         /// </summary>
         [EditorBrowsable(EditorBrowsableState.Never)]
-        public static ILOG.CoreRuleEngine.Bom.Util.IlrType EraseGenericInfo(ILOG.CoreRuleEngine.Bom.Util.IlrType type)
+        public static ILOG.CoreRuleEngine.Bom.IlrType EraseGenericInfo(ILOG.CoreRuleEngine.Bom.IlrType type)
         {
             if (type.IsClass())
             {
-                ILOG.CoreRuleEngine.Bom.Util.IlrClass_Constants.IlrGenericClassInfo genericInfo = 
-                    ((ILOG.CoreRuleEngine.Bom.Util.IlrClass)type).GetGenericInfo();
+                ILOG.CoreRuleEngine.Bom.IlrClass_Constants.IlrGenericClassInfo genericInfo = 
+                    ((ILOG.CoreRuleEngine.Bom.IlrClass)type).GetGenericInfo();
                 return (genericInfo == null) ? type : genericInfo.GetRawClass();
             }
             else if (type.IsTypeVariable())
             {
-                ILOG.CoreRuleEngine.Bom.Util.IlrType[] bounds = 
-                    ((ILOG.CoreRuleEngine.Bom.Util.IlrTypeVariable)type).GetBounds();
+                ILOG.CoreRuleEngine.Bom.IlrType[] bounds = 
+                    ((ILOG.CoreRuleEngine.Bom.IlrTypeVariable)type).GetBounds();
                 // Only the first bound is used, so a variable declared with several bounds erases
                 // to the first one. An empty bounds array throws.
                 return EraseGenericInfo(bounds[0]);
@@ -49,36 +49,36 @@ namespace ILOG.CoreRuleEngine.Bom.Util {
         /// unchanged.
         /// </summary>
         [EditorBrowsable(EditorBrowsableState.Never)]
-        public static ILOG.CoreRuleEngine.Bom.Util.IlrType MapParameter(
+        public static ILOG.CoreRuleEngine.Bom.IlrType MapParameter(
             ILOG.CoreRuleEngine.Bom.Mutable.IlrMutableObjectModel model, 
-            ILOG.CoreRuleEngine.Bom.Util.IlrType originParameter,
+            ILOG.CoreRuleEngine.Bom.IlrType originParameter,
             System.Collections.IDictionary classParameterMap,
             System.Collections.IDictionary otherParameterMap)
         {
             if (classParameterMap != null)
             {
-                ILOG.CoreRuleEngine.Bom.Util.IlrType mappedParameter = 
-                    (ILOG.CoreRuleEngine.Bom.Util.IlrType) classParameterMap[originParameter];
+                ILOG.CoreRuleEngine.Bom.IlrType mappedParameter = 
+                    (ILOG.CoreRuleEngine.Bom.IlrType) classParameterMap[originParameter];
                 if (mappedParameter != null)
                     return mappedParameter;
             }
             if (otherParameterMap != null)
             {
-                ILOG.CoreRuleEngine.Bom.Util.IlrType mappedParameter = 
-                    (ILOG.CoreRuleEngine.Bom.Util.IlrType) otherParameterMap[originParameter];
+                ILOG.CoreRuleEngine.Bom.IlrType mappedParameter = 
+                    (ILOG.CoreRuleEngine.Bom.IlrType) otherParameterMap[originParameter];
                 if (mappedParameter != null)
                     return mappedParameter;
             }
 
             // Starts from the original so that unchanged inputs come back as the same instance.
             // Callers can then detect a change by reference.
-            ILOG.CoreRuleEngine.Bom.Util.IlrType res = originParameter;
+            ILOG.CoreRuleEngine.Bom.IlrType res = originParameter;
             if (originParameter.IsClass())
             {
-                ILOG.CoreRuleEngine.Bom.Util.IlrClass originClassParameter = (ILOG.CoreRuleEngine.Bom.Util.IlrClass) originParameter;
+                ILOG.CoreRuleEngine.Bom.IlrClass originClassParameter = (ILOG.CoreRuleEngine.Bom.IlrClass) originParameter;
                 if (originClassParameter.IsArray())
                 {
-                    ILOG.CoreRuleEngine.Bom.Util.IlrType mappedComponentType = 
+                    ILOG.CoreRuleEngine.Bom.IlrType mappedComponentType = 
                         MapParameter(model, originClassParameter.GetComponentType(), classParameterMap, otherParameterMap);
                     // The mapped component is wrapped back into an array, so a mapped T[] becomes,
                     // for example, String[].
@@ -86,11 +86,11 @@ namespace ILOG.CoreRuleEngine.Bom.Util {
                 }
                 else if (originClassParameter.GetGenericInfo() != null)
                 {
-                    ILOG.CoreRuleEngine.Bom.Util.IlrType[] originTypeParameters = 
+                    ILOG.CoreRuleEngine.Bom.IlrType[] originTypeParameters = 
                         originClassParameter.GetGenericInfo().GetTypeParameters();
                     bool mapped = false;
-                    ILOG.CoreRuleEngine.Bom.Util.IlrType[] mappedTypeParameters = 
-                        new ILOG.CoreRuleEngine.Bom.Util.IlrType[originTypeParameters.Length];
+                    ILOG.CoreRuleEngine.Bom.IlrType[] mappedTypeParameters = 
+                        new ILOG.CoreRuleEngine.Bom.IlrType[originTypeParameters.Length];
                     for (int i = 0; i < originTypeParameters.Length; i++)
                     {
                         mappedTypeParameters[i] = 
@@ -105,15 +105,15 @@ namespace ILOG.CoreRuleEngine.Bom.Util {
                         res = originClassParameter.GetGenericInfo().BindGenericParameters(mappedTypeParameters);
                 }
             }
-            else if (originParameter is ILOG.CoreRuleEngine.Bom.Util.IlrWildcardType)
+            else if (originParameter is ILOG.CoreRuleEngine.Bom.IlrWildcardType)
             {
-                ILOG.CoreRuleEngine.Bom.Util.IlrWildcardType originWildcardType = (ILOG.CoreRuleEngine.Bom.Util.IlrWildcardType) originParameter;
-                ILOG.CoreRuleEngine.Bom.Util.IlrType[] originBounds = originWildcardType.GetUpperBounds();
-                ILOG.CoreRuleEngine.Bom.Util.IlrType[] mappedBounds = null;
+                ILOG.CoreRuleEngine.Bom.IlrWildcardType originWildcardType = (ILOG.CoreRuleEngine.Bom.IlrWildcardType) originParameter;
+                ILOG.CoreRuleEngine.Bom.IlrType[] originBounds = originWildcardType.GetUpperBounds();
+                ILOG.CoreRuleEngine.Bom.IlrType[] mappedBounds = null;
                 bool mapped = false;
                 if (originBounds != null)
                 {
-                    mappedBounds = new ILOG.CoreRuleEngine.Bom.Util.IlrType[originBounds.Length];
+                    mappedBounds = new ILOG.CoreRuleEngine.Bom.IlrType[originBounds.Length];
                     for (int i = 0; i < originBounds.Length; i++)
                     {
                         mappedBounds[i] = 
@@ -121,13 +121,13 @@ namespace ILOG.CoreRuleEngine.Bom.Util {
                         mapped = mapped || mappedBounds[i] != originBounds[i];
                     }
                 }
-                ILOG.CoreRuleEngine.Bom.Util.IlrType[] mappedLowerBounds = null;
+                ILOG.CoreRuleEngine.Bom.IlrType[] mappedLowerBounds = null;
                 // The same originBounds variable is reused for the lower bounds, so the
                 // upper-bound results must already be stored in mappedBounds.
                 originBounds = originWildcardType.GetLowerBounds();
                 if (originBounds != null)
                 {
-                    mappedLowerBounds = new ILOG.CoreRuleEngine.Bom.Util.IlrType[originBounds.Length];
+                    mappedLowerBounds = new ILOG.CoreRuleEngine.Bom.IlrType[originBounds.Length];
                     for (int i = 0; i < originBounds.Length; i++)
                     {
                         mappedLowerBounds[i] = 
@@ -139,7 +139,7 @@ namespace ILOG.CoreRuleEngine.Bom.Util {
                 // array stays null on the copy.
                 if (mapped)
                 {
-                    ILOG.CoreRuleEngine.Bom.Util.IlrWildcardType mappedWildcardType = model.GetModelFactory().CreateWildcardType();
+                    ILOG.CoreRuleEngine.Bom.IlrWildcardType mappedWildcardType = model.GetModelFactory().CreateWildcardType();
                     mappedWildcardType.SetUpperBounds(mappedBounds);
                     mappedWildcardType.SetLowerBounds(mappedLowerBounds);
                     res = mappedWildcardType;
@@ -154,9 +154,9 @@ namespace ILOG.CoreRuleEngine.Bom.Util {
         /// and it must start empty for a fresh walk.
         /// </summary>
         [EditorBrowsable(EditorBrowsableState.Never)]
-        public static ILOG.CoreRuleEngine.Bom.Util.IlrType GetUnrecursiveType(
+        public static ILOG.CoreRuleEngine.Bom.IlrType GetUnrecursiveType(
             ILOG.CoreRuleEngine.Bom.Mutable.IlrMutableObjectModel model, 
-            ILOG.CoreRuleEngine.Bom.Util.IlrType type, ISet dejaVu)
+            ILOG.CoreRuleEngine.Bom.IlrType type, ISet dejaVu)
         {
             if (J2CsMapping.Collections.Collections.Contains(type, dejaVu))
                 return null;
@@ -165,16 +165,16 @@ namespace ILOG.CoreRuleEngine.Bom.Util {
             J2CsMapping.Collections.Collections.Add(dejaVu, type);
             if (type.IsClass())
             {
-                ILOG.CoreRuleEngine.Bom.Util.IlrClass typeAsClass = (ILOG.CoreRuleEngine.Bom.Util.IlrClass) type;
-                ILOG.CoreRuleEngine.Bom.Util.IlrClass_Constants.IlrGenericClassInfo genericClass = typeAsClass.GetGenericInfo();
+                ILOG.CoreRuleEngine.Bom.IlrClass typeAsClass = (ILOG.CoreRuleEngine.Bom.IlrClass) type;
+                ILOG.CoreRuleEngine.Bom.IlrClass_Constants.IlrGenericClassInfo genericClass = typeAsClass.GetGenericInfo();
                 if (genericClass != null)
                 {
                     // A fully bound generic class is returned without walking its parameters.
                     if (genericClass.IsFullyBound())
                         return type;
-                    ILOG.CoreRuleEngine.Bom.Util.IlrType[] originalTypeParameter = genericClass.GetTypeParameters();
-                    ILOG.CoreRuleEngine.Bom.Util.IlrType[] unrecursiveTypeParameters = 
-                        new ILOG.CoreRuleEngine.Bom.Util.IlrType[originalTypeParameter.Length];
+                    ILOG.CoreRuleEngine.Bom.IlrType[] originalTypeParameter = genericClass.GetTypeParameters();
+                    ILOG.CoreRuleEngine.Bom.IlrType[] unrecursiveTypeParameters = 
+                        new ILOG.CoreRuleEngine.Bom.IlrType[originalTypeParameter.Length];
                     for (int i = 0; i < originalTypeParameter.Length; i++)
                     {
                         // A parameter already seen becomes null here and is passed on to the
@@ -187,23 +187,23 @@ namespace ILOG.CoreRuleEngine.Bom.Util {
             }
             else if (type.IsWildcardType())
             {
-                ILOG.CoreRuleEngine.Bom.Util.IlrWildcardType wcType = (ILOG.CoreRuleEngine.Bom.Util.IlrWildcardType) type;
-                ILOG.CoreRuleEngine.Bom.Util.IlrType[] bounds = wcType.GetLowerBounds();
+                ILOG.CoreRuleEngine.Bom.IlrWildcardType wcType = (ILOG.CoreRuleEngine.Bom.IlrWildcardType) type;
+                ILOG.CoreRuleEngine.Bom.IlrType[] bounds = wcType.GetLowerBounds();
                 // Lower bounds take precedence: a wildcard with lower bounds is rebuilt with those
                 // alone, and its upper bounds are dropped.
                 if (bounds != null)
                 {
-                    ILOG.CoreRuleEngine.Bom.Util.IlrType[] unrecursiveBounds = GetUnrecursiveBounds(model, bounds, dejaVu);
-                    ILOG.CoreRuleEngine.Bom.Util.IlrWildcardType res = model.GetModelFactory().CreateWildcardType();
+                    ILOG.CoreRuleEngine.Bom.IlrType[] unrecursiveBounds = GetUnrecursiveBounds(model, bounds, dejaVu);
+                    ILOG.CoreRuleEngine.Bom.IlrWildcardType res = model.GetModelFactory().CreateWildcardType();
                     res.SetLowerBounds(unrecursiveBounds);
                     return res;
                 }
                 else
                 {
-                    ILOG.CoreRuleEngine.Bom.Util.IlrWildcardType res = model.GetModelFactory().CreateWildcardType();
+                    ILOG.CoreRuleEngine.Bom.IlrWildcardType res = model.GetModelFactory().CreateWildcardType();
                     if ((bounds = wcType.GetUpperBounds()) != null)
                     {
-                        ILOG.CoreRuleEngine.Bom.Util.IlrType[] unrecursiveBounds = 
+                        ILOG.CoreRuleEngine.Bom.IlrType[] unrecursiveBounds = 
                             GetUnrecursiveBounds(model, bounds, dejaVu);
                         res.SetUpperBounds(unrecursiveBounds);
                     }
@@ -212,9 +212,9 @@ namespace ILOG.CoreRuleEngine.Bom.Util {
             }
             else if (type.IsTypeVariable())
             {
-                ILOG.CoreRuleEngine.Bom.Util.IlrTypeVariable typeVariable = 
-                    (ILOG.CoreRuleEngine.Bom.Util.IlrTypeVariable) type;
-                ILOG.CoreRuleEngine.Bom.Util.IlrType[] bounds = typeVariable.GetBounds();
+                ILOG.CoreRuleEngine.Bom.IlrTypeVariable typeVariable = 
+                    (ILOG.CoreRuleEngine.Bom.IlrTypeVariable) type;
+                ILOG.CoreRuleEngine.Bom.IlrType[] bounds = typeVariable.GetBounds();
                 // A type variable is replaced by the result of walking its first bound. An empty
                 // bounds array throws.
                 return GetUnrecursiveType(model, bounds[0], dejaVu);
@@ -228,24 +228,24 @@ namespace ILOG.CoreRuleEngine.Bom.Util {
         /// array is shrunk to fit, so three bounds with one cycle give a two-element array.
         /// </summary>
         [EditorBrowsable(EditorBrowsableState.Never)]
-        static ILOG.CoreRuleEngine.Bom.Util.IlrType[] GetUnrecursiveBounds(
+        static ILOG.CoreRuleEngine.Bom.IlrType[] GetUnrecursiveBounds(
             ILOG.CoreRuleEngine.Bom.Mutable.IlrMutableObjectModel model, 
-            ILOG.CoreRuleEngine.Bom.Util.IlrType[] bounds, ISet dejaVu)
+            ILOG.CoreRuleEngine.Bom.IlrType[] bounds, ISet dejaVu)
         {
-            ILOG.CoreRuleEngine.Bom.Util.IlrType[] unrecursiveBounds = 
-                new ILOG.CoreRuleEngine.Bom.Util.IlrType[bounds.Length];
+            ILOG.CoreRuleEngine.Bom.IlrType[] unrecursiveBounds = 
+                new ILOG.CoreRuleEngine.Bom.IlrType[bounds.Length];
             int numberOfFilteredBounds = 0;
             for (int j = 0; j < bounds.Length; j++)
             {
-                ILOG.CoreRuleEngine.Bom.Util.IlrType unrecursiveBound = 
+                ILOG.CoreRuleEngine.Bom.IlrType unrecursiveBound = 
                     GetUnrecursiveType(model, bounds[j], dejaVu);
                 if (unrecursiveBound != null)
                     unrecursiveBounds[numberOfFilteredBounds++] = unrecursiveBound;
             }
             if (numberOfFilteredBounds != unrecursiveBounds.Length)
             {
-                ILOG.CoreRuleEngine.Bom.Util.IlrType[] tmpBounds = 
-                    new ILOG.CoreRuleEngine.Bom.Util.IlrType[numberOfFilteredBounds];
+                ILOG.CoreRuleEngine.Bom.IlrType[] tmpBounds = 
+                    new ILOG.CoreRuleEngine.Bom.IlrType[numberOfFilteredBounds];
                 Array.Copy(unrecursiveBounds, 0, tmpBounds, 0, numberOfFilteredBounds);
                 unrecursiveBounds = tmpBounds;
             }

@@ -1,5 +1,5 @@
 using ILOG.CoreRuleEngine.Bom;
-using ILOG.CoreRuleEngine.Bom.Impl;
+using ILOG.CoreRuleEngine.Factory;
 using ILOG.CoreRuleEngine.Engine.Base;
 using ILOG.J2CsMapping.Collections;
 using System.ComponentModel;
@@ -299,10 +299,10 @@ namespace ILOG.CoreRuleEngine.Engine.Analysis
 			// Only the four increment and decrement kinds write back; any other operator leaves
 			// the member just observed.
 			switch(value.operat.GetKind()) {
-				case IlrArithmeticOperator.IlrPostIncrement:
-				case IlrArithmeticOperator.IlrPostDecrement:
-				case IlrArithmeticOperator.IlrPreIncrement:
-				case IlrArithmeticOperator.IlrPreDecrement: 
+				case IlrUnaryOperator_Constants.POSTFIX_INCR:
+				case IlrUnaryOperator_Constants.POSTFIX_DECR:
+				case IlrUnaryOperator_Constants.PREFIX_INCR:
+				case IlrUnaryOperator_Constants.PREFIX_DECR: 
 					{
 						// The member was already added to observers while the inner value was
 						// explored, so an incremented member sits in both sets.
@@ -545,10 +545,10 @@ namespace ILOG.CoreRuleEngine.Engine.Analysis
 			// through here.
 			IlrMember negated = (IlrMember) value.value_ren.ExploreValue( this );
 			switch(value.operat.GetKind()) {
-				case IlrArithmeticOperator.IlrPostIncrement:
-				case IlrArithmeticOperator.IlrPostDecrement:
-				case IlrArithmeticOperator.IlrPreIncrement:
-				case IlrArithmeticOperator.IlrPreDecrement: 
+				case IlrUnaryOperator_Constants.POSTFIX_INCR:
+				case IlrUnaryOperator_Constants.POSTFIX_DECR:
+				case IlrUnaryOperator_Constants.PREFIX_INCR:
+				case IlrUnaryOperator_Constants.PREFIX_DECR: 
 					{
 						// As with the cast form, the member stays in observers and is also added
 						// to a modifier set.

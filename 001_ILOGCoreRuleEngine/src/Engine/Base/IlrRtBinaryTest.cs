@@ -2,8 +2,6 @@ using System;
 using System.ComponentModel;
 using ILOG.CoreRuleEngine.Factory;
 using ILOG.J2CsMapping.Collections;
-using ILOG.J2CsMapping.NamingConvention;
-using ILOG.J2CsMapping.Types;
 namespace ILOG.CoreRuleEngine.Engine.Base
 {
     ///

@@ -1,6 +1,5 @@
 using System.ComponentModel;
 using ILOG.CoreRuleEngine.Factory;
-using ILOG.J2CsMapping.NamingConvention;
 namespace ILOG.CoreRuleEngine.Engine.Base
 {
     ///

@@ -1,10 +1,6 @@
 using System;
 using System.ComponentModel;
 using ILOG.CoreRuleEngine.Factory;
-using ILOG.Rules.EventInterpreters;
-using ILOG.Rules.Runtime;
-using ILOG.Rules.Runtime.Utilities;
-using ILOG.J2CsMapping.NamingConvention;
 namespace ILOG.CoreRuleEngine.Engine.Base
 {
     ///

@@ -3,11 +3,6 @@ using System.Collections;
 using System.ComponentModel;
 using ILOG.CoreRuleEngine.Factory;
 using ILOG.J2CsMapping.Collections;
-using ILOG.J2CsMapping.NamingConvention;
-using ILOG.J2CsMapping.Types;
-using ILOG.Rules.EventInterpreters;
-using ILOG.Rules.Runtime;
-using ILOG.Rules.Runtime.Utilities;
 namespace ILOG.CoreRuleEngine.Engine.Base
 {
     /// <summary>

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.ComponentModel;
 using ILOG.J2CsMapping.Collections;
-using ILOG.J2CsMapping.NamingConvention;
 namespace ILOG.CoreRuleEngine.Engine.Base
 {
     /// <summary>

@@ -2,12 +2,7 @@ using System;
 using System.ComponentModel;
 using ILOG.CoreRuleEngine.Factory;
 using ILOG.J2CsMapping.IO;
-using ILOG.J2CsMapping.NamingConvention;
 using ILOG.J2CsMapping.Reflect;
-using ILOG.J2CsMapping.Types;
-using ILOG.Rules.EventInterpreters;
-using ILOG.Rules.Runtime;
-using ILOG.Rules.Runtime.Utilities;
 namespace ILOG.CoreRuleEngine.Engine.Base
 {
     ///

@@ -2,11 +2,8 @@ using System;
 using ILOG.CoreRuleEngine.Bom;
 using ILOG.CoreRuleEngine.Factory;
 using ILOG.Rules;
-using ILOG.Rules.ObjectModel;
 using System.ComponentModel;
 using ILOG.CoreRuleEngine;
-using ILOG.J2CsMapping.Threading;
-using ILOG.RuleCompiler;
 using ILOG.J2CsMapping.Collections;
 
 

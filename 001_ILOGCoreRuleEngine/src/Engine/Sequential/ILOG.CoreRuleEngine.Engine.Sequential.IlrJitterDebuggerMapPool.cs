@@ -1,8 +1,6 @@
 using System.IO;
 using System.Collections;
 using ILOG.J2CsMapping.Collections;
-using ILOG.J2CsMapping.Enum;
-using ILOG.J2CsMapping.NamingConvention;
 using ILOG.J2CsMapping.Reflect;
 using ILOG.J2CsMapping.Util;
 
@@ -10,13 +8,6 @@ using ILOG.Rules;
 using ILOG.CoreRuleEngine.Bom;
 using ILOG.CoreRuleEngine.Factory;
 using ILOG.CoreRuleEngine.Engine.Base;
-using ILOG.CoreRuleEngine.Engine.Generator;
-using ILOG.CoreRuleEngine.Engine.Helper;
-using ILOG.CoreRuleEngine.Execute;
-using ILOG.CoreRuleEngine.Debug;
-using ILOG.CoreRuleEngine.Engine.Utils;
-using ILOG.CoreRuleEngine.Engine.Execute;
-using ILOG.CoreRuleEngine.Factory.Binary;
 namespace ILOG.CoreRuleEngine.Engine.Sequential
 {
 	[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]

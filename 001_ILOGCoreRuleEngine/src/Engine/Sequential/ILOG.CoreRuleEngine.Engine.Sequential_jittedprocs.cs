@@ -167,30 +167,30 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential {
 			if (jitType.IsGeneric() && Bom.Util.IlrClassUtilities.IsRawClass(type)) {
 				jitType = jitType.GetRawType();
 			}
-			// Loops because an Underlying kind is replaced by its underlying type and dispatched
+			// Loops because an Enum kind is replaced by its underlying type and dispatched
 			// again, so a wrapper around a primitive reaches the primitive's typed accessor. Every
 			// other kind either returns or falls through to the throw, so the loop ends once a
-			// non-Underlying kind is reached.
+			// non-Enum kind is reached.
 			while (true) {
 				switch (jitType.GetKind()) {
-					case SolbevanJITTypeKind.Boolean:
+					case SolbevanJITType_Constants.BOOLEAN:
 						return MakeGetBoolean(field, driverExpr);
-					case SolbevanJITTypeKind.Byte:
+					case SolbevanJITType_Constants.BYTE:
 						return MakeGetByte(field, driverExpr);
-					case SolbevanJITTypeKind.Short:
+					case SolbevanJITType_Constants.SHORT:
 						return MakeGetShort(field, driverExpr);
-					case SolbevanJITTypeKind.Int:
+					case SolbevanJITType_Constants.INT:
 						return MakeGetInt(field, driverExpr);
-					case SolbevanJITTypeKind.Long:
+					case SolbevanJITType_Constants.LONG:
 						return MakeGetLong(field, driverExpr);
-					case SolbevanJITTypeKind.Float:
+					case SolbevanJITType_Constants.FLOAT:
 						return MakeGetFloat(field, driverExpr);
-					case SolbevanJITTypeKind.Double:
+					case SolbevanJITType_Constants.DOUBLE:
 						return MakeGetDouble(field, driverExpr);
-					case SolbevanJITTypeKind.Char:
+					case SolbevanJITType_Constants.CHAR:
 						return MakeGetChar(field, driverExpr);
-					case SolbevanJITTypeKind.Object:
-						// String shares the Object kind, so it is told apart by the native class
+					case SolbevanJITType_Constants.CLASS:
+						// String shares the class kind, so it is told apart by the native class
 						// to reach the dedicated string reader. Every other reference type goes
 						// through the object reader plus a cast.
 						if (klass.Equals(typeof(string))) {
@@ -198,24 +198,24 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential {
 						} else {
 							return MakeGetObject(field, driverExpr, jitType);
 						}
-					// Enum and Type kinds have no dedicated reader. They are read as object and
+					// Interface and array kinds have no dedicated reader. They are read as object and
 					// cast back to the field's type.
-					case SolbevanJITTypeKind.Enum:
-					case SolbevanJITTypeKind.Type:
+					case SolbevanJITType_Constants.INTERFACE:
+					case SolbevanJITType_Constants.ARRAY:
 						return MakeGetObject(field, driverExpr, jitType);
-					case SolbevanJITTypeKind.SByte:
+					case SolbevanJITType_Constants.SBYTE:
 						return MakeGetSByte(field, driverExpr);
-					case SolbevanJITTypeKind.UShort:
+					case SolbevanJITType_Constants.USHORT:
 						return MakeGetUShort(field, driverExpr);
-					case SolbevanJITTypeKind.UInt:
+					case SolbevanJITType_Constants.UINT:
 						return MakeGetUInt(field, driverExpr);
-					case SolbevanJITTypeKind.ULong:
+					case SolbevanJITType_Constants.ULONG:
 						return MakeGetULong(field, driverExpr);
-					case SolbevanJITTypeKind.Decimal:
+					case SolbevanJITType_Constants.DECIMAL:
 						return MakeGetDecimal(field, driverExpr);
-					case SolbevanJITTypeKind.Date:
+					case SolbevanJITType_Constants.DATE:
 						return MakeGetDate(field, driverExpr);
-					case SolbevanJITTypeKind.Underlying:
+					case SolbevanJITType_Constants.ENUM:
 						jitType = jitType.GetUnderlyingType();
 						continue;
 				}
@@ -390,27 +390,27 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential {
 			if (jitType.IsGeneric() && Bom.Util.IlrClassUtilities.IsRawClass(type)) {
 				jitType = jitType.GetRawType();
 			}
-			// Same unwrapping loop as the reader. An Underlying kind is replaced by its underlying
+			// Same unwrapping loop as the reader. An Enum kind is replaced by its underlying
 			// type and dispatched again until a concrete kind picks a writer.
 			while (true) {
 				switch (jitType.GetKind()) {
-					case SolbevanJITTypeKind.Boolean:
+					case SolbevanJITType_Constants.BOOLEAN:
 						return MakeSetBoolean(field, driverExpr, valueExpr);
-					case SolbevanJITTypeKind.Byte:
+					case SolbevanJITType_Constants.BYTE:
 						return MakeSetByte(field, driverExpr, valueExpr);
-					case SolbevanJITTypeKind.Short:
+					case SolbevanJITType_Constants.SHORT:
 						return MakeSetShort(field, driverExpr, valueExpr);
-					case SolbevanJITTypeKind.Int:
+					case SolbevanJITType_Constants.INT:
 						return MakeSetInt(field, driverExpr, valueExpr);
-					case SolbevanJITTypeKind.Long:
+					case SolbevanJITType_Constants.LONG:
 						return MakeSetLong(field, driverExpr, valueExpr);
-					case SolbevanJITTypeKind.Float:
+					case SolbevanJITType_Constants.FLOAT:
 						return MakeSetFloat(field, driverExpr, valueExpr);
-					case SolbevanJITTypeKind.Double:
+					case SolbevanJITType_Constants.DOUBLE:
 						return MakeSetDouble(field, driverExpr, valueExpr);
-					case SolbevanJITTypeKind.Char:
+					case SolbevanJITType_Constants.CHAR:
 						return MakeSetChar(field, driverExpr, valueExpr);
-					case SolbevanJITTypeKind.Object:
+					case SolbevanJITType_Constants.CLASS:
 						// Matches the reader's split: string gets its own writer, and all other
 						// Object-kind types use the object writer.
 						if (klass.Equals(typeof(string))) {
@@ -420,22 +420,22 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential {
 						}
 					// Enum and Type values are written through the object writer. Unlike reading,
 					// no conversion of the value expression is added here.
-					case SolbevanJITTypeKind.Enum:
-					case SolbevanJITTypeKind.Type:
+					case SolbevanJITType_Constants.INTERFACE:
+					case SolbevanJITType_Constants.ARRAY:
 						return MakeSetObject(field, driverExpr, valueExpr);
-					case SolbevanJITTypeKind.SByte:
+					case SolbevanJITType_Constants.SBYTE:
 						return MakeSetSByte(field, driverExpr, valueExpr);
-					case SolbevanJITTypeKind.UShort:
+					case SolbevanJITType_Constants.USHORT:
 						return MakeSetUShort(field, driverExpr, valueExpr);
-					case SolbevanJITTypeKind.UInt:
+					case SolbevanJITType_Constants.UINT:
 						return MakeSetUInt(field, driverExpr, valueExpr);
-					case SolbevanJITTypeKind.ULong:
+					case SolbevanJITType_Constants.ULONG:
 						return MakeSetULong(field, driverExpr, valueExpr);
-					case SolbevanJITTypeKind.Decimal:
+					case SolbevanJITType_Constants.DECIMAL:
 						return MakeSetDecimal(field, driverExpr, valueExpr);
-					case SolbevanJITTypeKind.Date:
+					case SolbevanJITType_Constants.DATE:
 						return MakeSetDate(field, driverExpr, valueExpr);
-					case SolbevanJITTypeKind.Underlying:
+					case SolbevanJITType_Constants.ENUM:
 						jitType = jitType.GetUnderlyingType();
 						continue;
 				}

@@ -13,7 +13,7 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential
 	/// which are dynamically or statically generated.
 	/// </summary>
 	[EditorBrowsable(EditorBrowsableState.Never)]
-	public abstract class IlrAbstractJittedFunctionInvoker : IlrAbstractActionRunner, IlrJittedFunctionInvoker, IlrJittedFunctionCaller
+	public abstract class IlrAbstractJittedFunctionInvoker : IlrAbstractActionRunner, IlrJittedFunctionCaller
 	{
 		/// <summary> Default initial constructor.</summary>
 		[EditorBrowsable(EditorBrowsableState.Never)]

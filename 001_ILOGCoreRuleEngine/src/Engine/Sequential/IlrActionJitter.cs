@@ -5,7 +5,6 @@ using ILOG.CoreRuleEngine.Factory;
 using ILOG.CoreRuleEngine.Jit;
 using ILOG.CoreRuleEngine.Jit.Lang;
 using ILOG.CoreRuleEngine.Engine.Base;
-using ILOG.CoreRuleEngine.Engine.Execution;
 using System.ComponentModel;
 namespace ILOG.CoreRuleEngine.Engine.Sequential {
 	[EditorBrowsable(EditorBrowsableState.Never)]

@@ -1,14 +1,9 @@
 using ILOG.J2CsMapping.Collections;
-using ILOG.J2CsMapping.NIO;
 using ILOG.J2CsMapping.Text;
 using ILOG.J2CsMapping.Util;
 
 using System.ComponentModel;
 
-using ILOG.CoreRuleEngine.Compiler;
-using ILOG.CoreRuleEngine.Compiler.Graph;
-using ILOG.CoreRuleEngine.Compiler.Semantic;
-using ILOG.CoreRuleEngine.Compiler.Semantic.Ast;
 using ILOG.CoreRuleEngine.Engine.Base;
 namespace ILOG.CoreRuleEngine.Engine.Sequential {
     /// <summary>

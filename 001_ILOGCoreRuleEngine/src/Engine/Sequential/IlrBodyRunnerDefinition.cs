@@ -1,5 +1,4 @@
 using ILOG.J2CsMapping.Collections;
-using ILOG.J2CsMapping.NIO;
 using ILOG.J2CsMapping.Text;
 using ILOG.J2CsMapping.Util;
 using System.ComponentModel;

@@ -1,12 +1,10 @@
 using ILOG.J2CsMapping.Collections;
-using ILOG.J2CsMapping.NIO;
 using ILOG.J2CsMapping.Text;
 using ILOG.J2CsMapping.Util;
 
 using System;
 using System.ComponentModel;
 
-using ILOG.CoreRuleEngine.Compiler;
 using ILOG.CoreRuleEngine.Engine.Base;
 using ILOG.CoreRuleEngine.Jit;
 using ILOG.CoreRuleEngine.Jit.Lang;

@@ -357,56 +357,56 @@ using ILOG.CoreRuleEngine.Jit.Lang;
 		// reaches the throw.
 		while (true) {
 			switch (type.GetKind()) {
-				case SolbevanJITPredefinedType.Boolean:
+				case SolbevanJITType_Constants.BOOLEAN:
 					return MakeBooleanBox(expr);
 	
-				case SolbevanJITPredefinedType.Byte:
+				case SolbevanJITType_Constants.BYTE:
 					return MakeByteBox(expr);
 	
-				case SolbevanJITPredefinedType.Short:
+				case SolbevanJITType_Constants.SHORT:
 					return MakeShortBox(expr);
 	
-				case SolbevanJITPredefinedType.Integer:
+				case SolbevanJITType_Constants.INT:
 					return MakeIntegerBox(expr);
 	
-				case SolbevanJITPredefinedType.Long:
+				case SolbevanJITType_Constants.LONG:
 					return MakeLongBox(expr);
 	
-				case SolbevanJITPredefinedType.Float:
+				case SolbevanJITType_Constants.FLOAT:
 					return MakeFloatBox(expr);
 	
-				case SolbevanJITPredefinedType.Double:
+				case SolbevanJITType_Constants.DOUBLE:
 					return MakeDoubleBox(expr);
 	
-				case SolbevanJITPredefinedType.Character:
+				case SolbevanJITType_Constants.CHAR:
 					return MakeCharacterBox(expr);
 	            
-				case SolbevanJITPredefinedType.SByte:
+				case SolbevanJITType_Constants.SBYTE:
 					return MakeSByteBox(expr);
 	            
-				case SolbevanJITPredefinedType.UShort:
+				case SolbevanJITType_Constants.USHORT:
 					return MakeUShortBox(expr);
 	            
-				case SolbevanJITPredefinedType.UInt:
+				case SolbevanJITType_Constants.UINT:
 					return MakeUIntBox(expr);
 	            
-				case SolbevanJITPredefinedType.ULong:
+				case SolbevanJITType_Constants.ULONG:
 					return MakeULongBox(expr);
 	
-				case SolbevanJITPredefinedType.Decimal:
+				case SolbevanJITType_Constants.DECIMAL:
 					return MakeDecimalBox(expr);
 	
-				case SolbevanJITPredefinedType.DateTime:
+				case SolbevanJITType_Constants.DATE:
 					return MakeDateBox(expr);
 	
-				case SolbevanJITPredefinedType.Object:
-				case SolbevanJITPredefinedType.Array:
-				case SolbevanJITPredefinedType.Function:
+				case SolbevanJITType_Constants.CLASS:
+				case SolbevanJITType_Constants.ARRAY:
+				case SolbevanJITType_Constants.INTERFACE:
 					return MakeObjectBox(expr);
 	
 				// An enum is boxed as its underlying kind. For example, an enum over Integer takes
 				// the Integer case on the second pass.
-				case SolbevanJITPredefinedType.Enum:
+				case SolbevanJITType_Constants.ENUM:
 					type = type.GetUnderlyingType();
 					continue;
 			}
@@ -538,62 +538,62 @@ using ILOG.CoreRuleEngine.Jit.Lang;
 		SolbevanJITType javaClass = jitReflect.GetType(nativeClass);
 
 		// This mirrors MakeBox, with two differences. Void returns the expression as is, and
-		// Object, Array and Function kinds return it without a cast.
+		// class, array and interface kinds return it without a cast.
 		while (true) {
 			switch (javaClass.GetKind()) {
-				case SolbevanJITPredefinedType.Void:
+				case SolbevanJITType_Constants.VOID:
 					return expr;
 	
-				case SolbevanJITPredefinedType.Boolean:
+				case SolbevanJITType_Constants.BOOLEAN:
 					return MakeUnboxBoolean(expr);
 	
-				case SolbevanJITPredefinedType.Byte:
+				case SolbevanJITType_Constants.BYTE:
 					return MakeUnboxByte(expr);
 	
-				case SolbevanJITPredefinedType.Short:
+				case SolbevanJITType_Constants.SHORT:
 					return MakeUnboxShort(expr);
 	
-				case SolbevanJITPredefinedType.Integer:
+				case SolbevanJITType_Constants.INT:
 					return MakeUnboxInteger(expr);
 	
-				case SolbevanJITPredefinedType.Long:
+				case SolbevanJITType_Constants.LONG:
 					return MakeUnboxLong(expr);
 	
-				case SolbevanJITPredefinedType.Float:
+				case SolbevanJITType_Constants.FLOAT:
 					return MakeUnboxFloat(expr);
 	
-				case SolbevanJITPredefinedType.Double:
+				case SolbevanJITType_Constants.DOUBLE:
 					return MakeUnboxDouble(expr);
 	
-				case SolbevanJITPredefinedType.Character:
+				case SolbevanJITType_Constants.CHAR:
 					return MakeUnboxCharacter(expr);
 	            
-				case SolbevanJITPredefinedType.SByte:
+				case SolbevanJITType_Constants.SBYTE:
 					return MakeUnboxSByte(expr);
 	            
-				case SolbevanJITPredefinedType.UShort:
+				case SolbevanJITType_Constants.USHORT:
 					return MakeUnboxUShort(expr);
 	            
-				case SolbevanJITPredefinedType.UInt:
+				case SolbevanJITType_Constants.UINT:
 					return MakeUnboxUInt(expr);
 	            
-				case SolbevanJITPredefinedType.ULong:
+				case SolbevanJITType_Constants.ULONG:
 					return MakeUnboxULong(expr);
 	
-				case SolbevanJITPredefinedType.Decimal:
+				case SolbevanJITType_Constants.DECIMAL:
 					return MakeUnboxDecimal(expr);
 	
-				case SolbevanJITPredefinedType.DateTime:
+				case SolbevanJITType_Constants.DATE:
 					return MakeUnboxDate(expr);
 	
-				case SolbevanJITPredefinedType.Object:
-				case SolbevanJITPredefinedType.Array:
-				case SolbevanJITPredefinedType.Function:
+				case SolbevanJITType_Constants.CLASS:
+				case SolbevanJITType_Constants.ARRAY:
+				case SolbevanJITType_Constants.INTERFACE:
 					return expr;
 	
 				// An enum result is unboxed as its underlying kind. The loop repeats the switch on
 				// that kind.
-				case SolbevanJITPredefinedType.Enum:
+				case SolbevanJITType_Constants.ENUM:
 					javaClass = javaClass.GetUnderlyingType();
 					continue;
 			}

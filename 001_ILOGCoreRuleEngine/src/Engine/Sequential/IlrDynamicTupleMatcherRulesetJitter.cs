@@ -5,7 +5,6 @@ using ILOG.CoreRuleEngine.Jit;
 using ILOG.CoreRuleEngine.Jit.Lang;
 using ILOG.Rules;
 using ILOG.CoreRuleEngine.Engine.Base;
-using ILOG.CoreRuleEngine.Engine.Base.Strategy;
 using ILOG.CoreRuleEngine.Factory;
 using ILOG.J2CsMapping.Collections;
 namespace ILOG.CoreRuleEngine.Engine.Sequential

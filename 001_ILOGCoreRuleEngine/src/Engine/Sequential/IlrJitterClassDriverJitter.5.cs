@@ -3,11 +3,6 @@ using ILOG.CoreRuleEngine.Bom;
 using ILOG.CoreRuleEngine.Factory;
 using ILOG.CoreRuleEngine.Jit;
 using ILOG.CoreRuleEngine.Jit.Lang;
-using ILOG.CoreRuleEngine.Jit.Reflect;
-using ILOG.CoreRuleEngine.Loader.Compiled;
-using ILOG.Rules.Bom.Xml;
-using ILOG.Rules.Runtime.Diagnostic;
-using ILOG.Rules.Runtime.Engine;
 using ILOG.CoreRuleEngine;
 using ILOG.CoreRuleEngine.Bom.Util;
 namespace ILOG.CoreRuleEngine.Engine.Sequential

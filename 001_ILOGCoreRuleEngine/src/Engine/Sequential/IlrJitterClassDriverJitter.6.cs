@@ -8,12 +8,6 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential
     using ILOG.CoreRuleEngine.Factory;
     using ILOG.CoreRuleEngine.Bom;
     using ILOG.CoreRuleEngine.Bom.Util;
-    using ILOG.CoreRuleEngine.ODM.Data;
-    using ILOG.CoreRuleEngine.ODM.Cs.Data;
-    using ILOG.CoreRuleEngine.ODM.Ext;
-    using ILOG.CoreRuleEngine.ODM.Ext.Data;
-    using ILOG.CoreRuleEngine.RteIr;
-    using ILOG.CoreRuleEngine.Exec;
     using ILOG.CoreRuleEngine.Jit;
     using ILOG.CoreRuleEngine.Jit.Lang;
 
@@ -100,45 +94,45 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential
             }
 
             int kind = jitType.GetKind();
-            // The loop runs again only for a captured value. That case swaps in the underlying
-            // type and tests its kind, so a captured int is read as an int. Every other kind
+            // The loop runs again only for an enum. That case swaps in the underlying
+            // type and tests its kind, so an enum over int is read as an int. Every other kind
             // either returns or throws, so the loop cannot end without a result.
             while (true)
             {
                 switch (kind)
                 {
-                case (int)SolbevanJITPrimType.Kind.Boolean:
+                case SolbevanJITType_Constants.BOOLEAN:
                     return MakeReadBoolean(property, driverExpr);
-                case (int)SolbevanJITPrimType.Kind.Byte:
+                case SolbevanJITType_Constants.BYTE:
                     return MakeReadByte(property, driverExpr);
-                case (int)SolbevanJITPrimType.Kind.Short:
+                case SolbevanJITType_Constants.SHORT:
                     return MakeReadShort(property, driverExpr);
-                case (int)SolbevanJITPrimType.Kind.Int:
+                case SolbevanJITType_Constants.INT:
                     return MakeReadInt(property, driverExpr);
-                case (int)SolbevanJITPrimType.Kind.Long:
+                case SolbevanJITType_Constants.LONG:
                     return MakeReadLong(property, driverExpr);
-                case (int)SolbevanJITPrimType.Kind.Float:
+                case SolbevanJITType_Constants.FLOAT:
                     return MakeReadFloat(property, driverExpr);
-                case (int)SolbevanJITPrimType.Kind.Double:
+                case SolbevanJITType_Constants.DOUBLE:
                     return MakeReadDouble(property, driverExpr);
-                case (int)SolbevanJITPrimType.Kind.Char:
+                case SolbevanJITType_Constants.CHAR:
                     return MakeReadChar(property, driverExpr);
-                case (int)SolbevanJITPrimType.Kind.SByte:
+                case SolbevanJITType_Constants.SBYTE:
                     return MakeReadSByte(property, driverExpr);
-                case (int)SolbevanJITPrimType.Kind.UShort:
+                case SolbevanJITType_Constants.USHORT:
                     return MakeReadUShort(property, driverExpr);
-                case (int)SolbevanJITPrimType.Kind.UInt:
+                case SolbevanJITType_Constants.UINT:
                     return MakeReadUInt(property, driverExpr);
-                case (int)SolbevanJITPrimType.Kind.ULong:
+                case SolbevanJITType_Constants.ULONG:
                     return MakeReadULong(property, driverExpr);
-                case (int)SolbevanJITPrimType.Kind.Decimal:
+                case SolbevanJITType_Constants.DECIMAL:
                     return MakeReadDecimal(property, driverExpr);
-                case (int)SolbevanJITPrimType.Kind.Date:
+                case SolbevanJITType_Constants.DATE:
                     return MakeReadDate(property, driverExpr);
                 // A string is a class kind, so it must be tested before the general object path.
                 // Otherwise it would be read through the object reader and cast, instead of the
                 // dedicated string reader.
-                case (int)SolbevanJITGenericType.KindGeneric.Class:
+                case SolbevanJITType_Constants.CLASS:
                     if (nativeType.Equals(typeof(string)))
                     {
                         return MakeReadString(property, driverExpr);
@@ -147,12 +141,12 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential
                     {
                         return MakeReadObject(property, driverExpr, jitType);
                     }
-                case (int)SolbevanJITGenericType.KindGeneric.Dictionary:
-                case (int)SolbevanJITGenericType.KindGeneric.Enumerable:
+                case SolbevanJITType_Constants.INTERFACE:
+                case SolbevanJITType_Constants.ARRAY:
                     return MakeReadObject(property, driverExpr, jitType);
                 // The loop does not return here; the break leaves only the switch, and the next
                 // pass dispatches on the unwrapped kind.
-                case (int)SolbevanJITGenericType.KindGeneric.Captured_Value:
+                case SolbevanJITType_Constants.ENUM:
                     jitType = jitType.GetUnderlyingType();
                     kind = jitType.GetKind();
                     break;
@@ -428,56 +422,56 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential
             }
 
             int kind = jitType.GetKind();
-            // As in the read dispatch, only a captured value goes round the loop again, with its
+            // As in the read dispatch, only an enum goes round the loop again, with its
             // underlying kind. Every other case returns or throws.
             while (true)
             {
                 switch (kind)
                 {
-                    case (int)SolbevanJITPrimType.Kind.Boolean:
+                    case SolbevanJITType_Constants.BOOLEAN:
                         return MakeWriteBoolean(property, driverExpr,
                                                 valueExpr);
-                    case (int)SolbevanJITPrimType.Kind.Byte:
+                    case SolbevanJITType_Constants.BYTE:
                         return MakeWriteByte(property, driverExpr,
                                               valueExpr);
-                    case (int)SolbevanJITPrimType.Kind.Short:
+                    case SolbevanJITType_Constants.SHORT:
                         return MakeWriteShort(property, driverExpr,
                                               valueExpr);
-                    case (int)SolbevanJITPrimType.Kind.Int:
+                    case SolbevanJITType_Constants.INT:
                         return MakeWriteInt(property, driverExpr,
                                             valueExpr);
-                    case (int)SolbevanJITPrimType.Kind.Long:
+                    case SolbevanJITType_Constants.LONG:
                         return MakeWriteLong(property, driverExpr,
                                               valueExpr);
-                    case (int)SolbevanJITPrimType.Kind.Float:
+                    case SolbevanJITType_Constants.FLOAT:
                         return MakeWriteFloat(property, driverExpr,
                                               valueExpr);
-                    case (int)SolbevanJITPrimType.Kind.Double:
+                    case SolbevanJITType_Constants.DOUBLE:
                         return MakeWriteDouble(property, driverExpr,
                                                valueExpr);
-                    case (int)SolbevanJITPrimType.Kind.Char:
+                    case SolbevanJITType_Constants.CHAR:
                         return MakeWriteChar(property, driverExpr,
                                              valueExpr);
-                    case (int)SolbevanJITPrimType.Kind.SByte:
+                    case SolbevanJITType_Constants.SBYTE:
                         return MakeWriteSByte(property, driverExpr,
                                               valueExpr);
-                    case (int)SolbevanJITPrimType.Kind.UShort:
+                    case SolbevanJITType_Constants.USHORT:
                         return MakeWriteUShort(property, driverExpr,
                                                valueExpr);
-                    case (int)SolbevanJITPrimType.Kind.UInt:
+                    case SolbevanJITType_Constants.UINT:
                         return MakeWriteUInt(property, driverExpr,
                                              valueExpr);
-                    case (int)SolbevanJITPrimType.Kind.ULong:
+                    case SolbevanJITType_Constants.ULONG:
                         return MakeWriteULong(property, driverExpr,
                                               valueExpr);
-                    case (int)SolbevanJITPrimType.Kind.Decimal:
+                    case SolbevanJITType_Constants.DECIMAL:
                         return MakeWriteDecimal(property, driverExpr,
                                                 valueExpr);
-                    case (int)SolbevanJITPrimType.Kind.Date:
+                    case SolbevanJITType_Constants.DATE:
                         return MakeWriteDate(property, driverExpr, valueExpr);
                     // A string is tested ahead of the general class case, so it gets the string
                     // writer instead of the object writer.
-                    case (int)SolbevanJITGenericType.KindGeneric.Class:
+                    case SolbevanJITType_Constants.CLASS:
                         if (nativeType.Equals(typeof(string)))
                         {
                             return MakeWriteString(property, driverExpr,
@@ -487,10 +481,10 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential
                         {
                             return MakeWriteObject(property, driverExpr, valueExpr);
                         }
-                    case (int)SolbevanJITGenericType.KindGeneric.Dictionary:
-                    case (int)SolbevanJITGenericType.KindGeneric.Enumerable:
+                    case SolbevanJITType_Constants.INTERFACE:
+                    case SolbevanJITType_Constants.ARRAY:
                         return MakeWriteObject(property, driverExpr, valueExpr);
-                    case (int)SolbevanJITGenericType.KindGeneric.Captured_Value:
+                    case SolbevanJITType_Constants.ENUM:
                         jitType = jitType.GetUnderlyingType();
                         kind = jitType.GetKind();
                         break;

@@ -2,7 +2,6 @@ using System.Reflection;
 using System.Collections;
 using ILOG.Rules;
 using ILOG.CoreRuleEngine.Data;
-using ILOG.CoreRuleEngine.Compile;
 using ILOG.CoreRuleEngine.Factory;
 using ILOG.J2CsMapping.Collections;
 

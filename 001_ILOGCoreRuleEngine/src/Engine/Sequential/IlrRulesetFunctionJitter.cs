@@ -1,8 +1,6 @@
 using System;
 using System.Collections;
 using System.Reflection;
-using ILOG.J2CsMapping.Attributes;
-using ILOG.J2CsMapping.NamingConventions;
 using ILOG.J2CsMapping.Collections;
 using ILOG.J2CsMapping.Util;
 using ILOG.CoreRuleEngine.Engine.Base;

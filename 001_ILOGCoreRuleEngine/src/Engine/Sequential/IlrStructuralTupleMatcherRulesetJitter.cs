@@ -2,10 +2,8 @@ using System;
 using System.ComponentModel;
 using System.Collections;
 using ILOG.J2CsMapping.Collections;
-using ILOG.J2CsMapping.Extensions;
 
 using ILOG.CoreRuleEngine.Engine.Base;
-using ILOG.CoreRuleEngine.Engine.Misc;
 using ILOG.CoreRuleEngine.Factory;
 using ILOG.CoreRuleEngine.Jit;
 using ILOG.CoreRuleEngine.Jit.Lang;

@@ -398,11 +398,11 @@ namespace ILOG.CoreRuleEngine.Engine.Util
             return (new IlrFlexibleIterator(Entries(), converter));
         }
 
-        protected void ReadObject(IlrSerializationStream str)
+        protected void ReadObject(IlObjectInputStream str)
         {
         }
 
-        protected void WriteObject(IlrSerializationStream str)
+        protected void WriteObject(IlObjectOutputStream str)
         {
         }
     }

@@ -921,6 +921,12 @@ namespace ILOG.CoreRuleEngine.Factory.Proxy
             return compositeModel.GetClassProxy(realClass.GetClass(name));
         }
 
+        public override IlrNamespace GetNamespace(string name)
+        {
+            // The namespaces of a class are its nested classes.
+            return compositeModel.GetClassProxy((IlrClass)realClass.GetNamespace(name));
+        }
+
         public override IList GetClasses()
         {
             return compositeModel.GetClassProxies(realClass.GetClasses());

@@ -1,8 +1,6 @@
 using ILOG.CoreRuleEngine.Bom;
 using System.Reflection;
-using ILOG.J2CsMapping.NamingConventions;
 using System.ComponentModel;
-using ILOG.J2CsMapping.Extensions;
 
 namespace ILOG.CoreRuleEngine.Factory.Proxy
 {

@@ -10,7 +10,6 @@ using ILOG.CoreRuleEngine.Bom.Dynamic;
 using ILOG.CoreRuleEngine.Bom.Mutable;
 using ILOG.CoreRuleEngine.Bom.Serializer;
 using ILOG.J2CsMapping.Collections;
-using ILOG.CoreRuleEngine.XML;
 
 [Serializable()]
 [EditorBrowsable(EditorBrowsableState.Never)]
@@ -46,7 +45,7 @@ public class IlrCompositeReflect : IlrReflect
         // The fallback model is loaded from an embedded resource, chosen by platform. A read or
         // syntax error is only printed to the error stream, and construction continues with an
         // empty or partially filled fallback model.
-        Stream stream = GetResources().GetResourceAsStream(GetPlatform() == IlrObjectModel_Constants.Platform.BUSINESS_IN_JAVA ? (String) BOOT_BOM_PATH : (String) DOTNET_BOOT_BOM_PATH);
+        Stream stream = GetResources().GetResourceAsStream(GetPlatform() == IlrObjectModel_Constants.Platform.JAVA ? (String) BOOT_BOM_PATH : (String) DOTNET_BOOT_BOM_PATH);
         try {
             serializer.ReadObjectModel(lastChanceModel, new StreamReader(stream));
         } catch (IOException ex) {
@@ -81,7 +80,7 @@ public class IlrCompositeReflect : IlrReflect
         if (kind == IlrObjectModel_Constants.Kind.BUSINESS) {
             lastChanceModel = new IlrDynamicObjectModel(IlrObjectModel_Constants.Kind.BUSINESS);
             IlrJavaSerializer serializer = new IlrJavaSerializer();
-            Stream stream = GetResources().GetResourceAsStream(GetPlatform() == IlrObjectModel_Constants.Platform.BUSINESS_IN_JAVA ? (String) BOOT_BOM_PATH : (String) DOTNET_BOOT_BOM_PATH);
+            Stream stream = GetResources().GetResourceAsStream(GetPlatform() == IlrObjectModel_Constants.Platform.JAVA ? (String) BOOT_BOM_PATH : (String) DOTNET_BOOT_BOM_PATH);
             try {
                 serializer.ReadObjectModel(lastChanceModel, new StreamReader(stream));
             } catch (IOException ex) {
@@ -119,7 +118,7 @@ public class IlrCompositeReflect : IlrReflect
     [EditorBrowsable(EditorBrowsableState.Never)]
     protected internal override void InitPrimitiveTypes()
     {
-        if (GetPlatform() == IlrObjectModel_Constants.Platform.BUSINESS_IN_JAVA) {
+        if (GetPlatform() == IlrObjectModel_Constants.Platform.JAVA) {
             base.InitPrimitiveTypes();
         } else {
             IList realPimitiveTypes = ((IlrDynamicObjectModel) lastChanceModel).GetPrimitiveTypes();
@@ -215,7 +214,7 @@ public class IlrCompositeReflect : IlrReflect
         // On the business-in-Java platform, primitives come from the base class table rather than
         // from the models. Everywhere else, primitives are proxied from the fallback model, as
         // InitPrimitiveTypes does.
-        if (GetPlatform() == IlrObjectModel_Constants.Platform.BUSINESS_IN_JAVA && realClass.IsPrimitiveType()) {
+        if (GetPlatform() == IlrObjectModel_Constants.Platform.JAVA && realClass.IsPrimitiveType()) {
             return (IlrReflectClass) GetPrimitiveType(realClass.GetFullyQualifiedName());
         }
         if (realClass.IsClass()) {

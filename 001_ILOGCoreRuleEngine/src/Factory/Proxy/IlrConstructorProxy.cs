@@ -2,7 +2,6 @@ using ILOG.CoreRuleEngine.Bom;
 using System.Reflection;
 using ILOG.J2CsMapping.Util;
 using System.ComponentModel;
-using ILOG.J2CsMapping.Extensions;
 using System;
 using System.Collections;
 using ILOG.J2CsMapping.Collections;

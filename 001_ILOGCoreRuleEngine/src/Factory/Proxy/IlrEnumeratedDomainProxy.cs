@@ -1,10 +1,8 @@
 using ILOG.CoreRuleEngine.Bom;
 using System.Collections;
 using System;
-using ILOG.J2CsMapping.NamingConventions;
 using ILOG.J2CsMapping.Util;
 using System.ComponentModel;
-using ILOG.J2CsMapping.Extensions;
 
 namespace ILOG.CoreRuleEngine.Factory.Proxy
 {

@@ -3,7 +3,6 @@ namespace ILOG.CoreRuleEngine.Factory.Proxy
     using System.Collections;
     using System.ComponentModel;
     using ILOG.CoreRuleEngine.Bom;
-    using ILOG.CoreRuleEngine.Bom.Util;
     using IComparer = System.Collections.IComparer;
     using Type = System.Type;
     /// <summary> 

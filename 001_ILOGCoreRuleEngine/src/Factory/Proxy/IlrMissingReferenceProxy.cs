@@ -7,7 +7,6 @@ namespace ILOG.CoreRuleEngine.Factory.Proxy
 
     using ILOG.CoreRuleEngine.Bom;
     using ILOG.CoreRuleEngine.Bom.Util;
-    using ILOG.CoreRuleEngine.Factory.Impl;
     using ILOG.CoreRuleEngine.Util;
     using ILOG.J2CsMapping.Collections;
 

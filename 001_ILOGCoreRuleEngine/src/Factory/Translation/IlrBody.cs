@@ -1,5 +1,4 @@
 using System;
-using ILOG.CoreRuleEngine.Bom;
 
 namespace ILOG.CoreRuleEngine.Factory.Translation
 {

@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using ILOG.J2CsMapping.Collections;
-using ILOG.J2CsMapping.NamingConventions;
 using ILOG.J2CsMapping.Reflect;
 using ILOG.CoreRuleEngine.Util;
 

@@ -7,7 +7,6 @@ using ILOG.CoreRuleEngine.Util.Prefs;
 using System.Collections;
 using ILOG.CoreRuleEngine.Bom.Util;
 using ILOG.CoreRuleEngine.Parser;
-using ILOG.CoreRuleEngine.Util;
 namespace ILOG.CoreRuleEngine.Factory.Translation
 {
 	using EditorBrowsableAttribute = System.ComponentModel.EditorBrowsableAttribute;

@@ -3,6 +3,13 @@ namespace ILOG.CoreRuleEngine.Factory.Translation
     using System;
     
     /// <summary>
+    /// Marker interface with no members; the values are held in IlrTranslationConstants_Constants.
+    /// </summary>
+    public interface IlrTranslationConstants
+    {
+    }
+
+    /// <summary>
     /// Constants used to build fabricated names of
     /// <see cref="ILOG.CoreRuleEngine.Factory.Proxy.IlrClassProxy">class proxy</see> accessors and
     /// <see cref="ILOG.CoreRuleEngine.Factory.Translation.IlrCScharpStaticTranslator">translators</see>.

@@ -3,7 +3,7 @@ namespace ILOG.Rules
 	/// <summary>
 	/// Summary description for AgendaFilterImpl.
 	/// </summary>
-	internal class AgendaFilterImpl : ILOG.CoreRuleEngine.Engine.LansaraAgendaFilter
+	internal class AgendaFilterImpl : ILOG.CoreRuleEngine.Engine.IlrAgendaFilter
 	{
 		private AgendaFilter filter;
 

@@ -188,7 +188,6 @@ namespace ILOG.Rules
 namespace ILOG.CoreRuleEngine.Engine
 {
 
-	using IlrDebugger = ILOG.Rules.IlrDebugger;
 	using IlrRtTaskInstance = ILOG.CoreRuleEngine.Engine.Base.IlrRtTaskInstance;
 	using RuleBase = ILOG.Rules.RuleBase;
 	using RuleInstance = ILOG.Rules.RuleInstance;
@@ -200,7 +199,7 @@ namespace ILOG.CoreRuleEngine.Engine
 	/// <summary>
 	/// Default debugger that ignores every callback except the next-action notification.
 	/// </summary>
-	internal class Debugger:IlrDebugger
+	internal class Debugger:ILOG.Rules.IlrDebugger
 	{
 		/// <summary>
 		/// Optional delegate that receives next-action notifications. When it is null, they are

@@ -8,14 +8,14 @@ namespace ILOG.Rules
 	/// </summary>
 	internal class LansaraIteratorAdapter : IEnumerator
 	{
-		private LansaraIterator adaptee;
+		private IlrIterator adaptee;
 		private object current;
 		private	bool moveNextCalled;
 		
 		/// <summary>
 		/// Adapts the Peek/Next iterator style to IEnumerator by advancing lazily.
 		/// </summary>
-		public LansaraIteratorAdapter(LansaraIterator adaptee)
+		public LansaraIteratorAdapter(IlrIterator adaptee)
 		{
 			this.adaptee = adaptee;
 		}

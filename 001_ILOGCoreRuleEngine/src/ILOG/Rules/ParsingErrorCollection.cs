@@ -9,9 +9,9 @@ namespace ILOG.Rules
 	[System.Serializable]		
 	public class ParsingErrorCollection : IList
 	{
-		LansaraParserError [] errors;
+		IlrParserError [] errors;
 
-		internal ParsingErrorCollection(LansaraParserError [] errors)
+		internal ParsingErrorCollection(IlrParserError [] errors)
 		{
 			this.errors = errors;
 		}

@@ -19,7 +19,7 @@ namespace ILOG.Rules
 		/// Constructs a new parsing exception.
 		/// The specific exception must pass errors to its mother class.
 		/// </summary>
-		public ParsingException(string message, LansaraParserError [] errors) : base (message)
+		public ParsingException(string message, IlrParserError [] errors) : base (message)
 		{
 			this.errors = new ParsingErrorCollection(errors);
 		}
@@ -28,7 +28,7 @@ namespace ILOG.Rules
 		/// Constructs a new parsing exception.
 		/// The specific exception must pass errors to its mother class.
 		/// </summary>
-		public ParsingException(string message, LansaraParserError [] errors, TextWriter errorsMessage) : base (message)
+		public ParsingException(string message, IlrParserError [] errors, TextWriter errorsMessage) : base (message)
 		{
 			this.errors = new ParsingErrorCollection(errors);
 			// Keeps the writer's text, which then replaces the per-error listing in Message.

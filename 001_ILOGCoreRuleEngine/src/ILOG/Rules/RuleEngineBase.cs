@@ -20,7 +20,6 @@ namespace ILOG.Rules
 	using ILOG.CoreRuleEngine.Util.Resources;
 	using ILOG.J2CsMapping.Collections;
 	using ILOG.J2CsMapping.Reflect;
-	using ILOG.J2CsMapping.Reflect.Util;
 	using ILOG.J2CsMapping.IO;
 	using ILOG.J2CsMapping.Util;
     [Serializable]

@@ -1,11 +1,7 @@
 using System;
 using System.ComponentModel;
 using ILOG.J2CsMapping.Collections;
-using ILOG.J2CsMapping.NIO;
-using ILOG.J2CsMapping.NIO.Channels;
 using ILOG.J2CsMapping.Reflect;
-using ILOG.J2CsMapping.Resources;
-using ILOG.J2CsMapping.Threads;
 using ILOG.J2CsMapping.Util;
 using ILOG.J2CsMapping.Util.Logging;
 

@@ -23,7 +23,7 @@ public class SolbevanJITPushLocal : SolbevanJITLocalCode
   /// Construct a new PushLocal instruction with a specified local.
   /// </summary>
   [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)] public
-      SolbevanJITPushLocal(ILOG.CoreRuleEngine.Jit.Code.SolbevanJITLocal local) : 
+      SolbevanJITPushLocal(ILOG.CoreRuleEngine.Jit.SolbevanJITLocal local) : 
       base(local)
   {
   }
@@ -33,7 +33,7 @@ public class SolbevanJITPushLocal : SolbevanJITLocalCode
   /// instruction and with a specified local.
   /// </summary>
   [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)] public
-      SolbevanJITPushLocal(ILOG.CoreRuleEngine.Jit.Code.SolbevanJITLocal local, ILOG.CoreRuleEngine.Jit.Code.SolbevanJITCode
+      SolbevanJITPushLocal(ILOG.CoreRuleEngine.Jit.SolbevanJITLocal local, ILOG.CoreRuleEngine.Jit.Code.SolbevanJITCode
       next) : 
       base(local, next)
   {

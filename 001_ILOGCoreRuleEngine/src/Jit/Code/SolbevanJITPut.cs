@@ -23,7 +23,7 @@ public class SolbevanJITPut : SolbevanJITFieldCode
   /// Construct a new Put instruction with a specified field.
   /// </summary>
   [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)] public
-      SolbevanJITPut(ILOG.CoreRuleEngine.Jit.Code.SolbevanJITField field) : 
+      SolbevanJITPut(ILOG.CoreRuleEngine.Jit.SolbevanJITField field) : 
       base(field)
   {
   }
@@ -33,7 +33,7 @@ public class SolbevanJITPut : SolbevanJITFieldCode
   /// instruction and with a specified field.
   /// </summary>
   [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)] public
-      SolbevanJITPut(ILOG.CoreRuleEngine.Jit.Code.SolbevanJITField field, ILOG.CoreRuleEngine.Jit.Code.SolbevanJITCode
+      SolbevanJITPut(ILOG.CoreRuleEngine.Jit.SolbevanJITField field, ILOG.CoreRuleEngine.Jit.Code.SolbevanJITCode
       next) : 
       base(field, next)
   {

@@ -23,7 +23,7 @@ public class SolbevanJITRet : SolbevanJITLocalCode
   /// Construct a new Ret instruction with a specified local.
   /// </summary>
   [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)] public
-      SolbevanJITRet(ILOG.CoreRuleEngine.Jit.Code.SolbevanJITLocal local) : 
+      SolbevanJITRet(ILOG.CoreRuleEngine.Jit.SolbevanJITLocal local) : 
       base(local)
   {
   }
@@ -33,7 +33,7 @@ public class SolbevanJITRet : SolbevanJITLocalCode
   /// instruction and with a specified local.
   /// </summary>
   [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)] public
-      SolbevanJITRet(ILOG.CoreRuleEngine.Jit.Code.SolbevanJITLocal local, ILOG.CoreRuleEngine.Jit.Code.SolbevanJITCode
+      SolbevanJITRet(ILOG.CoreRuleEngine.Jit.SolbevanJITLocal local, ILOG.CoreRuleEngine.Jit.Code.SolbevanJITCode
       next) : 
       base(local, next)
   {

@@ -23,7 +23,7 @@ public class SolbevanJITReturn : SolbevanJITTypeCode
   /// Construct a new Return instruction with a specified type.
   /// </summary>
   [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)] public
-      SolbevanJITReturn(ILOG.CoreRuleEngine.Jit.Code.SolbevanJITType type) : 
+      SolbevanJITReturn(ILOG.CoreRuleEngine.Jit.SolbevanJITType type) : 
       base(type)
   {
   }
@@ -33,7 +33,7 @@ public class SolbevanJITReturn : SolbevanJITTypeCode
   /// instruction and with a specified type.
   /// </summary>
   [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)] public
-      SolbevanJITReturn(ILOG.CoreRuleEngine.Jit.Code.SolbevanJITType type, ILOG.CoreRuleEngine.Jit.Code.SolbevanJITCode
+      SolbevanJITReturn(ILOG.CoreRuleEngine.Jit.SolbevanJITType type, ILOG.CoreRuleEngine.Jit.Code.SolbevanJITCode
       next) : 
       base(type, next)
   {

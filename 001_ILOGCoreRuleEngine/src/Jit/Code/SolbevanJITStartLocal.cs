@@ -23,7 +23,7 @@ public class SolbevanJITStartLocal : SolbevanJITLocalCode
   /// Construct a new StartLocal instruction with a specified local.
   /// </summary>
   [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)] public
-      SolbevanJITStartLocal(ILOG.CoreRuleEngine.Jit.Code.SolbevanJITLocal local) : 
+      SolbevanJITStartLocal(ILOG.CoreRuleEngine.Jit.SolbevanJITLocal local) : 
       base(local)
   {
   }
@@ -33,7 +33,7 @@ public class SolbevanJITStartLocal : SolbevanJITLocalCode
   /// instruction and with a specified local.
   /// </summary>
   [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)] public
-      SolbevanJITStartLocal(ILOG.CoreRuleEngine.Jit.Code.SolbevanJITLocal local, ILOG.CoreRuleEngine.Jit.Code.SolbevanJITCode
+      SolbevanJITStartLocal(ILOG.CoreRuleEngine.Jit.SolbevanJITLocal local, ILOG.CoreRuleEngine.Jit.Code.SolbevanJITCode
       next) : 
       base(local, next)
   {

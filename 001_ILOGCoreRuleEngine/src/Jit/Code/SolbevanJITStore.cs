@@ -23,7 +23,7 @@ public class SolbevanJITStore : SolbevanJITLocalCode
   /// Construct a new Store instruction with a specified local.
   /// </summary>
   [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)] public
-      SolbevanJITStore(ILOG.CoreRuleEngine.Jit.Code.SolbevanJITLocal local) : 
+      SolbevanJITStore(ILOG.CoreRuleEngine.Jit.SolbevanJITLocal local) : 
       base(local)
   {
   }
@@ -33,7 +33,7 @@ public class SolbevanJITStore : SolbevanJITLocalCode
   /// instruction and with a specified local.
   /// </summary>
   [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)] public
-      SolbevanJITStore(ILOG.CoreRuleEngine.Jit.Code.SolbevanJITLocal local, ILOG.CoreRuleEngine.Jit.Code.SolbevanJITCode
+      SolbevanJITStore(ILOG.CoreRuleEngine.Jit.SolbevanJITLocal local, ILOG.CoreRuleEngine.Jit.Code.SolbevanJITCode
       next) : 
       base(local, next)
   {

@@ -23,7 +23,7 @@ public class SolbevanJITThrow : SolbevanJITTypeCode
   /// Construct a new Throw instruction with a specified type.
   /// </summary>
   [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)] public
-      SolbevanJITThrow(ILOG.CoreRuleEngine.Jit.Code.SolbevanJITType type) : 
+      SolbevanJITThrow(ILOG.CoreRuleEngine.Jit.SolbevanJITType type) : 
       base(type)
   {
   }
@@ -33,7 +33,7 @@ public class SolbevanJITThrow : SolbevanJITTypeCode
   /// instruction and with a specified type.
   /// </summary>
   [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)] public
-      SolbevanJITThrow(ILOG.CoreRuleEngine.Jit.Code.SolbevanJITType type, ILOG.CoreRuleEngine.Jit.Code.SolbevanJITCode
+      SolbevanJITThrow(ILOG.CoreRuleEngine.Jit.SolbevanJITType type, ILOG.CoreRuleEngine.Jit.Code.SolbevanJITCode
       next) : 
       base(type, next)
   {

@@ -36,7 +36,7 @@ public class SolbevanJITUnary : SolbevanJITCode
   /// Type of operand.
   /// </summary>
   [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)] private
-      ILOG.CoreRuleEngine.Jit.Code.SolbevanJITType type;
+      ILOG.CoreRuleEngine.Jit.SolbevanJITType type;
 
   /// <summary>
   /// Construct a new Unary instruction with ILLEGAL unary operator and no
@@ -62,7 +62,7 @@ public class SolbevanJITUnary : SolbevanJITCode
   /// Operand type.
   /// </param>
   [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)] public
-      SolbevanJITUnary(System.Int32 oper, ILOG.CoreRuleEngine.Jit.Code.SolbevanJITType type)
+      SolbevanJITUnary(System.Int32 oper, ILOG.CoreRuleEngine.Jit.SolbevanJITType type)
   {
     // The value is not checked against ILLEGAL, POS, NEG or NOT, and null is accepted as the type.
     this.oper = oper;
@@ -83,7 +83,7 @@ public class SolbevanJITUnary : SolbevanJITCode
   /// Next instruction.
   /// </param>
   [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)] public
-      SolbevanJITUnary(System.Int32 oper, ILOG.CoreRuleEngine.Jit.Code.SolbevanJITType type, ILOG.CoreRuleEngine.Jit.Code.SolbevanJITCode
+      SolbevanJITUnary(System.Int32 oper, ILOG.CoreRuleEngine.Jit.SolbevanJITType type, ILOG.CoreRuleEngine.Jit.Code.SolbevanJITCode
       next) : 
       base(next)
   {
@@ -126,7 +126,7 @@ public class SolbevanJITUnary : SolbevanJITCode
   /// Returns the type of source.
   /// </summary>
   [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)] public
-      ILOG.CoreRuleEngine.Jit.Code.SolbevanJITType GetType()
+      ILOG.CoreRuleEngine.Jit.SolbevanJITType GetType()
   {
     // This returns the operand type, not the runtime type of this object.
     return type;
@@ -139,7 +139,7 @@ public class SolbevanJITUnary : SolbevanJITCode
   /// Type of a source.
   /// </param>
   [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)] public 
-      void SetType(ILOG.CoreRuleEngine.Jit.Code.SolbevanJITType type)
+      void SetType(ILOG.CoreRuleEngine.Jit.SolbevanJITType type)
   {
     this.type = type;
   }

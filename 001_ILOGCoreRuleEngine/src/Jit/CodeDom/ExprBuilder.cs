@@ -168,19 +168,19 @@ internal class ExprBuilder : SolbevanJITExprVisitor, SolbevanJITMutableExprVisit
 		// Assignment forms leave the left operand untouched because it must stay assignable. Only
 		// the operators that read both sides coerce their operands here.
 		switch (op) {
-			case SolbevanJITBinaryExpr.AUGMENTED_ADD:
-      case SolbevanJITBinaryExpr.AUGMENTED_AND:
-      case SolbevanJITBinaryExpr.AUGMENTED_COND_AND:
-      case SolbevanJITBinaryExpr.AUGMENTED_COND_OR:
-      case SolbevanJITBinaryExpr.AUGMENTED_DIV:
-      case SolbevanJITBinaryExpr.AUGMENTED_MUL:
-      case SolbevanJITBinaryExpr.AUGMENTED_OR:
-      case SolbevanJITBinaryExpr.AUGMENTED_REM:
-      case SolbevanJITBinaryExpr.AUGMENTED_SHL:
-      case SolbevanJITBinaryExpr.AUGMENTED_SHR:
-      case SolbevanJITBinaryExpr.AUGMENTED_SUB:
-      case SolbevanJITBinaryExpr.AUGMENTED_USHR:
-      case SolbevanJITBinaryExpr.AUGMENTED_XOR:
+			case SolbevanJITBinaryExpr.ADD_ASSIGN:
+      case SolbevanJITBinaryExpr.AND_ASSIGN:
+      case SolbevanJITBinaryExpr.COND_AND_ASSIGN:
+      case SolbevanJITBinaryExpr.COND_OR_ASSIGN:
+      case SolbevanJITBinaryExpr.DIV_ASSIGN:
+      case SolbevanJITBinaryExpr.MUL_ASSIGN:
+      case SolbevanJITBinaryExpr.OR_ASSIGN:
+      case SolbevanJITBinaryExpr.REM_ASSIGN:
+      case SolbevanJITBinaryExpr.SHL_ASSIGN:
+      case SolbevanJITBinaryExpr.SHR_ASSIGN:
+      case SolbevanJITBinaryExpr.SUB_ASSIGN:
+      case SolbevanJITBinaryExpr.USHR_ASSIGN:
+      case SolbevanJITBinaryExpr.XOR_ASSIGN:
       case SolbevanJITBinaryExpr.ASSIGN:
         break;   
 			default:
@@ -230,19 +230,19 @@ internal class ExprBuilder : SolbevanJITExprVisitor, SolbevanJITMutableExprVisit
 		// For assignment forms, the right side is cast to the left side's type whenever the two
 		// types differ, so the stored value matches the target.
 		switch (op) {
-			case SolbevanJITBinaryExpr.AUGMENTED_ADD:
-      case SolbevanJITBinaryExpr.AUGMENTED_AND:
-      case SolbevanJITBinaryExpr.AUGMENTED_COND_AND:
-      case SolbevanJITBinaryExpr.AUGMENTED_COND_OR:
-      case SolbevanJITBinaryExpr.AUGMENTED_DIV:
-      case SolbevanJITBinaryExpr.AUGMENTED_MUL:
-      case SolbevanJITBinaryExpr.AUGMENTED_OR:
-      case SolbevanJITBinaryExpr.AUGMENTED_REM:
-      case SolbevanJITBinaryExpr.AUGMENTED_SHL:
-      case SolbevanJITBinaryExpr.AUGMENTED_SHR:
-      case SolbevanJITBinaryExpr.AUGMENTED_SUB:
-      case SolbevanJITBinaryExpr.AUGMENTED_USHR:
-      case SolbevanJITBinaryExpr.AUGMENTED_XOR:
+			case SolbevanJITBinaryExpr.ADD_ASSIGN:
+      case SolbevanJITBinaryExpr.AND_ASSIGN:
+      case SolbevanJITBinaryExpr.COND_AND_ASSIGN:
+      case SolbevanJITBinaryExpr.COND_OR_ASSIGN:
+      case SolbevanJITBinaryExpr.DIV_ASSIGN:
+      case SolbevanJITBinaryExpr.MUL_ASSIGN:
+      case SolbevanJITBinaryExpr.OR_ASSIGN:
+      case SolbevanJITBinaryExpr.REM_ASSIGN:
+      case SolbevanJITBinaryExpr.SHL_ASSIGN:
+      case SolbevanJITBinaryExpr.SHR_ASSIGN:
+      case SolbevanJITBinaryExpr.SUB_ASSIGN:
+      case SolbevanJITBinaryExpr.USHR_ASSIGN:
+      case SolbevanJITBinaryExpr.XOR_ASSIGN:
       case SolbevanJITBinaryExpr.ASSIGN:
 				{
 					if (b.GetType() != a.GetType())
@@ -258,13 +258,13 @@ internal class ExprBuilder : SolbevanJITExprVisitor, SolbevanJITMutableExprVisit
 			case SolbevanJITBinaryExpr.ADD:
 				type = CodeBinaryOpType.ADD;
 				break;
-			case SolbevanJITBinaryExpr.AUGMENTED_ADD:
+			case SolbevanJITBinaryExpr.ADD_ASSIGN:
 				type = CodeBinaryOpType.ADD_ASSIGN;
 				break;
 			case SolbevanJITBinaryExpr.AND:
 				type = CodeBinaryOpType.AND;
 				break;
-			case SolbevanJITBinaryExpr.AUGMENTED_AND:
+			case SolbevanJITBinaryExpr.AND_ASSIGN:
 				type = CodeBinaryOpType.AND_ASSIGN;
 				break;
 			case SolbevanJITBinaryExpr.ASSIGN:
@@ -273,19 +273,19 @@ internal class ExprBuilder : SolbevanJITExprVisitor, SolbevanJITMutableExprVisit
 			case SolbevanJITBinaryExpr.COND_AND:
 				type = CodeBinaryOpType.COND_AND;
 				break;
-			case SolbevanJITBinaryExpr.AUGMENTED_COND_AND:
+			case SolbevanJITBinaryExpr.COND_AND_ASSIGN:
 				type = CodeBinaryOpType.COND_AND_ASSIGN;
 				break;
 			case SolbevanJITBinaryExpr.COND_OR:
 				type = CodeBinaryOpType.COND_OR;
 				break;
-			case SolbevanJITBinaryExpr.AUGMENTED_COND_OR:
+			case SolbevanJITBinaryExpr.COND_OR_ASSIGN:
 				type = CodeBinaryOpType.COND_OR_ASSIGN;
 				break;
 			case SolbevanJITBinaryExpr.DIV:
         type = CodeBinaryOpType.DIV;
 				break;
-			case SolbevanJITBinaryExpr.AUGMENTED_DIV:
+			case SolbevanJITBinaryExpr.DIV_ASSIGN:
 				type = CodeBinaryOpType.DIV_ASSIGN;
 				break;
 			case SolbevanJITBinaryExpr.EQ:
@@ -306,7 +306,7 @@ internal class ExprBuilder : SolbevanJITExprVisitor, SolbevanJITMutableExprVisit
 			case SolbevanJITBinaryExpr.MUL:
 				type = CodeBinaryOpType.MUL;
 				break;
-			case SolbevanJITBinaryExpr.AUGMENTED_MUL:
+			case SolbevanJITBinaryExpr.MUL_ASSIGN:
 				type = CodeBinaryOpType.MUL_ASSIGN;
 				break;
 			case SolbevanJITBinaryExpr.NE:
@@ -315,10 +315,10 @@ internal class ExprBuilder : SolbevanJITExprVisitor, SolbevanJITMutableExprVisit
 			case SolbevanJITBinaryExpr.OR:
 				type = CodeBinaryOpType.OR;
 				break;
-			case SolbevanJITBinaryExpr.AUGMENTED_OR:
+			case SolbevanJITBinaryExpr.OR_ASSIGN:
 				type = CodeBinaryOpType.OR_ASSIGN;
 				break;
-			case SolbevanJITBinaryExpr.AUGMENTED_REM:
+			case SolbevanJITBinaryExpr.REM_ASSIGN:
 				type = CodeBinaryOpType.REM_ASSIGN;
 				break;
 			case SolbevanJITBinaryExpr.REM:
@@ -327,31 +327,31 @@ internal class ExprBuilder : SolbevanJITExprVisitor, SolbevanJITMutableExprVisit
 			case SolbevanJITBinaryExpr.SHL:
 				type = CodeBinaryOpType.SHL;
 				break;
-			case SolbevanJITBinaryExpr.AUGMENTED_SHL:
+			case SolbevanJITBinaryExpr.SHL_ASSIGN:
 				type = CodeBinaryOpType.SHL_ASSIGN;
 				break;
 			case SolbevanJITBinaryExpr.SHR:
 				type = CodeBinaryOpType.SHR;
 				break;
-			case SolbevanJITBinaryExpr.AUGMENTED_SHR:
+			case SolbevanJITBinaryExpr.SHR_ASSIGN:
 				type = CodeBinaryOpType.SHR_ASSIGN;
 				break;
 			case SolbevanJITBinaryExpr.SUB:
 				type = CodeBinaryOpType.SUB;
 				break;
-			case SolbevanJITBinaryExpr.AUGMENTED_SUB:
+			case SolbevanJITBinaryExpr.SUB_ASSIGN:
 				type = CodeBinaryOpType.SUB_ASSIGN;
 				break;
 			case SolbevanJITBinaryExpr.USHR:
 				type = CodeBinaryOpType.USHR;
 				break;
-			case SolbevanJITBinaryExpr.AUGMENTED_USHR:
+			case SolbevanJITBinaryExpr.USHR_ASSIGN:
 				type = CodeBinaryOpType.USHR_ASSIGN;
 				break;
 			case SolbevanJITBinaryExpr.XOR:
 				type = CodeBinaryOpType.XOR;
 				break;
-			case SolbevanJITBinaryExpr.AUGMENTED_XOR:
+			case SolbevanJITBinaryExpr.XOR_ASSIGN:
 				type = CodeBinaryOpType.XOR_ASSIGN;
 				break;
 		}
@@ -614,7 +614,7 @@ internal class ExprBuilder : SolbevanJITExprVisitor, SolbevanJITMutableExprVisit
   /// array of an array of System.Int32. The element type must be resolvable through Type.GetType.
   /// </summary>
   private CodeTypeReference BuildArrayType(SolbevanJITType type) {
-    if (type.GetKind() == SolbevanJITType.ARRAY) {
+    if (type.GetKind() == SolbevanJITType_Constants.ARRAY) {
       return new CodeTypeReference(BuildArrayType(type.GetComponentType()), 0);
     }
     return new CodeTypeReference(Type.GetType(type.GetFullName()));
@@ -625,7 +625,7 @@ internal class ExprBuilder : SolbevanJITExprVisitor, SolbevanJITMutableExprVisit
   /// int[] gives "System.Int32[][]".
   /// </summary>
   private string BuildArrayTypeStr(SolbevanJITType type) {
-    if (type.GetKind() == SolbevanJITType.ARRAY) {
+    if (type.GetKind() == SolbevanJITType_Constants.ARRAY) {
       return BuildArrayTypeStr(type.GetComponentType()) + "[]";
     }
     else {

@@ -1,5 +1,4 @@
 using ILOG.J2CsMapping.Collections;
-using ILOG.J2CsMapping.Exceptions;
 using ILOG.CoreRuleEngine.Jit.Lang;
 using ILOG.CoreRuleEngine.Jit.Code;
 

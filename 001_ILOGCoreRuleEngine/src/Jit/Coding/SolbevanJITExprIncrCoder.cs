@@ -2,7 +2,6 @@ namespace ILOG.CoreRuleEngine.Jit.Coding {
 using ILOG.J2CsMapping.Util;
 using ILOG.J2CsMapping.Collections;
 using ILOG.J2CsMapping.Text;
-using ILOG.J2CsMapping.NIO;
 using ILOG.J2CsMapping.Reflect;
 [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
 public class SolbevanJITExprIncrCoder : ILOG.CoreRuleEngine.Jit.Lang.SolbevanJITMutableExprVisitor {

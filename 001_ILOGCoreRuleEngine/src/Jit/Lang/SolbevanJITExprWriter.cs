@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using ILOG.J2CsMapping;
 using ILOG.J2CsMapping.Util;
-using ILOG.J2CsMapping.Reflection;
 
 namespace ILOG.CoreRuleEngine.Jit.Lang
 {

@@ -1,4 +1,3 @@
-using ILOG.J2CsMapping.Reflection;
 
 namespace ILOG.CoreRuleEngine.Jit.Lang
 {

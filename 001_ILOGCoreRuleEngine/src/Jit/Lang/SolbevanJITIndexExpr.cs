@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using ILOG.J2CsMapping.NIO;
 using ILOG.J2CsMapping.Reflect;
 using ILOG.J2CsMapping.Collections;
 using ILOG.J2CsMapping.Collections.Generics;

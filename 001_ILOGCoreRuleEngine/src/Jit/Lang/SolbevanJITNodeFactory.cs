@@ -2285,99 +2285,99 @@ namespace ILOG.CoreRuleEngine.Jit.Lang
       switch (kind)
       {
 
-        case SolbevanJITType.BOOLEAN_TYPE_KIND:
+        case SolbevanJITType_Constants.BOOLEAN:
           {
             return MakeFalse();
           }
 
-        case SolbevanJITType.BYTE_TYPE_KIND:
+        case SolbevanJITType_Constants.BYTE:
           {
             return MakeByte((byte)0);
           }
 
-        case SolbevanJITType.SHORT_TYPE_KIND:
+        case SolbevanJITType_Constants.SHORT:
           {
             return MakeShort((short)0);
           }
 
-        case SolbevanJITType.INT_TYPE_KIND:
+        case SolbevanJITType_Constants.INT:
           {
             return MakeInt(0);
           }
 
-        case SolbevanJITType.LONG_TYPE_KIND:
+        case SolbevanJITType_Constants.LONG:
           {
             return MakeLong(((long)(0)));
           }
 
-        case SolbevanJITType.FLOAT_TYPE_KIND:
+        case SolbevanJITType_Constants.FLOAT:
           {
             return MakeFloat(0.0f);
           }
 
-        case SolbevanJITType.DOUBLE_TYPE_KIND:
+        case SolbevanJITType_Constants.DOUBLE:
           {
             return MakeDouble(0.0);
           }
 
-        case SolbevanJITType.CHAR_TYPE_KIND:
+        case SolbevanJITType_Constants.CHAR:
           {
             return MakeChar('\x0000');
           }
 
-        case SolbevanJITType.STRING_TYPE_KIND:
-        case SolbevanJITType.CLASS_TYPE_KIND:
-        case SolbevanJITType.OBJECT_TYPE_KIND:
+        case SolbevanJITType_Constants.INTERFACE:
+        case SolbevanJITType_Constants.CLASS:
+        case SolbevanJITType_Constants.ARRAY:
           {
             return MakeNull();
           }
 
-        // A null kind wraps another type, so its default is the default of that underlying type,
+        // An enum kind wraps another type, so its default is the default of that underlying type,
         // found by recursion.
-        case SolbevanJITType.NULL_TYPE_KIND:
+        case SolbevanJITType_Constants.ENUM:
           {
             SolbevanJITType underlyingType = type.GetUnderlyingType();
             return MakeDefaultValue(underlyingType);
           }
 
-        // Function and void kinds also yield the null literal.
-        case SolbevanJITType.FUNCTION_TYPE_KIND:
-        case SolbevanJITType.VOID_TYPE_KIND:
+        // Type variable and void kinds also yield the null literal.
+        case SolbevanJITType_Constants.VARIABLE:
+        case SolbevanJITType_Constants.VOID:
           {
             return MakeNull();
           }
 
-        case SolbevanJITType.SBYTE_TYPE_KIND:
+        case SolbevanJITType_Constants.SBYTE:
           {
             System.SByte value_renamed = GetNativeInterpreter().GetDefaultSByte();
             return MakeSByte(value_renamed);
           }
 
-        case SolbevanJITType.USHORT_TYPE_KIND:
+        case SolbevanJITType_Constants.USHORT:
           {
             System.UInt16 value_renamed = GetNativeInterpreter().GetDefaultUShort();
             return MakeUShort(value_renamed);
           }
 
-        case SolbevanJITType.UINT_TYPE_KIND:
+        case SolbevanJITType_Constants.UINT:
           {
             uint value_renamed = GetNativeInterpreter().GetDefaultUInt();
             return MakeUInt(value_renamed);
           }
 
-        case SolbevanJITType.ULONG_TYPE_KIND:
+        case SolbevanJITType_Constants.ULONG:
           {
             ulong value_renamed = GetNativeInterpreter().GetDefaultULong();
             return MakeULong(value_renamed);
           }
 
-        case SolbevanJITType.DECIMAL_TYPE_KIND:
+        case SolbevanJITType_Constants.DECIMAL:
           {
             decimal value_renamed = GetNativeInterpreter().GetDefaultDecimal();
             return MakeDecimal(value_renamed);
           }
 
-        case SolbevanJITType.DATE_TYPE_KIND:
+        case SolbevanJITType_Constants.DATE:
           {
             System.DateTime value_renamed = GetNativeInterpreter().GetDefaultDate();
             return MakeDate(value_renamed);

@@ -1,8 +1,5 @@
-using ILOG.CoreRuleEngine.Jit.Lang.Visitor;
 namespace ILOG.CoreRuleEngine.Jit.Lang
 {
-	using Ext = ILOG.J2CsMapping.Extensions.Extensions;
-	using EnumExt = ILOG.J2CsMapping.Extensions.EnumExtensions;
 
 	/// <summary>
 	/// Reads a property, optionally on a target object; a null object leaves the target unset, as

@@ -1,8 +1,5 @@
-using ILOG.CoreRuleEngine.Jit.Lang.Visitor;
 namespace ILOG.CoreRuleEngine.Jit.Lang
 {
-	using Ext = ILOG.J2CsMapping.Extensions.Extensions;
-	using EnumExt = ILOG.J2CsMapping.Extensions.EnumExtensions;
 
 	/// <summary>
 	/// Constant of type short; apart from IsShort, fit checks and conversions go through the native

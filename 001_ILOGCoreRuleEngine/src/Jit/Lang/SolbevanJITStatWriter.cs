@@ -3,11 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using ILOG.J2CsMapping.Collections.Generics;
-using ILOG.CoreRuleEngine.Jit.Lang.Visitor;
 namespace ILOG.CoreRuleEngine.Jit.Lang
 {
-	using Ext = ILOG.J2CsMapping.Extensions.Extensions;
-	using EnumExt = ILOG.J2CsMapping.Extensions.EnumExtensions;
 
 	/// <summary>
 	/// Prints statement trees as indented text. Loops, switches and target statements get generated

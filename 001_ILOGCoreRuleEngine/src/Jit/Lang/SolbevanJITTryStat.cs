@@ -1,11 +1,8 @@
 using System.Collections;
 using System.Collections.Generic;
 using ILOG.J2CsMapping.Collections.Generics;
-using ILOG.CoreRuleEngine.Jit.Lang.Visitor;
 namespace ILOG.CoreRuleEngine.Jit.Lang
 {
-	using Ext = ILOG.J2CsMapping.Extensions.Extensions;
-	using EnumExt = ILOG.J2CsMapping.Extensions.EnumExtensions;
 
 	/// <summary>
 	/// Try statement with catch clauses kept in the order added and an optional finally.

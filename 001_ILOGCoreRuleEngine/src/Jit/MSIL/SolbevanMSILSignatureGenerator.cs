@@ -65,8 +65,8 @@ namespace ILOG.CoreRuleEngine.Jit.MSIL
             // the top level.
             switch (jitType.GetKind())
             {
-                case ((int)SolbevanJITTypeKind.SolbevanJITTypeKindTypeConstraintEXTENDS):
-                case ((int)SolbevanJITTypeKind.SolbevanJITTypeKindTypeConstraintSUPER):
+                case SolbevanJITTypeConstraint.EXTENDS:
+                case SolbevanJITTypeConstraint.SUPER:
                     {
                         TranslateType(jitType);
                         if (jitType.IsGeneric())

@@ -14,7 +14,7 @@ namespace ILOG.CoreRuleEngine.Jit.MSIL
     internal abstract class SolbevanMSILTypeTranslator
     {
         /// <summary>
-        /// Builds a descriptor string for array, class, rectangle and type-parameter kinds, but
+        /// Builds a descriptor string for array, class, interface and type-variable kinds, but
         /// always returns null; primitive kinds produce nothing, and any other kind throws
         /// ArgumentException with the type name.
         /// </summary>
@@ -23,25 +23,25 @@ namespace ILOG.CoreRuleEngine.Jit.MSIL
             object result = null;
             switch (jitType.GetKind())
             {
-                case SolbevanJITTypeKind.BOOLEAN:
-                case SolbevanJITTypeKind.BYTE:
-                case SolbevanJITTypeKind.SHORT:
-                case SolbevanJITTypeKind.INT:
-                case SolbevanJITTypeKind.LONG:
-                case SolbevanJITTypeKind.FLOAT:
-                case SolbevanJITTypeKind.DOUBLE:
-                case SolbevanJITTypeKind.CHAR:
-                case SolbevanJITTypeKind.VOID:
-                case SolbevanJITTypeKind.SBYTE:
-                case SolbevanJITTypeKind.USHORT:
-                case SolbevanJITTypeKind.UINT:
-                case SolbevanJITTypeKind.ULONG:
-                case SolbevanJITTypeKind.DECIMAL:
+                case SolbevanJITType_Constants.BOOLEAN:
+                case SolbevanJITType_Constants.BYTE:
+                case SolbevanJITType_Constants.SHORT:
+                case SolbevanJITType_Constants.INT:
+                case SolbevanJITType_Constants.LONG:
+                case SolbevanJITType_Constants.FLOAT:
+                case SolbevanJITType_Constants.DOUBLE:
+                case SolbevanJITType_Constants.CHAR:
+                case SolbevanJITType_Constants.VOID:
+                case SolbevanJITType_Constants.SBYTE:
+                case SolbevanJITType_Constants.USHORT:
+                case SolbevanJITType_Constants.UINT:
+                case SolbevanJITType_Constants.ULONG:
+                case SolbevanJITType_Constants.DECIMAL:
                 {
                     break;
                 }
 
-                case SolbevanJITTypeKind.COMPOUND:
+                case SolbevanJITType_Constants.ARRAY:
                 {
                     StringBuilder builder = new StringBuilder();
                     for (int i = 0; i < jitType.GetDimensionCount(); i++)
@@ -53,9 +53,9 @@ namespace ILOG.CoreRuleEngine.Jit.MSIL
                     break;
                 }
 
-                case SolbevanJITTypeKind.CLASS:
-                case SolbevanJITTypeKind.RECTANGLE:
-                case SolbevanJITTypeKind.TYPEPARAMETER:
+                case SolbevanJITType_Constants.CLASS:
+                case SolbevanJITType_Constants.INTERFACE:
+                case SolbevanJITType_Constants.VARIABLE:
                 {
                     // Class form is "L", the full name with dots turned into slashes, then ";".
                     StringBuilder builder = new StringBuilder("L");

@@ -129,6 +129,130 @@ internal partial class SolbevanJITCSharpInterpreter : SolbevanJITNativeInterpret
 		}
 
 		/// <summary>
+		/// Dates and numbers do not convert into each other (every IsX(DateTime) and IsDate is false),
+		/// so these go through Convert, which throws InvalidCastException.
+		/// </summary>
+		public byte GetByte(System.DateTime date)
+		{
+			return System.Convert.ToByte(date);
+		}
+
+		public short GetShort(System.DateTime date)
+		{
+			return System.Convert.ToInt16(date);
+		}
+
+		public int GetInt(System.DateTime date)
+		{
+			return System.Convert.ToInt32(date);
+		}
+
+		public long GetLong(System.DateTime date)
+		{
+			return System.Convert.ToInt64(date);
+		}
+
+		public float GetFloat(System.DateTime date)
+		{
+			return System.Convert.ToSingle(date);
+		}
+
+		public double GetDouble(System.DateTime date)
+		{
+			return System.Convert.ToDouble(date);
+		}
+
+		public char GetChar(System.DateTime date)
+		{
+			return System.Convert.ToChar(date);
+		}
+
+		public sbyte GetSByte(System.DateTime date)
+		{
+			return System.Convert.ToSByte(date);
+		}
+
+		public ushort GetUShort(System.DateTime date)
+		{
+			return System.Convert.ToUInt16(date);
+		}
+
+		public uint GetUInt(System.DateTime date)
+		{
+			return System.Convert.ToUInt32(date);
+		}
+
+		public ulong GetULong(System.DateTime date)
+		{
+			return System.Convert.ToUInt64(date);
+		}
+
+		public decimal GetDecimal(System.DateTime date)
+		{
+			return System.Convert.ToDecimal(date);
+		}
+
+		public System.DateTime GetDate(byte value)
+		{
+			return System.Convert.ToDateTime(value);
+		}
+
+		public System.DateTime GetDate(short value)
+		{
+			return System.Convert.ToDateTime(value);
+		}
+
+		public System.DateTime GetDate(int value)
+		{
+			return System.Convert.ToDateTime(value);
+		}
+
+		public System.DateTime GetDate(long value)
+		{
+			return System.Convert.ToDateTime(value);
+		}
+
+		public System.DateTime GetDate(float value)
+		{
+			return System.Convert.ToDateTime(value);
+		}
+
+		public System.DateTime GetDate(double value)
+		{
+			return System.Convert.ToDateTime(value);
+		}
+
+		public System.DateTime GetDate(char value)
+		{
+			return System.Convert.ToDateTime(value);
+		}
+
+		public System.DateTime GetDate(sbyte value)
+		{
+			return System.Convert.ToDateTime(value);
+		}
+
+		public System.DateTime GetDate(ushort value)
+		{
+			return System.Convert.ToDateTime(value);
+		}
+
+		public System.DateTime GetDate(uint value)
+		{
+			return System.Convert.ToDateTime(value);
+		}
+
+		public System.DateTime GetDate(ulong value)
+		{
+			return System.Convert.ToDateTime(value);
+		}
+
+		public System.DateTime GetDate(decimal value)
+		{
+			return System.Convert.ToDateTime(value);
+		}
+
+		/// <summary>
 		/// These readers unbox the static field value with an exact cast. A boxed Int32 read
 		/// through GetLong throws InvalidCastException, which surfaces as
 		/// InvalidOperationException, and Visit(SolbevanJITFieldExpr) catches it and leaves the field

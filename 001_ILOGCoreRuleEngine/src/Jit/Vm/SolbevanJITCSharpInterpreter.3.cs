@@ -14,7 +14,7 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
         /// Binary operators share one pattern. Evaluating the left operand sets `type` and its
         /// matching value field, and the switch reads only the field that `type` names. The chosen
         /// helper then evaluates the right operand and stores the result. A left type with no case
-        /// sets `type` to VOID, which callers see as "cannot evaluate".
+        /// sets `type` to VARIABLE, which callers see as "cannot evaluate".
         /// </summary>
         private void EvaluateDIV(SolbevanJITExpr lop, SolbevanJITExpr rop)
         {
@@ -59,10 +59,10 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
                 case CHAR:
                     EvaluateIDIV(charValue, rop);
                     break;
-                // Reached for BOOLEAN, STRING, OBJECT or an already VOID left operand, since none
+                // Reached for BOOLEAN, STRING, NULL or an already VARIABLE left operand, since none
                 // of them has a division.
                 default:
-                    type = VOID;
+                    type = VARIABLE;
                     break;
             }
         }
@@ -113,13 +113,13 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
                     EvaluateIREM(charValue, rop);
                     break;
                 default:
-                    type = VOID;
+                    type = VARIABLE;
                     break;
             }
         }
 
         /// <summary>
-        /// Shifts have no FLOAT, DOUBLE or DECIMAL case, so those left operands give VOID.
+        /// Shifts have no FLOAT, DOUBLE or DECIMAL case, so those left operands give VARIABLE.
         /// </summary>
         private void EvaluateSHL(SolbevanJITExpr lop, SolbevanJITExpr rop)
         {
@@ -155,7 +155,7 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
                     break;
                 // Reached for floating-point, decimal, boolean, string and object left operands.
                 default:
-                    type = VOID;
+                    type = VARIABLE;
                     break;
             }
         }
@@ -196,7 +196,7 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
                     EvaluateIUSHR(charValue, rop);
                     break;
                 default:
-                    type = VOID;
+                    type = VARIABLE;
                     break;
             }
         }
@@ -237,14 +237,14 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
                     EvaluateISHR(charValue, rop);
                     break;
                 default:
-                    type = VOID;
+                    type = VARIABLE;
                     break;
             }
         }
 
         /// <summary>
         /// BOOLEAN goes to a logical helper and integral types go to bitwise helpers.
-        /// Floating-point and decimal operands give VOID.
+        /// Floating-point and decimal operands give VARIABLE.
         /// </summary>
         private void EvaluateAND(SolbevanJITExpr lop, SolbevanJITExpr rop)
         {
@@ -282,7 +282,7 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
                     EvaluateIAND(charValue, rop);
                     break;
                 default:
-                    type = VOID;
+                    type = VARIABLE;
                     break;
             }
         }
@@ -326,7 +326,7 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
                     EvaluateIOR(charValue, rop);
                     break;
                 default:
-                    type = VOID;
+                    type = VARIABLE;
                     break;
             }
         }
@@ -370,7 +370,7 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
                     EvaluateIXOR(charValue, rop);
                     break;
                 default:
-                    type = VOID;
+                    type = VARIABLE;
                     break;
             }
         }
@@ -388,7 +388,7 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
                     EvaluateZCOND_AND(booleanValue, rop);
                     break;
                 default:
-                    type = VOID;
+                    type = VARIABLE;
                     break;
             }
         }
@@ -406,13 +406,13 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
                     EvaluateZCOND_OR(booleanValue, rop);
                     break;
                 default:
-                    type = VOID;
+                    type = VARIABLE;
                     break;
             }
         }
 
         /// <summary>
-        /// Equality is the only binary operator here that accepts STRING and OBJECT left operands,
+        /// Equality is the only binary operator here that accepts STRING and NULL left operands,
         /// and both go to the object helper.
         /// </summary>
         private void EvaluateEQ(SolbevanJITExpr lop, SolbevanJITExpr rop)
@@ -459,21 +459,21 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
                 case CHAR:
                     EvaluateIEQ(charValue, rop);
                     break;
-                case OBJECT:
+                case NULL:
                     EvaluateOEQ(null, rop);
                     break;
                 case STRING:
                     EvaluateOEQ(stringValue, rop);
                     break;
                 default:
-                    type = VOID;
+                    type = VARIABLE;
                     break;
             }
         }
 
         /// <summary>
         /// Inequality is derived from equality. The flip runs only when the result is BOOLEAN, so a
-        /// VOID result from EvaluateEQ passes through unchanged.
+        /// VARIABLE result from EvaluateEQ passes through unchanged.
         /// </summary>
         private void EvaluateNE(SolbevanJITExpr lop, SolbevanJITExpr rop)
         {
@@ -485,8 +485,8 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
         }
 
         /// <summary>
-        /// Ordering comparisons have no BOOLEAN, STRING or OBJECT case, so those left operands give
-        /// VOID.
+        /// Ordering comparisons have no BOOLEAN, STRING or NULL case, so those left operands give
+        /// VARIABLE.
         /// </summary>
         private void EvaluateLT(SolbevanJITExpr lop, SolbevanJITExpr rop)
         {
@@ -530,7 +530,7 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
                     EvaluateILT(charValue, rop);
                     break;
                 default:
-                    type = VOID;
+                    type = VARIABLE;
                     break;
             }
         }
@@ -580,13 +580,13 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
                     EvaluateILE(charValue, rop);
                     break;
                 default:
-                    type = VOID;
+                    type = VARIABLE;
                     break;
             }
         }
 
         /// <summary>
-        /// Greater-than is the negation of EvaluateLE's result. A VOID result is left as VOID.
+        /// Greater-than is the negation of EvaluateLE's result. A VARIABLE result is left as VARIABLE.
         /// </summary>
         private void EvaluateGT(SolbevanJITExpr lop, SolbevanJITExpr rop)
         {
@@ -643,7 +643,7 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
                     EvaluateIGE(charValue, second);
                     break;
                 default:
-                    type = VOID;
+                    type = VARIABLE;
                     break;
             }
         }
@@ -710,7 +710,7 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
                     intValue = (int)charValue;
                     break;
                 default:
-                    type = VOID;
+                    type = VARIABLE;
                     break;
             }
         }
@@ -764,7 +764,7 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
                     uintValue = (uint)(-uintValue);
                     break;
                 // ULONG has no negated form in any signed or unsigned type handled here, so
-                // negating it throws instead of producing VOID.
+                // negating it throws instead of producing VARIABLE.
                 case ULONG:
                     throw new System.InvalidOperationException();
                 case DECIMAL:
@@ -776,14 +776,14 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
                     intValue = (int)(-charValue);
                     break;
                 default:
-                    type = VOID;
+                    type = VARIABLE;
                     break;
             }
         }
 
         /// <summary>
         /// NOT is logical for BOOLEAN and bitwise complement for integral types. Floating-point and
-        /// decimal operands give VOID.
+        /// decimal operands give VARIABLE.
         /// </summary>
         private void EvaluateNOT(SolbevanJITExpr ilxjitexpr)
         {
@@ -833,13 +833,13 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
                     intValue = (int)(~charValue);
                     break;
                 default:
-                    type = VOID;
+                    type = VARIABLE;
                     break;
             }
         }
 
         /// <summary>
-        /// N-ary short-circuit AND over the call's arguments. With no arguments the result is VOID.
+        /// N-ary short-circuit AND over the call's arguments. With no arguments the result is VARIABLE.
         /// With exactly one argument the loop never runs, so that argument's own value and type are
         /// returned, even when it is not BOOLEAN.
         /// </summary>
@@ -848,7 +848,7 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
             int num = node.GetArgumentCount();
             if (num == 0)
             {
-                type = VOID;
+                type = VARIABLE;
             }
             else
             {
@@ -877,7 +877,7 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
                         // check only applies before argument i is evaluated, so a non-boolean last
                         // result is not checked here.
                         default:
-                            type = VOID;
+                            type = VARIABLE;
                             return;
                     }
                 }
@@ -886,14 +886,14 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
 
         /// <summary>
         /// N-ary short-circuit OR, mirroring the call form of EvaluateCOND_AND. No arguments give
-        /// VOID, and one argument is returned as evaluated.
+        /// VARIABLE, and one argument is returned as evaluated.
         /// </summary>
         private void EvaluateCOND_OR(SolbevanJITCallExpr node)
         {
             int num = node.GetArgumentCount();
             if (num == 0)
             {
-                type = VOID;
+                type = VARIABLE;
             }
             else
             {
@@ -917,7 +917,7 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
                             }
                             break;
                         default:
-                            type = VOID;
+                            type = VARIABLE;
                             return;
                     }
                 }
@@ -928,7 +928,7 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
         /// The conversion methods assume the current value is already held in the field named by
         /// the method, with `type` set to match. They switch on the target kind, and a target equal
         /// to the source leaves both `type` and the value untouched. A boolean converts only to
-        /// BOOLEAN, and any other target gives VOID.
+        /// BOOLEAN, and any other target gives VARIABLE.
         /// </summary>
         private void EvaluateBOOLEAN(SolbevanJITType node)
         {
@@ -937,7 +937,7 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
                 case KIND_BOOLEAN:
                     break;
                 default:
-                    type = VOID;
+                    type = VARIABLE;
                     break;
             }
         }
@@ -945,7 +945,7 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
         /// <summary>
         /// Converts the current byteValue to the target kind through the Get* helpers. Each case
         /// sets `type` and the matching field together. There is no case for KIND_BOOLEAN, so that
-        /// target gives VOID.
+        /// target gives VARIABLE.
         /// </summary>
         private void EvaluateBYTE(SolbevanJITType node)
         {
@@ -999,13 +999,13 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
                 case KIND_BYTE:
                     break;
                 default:
-                    type = VOID;
+                    type = VARIABLE;
                     break;
             }
         }
 
         /// <summary>
-        /// Converts the current shortValue to the target kind. A boolean target gives VOID.
+        /// Converts the current shortValue to the target kind. A boolean target gives VARIABLE.
         /// </summary>
         private void EvaluateSHORT(SolbevanJITType node)
         {
@@ -1058,13 +1058,13 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
                 case KIND_SHORT:
                     break;
                 default:
-                    type = VOID;
+                    type = VARIABLE;
                     break;
             }
         }
 
         /// <summary>
-        /// Converts the current intValue to the target kind. A boolean target gives VOID.
+        /// Converts the current intValue to the target kind. A boolean target gives VARIABLE.
         /// </summary>
         private void EvaluateINT(SolbevanJITType node)
         {
@@ -1117,13 +1117,13 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
                 case KIND_INT:
                     break;
                 default:
-                    type = VOID;
+                    type = VARIABLE;
                     break;
             }
         }
 
         /// <summary>
-        /// Converts the current longValue to the target kind. A boolean target gives VOID.
+        /// Converts the current longValue to the target kind. A boolean target gives VARIABLE.
         /// </summary>
         private void EvaluateLONG(SolbevanJITType node)
         {
@@ -1176,7 +1176,7 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
                 case KIND_LONG:
                     break;
                 default:
-                    type = VOID;
+                    type = VARIABLE;
                     break;
             }
         }
@@ -1236,7 +1236,7 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
                 case KIND_FLOAT:
                     break;
                 default:
-                    type = VOID;
+                    type = VARIABLE;
                     break;
             }
         }
@@ -1296,13 +1296,13 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
                 case KIND_DOUBLE:
                     break;
                 default:
-                    type = VOID;
+                    type = VARIABLE;
                     break;
             }
         }
 
         /// <summary>
-        /// Converts the current sbyteValue to the target kind. A boolean target gives VOID.
+        /// Converts the current sbyteValue to the target kind. A boolean target gives VARIABLE.
         /// </summary>
         private void EvaluateSBYTE(SolbevanJITType node)
         {
@@ -1355,13 +1355,13 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
                 case KIND_SBYTE:
                     break;
                 default:
-                    type = VOID;
+                    type = VARIABLE;
                     break;
             }
         }
 
         /// <summary>
-        /// Converts the current ushortValue to the target kind. A boolean target gives VOID.
+        /// Converts the current ushortValue to the target kind. A boolean target gives VARIABLE.
         /// </summary>
         private void EvaluateUSHORT(SolbevanJITType node)
         {
@@ -1414,7 +1414,7 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
                 case KIND_USHORT:
                     break;
                 default:
-                    type = VOID;
+                    type = VARIABLE;
                     break;
             }
         }

@@ -1,4 +1,3 @@
-using ILOG.CoreRuleEngine.Jit.Control;
 using ILOG.CoreRuleEngine.Jit.Lang;
 using System;
 

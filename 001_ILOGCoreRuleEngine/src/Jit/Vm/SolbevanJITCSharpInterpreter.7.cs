@@ -1,5 +1,4 @@
 using ILOG.CoreRuleEngine.Jit.Lang;
-using J2CsMapping.Util.Logging;
 using System;
 
 namespace ILOG.CoreRuleEngine.Jit.Vm
@@ -10,7 +9,7 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
         /// Compares the unsigned constant with the value of another expression, i &lt;= value, and
         /// leaves the result in booleanValue with type set to BOOLEAN. Evaluate must run first
         /// because it overwrites the shared type and value fields, and the switch reads them
-        /// afterwards. Any result type not listed sets type to VOID and does not change
+        /// afterwards. Any result type not listed sets type to VARIABLE and does not change
         /// booleanValue.
         /// </summary>
         void EvaluateUILE(uint i, SolbevanJITExpr ilxjitexpr)
@@ -89,8 +88,8 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
                     booleanValue = i <= charValue;
                     return;
                 default:
-                    type = VOID;
-                    // VOID marks the result as unusable; booleanValue keeps whatever it held
+                    type = VARIABLE;
+                    // VARIABLE marks the result as unusable; booleanValue keeps whatever it held
                     // before.
                     return;
             }
@@ -163,14 +162,14 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
                     return;
 
                 default:
-                    type = VOID;
+                    type = VARIABLE;
                     return;
             }
         }
 
         /// <summary>
         /// Compares a decimal constant with the value of another expression, d &lt;= value, and
-        /// stores the result as BOOLEAN. A double result throws, and any unlisted type gives VOID.
+        /// stores the result as BOOLEAN. A double result throws, and any unlisted type gives VARIABLE.
         /// </summary>
         void EvaluateDELE(decimal d, SolbevanJITExpr ilxjitexpr)
         {
@@ -240,7 +239,7 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
                     return;
 
                 default:
-                    type = VOID;
+                    type = VARIABLE;
                     return;
             }
         }
@@ -248,7 +247,7 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
         /// <summary>
         /// Evaluates firstValue &gt; value, with firstValue as an int constant and value as the
         /// other expression's result, and stores the result as BOOLEAN. A ulong result throws, and
-        /// any unlisted type gives VOID.
+        /// any unlisted type gives VARIABLE.
         /// </summary>
         void EvaluateIGT(int firstValue, SolbevanJITExpr second)
         {
@@ -320,7 +319,7 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
                     return;
 
                 default:
-                    type = VOID;
+                    type = VARIABLE;
                     return;
             }
         }
@@ -396,7 +395,7 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
                     return;
 
                 default:
-                    type = VOID;
+                    type = VARIABLE;
                     return;
             }
         }
@@ -471,7 +470,7 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
                     return;
 
                 default:
-                    type = VOID;
+                    type = VARIABLE;
                     return;
             }
         }
@@ -545,14 +544,14 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
                     return;
 
                 default:
-                    type = VOID;
+                    type = VARIABLE;
                     return;
             }
         }
 
         /// <summary>
         /// Evaluates firstValue &gt;= value with an int constant and stores the result as BOOLEAN.
-        /// A ulong result throws, and any unlisted type gives VOID.
+        /// A ulong result throws, and any unlisted type gives VARIABLE.
         /// </summary>
         void EvaluateIGE(int firstValue, SolbevanJITExpr second)
         {
@@ -620,14 +619,14 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
 
             
                 default:
-                    type = VOID;
+                    type = VARIABLE;
                     return;
             }
         }
 
         /// <summary>
         /// Evaluates firstValue &gt;= value with a long constant and stores the result as BOOLEAN.
-        /// A ulong result throws, and any unlisted type gives VOID.
+        /// A ulong result throws, and any unlisted type gives VARIABLE.
         /// </summary>
         void EvaluateJGE(long firstValue, SolbevanJITExpr second)
         {
@@ -695,7 +694,7 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
 
 
                 default:
-                    type = VOID;
+                    type = VARIABLE;
                     return;
             }
         }
@@ -771,7 +770,7 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
                     return;
 
                 default:
-                    type = VOID;
+                    type = VARIABLE;
                     return;
             }
         }
@@ -847,7 +846,7 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
                     return;
 
                 default:
-                    type = VOID;
+                    type = VARIABLE;
                     return;
             }
         }
@@ -927,7 +926,7 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
 
 
                 default:
-                    type = VOID;
+                    type = VARIABLE;
                     return;
             }
         }
@@ -1006,7 +1005,7 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
                     return;
 
                 default:
-                    type = VOID;
+                    type = VARIABLE;
                     return;
             }
         }
@@ -1085,7 +1084,7 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
                     return;
 
                 default:
-                    type = VOID;
+                    type = VARIABLE;
                     return;
             }
         }
@@ -1165,7 +1164,7 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
                     return;
 
                 default:
-                    type = VOID;
+                    type = VARIABLE;
                     return;
             }
         }
@@ -1244,7 +1243,7 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
                     return;
 
                 default:
-                    type = VOID;
+                    type = VARIABLE;
                     return;
             }
         }

@@ -2,9 +2,9 @@ using System;
 
 namespace ILOG.CoreRuleEngine.Jit.Vm
 {
-	using SolbevanJITReflect = ILOG.CoreRuleEngine.Jit.Lang.SolbevanJITReflect;
-	using SolbevanJITType = ILOG.CoreRuleEngine.Jit.Lang.SolbevanJITType;
-	using SolbevanJITAnnotationFactory = ILOG.CoreRuleEngine.Jit.Lang.SolbevanJITAnnotationFactory;
+	using SolbevanJITReflect = ILOG.CoreRuleEngine.Jit.SolbevanJITReflect;
+	using SolbevanJITType = ILOG.CoreRuleEngine.Jit.SolbevanJITType;
+	using SolbevanJITAnnotationFactory = ILOG.CoreRuleEngine.Jit.SolbevanJITAnnotationFactory;
 	using SolbevanJITNodeFactory = ILOG.CoreRuleEngine.Jit.Lang.SolbevanJITNodeFactory;
 	
 	internal partial class SolbevanJITCSharpInterpreter:SolbevanJITNativeInterpreter, ILOG.CoreRuleEngine.Jit.Lang.SolbevanJITExprVisitor, ILOG.CoreRuleEngine.Jit.Lang.SolbevanJITMutableExprVisitor

@@ -1,6 +1,3 @@
-using ILOG.CoreRuleEngine.Jit.Lang.Event;
-using ILOG.CoreRuleEngine.Jit.Lang.Support;
-using ILOG.CoreRuleEngine.Jit.Lang.Variable;
 using System;
 using System.Reflection;
 using System.Runtime.CompilerServices;

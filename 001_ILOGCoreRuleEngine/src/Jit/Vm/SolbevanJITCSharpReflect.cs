@@ -257,39 +257,39 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
 				switch (componentType.GetKind())
 				{
 					
-					case SolbevanJITTypes.BOOLEAN:
+					case SolbevanJITType_Constants.BOOLEAN:
 						return typeof(SolbevanJITBooleanRectangle);
-					case SolbevanJITTypes.BYTE:
+					case SolbevanJITType_Constants.BYTE:
 						return typeof(SolbevanJITByteRectangle);
-					case SolbevanJITTypes.SHORT:
+					case SolbevanJITType_Constants.SHORT:
 						return typeof(SolbevanJITShortRectangle);
-					case SolbevanJITTypes.INT:
+					case SolbevanJITType_Constants.INT:
 						return typeof(SolbevanJITIntRectangle);
-					case SolbevanJITTypes.LONG:
+					case SolbevanJITType_Constants.LONG:
 						return typeof(SolbevanJITLongRectangle);
-					case SolbevanJITTypes.FLOAT:
+					case SolbevanJITType_Constants.FLOAT:
 						return typeof(SolbevanJITFloatRectangle);
-					case SolbevanJITTypes.DOUBLE:
+					case SolbevanJITType_Constants.DOUBLE:
 						return typeof(SolbevanJITDoubleRectangle);
-					case SolbevanJITTypes.SBYTE:
+					case SolbevanJITType_Constants.SBYTE:
 						return typeof(SolbevanJITSByteRectangle);
-					case SolbevanJITTypes.USHORT:
+					case SolbevanJITType_Constants.USHORT:
 						return typeof(SolbevanJITUShortRectangle);
-					case SolbevanJITTypes.UINT:
+					case SolbevanJITType_Constants.UINT:
 						return typeof(SolbevanJITUIntRectangle);
-					case SolbevanJITTypes.ULONG:
+					case SolbevanJITType_Constants.ULONG:
 						return typeof(SolbevanJITULongRectangle);
-					case SolbevanJITTypes.DECIMAL:
+					case SolbevanJITType_Constants.DECIMAL:
 						return typeof(SolbevanJITDecimalRectangle);
-					case SolbevanJITTypes.CHAR:
+					case SolbevanJITType_Constants.CHAR:
 						return typeof(SolbevanJITCharRectangle);
-					case SolbevanJITTypes.CLASS:
+					case SolbevanJITType_Constants.CLASS:
 						return typeof(SolbevanJITObjectRectangle);
-					case SolbevanJITTypes.INTERFACE:
+					case SolbevanJITType_Constants.INTERFACE:
 						return typeof(SolbevanJITObjectRectangle);
-					case SolbevanJITTypes.ARRAY:
+					case SolbevanJITType_Constants.ARRAY:
 						return typeof(SolbevanJITObjectRectangle);
-					case SolbevanJITTypes.ENUM:
+					case SolbevanJITType_Constants.ENUM:
 						return typeof(SolbevanJITObjectRectangle);
 					default:
 						return null;
@@ -1077,9 +1077,9 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
 			int kind = type.GetKind();
 			// Byte and char are in both the signed-int set and the unsigned set. That is why the
 			// unsigned rules must be tested before the int rules wherever both appear.
-			return (kind == SolbevanJITTypes.SBYTE || kind == SolbevanJITTypes.BYTE ||
-			        kind == SolbevanJITTypes.SHORT || kind == SolbevanJITTypes.INT ||
-			        kind == SolbevanJITTypes.CHAR);
+			return (kind == SolbevanJITType_Constants.SBYTE || kind == SolbevanJITType_Constants.BYTE ||
+			        kind == SolbevanJITType_Constants.SHORT || kind == SolbevanJITType_Constants.INT ||
+			        kind == SolbevanJITType_Constants.CHAR);
 		}
 
 		public override bool IsUIntNumberType(SolbevanJITType type)
@@ -1087,8 +1087,8 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
 			int kind = type.GetKind();
 			// Sbyte and short are excluded from this set, so mixing them with an unsigned operand
 			// never gives an unsigned result.
-			return (kind == SolbevanJITTypes.BYTE || kind == SolbevanJITTypes.USHORT ||
-			        kind == SolbevanJITTypes.UINT || kind == SolbevanJITTypes.CHAR);
+			return (kind == SolbevanJITType_Constants.BYTE || kind == SolbevanJITType_Constants.USHORT ||
+			        kind == SolbevanJITType_Constants.UINT || kind == SolbevanJITType_Constants.CHAR);
 		}
 
 		public override bool IsLongNumberType(SolbevanJITType type)
@@ -1104,19 +1104,19 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
 		public override bool IsFloatNumberType(SolbevanJITType type)
 		{
 			int kind = type.GetKind();
-			return (kind == SolbevanJITTypes.FLOAT || kind == SolbevanJITTypes.DOUBLE);
+			return (kind == SolbevanJITType_Constants.FLOAT || kind == SolbevanJITType_Constants.DOUBLE);
 		}
 
 		public override bool IsNumberType(SolbevanJITType type)
 		{
 			int kind = type.GetKind();
-			return (kind == SolbevanJITTypes.SBYTE || kind == SolbevanJITTypes.SHORT ||
-			        kind == SolbevanJITTypes.INT || kind == SolbevanJITTypes.LONG ||
-			        kind == SolbevanJITTypes.BYTE || kind == SolbevanJITTypes.USHORT ||
-			        kind == SolbevanJITTypes.UINT || kind == SolbevanJITTypes.ULONG ||
-			        kind == SolbevanJITTypes.CHAR || kind == SolbevanJITTypes.FLOAT ||
-			        kind == SolbevanJITTypes.DOUBLE || kind == SolbevanJITTypes.DECIMAL ||
-			        kind == SolbevanJITTypes.CHAR);
+			return (kind == SolbevanJITType_Constants.SBYTE || kind == SolbevanJITType_Constants.SHORT ||
+			        kind == SolbevanJITType_Constants.INT || kind == SolbevanJITType_Constants.LONG ||
+			        kind == SolbevanJITType_Constants.BYTE || kind == SolbevanJITType_Constants.USHORT ||
+			        kind == SolbevanJITType_Constants.UINT || kind == SolbevanJITType_Constants.ULONG ||
+			        kind == SolbevanJITType_Constants.CHAR || kind == SolbevanJITType_Constants.FLOAT ||
+			        kind == SolbevanJITType_Constants.DOUBLE || kind == SolbevanJITType_Constants.DECIMAL ||
+			        kind == SolbevanJITType_Constants.CHAR);
 		}
 
         /// <summary>
@@ -1128,7 +1128,7 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
 			int kind = type.GetKind();
 			switch (kind)
 			{
-				case SolbevanJITTypes.CLASS:
+				case SolbevanJITType_Constants.CLASS:
                     // A CLASS-kind type that is not an SolbevanJITNativeClass has no native Type to
                     // inspect, so it falls through to false.
                     if (type is SolbevanJITNativeClass)
@@ -1139,7 +1139,7 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
 						return baseType != null && baseType.Equals(typeof(SolbevanJITRectangle));
 					}
 					break;
-				case SolbevanJITTypes.ARRAY:
+				case SolbevanJITType_Constants.ARRAY:
 					int dimensionCount = type.GetDimensionCount();
 					return dimensionCount > 1;
 
@@ -1150,8 +1150,8 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
 		public override bool IsReferenceType(SolbevanJITType type)
 		{
 			int kind = type.GetKind();
-			return (kind == SolbevanJITTypes.CLASS || kind == SolbevanJITTypes.INTERFACE ||
-			        kind == SolbevanJITTypes.ARRAY || kind == SolbevanJITTypes.ENUM);
+			return (kind == SolbevanJITType_Constants.CLASS || kind == SolbevanJITType_Constants.INTERFACE ||
+			        kind == SolbevanJITType_Constants.ARRAY || kind == SolbevanJITType_Constants.ENUM);
 		}
 
 		/// <summary>
@@ -1248,103 +1248,103 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
 			int superKind = superType.GetKind();
 			switch (kind)
 			{
-				case SolbevanJITTypes.BOOLEAN:
+				case SolbevanJITType_Constants.BOOLEAN:
 					// Boolean widens only to itself or to object.
-					return (superKind == SolbevanJITTypes.BOOLEAN ||
+					return (superKind == SolbevanJITType_Constants.BOOLEAN ||
 					        superType.GetFullName() == typeof(object).FullName);
 				
-				case SolbevanJITTypes.SBYTE:
-					return (superKind == SolbevanJITTypes.SBYTE ||
-					        superKind == SolbevanJITTypes.SHORT ||
-					        superKind == SolbevanJITTypes.INT ||
-					        superKind == SolbevanJITTypes.LONG ||
-                            superKind == SolbevanJITTypes.FLOAT ||
-					        superKind == SolbevanJITTypes.DOUBLE ||
+				case SolbevanJITType_Constants.SBYTE:
+					return (superKind == SolbevanJITType_Constants.SBYTE ||
+					        superKind == SolbevanJITType_Constants.SHORT ||
+					        superKind == SolbevanJITType_Constants.INT ||
+					        superKind == SolbevanJITType_Constants.LONG ||
+                            superKind == SolbevanJITType_Constants.FLOAT ||
+					        superKind == SolbevanJITType_Constants.DOUBLE ||
 					        superType.GetFullName() == typeof(object).FullName);
 				
-				case SolbevanJITTypes.SHORT:
-					return (superKind == SolbevanJITTypes.SHORT ||
-					        superKind == SolbevanJITTypes.INT ||
-					        superKind == SolbevanJITTypes.LONG ||
-                            superKind == SolbevanJITTypes.FLOAT ||
-					        superKind == SolbevanJITTypes.DOUBLE ||
+				case SolbevanJITType_Constants.SHORT:
+					return (superKind == SolbevanJITType_Constants.SHORT ||
+					        superKind == SolbevanJITType_Constants.INT ||
+					        superKind == SolbevanJITType_Constants.LONG ||
+                            superKind == SolbevanJITType_Constants.FLOAT ||
+					        superKind == SolbevanJITType_Constants.DOUBLE ||
 					        superType.GetFullName() == typeof(object).FullName);
 				
-				case SolbevanJITTypes.INT:
-					return (superKind == SolbevanJITTypes.INT ||
-					        superKind == SolbevanJITTypes.LONG ||
-                            superKind == SolbevanJITTypes.FLOAT ||
-					        superKind == SolbevanJITTypes.DOUBLE ||
+				case SolbevanJITType_Constants.INT:
+					return (superKind == SolbevanJITType_Constants.INT ||
+					        superKind == SolbevanJITType_Constants.LONG ||
+                            superKind == SolbevanJITType_Constants.FLOAT ||
+					        superKind == SolbevanJITType_Constants.DOUBLE ||
 					        superType.GetFullName() == typeof(object).FullName);
 				
-				case SolbevanJITTypes.LONG:
-					return (superKind == SolbevanJITTypes.LONG ||
-					        superKind == SolbevanJITTypes.FLOAT ||
-					        superKind == SolbevanJITTypes.DOUBLE ||
+				case SolbevanJITType_Constants.LONG:
+					return (superKind == SolbevanJITType_Constants.LONG ||
+					        superKind == SolbevanJITType_Constants.FLOAT ||
+					        superKind == SolbevanJITType_Constants.DOUBLE ||
 					        superType.GetFullName() == typeof(object).FullName);
 
                 // Decimal has no implicit widening to float or double here, only to itself or
                 // object.
-                case SolbevanJITTypes.DECIMAL:
-                    return (superKind == SolbevanJITTypes.DECIMAL ||
+                case SolbevanJITType_Constants.DECIMAL:
+                    return (superKind == SolbevanJITType_Constants.DECIMAL ||
                             superType.GetFullName() == typeof(object).FullName);
 
-				case SolbevanJITTypes.BYTE:
-					return (superKind == SolbevanJITTypes.BYTE ||
-					        superKind == SolbevanJITTypes.USHORT ||
-					        superKind == SolbevanJITTypes.UINT ||
-					        superKind == SolbevanJITTypes.ULONG ||
-                            superKind == SolbevanJITTypes.FLOAT ||
-					        superKind == SolbevanJITTypes.DOUBLE ||
+				case SolbevanJITType_Constants.BYTE:
+					return (superKind == SolbevanJITType_Constants.BYTE ||
+					        superKind == SolbevanJITType_Constants.USHORT ||
+					        superKind == SolbevanJITType_Constants.UINT ||
+					        superKind == SolbevanJITType_Constants.ULONG ||
+                            superKind == SolbevanJITType_Constants.FLOAT ||
+					        superKind == SolbevanJITType_Constants.DOUBLE ||
 					        superType.GetFullName() == typeof(object).FullName);
 
-				case SolbevanJITTypes.USHORT:
-					return (superKind == SolbevanJITTypes.USHORT ||
-					        superKind == SolbevanJITTypes.UINT ||
-					        superKind == SolbevanJITTypes.ULONG ||
-                            superKind == SolbevanJITTypes.FLOAT ||
-					        superKind == SolbevanJITTypes.DOUBLE ||
+				case SolbevanJITType_Constants.USHORT:
+					return (superKind == SolbevanJITType_Constants.USHORT ||
+					        superKind == SolbevanJITType_Constants.UINT ||
+					        superKind == SolbevanJITType_Constants.ULONG ||
+                            superKind == SolbevanJITType_Constants.FLOAT ||
+					        superKind == SolbevanJITType_Constants.DOUBLE ||
 					        superType.GetFullName() == typeof(object).FullName);
 				
-				case SolbevanJITTypes.UINT:
-					return (superKind == SolbevanJITTypes.UINT ||
-					        superKind == SolbevanJITTypes.ULONG ||
-                            superKind == SolbevanJITTypes.FLOAT ||
-					        superKind == SolbevanJITTypes.DOUBLE ||
+				case SolbevanJITType_Constants.UINT:
+					return (superKind == SolbevanJITType_Constants.UINT ||
+					        superKind == SolbevanJITType_Constants.ULONG ||
+                            superKind == SolbevanJITType_Constants.FLOAT ||
+					        superKind == SolbevanJITType_Constants.DOUBLE ||
 					        superType.GetFullName() == typeof(object).FullName);
 				
-				case SolbevanJITTypes.ULONG:
-					return (superKind == SolbevanJITTypes.ULONG ||
-                            superKind == SolbevanJITTypes.FLOAT ||
-					        superKind == SolbevanJITTypes.DOUBLE ||
+				case SolbevanJITType_Constants.ULONG:
+					return (superKind == SolbevanJITType_Constants.ULONG ||
+                            superKind == SolbevanJITType_Constants.FLOAT ||
+					        superKind == SolbevanJITType_Constants.DOUBLE ||
 					        superType.GetFullName() == typeof(object).FullName);
 
-                case SolbevanJITTypes.FLOAT:
-                    return (superKind == SolbevanJITTypes.FLOAT ||
-					        superKind == SolbevanJITTypes.DOUBLE ||
+                case SolbevanJITType_Constants.FLOAT:
+                    return (superKind == SolbevanJITType_Constants.FLOAT ||
+					        superKind == SolbevanJITType_Constants.DOUBLE ||
 					        superType.GetFullName() == typeof(object).FullName);
 
-				case SolbevanJITTypes.DOUBLE:
-					return (superKind == SolbevanJITTypes.DOUBLE ||
+				case SolbevanJITType_Constants.DOUBLE:
+					return (superKind == SolbevanJITType_Constants.DOUBLE ||
 					        superType.GetFullName() == typeof(object).FullName);
 
 				// Char widens to int, long, float and double, but not to the unsigned kinds or to
 				// short.
-				case SolbevanJITTypes.CHAR:
-                    return (superKind == SolbevanJITTypes.CHAR ||
-                            superKind == SolbevanJITTypes.INT ||
-                            superKind == SolbevanJITTypes.FLOAT ||
-                            superKind == SolbevanJITTypes.DOUBLE ||
-                            superKind == SolbevanJITTypes.LONG ||
+				case SolbevanJITType_Constants.CHAR:
+                    return (superKind == SolbevanJITType_Constants.CHAR ||
+                            superKind == SolbevanJITType_Constants.INT ||
+                            superKind == SolbevanJITType_Constants.FLOAT ||
+                            superKind == SolbevanJITType_Constants.DOUBLE ||
+                            superKind == SolbevanJITType_Constants.LONG ||
                             superType.GetFullName() == typeof(object).FullName);  
 
-				case SolbevanJITTypes.NULL:
-					// The null type is a subtype only of the null kind. Assigning null to a
+				case SolbevanJITType_Constants.VOID:
+					// The void type is a subtype only of the void kind. Assigning null to a
 					// reference is not covered by this method.
-					return (superKind == SolbevanJITTypes.NULL);
+					return (superKind == SolbevanJITType_Constants.VOID);
 				
-				case SolbevanJITTypes.TYPE_VARIABLE:
-				case SolbevanJITTypes.CAPTURE:
+				case SolbevanJITType_Constants.VARIABLE:
+				case SolbevanJITType_Constants.WILDCARD:
 					// A type variable on the left counts as a subtype when its constraint
 					// comparison gives EQ or SUB.
 					int comparison = CompareTypes(subType, superType, useRawTypes);
@@ -1363,8 +1363,8 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
 			{
 				// When the supertype is a variable, the roles swap and SUPER or EQ is accepted.
 				// This must be checked before the generic handling below.
-				case SolbevanJITTypes.TYPE_VARIABLE:
-				case SolbevanJITTypes.CAPTURE:
+				case SolbevanJITType_Constants.VARIABLE:
+				case SolbevanJITType_Constants.WILDCARD:
 					int comparison = CompareTypes(subType, superType, useRawTypes);
 					return (comparison == TYPE_EQ || comparison == TYPE_SUPER);
 			}
@@ -1422,16 +1422,16 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
 			int superKind = superType.GetKind();
 			switch (kind)
 			{
-				case SolbevanJITTypes.CLASS:
+				case SolbevanJITType_Constants.CLASS:
 					switch (superKind)
 					{
-						case SolbevanJITTypes.CLASS:
+						case SolbevanJITType_Constants.CLASS:
 							// For class against class, either equivalence or a superclass link is
 							// enough.
 							return (IsSuperTypeOf(subType, superType) ||
 							        IsSuperClassOf(superType, subType));
 
-						case SolbevanJITTypes.INTERFACE:
+						case SolbevanJITType_Constants.INTERFACE:
 							if (IsSuperInterfaceOf(superType, subType))
 							{
 								return true;
@@ -1444,7 +1444,7 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
 								return IsSuperInterfaceOf(superType, supertype);
 							}
 							break;
-						case SolbevanJITTypes.ARRAY:
+						case SolbevanJITType_Constants.ARRAY:
 							// A class can match a multi-dimensional array only through component
 							// types, which is the rectangle mapping. One-dimensional array targets
 							// never match a class.
@@ -1464,23 +1464,23 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
 					}
 					break;
 				
-				case SolbevanJITTypes.INTERFACE:
+				case SolbevanJITType_Constants.INTERFACE:
 					switch (superKind)
 					{
-						case SolbevanJITTypes.CLASS:
+						case SolbevanJITType_Constants.CLASS:
 							// An interface converts to a class only when that class is object.
 							return (IsObjectType(superType));
 						
-						case SolbevanJITTypes.INTERFACE:
+						case SolbevanJITType_Constants.INTERFACE:
 							return (IsSuperTypeOf(superType, subType) ||
 							        IsSuperInterfaceOf(superType, subType));
 					}
 					break;
 				
-				case SolbevanJITTypes.ARRAY:
+				case SolbevanJITType_Constants.ARRAY:
 					switch (superKind)
 					{
-						case SolbevanJITTypes.CLASS:
+						case SolbevanJITType_Constants.CLASS:
 							// A multi-dimensional array against a class is decided by components
 							// first. Otherwise it walks to the array's superclass, which must not
 							// be null.
@@ -1500,7 +1500,7 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
 							SolbevanJITType supertype = subType.GetSuperClass();
 							return IsRuntimeSubTypeOf(supertype, superType, useRawTypes);
 
-						case SolbevanJITTypes.INTERFACE:
+						case SolbevanJITType_Constants.INTERFACE:
 							if (IsSuperInterfaceOf(superType, subType))
 							{
 								return true;
@@ -1512,7 +1512,7 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
 							}
 							break;
 						
-						case SolbevanJITTypes.ARRAY:
+						case SolbevanJITType_Constants.ARRAY:
 							int subDimensionCount = subType.GetDimensionCount();
 							int superDimensionCount = superType.GetDimensionCount();
 							// Arrays must have the same rank. Their components are then compared
@@ -1531,10 +1531,10 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
 					}
 					break;
 
-				case SolbevanJITTypes.ENUM:
+				case SolbevanJITType_Constants.ENUM:
 					switch (superKind)
 					{
-						case SolbevanJITTypes.CLASS:
+						case SolbevanJITType_Constants.CLASS:
 						{
 							// An enum converts to a class exactly when the common enum base type
 							// does.
@@ -1543,7 +1543,7 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
 							return IsRuntimeSubTypeOf(enumType, superType,
 							                          useRawTypes);
 						}
-						case SolbevanJITTypes.INTERFACE:
+						case SolbevanJITType_Constants.INTERFACE:
 							if (IsSuperInterfaceOf(superType, subType))
 							{
 								return true;
@@ -1554,7 +1554,7 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
 								return IsSuperInterfaceOf(superType, supertype);
 							}
 							break;
-						case SolbevanJITTypes.ENUM:
+						case SolbevanJITType_Constants.ENUM:
 							// Enums relate only to the identical enum type.
 							return IsTypeEquivalentTo(subType, superType);
 					}
@@ -1587,62 +1587,62 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
 			// reference kinds never mix.
 			switch (kind)
 			{
-				case SolbevanJITTypes.BOOLEAN:
-					return (superKind == SolbevanJITTypes.BOOLEAN);
+				case SolbevanJITType_Constants.BOOLEAN:
+					return (superKind == SolbevanJITType_Constants.BOOLEAN);
 				
-				case SolbevanJITTypes.SBYTE:
-					return (superKind == SolbevanJITTypes.SBYTE);
+				case SolbevanJITType_Constants.SBYTE:
+					return (superKind == SolbevanJITType_Constants.SBYTE);
 				
-				case SolbevanJITTypes.SHORT:
-					return (superKind == SolbevanJITTypes.SHORT);
+				case SolbevanJITType_Constants.SHORT:
+					return (superKind == SolbevanJITType_Constants.SHORT);
 				
-				case SolbevanJITTypes.INT:
-					return (superKind == SolbevanJITTypes.INT);
+				case SolbevanJITType_Constants.INT:
+					return (superKind == SolbevanJITType_Constants.INT);
 				
-				case SolbevanJITTypes.LONG:
-					return (superKind == SolbevanJITTypes.LONG);
+				case SolbevanJITType_Constants.LONG:
+					return (superKind == SolbevanJITType_Constants.LONG);
 				
-				case SolbevanJITTypes.BYTE:
-					return (superKind == SolbevanJITTypes.BYTE);
+				case SolbevanJITType_Constants.BYTE:
+					return (superKind == SolbevanJITType_Constants.BYTE);
 				
-				case SolbevanJITTypes.USHORT:
-					return (superKind == SolbevanJITTypes.USHORT);
+				case SolbevanJITType_Constants.USHORT:
+					return (superKind == SolbevanJITType_Constants.USHORT);
 				
-				case SolbevanJITTypes.UINT:
-					return (superKind == SolbevanJITTypes.UINT);
+				case SolbevanJITType_Constants.UINT:
+					return (superKind == SolbevanJITType_Constants.UINT);
 				
-				case SolbevanJITTypes.ULONG:
-					return (superKind == SolbevanJITTypes.ULONG);
+				case SolbevanJITType_Constants.ULONG:
+					return (superKind == SolbevanJITType_Constants.ULONG);
 				
-				case SolbevanJITTypes.CHAR:
-					return (superKind == SolbevanJITTypes.CHAR);
+				case SolbevanJITType_Constants.CHAR:
+					return (superKind == SolbevanJITType_Constants.CHAR);
 				
-				case SolbevanJITTypes.FLOAT:
-					return (superKind == SolbevanJITTypes.FLOAT);
+				case SolbevanJITType_Constants.FLOAT:
+					return (superKind == SolbevanJITType_Constants.FLOAT);
 				
-				case SolbevanJITTypes.DOUBLE:
-					return (superKind == SolbevanJITTypes.DOUBLE);
+				case SolbevanJITType_Constants.DOUBLE:
+					return (superKind == SolbevanJITType_Constants.DOUBLE);
 				
-				case SolbevanJITTypes.DECIMAL:
-					return (superKind == SolbevanJITTypes.DECIMAL);
+				case SolbevanJITType_Constants.DECIMAL:
+					return (superKind == SolbevanJITType_Constants.DECIMAL);
 				
-				case SolbevanJITTypes.TYPE_VARIABLE:
-				case SolbevanJITTypes.CAPTURE:
+				case SolbevanJITType_Constants.VARIABLE:
+				case SolbevanJITType_Constants.WILDCARD:
 					int comparison = CompareTypes(subComponentType,
 					                              superComponentType,
 					                              useRawTypes);
 					return (comparison == TYPE_EQ || comparison == TYPE_SUB);
 				
-				case SolbevanJITTypes.CLASS:
-				case SolbevanJITTypes.INTERFACE:
-				case SolbevanJITTypes.ARRAY:
-				case SolbevanJITTypes.ENUM:
+				case SolbevanJITType_Constants.CLASS:
+				case SolbevanJITType_Constants.INTERFACE:
+				case SolbevanJITType_Constants.ARRAY:
+				case SolbevanJITType_Constants.ENUM:
 					switch (superKind)
 					{
-						case SolbevanJITTypes.CLASS:
-						case SolbevanJITTypes.INTERFACE:
-						case SolbevanJITTypes.ARRAY:
-						case SolbevanJITTypes.ENUM:
+						case SolbevanJITType_Constants.CLASS:
+						case SolbevanJITType_Constants.INTERFACE:
+						case SolbevanJITType_Constants.ARRAY:
+						case SolbevanJITType_Constants.ENUM:
 							return IsRuntimeSubTypeOf(subComponentType,
 							                          superComponentType,
 							                          useRawTypes);
@@ -1748,64 +1748,64 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
 			{
 				// Type variables are equal to another type only when their constraint comparison
 				// is exactly EQ. An unconstrained variable therefore equals any type.
-				case SolbevanJITTypes.TYPE_VARIABLE:
-				case SolbevanJITTypes.CAPTURE:
+				case SolbevanJITType_Constants.VARIABLE:
+				case SolbevanJITType_Constants.WILDCARD:
 					switch (secondKind)
 					{
-						case SolbevanJITTypes.TYPE_VARIABLE:
-						case SolbevanJITTypes.CAPTURE:
+						case SolbevanJITType_Constants.VARIABLE:
+						case SolbevanJITType_Constants.WILDCARD:
 							return (CompareTypeVariables(first, second) == TYPE_EQ);
 						default:
 							return (CompareTypeVariableAndType(first, second) == TYPE_EQ);
 					}
 				
-				case SolbevanJITTypes.CLASS:
+				case SolbevanJITType_Constants.CLASS:
 					switch (secondKind)
 					{
-						case SolbevanJITTypes.TYPE_VARIABLE:
-						case SolbevanJITTypes.CAPTURE:
+						case SolbevanJITType_Constants.VARIABLE:
+						case SolbevanJITType_Constants.WILDCARD:
 							return (CompareTypeAndTypeVariable(first, second)
 							        == TYPE_EQ);
-						case SolbevanJITTypes.CLASS:
+						case SolbevanJITType_Constants.CLASS:
 							return AreReferenceTypesEquivalent(first, second);
 						default:
 							return false;
 					}
 				
-				case SolbevanJITTypes.INTERFACE:
+				case SolbevanJITType_Constants.INTERFACE:
 					switch (secondKind)
 					{
-						case SolbevanJITTypes.TYPE_VARIABLE:
-						case SolbevanJITTypes.CAPTURE:
+						case SolbevanJITType_Constants.VARIABLE:
+						case SolbevanJITType_Constants.WILDCARD:
 							return (CompareTypeAndTypeVariable(first, second)
 							        == TYPE_EQ);
-						case SolbevanJITTypes.INTERFACE:
+						case SolbevanJITType_Constants.INTERFACE:
 							return AreReferenceTypesEquivalent(first, second);
 						default:
 							return false;
 					}
 				
-				case SolbevanJITTypes.ENUM:
+				case SolbevanJITType_Constants.ENUM:
 					switch (secondKind)
 					{
-						case SolbevanJITTypes.TYPE_VARIABLE:
-						case SolbevanJITTypes.CAPTURE:
+						case SolbevanJITType_Constants.VARIABLE:
+						case SolbevanJITType_Constants.WILDCARD:
 							return (CompareTypeAndTypeVariable(first, second)
 							        == TYPE_EQ);
-						case SolbevanJITTypes.ENUM:
+						case SolbevanJITType_Constants.ENUM:
 							return AreReferenceTypesEquivalent(first, second);
 						default:
 							return false;
 					}
 				
-				case SolbevanJITTypes.ARRAY:
+				case SolbevanJITType_Constants.ARRAY:
 					switch (secondKind)
 					{
-						case SolbevanJITTypes.TYPE_VARIABLE:
-						case SolbevanJITTypes.CAPTURE:
+						case SolbevanJITType_Constants.VARIABLE:
+						case SolbevanJITType_Constants.WILDCARD:
 							return (CompareTypeAndTypeVariable(first, second)
 							        == TYPE_EQ);
-						case SolbevanJITTypes.ARRAY:
+						case SolbevanJITType_Constants.ARRAY:
 							int dimensionCount = first.GetDimensionCount();
 							int secondDimensionCount = second.GetDimensionCount();
 							// Arrays are equivalent only when their ranks match and their
@@ -1828,14 +1828,14 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
 				// name.
 				switch (secondKind)
 				{
-					case SolbevanJITTypes.TYPE_VARIABLE:
-					case SolbevanJITTypes.CAPTURE:
+					case SolbevanJITType_Constants.VARIABLE:
+					case SolbevanJITType_Constants.WILDCARD:
 						return (CompareTypeAndTypeVariable(first, second)
 						        == TYPE_EQ);
-					case SolbevanJITTypes.CLASS:
-					case SolbevanJITTypes.INTERFACE:
-					case SolbevanJITTypes.ENUM:
-					case SolbevanJITTypes.ARRAY:
+					case SolbevanJITType_Constants.CLASS:
+					case SolbevanJITType_Constants.INTERFACE:
+					case SolbevanJITType_Constants.ENUM:
+					case SolbevanJITType_Constants.ARRAY:
 						return false;
 					default:
 						return DefaultIsTypeEquivalentTo(first, second);
@@ -1913,30 +1913,30 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
 			// so any merge that includes them fails.
 			switch (kind)
 			{
-				case SolbevanJITTypes.TYPE_VARIABLE:
-				case SolbevanJITTypes.CAPTURE:
+				case SolbevanJITType_Constants.VARIABLE:
+				case SolbevanJITType_Constants.WILDCARD:
 					switch (secondKind)
 					{
-						case SolbevanJITTypes.TYPE_VARIABLE:
-						case SolbevanJITTypes.CAPTURE:
+						case SolbevanJITType_Constants.VARIABLE:
+						case SolbevanJITType_Constants.WILDCARD:
 							return CompareTypeVariables(first, second);
 						default:
 							return CompareTypeVariableAndType(first, second);
 					}
 				
-				case SolbevanJITTypes.CLASS:
-				case SolbevanJITTypes.INTERFACE:
-				case SolbevanJITTypes.ARRAY:
-				case SolbevanJITTypes.ENUM:
+				case SolbevanJITType_Constants.CLASS:
+				case SolbevanJITType_Constants.INTERFACE:
+				case SolbevanJITType_Constants.ARRAY:
+				case SolbevanJITType_Constants.ENUM:
 					switch (secondKind)
 					{
-						case SolbevanJITTypes.TYPE_VARIABLE:
-						case SolbevanJITTypes.CAPTURE:
+						case SolbevanJITType_Constants.VARIABLE:
+						case SolbevanJITType_Constants.WILDCARD:
 							return CompareTypeAndTypeVariable(first, second);
-						case SolbevanJITTypes.CLASS:
-						case SolbevanJITTypes.INTERFACE:
-						case SolbevanJITTypes.ARRAY:
-						case SolbevanJITTypes.ENUM:
+						case SolbevanJITType_Constants.CLASS:
+						case SolbevanJITType_Constants.INTERFACE:
+						case SolbevanJITType_Constants.ARRAY:
+						case SolbevanJITType_Constants.ENUM:
 							return CompareReferenceTypes(first, second, useRawTypes);
 						default:
 							return TYPE_INCONSISTENT;
@@ -1945,13 +1945,13 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
 				default:
 				switch (secondKind)
 				{
-					case SolbevanJITTypes.TYPE_VARIABLE:
-					case SolbevanJITTypes.CAPTURE:
+					case SolbevanJITType_Constants.VARIABLE:
+					case SolbevanJITType_Constants.WILDCARD:
 						return CompareTypeAndTypeVariable(first, second);
-					case SolbevanJITTypes.CLASS:
-					case SolbevanJITTypes.INTERFACE:
-					case SolbevanJITTypes.ARRAY:
-					case SolbevanJITTypes.ENUM:
+					case SolbevanJITType_Constants.CLASS:
+					case SolbevanJITType_Constants.INTERFACE:
+					case SolbevanJITType_Constants.ARRAY:
+					case SolbevanJITType_Constants.ENUM:
 						return TYPE_INCONSISTENT;
 					default:
 						return DefaultCompareTypes(first, second, useRawTypes);
@@ -1980,10 +1980,10 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
 			{
 				return TYPE_EQ;
 			}
-			// The concrete type is wrapped as a SUPERTYPE constraint so it can be compared with
+			// The concrete type is wrapped as an EXTENDS constraint so it can be compared with
 			// each declared bound. The results of all bounds must merge consistently.
 			SolbevanJITTypeConstraint constraint =
-				new SolbevanJITTypeConstraint(SolbevanJITTypeConstraint.SUPERTYPE, type);
+				new SolbevanJITTypeConstraint(SolbevanJITTypeConstraint.EXTENDS, type);
 			int comparison = TYPE_EQ;
 			for (int i = 0; i < constraintCount; i++)
 			{
@@ -2194,11 +2194,11 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
 			int secondKind = second.GetKind();
 			switch (kind)
 			{
-				case SolbevanJITTypes.TYPE_VARIABLE:
+				case SolbevanJITType_Constants.VARIABLE:
 					switch (secondKind)
 					{
-						case SolbevanJITTypes.TYPE_VARIABLE:
-						case SolbevanJITTypes.CAPTURE:
+						case SolbevanJITType_Constants.VARIABLE:
+						case SolbevanJITType_Constants.WILDCARD:
 							return CompareTypeConstraints(first, second,
 							                              firstSubstitution,
 							                              secondSubstitution);
@@ -2214,14 +2214,14 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
 							                              firstSubstitution, secondSubstitution);
 					}
 				
-				case SolbevanJITTypes.CAPTURE:
+				case SolbevanJITType_Constants.WILDCARD:
 					return CompareTypeConstraints(first, second,
 					                              firstSubstitution, secondSubstitution);
 				
 				default:
 				switch (secondKind)
 				{
-					case SolbevanJITTypes.TYPE_VARIABLE:
+					case SolbevanJITType_Constants.VARIABLE:
 						if (secondSubstitution != null)
 						{
 							secondSubstitution.Put(second, first);
@@ -2229,7 +2229,7 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
 						return CompareTypeConstraints(first, second,
 						                              firstSubstitution, secondSubstitution);
 					
-					case SolbevanJITTypes.CAPTURE:
+					case SolbevanJITType_Constants.WILDCARD:
 						return CompareTypeConstraints(first, second,
 						                              firstSubstitution, secondSubstitution);
 					
@@ -2318,21 +2318,21 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
 			{
 				// Bounds are compared only when both constraints have the same direction. Opposite
 				// directions cannot be ordered.
-				case SolbevanJITTypeConstraint.SUPERTYPE:
+				case SolbevanJITTypeConstraint.EXTENDS:
 					switch (secondKind)
 					{
-						case SolbevanJITTypeConstraint.SUPERTYPE:
+						case SolbevanJITTypeConstraint.EXTENDS:
 							return CompareTypes(firstBound, secondBound, false);
-						case SolbevanJITTypeConstraint.SUBTYPE:
+						case SolbevanJITTypeConstraint.SUPER:
 							return TYPE_INCONSISTENT;
 					}
 					break;
-				case SolbevanJITTypeConstraint.SUBTYPE:
+				case SolbevanJITTypeConstraint.SUPER:
 					switch (secondKind)
 					{
-						case SolbevanJITTypeConstraint.SUPERTYPE:
+						case SolbevanJITTypeConstraint.EXTENDS:
 							return TYPE_INCONSISTENT;
-						case SolbevanJITTypeConstraint.SUBTYPE:
+						case SolbevanJITTypeConstraint.SUPER:
 							return CompareTypes(firstBound, secondBound, false);
 					}
 					break;

@@ -40,7 +40,7 @@ internal class SolbevanJITCSharpTypeConstraintFinder: SolbevanJITNativeTypeConst
 
             for (int i = 0; i < count; i++) {
                 SolbevanJITType type = this.reflect.GetType(types[i]);
-                constraints[i] = new SolbevanJITTypeConstraint((int)SolbevanJITTypeConstraint.BoundedByKind.BY_SUBTYPES, type);
+                constraints[i] = new SolbevanJITTypeConstraint(SolbevanJITTypeConstraint.EXTENDS, type);
             }
 
             return constraints;

@@ -1,7 +1,6 @@
 using ILOG.J2CsMapping.Reflect;
 using System;
 using System.Reflection;
-using ILOG.J2CsMapping.NamingConventions;
 
 namespace ILOG.CoreRuleEngine.Jit.Vm {
 using IFramework20Reflect = ILOG.J2CsMapping.Reflect.IFramework20Reflect;

@@ -2,7 +2,6 @@ using System;
 using ILOG.J2CsMapping.Collections;
 using ILOG.J2CsMapping.Util;
 using IlrErrorManager = ILOG.CoreRuleEngine.Base.IlrErrorManager;
-using IlrIllegalArgumentException = ILOG.CoreRuleEngine.Base.IlrIllegalArgumentException;
 using IlrError = ILOG.CoreRuleEngine.Base.IlrError;
 using IlrWarning = ILOG.CoreRuleEngine.Base.IlrWarning;
 using IlrErrorException = ILOG.CoreRuleEngine.Base.IlrErrorException;

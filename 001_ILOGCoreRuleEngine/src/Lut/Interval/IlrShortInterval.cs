@@ -1,7 +1,6 @@
 using ILOG.CoreRuleEngine.Lut.Interval;
 using System;
 using System.Collections;
-using ILOG.Util;
 
 namespace ILOG.CoreRuleEngine.Lut.Interval
 {

@@ -3,6 +3,13 @@ using System;
 namespace ILOG.CoreRuleEngine.Lut.Model
 {
 	/// <summary>
+	/// Marker interface with no members; the values are held in IlrErrorConstants_Constants.
+	/// </summary>
+	public interface IlrErrorConstants
+	{
+	}
+
+	/// <summary>
 	/// Message identifiers of the errors and warnings reported for lookup tables.
 	/// 
 	/// <i>This class is used internally and should not be used directly.</i>

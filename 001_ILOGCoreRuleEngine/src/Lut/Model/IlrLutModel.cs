@@ -1,8 +1,6 @@
 using System;
-using ILOG.CoreRuleEngine.Bom.Engine;
 using ILOG.CoreRuleEngine.Bom;
 using ILOG.CoreRuleEngine.Lut.Interval;
-using ILOG.Util;
 
 namespace ILOG.CoreRuleEngine.Lut.Model
 {

@@ -15,5 +15,19 @@ namespace ILOG.CoreRuleEngine.Lut.Model
 		public IlrLutOperator_Constants()
 		{
 		}
+		/// <summary>
+		/// Marks an operator that tests the input of a lookup table.
+		/// </summary>
+		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
+		public interface InputOperator : IlrLutOperator
+		{
+		}
+		/// <summary>
+		/// Marks an operator that gives the output of a lookup table.
+		/// </summary>
+		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
+		public interface OutputOperator : IlrLutOperator
+		{
+		}
 	}
 }

@@ -1,6 +1,4 @@
-using ILOG.CoreRuleEngine.Bom.Engine;
 using System;
-using ILOG.Util;
 using ILOG.CoreRuleEngine.Bom;
 using ILOG.CoreRuleEngine.Lut.Model;
 

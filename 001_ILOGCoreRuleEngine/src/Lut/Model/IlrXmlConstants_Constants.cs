@@ -7,6 +7,13 @@ using ILOG.CoreRuleEngine.Util.Xml;
 namespace ILOG.CoreRuleEngine.Lut.Model
 {
 	/// <summary>
+	/// Marker interface with no members; the values are held in IlrXmlConstants_Constants.
+	/// </summary>
+	public interface IlrXmlConstants
+	{
+	}
+
+	/// <summary>
 	/// Names shared by the code that reads and writes lookup-table models as XML. Changing any
 	/// value makes documents written before the change unreadable.
 	/// </summary>

@@ -1,4 +1,3 @@
-using ILOG.J2CsMapping.NamingConvention;
 using System;
 using System.ComponentModel;
 namespace ILOG.CoreRuleEngine.Util.Engine

@@ -4,6 +4,13 @@ using System.ComponentModel;
 namespace ILOG.CoreRuleEngine.Util.Resources 
 {
 	/// <summary>
+	/// Marker interface with no members; the values are held in IlrConstants_Constants.
+	/// </summary>
+	internal interface IlrConstants
+	{
+	}
+
+	/// <summary>
 	/// This class provide constants.
 	/// </summary>
 	/// <since>Ilog CoreRuleEngine 4.0</since>

@@ -9,7 +9,7 @@ using System.ComponentModel;
 using ILOG.J2CsMapping.Collections;
 using ILOG.J2CsMapping.Util;
 using ILOG.J2CsMapping.Collections.Generics;
-using ILOG.J2CsMapping.Reflection;
+using Token = ILOG.CoreRuleEngine.Parser.Token;
 
 namespace ILOG.CoreRuleEngine.Util.Resources
 {

@@ -2,6 +2,8 @@ using ILOG.J2CsMapping.Util;
 using System;
 using System.ComponentModel;
 using System.Text;
+using Token = ILOG.CoreRuleEngine.Parser.Token;
+using TokenMgrError = ILOG.CoreRuleEngine.Parser.TokenMgrError;
 
 namespace ILOG.CoreRuleEngine.Util.Resources
 {

@@ -6,7 +6,14 @@ using System.Text;
 
 namespace ILOG.CoreRuleEngine.Util.Xml
 {
-    internal class LansaraXmlConstants_Constants
+    /// <summary>
+    /// Marker interface with no members; the values are held in IlrXmlConstants_Constants.
+    /// </summary>
+    public interface IlrXmlConstants
+    {
+    }
+
+    internal class IlrXmlConstants_Constants
     {
         public const string XML_HEADER = "<?xml version=\"1.0\" standalone=\"yes\"?>";
         /**
@@ -69,27 +76,27 @@ namespace ILOG.CoreRuleEngine.Util.Xml
     /// </summary>
     internal class LansaraXmlLocalizedWriteException : LansaraXmlWriteException
     {
-        private LansaraLocalizedError error;
+        private IlrLocalizedError error;
 
         public LansaraXmlLocalizedWriteException(string prefix, string msgId,
                                       System.Exception exception)
             : base(msgId, exception)
         {
-            this.error = new LansaraLocalizedError(prefix, msgId);
+            this.error = new IlrLocalizedError(prefix, msgId);
         }
         public LansaraXmlLocalizedWriteException(string prefix, string msgId,
                                       Object arg1,
                                       System.Exception exception)
             : base(msgId, exception)
         {
-            error = new LansaraLocalizedError(prefix, msgId, arg1);
+            error = new IlrLocalizedError(prefix, msgId, arg1);
         }
         public LansaraXmlLocalizedWriteException(string prefix, string msgId,
                                       Object arg1, Object arg2,
                                       System.Exception exception)
             : base(msgId, exception)
         {
-            error = new LansaraLocalizedError(prefix, msgId, arg1, arg2);
+            error = new IlrLocalizedError(prefix, msgId, arg1, arg2);
         }
 
         public LansaraXmlLocalizedWriteException(string prefix, string msgId,
@@ -97,7 +104,7 @@ namespace ILOG.CoreRuleEngine.Util.Xml
                                       System.Exception exception)
             : base(msgId, exception)
         {
-            error = new LansaraLocalizedError(prefix, msgId, args);
+            error = new IlrLocalizedError(prefix, msgId, args);
         }
         public System.String GetMessageId()
         {

@@ -12,7 +12,6 @@ namespace ILOG.Rules.Compilers.Blx
     using ILOG.Rules.BusinessModel;
     using ILOG.Rules.Utilities;
     using ILOG.Rules.Vocabulary;
-    using ILOG.Rules.Compilers.Util;
 
     /// <summary>
     /// this class is used to check if the BLX code produced by the Vocabulary extensions is valid
@@ -299,9 +298,9 @@ namespace ILOG.Rules.Compilers.Blx
         {
             bool traverseChildNodes = false;
             // Qualify RuleLanguage elements only.
-            if (elt.NamespaceURI == "http://schemas.rules-vendor.example/Rules/1.1/RuleLanguage" ||
-                elt.NamespaceURI == "http://schemas.rules-vendor.example/Rules/3.0/RuleLanguage" ||
-                elt.NamespaceURI == "http://schemas.rules-vendor.example/Rules/7.0/RuleLanguage")
+            if (elt.NamespaceURI == "http://schemas.ilog.com/Rules/1.1/RuleLanguage" ||
+                elt.NamespaceURI == "http://schemas.ilog.com/Rules/3.0/RuleLanguage" ||
+                elt.NamespaceURI == "http://schemas.ilog.com/Rules/7.0/RuleLanguage")
             {
                 switch (elt.LocalName)
                 {
@@ -431,7 +430,7 @@ namespace ILOG.Rules.Compilers.Blx
         {
             // This property has been deprecated
             XmlElement activeElt = XmlUtilities.GetChildElement(propsElt,
-                "Active", "http://schemas.rules-vendor.example/Rules/1.1/Properties");
+                "Active", "http://schemas.ilog.com/Rules/1.1/Properties");
             // Only an Active value of "false", in any letter case, raises the deprecation warning.
             // A value of "true", or no Active element, is accepted silently.
             if (activeElt != null &&

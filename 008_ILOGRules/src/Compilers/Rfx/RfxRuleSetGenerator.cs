@@ -341,23 +341,23 @@ namespace ILOG.Rules.Compilers.Rfx
                 seqTask = true;
                 _env.RuleSetBuilder.Property("ilog.rules.engine.sequential.fastpath", true);
                 _env.RuleSetBuilder.Property("ilog.rules.engine.sequential.debug", true);
-                _env.RuleSetBuilder.Algorithm(RuleTaskAlgorithm.SEQUENTIAL);
+                _env.RuleSetBuilder.Algorithm(RuleTaskAlgorithm.Sequential);
             }
             else if (algo == IlrRFAlgorithm.SEQUENTIAL)
             {
                 seqTask = true;
                 _env.RuleSetBuilder.Property("ilog.rules.engine.sequential.debug", true);
-                _env.RuleSetBuilder.Algorithm(RuleTaskAlgorithm.SEQUENTIAL);
+                _env.RuleSetBuilder.Algorithm(RuleTaskAlgorithm.Sequential);
             }
 
             IlrRFOrdering ordering = task.GetOrdering();
             if (ordering == IlrRFOrdering.LITERAL)
             {
-                _env.RuleSetBuilder.Ordering(RuleTaskOrdering.LITERAL_ORDER);
+                _env.RuleSetBuilder.Ordering(RuleTaskOrdering.Explicit);
             }
             else if (ordering == IlrRFOrdering.PRIORITY)
             {
-                _env.RuleSetBuilder.Ordering(RuleTaskOrdering.PRIORITY_ORDER);
+                _env.RuleSetBuilder.Ordering(RuleTaskOrdering.Priority);
             }
             else
             {
@@ -365,22 +365,22 @@ namespace ILOG.Rules.Compilers.Rfx
                 // tasks to priority-only order.
                 if (seqTask)
                 {
-                    _env.RuleSetBuilder.Ordering(RuleTaskOrdering.LITERAL_ORDER);
+                    _env.RuleSetBuilder.Ordering(RuleTaskOrdering.Explicit);
                 }
                 else
                 {
-                    _env.RuleSetBuilder.Ordering(RuleTaskOrdering.PRIORITY_ORDER_ONLY);
+                    _env.RuleSetBuilder.Ordering(RuleTaskOrdering.Default);
                 }
             }
 
             IlrRFExitCriteria criteria = task.GetExitCriteria();
             if (criteria == IlrRFExitCriteria.RULE)
             {
-                _env.RuleSetBuilder.Firing(RuleTaskFiring.RULE);
+                _env.RuleSetBuilder.Firing(RuleTaskFiring.Rule);
             }
             else if (criteria == IlrRFExitCriteria.RULEINSTANCE)
             {
-                _env.RuleSetBuilder.Firing(RuleTaskFiring.INSTANCE);
+                _env.RuleSetBuilder.Firing(RuleTaskFiring.Rule);
                 _env.RuleSetBuilder.FiringLimit(1);
             }
 

@@ -1,11 +1,6 @@
 using System;
 
-using ILOG.Rules.Brl.Parsing.Definition;
 
-using ILOG.Rules.Brl.Parsing.Cache;
-using ILOG.Rules.Rf.Parsing;
-using ILOG.Rules.Rf.Syntax;
-using ILOG.Rules.Brl;
 
 namespace ILOG.Rules.Parser.Caching
 {

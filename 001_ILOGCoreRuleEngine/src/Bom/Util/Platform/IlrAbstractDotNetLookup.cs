@@ -3,7 +3,6 @@ using ILOG.CoreRuleEngine.Bom;
 using System.Collections;
 using ILOG.CoreRuleEngine.Bom.Mutable;
 using ILOG.CoreRuleEngine.Bom.Util.Platform;
-using ILOG.CoreRuleEngine.Bom.Dynamic;
 using ILOG.CoreRuleEngine.Bom.Util;
 using ILOG.J2CsMapping.Collections;
 using System.ComponentModel;

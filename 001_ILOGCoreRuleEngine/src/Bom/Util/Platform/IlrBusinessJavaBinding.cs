@@ -6,7 +6,6 @@ using System.Reflection;
 using ILOG.J2CsMapping.Reflect;
 using ILOG.J2CsMapping.Collections;
 using ILOG.CoreRuleEngine.Bom.Mutable;
-using ILOG.J2CsMapping.Collections.Generics;
 using ILOG.CoreRuleEngine.Bom;
 using ILOG.CoreRuleEngine.Bom.Util.Platform;
 

@@ -1,7 +1,6 @@
 using ILOG.CoreRuleEngine.Bom.Mutable;
 using System;
 using System.Collections;
-using ILOG.Util.Reflect;
 using System.Reflection;
 using ILOG.J2CsMapping.Util;
 using ILOG.J2CsMapping.Collections;

@@ -1,8 +1,6 @@
 using System;
-using net.ilog.rules.parsers.csharp;
 using ILOG.J2CsMapping.Collections;
 using ILOG.J2CsMapping.Collections.Generics;
-using ILOG.J2CsMapping.Extensions;
 namespace ILOG.CoreRuleEngine.Bom.Util.Platform {
     [Serializable]
 	public class IlrCSharpCastingPolicy : IlrCastingPolicy {

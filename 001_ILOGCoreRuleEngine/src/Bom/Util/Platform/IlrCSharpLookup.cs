@@ -1,12 +1,10 @@
 using System;
 using System.Collections;
 using ILOG.CoreRuleEngine.Bom;
-using ILOG.CoreRuleEngine.Bom.Dynamic;
 using ILOG.CoreRuleEngine.Bom.Mutable;
 using ILOG.CoreRuleEngine.Bom.Util;
 using ILOG.CoreRuleEngine.Bom.Util.Platform;
 using ILOG.J2CsMapping.Collections;
-using ILOG.J2CsMapping.Collections.Generics;
 
 namespace ILOG.CoreRuleEngine.Bom.Util.Platform 
 {

@@ -5,7 +5,6 @@ using ILOG.CoreRuleEngine.Bom.Mutable;
 using ILOG.CoreRuleEngine.Bom.Util.Platform;
 using ILOG.CoreRuleEngine.Bom.Util;
 using ILOG.J2CsMapping.Collections;
-using ILOG.CoreRuleEngine.Bom.Dynamic;
 using System.ComponentModel;
 
 namespace ILOG.CoreRuleEngine.Bom.Util.Platform {

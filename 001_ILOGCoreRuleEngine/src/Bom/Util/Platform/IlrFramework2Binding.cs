@@ -1,4 +1,5 @@
 using ILOG.J2CsMapping.Collections;
+using ILOG.J2CsMapping.Reflect;
 using ILOG.J2CsMapping.Text;
 using System;
 using System.Collections;
@@ -433,7 +434,7 @@ namespace ILOG.CoreRuleEngine.Bom.Util.Platform
 			{
 				// Unless complete is set, constructors whose parameter list is already in the
 				// model are skipped.
-				if ((complete || (ILOG.CoreRuleEngine.Bom.Util.Internal.IlrNativeBinding.GetConstructor(currentConstructors, constructors[i].GetParameters()) == null)))
+				if ((complete || (IlrNativeBinding.GetConstructor(currentConstructors, constructors[i].GetParameters()) == null)))
 				{
 					this.CreateConstructor(clazz, constructors[i], modelFactory);
 				}
@@ -605,7 +606,7 @@ namespace ILOG.CoreRuleEngine.Bom.Util.Platform
 			{
 				if (fields[i].DeclaringType == clazz.GetNativeClass())
 				{
-					if ((complete || (ILOG.CoreRuleEngine.Bom.Util.Internal.IlrModelUtilities.GetModelElement(currentAttributes, fields[i].Name) == null)))
+					if ((complete || (ILOG.CoreRuleEngine.Bom.Util.IlrModelUtilities.GetModelElement(currentAttributes, fields[i].Name) == null)))
 					{
 						modelFactory.CreateAttribute(clazz, fields[i]);
 					}
@@ -629,7 +630,7 @@ namespace ILOG.CoreRuleEngine.Bom.Util.Platform
 					{
 						indexingParameters = new IlrType[] { clazz.GetObjectModel().GetIntType() };
 					}
-					if ((complete || (ILOG.CoreRuleEngine.Bom.Util.Internal.IlrClassUtilities.GetIndexedComponentProperty(currentIndexedComponentProperties, propertyName, indexingParameters) == null)))
+					if ((complete || (ILOG.CoreRuleEngine.Bom.Util.IlrClassUtilities.GetIndexedComponentProperty(currentIndexedComponentProperties, propertyName, indexingParameters) == null)))
 					{
 						modelFactory.CreateIndexedComponentProperty(clazz, properties[i]);
 					}
@@ -637,7 +638,7 @@ namespace ILOG.CoreRuleEngine.Bom.Util.Platform
 				// An indexer is also offered as a plain component property of the same name.
 				if (properties[i].PropertyType != null)
 				{
-					if ((complete || (ILOG.CoreRuleEngine.Bom.Util.Internal.IlrModelUtilities.GetModelElement(currentComponentProperties, propertyName) == null)))
+					if ((complete || (ILOG.CoreRuleEngine.Bom.Util.IlrModelUtilities.GetModelElement(currentComponentProperties, propertyName) == null)))
 					{
 						modelFactory.CreateComponentProperty(clazz, properties[i]);
 					}

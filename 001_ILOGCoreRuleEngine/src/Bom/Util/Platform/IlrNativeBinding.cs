@@ -6,7 +6,6 @@ using ILOG.J2CsMapping.Collections;
 using ILOG.CoreRuleEngine.Bom;
 using BCL = ILOG.CoreRuleEngine.Bom.Mutable;
 using System.Reflection;
-using ILOG.J2CsMapping.Extensions;
 namespace ILOG.CoreRuleEngine.Bom.Util.Platform {
     /// <summary>
     /// The platform-specific Java/EDM interoperability interface.

@@ -94,7 +94,7 @@ namespace ILOG.CoreRuleEngine.Engine.Rete.Bytecode
                     // The test is marked for the default index only when it reads exactly one
                     // value variable.
                     methGen.defaultIndex = (set.Size() == 1);
-                    IlrRtTest x = t.ExploreTest(methGen);
+                    IlrRtTest x = (IlrRtTest)t.ExploreTest(methGen);
                     tlist.Add(x);
                 }
                 func.AddArgument(matchObj);

@@ -1,5 +1,4 @@
 using ILOG.CoreRuleEngine.Factory;
-using ILOG.J2CsMapping.NamingConvention;
 using System.ComponentModel;
 
 namespace ILOG.CoreRuleEngine.Engine.Sequential.Code

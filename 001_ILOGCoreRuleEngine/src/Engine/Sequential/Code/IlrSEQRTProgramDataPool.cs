@@ -6,7 +6,6 @@ using ILOG.CoreRuleEngine.Engine.Sequential.Tree;
 using ILOG.CoreRuleEngine.Engine.Sequential.Runtime;
 using ILOG.CoreRuleEngine.Factory;
 using ILOG.J2CsMapping.Collections;
-using ILOG.J2CsMapping.NamingConvention;
 
 
 /// <summary>

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using ILOG.CoreRuleEngine.Engine.Base;
-using ILOG.CoreRuleEngine.Engine.Repository;
 using ILOG.CoreRuleEngine.Engine.Sequential.Rewriting;
 using ILOG.CoreRuleEngine.Engine.Sequential.Test;
 using ILOG.CoreRuleEngine.Factory;
@@ -9,7 +8,6 @@ using ILOG.CoreRuleEngine.Jit;
 using ILOG.CoreRuleEngine.Util;
 using ILOG.J2CsMapping;
 using ILOG.J2CsMapping.Collections;
-using ILOG.J2CsMapping.NamingConvention;
 using System.ComponentModel;
 
 namespace ILOG.CoreRuleEngine.Engine.Sequential.Coding

@@ -1,10 +1,6 @@
 using System;
 using System.Reflection;
-using ILOG.J2CsMapping.Attributes;
 using ILOG.J2CsMapping.Util;
-using ILOG.J2CsMapping.Extensions;
-using ILOG.J2CsMapping.NamingConventions;
-using ILOG.Rules.Sequential;
 using ILOG.Rules;
 using ILOG.CoreRuleEngine.Engine;
 using ILOG.CoreRuleEngine.Engine.Base;

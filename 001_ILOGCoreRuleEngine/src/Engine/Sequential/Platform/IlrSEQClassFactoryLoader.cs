@@ -1,10 +1,6 @@
 using System;
 using System.Collections;
-using ILOG.J2CsMapping.FileStream;
-using ILOG.J2CsMapping.Attributes;
-using ILOG.J2CsMapping.NamingConventions;
 using ILOG.J2CsMapping.Util;
-using ILOG.Rules.Sequential;
 using ILOG.CoreRuleEngine.Jit;
 using ILOG.CoreRuleEngine.Factory;
 using ILOG.CoreRuleEngine.Jit.Lang;

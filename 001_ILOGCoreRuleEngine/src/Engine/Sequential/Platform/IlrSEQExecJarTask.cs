@@ -1,7 +1,4 @@
 using System;
-using ILOG.J2CsMapping.Attributes;
-using ILOG.J2CsMapping.FileStream;
-using ILOG.J2CsMapping.NamingConventions;
 using ILOG.J2CsMapping.Collections;
 using ILOG.J2CsMapping.Text;
 using ILOG.J2CsMapping.Util;

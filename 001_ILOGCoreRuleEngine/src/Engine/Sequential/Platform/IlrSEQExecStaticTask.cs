@@ -1,6 +1,4 @@
-using ILOG.J2CsMapping.Attributes;
 using ILOG.J2CsMapping.Collections;
-using ILOG.J2CsMapping.NamingConventions;
 using ILOG.J2CsMapping.Util;
 using ILOG.CoreRuleEngine.Engine;
 using ILOG.CoreRuleEngine.Inset;

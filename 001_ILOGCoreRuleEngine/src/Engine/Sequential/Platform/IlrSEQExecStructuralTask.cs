@@ -1,5 +1,3 @@
-using ILOG.J2CsMapping.Attributes;
-using ILOG.J2CsMapping.NamingConventions;
 using ILOG.J2CsMapping.Util;
 using ILOG.CoreRuleEngine.Engine;
 using ILOG.CoreRuleEngine.Engine.Sequential.Runtime;

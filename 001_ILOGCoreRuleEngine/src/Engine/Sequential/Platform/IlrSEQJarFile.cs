@@ -2,9 +2,6 @@ using System;
 using System.Collections;
 using System.IO;
  
-using ILOG.J2CsMapping.Attributes;
-using ILOG.J2CsMapping.FileStream;
-using ILOG.J2CsMapping.NamingConventions;
 using ILOG.J2CsMapping.Collections;
 using ILOG.J2CsMapping.Text;
 using ILOG.J2CsMapping.Util;

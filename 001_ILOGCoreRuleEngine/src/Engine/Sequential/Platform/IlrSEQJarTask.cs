@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using ILOG.CoreRuleEngine.Engine.Sequential.Runtime;
-using ILOG.CoreRuleEngine.Execution.Support;
 using ILOG.CoreRuleEngine.Factory;
 using ILOG.CoreRuleEngine.Jit;
 using ILOG.CoreRuleEngine.Util.Prefs;

@@ -1,5 +1,4 @@
 using System;
-using ILOG.CoreRuleEngine.Execution.Support;
 using ILOG.CoreRuleEngine.Factory;
 using ILOG.CoreRuleEngine.Inset;
 using ILOG.CoreRuleEngine.Jit;

@@ -2,7 +2,6 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential.Rewriting
 {
 	using System;
 	using ILOG.J2CsMapping.Collections;
-	using ILOG.J2CsMapping.Names;
 	using ILOG.J2CsMapping.Reflect;
 	using ILOG.J2CsMapping.Util;
 	using ILOG.J2CsMapping.Util.Logging;

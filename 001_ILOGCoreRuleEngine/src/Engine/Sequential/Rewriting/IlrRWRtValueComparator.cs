@@ -8,7 +8,6 @@ using ILOG.CoreRuleEngine.Factory;
 using ILOG.CoreRuleEngine.Jit;
 using ILOG.J2CsMapping.Collections;
 using ILOG.Rules;
-using ILOG.Rules.Intf;
 
 namespace ILOG.CoreRuleEngine.Engine.Sequential.Rewriting
 {

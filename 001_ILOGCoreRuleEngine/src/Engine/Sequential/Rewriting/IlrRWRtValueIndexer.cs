@@ -1,8 +1,5 @@
 using System;
 using ILOG.J2CsMapping.Collections;
-using ILOG.J2CsMapping.Enum;
-using ILOG.J2CsMapping.Extensions;
-using ILOG.J2CsMapping.Reflection;
 using ILOG.J2CsMapping.Util;
 using ILOG.CoreRuleEngine.Engine.Base;
 

@@ -4,7 +4,6 @@ using System.Collections;
 using ILOG.J2CsMapping.Collections;
 using ILOG.CoreRuleEngine.Bom;
 using ILOG.CoreRuleEngine.Factory;
-using ILOG.CoreRuleEngine.Exec;
 using ILOG.CoreRuleEngine.Engine.Base;
 using ILOG.CoreRuleEngine.Engine.Sequential.Test;
 

@@ -5,6 +5,13 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential.Runtime
     /// RSE-specific code to be executed on the Sequential Virtual Machine.
     /// </summary>
     
+    /// <summary>
+    /// Marker interface with no members; the values are held in IlrSEQRTCode_Constants.
+    /// </summary>
+    public interface IlrSEQRTCode
+    {
+    }
+
     [EditorBrowsable(EditorBrowsableState.Never)]
     public class IlrSEQRTCode_Constants
     {

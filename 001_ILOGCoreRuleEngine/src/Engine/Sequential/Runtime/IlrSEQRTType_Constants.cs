@@ -1,10 +1,5 @@
 using System.ComponentModel;
-using ILOG.CoreRuleEngine.Bom.Impl;
-using ILOG.CoreRuleEngine.Engine.Sequential.Bom;
-using ILOG.CoreRuleEngine.Engine.Sequential.Builder;
-using ILOG.CoreRuleEngine.Engine.Sequential.Compiler;
 using ILOG.CoreRuleEngine.Engine.Sequential.Runtime;
-using ILOG.CoreRuleEngine.Engine.Sequential.Util;
 using ILOG.CoreRuleEngine.Factory;
 using ILOG.CoreRuleEngine.Util;
 using ILOG.CoreRuleEngine.Bom;

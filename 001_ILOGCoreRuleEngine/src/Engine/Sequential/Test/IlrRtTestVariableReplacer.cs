@@ -1,4 +1,3 @@
-using ILOG.J2CsMapping.NamingConvention;
 using ILOG.CoreRuleEngine.Factory;
 using ILOG.CoreRuleEngine.Engine.Base;
 namespace ILOG.CoreRuleEngine.Engine.Sequential.Test

@@ -5,7 +5,6 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential.Test
 using System;
 using System.Collections;
 using ILOG.J2CsMapping.Collections;
-using ILOG.J2CsMapping.Extensions;
 using ILOG.CoreRuleEngine.Bom;
 using ILOG.CoreRuleEngine.Factory;
 using ILOG.CoreRuleEngine.Engine;

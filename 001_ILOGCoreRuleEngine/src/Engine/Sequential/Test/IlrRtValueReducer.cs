@@ -5,20 +5,9 @@ using ILOG.J2CsMapping.Collections;
 using ILOG.J2CsMapping.Reflect;
 using ILOG.J2CsMapping.Text;
 using ILOG.J2CsMapping.Util.Logging;
-using ILOG.J2CsMapping.NamingConvention;
 using ILOG.CoreRuleEngine.Factory;
 using ILOG.CoreRuleEngine.Engine.Base;
-using ILOG.CoreRuleEngine.Factory.Traversal;
-using ILOG.CoreRuleEngine.Engine.Transform;
-using ILOG.CoreRuleEngine.Engine.Clone;
-using ILOG.CoreRuleEngine.Engine.Implementation;
-using ILOG.CoreRuleEngine.Engine.Explain;
-using ILOG.CoreRuleEngine.Engine.Model;
-using ILOG.CoreRuleEngine.Engine.Debug;
-using ILOG.CoreRuleEngine.Engine.Dynamic;
 using ILOG.CoreRuleEngine.Util;
-using ILOG.CoreRuleEngine.Util.Collection;
-using ILOG.CoreRuleEngine.Engine.Compile;
 
 namespace ILOG.CoreRuleEngine.Engine.Sequential.Test
 {

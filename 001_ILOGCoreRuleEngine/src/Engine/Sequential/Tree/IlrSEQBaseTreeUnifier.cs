@@ -1,8 +1,6 @@
 using System.Collections;
 using System.ComponentModel;
 using ILOG.J2CsMapping.Collections;
-using ILOG.J2CsMapping.NamingConvention;
-using ILOG.J2CsMapping.Threads;
 
 using ILOG.CoreRuleEngine.Factory;
 using ILOG.CoreRuleEngine.Engine.Base;

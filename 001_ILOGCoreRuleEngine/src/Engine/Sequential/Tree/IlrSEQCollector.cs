@@ -1,6 +1,5 @@
 namespace ILOG.CoreRuleEngine.Engine.Sequential.Tree {
 using ILOG.CoreRuleEngine.Engine.Base;
-using ILOG.J2CsMapping.NamedParameters;
 using ILOG.J2CsMapping.Util;
 /// <summary>
 /// Pairs a runtime value with the action tree tied to it. Both parts may be null, as the

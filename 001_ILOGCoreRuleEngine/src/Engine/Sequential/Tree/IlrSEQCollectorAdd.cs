@@ -1,6 +1,5 @@
 namespace ILOG.CoreRuleEngine.Engine.Sequential.Tree {
 using ILOG.CoreRuleEngine.Engine.Base;
-using ILOG.J2CsMapping.NamedParameters;
 using ILOG.J2CsMapping.Util;
 
 /// <summary>
@@ -38,7 +37,6 @@ public abstract class IlrSEQIndexTree : IlrSEQTree {
 
 namespace ILOG.CoreRuleEngine.Engine.Sequential.Tree {
 using ILOG.CoreRuleEngine.Engine.Base;
-using ILOG.J2CsMapping.NamedParameters;
 using ILOG.J2CsMapping.Util;
 
 /// <summary>

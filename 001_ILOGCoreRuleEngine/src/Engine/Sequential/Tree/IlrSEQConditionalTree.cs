@@ -1,7 +1,6 @@
 namespace ILOG.CoreRuleEngine.Engine.Sequential.Tree {
 using ILOG.CoreRuleEngine.Engine.Base;
 using ILOG.J2CsMapping.Collections;
-using ILOG.J2CsMapping.NamedParameters;
 using ILOG.J2CsMapping.Util;
 
 /// <summary>

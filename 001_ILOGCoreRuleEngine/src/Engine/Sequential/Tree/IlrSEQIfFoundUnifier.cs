@@ -1,6 +1,5 @@
 using System.ComponentModel;
 using ILOG.CoreRuleEngine.Engine.Base;
-using ILOG.CoreRuleEngine.Engine.Join;
 
 namespace ILOG.CoreRuleEngine.Engine.Sequential.Tree
 {

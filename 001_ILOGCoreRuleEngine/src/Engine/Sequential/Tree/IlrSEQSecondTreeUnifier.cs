@@ -1,7 +1,5 @@
 using System.ComponentModel;
 using ILOG.J2CsMapping.Collections;
-using ILOG.J2CsMapping.NamingConvention;
-using ILOG.J2CsMapping.Threads;
 
 using ILOG.CoreRuleEngine.Factory;
 using ILOG.CoreRuleEngine.Engine.Base;

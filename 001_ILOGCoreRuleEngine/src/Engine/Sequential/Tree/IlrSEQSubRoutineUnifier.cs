@@ -1,7 +1,6 @@
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using ILOG.CoreRuleEngine.Engine.Sequential;
-using ILOG.J2CsMapping.Exceptions;
 
 namespace ILOG.CoreRuleEngine.Engine.Sequential.Tree
 {

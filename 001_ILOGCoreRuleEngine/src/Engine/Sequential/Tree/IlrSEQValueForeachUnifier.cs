@@ -1,8 +1,6 @@
 using System.ComponentModel;
 using ILOG.CoreRuleEngine.Engine.Base;
 using ILOG.J2CsMapping.Collections;
-using ILOG.J2CsMapping.Extensions;
-using ILOG.J2CsMapping.NamingConvention;
 
 namespace ILOG.CoreRuleEngine.Engine.Sequential.Tree
 {

@@ -1,6 +1,5 @@
 using System.Text;
 using ILOG.J2CsMapping.Collections;
-using ILOG.J2CsMapping.NamingConvention;
 using ILOG.J2CsMapping.Text;
 using ILOG.J2CsMapping.Util;
 using System;

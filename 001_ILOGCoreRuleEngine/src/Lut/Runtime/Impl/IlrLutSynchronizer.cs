@@ -1,9 +1,7 @@
 using System;
 using ILOG.CoreRuleEngine.Base;
-using ILOG.CoreRuleEngine.Interval.Model;
 using ILOG.CoreRuleEngine.Lut.Interval;
 using ILOG.CoreRuleEngine.Lut.Model;
-using ILOG.CoreRuleEngine.Lut.Model.Impl;
 using ILOG.CoreRuleEngine.Lut.Runtime;
 
 namespace ILOG.CoreRuleEngine.Lut.Runtime.Impl

@@ -1,12 +1,9 @@
 using System;
 using System.Collections;
 using ILOG.CoreRuleEngine.Base;
-using ILOG.CoreRuleEngine.Interval;
 using ILOG.CoreRuleEngine.Lut.Interval;
-using ILOG.CoreRuleEngine.Lut.Interval.Impl;
 using ILOG.CoreRuleEngine.Lut.Model;
 using ILOG.CoreRuleEngine.Lut.Runtime.Impl.Network;
-using ILOG.CoreRuleEngine.Translation;
 
 namespace ILOG.CoreRuleEngine.Lut.Runtime.Impl
 {

@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-using ILOG.Rules.Bom;
 using ILOG.Rules.Collections.Generic;
-using ILOG.Rules.Dt.Model.Expression;
-using ILOG.Rules.Dt.Signature;
 
 namespace ILOG.Rules.Dtx.Services.Check
 {

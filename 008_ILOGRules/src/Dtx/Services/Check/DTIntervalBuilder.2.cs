@@ -1,7 +1,5 @@
 using System;
 
-using ILOG.Rules.Bom;
-using ILOG.Rules.Dt.Model.Expression;
 
 namespace ILOG.Rules.Dtx.Services.Check
 {

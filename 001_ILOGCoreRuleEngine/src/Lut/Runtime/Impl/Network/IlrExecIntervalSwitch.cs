@@ -1,5 +1,4 @@
 using ILOG.CoreRuleEngine.Lut.Interval;
-using ILOG.CoreRuleEngine.Translation.Compilation;
 
 namespace ILOG.CoreRuleEngine.Lut.Runtime.Impl.Network
 {

@@ -1,4 +1,3 @@
-using ILOG.CoreRuleEngine.Translation.Compilation;
 
 namespace ILOG.CoreRuleEngine.Lut.Runtime.Impl.Network
 {

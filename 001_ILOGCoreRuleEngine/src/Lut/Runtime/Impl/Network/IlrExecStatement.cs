@@ -1,7 +1,5 @@
 using System;
 using ILOG.CoreRuleEngine.Base;
-using ILOG.CoreRuleEngine.Interval;
-using ILOG.CoreRuleEngine.Translation.Compilation;
 
 namespace ILOG.CoreRuleEngine.Lut.Runtime.Impl.Network
 {

@@ -1,0 +1,4 @@
+namespace ILOG.Rules.ComponentModel
+{
+	public delegate void ExtPropertyChangedEventHandler(object sender, ExtPropertyChangedEventArgs e);
+}

@@ -1,0 +1,4 @@
+namespace ILOG.Rules.ComponentModel
+{
+	public delegate void PropertyChangingEventHandler(object sender, PropertyChangingEventArgs e);
+}

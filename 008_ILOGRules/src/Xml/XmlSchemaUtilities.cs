@@ -1,0 +1,55 @@
+using System;
+using System.ComponentModel;
+using System.Globalization;
+using System.Xml;
+
+namespace ILOG.Rules.Xml
+{
+	/// <summary>
+	/// Values to and from their XML Schema text form.
+	/// </summary>
+	public static class XmlSchemaUtilities
+	{
+		public static string ToXmlString(object value)
+		{
+			if (value == null)
+			{
+				return null;
+			}
+			if (value is bool)
+			{
+				return XmlConvert.ToString((bool)value);
+			}
+			if (value is DateTime)
+			{
+				return XmlConvert.ToString((DateTime)value, XmlDateTimeSerializationMode.RoundtripKind);
+			}
+			if (value is IFormattable)
+			{
+				return ((IFormattable)value).ToString(null, CultureInfo.InvariantCulture);
+			}
+			return TypeDescriptor.GetConverter(value).ConvertToInvariantString(value);
+		}
+
+		public static object FromXmlString(string text, Type type)
+		{
+			if (text == null)
+			{
+				return null;
+			}
+			if (type == typeof(string))
+			{
+				return text;
+			}
+			if (type == typeof(bool))
+			{
+				return XmlConvert.ToBoolean(text);
+			}
+			if (type == typeof(DateTime))
+			{
+				return XmlConvert.ToDateTime(text, XmlDateTimeSerializationMode.RoundtripKind);
+			}
+			return TypeDescriptor.GetConverter(type).ConvertFromInvariantString(text);
+		}
+	}
+}
