@@ -310,7 +310,7 @@ namespace ILOG.CoreRuleEngine.Engine
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public System.Object ExploreStatement(IlrThrowStatement statement)
 		{
-			IlrRtThrow retour = null;
+			IlrRtThrow retour = new IlrRtThrow(null);
 			IlrValue value_ren = statement.GetValue();
 			if (value_ren != null)
 			{

@@ -346,6 +346,8 @@ namespace ILOG.Rules.Dtx
 		/// use different URIs.
 		/// </summary>
 		public const string DTNamespaceUri = "http://schemas.ilog.com/Rules/7.0/DecisionTable";
+		public const string DTArtifactNamespaceUri = "http://schemas.ilog.com/Rules/1.1/Properties";
+		public const string BusinessLanguageNamespaceUri = "http://schemas.ilog.com/Rules/7.0/RuleLanguage";
 		public const string DecisionTableEltTag = "DecisionTable";
 		public const string StructureEltTag = "Structure";
 		public const string PropertiesEltTag = "Properties";
@@ -379,6 +381,8 @@ namespace ILOG.Rules.Dtx
 		public const string ExpressionEltTag = "Expression";
 		public const string ElementPropertiesTag = "ElementProperties";
 		public const string PropertyEltTag = "Property";
+		public const string UuidEltTag = "Uuid";
+		public const string NameEltTag = "Name";
 		/// <summary>
 		/// These property names are dotted keys stored as Property elements. The strings themselves
 		/// are persisted, so renaming one orphans any values already saved.
@@ -421,11 +425,12 @@ namespace ILOG.Rules.Dtx.Services.Check
 	{
 		/// <summary>
 		/// The check manager supports three modes: checking only on request, checking in line with
-		/// the change, or checking in the background.
+		/// the change, or checking in the background; with None it does not check.
 		/// </summary>
 		ManualCheck, 
 		SynchronousCheck, 
-		AsynchronousCheck
+		AsynchronousCheck,
+		None
 	}
 	
 	/// <summary>Enumerates all the operation codes used in <see cref="DTPredicate"/>.</summary>

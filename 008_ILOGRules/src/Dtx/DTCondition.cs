@@ -109,7 +109,7 @@ namespace ILOG.Rules.Dtx
 	/// </remarks>
 	public class DTCondition : DTExpressionInstanceHolder, IlrDTCondition
 	{
-	    protected internal DTCondition(DTDocument dtDocument):base(null, "Condition", DTDocument.DecisionTableNamespace,dtDocument) { }
+	    protected internal DTCondition(DTDocument dtDocument):base(null, "Condition", DTXmlConstants.DTNamespaceUri, dtDocument) { }
 
 		/// <summary>
 		/// Retrieves the ConditionDefinition that is the definition of the containing Partition. If there is no containing partition (that is, if it is not completely formed), it is the first one in the DTDocument.ConditionDefinitions, since we can't test the conditions with any reference set.

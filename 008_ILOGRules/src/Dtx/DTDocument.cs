@@ -227,7 +227,7 @@ namespace ILOG.Rules.Dtx
 			get
 			{
 				XmlElement contents = ContentsElement;
-				return contents == null ? null : contents.GetElementsByTagName("ActionSet", DTNamespaces.DecisionTableNamespaceUri);
+				return contents == null ? null : contents.GetElementsByTagName("ActionSet", DTXmlConstants.DTNamespaceUri);
 			}
 		}
 
@@ -383,8 +383,8 @@ namespace ILOG.Rules.Dtx
 						prefix = "bl";
 					}
 					_namespaceManager = new XmlNamespaceManager(NameTable);
-					_namespaceManager.AddNamespace("dt", DTNamespaces.DecisionTableNamespaceUri);
-					_namespaceManager.AddNamespace(prefix, DTNamespaces.BusinessLanguageNamespaceUri);
+					_namespaceManager.AddNamespace("dt", DTXmlConstants.DTNamespaceUri);
+					_namespaceManager.AddNamespace(prefix, DTXmlConstants.BusinessLanguageNamespaceUri);
 				}
 				return _namespaceManager;
 			}
@@ -533,7 +533,7 @@ namespace ILOG.Rules.Dtx
 				base.Load(reader);
 				// Only a decision-table root is interpreted. Other XML is loaded without building
 				// the definition collections.
-				if (DocumentElement != null && DocumentElement.NamespaceURI == DTNamespaces.DecisionTableNamespaceUri)
+				if (DocumentElement != null && DocumentElement.NamespaceURI == DTXmlConstants.DTNamespaceUri)
 				{
 					InitializeDocument();
 				}
@@ -746,7 +746,7 @@ namespace ILOG.Rules.Dtx
 			DTPartition partition = new DTPartition(this);
 
 			// A partition refers to its column by the definition id, not by position.
-			XmlAttribute attribute = CreateAttribute(DTNodes.DefIdAttr);
+			XmlAttribute attribute = CreateAttribute(DTXmlConstants.DefIdAttrTag);
 			attribute.Value = definition.Id;
 			partition.Attributes.Append(attribute);
 
@@ -773,7 +773,7 @@ namespace ILOG.Rules.Dtx
 		{
 			DTAction action = new DTAction(this);
 
-			XmlAttribute attribute = CreateAttribute(DTNodes.DefIdAttr);
+			XmlAttribute attribute = CreateAttribute(DTXmlConstants.DefIdAttrTag);
 			attribute.Value = definition.Id;
 			action.Attributes.Append(attribute);
 
@@ -820,7 +820,7 @@ namespace ILOG.Rules.Dtx
 		/// <returns>The new element.</returns>
 		internal DTElement CreateDTElement(String localName)
 		{
-			return new DTElement(null, localName, DTNamespaces.DecisionTableNamespaceUri, this);
+			return new DTElement(null, localName, DTXmlConstants.DTNamespaceUri, this);
 		}
 
 		/// <summary>
@@ -831,7 +831,7 @@ namespace ILOG.Rules.Dtx
 		/// <returns>The new element.</returns>
 		internal static DTElement CreateDTElement(DTElement parent, string localName)
 		{
-			return new DTElement(parent.Prefix, localName, DTNamespaces.DecisionTableNamespaceUri, parent.DTDocument);
+			return new DTElement(parent.Prefix, localName, DTXmlConstants.DTNamespaceUri, parent.DTDocument);
 		}
 
 		public override XmlElement CreateElement(string prefix, string localName, string namespaceURI)
@@ -840,7 +840,7 @@ namespace ILOG.Rules.Dtx
 			// Elements in any other namespace become plain DTElements. Decision-table elements are
 			// mapped by local name to the typed node classes that the event handlers and casts
 			// rely on.
-			if (namespaceURI != DTNamespaces.DecisionTableNamespaceUri)
+			if (namespaceURI != DTXmlConstants.DTNamespaceUri)
 			{
 				result = new DTElement(prefix, localName, namespaceURI, this);
 			}
@@ -851,31 +851,31 @@ namespace ILOG.Rules.Dtx
 					case "Param":
 						result = new DTExpressionParameter(this);
 						break;
-					case DTNodes.PartitionTag:
+					case DTXmlConstants.PartitionEltTag:
 						result = new DTPartition(this);
 						break;
-					case DTNodes.ConditionTag:
+					case DTXmlConstants.ConditionEltTag:
 						result = new DTCondition(this);
 						break;
-					case DTNodes.ActionSetTag:
+					case DTXmlConstants.ActionSetEltTag:
 						result = new DTActionSet(this);
 						break;
-					case DTNodes.ActionTag:
+					case DTXmlConstants.ActionEltTag:
 						result = new DTAction(this);
 						break;
-					case DTNodes.ConditionDefinitionTag:
+					case DTXmlConstants.ConditionDefinitionEltTag:
 						result = new DTConditionDefinition(this);
 						break;
-					case DTNodes.ActionDefinitionTag:
+					case DTXmlConstants.ActionDefinitionEltTag:
 						result = new DTActionDefinition(this);
 						break;
-					case DTNodes.ExpressionDefinitionTag:
+					case DTXmlConstants.ExpressionDefinitionEltTag:
 						result = new DTExpressionDefinition(this);
 						break;
-					case DTNodes.ExpressionTag:
+					case DTXmlConstants.ExpressionEltTag:
 						result = new DTExpressionInstance(this);
 						break;
-					case DTNodes.PreconditionsTag:
+					case DTXmlConstants.PreconditionsEltTag:
 						result = new DTPreconditions(this);
 						break;
 					default:
@@ -1938,7 +1938,7 @@ namespace ILOG.Rules.Dtx
 			get
 			{
 				DTElement bodyEle = BodyElement;
-				if (bodyEle != null && bodyEle.NamespaceURI == DTNamespaces.DecisionTableNamespaceUri)
+				if (bodyEle != null && bodyEle.NamespaceURI == DTXmlConstants.DTNamespaceUri)
 				{
 					return (DTPreconditions)((XmlElement)bodyEle).Element("Preconditions");
 				}
@@ -2003,22 +2003,22 @@ namespace ILOG.Rules.Dtx
 		/// </summary>
 		private void InitializeEmptyDocument()
 		{
-			XmlElement rootElement = CreateElement(null, DTNodes.DecisionTableTag, DTNamespaces.DecisionTableNamespaceUri);
+			XmlElement rootElement = CreateElement(null, DTXmlConstants.DecisionTableEltTag, DTXmlConstants.DTNamespaceUri);
 
-			XmlElement propertiesElement = CreateElement(null, DTNodes.PropertiesTag, DTNamespaces.DecisionTableNamespaceUri);
-			XmlElement uuidElement = CreateElement(null, DTNodes.UuidTag, DTNamespaces.DecisionTableArtifactNamespaceUri);
+			XmlElement propertiesElement = CreateElement(null, DTXmlConstants.PropertiesEltTag, DTXmlConstants.DTNamespaceUri);
+			XmlElement uuidElement = CreateElement(null, DTXmlConstants.UuidEltTag, DTXmlConstants.DTArtifactNamespaceUri);
 			uuidElement.InnerText = Guid.NewGuid().ToString();
 			propertiesElement.AppendChild(uuidElement);
-			uuidElement = CreateElement(null, DTNodes.NameTag, DTNamespaces.DecisionTableArtifactNamespaceUri);
+			uuidElement = CreateElement(null, DTXmlConstants.NameEltTag, DTXmlConstants.DTArtifactNamespaceUri);
 			uuidElement.InnerText = "NewDecisionTable";
 			propertiesElement.AppendChild(uuidElement);
 			rootElement.AppendChild(propertiesElement);
 
-			XmlElement bodyElement = CreateElement(null, DTNodes.BodyTag, DTNamespaces.DecisionTableNamespaceUri);
-			XmlElement structureElement = bodyElement.AppendElement(DTNodes.StructureTag);
-			structureElement.AppendElement(DTNodes.ConditionDefinitionsTag);
-			structureElement.AppendElement(DTNodes.ActionDefinitionsTag);
-			bodyElement.AppendElement(DTNodes.ContentsTag);
+			XmlElement bodyElement = CreateElement(null, DTXmlConstants.BodyEltTag, DTXmlConstants.DTNamespaceUri);
+			XmlElement structureElement = bodyElement.AppendElement(DTXmlConstants.StructureEltTag);
+			structureElement.AppendElement(DTXmlConstants.ConditionDefinitionsEltTag);
+			structureElement.AppendElement(DTXmlConstants.ActionDefinitionsEltTag);
+			bodyElement.AppendElement(DTXmlConstants.ContentsEltTag);
 
 			rootElement.AppendChild(bodyElement);
 
@@ -2102,7 +2102,7 @@ namespace ILOG.Rules.Dtx
 							// A condition from an earlier column is cut: a new condition with no
 							// expression wraps a copy of its target.
 							DTCondition newCondition = subDoc.CreateCondition(rootPartition.Definition, false, null);
-							newCondition.AppendChild(subDoc.ImportNode(ancestorCondition.To, true));
+							newCondition.AppendChild(subDoc.ImportNode((XmlNode)ancestorCondition.To, true));
 							rootPartition.AppendChild(newCondition);
 							if (ancestorCondition.To is DTActionSet)
 							{

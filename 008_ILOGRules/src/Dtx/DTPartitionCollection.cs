@@ -68,7 +68,7 @@ namespace ILOG.Rules.Dtx
 			else
 			{
 				parentElement = parentCondition;
-				followingPartition = parentCondition.To;
+				followingPartition = (DTElement)parentCondition.To;
 			}
 			if (followingPartition != null)
 			{

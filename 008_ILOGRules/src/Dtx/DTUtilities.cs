@@ -1398,7 +1398,7 @@ namespace ILOG.Rules.Dtx
         /// <param name="propertyName">the name of the runtime property to get.</param>
         /// <param name="propertyType">the type of the value to return.</param>
         /// <param name="defaultValue">the default value to return when the property is not set.</param>
-        public static object GetPersistentProperty(DTElement elt, string propertyName,
+        public static object GetPersistentProperty(this DTElement elt, string propertyName,
                                                    Type propertyType, object defaultValue)
         {
             // Get the value associated with the runtime property.
@@ -1419,7 +1419,7 @@ namespace ILOG.Rules.Dtx
         /// <param name="elt">the element to set the property for.</param>
         /// <param name="propertyName">the name of the runtime property to set.</param>
         /// <param name="value">the new value for the property or null to reset the property.</param>
-        public static void SetPersistentProperty(DTElement elt, string propertyName, object value)
+        public static void SetPersistentProperty(this DTElement elt, string propertyName, object value)
         {
             // Serialize the value as an XML schema value string.
             elt.SetPersistentProperty(

@@ -16,7 +16,7 @@ namespace ILOG.J2CsMapping.IO
 	/// DefaultReadObject for its fields. A <c>ReadResolve()</c> method replaces the object read.
 	/// Deserialization callbacks run once the outermost ReadObject is done.
 	/// </summary>
-	public class IlObjectInputStream : IDisposable
+	public class IlObjectInputStream
 	{
 		private readonly BinaryReader reader;
 		private readonly List<object> handles = new List<object>();
@@ -69,11 +69,6 @@ namespace ILOG.J2CsMapping.IO
 		public void Close()
 		{
 			reader.Close();
-		}
-
-		public void Dispose()
-		{
-			Close();
 		}
 
 		private object ReadValue()

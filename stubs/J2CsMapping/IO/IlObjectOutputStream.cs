@@ -18,7 +18,7 @@ namespace ILOG.J2CsMapping.IO
 	/// and delegates. Types with a serialization constructor (the .NET collections, reflection
 	/// objects) are written through ISerializable. IlObjectInputStream reads the graph back.
 	/// </summary>
-	public class IlObjectOutputStream : IDisposable
+	public class IlObjectOutputStream
 	{
 		internal const byte NULL = 0, HANDLE = 1, STRING = 2, PRIMITIVE = 3, ENUM = 4, TYPE = 5, ARRAY = 6, SERIALIZABLE = 7, OBJECT = 8;
 		internal const BindingFlags LEVEL = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
@@ -102,11 +102,6 @@ namespace ILOG.J2CsMapping.IO
 		public void Close()
 		{
 			writer.Close();
-		}
-
-		public void Dispose()
-		{
-			Close();
 		}
 
 		private void WriteTypeName(string name)

@@ -20,7 +20,7 @@ namespace ILOG.J2CsMapping.Reflect
 			return type.GetGenericArguments();
 		}
 
-		public Type[] GetGenericArguments(MethodInfo method)
+		public Type[] GetGenericArguments(MethodBase method)
 		{
 			return method.GetGenericArguments();
 		}

@@ -1,7 +1,7 @@
 // Stands in for the Java-to-C# converter's runtime library ILOG.J2CsMapping (written from its callers).
 using System;
+using System.Collections.Generic;
 using System.Reflection;
-using System.Runtime.ExceptionServices;
 
 namespace ILOG.J2CsMapping.Reflect
 {
@@ -11,7 +11,8 @@ namespace ILOG.J2CsMapping.Reflect
 	public static class Helper
 	{
 		/// <summary>
-		/// Resolves a type by its full name: Type.GetType first, then every loaded assembly.
+		/// Resolves a type by its full name: Type.GetType first, then every loaded assembly and the
+		/// assemblies they reference.
 		/// Java nested names (Outer$Inner) are accepted. Throws TypeLoadException when not found.
 		/// </summary>
 		public static Type GetNativeType(string name)
@@ -22,11 +23,29 @@ namespace ILOG.J2CsMapping.Reflect
 			Type type = Type.GetType(clrName, false);
 			if (type != null)
 				return type;
-			foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+			// The loaded assemblies first, then the assemblies they reference, loaded on demand.
+			Queue<Assembly> pending = new Queue<Assembly>(AppDomain.CurrentDomain.GetAssemblies());
+			HashSet<string> seen = new HashSet<string>();
+			foreach (Assembly assembly in pending)
+				seen.Add(assembly.FullName);
+			while (pending.Count > 0)
 			{
+				Assembly assembly = pending.Dequeue();
 				type = assembly.GetType(clrName, false);
 				if (type != null)
 					return type;
+				foreach (AssemblyName reference in assembly.GetReferencedAssemblies())
+				{
+					if (!seen.Add(reference.FullName))
+						continue;
+					try
+					{
+						pending.Enqueue(Assembly.Load(reference));
+					}
+					catch (Exception e) when (e is System.IO.IOException || e is BadImageFormatException)
+					{
+					}
+				}
 			}
 			throw new TypeLoadException("Type not found: " + name);
 		}
@@ -57,36 +76,21 @@ namespace ILOG.J2CsMapping.Reflect
 		}
 
 		/// <summary>
-		/// Calls a method; an exception thrown by the method itself is rethrown as it is.
+		/// Calls a method; an exception thrown by the method itself comes wrapped in a
+		/// TargetInvocationException, as callers catch it.
 		/// </summary>
 		public static object Invoke(MethodInfo method, object target, object[] args)
 		{
-			try
-			{
-				return method.Invoke(target, args);
-			}
-			catch (TargetInvocationException e) when (e.InnerException != null)
-			{
-				ExceptionDispatchInfo.Capture(e.InnerException).Throw();
-				throw;
-			}
+			return method.Invoke(target, args);
 		}
 
 		/// <summary>
-		/// Creates an object through a constructor; an exception thrown by the constructor is
-		/// rethrown as it is.
+		/// Creates an object through a constructor; an exception thrown by the constructor comes
+		/// wrapped in a TargetInvocationException, as callers catch it.
 		/// </summary>
 		public static object Invoke(ConstructorInfo constructor, object[] args)
 		{
-			try
-			{
-				return constructor.Invoke(args);
-			}
-			catch (TargetInvocationException e) when (e.InnerException != null)
-			{
-				ExceptionDispatchInfo.Capture(e.InnerException).Throw();
-				throw;
-			}
+			return constructor.Invoke(args);
 		}
 	}
 }

@@ -11,7 +11,7 @@ namespace ILOG.J2CsMapping.Reflect
 	{
 		bool HasGenericArguments(Type type);
 		Type[] GetGenericArguments(Type type);
-		Type[] GetGenericArguments(MethodInfo method);
+		Type[] GetGenericArguments(MethodBase method);
 		bool IsGenericParameter(Type type);
 		bool ContainsGenericParameters(Type type);
 		Type[] GetGenericParameterConstraints(Type type);

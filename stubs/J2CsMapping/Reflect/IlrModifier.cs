@@ -10,21 +10,21 @@ namespace ILOG.J2CsMapping.Reflect
 	/// </summary>
 	public class IlrModifier
 	{
-		public const int STATIC = 0x1;
-		public const int PRIVATE = 0x2;
-		public const int PROTECTED = 0x4;
-		public const int PUBLIC = 0x8;
-		public const int FINAL = 0x10;
-		public const int ABSTRACT = 0x20;
-		public const int SYNCHRONIZED = 0x40;
-		public const int INTERFACE = 0x100;
-		public const int NATIVE = 0x400;
-		public const int TRANSIENT = 0x1000;
-		public const int VIRTUAL = 0x4000;
-		public const int SEALED = 0x10000;
-		public const int READONLY = 0x20000;
-		public const int INTERNAL = 0x80000;
-		public const int CONST = 0x800000;
+		private const int STATIC = 0x1;
+		private const int PRIVATE = 0x2;
+		private const int PROTECTED = 0x4;
+		private const int PUBLIC = 0x8;
+		private const int FINAL = 0x10;
+		private const int ABSTRACT = 0x20;
+		private const int SYNCHRONIZED = 0x40;
+		private const int INTERFACE = 0x100;
+		private const int NATIVE = 0x400;
+		private const int TRANSIENT = 0x1000;
+		private const int VIRTUAL = 0x4000;
+		private const int SEALED = 0x10000;
+		private const int READONLY = 0x20000;
+		private const int INTERNAL = 0x80000;
+		private const int CONST = 0x800000;
 
 		private readonly int modifiers;
 

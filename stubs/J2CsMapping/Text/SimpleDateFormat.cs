@@ -35,7 +35,7 @@ namespace ILOG.J2CsMapping.Text
 		{
 			DateTime result;
 			if (source == null || !DateTime.TryParseExact(source.Trim(), format, culture, DateTimeStyles.AllowWhiteSpaces, out result))
-				throw new ParseException("Unparseable date: \"" + source + "\"", 0);
+				throw new ParseException("Unparseable date: \"" + source + "\"");
 			return result;
 		}
 
@@ -61,7 +61,7 @@ namespace ILOG.J2CsMapping.Text
 					if (end < 0)
 						end = pattern.Length;
 					foreach (char q in pattern.Substring(i + 1, end - i - 1))
-						result.Append('\\').Append(q);
+						Literal(result, q);
 					i = end + 1;
 					continue;
 				}
@@ -84,11 +84,19 @@ namespace ILOG.J2CsMapping.Text
 					case 'G': result.Append("gg"); break;
 					default:
 						for (int n = 0; n < count; n++)
-							result.Append('\\').Append(c);
+							Literal(result, c);
 						break;
 				}
 			}
 			return result.Length == 1 ? "%" + result : result.ToString();
+		}
+
+		/// <summary>A character that stands for itself: escaped, except white space.</summary>
+		private static void Literal(StringBuilder result, char c)
+		{
+			if (!char.IsWhiteSpace(c))
+				result.Append('\\');
+			result.Append(c);
 		}
 	}
 }

@@ -8,16 +8,8 @@ namespace ILOG.J2CsMapping.Util
 	/// </summary>
 	public class ParseException : Exception
 	{
-		private readonly int errorOffset;
-
-		public ParseException(string message, int errorOffset) : base(message)
+		public ParseException(string message) : base(message)
 		{
-			this.errorOffset = errorOffset;
-		}
-
-		public int ErrorOffset
-		{
-			get { return errorOffset; }
 		}
 	}
 }

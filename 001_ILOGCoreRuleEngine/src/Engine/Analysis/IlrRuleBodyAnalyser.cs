@@ -343,7 +343,7 @@ namespace ILOG.CoreRuleEngine.Engine.Analysis
         public virtual System.Object ExploreStatement(IlrRhsTryCatchFinally arg)
         {
             this.ExploreStatements(arg.statements);
-            for (int i = 0; i < arg.catchBlocks.Count; i++)
+            for (int i = 0; arg.HasCatchClause() && i < arg.catchBlocks.Count; i++)
             {
                 IlrRhsTryCatchFinally.RhsCatchBlock catchBlock = (IlrRhsTryCatchFinally.RhsCatchBlock) arg.catchBlocks[i];
                 this.ExploreStatements(catchBlock.statements);

@@ -502,7 +502,7 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential {
 		}
 
 		[EditorBrowsable(EditorBrowsableState.Never)]
-		SolbevanJITExpr MakeAssignmentValue(SolbevanJITExpr jitFirst, IlrBinaryOperator oper, SolbevanJITExpr jitSecond) {
+		internal SolbevanJITExpr MakeAssignmentValue(SolbevanJITExpr jitFirst, IlrBinaryOperator oper, SolbevanJITExpr jitSecond) {
 
 			// With no operator the new value is just the right-hand side. Otherwise the combined
 			// value is computed without assigning it, for setters that take the value as an
@@ -591,7 +591,7 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential {
 		}
 
 		[EditorBrowsable(EditorBrowsableState.Never)]
-		SolbevanJITExpr MakeIncrValue(IlrUnaryOperator oper, SolbevanJITExpr jitValue) {
+		internal SolbevanJITExpr MakeIncrValue(IlrUnaryOperator oper, SolbevanJITExpr jitValue) {
 
 			// This builds the new value to hand to a setter. Post kinds become value + 1 or value
 			// - 1 without modifying the operand. Pre kinds apply the pre-increment to the operand,

@@ -584,35 +584,35 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential
             // Each primitive kind maps to exactly one dedicated read operation; the order of the
             // cases has no effect.
             switch (type.GetKind()) {
-               case ILOG.CoreRuleEngine.Jit.SolbevanJITType.TK_Bool:
+               case ILOG.CoreRuleEngine.Jit.SolbevanJITType_Constants.BOOLEAN:
                    return MakeGetGlobalBoolean(globalDriverExpr, index, modifier);
-               case ILOG.CoreRuleEngine.Jit.SolbevanJITType.TK_Byte:
+               case ILOG.CoreRuleEngine.Jit.SolbevanJITType_Constants.BYTE:
                    return MakeGetGlobalByte(globalDriverExpr, index, modifier);
-               case ILOG.CoreRuleEngine.Jit.SolbevanJITType.TK_Short:
+               case ILOG.CoreRuleEngine.Jit.SolbevanJITType_Constants.SHORT:
                    return MakeGetGlobalShort(globalDriverExpr, index, modifier);
-               case ILOG.CoreRuleEngine.Jit.SolbevanJITType.TK_Int:
+               case ILOG.CoreRuleEngine.Jit.SolbevanJITType_Constants.INT:
                    return MakeGetGlobalInt(globalDriverExpr, index, modifier);
-               case ILOG.CoreRuleEngine.Jit.SolbevanJITType.TK_Long:
+               case ILOG.CoreRuleEngine.Jit.SolbevanJITType_Constants.LONG:
                    return MakeGetGlobalLong(globalDriverExpr, index, modifier);
-               case ILOG.CoreRuleEngine.Jit.SolbevanJITType.TK_Float:
+               case ILOG.CoreRuleEngine.Jit.SolbevanJITType_Constants.FLOAT:
                    return MakeGetGlobalFloat(globalDriverExpr, index, modifier);
-               case ILOG.CoreRuleEngine.Jit.SolbevanJITType.TK_Double:
+               case ILOG.CoreRuleEngine.Jit.SolbevanJITType_Constants.DOUBLE:
                    return MakeGetGlobalDouble(globalDriverExpr, index, modifier);
-               case ILOG.CoreRuleEngine.Jit.SolbevanJITType.TK_Char:
+               case ILOG.CoreRuleEngine.Jit.SolbevanJITType_Constants.CHAR:
                    return MakeGetGlobalChar(globalDriverExpr, index, modifier);
-               case ILOG.CoreRuleEngine.Jit.SolbevanJITType.TK_SByte:
+               case ILOG.CoreRuleEngine.Jit.SolbevanJITType_Constants.SBYTE:
                    return MakeGetGlobalSByte(globalDriverExpr, index, modifier);
-               case ILOG.CoreRuleEngine.Jit.SolbevanJITType.TK_UShort:
+               case ILOG.CoreRuleEngine.Jit.SolbevanJITType_Constants.USHORT:
                    return MakeGetGlobalUShort(globalDriverExpr, index, modifier);
-               case ILOG.CoreRuleEngine.Jit.SolbevanJITType.TK_UInt:
+               case ILOG.CoreRuleEngine.Jit.SolbevanJITType_Constants.UINT:
                    return MakeGetGlobalUInt(globalDriverExpr, index, modifier);
-               case ILOG.CoreRuleEngine.Jit.SolbevanJITType.TK_ULong:
+               case ILOG.CoreRuleEngine.Jit.SolbevanJITType_Constants.ULONG:
                    return MakeGetGlobalULong(globalDriverExpr, index, modifier);
-               case ILOG.CoreRuleEngine.Jit.SolbevanJITType.TK_Decimal:
+               case ILOG.CoreRuleEngine.Jit.SolbevanJITType_Constants.DECIMAL:
                    return MakeGetGlobalDecimal(globalDriverExpr, index, modifier);
-               case ILOG.CoreRuleEngine.Jit.SolbevanJITType.TK_Date:
+               case ILOG.CoreRuleEngine.Jit.SolbevanJITType_Constants.DATE:
                    return MakeGetGlobalDate(globalDriverExpr, index, modifier);
-               case ILOG.CoreRuleEngine.Jit.SolbevanJITType.TK_Class:
+               case ILOG.CoreRuleEngine.Jit.SolbevanJITType_Constants.CLASS:
                    // String is a class kind too, so it must be tested before the general object
                    // path; otherwise strings would go through the object read and a cast instead
                    // of the dedicated string read.
@@ -622,15 +622,15 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential
                        return MakeGetGlobalObject(globalDriverExpr, index, type, modifier);
                // Arrays and interfaces share the object read and are cast to the requested type in
                // the same way as other classes.
-               case ILOG.CoreRuleEngine.Jit.SolbevanJITType.TK_Array:
-               case ILOG.CoreRuleEngine.Jit.SolbevanJITType.TK_Interface:
+               case ILOG.CoreRuleEngine.Jit.SolbevanJITType_Constants.ARRAY:
+               case ILOG.CoreRuleEngine.Jit.SolbevanJITType_Constants.INTERFACE:
                    // Call MakeGetGlobalObject for most object types.
                    return MakeGetGlobalObject(globalDriverExpr, index, type, modifier);
-               // A nullable global is read through the operation of its underlying type, so a
-               // nullable int uses the int read operation. The call recurses with the unwrapped
-               // type and the same index and modifier.
-               case ILOG.CoreRuleEngine.Jit.SolbevanJITType.TK_NullableType:
-                   // Unwrap Nullable types.
+               // An enum global is read through the operation of its underlying type, so an enum
+               // over int uses the int read operation. The call recurses with the unwrapped type
+               // and the same index and modifier.
+               case ILOG.CoreRuleEngine.Jit.SolbevanJITType_Constants.ENUM:
+                   // Unwrap enum types.
                    return MakeGetGlobal(globalDriverExpr,
                                            type.GetUnderlyingType(), index, modifier);
             }
@@ -654,35 +654,35 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential
                // Each primitive kind maps to exactly one dedicated write operation; the order of
                // the cases has no effect.
                switch (type.GetKind()) {
-                  case ILOG.CoreRuleEngine.Jit.SolbevanJITType.TK_Bool:
+                  case ILOG.CoreRuleEngine.Jit.SolbevanJITType_Constants.BOOLEAN:
                       return MakeSetGlobalBoolean(globalDriverExpr, index, modifier, valueExpr);
-                  case ILOG.CoreRuleEngine.Jit.SolbevanJITType.TK_Byte:
+                  case ILOG.CoreRuleEngine.Jit.SolbevanJITType_Constants.BYTE:
                       return MakeSetGlobalByte(globalDriverExpr, index, modifier, valueExpr);
-                  case ILOG.CoreRuleEngine.Jit.SolbevanJITType.TK_Short:
+                  case ILOG.CoreRuleEngine.Jit.SolbevanJITType_Constants.SHORT:
                       return MakeSetGlobalShort(globalDriverExpr, index, modifier, valueExpr);
-                  case ILOG.CoreRuleEngine.Jit.SolbevanJITType.TK_Int:
+                  case ILOG.CoreRuleEngine.Jit.SolbevanJITType_Constants.INT:
                       return MakeSetGlobalInt(globalDriverExpr, index, modifier, valueExpr);
-                  case ILOG.CoreRuleEngine.Jit.SolbevanJITType.TK_Long:
+                  case ILOG.CoreRuleEngine.Jit.SolbevanJITType_Constants.LONG:
                       return MakeSetGlobalLong(globalDriverExpr, index, modifier, valueExpr);
-                  case ILOG.CoreRuleEngine.Jit.SolbevanJITType.TK_Float:
+                  case ILOG.CoreRuleEngine.Jit.SolbevanJITType_Constants.FLOAT:
                       return MakeSetGlobalFloat(globalDriverExpr, index, modifier, valueExpr);
-                  case ILOG.CoreRuleEngine.Jit.SolbevanJITType.TK_Double:
+                  case ILOG.CoreRuleEngine.Jit.SolbevanJITType_Constants.DOUBLE:
                       return MakeSetGlobalDouble(globalDriverExpr, index, modifier, valueExpr);
-                  case ILOG.CoreRuleEngine.Jit.SolbevanJITType.TK_Char:
+                  case ILOG.CoreRuleEngine.Jit.SolbevanJITType_Constants.CHAR:
                       return MakeSetGlobalChar(globalDriverExpr, index, modifier, valueExpr);
-                  case ILOG.CoreRuleEngine.Jit.SolbevanJITType.TK_SByte:
+                  case ILOG.CoreRuleEngine.Jit.SolbevanJITType_Constants.SBYTE:
                       return MakeSetGlobalSByte(globalDriverExpr, index, modifier, valueExpr);
-                  case ILOG.CoreRuleEngine.Jit.SolbevanJITType.TK_UShort:
+                  case ILOG.CoreRuleEngine.Jit.SolbevanJITType_Constants.USHORT:
                       return MakeSetGlobalUShort(globalDriverExpr, index, modifier, valueExpr);
-                  case ILOG.CoreRuleEngine.Jit.SolbevanJITType.TK_UInt:
+                  case ILOG.CoreRuleEngine.Jit.SolbevanJITType_Constants.UINT:
                       return MakeSetGlobalUInt(globalDriverExpr, index, modifier, valueExpr);
-                  case ILOG.CoreRuleEngine.Jit.SolbevanJITType.TK_ULong:
+                  case ILOG.CoreRuleEngine.Jit.SolbevanJITType_Constants.ULONG:
                       return MakeSetGlobalULong(globalDriverExpr, index, modifier, valueExpr);
-                  case ILOG.CoreRuleEngine.Jit.SolbevanJITType.TK_Decimal:
+                  case ILOG.CoreRuleEngine.Jit.SolbevanJITType_Constants.DECIMAL:
                       return MakeSetGlobalDecimal(globalDriverExpr, index, modifier, valueExpr);
-                  case ILOG.CoreRuleEngine.Jit.SolbevanJITType.TK_Date:
+                  case ILOG.CoreRuleEngine.Jit.SolbevanJITType_Constants.DATE:
                       return MakeSetGlobalDate(globalDriverExpr, index, modifier, valueExpr);
-                  case ILOG.CoreRuleEngine.Jit.SolbevanJITType.TK_Class:
+                  case ILOG.CoreRuleEngine.Jit.SolbevanJITType_Constants.CLASS:
                       // String is tested before the general object path so that it uses the
                       // dedicated string write rather than the object write.
                       if (type.IsClass(typeof(string)))
@@ -691,15 +691,15 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential
                           return MakeSetGlobalObject(globalDriverExpr, index, modifier, valueExpr);
                   // Arrays and interfaces share the object write; the value node is passed as it
                   // is, with no conversion added here.
-                  case ILOG.CoreRuleEngine.Jit.SolbevanJITType.TK_Array:
-                  case ILOG.CoreRuleEngine.Jit.SolbevanJITType.TK_Interface:
+                  case ILOG.CoreRuleEngine.Jit.SolbevanJITType_Constants.ARRAY:
+                  case ILOG.CoreRuleEngine.Jit.SolbevanJITType_Constants.INTERFACE:
                       // Call MakeSetGlobalObject for most object types.
                       return MakeSetGlobalObject(globalDriverExpr, index, modifier, valueExpr);
-                 // A nullable global is written through the operation of its underlying type, with
+                 // An enum global is written through the operation of its underlying type, with
                  // the value expression passed on unchanged, so the value node must already fit
                  // that underlying type.
-                 case ILOG.CoreRuleEngine.Jit.SolbevanJITType.TK_NullableType:
-                      // Unwrap Nullable types.
+                 case ILOG.CoreRuleEngine.Jit.SolbevanJITType_Constants.ENUM:
+                      // Unwrap enum types.
                       return MakeSetGlobal(globalDriverExpr, type.GetUnderlyingType(), index, modifier, valueExpr);
                }
                // Reached for any kind the switch does not list, so a global whose type has no

@@ -673,7 +673,7 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential
 		private void AddInitialDefaultConstructor(IlrTupleMatcherDefinition definition)
 		{
 			SolbevanJITClassFactory currentClass = GetInitialClass();
-			currentClass.AddDefaultConstructor(SolbevanJITModifiers.PUBLIC);
+			currentClass.AddDefaultConstructor(SolbevanJITModifier.PUBLIC);
 		}
 		///<summary>
 		/// <p>
@@ -1102,12 +1102,12 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential
 			// Inner pieces are protected, with the range in their names. For example,
 			// GetTypeTestValue0_62 keeps sibling names unique.
 			if (nbIndexedJitTypeTestMethods == indexedJitTypeTestMethods.Length) {
-				modifiers = SolbevanJITModifiers.PUBLIC | 
-					SolbevanJITModifiers.FINAL | SolbevanJITModifiers.OVERRIDE;
+				modifiers = SolbevanJITModifier.PUBLIC | 
+					SolbevanJITModifier.FINAL | SolbevanJITModifier.OVERRIDE;
 				methodName = name;
 			}
 			else {
-				modifiers = SolbevanJITModifiers.PROTECTED | SolbevanJITModifiers.FINAL;
+				modifiers = SolbevanJITModifier.PROTECTED | SolbevanJITModifier.FINAL;
 				methodName = name + beginIndex + '_' + endIndex;
 			}
 			// No method holds more than methodCallsPerMethod cases. Larger ranges are split, which
@@ -1199,7 +1199,7 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential
 			// Each type test method is named after its pool index, so the name stays unique within
 			// the class.
 			string name = "GetTypeTestValue_" + index;
-			int modifiers = SolbevanJITModifiers.PROTECTED | SolbevanJITModifiers.FINAL;
+			int modifiers = SolbevanJITModifier.PROTECTED | SolbevanJITModifier.FINAL;
 			SolbevanJITType returnType = jitReflect.GetBooleanType();
 			SolbevanJITBlockStat jitBlock = jitFactory.MakeBlock(new SolbevanJITStat[] { });
 			jitMethod.SetModifiers(modifiers);
@@ -1285,12 +1285,12 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential
 			int modifiers = 0;
 			String methodName = null;
 			if (nbIndexedJitTestMethods == indexedJitTestMethods.Length) {
-				modifiers = SolbevanJITModifiers.PUBLIC | 
-					SolbevanJITModifiers.FINAL | SolbevanJITModifiers.OVERRIDE;
+				modifiers = SolbevanJITModifier.PUBLIC | 
+					SolbevanJITModifier.FINAL | SolbevanJITModifier.OVERRIDE;
 				methodName = name;
 			}
 			else {
-				modifiers = SolbevanJITModifiers.PROTECTED | SolbevanJITModifiers.FINAL;
+				modifiers = SolbevanJITModifier.PROTECTED | SolbevanJITModifier.FINAL;
 				methodName = name + beginIndex + '_' + endIndex;
 			}
 			if (nbIndexedJitTestMethods <= methodCallsPerMethod) {
@@ -1371,7 +1371,7 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential
 			SolbevanJITMethodFactory jitMethod = AddMethod();
 			SolbevanJITThisExpr jitThis = jitMethod.GetThisExpr();
 			string name = "GetTest_" + index;
-			int modifiers = SolbevanJITModifiers.PROTECTED | SolbevanJITModifiers.FINAL;
+			int modifiers = SolbevanJITModifier.PROTECTED | SolbevanJITModifier.FINAL;
 			SolbevanJITType returnType = jitReflect.GetBooleanType();
 			SolbevanJITBlockStat jitBlock = jitFactory.MakeBlock(new SolbevanJITStat[] { });
 			jitMethod.SetModifiers(modifiers);
@@ -1550,12 +1550,12 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential
 			// With no values of this kind, the whole list is the empty range [0,0). That still
 			// yields a public override whose switch always takes the default.
 			if (nbIndexedJitValueMethods == indexedJitValueMethods.Count) {
-				modifiers = SolbevanJITModifiers.PUBLIC | 
-					SolbevanJITModifiers.FINAL | SolbevanJITModifiers.OVERRIDE;
+				modifiers = SolbevanJITModifier.PUBLIC | 
+					SolbevanJITModifier.FINAL | SolbevanJITModifier.OVERRIDE;
 				methodName = jitMethodPrefix;
 			}
 			else {
-				modifiers = SolbevanJITModifiers.PROTECTED | SolbevanJITModifiers.FINAL;
+				modifiers = SolbevanJITModifier.PROTECTED | SolbevanJITModifier.FINAL;
 				methodName = jitMethodPrefix + beginIndex + '_' + endIndex;
 			}
 			if (nbIndexedJitValueMethods <= methodCallsPerMethod) {
@@ -1647,7 +1647,7 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential
 			// The kind code is part of the name, for example GetT2Value_5. This keeps value
 			// methods of different kinds from clashing when they share an index.
 			string name = "GetT" + rtReturnType + "Value_" + index;
-			int modifiers = SolbevanJITModifiers.PROTECTED | SolbevanJITModifiers.FINAL;
+			int modifiers = SolbevanJITModifier.PROTECTED | SolbevanJITModifier.FINAL;
 			// The value method returns the value's own reflected type. The dispatch method's
 			// return type comes from the kind.
 			SolbevanJITType returnType = MakeType(type);
@@ -1819,12 +1819,12 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential
 			int modifiers = 0;
 			String methodName = null;
 			if (nbIndexedJitActionMethods == indexedJitActionMethods.Length) {
-				modifiers = SolbevanJITModifiers.PUBLIC | 
-					SolbevanJITModifiers.FINAL | SolbevanJITModifiers.OVERRIDE;
+				modifiers = SolbevanJITModifier.PUBLIC | 
+					SolbevanJITModifier.FINAL | SolbevanJITModifier.OVERRIDE;
 				methodName = name;
 			}
 			else {
-				modifiers = SolbevanJITModifiers.PROTECTED | SolbevanJITModifiers.FINAL;
+				modifiers = SolbevanJITModifier.PROTECTED | SolbevanJITModifier.FINAL;
 				methodName = name + beginIndex + '_' + endIndex;
 			}
 			if (nbIndexedJitActionMethods <= methodCallsPerMethod) {
@@ -1919,7 +1919,7 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential
 			SolbevanJITMethodFactory jitMethod = AddMethod();
 			SolbevanJITThisExpr jitThis = jitMethod.GetThisExpr();
 			string name = "RunAction_" + index_0;
-			int modifiers = SolbevanJITModifiers.PROTECTED | SolbevanJITModifiers.FINAL;
+			int modifiers = SolbevanJITModifier.PROTECTED | SolbevanJITModifier.FINAL;
 			SolbevanJITType returnType = jitReflect.GetVoidType();
 			SolbevanJITType booleanType = jitReflect.GetBooleanType();
 			string jitIndexName = GetNextName();
@@ -2515,7 +2515,7 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential
 		{
 			SolbevanJITMethodFactory jitMethod = AddMethod();
 			SolbevanJITType type = jitReflect.GetVoidType();
-			jitMethod.SetModifiers(SolbevanJITModifiers.PROTECTED | SolbevanJITModifiers.FINAL);
+			jitMethod.SetModifiers(SolbevanJITModifier.PROTECTED | SolbevanJITModifier.FINAL);
 			jitMethod.SetReturnType(type);
 			jitMethod.SetName(name);
 			return jitMethod;

@@ -591,7 +591,7 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential
 		{
 			SolbevanJITFieldFactory jitField_1 = mainJitter.AddField();
 			SolbevanJITType intType_2 = jitReflect.GetIntType();
-			jitField_1.SetModifiers(SolbevanJITModifiers.PRIVATE);
+			jitField_1.SetModifiers(SolbevanJITModifier.PRIVATE);
 			jitField_1.SetType(intType_2);
 			jitField_1.SetName(jitName_0);
 			return jitField_1;
@@ -611,7 +611,7 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential
 		{
 			SolbevanJITFieldFactory jitField_2 = mainJitter.AddField();
 			SolbevanJITType jitType_3 = mainJitter.MakeType(type_0);
-			jitField_2.SetModifiers(SolbevanJITModifiers.PRIVATE);
+			jitField_2.SetModifiers(SolbevanJITModifier.PRIVATE);
 			jitField_2.SetType(jitType_3);
 			jitField_2.SetName(jitName_1);
 			return jitField_2;
@@ -625,7 +625,7 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential
 		{
 			SolbevanJITFieldFactory jitField_2 = mainJitter.AddField();
 			SolbevanJITType jitType_3 = MakeMultipleValueCacheFieldType(arity_0);
-			jitField_2.SetModifiers(SolbevanJITModifiers.PRIVATE);
+			jitField_2.SetModifiers(SolbevanJITModifier.PRIVATE);
 			jitField_2.SetType(jitType_3);
 			jitField_2.SetName(jitName_1);
 			return jitField_2;
@@ -679,7 +679,7 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential
 			int parameterCount_5 = parameters_2.Size();
 			// The method is marked static, yet the body reads fields through GetThisExpr. The
 			// jitter's handling of these modifiers decides what that means.
-			jitMethod_3.SetModifiers(SolbevanJITModifiers.PRIVATE | SolbevanJITModifiers.STATIC);
+			jitMethod_3.SetModifiers(SolbevanJITModifier.PRIVATE | SolbevanJITModifier.STATIC);
 			jitMethod_3.SetReturnType(jitReturnType_4);
 			jitMethod_3.SetName(jitName_1);
 			for (int i_6 = 0; i_6 < parameterCount_5; i_6++)

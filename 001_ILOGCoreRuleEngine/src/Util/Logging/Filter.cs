@@ -1,3 +1,5 @@
+using ILOG.J2CsMapping.Util.Logging;
+
 namespace ILOG.CoreRuleEngine.Util.Logging {
     /// <summary>
     /// Decides whether a log record is written.

@@ -7,20 +7,13 @@ namespace ILOG.J2CsMapping.Util.Logging
 	public class Level
 	{
 		/// <summary>Lets every record through.</summary>
-		public static readonly Level ALL = new Level("ALL", int.MinValue);
+		public static readonly Level ALL = new Level("ALL");
 
 		private readonly string name;
-		private readonly int value;
 
-		protected Level(string name, int value)
+		protected Level(string name)
 		{
 			this.name = name;
-			this.value = value;
-		}
-
-		public int IntValue()
-		{
-			return value;
 		}
 
 		public override string ToString()

@@ -41,20 +41,5 @@ namespace ILOG.J2CsMapping.Util.Logging
 		{
 			level = newLevel;
 		}
-
-		public Level GetLevel()
-		{
-			return level;
-		}
-
-		public string GetName()
-		{
-			return name;
-		}
-
-		public string GetResourceBundleName()
-		{
-			return resourceBundleName;
-		}
 	}
 }

@@ -9,7 +9,6 @@ namespace ILOG.J2CsMapping.XML.Sax
 	public class SAXParseException : Exception
 	{
 		private readonly int lineNumber;
-		private readonly string publicId;
 		private readonly Exception exception;
 
 		public SAXParseException(string message, ILocator locator) : this(message, locator, null)
@@ -21,18 +20,12 @@ namespace ILOG.J2CsMapping.XML.Sax
 			: base(message ?? (exception == null ? null : exception.Message), exception)
 		{
 			this.lineNumber = locator == null ? -1 : locator.LineNumber;
-			this.publicId = locator == null ? null : locator.GetPublicId();
 			this.exception = exception;
 		}
 
 		public int LineNumber
 		{
 			get { return lineNumber; }
-		}
-
-		public string GetPublicId()
-		{
-			return publicId;
 		}
 
 		/// <summary>The exception this one wraps, or null.</summary>

@@ -16,8 +16,8 @@ namespace ILOG.J2CsMapping.XML.Sax
 	/// </summary>
 	public class SaxParser
 	{
-		public const string SchemaValidationFeature = "http://apache.org/xml/features/validation/schema";
-		public const string SchemaSourceProperty = "http://java.sun.com/xml/jaxp/properties/schemaSource";
+		private const string SchemaValidationFeature = "http://apache.org/xml/features/validation/schema";
+		private const string SchemaSourceProperty = "http://java.sun.com/xml/jaxp/properties/schemaSource";
 
 		private readonly Dictionary<string, bool> features = new Dictionary<string, bool>();
 		private readonly Dictionary<string, object> properties = new Dictionary<string, object>();

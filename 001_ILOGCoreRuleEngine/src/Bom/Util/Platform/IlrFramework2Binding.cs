@@ -36,7 +36,7 @@ namespace ILOG.CoreRuleEngine.Bom.Util.Platform
 			// whatever is already set.
 			if (IlrFramework2Binding.genericsReflect == null)
 			{
-				IlrFramework2Binding.genericsReflect = new RealFramework20Reflect();
+				IlrFramework2Binding.genericsReflect = new Framework20Reflect();
 			}
 		}
 
@@ -48,7 +48,7 @@ namespace ILOG.CoreRuleEngine.Bom.Util.Platform
 			this.regularBinding = binding;
 			if (IlrFramework2Binding.genericsReflect == null)
 			{
-				IlrFramework2Binding.genericsReflect = new RealFramework20Reflect();
+				IlrFramework2Binding.genericsReflect = new Framework20Reflect();
 			}
 		}
 

@@ -26,7 +26,7 @@ namespace ILOG.Rules.Dtx.Services.Check
 
                 _checkService = value;
 
-                if (_checkService != null && _checkService.CheckMode != DTCheckMode.Off)
+                if (_checkService != null && _checkService.CheckMode != DTCheckMode.None)
                 {
                     AddEventHandlers();
                 }
@@ -57,7 +57,7 @@ namespace ILOG.Rules.Dtx.Services.Check
             // must therefore tolerate removing unsubscribed handlers.
             RemoveEventHandlers();
 
-            if (_checkService.CheckMode != DTCheckMode.Off)
+            if (_checkService.CheckMode != DTCheckMode.None)
             {
                 AddEventHandlers();
             }

@@ -1,0 +1,432 @@
+// Stands in for the Excel host's object model (Microsoft.Office.Interop.Excel), in memory.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Globalization;
+using System.Text.RegularExpressions;
+
+namespace Microsoft.Office.Interop.Excel
+{
+	/// <summary>
+	/// A rectangle of cells of a worksheet. Values and formats written through it are kept by the
+	/// worksheet and read back; a change of value raises the sheet change events.
+	/// </summary>
+	public class Range : IEnumerable
+	{
+		private enum Unit { Cells, Rows, Columns }
+
+		private readonly Unit _unit;
+
+		internal Range(Worksheet sheet, int row, int column, int lastRow, int lastColumn) : this(sheet, row, column, lastRow, lastColumn, Unit.Cells)
+		{
+		}
+
+		private Range(Worksheet sheet, int row, int column, int lastRow, int lastColumn, Unit unit)
+		{
+			if (row < 1 || column < 1 || lastRow > Worksheet.MaxRows || lastColumn > Worksheet.MaxColumns)
+			{
+				throw new System.Runtime.InteropServices.COMException("The range is outside the sheet.");
+			}
+			Worksheet = sheet;
+			Row = row;
+			Column = column;
+			LastRow = lastRow;
+			LastColumn = lastColumn;
+			_unit = unit;
+		}
+
+		public Worksheet Worksheet { get; private set; }
+
+		public Application Application
+		{
+			get { return Worksheet.Application; }
+		}
+
+		public int Row { get; private set; }
+
+		public int Column { get; private set; }
+
+		internal int LastRow { get; private set; }
+
+		internal int LastColumn { get; private set; }
+
+		private Rectangle Area
+		{
+			get { return new Rectangle(Column, Row, LastColumn - Column + 1, LastRow - Row + 1); }
+		}
+
+		/// <summary>Cells, rows or columns, as the range was reached.</summary>
+		public int Count
+		{
+			get
+			{
+				long rows = LastRow - Row + 1, columns = LastColumn - Column + 1;
+				return (int)Math.Min(int.MaxValue, _unit == Unit.Rows ? rows : _unit == Unit.Columns ? columns : rows * columns);
+			}
+		}
+
+		public Range Cells
+		{
+			get { return new Range(Worksheet, Row, Column, LastRow, LastColumn); }
+		}
+
+		public Range Rows
+		{
+			get { return new Range(Worksheet, Row, Column, LastRow, LastColumn, Unit.Rows); }
+		}
+
+		public Range Columns
+		{
+			get { return new Range(Worksheet, Row, Column, LastRow, LastColumn, Unit.Columns); }
+		}
+
+		public Range EntireRow
+		{
+			get { return new Range(Worksheet, Row, 1, LastRow, Worksheet.MaxColumns, Unit.Rows); }
+		}
+
+		public Range EntireColumn
+		{
+			get { return new Range(Worksheet, 1, Column, Worksheet.MaxRows, LastColumn, Unit.Columns); }
+		}
+
+		/// <summary>
+		/// A cell by row and column (from 1, relative to this range); a row, column or cell by
+		/// position alone; or, given an address or ranges, the range they span on the sheet.
+		/// </summary>
+		public Range this[object RowIndex, object ColumnIndex = null]
+		{
+			get
+			{
+				if (RowIndex is string || RowIndex is Range)
+				{
+					return Worksheet.get_Range(RowIndex, ColumnIndex is string || ColumnIndex is Range ? ColumnIndex : null);
+				}
+				int index = Convert.ToInt32(RowIndex);
+				if (ColumnIndex != null && ColumnIndex != Type.Missing && !(ColumnIndex is System.Reflection.Missing))
+				{
+					return Cell(Row + index - 1, Column + Convert.ToInt32(ColumnIndex) - 1);
+				}
+				if (_unit == Unit.Rows)
+				{
+					return new Range(Worksheet, Row + index - 1, Column, Row + index - 1, LastColumn);
+				}
+				if (_unit == Unit.Columns)
+				{
+					return new Range(Worksheet, Row, Column + index - 1, LastRow, Column + index - 1);
+				}
+				int width = LastColumn - Column + 1;
+				return Cell(Row + (index - 1) / width, Column + (index - 1) % width);
+			}
+		}
+
+		public Range get_Offset(object RowOffset = null, object ColumnOffset = null)
+		{
+			int rows = RowOffset is int ? (int)RowOffset : 0, columns = ColumnOffset is int ? (int)ColumnOffset : 0;
+			return new Range(Worksheet, Row + rows, Column + columns, LastRow + rows, LastColumn + columns, _unit);
+		}
+
+		/// <summary>The value of a single cell, or a two-dimensional array (from 1) of the values.</summary>
+		public object Value2
+		{
+			get { return Read(c => c.Value2); }
+			set
+			{
+				Write(value, (c, v) => { c.Value2 = v is string && ((string)v).StartsWith("=") ? null : v; c.Formula = v is string && ((string)v).StartsWith("=") ? (string)v : null; });
+				Worksheet.Parent.OnSheetChanged(this);
+			}
+		}
+
+		public object Formula
+		{
+			get { return Read(c => c.Formula ?? (c.Value2 == null ? string.Empty : Convert.ToString(c.Value2, CultureInfo.InvariantCulture))); }
+			set { Value2 = value; }
+		}
+
+		/// <summary>The displayed text of the first cell.</summary>
+		public object Text
+		{
+			get
+			{
+				Cell cell = Worksheet.GetCell(Row, Column, false);
+				return cell == null || cell.Value2 == null ? string.Empty : Convert.ToString(cell.Value2, CultureInfo.CurrentCulture);
+			}
+		}
+
+		public object NumberFormat
+		{
+			get { return Read(c => c.NumberFormat); }
+			set { Write(value, (c, v) => c.NumberFormat = v); }
+		}
+
+		public object Style
+		{
+			get { return Read(c => c.Style); }
+			set { Write(value, (c, v) => c.Style = v); }
+		}
+
+		public Font Font
+		{
+			get { return new Font(Bags(c => c.Font)); }
+		}
+
+		public Interior Interior
+		{
+			get { return new Interior(Bags(c => c.Interior)); }
+		}
+
+		public Validation Validation
+		{
+			get { return new Validation(this); }
+		}
+
+		public object ColumnWidth
+		{
+			get { return Worksheet.GetColumnWidth(Column); }
+			set
+			{
+				for (int column = Column; column <= LastColumn; column++)
+				{
+					Worksheet.SetColumnWidth(column, Convert.ToDouble(value));
+				}
+			}
+		}
+
+		/// <summary>Width in points.</summary>
+		public object Width
+		{
+			get
+			{
+				double width = 0;
+				for (int column = Column; column <= Math.Min(LastColumn, Column + 255); column++)
+				{
+					width += Worksheet.GetColumnWidth(column) * 48 / Worksheet.DefaultColumnWidth;
+				}
+				return width;
+			}
+		}
+
+		/// <summary>Height in points (15 a row).</summary>
+		public object Height
+		{
+			get { return 15.0 * (LastRow - Row + 1); }
+		}
+
+		public bool MergeCells
+		{
+			get { return Worksheet.FindMerge(Row, Column).HasValue; }
+			set { if (value) Merge(); else UnMerge(); }
+		}
+
+		public Range MergeArea
+		{
+			get
+			{
+				Rectangle? merge = Worksheet.FindMerge(Row, Column);
+				return merge.HasValue ? new Range(Worksheet, merge.Value.Top, merge.Value.Left, merge.Value.Bottom - 1, merge.Value.Right - 1) : Cell(Row, Column);
+			}
+		}
+
+		public void Merge(object Across = null)
+		{
+			Worksheet.Merge(Area);
+		}
+
+		public void UnMerge()
+		{
+			Worksheet.Unmerge(Area);
+		}
+
+		/// <summary>Removes the outline (grouping) of the rows: the stand-in's sheets have none, so there is none to remove.</summary>
+		public void ClearOutline()
+		{
+		}
+
+		/// <summary>Selects the range, activating its sheet, and raises SheetSelectionChange.</summary>
+		public object Select()
+		{
+			Worksheet.Activate();
+			Application.ActiveWindow.RangeSelection = this;
+			Application.OnSelectionChanged(this);
+			return true;
+		}
+
+		/// <summary>Copies the cells to a destination, or to the clipboard (CutCopyMode becomes xlCopy).</summary>
+		public object Copy(object Destination = null)
+		{
+			Range destination = Destination as Range;
+			if (destination == null)
+			{
+				Application.CutCopyMode = XlCutCopyMode.xlCopy;
+				Application.ClipboardRange = this;
+				return true;
+			}
+			CopyCells(destination.Row, destination.Column);
+			Worksheet.Parent.OnSheetChanged(destination);
+			return true;
+		}
+
+		/// <summary>
+		/// Inserts cells where this range is, shifting the others down or right; while cells are on
+		/// the clipboard it inserts a copy of them, as the host does.
+		/// </summary>
+		public object Insert(object Shift = null, object CopyOrigin = null)
+		{
+			Range source = Application.CutCopyMode != 0 ? Application.ClipboardRange : null;
+			Rectangle area = source == null ? Area : new Rectangle(Column, Row, Count > 1 && LastColumn == Worksheet.MaxColumns ? Worksheet.MaxColumns : source.LastColumn - source.Column + 1, source.LastRow - source.Row + 1);
+			bool down = Shift is XlInsertShiftDirection ? (XlInsertShiftDirection)Shift == XlInsertShiftDirection.xlShiftDown : !(Row == 1 && LastRow == Worksheet.MaxRows);
+			Worksheet.Shift(area, down, true);
+			if (source != null)
+			{
+				source.CopyCells(Row, Column);
+				Application.CutCopyMode = 0;
+				Application.ClipboardRange = null;
+			}
+			Worksheet.Parent.OnSheetChanged(this);
+			return true;
+		}
+
+		/// <summary>Deletes the cells, shifting the others up or left.</summary>
+		public object Delete(object Shift = null)
+		{
+			bool up = Shift is XlDeleteShiftDirection ? (XlDeleteShiftDirection)Shift == XlDeleteShiftDirection.xlShiftUp : !(Row == 1 && LastRow == Worksheet.MaxRows);
+			Worksheet.Shift(Area, up, false);
+			Worksheet.Parent.OnSheetChanged(this);
+			return true;
+		}
+
+		public string Address
+		{
+			get { return get_Address(); }
+		}
+
+		public string get_Address(object RowAbsolute = null, object ColumnAbsolute = null, XlReferenceStyle ReferenceStyle = XlReferenceStyle.xlA1, object External = null, object RelativeTo = null)
+		{
+			bool rowAbs = !(RowAbsolute is bool) || (bool)RowAbsolute, colAbs = !(ColumnAbsolute is bool) || (bool)ColumnAbsolute;
+			string address = Reference(Row, Column, rowAbs, colAbs, ReferenceStyle);
+			if (LastRow != Row || LastColumn != Column)
+			{
+				address += ":" + Reference(LastRow, LastColumn, rowAbs, colAbs, ReferenceStyle);
+			}
+			return External is bool && (bool)External ? "[" + Worksheet.Parent.Name + "]" + Worksheet.Name + "!" + address : address;
+		}
+
+		public IEnumerator GetEnumerator()
+		{
+			for (int i = 1; i <= Count; i++)
+			{
+				yield return this[i];
+			}
+		}
+
+		internal static Range Parse(Worksheet sheet, string address)
+		{
+			string text = address.Substring(address.LastIndexOf('!') + 1).Replace("$", string.Empty).ToUpperInvariant();
+			string[] parts = text.Split(':');
+			int[] first = ParseReference(parts[0], true), last = ParseReference(parts[parts.Length - 1], false);
+			return new Range(sheet, first[0], first[1], last[0], last[1]);
+		}
+
+		private static int[] ParseReference(string reference, bool first)
+		{
+			Match r1c1 = Regex.Match(reference, @"^R(\d+)C(\d+)$");
+			if (r1c1.Success)
+			{
+				return new[] { int.Parse(r1c1.Groups[1].Value), int.Parse(r1c1.Groups[2].Value) };
+			}
+			Match a1 = Regex.Match(reference, @"^([A-Z]*)(\d*)$");
+			if (!a1.Success || reference.Length == 0)
+			{
+				throw new System.Runtime.InteropServices.COMException("Bad address '" + reference + "'.");
+			}
+			int column = 0;
+			foreach (char c in a1.Groups[1].Value)
+			{
+				column = column * 26 + c - 'A' + 1;
+			}
+			int row = a1.Groups[2].Value.Length > 0 ? int.Parse(a1.Groups[2].Value) : first ? 1 : Worksheet.MaxRows;
+			return new[] { row, column > 0 ? column : first ? 1 : Worksheet.MaxColumns };
+		}
+
+		private static string Reference(int row, int column, bool rowAbs, bool colAbs, XlReferenceStyle style)
+		{
+			if (style == XlReferenceStyle.xlR1C1)
+			{
+				return "R" + row + "C" + column;
+			}
+			string letters = string.Empty;
+			for (int c = column; c > 0; c = (c - 1) / 26)
+			{
+				letters = (char)('A' + (c - 1) % 26) + letters;
+			}
+			return (colAbs ? "$" : string.Empty) + letters + (rowAbs ? "$" : string.Empty) + row;
+		}
+
+		private Range Cell(int row, int column)
+		{
+			return new Range(Worksheet, row, column, row, column);
+		}
+
+		private object Read(Func<Cell, object> read)
+		{
+			if (Row == LastRow && Column == LastColumn)
+			{
+				return read(Worksheet.GetCell(Row, Column, false) ?? new Cell());
+			}
+			object[,] values = (object[,])Array.CreateInstance(typeof(object), new[] { LastRow - Row + 1, LastColumn - Column + 1 }, new[] { 1, 1 });
+			for (int r = Row; r <= LastRow; r++)
+			{
+				for (int c = Column; c <= LastColumn; c++)
+				{
+					values[r - Row + 1, c - Column + 1] = read(Worksheet.GetCell(r, c, false) ?? new Cell());
+				}
+			}
+			return values;
+		}
+
+		private void Write(object value, Action<Cell, object> write)
+		{
+			object[,] values = value as object[,];
+			for (int r = Row; r <= LastRow; r++)
+			{
+				for (int c = Column; c <= LastColumn; c++)
+				{
+					write(Worksheet.GetCell(r, c, true), values == null ? value : values[values.GetLowerBound(0) + r - Row, values.GetLowerBound(1) + c - Column]);
+				}
+			}
+		}
+
+		private List<Dictionary<string, object>> Bags(Func<Cell, Dictionary<string, object>> bag)
+		{
+			List<Dictionary<string, object>> bags = new List<Dictionary<string, object>>();
+			for (int r = Row; r <= Math.Min(LastRow, Row + 1023); r++)
+			{
+				for (int c = Column; c <= Math.Min(LastColumn, Column + 255); c++)
+				{
+					bags.Add(bag(Worksheet.GetCell(r, c, true)));
+				}
+			}
+			return bags;
+		}
+
+		private void CopyCells(int row, int column)
+		{
+			List<KeyValuePair<Point, Cell>> copies = new List<KeyValuePair<Point, Cell>>();
+			for (int r = Row; r <= LastRow; r++)
+			{
+				for (int c = Column; c <= LastColumn; c++)
+				{
+					Cell cell = Worksheet.GetCell(r, c, false);
+					copies.Add(new KeyValuePair<Point, Cell>(new Point(c - Column, r - Row), cell == null ? null : cell.CopyTo(new Cell())));
+				}
+			}
+			Worksheet target = Worksheet;
+			foreach (KeyValuePair<Point, Cell> copy in copies)
+			{
+				if (copy.Value == null) target.RemoveCell(row + copy.Key.Y, column + copy.Key.X);
+				else copy.Value.CopyTo(target.GetCell(row + copy.Key.Y, column + copy.Key.X, true));
+			}
+		}
+	}
+}

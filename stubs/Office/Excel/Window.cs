@@ -1,0 +1,4 @@
+namespace Microsoft.Office.Interop.Excel
+{
+	public class Window { }
+}

@@ -1,0 +1,4 @@
+namespace Microsoft.VisualStudio.Tools.Applications.Runtime
+{
+	public class StartupObjectAttribute { }
+}

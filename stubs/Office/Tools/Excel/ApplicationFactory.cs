@@ -1,0 +1,4 @@
+namespace Microsoft.Office.Tools.Excel
+{
+	public interface ApplicationFactory { }
+}

@@ -1,0 +1,4 @@
+namespace Microsoft.Office.Tools.Ribbon
+{
+	public class RibbonReadOnlyCollection { }
+}

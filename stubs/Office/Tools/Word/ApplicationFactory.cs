@@ -1,0 +1,4 @@
+namespace Microsoft.Office.Tools.Word
+{
+	public interface ApplicationFactory { }
+}
