@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using ILOG.CoreRuleEngine.Jit.Lang;
-using ILOG.CoreRuleEngine.Jit.Runtime;
 
 namespace ILOG.CoreRuleEngine.Jit
 {

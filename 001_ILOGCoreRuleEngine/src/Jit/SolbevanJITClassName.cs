@@ -1,7 +1,5 @@
 namespace ILOG.CoreRuleEngine.Jit
 {
-	using System;
-	using System.Text;
 	
 	/// <summary> Gives an implicit mapping from names to descriptors.
 	/// 

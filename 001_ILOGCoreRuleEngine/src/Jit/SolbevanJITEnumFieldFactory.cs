@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using ILOG.J2CsMapping.Collections.Generics;
 

@@ -1,4 +1,3 @@
-using ILOG.CoreRuleEngine.Jit.Lang;
 
 namespace ILOG.CoreRuleEngine.Jit
 {

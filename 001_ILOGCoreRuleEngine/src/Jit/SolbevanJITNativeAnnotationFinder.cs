@@ -1,6 +1,5 @@
 using System;
 using System.Reflection;
-using ILOG.CoreRuleEngine.Jit.Lang;
 
 namespace ILOG.CoreRuleEngine.Jit
 {

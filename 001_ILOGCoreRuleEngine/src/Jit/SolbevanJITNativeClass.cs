@@ -155,6 +155,26 @@ namespace ILOG.CoreRuleEngine.Jit {
                 return nativeGenericClass.GetArrayType().GetRawType();
             }
 
+            public virtual SolbevanJITType GetArrayType(int dimensionCount)
+            {
+                return nativeGenericClass.GetArrayType(dimensionCount).GetRawType();
+            }
+
+            public virtual int GetDimensionCount()
+            {
+                return nativeGenericClass.GetDimensionCount();
+            }
+
+            public virtual int GetKind()
+            {
+                return nativeGenericClass.GetKind();
+            }
+
+            public virtual SolbevanJITType GetUnderlyingType()
+            {
+                return nativeGenericClass.GetUnderlyingType();
+            }
+
             public virtual int GetDeclaredTypeParameterCount()
             {
                 return 0;

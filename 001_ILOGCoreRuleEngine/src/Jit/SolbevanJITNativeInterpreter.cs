@@ -1,9 +1,7 @@
 using System;
 using System.Reflection;
 
-using ILOG.CoreRuleEngine.Jit;
 using ILOG.CoreRuleEngine.Jit.Lang;
-using ILOG.CoreRuleEngine.Jit.Runtime;
 
 namespace ILOG.CoreRuleEngine.Jit
 {

@@ -2,7 +2,6 @@ namespace ILOG.CoreRuleEngine.Jit
 {
     using System;
     using System.Reflection;
-    using System.Collections;
     using System.Collections.Generic;
     using ILOG.J2CsMapping.Collections.Generics;
     using ILOG.J2CsMapping.Reflect;

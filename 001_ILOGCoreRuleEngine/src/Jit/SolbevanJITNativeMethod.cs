@@ -1,5 +1,4 @@
 namespace ILOG.CoreRuleEngine.Jit {
-    using System;
     using System.Reflection;
 
     /// <summary>

@@ -1,7 +1,6 @@
 using System;
 
 
-using ILOG.CoreRuleEngine.Jit;
 
 namespace ILOG.CoreRuleEngine.Jit {
 	/// <summary>

@@ -1,4 +1,3 @@
-using ILOG.CoreRuleEngine.Jit;
 
 namespace ILOG.CoreRuleEngine.Jit {
     /// <summary>

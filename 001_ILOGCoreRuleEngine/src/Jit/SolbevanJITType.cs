@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 
 
-using ILOG.CoreRuleEngine.Jit;
 
 namespace ILOG.CoreRuleEngine.Jit {
 	/// <summary>

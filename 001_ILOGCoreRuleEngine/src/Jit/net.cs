@@ -1,7 +1,4 @@
 namespace ILOG.CoreRuleEngine.Jit {
-    using System;
-    using System.Collections.Generic;
-    using System.Text;
     using ILOG.J2CsMapping.Collections;
 
     /// <summary>
@@ -718,7 +715,6 @@ namespace ILOG.CoreRuleEngine.Jit {
     } // End of class SolbevanJITTypeParameterFactory
 }
 namespace ILOG.CoreRuleEngine.Jit {
-    using System;
     using System.Collections.Generic;
     using ILOG.J2CsMapping.Collections;
 
@@ -791,8 +787,6 @@ namespace ILOG.CoreRuleEngine.Jit {
     } // End of class SolbevanJITTypeSubstitution
 }
 namespace ILOG.CoreRuleEngine.Jit {
-    using System;
-    using System.Collections;
     using System.Collections.Generic;
     
     /// <summary>
@@ -858,7 +852,6 @@ namespace ILOG.CoreRuleEngine.Jit {
     } // End of class SolbevanJITType_Constants
 }
 namespace ILOG.CoreRuleEngine.Jit.Lang {
-    using System;
     
     public abstract class SolbevanJITNode {
     
@@ -1051,7 +1044,6 @@ namespace ILOG.CoreRuleEngine.Jit.Lang {
     } // End of class SolbevanJITExpr
 }
 namespace ILOG.CoreRuleEngine.Jit.Lang {
-    using System;
     
     /// <summary>
     /// Constants carry their type explicitly instead of deriving it from operands; the type may
@@ -1084,7 +1076,6 @@ namespace ILOG.CoreRuleEngine.Jit.Lang {
     } // End of class SolbevanJITConstantExpr
 }
 namespace ILOG.CoreRuleEngine.Jit.Lang {
-    using System;
     
     public class SolbevanJITAnnotationExpr : SolbevanJITConstantExpr {
     
@@ -1131,7 +1122,6 @@ namespace ILOG.CoreRuleEngine.Jit.Lang {
     } // End of class SolbevanJITAnnotationExpr
 }
 namespace ILOG.CoreRuleEngine.Jit.Lang {
-    using System;
     
     public abstract class SolbevanJITArrayExpr : SolbevanJITExpr {
     
@@ -1183,7 +1173,6 @@ namespace ILOG.CoreRuleEngine.Jit.Lang {
     } // End of class SolbevanJITBadNodeException
 }
 namespace ILOG.CoreRuleEngine.Jit.Lang {
-    using System;
     
     public class SolbevanJITBinaryExpr : SolbevanJITExpr {
     
@@ -1529,7 +1518,6 @@ namespace ILOG.CoreRuleEngine.Jit.Lang {
     } // End of class SolbevanJITBinaryExpr
 }
 namespace ILOG.CoreRuleEngine.Jit.Lang {
-    using System;
     using System.Collections.Generic;
     using ILOG.J2CsMapping.Collections;
     
@@ -1564,7 +1552,6 @@ namespace ILOG.CoreRuleEngine.Jit.Lang {
     } // End of class SolbevanJITBlockExpr
 }
 namespace ILOG.CoreRuleEngine.Jit.Lang {
-    using System;
     
     public abstract class SolbevanJITStat : SolbevanJITNode {
 
@@ -1576,7 +1563,6 @@ namespace ILOG.CoreRuleEngine.Jit.Lang {
     } // End of class SolbevanJITStat
 }
 namespace ILOG.CoreRuleEngine.Jit.Lang {
-    using System;
     using System.Collections.Generic;
     using ILOG.J2CsMapping.Collections;
 
@@ -1623,7 +1609,6 @@ namespace ILOG.CoreRuleEngine.Jit.Lang {
     } // End of class SolbevanJITBlockStat
 }
 namespace ILOG.CoreRuleEngine.Jit.Lang {
-    using System;
     
     public class SolbevanJITBooleanExpr : SolbevanJITConstantExpr {
 
@@ -1663,7 +1648,6 @@ namespace ILOG.CoreRuleEngine.Jit.Lang {
     } // End of class SolbevanJITBooleanExpr
 }
 namespace ILOG.CoreRuleEngine.Jit.Lang {
-    using System;
     
     /// <summary>
     /// Base for jumps such as break; the target is the statement the jump leaves or goes to and may
@@ -1692,7 +1676,6 @@ namespace ILOG.CoreRuleEngine.Jit.Lang {
     } // End of class SolbevanJITGotoStat
 }
 namespace ILOG.CoreRuleEngine.Jit.Lang {
-    using System;
     
     public class SolbevanJITBreakStat : SolbevanJITGotoStat {
 

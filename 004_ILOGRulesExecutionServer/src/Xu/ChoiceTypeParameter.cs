@@ -2,12 +2,10 @@
 
 using System;
 using System.Collections.Generic;
-using ILOG.Rules.ExecutionServer.Configuration.Store.DeployedAssembly;
 using System.Xml;
 using System.Xml.Serialization;
 using System.Xml.Schema;
 
-using OperationParameterDirection = ILOG.Rules.ExecutionServer.Configuration.Store.DeployedAssembly.BOMethodInfo.ParameterInformation.OperationParameterDirection; 
 
 #endregion
 

@@ -2,7 +2,6 @@
 
 using System;
 using System.IO;
-using ILOG.Rules.ExecutionServer.Configuration.Store.DeployedAssembly;
 #endregion
 
 namespace ILOG.Rules.ExecutionServer.Xu

@@ -121,7 +121,7 @@ namespace ILOG.Rules.ExecutionServer.Xu
             {
                 Ruleflow ruleflowFound = ruleEngine.RuleSet.Ruleflows[ruleflowName];
                 if (ruleflowFound == null)
-                    HandlerException.ThrowNewServiceException("RESES_SESSION_0004", ruleflowName, metaData.RuleflowNameDisplayList);
+                    HandlerException.ThrowNewServiceException("RESES_SESSION_0004", new object[] { ruleflowName, metaData.RuleflowNameDisplayList });
 
                 ruleEngine.Ruleflow = ruleflowFound;
             }
@@ -138,23 +138,23 @@ namespace ILOG.Rules.ExecutionServer.Xu
             {
                 // update the trace according to the  trace settings
                 traceStream = new MemoryStream();
-                writer = new SmartXmlWriter(traceStream, "http://www.vendor.example/rules/Trace");
+                writer = new SmartXmlWriter(traceStream, "http://www.ilog.com/rules/Trace");
                 writer.StartNode(TraceConstant.TRACE_ROOT_NAME);
 
                 // Context data, then input parameters, are written before any event listener is
                 // attached, so they come first in the trace.
                 AppendContextData(writer, ruleSetPath, ruleEngine.Ruleflow);
 
-                if (ContainsTraceFilterEventTypes(filters.EventFilters, EventFilterCategories.INPUT_PARAMETERS_EXECUTION))
+                if (ContainsTraceFilterEventTypes(filters.EventFilters, EventFilterCategories.InputParameters))
                     AppendParameters(writer, parameters, true);
 
-                if (ContainsTraceFilterEventTypes(filters.EventFilters, (EventFilterCategories.EXECUTION_RULE)))
+                if (ContainsTraceFilterEventTypes(filters.EventFilters, (EventFilterCategories.ExecutedRules)))
                 {
                     ruleEngine.Agenda.RuleInstanceExecuting += new AgendaEventHandler(NotifyRuleFireStarted);
                     ruleEngine.Agenda.RuleInstanceExecuted += new AgendaEventHandler(NotifyRuleFireEnded);
                 }
 
-                if (ContainsTraceFilterEventTypes(filters.EventFilters, (EventFilterCategories.FLOW_EXECUTION)))
+                if (ContainsTraceFilterEventTypes(filters.EventFilters, (EventFilterCategories.ExecutedTasks)))
                 {
                     ruleEngine.RuleflowStarted += new RuleflowEventHandler(NotifyRuleflowStarted);
                     ruleEngine.RuleflowEnded += new RuleflowEventHandler(NotifyRuleflowEnded);
@@ -162,8 +162,8 @@ namespace ILOG.Rules.ExecutionServer.Xu
                     ruleEngine.TaskEnded += new RuleflowEventHandler(NotifyTaskEnded);
                 }
 
-                if (ContainsTraceFilterEventTypes(filters.EventFilters, EventFilterCategories.NUMBER_RULES_NOT_FIRED_EXECUTION) ||
-                    ContainsTraceFilterEventTypes(filters.EventFilters, EventFilterCategories.RULE_NOT_FIRED_EXECUTION))
+                if (ContainsTraceFilterEventTypes(filters.EventFilters, EventFilterCategories.TotalNotExecutedRules) ||
+                    ContainsTraceFilterEventTypes(filters.EventFilters, EventFilterCategories.NotExecutedRules))
                 {
                     // The not-fired list starts as a copy of all rule ids and shrinks as rules
                     // fire; the copy keeps the metadata map unchanged.
@@ -174,13 +174,13 @@ namespace ILOG.Rules.ExecutionServer.Xu
                     }
                 }
 
-                if (ContainsTraceFilterEventTypes(filters.EventFilters, EventFilterCategories.NUMBER_TASKS_NOT_EXECUTED_EXECUTION) ||
-                    ContainsTraceFilterEventTypes(filters.EventFilters, EventFilterCategories.NUMBER_TASKS_EXECUTED_EXECUTION) ||
-                    ContainsTraceFilterEventTypes(filters.EventFilters, EventFilterCategories.TASK_NOT_EXECUTED_EXECUTION))
+                if (ContainsTraceFilterEventTypes(filters.EventFilters, EventFilterCategories.TotalNotExecutedTasks) ||
+                    ContainsTraceFilterEventTypes(filters.EventFilters, EventFilterCategories.TotalExecutedTasks) ||
+                    ContainsTraceFilterEventTypes(filters.EventFilters, EventFilterCategories.NotExecutedTasks))
                 {
                     // The counter stays at -1 unless this category is asked for, so a -1 in a
                     // trace means tasks were not counted.
-                    if (ContainsTraceFilterEventTypes(filters.EventFilters, EventFilterCategories.NUMBER_TASKS_EXECUTED_EXECUTION))
+                    if (ContainsTraceFilterEventTypes(filters.EventFilters, EventFilterCategories.TotalExecutedTasks))
                     {
                         numTaskExecuted = 0;
                     }
@@ -193,7 +193,7 @@ namespace ILOG.Rules.ExecutionServer.Xu
                     }
                 }
 
-                if (ContainsTraceFilterEventTypes(filters.EventFilters, EventFilterCategories.CONSOLE_OUTPUT_EXECUTION))
+                if (ContainsTraceFilterEventTypes(filters.EventFilters, EventFilterCategories.OutputString))
                 {
                     ruleEngine.NoteWritten += new EventHandler<NoteEventArgs>(NotifyNoteWritten);
                     outputString = new StringBuilder();
@@ -256,10 +256,10 @@ namespace ILOG.Rules.ExecutionServer.Xu
             if (filters != null && filters.EventFilters != 0)
             {
                 // Ask OBR to append output parameters to execution trace
-                if (ContainsTraceFilterEventTypes(this.filters.EventFilters, EventFilterCategories.OUTPUT_PARAMETERS_EXECUTION))
+                if (ContainsTraceFilterEventTypes(this.filters.EventFilters, EventFilterCategories.OutputParameters))
                     this.AppendParameters(this.writer, this.ruleEngine.GetParameterValues(), false);
                 // Ask OBR to append working memory to execution trace
-                if (ContainsTraceFilterEventTypes(this.filters.EventFilters, EventFilterCategories.WORKING_MEMORY_EXECUTION))
+                if (ContainsTraceFilterEventTypes(this.filters.EventFilters, EventFilterCategories.WorkingMemory))
                     this.AppendWorkingMemory(this.writer, this.ruleEngine.WorkingMemory);
 
                 // Ask OBR to append runtime data to execution trace
@@ -280,31 +280,31 @@ namespace ILOG.Rules.ExecutionServer.Xu
                 response.TraceNotNull.SerializedExecutionTrace = traceXml;
                 // Handlers are removed with new delegates for the same methods, which works
                 // because delegate equality compares target and method.
-                if (ContainsTraceFilterEventTypes(filters.EventFilters, EventFilterCategories.EXECUTION_RULE))
+                if (ContainsTraceFilterEventTypes(filters.EventFilters, EventFilterCategories.ExecutedRules))
                 {
                     ruleEngine.Agenda.RuleInstanceExecuting -= new AgendaEventHandler(NotifyRuleFireStarted);
                     ruleEngine.Agenda.RuleInstanceExecuted -= new AgendaEventHandler(NotifyRuleFireEnded);
                 }
-                if (ContainsTraceFilterEventTypes(filters.EventFilters, EventFilterCategories.FLOW_EXECUTION))
+                if (ContainsTraceFilterEventTypes(filters.EventFilters, EventFilterCategories.ExecutedTasks))
                 {
                     ruleEngine.RuleflowStarted -= new RuleflowEventHandler(NotifyRuleflowStarted);
                     ruleEngine.RuleflowEnded -= new RuleflowEventHandler(NotifyRuleflowEnded);
                     ruleEngine.TaskStarted -= new RuleflowEventHandler(NotifyTaskStarted);
                     ruleEngine.TaskEnded -= new RuleflowEventHandler(NotifyTaskEnded);
                 }
-                if (ContainsTraceFilterEventTypes(filters.EventFilters, EventFilterCategories.NUMBER_RULES_NOT_FIRED_EXECUTION) ||
-                    ContainsTraceFilterEventTypes(filters.EventFilters, EventFilterCategories.RULE_NOT_FIRED_EXECUTION))
+                if (ContainsTraceFilterEventTypes(filters.EventFilters, EventFilterCategories.TotalNotExecutedRules) ||
+                    ContainsTraceFilterEventTypes(filters.EventFilters, EventFilterCategories.NotExecutedRules))
                 {
                     ruleEngine.Agenda.RuleInstanceExecuting -= new AgendaEventHandler(NotifyRuleFireForRulesNotFired);
                 }
 
-                if (ContainsTraceFilterEventTypes(filters.EventFilters, EventFilterCategories.NUMBER_TASKS_NOT_EXECUTED_EXECUTION) ||
-                    ContainsTraceFilterEventTypes(filters.EventFilters, EventFilterCategories.NUMBER_TASKS_EXECUTED_EXECUTION) ||
-                    ContainsTraceFilterEventTypes(filters.EventFilters, EventFilterCategories.TASK_NOT_EXECUTED_EXECUTION))
+                if (ContainsTraceFilterEventTypes(filters.EventFilters, EventFilterCategories.TotalNotExecutedTasks) ||
+                    ContainsTraceFilterEventTypes(filters.EventFilters, EventFilterCategories.TotalExecutedTasks) ||
+                    ContainsTraceFilterEventTypes(filters.EventFilters, EventFilterCategories.NotExecutedTasks))
                 {
                     ruleEngine.TaskStarted -= new RuleflowEventHandler(NotifyTaskExecuted);
                 }
-                if (ContainsTraceFilterEventTypes(filters.EventFilters, EventFilterCategories.CONSOLE_OUTPUT_EXECUTION))
+                if (ContainsTraceFilterEventTypes(filters.EventFilters, EventFilterCategories.OutputString))
                 {
                     ruleEngine.NoteWritten -= new EventHandler<NoteEventArgs>(NotifyNoteWritten);
                 }
@@ -330,21 +330,21 @@ namespace ILOG.Rules.ExecutionServer.Xu
         private bool ExecutionNodeNeeded()
         {
             return (filters != null) && (filters.EventFilters != 0) && 
-                (ContainsTraceFilterEventTypes(filters.EventFilters, EventFilterCategories.EXECUTION_RULE) ||
-                (ContainsTraceFilterEventTypes(filters.EventFilters, EventFilterCategories.FLOW_EXECUTION)));
+                (ContainsTraceFilterEventTypes(filters.EventFilters, EventFilterCategories.ExecutedRules) ||
+                (ContainsTraceFilterEventTypes(filters.EventFilters, EventFilterCategories.ExecutedTasks)));
         }
 
         private void AppendContextData(SmartXmlWriter writer, String rulesetPath, Ruleflow ruleflow)
         {
-            if (ContainsTraceFilterEventTypes(filters.EventFilters, EventFilterCategories.RULESET_PATH_EXECUTION))
+            if (ContainsTraceFilterEventTypes(filters.EventFilters, EventFilterCategories.RuleSetPath))
             {
                 this.metaData.appendRuleSetPathInfo(writer, rulesetPath);
             }
-            if (ContainsTraceFilterEventTypes(filters.EventFilters, EventFilterCategories.RULE_LIST_EXECUTION))
+            if (ContainsTraceFilterEventTypes(filters.EventFilters, EventFilterCategories.Rules))
             {
                 this.metaData.appendAllRules(writer);
             }
-            if (ContainsTraceFilterEventTypes(filters.EventFilters, EventFilterCategories.TASK_DEFINITION_EXECUTION))
+            if (ContainsTraceFilterEventTypes(filters.EventFilters, EventFilterCategories.Tasks))
             {
                 String selectedRuleFlow;
                 // With no rule flow selected, null is passed so no single flow is picked for the
@@ -356,7 +356,7 @@ namespace ILOG.Rules.ExecutionServer.Xu
 
                 this.metaData.appendAllTasks(writer, selectedRuleFlow);
             }
-            if (ContainsTraceFilterEventTypes(filters.EventFilters, EventFilterCategories.EXECUTION_POINT_EXECUTION))
+            if (ContainsTraceFilterEventTypes(filters.EventFilters, EventFilterCategories.ExecutionServerInfo))
             {
                 this.metaData.appendExecutionPointInfo(writer);
             }
@@ -512,19 +512,19 @@ namespace ILOG.Rules.ExecutionServer.Xu
 
         private void AppendComputedData(SmartXmlWriter writer, long duration, int nbRules)
         {
-            if (ContainsTraceFilterEventTypes(filters.EventFilters, EventFilterCategories.EXECUTION_DURATION_EXECUTION))
+            if (ContainsTraceFilterEventTypes(filters.EventFilters, EventFilterCategories.ExecutionDuration))
             {
                 writer.StartNode(TraceConstant.EXECUTION_DURATION_ELEMENT_NAME);
                 writer.SetValue((duration).ToString());
                 writer.EndNode(); // End EXECUTION_DURATION_ELEMENT_NAME
             }
-            if (ContainsTraceFilterEventTypes(filters.EventFilters, EventFilterCategories.NUMBER_RULES_FIRED_EXECUTION))
+            if (ContainsTraceFilterEventTypes(filters.EventFilters, EventFilterCategories.TotalExecutedRules))
             {
                 writer.StartNode(TraceConstant.NUM_RULES_FIRED_ELEMENT_NAME);
                 writer.SetValue(nbRules.ToString());
                 writer.EndNode();	// End NUM_RULES_FIRED_ELEMENT_NAME
             }
-            if (ContainsTraceFilterEventTypes(filters.EventFilters, EventFilterCategories.NUMBER_RULES_NOT_FIRED_EXECUTION))
+            if (ContainsTraceFilterEventTypes(filters.EventFilters, EventFilterCategories.TotalNotExecutedRules))
             {
                 writer.StartNode(TraceConstant.NUM_RULES_NOT_FIRED_ELEMENT_NAME);
                 // A null list means the rule mapping was missing, so zero is reported.
@@ -538,13 +538,13 @@ namespace ILOG.Rules.ExecutionServer.Xu
                 }
                 writer.EndNode();	// End NUM_RULES_NOT_FIRED_ELEMENT_NAME
             }
-            if(ContainsTraceFilterEventTypes( filters.EventFilters, EventFilterCategories.NUMBER_TASKS_EXECUTED_EXECUTION))
+            if(ContainsTraceFilterEventTypes( filters.EventFilters, EventFilterCategories.TotalExecutedTasks))
             {
                 writer.StartNode( TraceConstant.NUM_TASKS_EXECUTED_ELEMENT_NAME );
                 writer.SetValue( numTaskExecuted.ToString() );
                 writer.EndNode();	// End NUM_TASKS_EXECUTED_ELEMENT_NAME
             }
-            if (ContainsTraceFilterEventTypes(filters.EventFilters, EventFilterCategories.NUMBER_TASKS_NOT_EXECUTED_EXECUTION))
+            if (ContainsTraceFilterEventTypes(filters.EventFilters, EventFilterCategories.TotalNotExecutedTasks))
             {
                 writer.StartNode(TraceConstant.NUM_TASKS_NOT_EXECUTED_ELEMENT_NAME);
                 if (mTaskList == null)
@@ -557,7 +557,7 @@ namespace ILOG.Rules.ExecutionServer.Xu
                 }
                 writer.EndNode();	// End NUM_TASKS_NOT_EXECUTED_ELEMENT_NAME
             }
-            if (ContainsTraceFilterEventTypes(filters.EventFilters, EventFilterCategories.RULE_NOT_FIRED_EXECUTION))
+            if (ContainsTraceFilterEventTypes(filters.EventFilters, EventFilterCategories.NotExecutedRules))
             {
                 writer.StartNode(TraceConstant.RULES_NOT_FIRED_ELEMENT_NAME);
                 if (mRuleList != null)
@@ -585,7 +585,7 @@ namespace ILOG.Rules.ExecutionServer.Xu
                 }
                 writer.EndNode();  // end RULES_NOT_FIRED_ELEMENT_NAME
             }
-            if (ContainsTraceFilterEventTypes(filters.EventFilters, EventFilterCategories.TASK_NOT_EXECUTED_EXECUTION))
+            if (ContainsTraceFilterEventTypes(filters.EventFilters, EventFilterCategories.NotExecutedTasks))
             {
                 writer.StartNode(TraceConstant.TASKS_NOT_EXECUTED_ELEMENT_NAME);
                 if (mTaskList != null)
@@ -602,7 +602,7 @@ namespace ILOG.Rules.ExecutionServer.Xu
                 writer.EndNode();  // end TASKS_NOT_EXECUTED_ELEMENT_NAME
 
             }
-            if (ContainsTraceFilterEventTypes(filters.EventFilters, EventFilterCategories.CONSOLE_OUTPUT_EXECUTION))
+            if (ContainsTraceFilterEventTypes(filters.EventFilters, EventFilterCategories.OutputString))
             {
                 writer.StartNode(TraceConstant.OUTPUT_STRING_ELEMENT_NAME);
                 writer.SetCDATAValue(outputString.ToString());
@@ -693,7 +693,7 @@ namespace ILOG.Rules.ExecutionServer.Xu
             }
             // Both bits must be set; this handler only runs when the rule bit is on, so in effect
             // this checks the matched objects bit.
-            if (ContainsTraceFilterEventTypes(filters.EventFilters, (EventFilterCategories.EXECUTION_MATCHED_OBJECTS | EventFilterCategories.EXECUTION_RULE)))
+            if (ContainsTraceFilterEventTypes(filters.EventFilters, EventFilterCategories.MatchedObjects))
             {
 
                 //get fired objects

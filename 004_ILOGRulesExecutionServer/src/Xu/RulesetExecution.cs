@@ -20,6 +20,7 @@ using ILOG.Rules.ExecutionServer.Session.Util;
 using ILOG.Rules.ExecutionServer.Trace;
 using ILOG.Rules.ExecutionServer.Util;
 using ILOG.Rules.ExecutionServer.Xu.Util;
+using TraceFilter = ILOG.Rules.ExecutionServer.Trace.TraceFilter;
 
 #endregion
 

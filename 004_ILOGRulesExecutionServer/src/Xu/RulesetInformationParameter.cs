@@ -2,7 +2,6 @@
 
 using System;
 using System.Xml.Schema;
-using OperationParameterDirection = ILOG.Rules.ExecutionServer.Configuration.Store.DeployedAssembly.BOMethodInfo.ParameterInformation.OperationParameterDirection;
 
 #endregion
 

@@ -6,7 +6,6 @@ using System.Xml;
 using System.Xml.Serialization;
 using System.Xml.Schema;
 
-using OperationParameterDirection = ILOG.Rules.ExecutionServer.Configuration.Store.DeployedAssembly.BOMethodInfo.ParameterInformation.OperationParameterDirection; 
 
 #endregion
 

@@ -244,7 +244,7 @@ namespace ILOG.Rules.ExecutionServer.Xu
           rootAttribute.ElementName = paramType.Name;
 
           if (paramType.Namespace == null)
-            rootAttribute.Namespace = "http://rules.example/DecisionService";
+            rootAttribute.Namespace = "http://www.ilog.com/rules/DecisionService";
           else
             rootAttribute.Namespace = paramType.Namespace;
 
@@ -261,7 +261,7 @@ namespace ILOG.Rules.ExecutionServer.Xu
             attributes.XmlType = new XmlTypeAttribute();
             attributes.XmlType.TypeName = paramType.Name;
             if (paramType.Namespace == null)
-              attributes.XmlType.Namespace = "http://rules.example/DecisionService";
+              attributes.XmlType.Namespace = "http://www.ilog.com/rules/DecisionService";
             else
               attributes.XmlType.Namespace = paramType.Namespace;
 
@@ -338,7 +338,7 @@ namespace ILOG.Rules.ExecutionServer.Xu
                 else
                 {
                   if (importInfo.RootAttribute.Namespace == null)
-                    typeNameSpace = "http://rules.example/DecisionService";
+                    typeNameSpace = "http://www.ilog.com/rules/DecisionService";
                   else
                     typeNameSpace = importInfo.RootAttribute.Namespace;
                 }
@@ -351,7 +351,7 @@ namespace ILOG.Rules.ExecutionServer.Xu
             {
               // Any import or export failure is turned into a service exception naming the
               // parameter and type.
-              Session.HandlerException.ThrowNewServiceException("RESES_TDS_0011", paramName, typeName, e.Message);
+              Session.HandlerException.ThrowNewServiceException("RESES_TDS_0011", new object[] { paramName, typeName, e.Message });
               result.Add(null);
             }
           }

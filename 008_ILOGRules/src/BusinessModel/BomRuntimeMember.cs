@@ -98,6 +98,53 @@ namespace ILOG.Rules.BusinessModel
 		}
 
 		/// <summary>
+		/// The code that invokes this member: its Translation property with "{this}" replaced by
+		/// the context's instance name and "{n}" by its n-th argument, or else the plain member
+		/// access ("$.Name(`0, `1)", or "Ns.Type.Name(...)" when static).
+		/// </summary>
+		public string GetInvocationString(BomInvocationContext context)
+		{
+			string translation = BomMemberProperties.GetTranslation(this);
+			StringBuilder text = new StringBuilder();
+			if (!String.IsNullOrEmpty(translation))
+			{
+				TextParser parser = new TextParser(translation);
+				while (parser.Read())
+				{
+					switch (parser.TokenType)
+					{
+						case TextParser.Token.This:
+							text.Append(context.InstanceName);
+							break;
+						case TextParser.Token.Argument:
+							text.Append(context.Args != null && parser.Argument < context.Args.Length ? context.Args[parser.Argument] : "{" + parser.Argument + "}");
+							break;
+						default:
+							text.Append(parser.Text);
+							break;
+					}
+				}
+				return text.ToString();
+			}
+			text.Append(IsStatic ? DeclaringType.FullName.Replace('+', '.') : context.InstanceName).Append('.').Append(Name);
+			bool method = (MemberType & BomMemberTypes.Method) != 0;
+			if (method || _parameters.Count > 0)
+			{
+				text.Append(method ? '(' : '[');
+				for (int i = 0; i < _parameters.Count; i++)
+				{
+					if (i > 0)
+					{
+						text.Append(", ");
+					}
+					text.Append(context.Args != null && i < context.Args.Length ? context.Args[i] : "{" + i + "}");
+				}
+				text.Append(method ? ')' : ']');
+			}
+			return text.ToString();
+		}
+
+		/// <summary>
 		/// Copies this member, with its parameters and properties, into a type of another model.
 		/// </summary>
 		internal abstract BomRuntimeMember Copy(BomType declaringType, BomTypeImporter typeImporter);

@@ -22,7 +22,7 @@ namespace ILOG.Rules.Dtx
         /// <summary>
         /// The conditions of the partition, in order.
         /// </summary>
-        public IList<DTCondition> Conditions
+        public DTElementList<DTCondition> Conditions
         {
             get { return new DTElementList<DTCondition>(this, DTXmlConstants.ConditionEltTag); }
         }

@@ -15,6 +15,11 @@ namespace ILOG.J2CsMapping.Reflect
 			return type.IsGenericType;
 		}
 
+		public bool HasGenericArguments(MethodBase method)
+		{
+			return method.IsGenericMethod;
+		}
+
 		public Type[] GetGenericArguments(Type type)
 		{
 			return type.GetGenericArguments();

@@ -10,6 +10,7 @@ namespace ILOG.J2CsMapping.Reflect
 	public interface IFramework20Reflect
 	{
 		bool HasGenericArguments(Type type);
+		bool HasGenericArguments(MethodBase method);
 		Type[] GetGenericArguments(Type type);
 		Type[] GetGenericArguments(MethodBase method);
 		bool IsGenericParameter(Type type);

@@ -96,6 +96,11 @@ namespace Microsoft.Office.Core
 			Parent.InsertNodeBefore(Name, NamespaceURI, NodeType, NodeValue, NextSibling);
 		}
 
+		internal CustomXMLNode SelectSingleNode(string xpath, XmlNamespaceManager manager)
+		{
+			return Wrap(_document.SelectSingleNode(xpath, manager));
+		}
+
 		internal XmlDocument Document
 		{
 			get { return _document; }

@@ -1,6 +1,7 @@
 // Stands in for the Excel host's object model (Microsoft.Office.Interop.Excel), in memory.
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using Microsoft.Office.Core;
 
 namespace Microsoft.Office.Interop.Excel
@@ -121,6 +122,15 @@ namespace Microsoft.Office.Interop.Excel
 				_fileDialogs.Add(fileDialogType, dialog);
 			}
 			return dialog;
+		}
+
+		/// <summary>The union of up to thirty ranges of one sheet.</summary>
+		public Range Union(Range Arg1, Range Arg2, object Arg3 = null, object Arg4 = null, object Arg5 = null, object Arg6 = null, object Arg7 = null, object Arg8 = null, object Arg9 = null, object Arg10 = null,
+			object Arg11 = null, object Arg12 = null, object Arg13 = null, object Arg14 = null, object Arg15 = null, object Arg16 = null, object Arg17 = null, object Arg18 = null, object Arg19 = null, object Arg20 = null,
+			object Arg21 = null, object Arg22 = null, object Arg23 = null, object Arg24 = null, object Arg25 = null, object Arg26 = null, object Arg27 = null, object Arg28 = null, object Arg29 = null, object Arg30 = null)
+		{
+			object[] more = { Arg3, Arg4, Arg5, Arg6, Arg7, Arg8, Arg9, Arg10, Arg11, Arg12, Arg13, Arg14, Arg15, Arg16, Arg17, Arg18, Arg19, Arg20, Arg21, Arg22, Arg23, Arg24, Arg25, Arg26, Arg27, Arg28, Arg29, Arg30 };
+			return Range.Union(new[] { Arg1, Arg2 }.Concat(more.OfType<Range>()).ToArray());
 		}
 
 		/// <summary>Undoes the last change: the stand-in keeps no undo history, so nothing changes.</summary>

@@ -4,6 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Globalization;
+using System.Linq;
 using System.Text.RegularExpressions;
 
 namespace Microsoft.Office.Interop.Excel
@@ -17,6 +18,7 @@ namespace Microsoft.Office.Interop.Excel
 		private enum Unit { Cells, Rows, Columns }
 
 		private readonly Unit _unit;
+		private Rectangle[] _otherAreas = new Rectangle[0];
 
 		internal Range(Worksheet sheet, int row, int column, int lastRow, int lastColumn) : this(sheet, row, column, lastRow, lastColumn, Unit.Cells)
 		{
@@ -56,13 +58,30 @@ namespace Microsoft.Office.Interop.Excel
 			get { return new Rectangle(Column, Row, LastColumn - Column + 1, LastRow - Row + 1); }
 		}
 
+		/// <summary>The rectangles of the range: one, or more for a union.</summary>
+		private IEnumerable<Rectangle> Areas
+		{
+			get
+			{
+				yield return Area;
+				foreach (Rectangle area in _otherAreas)
+				{
+					yield return area;
+				}
+			}
+		}
+
 		/// <summary>Cells, rows or columns, as the range was reached.</summary>
 		public int Count
 		{
 			get
 			{
-				long rows = LastRow - Row + 1, columns = LastColumn - Column + 1;
-				return (int)Math.Min(int.MaxValue, _unit == Unit.Rows ? rows : _unit == Unit.Columns ? columns : rows * columns);
+				long count = 0;
+				foreach (Rectangle area in Areas)
+				{
+					count += _unit == Unit.Rows ? area.Height : _unit == Unit.Columns ? area.Width : (long)area.Height * area.Width;
+				}
+				return (int)Math.Min(int.MaxValue, count);
 			}
 		}
 
@@ -116,8 +135,15 @@ namespace Microsoft.Office.Interop.Excel
 				{
 					return new Range(Worksheet, Row, Column + index - 1, LastRow, Column + index - 1);
 				}
-				int width = LastColumn - Column + 1;
-				return Cell(Row + (index - 1) / width, Column + (index - 1) % width);
+				Rectangle[] areas = Areas.ToArray();
+				for (int a = 0; ; a++)
+				{
+					if (index <= areas[a].Width * areas[a].Height || a == areas.Length - 1)
+					{
+						return Cell(areas[a].Top + (index - 1) / areas[a].Width, areas[a].Left + (index - 1) % areas[a].Width);
+					}
+					index -= areas[a].Width * areas[a].Height;
+				}
 			}
 		}
 
@@ -213,10 +239,11 @@ namespace Microsoft.Office.Interop.Excel
 			get { return 15.0 * (LastRow - Row + 1); }
 		}
 
-		public bool MergeCells
+		/// <summary>Whether the first cell is merged (dynamic, as the host's interop types give it).</summary>
+		public dynamic MergeCells
 		{
 			get { return Worksheet.FindMerge(Row, Column).HasValue; }
-			set { if (value) Merge(); else UnMerge(); }
+			set { if ((bool)value) Merge(); else UnMerge(); }
 		}
 
 		public Range MergeArea
@@ -262,7 +289,7 @@ namespace Microsoft.Office.Interop.Excel
 				Application.ClipboardRange = this;
 				return true;
 			}
-			CopyCells(destination.Row, destination.Column);
+			CopyCells(destination.Worksheet, destination.Row, destination.Column);
 			Worksheet.Parent.OnSheetChanged(destination);
 			return true;
 		}
@@ -274,12 +301,12 @@ namespace Microsoft.Office.Interop.Excel
 		public object Insert(object Shift = null, object CopyOrigin = null)
 		{
 			Range source = Application.CutCopyMode != 0 ? Application.ClipboardRange : null;
-			Rectangle area = source == null ? Area : new Rectangle(Column, Row, Count > 1 && LastColumn == Worksheet.MaxColumns ? Worksheet.MaxColumns : source.LastColumn - source.Column + 1, source.LastRow - source.Row + 1);
+			Rectangle area = source == null ? Area : new Rectangle(Column, Row, source.LastColumn - source.Column + 1, source.LastRow - source.Row + 1);
 			bool down = Shift is XlInsertShiftDirection ? (XlInsertShiftDirection)Shift == XlInsertShiftDirection.xlShiftDown : !(Row == 1 && LastRow == Worksheet.MaxRows);
 			Worksheet.Shift(area, down, true);
 			if (source != null)
 			{
-				source.CopyCells(Row, Column);
+				source.CopyCells(Worksheet, Row, Column);
 				Application.CutCopyMode = 0;
 				Application.ClipboardRange = null;
 			}
@@ -304,10 +331,14 @@ namespace Microsoft.Office.Interop.Excel
 		public string get_Address(object RowAbsolute = null, object ColumnAbsolute = null, XlReferenceStyle ReferenceStyle = XlReferenceStyle.xlA1, object External = null, object RelativeTo = null)
 		{
 			bool rowAbs = !(RowAbsolute is bool) || (bool)RowAbsolute, colAbs = !(ColumnAbsolute is bool) || (bool)ColumnAbsolute;
-			string address = Reference(Row, Column, rowAbs, colAbs, ReferenceStyle);
-			if (LastRow != Row || LastColumn != Column)
+			string address = string.Empty;
+			foreach (Rectangle area in Areas)
 			{
-				address += ":" + Reference(LastRow, LastColumn, rowAbs, colAbs, ReferenceStyle);
+				address += (address.Length > 0 ? "," : string.Empty) + Reference(area.Top, area.Left, rowAbs, colAbs, ReferenceStyle);
+				if (area.Width > 1 || area.Height > 1)
+				{
+					address += ":" + Reference(area.Bottom - 1, area.Right - 1, rowAbs, colAbs, ReferenceStyle);
+				}
 			}
 			return External is bool && (bool)External ? "[" + Worksheet.Parent.Name + "]" + Worksheet.Name + "!" + address : address;
 		}
@@ -368,6 +399,24 @@ namespace Microsoft.Office.Interop.Excel
 			return new Range(Worksheet, row, column, row, column);
 		}
 
+		/// <summary>The union of ranges of one sheet, as the host's Application.Union gives it.</summary>
+		internal static Range Union(params Range[] ranges)
+		{
+			List<Rectangle> areas = new List<Rectangle>();
+			foreach (Range range in ranges)
+			{
+				if (range != null)
+				{
+					if (range.Worksheet != ranges[0].Worksheet) throw new System.Runtime.InteropServices.COMException("The ranges are on different sheets.");
+					areas.AddRange(range.Areas);
+				}
+			}
+			Rectangle first = areas[0];
+			Range union = new Range(ranges[0].Worksheet, first.Top, first.Left, first.Bottom - 1, first.Right - 1);
+			union._otherAreas = areas.Skip(1).ToArray();
+			return union;
+		}
+
 		private object Read(Func<Cell, object> read)
 		{
 			if (Row == LastRow && Column == LastColumn)
@@ -388,11 +437,14 @@ namespace Microsoft.Office.Interop.Excel
 		private void Write(object value, Action<Cell, object> write)
 		{
 			object[,] values = value as object[,];
-			for (int r = Row; r <= LastRow; r++)
+			foreach (Rectangle area in Areas)
 			{
-				for (int c = Column; c <= LastColumn; c++)
+				for (int r = area.Top; r < area.Bottom; r++)
 				{
-					write(Worksheet.GetCell(r, c, true), values == null ? value : values[values.GetLowerBound(0) + r - Row, values.GetLowerBound(1) + c - Column]);
+					for (int c = area.Left; c < area.Right; c++)
+					{
+						write(Worksheet.GetCell(r, c, true), values == null ? value : values[values.GetLowerBound(0) + r - area.Top, values.GetLowerBound(1) + c - area.Left]);
+					}
 				}
 			}
 		}
@@ -400,17 +452,20 @@ namespace Microsoft.Office.Interop.Excel
 		private List<Dictionary<string, object>> Bags(Func<Cell, Dictionary<string, object>> bag)
 		{
 			List<Dictionary<string, object>> bags = new List<Dictionary<string, object>>();
-			for (int r = Row; r <= Math.Min(LastRow, Row + 1023); r++)
+			foreach (Rectangle area in Areas)
 			{
-				for (int c = Column; c <= Math.Min(LastColumn, Column + 255); c++)
+				for (int r = area.Top; r < Math.Min(area.Bottom, area.Top + 1024); r++)
 				{
-					bags.Add(bag(Worksheet.GetCell(r, c, true)));
+					for (int c = area.Left; c < Math.Min(area.Right, area.Left + 256); c++)
+					{
+						bags.Add(bag(Worksheet.GetCell(r, c, true)));
+					}
 				}
 			}
 			return bags;
 		}
 
-		private void CopyCells(int row, int column)
+		private void CopyCells(Worksheet target, int row, int column)
 		{
 			List<KeyValuePair<Point, Cell>> copies = new List<KeyValuePair<Point, Cell>>();
 			for (int r = Row; r <= LastRow; r++)
@@ -421,7 +476,6 @@ namespace Microsoft.Office.Interop.Excel
 					copies.Add(new KeyValuePair<Point, Cell>(new Point(c - Column, r - Row), cell == null ? null : cell.CopyTo(new Cell())));
 				}
 			}
-			Worksheet target = Worksheet;
 			foreach (KeyValuePair<Point, Cell> copy in copies)
 			{
 				if (copy.Value == null) target.RemoveCell(row + copy.Key.Y, column + copy.Key.X);

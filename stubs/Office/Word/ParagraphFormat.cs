@@ -1,4 +1,11 @@
+// Stands in for the Word host's object model (Microsoft.Office.Interop.Word), in memory.
 namespace Microsoft.Office.Interop.Word
 {
-	public class ParagraphFormat { }
+	/// <summary>A paragraph format: indents in points.</summary>
+	public class ParagraphFormat
+	{
+		public float LeftIndent { get; set; }
+
+		public float RightIndent { get; set; }
+	}
 }

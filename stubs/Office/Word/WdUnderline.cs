@@ -1,4 +1,9 @@
+// Stands in for the Word host's object model (Microsoft.Office.Interop.Word), in memory.
 namespace Microsoft.Office.Interop.Word
 {
-	public enum WdUnderline { }
+	public enum WdUnderline
+	{
+		wdUnderlineNone = 0,
+		wdUnderlineSingle = 1,
+	}
 }

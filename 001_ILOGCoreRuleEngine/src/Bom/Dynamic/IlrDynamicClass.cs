@@ -1142,10 +1142,29 @@ namespace ILOG.CoreRuleEngine.Bom.Dynamic
       FireUpdate("superclasses", oldSuperclasses, superclasses);
     }
 
+    /// <summary>
+    /// Adds a superclass. A class has one superclass that is not an interface: the object class,
+    /// which readers add by default, gives way to any other class, and is not added after one.
+    /// </summary>
     [EditorBrowsable(EditorBrowsableState.Never)]
     public virtual void AddSuperclass(IlrClass aClass)
     {
       Load(SUPERCLASSES);
+      IlrClass objectClass = GetObjectModel().GetObjectClass();
+      if (aClass == objectClass)
+      {
+        foreach (IlrClass superclass in GetList(ref superclasses))
+        {
+          if (!superclass.IsInterface())
+          {
+            return;
+          }
+        }
+      }
+      else if (!aClass.IsInterface() && superclasses != null)
+      {
+        superclasses.Remove(objectClass);
+      }
       if (!GetList(ref superclasses).Contains(aClass))
       {
         superclasses.Add(aClass);

@@ -3009,7 +3009,7 @@ namespace ILOG.CoreRuleEngine.Bom.Dynamic
         [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
         public virtual IlrType AddForeignClass(IlrType type)
         {
-            Merge(type.GetObjectModel(), new IlrDynamicObjectModel.ModelElementSelector(type));
+            Merge(type.GetObjectModel(), null, new IteratorAdapter(new object[] { type }.GetEnumerator()));
             return GetType(type.GetFullyQualifiedName());
         }
 

@@ -17,6 +17,10 @@ namespace ILOG.CoreRuleEngine.Bom.Util {
         [EditorBrowsable(EditorBrowsableState.Never)]
         public static readonly IDictionary DOTNET_SHORTNAME2FQN_MAP = new Hashtable();
 
+        /// <summary>
+        /// Empty: primitive types are filed and looked up under their full names (a C# keyword is
+        /// first turned into the full name), so no full name is shortened.
+        /// </summary>
         [EditorBrowsable(EditorBrowsableState.Never)]
         public static readonly IDictionary DOTNET_FQN2SHORTNAME_MAP = new Hashtable();
 
@@ -45,7 +49,6 @@ namespace ILOG.CoreRuleEngine.Bom.Util {
             for (int i = 0; i < aliases.Length; i += 2)
             {
                 DOTNET_SHORTNAME2FQN_MAP[aliases[i]] = aliases[i + 1];
-                DOTNET_FQN2SHORTNAME_MAP[aliases[i + 1]] = aliases[i];
             }
         }
 

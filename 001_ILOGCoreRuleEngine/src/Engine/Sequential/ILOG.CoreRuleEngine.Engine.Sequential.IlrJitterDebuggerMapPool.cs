@@ -5,7 +5,6 @@ using ILOG.J2CsMapping.Reflect;
 using ILOG.J2CsMapping.Util;
 
 using ILOG.Rules;
-using ILOG.CoreRuleEngine.Bom;
 using ILOG.CoreRuleEngine.Factory;
 using ILOG.CoreRuleEngine.Engine.Base;
 namespace ILOG.CoreRuleEngine.Engine.Sequential

@@ -1,5 +1,4 @@
 namespace ILOG.CoreRuleEngine.Engine.Sequential {
-    using System.ComponentModel;
 
     /// <summary>
     /// Error type for failures in generated rule code; it adds nothing beyond the constructors of

@@ -1,5 +1,4 @@
 namespace ILOG.CoreRuleEngine.Engine.Sequential {
-    using System.ComponentModel;
 
     /// <summary>
     /// Reads and writes the engine's global rule variables by index, choosing the store from flag

@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Collections;
-using ILOG.CoreRuleEngine.Engine;
 using ILOG.CoreRuleEngine.Engine.Sequential.Runtime;
 using ILOG.J2CsMapping;
 using ILOG.J2CsMapping.Collections;

@@ -3,7 +3,6 @@ using System.Collections;
 using System.ComponentModel;
 using ILOG.CoreRuleEngine.Factory;
 using ILOG.CoreRuleEngine.Engine.Base;
-using ILOG.CoreRuleEngine.Engine.Sequential;
 using ILOG.J2CsMapping.Collections;
 using ILOG.J2CsMapping.Reflect;
 

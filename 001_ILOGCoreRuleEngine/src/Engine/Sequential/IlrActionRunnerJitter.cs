@@ -161,6 +161,28 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential
 			return classFactoryManager.AddMethod();
 		}
 
+		[EditorBrowsable(EditorBrowsableState.Never)]
+		public SolbevanJITFieldFactory AddField()
+		{
+			return classFactoryManager.AddField();
+		}
+
+		/// <summary>
+		/// Makes a class current while its members are added; splitting stays off until the
+		/// returned setting is handed back to PopCurrentClass.
+		/// </summary>
+		[EditorBrowsable(EditorBrowsableState.Never)]
+		public bool PushCurrentClass(SolbevanJITClassFactory clazz)
+		{
+			return classFactoryManager.PushCurrentClass(clazz);
+		}
+
+		[EditorBrowsable(EditorBrowsableState.Never)]
+		public void PopCurrentClass(bool classSplitting)
+		{
+			classFactoryManager.PopCurrentClass(classSplitting);
+		}
+
 		/// <summary>
 		/// Each subclass made by splitting gets one constructor per constructor of the initial
 		/// class, with the same parameters, that only calls the matching constructor of its
@@ -527,14 +549,18 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential
 			}
 			for (int i = 0; i < functions.Length; i++)
 			{
-				TranslateFunction(functions[i]);
+				IlrFunction function = functions[i];
+				TranslateBody(function, GetFunctionMethod(function));
 			}
 		}
 
+		/// <summary>
+		/// The function's arguments are bound to the method's parameters, in order, and its
+		/// actions become the method body.
+		/// </summary>
 		[EditorBrowsable(EditorBrowsableState.Never)]
-		private void TranslateFunction(IlrFunction function)
+		protected internal void TranslateBody(IlrFunction function, SolbevanJITMethodFactory jitMethod)
 		{
-			SolbevanJITMethodFactory jitMethod = GetFunctionMethod(function);
 			SetErrorLocation("function " + function.GetName());
 			ClearNameGenerator();
 			PushNativeObject(jitMethod.GetThisExpr());

@@ -4,7 +4,6 @@ using ILOG.J2CsMapping.Util;
 
 using System.ComponentModel;
 
-using ILOG.CoreRuleEngine.Engine.Base;
 namespace ILOG.CoreRuleEngine.Engine.Sequential {
     /// <summary>
     /// Base for comparators that order testing expressions. Pair-of-binary-test comparison is left

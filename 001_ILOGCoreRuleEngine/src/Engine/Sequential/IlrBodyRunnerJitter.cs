@@ -2,7 +2,6 @@ using ILOG.J2CsMapping.Collections;
 using ILOG.J2CsMapping.Text;
 using ILOG.J2CsMapping.Util;
 
-using System;
 using System.ComponentModel;
 
 using ILOG.CoreRuleEngine.Engine.Base;

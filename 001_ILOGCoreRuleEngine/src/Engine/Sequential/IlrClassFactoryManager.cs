@@ -1,5 +1,4 @@
 namespace ILOG.CoreRuleEngine.Engine.Sequential {
-    using System.Collections;
 
     using ILOG.CoreRuleEngine.Jit;
     using ILOG.J2CsMapping.Collections;

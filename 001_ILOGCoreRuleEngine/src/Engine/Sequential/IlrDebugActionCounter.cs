@@ -1,6 +1,4 @@
 namespace ILOG.CoreRuleEngine.Engine.Sequential {
-    using ILOG.CoreRuleEngine.Engine.Base;
-    using System.Collections;
 
     /// <summary>
     /// This visitor counts the actions in a statement tree. Each statement handler overwrites

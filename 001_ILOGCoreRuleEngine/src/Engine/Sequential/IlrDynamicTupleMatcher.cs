@@ -1,5 +1,3 @@
-using System.Collections;
-using ILOG.Rules;
 namespace ILOG.CoreRuleEngine.Engine.Sequential
 {
     /// <summary>

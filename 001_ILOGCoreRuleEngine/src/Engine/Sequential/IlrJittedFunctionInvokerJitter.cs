@@ -8,7 +8,6 @@ using System.Collections;
 
 using IlrReflectClass = ILOG.CoreRuleEngine.Factory.IlrReflectClass;
 using SolbevanJITType = ILOG.CoreRuleEngine.Jit.SolbevanJITType;
-using SolbevanJITField = ILOG.CoreRuleEngine.Jit.SolbevanJITField;
 using SolbevanJITLocal = ILOG.CoreRuleEngine.Jit.SolbevanJITLocal;
 using SolbevanJITMethod = ILOG.CoreRuleEngine.Jit.SolbevanJITMethod;
 using SolbevanJITConstructor = ILOG.CoreRuleEngine.Jit.SolbevanJITConstructor;
@@ -22,7 +21,6 @@ using SolbevanJITBlockStat = ILOG.CoreRuleEngine.Jit.Lang.SolbevanJITBlockStat;
 using SolbevanJITThisExpr = ILOG.CoreRuleEngine.Jit.Lang.SolbevanJITThisExpr;
 using SolbevanJITInvokeExpr = ILOG.CoreRuleEngine.Jit.Lang.SolbevanJITInvokeExpr;
 using SolbevanJITReflect = ILOG.CoreRuleEngine.Jit.SolbevanJITReflect;
-using ILOG.CoreRuleEngine.Jit.Lang;
 
 [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
 public class IlrJittedFunctionInvokerJitter : IlrActionRunnerJitter

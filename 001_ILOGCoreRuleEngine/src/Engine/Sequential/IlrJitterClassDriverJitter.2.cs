@@ -1,7 +1,6 @@
 using System.ComponentModel;
 
 using ILOG.CoreRuleEngine.Jit;
-using ILOG.CoreRuleEngine.Engine.Sequential;    // This project's namespace
 namespace ILOG.CoreRuleEngine.Engine.Sequential
 {
     public partial class IlrJitterClassDriverJitter

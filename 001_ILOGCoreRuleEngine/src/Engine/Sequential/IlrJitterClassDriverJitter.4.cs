@@ -1,6 +1,5 @@
 using System;
 using ILOG.CoreRuleEngine.Factory;
-using ILOG.CoreRuleEngine.Bom;
 using ILOG.CoreRuleEngine.Jit;
 using ILOG.CoreRuleEngine.Jit.Lang;
 using ILOG.CoreRuleEngine.Bom.Util;

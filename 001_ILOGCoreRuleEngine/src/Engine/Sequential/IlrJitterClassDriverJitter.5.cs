@@ -1,9 +1,7 @@
-using System;
 using ILOG.CoreRuleEngine.Bom;
 using ILOG.CoreRuleEngine.Factory;
 using ILOG.CoreRuleEngine.Jit;
 using ILOG.CoreRuleEngine.Jit.Lang;
-using ILOG.CoreRuleEngine;
 using ILOG.CoreRuleEngine.Bom.Util;
 namespace ILOG.CoreRuleEngine.Engine.Sequential
 {
@@ -95,43 +93,43 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential
 			int kind = jitType.GetKind();
 			while (true)
 			{
-				// Loops only for KIND_NUM_TARGETED_ENUM, which swaps in the enum's underlying type
-				// and dispatches again. For example, an enum backed by int becomes KIND_INT and
+				// Loops only for ENUM, which swaps in the enum's underlying type
+				// and dispatches again. For example, an enum backed by int becomes INT and
 				// reads through MakeReadInt, with no cast back to the enum type. Every other case
 				// returns or throws, so each pass either ends the method or unwraps one enum
 				// level.
 				switch (kind)
 				{
-					case SolbevanJITType.KIND_BOOLEAN:
+					case SolbevanJITType_Constants.BOOLEAN:
 						return MakeReadBoolean(property, driverExpr, objectExpr);
-					case SolbevanJITType.KIND_BYTE:
+					case SolbevanJITType_Constants.BYTE:
 						return MakeReadByte(property, driverExpr, objectExpr);
-					case SolbevanJITType.KIND_SHORT:
+					case SolbevanJITType_Constants.SHORT:
 						return MakeReadShort(property, driverExpr, objectExpr);
-					case SolbevanJITType.KIND_INT:
+					case SolbevanJITType_Constants.INT:
 						return MakeReadInt(property, driverExpr, objectExpr);
-					case SolbevanJITType.KIND_LONG:
+					case SolbevanJITType_Constants.LONG:
 						return MakeReadLong(property, driverExpr, objectExpr);
-					case SolbevanJITType.KIND_FLOAT:
+					case SolbevanJITType_Constants.FLOAT:
 						return MakeReadFloat(property, driverExpr, objectExpr);
-					case SolbevanJITType.KIND_DOUBLE:
+					case SolbevanJITType_Constants.DOUBLE:
 						return MakeReadDouble(property, driverExpr, objectExpr);
-					case SolbevanJITType.KIND_CHAR:
+					case SolbevanJITType_Constants.CHAR:
 						return MakeReadChar(property, driverExpr, objectExpr);
-					case SolbevanJITType.KIND_SBYTE:
+					case SolbevanJITType_Constants.SBYTE:
 						return MakeReadSByte(property, driverExpr, objectExpr);
-					case SolbevanJITType.KIND_USHORT:
+					case SolbevanJITType_Constants.USHORT:
 						return MakeReadUShort(property, driverExpr, objectExpr);
-					case SolbevanJITType.KIND_UINT:
+					case SolbevanJITType_Constants.UINT:
 						return MakeReadUInt(property, driverExpr, objectExpr);
-					case SolbevanJITType.KIND_ULONG:
+					case SolbevanJITType_Constants.ULONG:
 						return MakeReadULong(property, driverExpr, objectExpr);
-					case SolbevanJITType.KIND_DECIMAL:
+					case SolbevanJITType_Constants.DECIMAL:
 						return MakeReadDecimal(property, driverExpr, objectExpr);
-					case SolbevanJITType.KIND_DATE:
+					case SolbevanJITType_Constants.DATE:
 						return MakeReadDate(property, driverExpr, objectExpr);
-					case SolbevanJITType.KIND_CLASS:
-						// A string has KIND_CLASS but gets its own typed reader. Any other class
+					case SolbevanJITType_Constants.CLASS:
+						// A string has CLASS but gets its own typed reader. Any other class
 						// goes through the object reader followed by a cast to jitType.
 						if (nativeType.Equals(typeof(string)))
 						{
@@ -139,13 +137,13 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential
 						}
 						return MakeReadObject(property, driverExpr, objectExpr, jitType);
 					// These kinds always use the object reader with a cast to jitType. Unlike
-					// KIND_CLASS, they never take the string branch.
-					case SolbevanJITType.KIND_CLASS_BY_RUNTIME_MAPPING:
-					case SolbevanJITType.KIND_OBJECT:
+					// CLASS, they never take the string branch.
+					case SolbevanJITType_Constants.INTERFACE:
+					case SolbevanJITType_Constants.ARRAY:
 						return MakeReadObject(property, driverExpr, objectExpr, jitType);
 					// The enum is read as its underlying numeric kind rather than as an object, so
 					// the value comes back unboxed from the matching typed reader.
-					case SolbevanJITType.KIND_NUM_TARGETED_ENUM:
+					case SolbevanJITType_Constants.ENUM:
 						jitType = jitType.GetUnderlyingType();
 						kind = jitType.GetKind();
 						break;
@@ -302,42 +300,42 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential
 				jitType = jitType.GetRawType();
 			}
 			int kind = jitType.GetKind();
-			// Loops only to unwrap KIND_NUM_TARGETED_ENUM to its underlying numeric kind. For
+			// Loops only to unwrap ENUM to its underlying numeric kind. For
 			// example, a byte-backed enum is written through MakeWriteByte, so valueExpr must
 			// already hold the underlying numeric value.
 			while (true)
 			{
 				switch (kind)
 				{
-					case SolbevanJITType.KIND_BOOLEAN:
+					case SolbevanJITType_Constants.BOOLEAN:
 						return MakeWriteBoolean(property, driverExpr, objectExpr, valueExpr);
-					case SolbevanJITType.KIND_BYTE:
+					case SolbevanJITType_Constants.BYTE:
 						return MakeWriteByte(property, driverExpr, objectExpr, valueExpr);
-					case SolbevanJITType.KIND_SHORT:
+					case SolbevanJITType_Constants.SHORT:
 						return MakeWriteShort(property, driverExpr, objectExpr, valueExpr);
-					case SolbevanJITType.KIND_INT:
+					case SolbevanJITType_Constants.INT:
 						return MakeWriteInt(property, driverExpr, objectExpr, valueExpr);
-					case SolbevanJITType.KIND_LONG:
+					case SolbevanJITType_Constants.LONG:
 						return MakeWriteLong(property, driverExpr, objectExpr, valueExpr);
-					case SolbevanJITType.KIND_FLOAT:
+					case SolbevanJITType_Constants.FLOAT:
 						return MakeWriteFloat(property, driverExpr, objectExpr, valueExpr);
-					case SolbevanJITType.KIND_DOUBLE:
+					case SolbevanJITType_Constants.DOUBLE:
 						return MakeWriteDouble(property, driverExpr, objectExpr, valueExpr);
-					case SolbevanJITType.KIND_CHAR:
+					case SolbevanJITType_Constants.CHAR:
 						return MakeWriteChar(property, driverExpr, objectExpr, valueExpr);
-					case SolbevanJITType.KIND_SBYTE:
+					case SolbevanJITType_Constants.SBYTE:
 						return MakeWriteSByte(property, driverExpr, objectExpr, valueExpr);
-					case SolbevanJITType.KIND_USHORT:
+					case SolbevanJITType_Constants.USHORT:
 						return MakeWriteUShort(property, driverExpr, objectExpr, valueExpr);
-					case SolbevanJITType.KIND_UINT:
+					case SolbevanJITType_Constants.UINT:
 						return MakeWriteUInt(property, driverExpr, objectExpr, valueExpr);
-					case SolbevanJITType.KIND_ULONG:
+					case SolbevanJITType_Constants.ULONG:
 						return MakeWriteULong(property, driverExpr, objectExpr, valueExpr);
-					case SolbevanJITType.KIND_DECIMAL:
+					case SolbevanJITType_Constants.DECIMAL:
 						return MakeWriteDecimal(property, driverExpr, objectExpr, valueExpr);
-					case SolbevanJITType.KIND_DATE:
+					case SolbevanJITType_Constants.DATE:
 						return MakeWriteDate(property, driverExpr, objectExpr, valueExpr);
-					case SolbevanJITType.KIND_CLASS:
+					case SolbevanJITType_Constants.CLASS:
 						// Strings use the dedicated string writer. All other class kinds use the
 						// object writer.
 						if (nativeType.Equals(typeof(string)))
@@ -345,10 +343,10 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential
 							return MakeWriteString(property, driverExpr, objectExpr, valueExpr);
 						}
 						return MakeWriteObject(property, driverExpr, objectExpr, valueExpr);
-					case SolbevanJITType.KIND_CLASS_BY_RUNTIME_MAPPING:
-					case SolbevanJITType.KIND_OBJECT:
+					case SolbevanJITType_Constants.INTERFACE:
+					case SolbevanJITType_Constants.ARRAY:
 						return MakeWriteObject(property, driverExpr, objectExpr, valueExpr);
-					case SolbevanJITType.KIND_NUM_TARGETED_ENUM:
+					case SolbevanJITType_Constants.ENUM:
 						jitType = jitType.GetUnderlyingType();
 						kind = jitType.GetKind();
 						break;

@@ -1,12 +1,10 @@
 namespace ILOG.CoreRuleEngine.Engine.Sequential
 {
     using System;
-    using System.Collections.Generic;
     using System.Diagnostics;
     using System.ComponentModel;
 
     using ILOG.CoreRuleEngine.Factory;
-    using ILOG.CoreRuleEngine.Bom;
     using ILOG.CoreRuleEngine.Bom.Util;
     using ILOG.CoreRuleEngine.Jit;
     using ILOG.CoreRuleEngine.Jit.Lang;

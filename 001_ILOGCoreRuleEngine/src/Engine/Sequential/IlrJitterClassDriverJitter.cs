@@ -1,5 +1,4 @@
 using System.ComponentModel;
-using System.Diagnostics.CodeAnalysis;
 using ILOG.CoreRuleEngine.Jit;
 using ILOG.CoreRuleEngine.Jit.Lang;
 

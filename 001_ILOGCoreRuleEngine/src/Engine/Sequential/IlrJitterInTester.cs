@@ -2,7 +2,6 @@ using ILOG.CoreRuleEngine.Jit;
 using ILOG.CoreRuleEngine.Util;
 using ILOG.J2CsMapping.Collections;
 using System;
-using System.Collections;
 using System.ComponentModel;
 namespace ILOG.CoreRuleEngine.Engine.Sequential{[EditorBrowsable(EditorBrowsableState.Never)]
 public class IlrJitterInTester{[EditorBrowsable(EditorBrowsableState.Never)]

@@ -1,5 +1,3 @@
-using System;
-using System.Collections;
 using ILOG.CoreRuleEngine.Engine.Base;
 using ILOG.Rules;
 using TestExplorer = ILOG.CoreRuleEngine.Engine.Base.IlrTestExplorer;

@@ -1,5 +1,3 @@
-using System;
-using ILOG.CoreRuleEngine.Bom;
 namespace ILOG.CoreRuleEngine.Engine.Sequential
 {
     /// <summary>

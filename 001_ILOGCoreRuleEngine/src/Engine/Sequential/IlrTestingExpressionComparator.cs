@@ -1,4 +1,3 @@
-using ILOG.CoreRuleEngine.Bom;
 namespace ILOG.CoreRuleEngine.Engine.Sequential
 {
     /// <summary>

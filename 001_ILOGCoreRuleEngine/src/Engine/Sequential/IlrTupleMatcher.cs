@@ -1,4 +1,3 @@
-using ILOG.Rules;
 namespace ILOG.CoreRuleEngine.Engine.Sequential
 {
     /// <summary>

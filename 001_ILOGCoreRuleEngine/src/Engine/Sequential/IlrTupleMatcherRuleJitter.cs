@@ -1,10 +1,8 @@
 namespace ILOG.CoreRuleEngine.Engine.Sequential
 {
-	using System;
 	using System.Collections;
 	using System.ComponentModel;
 	using ILOG.J2CsMapping.Collections;
-	using ILOG.CoreRuleEngine;
 	using ILOG.CoreRuleEngine.Bom;
 	using ILOG.CoreRuleEngine.Factory;
 	using ILOG.CoreRuleEngine.Jit;

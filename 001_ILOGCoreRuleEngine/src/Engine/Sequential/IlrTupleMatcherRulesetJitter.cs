@@ -1,8 +1,6 @@
 #pragma warning disable 109
-using System;
 using System.ComponentModel;
 using ILOG.J2CsMapping.Collections;
-using ILOG.CoreRuleEngine.Engine;
 using ILOG.CoreRuleEngine.Engine.Base;
 using ILOG.CoreRuleEngine.Factory;
 using ILOG.CoreRuleEngine.Jit;

@@ -1,8 +1,6 @@
-using System;
 using System.Collections;
 using ILOG.CoreRuleEngine.Engine.Base;
 using ILOG.CoreRuleEngine.Engine.Sequential.Test;
-using ILOG.Rules;
 
 namespace ILOG.CoreRuleEngine.Engine.Sequential
 {

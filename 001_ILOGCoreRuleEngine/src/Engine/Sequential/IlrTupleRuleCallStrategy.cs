@@ -1,4 +1,3 @@
-using System;
 using System.Collections;
 using ILOG.CoreRuleEngine.Factory;
 using ILOG.J2CsMapping.Collections;

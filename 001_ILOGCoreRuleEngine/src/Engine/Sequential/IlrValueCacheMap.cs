@@ -1,4 +1,3 @@
-using System;
 using System.Collections;
 namespace ILOG.CoreRuleEngine.Engine.Sequential {
 	/// <summary>

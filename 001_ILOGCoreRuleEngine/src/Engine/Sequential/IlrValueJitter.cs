@@ -1721,9 +1721,9 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential
 			{
 				IlrRtValue length = lengths[index];
 				SolbevanJITExpr jitLength = MakeExpr(length);
-				SolbevanJITNewArrayExpr expr = jitFactory.MakeNewArray
+				SolbevanJITNewArrayExpr lastExpr = jitFactory.MakeNewArray
 					(jitComponentType, jitLength);
-				return expr;
+				return lastExpr;
 			}
 			IlrRtValue lengthX = lengths[index];
 			SolbevanJITExpr jitLengthX = MakeExpr(lengthX);

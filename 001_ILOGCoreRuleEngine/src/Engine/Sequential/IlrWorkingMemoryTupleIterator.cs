@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using ILOG.J2CsMapping.Collections;
 using ILOG.Rules;
-using ILOG.CoreRuleEngine.Bom;
 using ILOG.CoreRuleEngine.Factory;
 namespace ILOG.CoreRuleEngine.Engine.Sequential {
 	/// <summary>

@@ -1,5 +1,4 @@
 using System.ComponentModel;
-using ILOG.CoreRuleEngine.Jit.Lang;
 
 namespace ILOG.CoreRuleEngine.Jit.Code
 {

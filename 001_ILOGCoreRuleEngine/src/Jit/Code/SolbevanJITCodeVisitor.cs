@@ -1,8 +1,6 @@
-using ILOG.CoreRuleEngine.Jit.Code;
 using System.ComponentModel;
 
 
-using ILOG.CoreRuleEngine.Jit;
 
 namespace ILOG.CoreRuleEngine.Jit.Code
 {

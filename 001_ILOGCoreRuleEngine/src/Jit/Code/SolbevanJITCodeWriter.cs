@@ -1,7 +1,5 @@
-using System;
 using System.Collections;
 using System.ComponentModel;
-using System.IO;
 namespace ILOG.CoreRuleEngine.Jit.Code
 {
 	/// <summary>

@@ -1,4 +1,3 @@
-using ILOG.CoreRuleEngine.Jit;
 using System.ComponentModel;
 namespace ILOG.CoreRuleEngine.Jit.Code
 {

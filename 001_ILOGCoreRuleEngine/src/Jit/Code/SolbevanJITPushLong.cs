@@ -1,5 +1,3 @@
-using System;
-using ILOG.CoreRuleEngine.Jit.Code;
 
 
 namespace ILOG.CoreRuleEngine.Jit.Code

@@ -1,4 +1,3 @@
-using ILOG.CoreRuleEngine.Jit.Code;
 
 
 namespace ILOG.CoreRuleEngine.Jit.Code

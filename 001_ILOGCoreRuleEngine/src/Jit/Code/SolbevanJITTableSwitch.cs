@@ -1,6 +1,3 @@
-using System;
-using System.Collections;
-using ILOG.CoreRuleEngine.Jit.Code;
 
 
 namespace ILOG.CoreRuleEngine.Jit.Code

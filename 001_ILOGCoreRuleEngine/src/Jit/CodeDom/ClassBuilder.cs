@@ -3,8 +3,6 @@ using System.Reflection;
 using System.Collections;
 using ILOG.CoreRuleEngine.Jit.Lang;
 using System.CodeDom;
-using System.CodeDom.Compiler;
-using Microsoft.CSharp;
 
 namespace ILOG.CoreRuleEngine.Jit.CodeDom {
 	// ==========================================================================

@@ -1,6 +1,5 @@
 using System.CodeDom;
 using System.Text;
-using ILOG.CoreRuleEngine.Jit.Lang;
 
 namespace ILOG.CoreRuleEngine.Jit.CodeDom {
 	/// <summary>

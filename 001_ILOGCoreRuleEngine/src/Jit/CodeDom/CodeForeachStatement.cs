@@ -1,4 +1,3 @@
-using System;
 using System.CodeDom;
 using System.Text;
 

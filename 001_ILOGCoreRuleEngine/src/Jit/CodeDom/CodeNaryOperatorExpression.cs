@@ -84,13 +84,13 @@ namespace ILOG.CoreRuleEngine.Jit.CodeDom
 
                 // This input allows variable size of operators so we have to build the expression dynamically
                 var nb = m_expr.Count;
-                // Every operand except the last is followed by the operator. Only AND gives "&&",
+                // Every operand except the last is followed by the operator. Only COND_AND gives "&&",
                 // and every other operator value gives "||". An empty collection makes nb zero,
                 // and reading index -1 below throws.
                 for (var i = 0; i < nb - 1; i++)
                 {
                     buffer.Append(this.codegen.GetString(m_expr[i]));
-                     if (this.Operator == CodeNaryOperatorType.AND)
+                     if (this.Operator == CodeNaryOperatorType.COND_AND)
                     {
                         buffer.Append(" && ");
                     }

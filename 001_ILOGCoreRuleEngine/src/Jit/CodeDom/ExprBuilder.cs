@@ -381,16 +381,16 @@ internal class ExprBuilder : SolbevanJITExprVisitor, SolbevanJITMutableExprVisit
       case SolbevanJITUnaryExpr.POS:
         type = CodeUnaryOperatorType.POS;
         break;
-      case SolbevanJITUnaryExpr.POST_DEC:
+      case SolbevanJITUnaryExpr.POST_DECR:
         type = CodeUnaryOperatorType.POST_DECR;
         break;
-      case SolbevanJITUnaryExpr.POST_INC:
+      case SolbevanJITUnaryExpr.POST_INCR:
         type = CodeUnaryOperatorType.POST_INCR;
         break;
-      case SolbevanJITUnaryExpr.PRE_DEC:
+      case SolbevanJITUnaryExpr.PRE_DECR:
         type = CodeUnaryOperatorType.PRE_DECR;
         break;
-      case SolbevanJITUnaryExpr.PRE_INC:
+      case SolbevanJITUnaryExpr.PRE_INCR:
         type = CodeUnaryOperatorType.PRE_INCR;
         break;
     }
@@ -697,7 +697,7 @@ internal class ExprBuilder : SolbevanJITExprVisitor, SolbevanJITMutableExprVisit
 
   public void Visit(SolbevanJITLengthExpr ilxjitlengthexpr) {
 	 SolbevanJITExpr array = ilxjitlengthexpr.GetArray();
-	 int dim = ilxjitlengthexpr.GetDimension();
+	 SolbevanJITExpr dim = ilxjitlengthexpr.GetDimension();
 	 CodeExpression codeDomArray = Generate(array);
 	 CodePropertyReferenceExpression expr =new CodePropertyReferenceExpression(codeDomArray,"Length");
 	 SetResult(expr);

@@ -2,7 +2,6 @@
 using System;
 using System.CodeDom;
 using ILOG.CoreRuleEngine.Jit.Lang;
-using ILOG.CoreRuleEngine.Jit.Util;
 
 namespace ILOG.CoreRuleEngine.Jit.CodeDom
 {
@@ -111,6 +110,31 @@ namespace ILOG.CoreRuleEngine.Jit.CodeDom
             declaration.InitExpression = classBuilder.Cast(localType, exprBuilder.Generate(stat.GetValue()));
 			// we add the declaration in code statement collection
 			statCollection.Add(declaration);
+		}
+		//opaque code statement
+		public void  Visit(SolbevanJITCodeStat stat)
+		{
+			// Only CodeDom statements and expressions can be carried into the generated source.
+			object code = stat.GetCode();
+			if (code is CodeStatement)
+			{
+				statCollection.Add((CodeStatement)code);
+			}
+			else if (code is CodeExpression)
+			{
+				statCollection.Add(new ExpressionStatement((CodeExpression)code));
+			}
+			else
+			{
+				throw new ArgumentException("code");
+			}
+		}
+		//break target statement
+		public void  Visit(SolbevanJITTargetStat stat)
+		{
+			// CodeDom has no labelled break, so the wrapped statement is generated as it is.
+			StatBuilder statBuilder = new StatBuilder(classBuilder, stat.GetStatement());
+			statCollection.AddRange(statBuilder.Generate());
 		}
 		//break statement
 		public void  Visit(SolbevanJITBreakStat stat)

@@ -1,5 +1,4 @@
 using System.CodeDom;
-using ILOG.CoreRuleEngine.Jit.Lang;
 
 namespace ILOG.CoreRuleEngine.Jit.CodeDom
 {

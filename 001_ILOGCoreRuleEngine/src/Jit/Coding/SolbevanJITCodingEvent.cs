@@ -1,6 +1,4 @@
 using ILOG.J2CsMapping.Collections;
-using ILOG.CoreRuleEngine.Jit.Lang;
-using ILOG.CoreRuleEngine.Jit.Code;
 
 namespace ILOG.CoreRuleEngine.Jit.Coding
 {

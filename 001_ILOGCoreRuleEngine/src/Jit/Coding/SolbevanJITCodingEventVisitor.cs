@@ -1,7 +1,6 @@
 using System.ComponentModel;
 
 
-using ILOG.CoreRuleEngine.Jit;
 
 namespace ILOG.CoreRuleEngine.Jit.Coding {
     /// <summary>

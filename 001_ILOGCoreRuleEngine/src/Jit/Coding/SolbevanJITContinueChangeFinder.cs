@@ -1,4 +1,3 @@
-using System;
 using System.ComponentModel;
 using ILOG.CoreRuleEngine.Jit.Lang;
 

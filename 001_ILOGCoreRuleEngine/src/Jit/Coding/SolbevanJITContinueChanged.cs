@@ -1,6 +1,5 @@
 using ILOG.J2CsMapping.Collections;
 using ILOG.CoreRuleEngine.Jit.Lang;
-using ILOG.CoreRuleEngine.Jit.Code;
 
 namespace ILOG.CoreRuleEngine.Jit.Coding
 {

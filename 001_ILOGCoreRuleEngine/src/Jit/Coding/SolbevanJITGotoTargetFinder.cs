@@ -4,7 +4,6 @@ using ILOG.CoreRuleEngine.Jit.Code;
 
 namespace ILOG.CoreRuleEngine.Jit.Coding
 {
-	using System;
 	using System.Collections;
 	using System.ComponentModel;
 

@@ -1,10 +1,8 @@
 using ILOG.J2CsMapping.Collections;
-using ILOG.CoreRuleEngine.Jit.Lang;
 using ILOG.CoreRuleEngine.Jit.Code;
 
 namespace ILOG.CoreRuleEngine.Jit.Coding
 {
-	using System;
 	using System.Collections;
 	using System.ComponentModel;
 

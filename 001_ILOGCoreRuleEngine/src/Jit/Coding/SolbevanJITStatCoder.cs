@@ -725,12 +725,12 @@ namespace ILOG.CoreRuleEngine.Jit.Coding{
 	        // Finally blocks up to the method level are called before the return instruction.
 	        SolbevanJITCode cfs = factory.MakeJsrSequence(finallys);
 	        if (v == null){
-	            SolbevanJITCode cr = factory.MakeReturn();
+	            SolbevanJITCode cr0 = factory.MakeReturn();
 	            if (cfs == null){
-	                code = cr;
+	                code = cr0;
 	                return;
 	            }
-	            cfs.Append(cr);
+	            cfs.Append(cr0);
 	            code = cfs;
 	            return;
 	        }

@@ -1,6 +1,4 @@
-using ILOG.CoreRuleEngine.Jit.Lang;
 
-using ILOG.CoreRuleEngine.Jit;
 
 namespace ILOG.CoreRuleEngine.Jit.Lang {
     /// <summary>

@@ -1,4 +1,3 @@
-using System;
 
 namespace ILOG.CoreRuleEngine.Jit.Lang
 {

@@ -1,5 +1,3 @@
-using ILOG.CoreRuleEngine.Jit;
-using ILOG.CoreRuleEngine.Jit.Lang;
 
 namespace ILOG.CoreRuleEngine.Jit.Lang {
     /// <summary>

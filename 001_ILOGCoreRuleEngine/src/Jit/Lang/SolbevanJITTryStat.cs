@@ -1,4 +1,3 @@
-using System.Collections;
 using System.Collections.Generic;
 using ILOG.J2CsMapping.Collections.Generics;
 namespace ILOG.CoreRuleEngine.Jit.Lang

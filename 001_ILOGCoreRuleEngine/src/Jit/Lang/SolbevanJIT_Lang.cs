@@ -1,7 +1,3 @@
-using System.Runtime.CompilerServices;
-using System.Resources;
-using System.Reflection.Emit;
-using ILOG.CoreRuleEngine.Jit;
 namespace ILOG.CoreRuleEngine.Jit.Lang {
     /// <summary>
     /// Constant expression whose value is a type. A null value is allowed and reports itself as a

@@ -1,11 +1,6 @@
 using ILOG.J2CsMapping.Collections.Generics;
 using ILOG.J2CsMapping.Reflect;
 using ILOG.J2CsMapping.Util;
-using System.Collections.Generic;
-using System.Runtime.CompilerServices;
-using System.Reflection.Emit;
-using System.Reflection;
-using System;
 namespace ILOG.CoreRuleEngine.Jit.MSIL
 {
     using ILOG.CoreRuleEngine.Jit.Vm;

@@ -1,6 +1,4 @@
-using System;
 using System.Collections.Generic;
-using System.Text;
 using ILOG.J2CsMapping.Collections;
 using ILOG.J2CsMapping.Collections.Generics;
 using ILOG.J2CsMapping.Reflect;
@@ -10,7 +8,6 @@ namespace ILOG.CoreRuleEngine.Jit.MSIL
 {
     using System;
     using System.Reflection;
-    using System.Collections;
     using Code = ILOG.CoreRuleEngine.Jit.Code;
     using Coding = ILOG.CoreRuleEngine.Jit.Coding;
     using Emit = System.Reflection.Emit;

@@ -1,12 +1,8 @@
 using ILOG.J2CsMapping.Collections.Generics;
 using ILOG.J2CsMapping.Reflect;
 using ILOG.J2CsMapping.Util;
-using System.Collections.Generic;
-using System.Reflection.Emit;
-using System.Reflection;
 namespace ILOG.CoreRuleEngine.Jit.MSIL
 {
-    using ILOG.CoreRuleEngine.Jit.Vm;
     using System;
     using System.Collections.Generic;
     using System.Reflection;

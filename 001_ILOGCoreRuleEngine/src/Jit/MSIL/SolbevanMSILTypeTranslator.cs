@@ -1,14 +1,8 @@
 using ILOG.J2CsMapping.Collections.Generics;
 using ILOG.J2CsMapping.Reflect;
 using ILOG.J2CsMapping.Util;
-using System.Runtime.CompilerServices;
-using System.Reflection.Emit;
-using System;
 namespace ILOG.CoreRuleEngine.Jit.MSIL
 {
-    using ILOG.CoreRuleEngine.Jit.Vm;
-    using System;
-    using System.Reflection.Emit;
     using System.Text;
 
     internal abstract class SolbevanMSILTypeTranslator

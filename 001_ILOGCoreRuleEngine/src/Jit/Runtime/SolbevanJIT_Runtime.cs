@@ -1,9 +1,5 @@
 using System;
-using System.Runtime.CompilerServices;
 using System.Reflection;
-using System.Resources;
-using System.Reflection.Emit;
-using ILOG.CoreRuleEngine.Jit;
 namespace ILOG.CoreRuleEngine.Jit.Runtime {
     /// <summary>
     /// Base of objects created at run time. Each one reports its runtime type.

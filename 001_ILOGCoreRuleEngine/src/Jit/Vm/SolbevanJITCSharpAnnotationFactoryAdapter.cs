@@ -1,6 +1,3 @@
-using ILOG.CoreRuleEngine.Jit;
-using ILOG.CoreRuleEngine.Jit.Lang;
-using ILOG.CoreRuleEngine.Jit.Vm;
 
 namespace ILOG.CoreRuleEngine.Jit.Vm
 {

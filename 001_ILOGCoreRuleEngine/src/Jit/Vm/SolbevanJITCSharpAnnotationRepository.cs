@@ -1,9 +1,5 @@
-using System;
 using System.Reflection;
 
-using ILOG.CoreRuleEngine.Jit;
-using ILOG.CoreRuleEngine.Jit.Lang;
-using ILOG.CoreRuleEngine.Jit.Vm;
 
 namespace ILOG.CoreRuleEngine.Jit.Vm
 {

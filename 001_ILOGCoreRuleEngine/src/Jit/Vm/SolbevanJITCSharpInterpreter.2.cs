@@ -1,7 +1,6 @@
 using System.Reflection;
 using System;
 using ILOG.CoreRuleEngine.Jit.Lang;
-using ILOG.CoreRuleEngine.Jit.Vm;
 
 namespace ILOG.CoreRuleEngine.Jit.Vm
 {

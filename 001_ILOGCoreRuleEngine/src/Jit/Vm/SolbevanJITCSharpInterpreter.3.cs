@@ -1,6 +1,5 @@
 namespace ILOG.CoreRuleEngine.Jit.Vm
 {
-    using System;
     using ILOG.CoreRuleEngine.Jit.Lang;
     using ILOG.J2CsMapping.Util;
     using ILOG.J2CsMapping.Reflect;

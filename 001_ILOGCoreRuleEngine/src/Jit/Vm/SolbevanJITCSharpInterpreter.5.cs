@@ -1,5 +1,4 @@
 using ILOG.CoreRuleEngine.Jit.Lang;
-using System;
 
 namespace ILOG.CoreRuleEngine.Jit.Vm
 {

@@ -1,7 +1,5 @@
 using System;
 using System.Reflection;
-using System.Runtime.CompilerServices;
-using ILOG.CoreRuleEngine.Jit.Lang;
 
 namespace ILOG.CoreRuleEngine.Jit.Vm
 {

@@ -1,6 +1,5 @@
 namespace ILOG.CoreRuleEngine.Jit.Vm
 {
-    using System;
     using System.Collections;
     using ILOG.J2CsMapping.Reflect;
 

@@ -1,7 +1,6 @@
 using ILOG.J2CsMapping.Reflect;
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace ILOG.CoreRuleEngine.Jit.Vm {
 /// <summary>
@@ -71,13 +70,13 @@ internal class SolbevanJITCSharpTypeConstraintFinder: SolbevanJITNativeTypeConst
     /// <returns>The SolbevanJITTypeParameterFactory from the jitMethod.</returns>
     /// <exception cref="System.Exception">IllegalState</exception>
     private SolbevanJITTypeParameterFactory FindCorrespondingTypeParameter(SolbevanJITMethod jitMethod, String name) {
-        // Only declared parameters of kind TYPE_VAR are matched, by simple name; the first match
+        // Only declared parameters of kind VARIABLE are matched, by simple name; the first match
         // wins.
         for (int j = 0; j < jitMethod.GetDeclaredTypeParameterCount(); j++) {
             SolbevanJITType varparam = jitMethod.GetDeclaredTypeParameterAt(j);
 
             // Check if they are the same parameter.
-            if (varparam.GetKind() == (int)SolbevanJITType.Kind.TYPE_VAR && varparam.GetSimpleName().Equals(name)) {
+            if (varparam.GetKind() == SolbevanJITType_Constants.VARIABLE && varparam.GetSimpleName().Equals(name)) {
                 return ((SolbevanJITTypeParameterFactory)varparam);
             }
         }

@@ -1,5 +1,4 @@
 using ILOG.J2CsMapping.Reflect;
-using System;
 using System.Reflection;
 
 namespace ILOG.CoreRuleEngine.Jit.Vm {

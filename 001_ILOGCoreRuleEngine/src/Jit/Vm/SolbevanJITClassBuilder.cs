@@ -1,6 +1,5 @@
 using ILOG.J2CsMapping.Reflect;
 using ILOG.J2CsMapping.Util;
-using System.Runtime.CompilerServices;
 namespace ILOG.CoreRuleEngine.Jit.Vm
 {
     public class SolbevanJITClassBuilder

@@ -1,4 +1,3 @@
-using System;
 using ILOG.J2CsMapping.Collections;
 using System.ComponentModel;
 using System.IO;

@@ -1,4 +1,3 @@
-using System;
 using ArrayList = System.Collections.ArrayList;
 using ILOG.J2CsMapping.Collections;
 using System.ComponentModel;

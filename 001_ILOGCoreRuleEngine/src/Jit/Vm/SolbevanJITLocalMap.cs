@@ -1,4 +1,3 @@
-using ArrayList = System.Collections.ArrayList;
 
 namespace ILOG.CoreRuleEngine.Jit.Vm
 {

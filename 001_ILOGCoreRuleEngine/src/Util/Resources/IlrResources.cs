@@ -184,14 +184,14 @@ namespace ILOG.CoreRuleEngine.Util.Resources
         /// <summary>
         ///  Write the entire resources to the stream.
         /// </summary>
-        internal void WriteObject(IlrSerializationStream stream)
+        internal void WriteObject(IlObjectOutputStream stream)
         {
             stream.DefaultWriteObject();
         }
         /// <summary>
         /// Read the entire resources from the stream.
         /// </summary>
-        internal void ReadObject(IlrSerializationStream stream)
+        internal void ReadObject(IlObjectInputStream stream)
         {
             stream.DefaultReadObject();
             this.parser = new IlrPropertyParser();
@@ -652,7 +652,11 @@ namespace ILOG.CoreRuleEngine.Util.Resources
         }
         public void GetObjectData(SerializationInfo info, StreamingContext ctx)
         {
-            this.WriteObject(new IlrSerializationStream(info, ctx));
+            // Writes the same fields as WriteObject: all but the non-serialized ones.
+            MemberInfo[] members = FormatterServices.GetSerializableMembers(typeof(IlrResources), ctx);
+            object[] values = FormatterServices.GetObjectData(this, members);
+            for (int i = 0; i < members.Length; i++)
+                info.AddValue(members[i].Name, values[i]);
         }
     }
 }

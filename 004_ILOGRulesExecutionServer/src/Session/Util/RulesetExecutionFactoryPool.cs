@@ -3,11 +3,6 @@ using System;
 namespace ILOG.Rules.ExecutionServer.Session.Util
 {
     /// <summary>
-    /// Delegate to create a resource in the pool.
-    /// </summary>
-    public delegate Object CreateResource();
-
-    /// <summary>
     /// Delegate to create any object.
     /// </summary>
     /// <returns>The object.</returns>

@@ -17,55 +17,72 @@ namespace ILOG.Rules.Collections.Generic
 			get { return _innerList; }
 		}
 
+		/// <summary>
+		/// Called before each read of the list, so that a subclass can rebuild it when it is out
+		/// of date.
+		/// </summary>
+		protected virtual void ValidateList(List<T> list)
+		{
+		}
+
+		private List<T> Items
+		{
+			get
+			{
+				ValidateList(_innerList);
+				return _innerList;
+			}
+		}
+
 		public int Count
 		{
-			get { return _innerList.Count; }
+			get { return Items.Count; }
 		}
 
 		public T this[int index]
 		{
-			get { return _innerList[index]; }
+			get { return Items[index]; }
 		}
 
 		public bool Contains(T item)
 		{
-			return _innerList.Contains(item);
+			return Items.Contains(item);
 		}
 
 		public int IndexOf(T item)
 		{
-			return _innerList.IndexOf(item);
+			return Items.IndexOf(item);
 		}
 
 		public void CopyTo(T[] array, int arrayIndex)
 		{
-			_innerList.CopyTo(array, arrayIndex);
+			Items.CopyTo(array, arrayIndex);
 		}
 
 		public T[] ToArray()
 		{
-			return _innerList.ToArray();
+			return Items.ToArray();
 		}
 
 		public IEnumerator<T> GetEnumerator()
 		{
-			return _innerList.GetEnumerator();
+			return Items.GetEnumerator();
 		}
 
 		IEnumerator IEnumerable.GetEnumerator()
 		{
-			return _innerList.GetEnumerator();
+			return Items.GetEnumerator();
 		}
 
 		T IList<T>.this[int index]
 		{
-			get { return _innerList[index]; }
+			get { return Items[index]; }
 			set { throw new NotSupportedException(); }
 		}
 
 		object IList.this[int index]
 		{
-			get { return _innerList[index]; }
+			get { return Items[index]; }
 			set { throw new NotSupportedException(); }
 		}
 
@@ -121,12 +138,12 @@ namespace ILOG.Rules.Collections.Generic
 
 		bool IList.Contains(object value)
 		{
-			return value is T && _innerList.Contains((T)value);
+			return value is T && Items.Contains((T)value);
 		}
 
 		int IList.IndexOf(object value)
 		{
-			return value is T ? _innerList.IndexOf((T)value) : -1;
+			return value is T ? Items.IndexOf((T)value) : -1;
 		}
 
 		void IList.Insert(int index, object value)
@@ -146,7 +163,7 @@ namespace ILOG.Rules.Collections.Generic
 
 		void ICollection.CopyTo(Array array, int index)
 		{
-			((ICollection)_innerList).CopyTo(array, index);
+			((ICollection)Items).CopyTo(array, index);
 		}
 
 		bool ICollection.IsSynchronized
@@ -156,7 +173,7 @@ namespace ILOG.Rules.Collections.Generic
 
 		object ICollection.SyncRoot
 		{
-			get { return ((ICollection)_innerList).SyncRoot; }
+			get { return ((ICollection)Items).SyncRoot; }
 		}
 	}
 }

@@ -1,4 +1,8 @@
+// Stands in for the VSTO add-in runtime (Microsoft.Office.Tools), in memory.
 namespace Microsoft.Office.Tools.Ribbon
 {
-	public class RibbonFactory { }
+	/// <summary>Creates the designer ribbons of an add-in; the add-ins here build theirs from ribbon XML, so it makes none.</summary>
+	public class RibbonFactory
+	{
+	}
 }

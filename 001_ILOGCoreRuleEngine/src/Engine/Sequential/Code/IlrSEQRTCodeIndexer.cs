@@ -1,5 +1,4 @@
 using ILOG.CoreRuleEngine.Jit;
-using ILOG.CoreRuleEngine.Engine.Sequential.Runtime;
 using System.ComponentModel;
 
 namespace ILOG.CoreRuleEngine.Engine.Sequential.Code

@@ -1,5 +1,4 @@
 namespace ILOG.CoreRuleEngine.Engine.Sequential.Code {
-    using System;
     using ILOG.CoreRuleEngine.Bom.Util;
     using ILOG.CoreRuleEngine.Factory;
     using ILOG.CoreRuleEngine.Jit;

@@ -1,7 +1,6 @@
 using System.ComponentModel;
 using ILOG.CoreRuleEngine.Factory;
 using ILOG.J2CsMapping.Collections;
-using System.Collections;
 
 namespace ILOG.CoreRuleEngine.Engine.Sequential.Code
 {

@@ -2455,7 +2455,7 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential.Coding
         [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
         private IlrSEQCode[] GetSubRoutineCodes()
 		{
-			ICollection values = subRoutineCodes.Values;
+			ICollection values = this.subRoutineCodes.Values;
 			int size = values.Count;
 			IlrSEQCode[] array = new IlrSEQCode[size];
 			// Hashtable value order is unspecified, so the order of subroutines after the end code

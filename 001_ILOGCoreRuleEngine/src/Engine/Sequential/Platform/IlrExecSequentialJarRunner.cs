@@ -2,9 +2,6 @@ using System;
 using System.Reflection;
 using ILOG.J2CsMapping.Util;
 using ILOG.Rules;
-using ILOG.CoreRuleEngine.Engine;
-using ILOG.CoreRuleEngine.Engine.Base;
-using ILOG.CoreRuleEngine.Engine.Sequential;
 using ILOG.CoreRuleEngine.Engine.Sequential.Runtime;
 using ILOG.CoreRuleEngine.Factory;
 

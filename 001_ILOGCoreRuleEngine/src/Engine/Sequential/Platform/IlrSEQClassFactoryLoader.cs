@@ -3,9 +3,7 @@ using System.Collections;
 using ILOG.J2CsMapping.Util;
 using ILOG.CoreRuleEngine.Jit;
 using ILOG.CoreRuleEngine.Factory;
-using ILOG.CoreRuleEngine.Jit.Lang;
 using ILOG.CoreRuleEngine.Jit.CodeDom;
-using ILOG.CoreRuleEngine.Inset;
 
 namespace ILOG.CoreRuleEngine.Engine.Sequential.Platform {
 	/// <summary>

@@ -3,12 +3,8 @@ using ILOG.J2CsMapping.Collections;
 using ILOG.J2CsMapping.Text;
 using ILOG.J2CsMapping.Util;
 using ILOG.Rules;
-using ILOG.CoreRuleEngine.Engine;
-using ILOG.CoreRuleEngine.Engine.Sequential;
 using ILOG.CoreRuleEngine.Engine.Sequential.Runtime;
 using ILOG.CoreRuleEngine.Factory;
-using ILOG.CoreRuleEngine.Jit.CodeDom;
-using ILOG.CoreRuleEngine.Inset;
 
 namespace ILOG.CoreRuleEngine.Engine.Sequential.Platform {
 	/// <summary>

@@ -1,6 +1,5 @@
 using ILOG.J2CsMapping.Collections;
 using ILOG.J2CsMapping.Util;
-using ILOG.CoreRuleEngine.Engine;
 using ILOG.CoreRuleEngine.Inset;
 using ILOG.Rules;
 

@@ -1,11 +1,6 @@
 using ILOG.J2CsMapping.Collections;
 using ILOG.J2CsMapping.Text;
 using ILOG.J2CsMapping.Util;
-using ILOG.Rules;
-using ILOG.CoreRuleEngine.Engine;
-using ILOG.CoreRuleEngine.Engine.Sequential;
-using ILOG.CoreRuleEngine.Engine.Sequential.Runtime;
-using ILOG.CoreRuleEngine.Jit;
 using ILOG.CoreRuleEngine.Jit.CodeDom;
 using ILOG.CoreRuleEngine.Inset;
 

@@ -2,8 +2,6 @@ using System;
 using System.IO;
 using ILOG.CoreRuleEngine.Engine.Sequential.Runtime;
 using ILOG.CoreRuleEngine.Factory;
-using ILOG.CoreRuleEngine.Jit;
-using ILOG.CoreRuleEngine.Util.Prefs;
 using ILOG.Rules;
 namespace ILOG.CoreRuleEngine.Engine.Sequential.Platform
 {

@@ -1,7 +1,5 @@
 using System;
-using ILOG.CoreRuleEngine.Factory;
 using ILOG.CoreRuleEngine.Inset;
-using ILOG.CoreRuleEngine.Jit;
 using ILOG.Rules;
 namespace ILOG.CoreRuleEngine.Engine.Sequential.Platform
 {

@@ -1,4 +1,3 @@
-using System;
 using System.ComponentModel;
 using ILOG.CoreRuleEngine.Engine.Base;
 using ILOG.CoreRuleEngine.Engine.Sequential.Test;

@@ -1,10 +1,7 @@
 using ILOG.J2CsMapping.Collections;
 using ILOG.J2CsMapping.Util;
-using ILOG.CoreRuleEngine;
-using ILOG.CoreRuleEngine.Engine;
 using ILOG.CoreRuleEngine.Engine.Base;
 using ILOG.CoreRuleEngine.Factory;
-using ILOG.CoreRuleEngine.Util;
 
 namespace ILOG.CoreRuleEngine.Engine.Sequential.Rewriting 
 {

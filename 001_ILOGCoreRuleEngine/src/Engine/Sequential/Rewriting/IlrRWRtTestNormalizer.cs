@@ -1,6 +1,5 @@
 namespace ILOG.CoreRuleEngine.Engine.Sequential.Rewriting
 {
-	using System;
 	using ILOG.J2CsMapping.Collections;
 	using ILOG.J2CsMapping.Reflect;
 	using ILOG.J2CsMapping.Util;

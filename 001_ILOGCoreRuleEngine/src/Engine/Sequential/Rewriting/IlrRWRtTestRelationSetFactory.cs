@@ -1,20 +1,14 @@
-using System;
-using System.Collections;
 
 namespace ILOG.CoreRuleEngine.Engine.Sequential.Rewriting
 {
 	using IlrReflect = ILOG.CoreRuleEngine.Factory.IlrReflect;
 	using IlrRtTest = ILOG.CoreRuleEngine.Engine.Base.IlrRtTest;
-	using IlrRtValue = ILOG.CoreRuleEngine.Engine.Base.IlrRtValue;
 	using IlrRtTestRelationSet = ILOG.CoreRuleEngine.Engine.Sequential.Test.IlrRtTestRelationSet;
 	using IlrRtTestRelationSetFactory = ILOG.CoreRuleEngine.Engine.Sequential.Test.IlrRtTestRelationSetFactory;
 	using IlrRtTestReducer = ILOG.CoreRuleEngine.Engine.Sequential.Test.IlrRtTestReducer;
 	using IlrRtTestVariableCollector = ILOG.CoreRuleEngine.Engine.Sequential.Test.IlrRtTestVariableCollector;
 	using IlrRtValueSet = ILOG.CoreRuleEngine.Engine.Sequential.Test.IlrRtValueSet;
 	using Collections = ILOG.J2CsMapping.Collections.Collections;
-	using ICollection = System.Collections.ICollection;
-	using IDictionary = System.Collections.IDictionary;
-	using IEnumerator = System.Collections.IEnumerator;
 	using IIterator = ILOG.J2CsMapping.Collections.IIterator;
 	using IteratorAdapter = ILOG.J2CsMapping.Collections.IteratorAdapter;
 

@@ -524,7 +524,7 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential.Rewriting
         {
             // A variable binding is compared by the value it is bound to, so two bindings of equal
             // expressions compare equal.
-            IlrVariableBinding variableBinding = (IlrVariableBinding)secondValue;
+            IlrVariableBinding variableBinding = (IlrVariableBinding)this.secondValue;
             IlrRtValue firstValue = first.value_ren;
             IlrRtValue secondValue = variableBinding.value_ren;
             result = this.Compare(firstValue, secondValue);

@@ -1,5 +1,3 @@
-using System;
-using System.Collections;
 
 namespace ILOG.CoreRuleEngine.Engine.Sequential.Rewriting
 {
@@ -11,9 +9,6 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential.Rewriting
 	using IlrRtValueSet = ILOG.CoreRuleEngine.Engine.Sequential.Test.IlrRtValueSet;
 	using IlrRtValueVariableCollector = ILOG.CoreRuleEngine.Engine.Sequential.Test.IlrRtValueVariableCollector;
 	using Collections = ILOG.J2CsMapping.Collections.Collections;
-	using ICollection = System.Collections.ICollection;
-	using IDictionary = System.Collections.IDictionary;
-	using IEnumerator = System.Collections.IEnumerator;
 	using IIterator = ILOG.J2CsMapping.Collections.IIterator;
 	using IteratorAdapter = ILOG.J2CsMapping.Collections.IteratorAdapter;
 

@@ -1,4 +1,3 @@
-using System;
 using ILOG.J2CsMapping.Collections;
 using ILOG.J2CsMapping.Util;
 using ILOG.CoreRuleEngine.Engine.Base;

@@ -1,11 +1,6 @@
 namespace ILOG.CoreRuleEngine.Engine.Sequential.Runtime
 {
-    using IlrObjectWithLiveness = ILOG.CoreRuleEngine.Engine.Base.IlrObjectWithLiveness;
-    using IlrRtObject = ILOG.CoreRuleEngine.Engine.Base.IlrRtObject;
-    using IlrRtRuleBehavior = ILOG.CoreRuleEngine.Engine.Base.IlrRtRuleBehavior;
-    using IlrRtRuleScope = ILOG.CoreRuleEngine.Engine.Base.IlrRtRuleScope;
     using IlrRuleInstance = ILOG.Rules.RuleInstance;
-    using StringBuffer = System.Text.StringBuilder;
 
 /// <summary> 
 /// An agenda of delayed actions.

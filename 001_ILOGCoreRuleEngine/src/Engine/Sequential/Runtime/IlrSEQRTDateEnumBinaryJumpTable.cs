@@ -1,6 +1,5 @@
 using System;
 using ILOG.CoreRuleEngine.Jit;
-using ILOG.CoreRuleEngine.Engine.Sequential.Runtime;
 using System.IO;
 namespace ILOG.CoreRuleEngine.Engine.Sequential.Runtime
 {

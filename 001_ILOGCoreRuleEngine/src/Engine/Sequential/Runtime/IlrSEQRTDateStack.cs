@@ -1,4 +1,3 @@
-using System;
 namespace ILOG.CoreRuleEngine.Engine.Sequential.Runtime
 {
 	/// <summary>

@@ -1,4 +1,3 @@
-using System;
 using ILOG.CoreRuleEngine.Jit;
 
 namespace ILOG.CoreRuleEngine.Engine.Sequential.Runtime

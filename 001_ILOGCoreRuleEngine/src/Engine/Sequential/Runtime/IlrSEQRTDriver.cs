@@ -1,5 +1,3 @@
-using System;
-using ILOG.Rules;
 namespace ILOG.CoreRuleEngine.Engine.Sequential.Runtime
 {
     /// <summary>

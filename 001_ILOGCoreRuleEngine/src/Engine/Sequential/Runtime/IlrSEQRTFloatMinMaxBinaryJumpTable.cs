@@ -1,5 +1,4 @@
 namespace ILOG.CoreRuleEngine.Engine.Sequential.Runtime {
-    using System;
     using System.ComponentModel;
 
     /// <summary>

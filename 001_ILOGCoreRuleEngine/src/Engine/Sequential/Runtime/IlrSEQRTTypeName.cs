@@ -3,7 +3,6 @@ using System.Collections;
 using System.ComponentModel;
 using System.IO;
 using ILOG.CoreRuleEngine.Bom;
-using ILOG.CoreRuleEngine.Engine.Sequential.Runtime;
 using ILOG.CoreRuleEngine.Factory;
 using ILOG.J2CsMapping.Collections;
 

@@ -1,8 +1,4 @@
 using System.ComponentModel;
-using ILOG.CoreRuleEngine.Engine.Sequential.Runtime;
-using ILOG.CoreRuleEngine.Factory;
-using ILOG.CoreRuleEngine.Util;
-using ILOG.CoreRuleEngine.Bom;
 
 namespace ILOG.CoreRuleEngine.Engine.Sequential.Runtime
 {

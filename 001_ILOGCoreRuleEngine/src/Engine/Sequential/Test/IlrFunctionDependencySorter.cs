@@ -1,7 +1,5 @@
-using System;
 using System.ComponentModel;
 using ILOG.J2CsMapping.Collections;
-using ILOG.CoreRuleEngine.Engine.Base;
 
 namespace ILOG.CoreRuleEngine.Engine.Sequential.Test
 {
@@ -40,15 +38,15 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential.Test
             /// <summary> Returns the index-th independent function.</summary>
             /// <param name="index">The index of the function.</param>
             [EditorBrowsable(EditorBrowsableState.Never)]
-            public ILOG.CoreRuleEngine.Engine.Base.IlrFunction GetIndependentFunction(int index)
+            public ILOG.CoreRuleEngine.Engine.IlrFunction GetIndependentFunction(int index)
             {
-                return (ILOG.CoreRuleEngine.Engine.Base.IlrFunction)this.independentFunctions[index];
+                return (ILOG.CoreRuleEngine.Engine.IlrFunction)this.independentFunctions[index];
             }
 
             /// <summary> Appends a function as an independent one.</summary>
             /// <param name="function">the function to append.</param>
             [EditorBrowsable(EditorBrowsableState.Never)]
-            public void AddIndependentFunction(ILOG.CoreRuleEngine.Engine.Base.IlrFunction function)
+            public void AddIndependentFunction(ILOG.CoreRuleEngine.Engine.IlrFunction function)
             {
                 Collections.Add(this.independentFunctions, function);
             }
@@ -63,15 +61,15 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential.Test
             /// <summary> Returns the index-th bucket of mutually dependent functions.</summary>
             /// <param name="index">The index of the bucket.</param>
             [EditorBrowsable(EditorBrowsableState.Never)]
-            public ILOG.CoreRuleEngine.Engine.Base.IlrFunction[] GetDependentFunctionsBucket(int index)
+            public ILOG.CoreRuleEngine.Engine.IlrFunction[] GetDependentFunctionsBucket(int index)
             {
-                return (ILOG.CoreRuleEngine.Engine.Base.IlrFunction[])this.dependentFunctionBuckets[index];
+                return (ILOG.CoreRuleEngine.Engine.IlrFunction[])this.dependentFunctionBuckets[index];
             }
 
             /// <summary> Appends a bucket of dependent functions.</summary>
             /// <param name="functions">the functions to append.</param>
             [EditorBrowsable(EditorBrowsableState.Never)]
-            public void AddDependentFunctionsBucket(ILOG.CoreRuleEngine.Engine.Base.IlrFunction[] functions)
+            public void AddDependentFunctionsBucket(ILOG.CoreRuleEngine.Engine.IlrFunction[] functions)
             {
                 Collections.Add(this.dependentFunctionBuckets, functions);
             }
@@ -96,7 +94,7 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential.Test
         /// must not run two Sorts at the same time.
         /// </summary>
         [EditorBrowsable(EditorBrowsableState.Never)]
-        public IlrFunctionDependencySorter.Result Sort(ILOG.CoreRuleEngine.Engine.Base.IlrFunction[] functions)
+        public IlrFunctionDependencySorter.Result Sort(ILOG.CoreRuleEngine.Engine.IlrFunction[] functions)
         {
             IlrFunctionDependencySorter.Result result = new IlrFunctionDependencySorter.Result();
             try
@@ -117,14 +115,14 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential.Test
         /// <param name="functions">the function to explore.</param>
         /// <param name="result">the result to compute.</param>
         [EditorBrowsable(EditorBrowsableState.Never)]
-        private void ComputeDependencies(ILOG.CoreRuleEngine.Engine.Base.IlrFunction[] functions, IlrFunctionDependencySorter.Result result)
+        private void ComputeDependencies(ILOG.CoreRuleEngine.Engine.IlrFunction[] functions, IlrFunctionDependencySorter.Result result)
         {
             // Input order decides the order of the independent list. A function that appears twice
             // in the array is added to the independent list twice, or its map entry is overwritten
             // with the same value.
             for (int i = 0, length = functions.Length; i < length; i++)
             {
-                ILOG.CoreRuleEngine.Engine.Base.IlrFunction function = functions[i];
+                ILOG.CoreRuleEngine.Engine.IlrFunction function = functions[i];
                 // A function that calls nothing is independent even when other functions call it.
                 // It never becomes a map key, so the sorting phase only meets it as a dependency,
                 // where its lookup gives null.
@@ -145,7 +143,7 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential.Test
         /// another function.
         /// </returns>
         [EditorBrowsable(EditorBrowsableState.Never)]
-        private bool ComputeDependencies(ILOG.CoreRuleEngine.Engine.Base.IlrFunction function)
+        private bool ComputeDependencies(ILOG.CoreRuleEngine.Engine.IlrFunction function)
         {
             // A set drops repeated calls, so a function called five times in one body counts as a
             // single dependency.
@@ -162,8 +160,8 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential.Test
             else
             {
                 // The array is sized to the set so the copy fills it exactly, with no null tail.
-                ILOG.CoreRuleEngine.Engine.Base.IlrFunction[] dependentFunctions = new ILOG.CoreRuleEngine.Engine.Base.IlrFunction[dependentFunctionCount];
-                dependentFunctions = (ILOG.CoreRuleEngine.Engine.Base.IlrFunction[])Collections.ToArray(dependentFunctionSet, dependentFunctions);
+                ILOG.CoreRuleEngine.Engine.IlrFunction[] dependentFunctions = new ILOG.CoreRuleEngine.Engine.IlrFunction[dependentFunctionCount];
+                dependentFunctions = (ILOG.CoreRuleEngine.Engine.IlrFunction[])Collections.ToArray(dependentFunctionSet, dependentFunctions);
 
                 // Only direct callees are stored. Indirect calls are found later by walking this
                 // map transitively.
@@ -188,9 +186,9 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential.Test
         /// calls nothing. ExistsAux accepts that null.
         /// </summary>
         [EditorBrowsable(EditorBrowsableState.Never)]
-        private ILOG.CoreRuleEngine.Engine.Base.IlrFunction[] GetDependencies(ILOG.CoreRuleEngine.Engine.Base.IlrFunction function)
+        private ILOG.CoreRuleEngine.Engine.IlrFunction[] GetDependencies(ILOG.CoreRuleEngine.Engine.IlrFunction function)
         {
-            return (ILOG.CoreRuleEngine.Engine.Base.IlrFunction[])Collections.Get(this.functionDependenciesMap, function);
+            return (ILOG.CoreRuleEngine.Engine.IlrFunction[])Collections.Get(this.functionDependenciesMap, function);
         }
 
         /// <summary> Sorts dependent functions.</summary>
@@ -250,17 +248,17 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential.Test
                 ILOG.J2CsMapping.Collections.HashedSet depSetA = null;
                 // The array is a snapshot, so the same set can be compared while the original set
                 // changes.
-                ILOG.CoreRuleEngine.Engine.Base.IlrFunction[] functions = this.MakeFunctionArray(relatedOnes);
+                ILOG.CoreRuleEngine.Engine.IlrFunction[] functions = this.MakeFunctionArray(relatedOnes);
                 // The first element is an arbitrary pivot. Every other function is placed relative
                 // to it.
-                ILOG.CoreRuleEngine.Engine.Base.IlrFunction function1 = functions[0];
+                ILOG.CoreRuleEngine.Engine.IlrFunction function1 = functions[0];
 
                 // Compare and remove the related functions of the second stage.
-                ILOG.CoreRuleEngine.Engine.Base.IlrFunction[] independentFunctions = this.MakeFunctionArray(unrelatedOnes);
+                ILOG.CoreRuleEngine.Engine.IlrFunction[] independentFunctions = this.MakeFunctionArray(unrelatedOnes);
                 int independentFunctionCount = independentFunctions.Length;
                 for (int i = 0; i < independentFunctionCount; i++)
                 {
-                    ILOG.CoreRuleEngine.Engine.Base.IlrFunction independentFunction = independentFunctions[i];
+                    ILOG.CoreRuleEngine.Engine.IlrFunction independentFunction = independentFunctions[i];
                     // Functions that a previous pivot left aside may relate to this pivot. Any
                     // that do are pulled back out of the unrelated set into the matching group.
                     int comparisonResult1 = CompareFunctions(function1, independentFunction);
@@ -310,7 +308,7 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential.Test
                 // this process.
                 for (int currId = 1; currId < size; currId++)
                 {
-                    ILOG.CoreRuleEngine.Engine.Base.IlrFunction currentFunction = functions[currId];
+                    ILOG.CoreRuleEngine.Engine.IlrFunction currentFunction = functions[currId];
                     int comparisonResult2 = CompareFunctions(function1, currentFunction);
                     switch (comparisonResult2)
                     {
@@ -383,10 +381,10 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential.Test
         /// Wraps one function in a one-element array, matching the bucket format of Result.
         /// </summary>
         [EditorBrowsable(EditorBrowsableState.Never)]
-        private void AddDependentFunctionsBucket(ILOG.CoreRuleEngine.Engine.Base.IlrFunction function, IlrFunctionDependencySorter.Result result)
+        private void AddDependentFunctionsBucket(ILOG.CoreRuleEngine.Engine.IlrFunction function, IlrFunctionDependencySorter.Result result)
         {
-            ILOG.CoreRuleEngine.Engine.Base.IlrFunction[] functions;
-            ILOG.CoreRuleEngine.Engine.Base.IlrFunction[] singleFunction = new ILOG.CoreRuleEngine.Engine.Base.IlrFunction[1];
+            ILOG.CoreRuleEngine.Engine.IlrFunction[] functions;
+            ILOG.CoreRuleEngine.Engine.IlrFunction[] singleFunction = new ILOG.CoreRuleEngine.Engine.IlrFunction[1];
             singleFunction[0] = function;
             functions = singleFunction;
             result.AddDependentFunctionsBucket(functions);
@@ -396,7 +394,7 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential.Test
         private void AddDependentFunctionsBucket(System.Collections.ICollection functions, IlrFunctionDependencySorter.Result result)
         {
             // Copies the set into an array. The order inside a bucket is the set's order.
-            ILOG.CoreRuleEngine.Engine.Base.IlrFunction[] algorithm = MakeFunctionArray(functions);
+            ILOG.CoreRuleEngine.Engine.IlrFunction[] algorithm = MakeFunctionArray(functions);
             result.AddDependentFunctionsBucket(algorithm);
         }
 
@@ -405,11 +403,11 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential.Test
         /// array, so later changes to the collection do not affect it.
         /// </summary>
         [EditorBrowsable(EditorBrowsableState.Never)]
-        private ILOG.CoreRuleEngine.Engine.Base.IlrFunction[] MakeFunctionArray(System.Collections.ICollection functions)
+        private ILOG.CoreRuleEngine.Engine.IlrFunction[] MakeFunctionArray(System.Collections.ICollection functions)
         {
             int functionCount = functions.Count;
-            ILOG.CoreRuleEngine.Engine.Base.IlrFunction[] array = new ILOG.CoreRuleEngine.Engine.Base.IlrFunction[functionCount];
-            ILOG.CoreRuleEngine.Engine.Base.IlrFunction[] result = (ILOG.CoreRuleEngine.Engine.Base.IlrFunction[])ILOG.J2CsMapping.Collections.Collections.ToArray(functions, array);
+            ILOG.CoreRuleEngine.Engine.IlrFunction[] array = new ILOG.CoreRuleEngine.Engine.IlrFunction[functionCount];
+            ILOG.CoreRuleEngine.Engine.IlrFunction[] result = (ILOG.CoreRuleEngine.Engine.IlrFunction[])ILOG.J2CsMapping.Collections.Collections.ToArray(functions, array);
             return result;
         }
 
@@ -430,8 +428,8 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential.Test
         /// a reference to UNRELATED otherwise.
         /// </returns>
         [EditorBrowsable(EditorBrowsableState.Never)]
-        internal int CompareFunctions(ILOG.CoreRuleEngine.Engine.Base.IlrFunction f1,
-                                      ILOG.CoreRuleEngine.Engine.Base.IlrFunction f2)
+        internal int CompareFunctions(ILOG.CoreRuleEngine.Engine.IlrFunction f1,
+                                      ILOG.CoreRuleEngine.Engine.IlrFunction f2)
         {
             // A function compared with itself counts as equivalent, without a map lookup.
             if (ReferenceEquals(f1, f2))
@@ -440,8 +438,8 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential.Test
             }
             else
             {
-                ILOG.CoreRuleEngine.Engine.Base.IlrFunction[] dependencies1 = GetDependencies(f1);
-                ILOG.CoreRuleEngine.Engine.Base.IlrFunction[] dependencies2 = GetDependencies(f2);
+                ILOG.CoreRuleEngine.Engine.IlrFunction[] dependencies1 = GetDependencies(f1);
+                ILOG.CoreRuleEngine.Engine.IlrFunction[] dependencies2 = GetDependencies(f2);
 
                 // f1_exists is true when f2 reaches f1 through any chain of calls, not only a
                 // direct one. Example: f2 calls g and g calls f1.
@@ -476,7 +474,7 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential.Test
         /// query that throws, so that one query's marks cannot hide functions from the next.
         /// </summary>
         [EditorBrowsable(EditorBrowsableState.Never)]
-        private bool Exists(ILOG.CoreRuleEngine.Engine.Base.IlrFunction f1, ILOG.CoreRuleEngine.Engine.Base.IlrFunction[] f2s)
+        private bool Exists(ILOG.CoreRuleEngine.Engine.IlrFunction f1, ILOG.CoreRuleEngine.Engine.IlrFunction[] f2s)
         {
             try
             {
@@ -489,7 +487,7 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential.Test
         }
 
         [EditorBrowsable(EditorBrowsableState.Never)]
-        private bool ExistsAux(ILOG.CoreRuleEngine.Engine.Base.IlrFunction f1, ILOG.CoreRuleEngine.Engine.Base.IlrFunction[] f2s)
+        private bool ExistsAux(ILOG.CoreRuleEngine.Engine.IlrFunction f1, ILOG.CoreRuleEngine.Engine.IlrFunction[] f2s)
         {
             // A null array stands for a function with no map entry, which has no further calls to
             // follow.
@@ -497,7 +495,7 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential.Test
             {
                 for (int i = 0, length = f2s.Length; i < length; i++)
                 {
-                    ILOG.CoreRuleEngine.Engine.Base.IlrFunction f2 = f2s[i];
+                    ILOG.CoreRuleEngine.Engine.IlrFunction f2 = f2s[i];
                     // The match is tested before the visited check, so a target that was already
                     // visited is still found when it is listed directly.
                     if (ReferenceEquals(f1, f2))
@@ -508,7 +506,7 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential.Test
                     // cyclic call graphs, for example a calling b and b calling a.
                     if (!Collections.Contains(f2, this.visitedFunctionSet))
                     {
-                        ILOG.CoreRuleEngine.Engine.Base.IlrFunction[] f2Dependencies = GetDependencies(f2);
+                        ILOG.CoreRuleEngine.Engine.IlrFunction[] f2Dependencies = GetDependencies(f2);
                         // The function is marked before the recursive call so that a cycle back to
                         // it stops immediately.
                         Collections.Add(this.visitedFunctionSet, f2);

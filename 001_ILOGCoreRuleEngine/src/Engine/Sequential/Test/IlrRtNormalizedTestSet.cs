@@ -1,6 +1,5 @@
 using ILOG.CoreRuleEngine.Engine.Base;
 using ILOG.J2CsMapping.Collections;
-using System;
 using System.Collections;
 namespace ILOG.CoreRuleEngine.Engine.Sequential.Test {
 	/// <summary>

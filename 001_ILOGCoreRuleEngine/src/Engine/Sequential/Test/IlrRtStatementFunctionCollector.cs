@@ -1,5 +1,3 @@
-using System;
-using System.Collections;
 using ILOG.CoreRuleEngine.Engine.Base;
 namespace ILOG.CoreRuleEngine.Engine.Sequential.Test
 {

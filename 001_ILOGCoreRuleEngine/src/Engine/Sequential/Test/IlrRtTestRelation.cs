@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 
 using ILOG.CoreRuleEngine.Engine.Base;
-using ILOG.CoreRuleEngine.Factory;
 
 namespace ILOG.CoreRuleEngine.Engine.Sequential.Test
 {

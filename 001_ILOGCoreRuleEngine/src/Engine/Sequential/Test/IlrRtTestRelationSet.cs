@@ -99,7 +99,7 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential.Test
         public IlrRtTestRelation GetRelation(IlrRtTest first,IlrRtTest second)
 		{
 			int kind=GetRelationKind(first,second);
-			if (kind != IlrRtTestRelation.NO_RELATION_KIND)
+			if (kind != IlrRtTestRelation.UNRELATED)
 			{
 				IlrRtTestRelation relation=new IlrRtTestRelation(kind,first,second);
 				return relation;
@@ -119,7 +119,7 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential.Test
 				int kind=firstClass.GetRelationKind(secondClass);
 				return kind;
 			}
-			return IlrRtTestRelation.NO_RELATION_KIND;
+			return IlrRtTestRelation.UNRELATED;
 		}
 	
 		/// <summary>
@@ -135,7 +135,7 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential.Test
 			{
 				// An unregistered test is still reported as equivalent to itself, so callers
 				// always get at least one relation back.
-				IlrRtTestRelation relation=new IlrRtTestRelation(IlrRtTestRelation.EQUIVALENT_KIND,test,test);
+				IlrRtTestRelation relation=new IlrRtTestRelation(IlrRtTestRelation.EQUIVALENT,test,test);
                 IlrRtTestRelation[] relations = { relation };
                 return relations;
 			}
@@ -150,7 +150,7 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential.Test
 			IlrRtTestRelationSet.TestEquivalenceClass firstClass=this.GetEquivalenceClass(test);
 			if(firstClass==null)
 			{
-				IlrRtTestRelation relation=new IlrRtTestRelation(IlrRtTestRelation.EQUIVALENT_KIND,test,test);
+				IlrRtTestRelation relation=new IlrRtTestRelation(IlrRtTestRelation.EQUIVALENT,test,test);
                 IlrRtTestRelation[] relations = { relation };
                 return relations;
 			}
@@ -216,23 +216,23 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential.Test
 			// register nothing.
 			switch (kind)
 			{
-				case IlrRtTestRelation.DISJOINT_KIND: 
+				case IlrRtTestRelation.DISJOINT: 
 					this.AddDisjoint(first,second);
                     return;
 
-                case IlrRtTestRelation.COMPLEMENT_KIND: 
+                case IlrRtTestRelation.COMPLEMENT: 
 					this.AddComplement(first,second);
                     return;
 
-                case IlrRtTestRelation.SUPERTEST_KIND: 
+                case IlrRtTestRelation.SUPERTEST: 
 					this.AddSupertest(first,second);
                     return;
 
-                case IlrRtTestRelation.EQUIVALENT_KIND: 
+                case IlrRtTestRelation.EQUIVALENT: 
 					this.AddEquivalent(first,second);
                     return;
 
-                case IlrRtTestRelation.SUBTEST_KIND: 
+                case IlrRtTestRelation.SUBTEST: 
 					this.AddSubtest(first,second);
                     return;
 			}
@@ -249,7 +249,7 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential.Test
 			// that. The old kind reported is EQUIVALENT.
 			if(firstClass==secondClass)
 			{
-				throw new IlrRtTestRelationSet.InconsistentRelationException(IlrRtTestRelation.EQUIVALENT_KIND,IlrRtTestRelation.DISJOINT_KIND,first,second);
+				throw new IlrRtTestRelationSet.InconsistentRelationException(IlrRtTestRelation.EQUIVALENT,IlrRtTestRelation.DISJOINT,first,second);
 			}
 			// Relations are stored in both directions so that a lookup from either class finds
 			// them. Later merges depend on this symmetry to rewire the other side.
@@ -264,7 +264,7 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential.Test
 			IlrRtTestRelationSet.TestEquivalenceClass secondClass=this.AddEquivalenceClass(second);
 			if(firstClass==secondClass)
 			{
-				throw new IlrRtTestRelationSet.InconsistentRelationException(IlrRtTestRelation.EQUIVALENT_KIND,IlrRtTestRelation.COMPLEMENT_KIND,first,second);
+				throw new IlrRtTestRelationSet.InconsistentRelationException(IlrRtTestRelation.EQUIVALENT,IlrRtTestRelation.COMPLEMENT,first,second);
 			}
 			firstClass.AddComplementClass(secondClass);
 			secondClass.AddComplementClass(firstClass);
@@ -321,7 +321,7 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential.Test
 			IlrRtTestRelationSet.TestEquivalenceClass secondClass=this.AddEquivalenceClass(second);
 			if(firstClass==secondClass)
 			{
-                throw new IlrRtTestRelationSet.InconsistentRelationException(IlrRtTestRelation.EQUIVALENT_KIND, IlrRtTestRelation.SUBTEST_KIND, first, second);
+                throw new IlrRtTestRelationSet.InconsistentRelationException(IlrRtTestRelation.EQUIVALENT, IlrRtTestRelation.SUBTEST, first, second);
             }
             // From the first class's point of view the second class is stored as SUBTEST, and the
             // second class records the first as SUPER. AddSupertest mirrors this.
@@ -336,7 +336,7 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential.Test
 			IlrRtTestRelationSet.TestEquivalenceClass secondClass=this.AddEquivalenceClass(second);
 			if(firstClass==secondClass)
 			{
-                throw new IlrRtTestRelationSet.InconsistentRelationException(IlrRtTestRelation.EQUIVALENT_KIND, IlrRtTestRelation.SUPERTEST_KIND, first, second);
+                throw new IlrRtTestRelationSet.InconsistentRelationException(IlrRtTestRelation.EQUIVALENT, IlrRtTestRelation.SUPERTEST, first, second);
             }
             firstClass.AddSuperClass(secondClass);
 			secondClass.AddSubClass(firstClass);
@@ -444,8 +444,8 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential.Test
 			{
 				// The parameterless form carries no details. Both kinds are NO_RELATION_KIND and
 				// both tests are null.
-				this.oldRelationKind = IlrRtTestRelation.NO_RELATION_KIND;
-				this.newRelationKind = IlrRtTestRelation.NO_RELATION_KIND;
+				this.oldRelationKind = IlrRtTestRelation.UNRELATED;
+				this.newRelationKind = IlrRtTestRelation.UNRELATED;
 				this.firstTest = null;
 				this.secondTest = null;
 			}
@@ -563,18 +563,18 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential.Test
 				// in dependentClasses.
 				if(clazz==this)
 				{
-					return IlrRtTestRelation.EQUIVALENT_KIND;
+					return IlrRtTestRelation.EQUIVALENT;
 				}
 				if(this.dependentClasses==null)
 				{
-					return IlrRtTestRelation.NO_RELATION_KIND;
+					return IlrRtTestRelation.UNRELATED;
 				}
 				// A missing key gives null, which is read as no relation.
 				System.Nullable<int> kind=(int?) bcm.Collections.Get(this.dependentClasses,clazz);
 				
 				if(kind==null)
 				{
-					return IlrRtTestRelation.NO_RELATION_KIND;
+					return IlrRtTestRelation.UNRELATED;
 				}
 				int result = kind.Value;
 				return result;
@@ -595,7 +595,7 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential.Test
             public void AddEquivalentRelations(IlrRtTest first, ArrayList list)
 			{
 				IlrRtTest[] seconds=this.GetEquivalentTests();
-                this.AddRelations(first, IlrRtTestRelation.EQUIVALENT_KIND, seconds, list);
+                this.AddRelations(first, IlrRtTestRelation.EQUIVALENT, seconds, list);
 			}
 	
             [EditorBrowsable(EditorBrowsableState.Never)]
@@ -640,7 +640,7 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential.Test
 			{
 				// For a cleared class this adds a relation whose second test is null.
 				IlrRtTest representative=this.GetRepresentativeTest();
-				this.AddRepresentativeRelation(first,IlrRtTestRelation.EQUIVALENT_KIND,representative,list);
+				this.AddRepresentativeRelation(first,IlrRtTestRelation.EQUIVALENT,representative,list);
 			}
 	
             [EditorBrowsable(EditorBrowsableState.Never)]
@@ -696,25 +696,25 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential.Test
 			{
 				switch(kind)
 				{
-					case IlrRtTestRelation.DISJOINT_KIND: 
+					case IlrRtTestRelation.DISJOINT: 
 						this.AddDisjointClass(clazz);
                         return;
 
-                    case IlrRtTestRelation.COMPLEMENT_KIND: 
+                    case IlrRtTestRelation.COMPLEMENT: 
 						this.AddComplementClass(clazz);
                         return;
 
-                    case IlrRtTestRelation.SUPERTEST_KIND: 
+                    case IlrRtTestRelation.SUPERTEST: 
 						this.AddSuperClass(clazz);
                         return;
 
-                    case IlrRtTestRelation.SUBTEST_KIND: 
+                    case IlrRtTestRelation.SUBTEST: 
 						this.AddSubClass(clazz);
                         return;
 
                     // Equivalence is expressed by sharing a class, never by a dependent entry, so
                     // nothing is stored here.
-                    case IlrRtTestRelation.EQUIVALENT_KIND:
+                    case IlrRtTestRelation.EQUIVALENT:
                         return;
 				}
                 // Any other kind, including NO_RELATION_KIND, removes an existing link to the

@@ -1,6 +1,5 @@
 namespace ILOG.CoreRuleEngine.Engine.Sequential.Test
 {
-    using System.ComponentModel;
     
     using ILOG.CoreRuleEngine.Engine.Base;
     

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using ILOG.J2CsMapping.Collections;
 using ILOG.J2CsMapping.Reflect;
 using ILOG.J2CsMapping.Util;
-using ILOG.CoreRuleEngine.Engine.Base;
 
 namespace ILOG.CoreRuleEngine.Engine.Sequential.Test
 {
@@ -129,7 +128,7 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential.Test
         /// <summary> Appends a function to collect.</summary>
         /// <param name="function">the function to append.</param>
         [EditorBrowsable(EditorBrowsableState.Never)]
-        public void Add(ILOG.CoreRuleEngine.Engine.Base.IlrFunction function)
+        public void Add(ILOG.CoreRuleEngine.Engine.IlrFunction function)
         {
             Collections.Add(this.functions, function);
         }
@@ -396,7 +395,7 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential.Test
         {
             // The only place a function is recorded. The arguments are still visited, so a call
             // nested inside another call's arguments (f(g(x))) records both f and g.
-            ILOG.CoreRuleEngine.Engine.Base.IlrFunction function = value_ren.function;
+            ILOG.CoreRuleEngine.Engine.IlrFunction function = value_ren.function;
             ILOG.CoreRuleEngine.Engine.Base.IlrRtValue[] args = value_ren.arguments;
             // The called function's own body is not explored. Only direct calls are recorded, and
             // the sorter follows indirect calls later through its own map.

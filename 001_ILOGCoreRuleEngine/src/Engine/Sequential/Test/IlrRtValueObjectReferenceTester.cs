@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using System.Collections.Generic;
 using System.ComponentModel;
 using ILOG.J2CsMapping;
 using ILOG.J2CsMapping.Collections;

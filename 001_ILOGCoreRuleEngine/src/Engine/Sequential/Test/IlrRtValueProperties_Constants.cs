@@ -1,6 +1,5 @@
 namespace ILOG.CoreRuleEngine.Engine.Sequential.Test
 {
-    using System.ComponentModel;
     
     [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
     public class IlrRtValueProperties_Constants

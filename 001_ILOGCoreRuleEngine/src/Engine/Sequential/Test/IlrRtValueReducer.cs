@@ -7,7 +7,6 @@ using ILOG.J2CsMapping.Text;
 using ILOG.J2CsMapping.Util.Logging;
 using ILOG.CoreRuleEngine.Factory;
 using ILOG.CoreRuleEngine.Engine.Base;
-using ILOG.CoreRuleEngine.Util;
 
 namespace ILOG.CoreRuleEngine.Engine.Sequential.Test
 {

@@ -2,7 +2,6 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential.Test
 {
     using System.Collections;
     
-    using System.ComponentModel;
     
     using ILOG.CoreRuleEngine.Engine.Base;
     using ILOG.J2CsMapping.Collections;

@@ -1,7 +1,5 @@
-using System;
 using System.ComponentModel;
 using System.Collections;
-using ILOG.CoreRuleEngine.Engine.Base;
 
 
 namespace  ILOG.CoreRuleEngine.Engine.Sequential.Test
@@ -29,10 +27,10 @@ namespace  ILOG.CoreRuleEngine.Engine.Sequential.Test
 		protected internal bool collectVariableValue;
 
 		[System.ComponentModel.EditorBrowsableAttribute(EditorBrowsableState.Never)]
-		protected internal ILOG.CoreRuleEngine.Engine.Base.IlrRtValueObjectReferenceTester valueObjectReferenceTester;
+		protected internal IlrRtValueObjectReferenceTester valueObjectReferenceTester;
 
 		[System.ComponentModel.EditorBrowsableAttribute(EditorBrowsableState.Never)]
-		protected internal ILOG.CoreRuleEngine.Engine.Base.IlrRtValueVariableIdentifier valueVariableIdentifier;
+		protected internal IlrRtValueVariableIdentifier valueVariableIdentifier;
 
 		[System.ComponentModel.EditorBrowsableAttribute(EditorBrowsableState.Never)]
 		private System.Collections.ArrayList localVariableScopes;
@@ -58,7 +56,7 @@ namespace  ILOG.CoreRuleEngine.Engine.Sequential.Test
 		}
 
 		[System.ComponentModel.EditorBrowsableAttribute(EditorBrowsableState.Never)]
-		protected internal IlrRtValueVariableCollector(ILOG.CoreRuleEngine.Engine.Base.IlrRtValueObjectReferenceTester tester)
+		protected internal IlrRtValueVariableCollector(IlrRtValueObjectReferenceTester tester)
 		{
 			variables = null;
 			stopOnElement = false;
@@ -67,12 +65,12 @@ namespace  ILOG.CoreRuleEngine.Engine.Sequential.Test
 			stopOnRulesetVariable = true;
 			collectVariableValue = false;
 			valueObjectReferenceTester = tester;
-			valueVariableIdentifier = new ILOG.CoreRuleEngine.Engine.Base.IlrRtValueVariableIdentifier();
+			valueVariableIdentifier = new IlrRtValueVariableIdentifier();
 			localVariableScopes = new System.Collections.ArrayList();
 		}
 
 		[System.ComponentModel.EditorBrowsableAttribute(EditorBrowsableState.Never)]
-		public ILOG.CoreRuleEngine.Engine.Base.IlrRtValueVariableIdentifier GetVariableIdentifier()
+		public IlrRtValueVariableIdentifier GetVariableIdentifier()
 		{
 			return valueVariableIdentifier;
 		}
@@ -206,9 +204,9 @@ namespace  ILOG.CoreRuleEngine.Engine.Sequential.Test
 		}
 
 		[System.ComponentModel.EditorBrowsableAttribute(EditorBrowsableState.Never)]
-		public void Collect(ILOG.CoreRuleEngine.Engine.Base.IlrRtValue value, ILOG.CoreRuleEngine.Engine.Base.IlrRtValueSet variables)
+		public void Collect(ILOG.CoreRuleEngine.Engine.Base.IlrRtValue value, IlrRtValueSet variables)
 		{
-			ILOG.CoreRuleEngine.Engine.Base.IlrRtValueSet oldVariables= this.variables;
+			IlrRtValueSet oldVariables= this.variables;
 			try
 			{
 				this.variables = variables;
@@ -221,9 +219,9 @@ namespace  ILOG.CoreRuleEngine.Engine.Sequential.Test
 		}
 
 		[System.ComponentModel.EditorBrowsableAttribute(EditorBrowsableState.Never)]
-		public ILOG.CoreRuleEngine.Engine.Base.IlrRtValueSet GetVariables(ILOG.CoreRuleEngine.Engine.Base.IlrRtValue value)
+		public IlrRtValueSet GetVariables(ILOG.CoreRuleEngine.Engine.Base.IlrRtValue value)
 		{
-			ILOG.CoreRuleEngine.Engine.Base.IlrRtValueSet variables = new ILOG.CoreRuleEngine.Engine.Base.IlrRtValueSet(valueVariableIdentifier);
+			IlrRtValueSet variables = new IlrRtValueSet(valueVariableIdentifier);
 			Collect(value, variables);
 			return variables;
 		}

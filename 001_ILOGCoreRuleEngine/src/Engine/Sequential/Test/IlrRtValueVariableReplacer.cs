@@ -1,5 +1,4 @@
 using ILOG.J2CsMapping.Collections;
-using System.Collections;
 namespace ILOG.CoreRuleEngine.Engine.Sequential.Test
 {
 	/// <summary>

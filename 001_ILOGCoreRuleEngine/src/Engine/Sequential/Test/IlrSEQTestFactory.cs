@@ -1,5 +1,4 @@
 using ILOG.CoreRuleEngine.Engine.Base;
-using ILOG.Rules;
 namespace ILOG.CoreRuleEngine.Engine.Sequential.Test
 {
     /// <summary>

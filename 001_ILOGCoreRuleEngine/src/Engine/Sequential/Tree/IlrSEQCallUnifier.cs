@@ -1,5 +1,4 @@
 namespace ILOG.CoreRuleEngine.Engine.Sequential.Tree {
-using ILOG.CoreRuleEngine.Engine.Base;
 using ILOG.J2CsMapping.Util;
 /// <summary>
 /// Merges an IlrSEQCall, held in "first", with any other tree. The node type of the second tree

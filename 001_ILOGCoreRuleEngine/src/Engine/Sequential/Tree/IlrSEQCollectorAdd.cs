@@ -1,5 +1,4 @@
 namespace ILOG.CoreRuleEngine.Engine.Sequential.Tree {
-using ILOG.CoreRuleEngine.Engine.Base;
 using ILOG.J2CsMapping.Util;
 
 /// <summary>
@@ -36,7 +35,6 @@ public abstract class IlrSEQIndexTree : IlrSEQTree {
 }
 
 namespace ILOG.CoreRuleEngine.Engine.Sequential.Tree {
-using ILOG.CoreRuleEngine.Engine.Base;
 using ILOG.J2CsMapping.Util;
 
 /// <summary>

@@ -1,5 +1,4 @@
 namespace ILOG.CoreRuleEngine.Engine.Sequential.Tree {
-using ILOG.CoreRuleEngine.Engine.Base;
 using ILOG.J2CsMapping.Util;
 /// <summary>
 /// Merges an IlrSEQCollectorAdd, held in "first", with any other tree. A collector add is never

@@ -1,5 +1,4 @@
 namespace ILOG.CoreRuleEngine.Engine.Sequential.Tree {
-using ILOG.CoreRuleEngine.Engine.Base;
 using ILOG.J2CsMapping.Collections;
 using ILOG.J2CsMapping.Util;
 

@@ -1,4 +1,3 @@
-using System;
 using System.ComponentModel;
 
 namespace ILOG.CoreRuleEngine.Engine.Sequential.Tree

@@ -1,7 +1,5 @@
 using ILOG.CoreRuleEngine.Factory;
 using System.ComponentModel;
-using System.Runtime.CompilerServices;
-using ILOG.CoreRuleEngine.Engine.Sequential;
 using ILOG.J2CsMapping.Collections;
 
 namespace ILOG.CoreRuleEngine.Engine.Sequential.Tree

@@ -1,7 +1,5 @@
 using ILOG.CoreRuleEngine.Factory;
 using System.ComponentModel;
-using System.Runtime.CompilerServices;
-using ILOG.CoreRuleEngine.Engine.Sequential;
 
 namespace ILOG.CoreRuleEngine.Engine.Sequential.Tree
 {

@@ -1,6 +1,4 @@
 using System.ComponentModel;
-using System.Runtime.CompilerServices;
-using ILOG.CoreRuleEngine.Engine.Sequential;
 
 namespace ILOG.CoreRuleEngine.Engine.Sequential.Tree
 {

@@ -1,11 +1,8 @@
 namespace ILOG.CoreRuleEngine.Engine.Sequential.Tree
 {
     using System.ComponentModel;
-    using ILOG.CoreRuleEngine.Engine.Sequential.Tree;
     using ILOG.CoreRuleEngine.Engine.Sequential.Test;
-    using ILOG.CoreRuleEngine.Bom;
     using ILOG.CoreRuleEngine.Engine.Base;
-    using ILOG.CoreRuleEngine.Factory;
     /// <summary>
     /// Decides whether one foreach node is a closer match than another when picking merge partners,
     /// and hands test-relation queries on to the shared computer.

@@ -2,7 +2,6 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential.Tree
 {
     using System.ComponentModel;
     using ILOG.J2CsMapping;
-    using ILOG.CoreRuleEngine.Engine.Sequential.Tree;
     using ILOG.CoreRuleEngine.Engine.Sequential.Test;
     using ILOG.CoreRuleEngine.Bom;
     using ILOG.CoreRuleEngine.Engine.Base;

@@ -1,5 +1,4 @@
 using System.ComponentModel;
-using System.IO;
 using ILOG.CoreRuleEngine.Bom;
 using ILOG.CoreRuleEngine.Engine.Base;
 using ILOG.CoreRuleEngine.Factory;

@@ -1,5 +1,4 @@
 using System.ComponentModel;
-using ILOG.CoreRuleEngine.Engine.Base;
 
 namespace ILOG.CoreRuleEngine.Engine.Sequential.Tree
 {

@@ -1,7 +1,5 @@
 using System;
 using System.CodeDom;
-using System.Collections.Generic;
-using System.Reflection;
 
 namespace ILOG.CoreRuleEngine.Jit.CodeDom.Msil
 {

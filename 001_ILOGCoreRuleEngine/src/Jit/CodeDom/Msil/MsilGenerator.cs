@@ -1,5 +1,3 @@
-using System.Reflection.Emit;
-using System.CodeDom;
 
 namespace ILOG.CoreRuleEngine.Jit.CodeDom.Msil
 {

@@ -1,4 +1,3 @@
-using System;
 using System.CodeDom;
 
 namespace ILOG.CoreRuleEngine.Jit.CodeDom.Msil

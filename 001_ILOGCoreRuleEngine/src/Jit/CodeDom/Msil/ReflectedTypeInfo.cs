@@ -2,9 +2,7 @@ namespace ILOG.CoreRuleEngine.Jit.CodeDom.Msil
 {
     using System;
     using System.Reflection;
-    using System.Reflection.Emit;
     using System.CodeDom;
-    using System.Runtime.CompilerServices;
     /// <summary>
     /// TypeInfo backed by a loaded runtime type; it always reports HasReflectedType true and has no
     /// CodeDom declaration.

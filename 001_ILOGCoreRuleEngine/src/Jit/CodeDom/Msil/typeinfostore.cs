@@ -1,12 +1,10 @@
 using System;
-using System.Collections;
 using System.CodeDom;
 using System.Reflection;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Globalization;
 using System.IO;
-using System.Reflection.Emit;
 using System.Text;
 using System.Runtime.InteropServices;
 

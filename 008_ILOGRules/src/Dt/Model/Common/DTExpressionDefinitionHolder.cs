@@ -1,3 +1,5 @@
+using ILOG.Rules.Dt.Model.Expression;
+
 namespace ILOG.Rules.Dt.Model.Common
 {
 	/// <summary>
@@ -5,5 +7,6 @@ namespace ILOG.Rules.Dt.Model.Common
 	/// </summary>
 	public interface DTExpressionDefinitionHolder : DTExpressionHolder
 	{
+		IlrDTExpressionDefinition GetExpressionDefinition();
 	}
 }

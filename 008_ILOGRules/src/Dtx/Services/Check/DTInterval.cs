@@ -162,6 +162,48 @@ namespace ILOG.Rules.Dtx.Services.Check
             return false;
         }
 
+        /// <summary>
+        /// True if the two intervals have a value in common: [1, 3] and [3, 5] overlap, [1, 3[ and
+        /// [3, 5] do not.
+        /// </summary>
+        public bool Overlaps(DTInterval<T> other)
+        {
+            return !IsBefore(this, other, false) && !IsBefore(other, this, false);
+        }
+
+        /// <summary>
+        /// The union of the two intervals when it is an interval, that is when they overlap or
+        /// meet ([1, 3[ and [3, 5] give [1, 5]); null when a gap separates them.
+        /// </summary>
+        public DTInterval<T> Merge(DTInterval<T> other)
+        {
+            if (IsBefore(this, other, true) || IsBefore(other, this, true))
+            {
+                return null;
+            }
+            int minComparison = Min.CompareTo(other.Min);
+            int maxComparison = Max.CompareTo(other.Max);
+            T min = minComparison <= 0 ? Min : other.Min;
+            bool minIncluded = minComparison < 0 ? MinIncluded : minComparison > 0 ? other.MinIncluded : MinIncluded || other.MinIncluded;
+            T max = maxComparison >= 0 ? Max : other.Max;
+            bool maxIncluded = maxComparison > 0 ? MaxIncluded : maxComparison < 0 ? other.MaxIncluded : MaxIncluded || other.MaxIncluded;
+            return new DTInterval<T>(min, minIncluded, max, maxIncluded);
+        }
+
+        /// <summary>
+        /// True if all of first lies below all of second; with meetingAllowed, intervals that only
+        /// meet at a bound one of them includes ([1, 3[ and [3, 5]) are not counted as apart.
+        /// </summary>
+        private static bool IsBefore(DTInterval<T> first, DTInterval<T> second, bool meetingAllowed)
+        {
+            int comparison = first.Max.CompareTo(second.Min);
+            if (comparison != 0)
+            {
+                return comparison < 0;
+            }
+            return meetingAllowed ? !(first.MaxIncluded || second.MinIncluded) : !(first.MaxIncluded && second.MinIncluded);
+        }
+
         public int CompareTo(object obj)
         {
             DTInterval<T> intervalObj = obj as DTInterval<T>;

@@ -1,4 +1,0 @@
-namespace Microsoft.Office.Interop.Word
-{
-	public class XMLNamespaces { }
-}
