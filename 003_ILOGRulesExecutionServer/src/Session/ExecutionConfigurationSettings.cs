@@ -1,9 +1,6 @@
 using ILOG.Rules.ExecutionServer.Execution.Properties;
 using System.Diagnostics.CodeAnalysis;
 using System.Runtime.CompilerServices;
-using Microsoft.Practices.EnterpriseLibrary.Common.Configuration;
-using Microsoft.Practices.EnterpriseLibrary.Logging.Configuration;
-using Microsoft.Practices.EnterpriseLibrary.Logging;
 
 
 namespace ILOG.Rules.ExecutionServer.Session

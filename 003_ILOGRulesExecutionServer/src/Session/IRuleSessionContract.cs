@@ -2,7 +2,6 @@ using System;
 
 using System.ServiceModel;
 using System.ServiceModel.Channels;
-using ILOG.Rules.ExecutionServer.Execution.Logging;
 
 namespace ILOG.Rules.ExecutionServer.Session
 {    

@@ -1,5 +1,4 @@
 using System;
-using ILOG.Rules.ExecutionServer.Execution.Logging;
 using System.ServiceModel.Channels;
 
 namespace ILOG.Rules.ExecutionServer.Session

@@ -2,7 +2,6 @@ using System.Net.Sockets;
 using System.ServiceModel;
 
 using ILOG.Rules.ExecutionServer.Trace;
-using ILOG.Rules.ExecutionServer.Net;
 
 namespace ILOG.Rules.ExecutionServer.Session
 {

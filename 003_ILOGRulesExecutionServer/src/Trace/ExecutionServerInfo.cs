@@ -3,7 +3,6 @@ using ILOG.Rules.ExecutionServer.Util;
 using ILOG.Rules.ExecutionServer.Execution.Properties;
 using ILOG.Rules.ExecutionServer.Session.Logging;
 using System.Diagnostics;
-using Microsoft.Practices.EnterpriseLibrary.Logging;
 
 namespace ILOG.Rules.ExecutionServer.Trace
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Xml;
-using ILOG.Rules.ExecutionServer.Model;
 
 using ILOG.Rules.ExecutionServer.Trace;
 using ILOG.Rules.ExecutionServer.Execution.Properties;

@@ -1,17 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Collections.ObjectModel;
 using System.Text;
-using ILOG.Rules.ExecutionServer.Exception;
 using ILOG.Rules.ExecutionServer.Session;
-using ILOG.Rules.ExecutionServer.Session.Tests;
-using ILOG.Rules.ExecutionServer.Model;
 using ILOG.Rules.ExecutionServer.Execution.Properties;
 using System.Runtime.Serialization;
 using System.Xml;
 using System.Runtime.CompilerServices;
 using System.Diagnostics;
-using ILOG.Rules.ExecutionServer.Net;
 using System.IO;
 using System.Diagnostics.CodeAnalysis;
 

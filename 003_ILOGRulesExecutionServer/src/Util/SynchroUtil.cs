@@ -1,6 +1,5 @@
 using System;
 using System.Threading;
-using ILOG.Rules.ExecutionServer.Execution.Logging;
 
 namespace ILOG.Rules.ExecutionServer.Util
 {

@@ -25,7 +25,6 @@ using ILOG.Rules.ExecutionServer.Execution.Properties;
 using ILOG.Rules.ExecutionServer.Session;
 using ILOG.Rules.ExecutionServer.Xu;
 using ILOG.Rules.ExecutionServer.Util;
-using ILOG.Rules.ExecutionServer.Model.Passport;
 using ILOG.Rules.ExecutionServer.Model.Notification;
 
 

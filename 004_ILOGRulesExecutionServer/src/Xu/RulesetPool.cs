@@ -14,8 +14,6 @@ using ILOG.Rules.ExecutionServer.Execution.Properties;
 using ILOG.Rules.ExecutionServer.Session.Logging;
 using ILOG.Rules.ExecutionServer.Persistence;
 using ILOG.Rules.ExecutionServer.Model.Memory;
-using ILOG.Rules.ExecutionServer.Model.Masters;
-using ILOG.Rules.ExecutionServer.Model.Resource;
 using ILOG.Rules.ExecutionServer.Trace;
 using Microsoft.Practices.EnterpriseLibrary.Common.Configuration;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
-using ILOG.Rules.ExecutionServer.Execution.TDS.Service;
 using System.Xml.Schema;
 using System.IO;
 using System.Xml;
@@ -9,7 +8,6 @@ using System.Reflection;
 using ILOG.Rules.ExecutionServer.Model;
 using System.ServiceModel;
 using ILOG.Rules.ExecutionServer.Session;
-using ILOG.Diagnostics.Checker;
 
 namespace ILOG.Rules.ExecutionServer.Xu
 {

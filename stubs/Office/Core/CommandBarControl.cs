@@ -18,8 +18,6 @@ namespace Microsoft.Office.Core
 
 		public string Tag { get; set; }
 
-		public string Parameter { get; set; }
-
 		public bool Enabled { get; set; }
 
 		public bool Visible { get; set; }

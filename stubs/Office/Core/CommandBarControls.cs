@@ -25,7 +25,6 @@ namespace Microsoft.Office.Core
 			CommandBarControl control = type == MsoControlType.msoControlPopup ? (CommandBarControl)new CommandBarPopup() : new CommandBarButton();
 			control.Type = type;
 			control.Id = Id is int ? (int)Id : 1;
-			control.Parameter = Parameter as string;
 			int before = Before is int ? (int)Before - 1 : _controls.Count;
 			_controls.Insert(System.Math.Min(before, _controls.Count), control);
 			return control;

@@ -37,7 +37,7 @@ namespace Microsoft.Office.Core
 		public event _CustomXMLPartEvents_NodeAfterDeleteEventHandler NodeAfterDelete;
 		public event _CustomXMLPartEvents_NodeAfterReplaceEventHandler NodeAfterReplace;
 
-		public string Id { get; private set; }
+		public string Id { get; internal set; }
 
 		public CustomXMLPrefixMappings NamespaceManager { get; private set; }
 
@@ -155,6 +155,7 @@ namespace Microsoft.Office.Core
 			_document.NodeInserted += OnNodeInserted;
 			_document.NodeRemoving += OnNodeRemoving;
 			_document.NodeRemoved += OnNodeRemoved;
+			_document.NodeChanged += OnNodeChanged;
 		}
 
 		private bool InTree(XmlNode node)
@@ -171,6 +172,15 @@ namespace Microsoft.Office.Core
 			if (_muted == 0 && NodeAfterInsert != null && InTree(e.Node))
 			{
 				NodeAfterInsert(Wrap(e.Node), false);
+			}
+		}
+
+		/// <summary>A value changed in place (text or attribute): the host reports it as a replacement.</summary>
+		private void OnNodeChanged(object sender, XmlNodeChangedEventArgs e)
+		{
+			if (_muted == 0 && NodeAfterReplace != null && InTree(e.Node))
+			{
+				NodeAfterReplace(Wrap(e.Node), Wrap(e.Node), false);
 			}
 		}
 

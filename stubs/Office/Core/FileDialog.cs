@@ -19,8 +19,6 @@ namespace Microsoft.Office.Core
 
 		public bool AllowMultiSelect { get; set; }
 
-		public string InitialFileName { get; set; }
-
 		public FileDialogSelectedItems SelectedItems { get; private set; }
 
 		/// <summary>-1 when items are chosen, 0 when cancelled.</summary>

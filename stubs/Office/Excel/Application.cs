@@ -37,7 +37,6 @@ namespace Microsoft.Office.Interop.Excel
 			};
 		}
 
-		public event AppEvents_NewWorkbookEventHandler NewWorkbook;
 		public event AppEvents_WorkbookOpenEventHandler WorkbookOpen;
 		public event AppEvents_WorkbookActivateEventHandler WorkbookActivate;
 		public event AppEvents_WorkbookDeactivateEventHandler WorkbookDeactivate;
@@ -164,10 +163,6 @@ namespace Microsoft.Office.Interop.Excel
 			if (opened && WorkbookOpen != null)
 			{
 				WorkbookOpen(workbook);
-			}
-			if (!opened && NewWorkbook != null)
-			{
-				NewWorkbook(workbook);
 			}
 			Activate(workbook);
 		}

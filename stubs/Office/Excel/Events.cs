@@ -2,7 +2,6 @@
 namespace Microsoft.Office.Interop.Excel
 {
 	// The events of the Excel application and of a workbook, raised by the stand-in's own methods.
-	public delegate void AppEvents_NewWorkbookEventHandler(Workbook Wb);
 	public delegate void AppEvents_WorkbookOpenEventHandler(Workbook Wb);
 	public delegate void AppEvents_WorkbookActivateEventHandler(Workbook Wb);
 	public delegate void AppEvents_WorkbookDeactivateEventHandler(Workbook Wb);

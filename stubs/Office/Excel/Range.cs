@@ -323,11 +323,6 @@ namespace Microsoft.Office.Interop.Excel
 			return true;
 		}
 
-		public string Address
-		{
-			get { return get_Address(); }
-		}
-
 		public string get_Address(object RowAbsolute = null, object ColumnAbsolute = null, XlReferenceStyle ReferenceStyle = XlReferenceStyle.xlA1, object External = null, object RelativeTo = null)
 		{
 			bool rowAbs = !(RowAbsolute is bool) || (bool)RowAbsolute, colAbs = !(ColumnAbsolute is bool) || (bool)ColumnAbsolute;

@@ -153,7 +153,7 @@ namespace Microsoft.Office.Interop.Excel
 			XElement root = new XElement("Workbook");
 			foreach (CustomXMLPart part in CustomXMLParts)
 			{
-				root.Add(new XElement("CustomXMLPart", part.XML));
+				root.Add(new XElement("CustomXMLPart", new XAttribute("Id", part.Id), part.XML));
 			}
 			foreach (Worksheet sheet in Worksheets)
 			{
@@ -170,7 +170,7 @@ namespace Microsoft.Office.Interop.Excel
 			XElement root = XElement.Load(fullName);
 			foreach (XElement part in root.Elements("CustomXMLPart"))
 			{
-				CustomXMLParts.Add(part.Value);
+				CustomXMLParts.Add(part.Value).Id = (string)part.Attribute("Id");
 			}
 			bool first = true;
 			foreach (XElement sheet in root.Elements("Worksheet"))

@@ -64,8 +64,11 @@ namespace Microsoft.Office.Interop.Word
 				Document.Replace(Open, Document.IndexOf((char)(Marker + 1)) + 1, string.Empty);
 				return;
 			}
-			Document.Replace(Document.IndexOf((char)(Marker + 1)), Document.IndexOf((char)(Marker + 1)) + 1, string.Empty);
-			Document.Replace(Open, Open + 1, string.Empty);
+			Document.Edit(() =>
+			{
+				Document.Replace(Document.IndexOf((char)(Marker + 1)), Document.IndexOf((char)(Marker + 1)) + 1, string.Empty);
+				Document.Replace(Open, Open + 1, string.Empty);
+			});
 		}
 
 		/// <summary>Copies the control with its contents to the host's clipboard.</summary>

@@ -21,6 +21,7 @@ namespace Microsoft.Office.Interop.Word
 		private readonly Stack<string> _undo = new Stack<string>();
 		private readonly Stack<string> _redo = new Stack<string>();
 		private char _nextMarker = '\uE000';
+		private int _editDepth;
 
 		internal Document(Application application, string fullName, string name, bool readOnly)
 		{
@@ -30,6 +31,7 @@ namespace Microsoft.Office.Interop.Word
 			ReadOnly = readOnly;
 			CustomXMLParts = new CustomXMLParts();
 			XMLSchemaReferences = new List<XMLSchemaReference>();
+			Variables = new Variables();
 			DocumentTheme = new OfficeTheme();
 			ActiveWindow = new Window(this);
 			Font = new Font();
@@ -56,6 +58,8 @@ namespace Microsoft.Office.Interop.Word
 		public CustomXMLParts CustomXMLParts { get; private set; }
 
 		public List<XMLSchemaReference> XMLSchemaReferences { get; private set; }
+
+		public Variables Variables { get; private set; }
 
 		public OfficeTheme DocumentTheme { get; private set; }
 
@@ -195,9 +199,16 @@ namespace Microsoft.Office.Interop.Word
 			return _shapes.TryGetValue(c, out shape) ? shape : null;
 		}
 
-		/// <summary>Replaces the characters between two positions; controls and shapes whose boundaries go are deleted.</summary>
+		/// <summary>
+		/// Replaces the characters between two positions; controls and shapes whose boundaries go are
+		/// deleted. The final paragraph mark stays, as in the host.
+		/// </summary>
 		internal void Replace(int start, int end, string text)
 		{
+			if (end == _text.Length && end > start)
+			{
+				end--;
+			}
 			if (ReadOnly)
 			{
 				throw new System.Runtime.InteropServices.COMException("The document is read-only.");
@@ -210,11 +221,33 @@ namespace Microsoft.Office.Interop.Word
 					ContentControlBeforeDelete(control, false);
 				}
 			}
-			_undo.Push(_text.ToString());
-			_redo.Clear();
+			if (_editDepth == 0)
+			{
+				_undo.Push(_text.ToString());
+				_redo.Clear();
+			}
 			_text.Remove(start, end - start);
 			_text.Insert(start, text.Replace("\r\n", "\r").Replace('\n', '\r'));
 			Saved = false;
+		}
+
+		/// <summary>Runs several changes as one step of the undo history.</summary>
+		internal void Edit(System.Action action)
+		{
+			if (_editDepth == 0)
+			{
+				_undo.Push(_text.ToString());
+				_redo.Clear();
+			}
+			_editDepth++;
+			try
+			{
+				action();
+			}
+			finally
+			{
+				_editDepth--;
+			}
 		}
 
 		/// <summary>Puts a new content control, empty, at a position.</summary>
@@ -277,7 +310,11 @@ namespace Microsoft.Office.Interop.Word
 			XElement root = new XElement("Document", new XElement("Body", XElement.Parse(Content.WordOpenXML)));
 			foreach (CustomXMLPart part in CustomXMLParts)
 			{
-				root.Add(new XElement("CustomXMLPart", part.XML));
+				root.Add(new XElement("CustomXMLPart", new XAttribute("Id", part.Id), part.XML));
+			}
+			foreach (Variable variable in Variables)
+			{
+				root.Add(new XElement("Variable", new XAttribute("Name", variable.Name), variable.Value));
 			}
 			root.Save(fullName);
 			FullName = fullName;
@@ -290,7 +327,12 @@ namespace Microsoft.Office.Interop.Word
 			XElement root = XElement.Load(fullName);
 			foreach (XElement part in root.Elements("CustomXMLPart"))
 			{
-				CustomXMLParts.Add(part.Value);
+				CustomXMLParts.Add(part.Value).Id = (string)part.Attribute("Id");
+			}
+			foreach (XElement variable in root.Elements("Variable"))
+			{
+				object value = variable.Value;
+				Variables.Add((string)variable.Attribute("Name"), ref value);
 			}
 			bool readOnly = ReadOnly;
 			ReadOnly = false;

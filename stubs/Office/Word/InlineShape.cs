@@ -25,10 +25,5 @@ namespace Microsoft.Office.Interop.Word
 				return new Range(Document, position, position + 1);
 			}
 		}
-
-		public void Select()
-		{
-			Range.Select();
-		}
 	}
 }

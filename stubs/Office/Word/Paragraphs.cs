@@ -31,11 +31,6 @@ namespace Microsoft.Office.Interop.Word
 			get { return _paragraphs.Count; }
 		}
 
-		public Paragraph First
-		{
-			get { return _paragraphs[0]; }
-		}
-
 		public Paragraph Last
 		{
 			get { return _paragraphs[_paragraphs.Count - 1]; }

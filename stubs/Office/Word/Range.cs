@@ -128,8 +128,11 @@ namespace Microsoft.Office.Interop.Word
 		/// <summary>Replaces the range by WordprocessingML; the range then spans what was inserted.</summary>
 		public void InsertXML(string XML, ref object Transform)
 		{
-			Document.Replace(_start, _end, string.Empty);
-			_end = WordML.Insert(Document, _start, XML);
+			Document.Edit(() =>
+			{
+				Document.Replace(_start, _end, string.Empty);
+				_end = WordML.Insert(Document, _start, XML);
+			});
 		}
 
 		public void InsertParagraphAfter()

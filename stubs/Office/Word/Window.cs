@@ -62,6 +62,10 @@ namespace Microsoft.Office.Interop.Word
 		{
 			for (int position = 0; position < Document.Length; position++)
 			{
+				if (Document.IsMarker(Document.CharAt(position)) && Document.ShapeAt(Document.CharAt(position)) == null)
+				{
+					continue;
+				}
 				int column, line;
 				Locate(position, out column, out line);
 				int left = Left + Margin + column * CharWidth, top = Top + Margin + line * LineHeight;

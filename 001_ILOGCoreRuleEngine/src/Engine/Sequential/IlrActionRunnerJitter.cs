@@ -874,6 +874,11 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential
 				AddNotifyNextAction("UpdateObjectValue", jitUpdate);
 			}
 			SolbevanJITExpr jitArgument = MakeObjectExpr(AddObjectLocal(statement.objectValue, null, jitUpdate));
+			if (IsDebuggingActivated())
+			{
+				SolbevanJITExpr jitNotify = GetDebuggerJitter().MakeNotifyUpdateAction(MakeDebuggerExpr(), jitArgument);
+				jitUpdate.AddStatement(jitFactory.MakeStat(jitNotify));
+			}
 			AddUpdate(jitArgument, statement.refresh, jitUpdate);
 			jitBlock.AddStatement(jitUpdate);
 		}
@@ -881,11 +886,6 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		private void AddUpdate(SolbevanJITExpr jitArgument, bool refresh, SolbevanJITBlockStat jitBlock)
 		{
-			if (IsDebuggingActivated())
-			{
-				SolbevanJITExpr jitNotify = GetDebuggerJitter().MakeNotifyUpdateAction(MakeDebuggerExpr(), jitArgument);
-				jitBlock.AddStatement(jitFactory.MakeStat(jitNotify));
-			}
 			SolbevanJITMethod jitMethod = GetEngineMethod("Update", jitReflect.GetObjectType(), jitReflect.GetBooleanType());
 			SolbevanJITExpr jitCall = jitFactory.MakeInvoke(MakeContextExpr(), jitMethod, jitArgument, refresh ? jitFactory.MakeTrue() : jitFactory.MakeFalse());
 			jitBlock.AddStatement(jitFactory.MakeStat(jitCall));
@@ -910,9 +910,7 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential
 				SolbevanJITExpr jitNotify = GetDebuggerJitter().MakeNotifyModifyAction(MakeDebuggerExpr(), jitArgument);
 				jitModify.AddStatement(jitFactory.MakeStat(jitNotify));
 			}
-			SolbevanJITMethod jitMethod = GetEngineMethod("Update", jitReflect.GetObjectType(), jitReflect.GetBooleanType());
-			SolbevanJITExpr jitCall = jitFactory.MakeInvoke(MakeContextExpr(), jitMethod, jitArgument, statement.refresh ? jitFactory.MakeTrue() : jitFactory.MakeFalse());
-			jitModify.AddStatement(jitFactory.MakeStat(jitCall));
+			AddUpdate(jitArgument, statement.refresh, jitModify);
 			jitBlock.AddStatement(jitModify);
 		}
 

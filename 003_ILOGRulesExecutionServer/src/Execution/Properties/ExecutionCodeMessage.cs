@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
 using System.IO;
-using System.Reflection;
 using System.Resources;
 
 namespace ILOG.Rules.ExecutionServer.Execution.Properties

@@ -1,5 +1,6 @@
 using ILOG.Rules.Dt.Error;
 using ILOG.Rules.Dt.Model.Expression;
+using ILOG.Rules.Vocabulary.Model;
 
 namespace ILOG.Rules.Dt.Model
 {
@@ -12,6 +13,9 @@ namespace ILOG.Rules.Dt.Model
 		IlrDTRuleElement GetDTRuleElement();
 
 		IlrDTEnvironment GetDTEnvironment();
+
+		/// <summary>The vocabulary the expressions are written in.</summary>
+		IlrVocabulary GetVocabulary();
 
 		IlrDTExpressionManager GetExpressionManager();
 

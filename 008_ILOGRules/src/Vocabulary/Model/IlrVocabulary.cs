@@ -1,0 +1,60 @@
+using System.Collections;
+using System.Globalization;
+
+namespace ILOG.Rules.Vocabulary.Model
+{
+	/// <summary>
+	/// A vocabulary: the concepts, concept instances, fact types and sentences in which business
+	/// rules are written, for one locale.
+	/// </summary>
+	public interface IlrVocabulary
+	{
+		CultureInfo GetLocale();
+
+		IlrVocabularyController GetController();
+
+		IlrGlossary GetGlossary();
+
+		void SetGlossary(IlrGlossary glossary);
+
+		/// <summary>The concept of that identifier (or name), or null.</summary>
+		IlrConcept GetConcept(string identifier);
+
+		IlrConcept GetConcept(IlrConceptInstance instance);
+
+		IList GetConcepts();
+
+		/// <summary>The direct parent concepts of a concept.</summary>
+		IList GetParentConcepts(IlrConcept concept);
+
+		/// <summary>The direct sub-concepts of a concept.</summary>
+		IList GetSubConcepts(IlrConcept concept);
+
+		IlrConceptInstance GetConceptInstance(string identifier);
+
+		/// <summary>The instances of a concept.</summary>
+		IList GetConceptInstances(IlrConcept concept);
+
+		IlrFactType GetFactType(string identifier);
+
+		IList GetFactTypes();
+
+		/// <summary>The fact types whose holder role is played by the concept.</summary>
+		IList GetFactTypes(IlrConcept holder);
+
+		/// <summary>Any element by identifier: concept, concept instance, fact type or sentence.</summary>
+		IlrVocabularyElement GetVocabularyElement(string identifier);
+
+		void AddConcept(IlrConcept concept);
+
+		void AddConceptInstance(IlrConceptInstance instance);
+
+		void AddFactType(IlrFactType factType);
+
+		object GetProperty(string name);
+
+		void SetProperty(string name, object value);
+
+		bool HasProperty(string name);
+	}
+}
