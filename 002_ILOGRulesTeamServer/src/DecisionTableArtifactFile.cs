@@ -7,9 +7,7 @@ namespace ILOG.Rules.TeamServer
     using ILOG.Rules.BusinessModel;
     using ILOG.Rules.Dt;
     using ILOG.Rules.Dtx;
-    using ILOG.Rules.Language;
     using ILOG.Rules.Model;
-    using ILOG.Rules.Support;
 
     /// <summary>
     /// Pair is an immutable value type whose two readonly fields are set only by the constructor.
@@ -192,6 +190,40 @@ namespace ILOG.Rules.TeamServer
                 // instead of importing a copy.
                 _content = dtArtifact.DTDocument;
             }
+        }
+
+        /// <summary>
+        /// Makes an inactive copy of an artifact, with a new uuid and the first free copy name. The
+        /// file holds a single decision table, so the copy becomes the content that Save writes.
+        /// </summary>
+        /// <param name="descriptor">
+        /// The descriptor of the artifact to copy.
+        /// </param>
+        /// <param name="newElement">
+        /// The content to copy.
+        /// </param>
+        /// <returns>
+        /// The copy, added to this file and to the rule model.
+        /// </returns>
+        [EditorBrowsable(EditorBrowsableState.Never)]
+        public override RuleArtifact Duplicate(RuleArtifactDescriptor descriptor, XmlElement newElement)
+        {
+            var ruleArtifact = RuleModel.CreateNewRuleArtifact(RuleArtifactType.DecisionTable);
+            ruleArtifact.Properties.Deserialize(newElement);
+            ruleArtifact.Properties[ActiveProperty, "http://schemas.ilog.com/Rules/1.1/Properties"] = false;
+            ruleArtifact.Properties["Uuid", "http://schemas.ilog.com/Rules/1.1/Properties"] = Guid.NewGuid().ToString(GuidFormat);
+            ruleArtifact.Name = ComputeDuplicatedName(descriptor);
+            ruleArtifact.SourcePath = descriptor.ContainerDescriptor.FullName;
+
+            var document = new DTDocument(new DTEnvironment(_bom, RuleModel));
+            var artifactElement = (XmlElement)document.AppendChild(document.ImportNode(newElement, true));
+            ruleArtifact.Properties.Serialize(artifactElement);
+            _content = document;
+
+            var artifact = new DecisionTableArtifact(document, ruleArtifact, Descriptor);
+            RuleModel.AddRuleArtifact(ruleArtifact);
+            AddRuleArtifact(artifact);
+            return artifact;
         }
 
         /// <summary>

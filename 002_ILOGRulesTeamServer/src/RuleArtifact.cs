@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Xml;
+using ILOG.Rules.Model;
 using ILOG.Rules.Refactor;
 using ILOG.Rules.Xml;
 using ruleModel = ILOG.Rules.Model;

@@ -140,6 +140,33 @@ namespace ILOG.Rules.TeamServer
         }
 		#endregion
 
+        /// <summary>
+        /// The name is tried with the Duplicated format first. If that full name is taken,
+        /// MultipleDuplicated is tried with 1, 2 and so on until a free name is found. With the
+        /// formats "'{0}' (copy)" and "'{0}' (copy {1})" and the name R, if R (copy) and R (copy 1)
+        /// exist, the result is R (copy 2).
+        /// </summary>
+        protected string ComputeDuplicatedName(RuleArtifactDescriptor descriptor)
+        {
+            string name = string.Format(System.Globalization.CultureInfo.CurrentUICulture, Duplicated, descriptor.Name);
+            if (RuleModel.FindRuleArtifact(ComputeFullName(descriptor, name)) != null)
+            {
+                int index = 0;
+                do
+                {
+                    index++;
+                    name = string.Format(System.Globalization.CultureInfo.CurrentUICulture, MultipleDuplicated, descriptor.Name, index);
+                } while (RuleModel.FindRuleArtifact(ComputeFullName(descriptor, name)) != null);
+            }
+            return name;
+        }
+
+        private static string ComputeFullName(RuleArtifactDescriptor descriptor, string name)
+        {
+            // Names are unique within the package, so the check is on package plus name.
+            return descriptor.Package + "." + name;
+        }
+
         #region Artifact Management
         // To overide to set the new synchronization status
         [EditorBrowsable(EditorBrowsableState.Never)]
@@ -340,33 +367,6 @@ namespace ILOG.Rules.TeamServer
             if (_ruleItemContainerMediator.AddToRuleModel) { RuleModel.AddRuleArtifact(ruleArtifact); }
             AddRuleArtifact(artifact);
             return artifact;
-        }
-
-        /// <summary>
-        /// The name is tried with the Duplicated format first. If that full name is taken,
-        /// MultipleDuplicated is tried with 1, 2 and so on until a free name is found. With the
-        /// formats "'{0}' (copy)" and "'{0}' (copy {1})" and the name R, if R (copy) and R (copy 1)
-        /// exist, the result is R (copy 2).
-        /// </summary>
-        private string ComputeDuplicatedName(RuleArtifactDescriptor descriptor)
-        {
-            string name = string.Format(System.Globalization.CultureInfo.CurrentUICulture, Duplicated, descriptor.Name);
-            if (RuleModel.FindRuleArtifact(ComputeFullName(descriptor, name)) != null)
-            {
-                int index = 0;
-                do
-                {
-                    index++;
-                    name = string.Format(System.Globalization.CultureInfo.CurrentUICulture, MultipleDuplicated, descriptor.Name, index);
-                } while (RuleModel.FindRuleArtifact(ComputeFullName(descriptor, name)) != null);
-            }
-            return name;
-        }
-
-        private static string ComputeFullName(RuleArtifactDescriptor descriptor, string name)
-        {
-            // Names are unique within the package, so the check is on package plus name.
-            return descriptor.Package + "." + name;
         }
 
 		/// <summary>

@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Xml;
+using ILOG.Rules.Xml;
 using ruleModel = ILOG.Rules.Model;
 
 namespace ILOG.Rules.TeamServer

@@ -6,9 +6,7 @@ namespace ILOG.Rules.TeamServer
     using System.Xml;
     using ILOG.Rules.Dt;
     using ILOG.Rules.Dtx;
-    using ILOG.Rules.Language;
     using ILOG.Rules.Model;
-    using ILOG.Rules.Support;
 
     /// <summary>
     /// The rule flow artifact file.
@@ -165,6 +163,40 @@ namespace ILOG.Rules.TeamServer
                 // discarded.
                 _content.ReplaceChild(insertNode, _content.DocumentElement);
             }
+        }
+
+        /// <summary>
+        /// Makes an inactive copy of an artifact, with a new uuid and the first free copy name. The
+        /// file holds a single ruleflow, so the copy becomes the content that Save writes.
+        /// </summary>
+        /// <param name="descriptor">
+        /// The descriptor of the artifact to copy.
+        /// </param>
+        /// <param name="newElement">
+        /// The content to copy.
+        /// </param>
+        /// <returns>
+        /// The copy, added to this file and to the rule model.
+        /// </returns>
+        [EditorBrowsable(EditorBrowsableState.Never)]
+        public override RuleArtifact Duplicate(RuleArtifactDescriptor descriptor, XmlElement newElement)
+        {
+            var ruleArtifact = RuleModel.CreateNewRuleArtifact(RuleArtifactType.Ruleflow);
+            ruleArtifact.Properties.Deserialize(newElement);
+            ruleArtifact.Properties[ActiveProperty, "http://schemas.ilog.com/Rules/1.1/Properties"] = false;
+            ruleArtifact.Properties["Uuid", "http://schemas.ilog.com/Rules/1.1/Properties"] = Guid.NewGuid().ToString(GuidFormat);
+            ruleArtifact.Name = ComputeDuplicatedName(descriptor);
+            ruleArtifact.SourcePath = descriptor.ContainerDescriptor.FullName;
+
+            var document = new XmlDocument();
+            var artifactElement = (XmlElement)document.AppendChild(document.ImportNode(newElement, true));
+            ruleArtifact.Properties.Serialize(artifactElement);
+            _content = document;
+
+            var artifact = new RuleflowArtifact(document, ruleArtifact, Descriptor);
+            RuleModel.AddRuleArtifact(ruleArtifact);
+            AddRuleArtifact(artifact);
+            return artifact;
         }
 
         /// <summary>

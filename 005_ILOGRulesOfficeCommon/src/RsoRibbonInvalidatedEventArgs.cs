@@ -1,6 +1,5 @@
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
-using ILOG.Rules.Shell;
 using ILOG.Rules.Office.Common.Forms;
 using ILOG.Rules.Office.Common.Properties;
 

@@ -3,7 +3,6 @@
 using System;
 using System.Runtime.InteropServices;
 using stdole;
-using Office = Microsoft.Office.Core;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.Windows.Forms;
@@ -12,6 +11,8 @@ using System.Windows.Forms;
 
 namespace ILOG.Rules.Office.Common
 {
+   using Office = Microsoft.Office.Core;
+
    /// <summary>
    /// A utility class providing helper utilities.
    /// </summary>

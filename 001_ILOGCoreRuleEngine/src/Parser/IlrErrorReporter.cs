@@ -542,11 +542,10 @@ namespace ILOG.CoreRuleEngine.Parser
         internal void PrintMessages(System.Collections.IList msgs, System.IO.TextWriter writer, string inputName)
         {
             int n = msgs.Count;
-            // The loop only reads each message and writes nothing, so neither the writer nor the
-            // input name is used.
             for (int i = 0; i < n; i++)
             {
                 IlrParserError e = (IlrParserError)msgs[i];
+                e.Print(writer, inputName, true);
             }
         }
 

@@ -52,16 +52,13 @@ namespace ILOG.CoreRuleEngine.Parser {
             test.Simplify(expr);
         }
 
-        /// <summary>
-        /// The negated variants pass to the plain Simplify of the inner test, not to SimplifyNot.
-        /// </summary>
         [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
         internal override void SimplifyNot(IlrAndExpression expr) {
-            test.Simplify(expr);
+            test.SimplifyNot(expr);
         }
         [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
         internal override void SimplifyNot(IlrOrExpression expr) {
-            test.Simplify(expr);
+            test.SimplifyNot(expr);
         }
 
         // BEGIN NotIRL

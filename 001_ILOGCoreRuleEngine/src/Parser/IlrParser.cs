@@ -395,12 +395,17 @@ namespace ILOG.CoreRuleEngine.Parser
             Token equal = Accept(ASSIGN);
             IlrExpression value = equal != null ? Expression() : null;
             Token end = Expect(K.SEMICOLON);
-            IlrRulesetVariableDefinition def = new IlrRulesetVariableDefinition(keyword, end, name, type, modifier, rp.currentPackage);
+            // Parameters (in, out, inout) belong to the ruleset, other variables to the current package.
+            IlrPackageDefinition pkg = modifier != 0 ? null : rp.currentPackage;
+            IlrRulesetVariableDefinition def = new IlrRulesetVariableDefinition(keyword, end, name, type, modifier, pkg);
             def.equalToken = equal;
             if (value != null)
                 def.parameterBindExp = new IlrBindExpression(type, end, name, value);
             Begin(def);
-            rp.AddDefinitionToCurrentPackage(def);
+            if (pkg == null)
+                rp.AddDefinition(def);
+            else
+                rp.AddDefinitionToCurrentPackage(def);
             End(def);
         }
 

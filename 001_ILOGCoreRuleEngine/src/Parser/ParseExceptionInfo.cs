@@ -5,7 +5,7 @@ namespace ILOG.CoreRuleEngine.Parser
 {
     /// <summary>
     /// What a parser-built ParseException says, in images: the expected token sequences (each a
-    /// string[] of token images) and the text that was found instead.
+    /// string[] of token images) and the text that was found instead, with its line and column.
     /// </summary>
     [EditorBrowsable(EditorBrowsableState.Never)]
     internal class ParseExceptionInfo
@@ -34,6 +34,8 @@ namespace ILOG.CoreRuleEngine.Parser
             info.sequences = seqs.ToArray();
             Token t = ex.currentToken.next;
             info.encountered = (t == null || t.kind == IlrParserConstants_Constants.EOF) ? ex.tokenImage[0] : '"' + t.image + '"';
+            if (t != null)
+                info.encountered += " at line " + t.beginLine + ", column " + t.beginColumn;
             return info;
         }
 

@@ -1,5 +1,4 @@
 using System.Xml;
-using ILOG.Rules.Language;
 
 namespace ILOG.Rules.TeamServer.Office2003
 {

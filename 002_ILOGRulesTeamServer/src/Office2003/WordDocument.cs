@@ -7,7 +7,6 @@ using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
 using ILOG.Rules.Utilities;
 using ILOG.Rules.Zip;
-using ILOG.Rules.Design;
 using ILOG.Rules.BusinessModel;
 using ILOG.Rules.Model;
 using ILOG.Rules.Xml;
@@ -187,6 +186,75 @@ namespace ILOG.Rules.TeamServer.Office2003
 			}
 			
 			return blArtifact;
+		}
+
+		/// <summary>
+		/// Writes the document with its rule document variables (model, rules, ruleflows, ruleset
+		/// parameters, user schemas and synchronization status) in place of the ones it had; the
+		/// rest of the document and its other variables are kept. A null input gives a new empty
+		/// document.
+		/// </summary>
+		/// <param name="input">The stream of the document as it was, or null.</param>
+		/// <param name="output">The stream the document is written to.</param>
+		/// <param name="currentCulture">The current culture.</param>
+		[EditorBrowsable(EditorBrowsableState.Never)]
+		public override void Save(Stream input, Stream output, CultureInfo currentCulture)
+		{
+			XmlDocument document = new XmlDocument();
+			document.XmlResolver = null;
+			document.PreserveWhitespace = true;
+			if (input != null)
+			{
+				document.Load(input);
+			}
+			else
+			{
+				document.LoadXml(RuleWordMLDocument.EmptyDocument);
+			}
+
+			XmlNamespaceManager nsmgr = new XmlNamespaceManager(document.NameTable);
+			nsmgr.AddNamespace(RuleWordMLDocument.WordMLPrefix, RuleWordMLDocument.WordMLNamespace);
+			XmlElement docPr = (XmlElement)document.DocumentElement.SelectSingleNode("w:docPr", nsmgr);
+			if (docPr == null)
+			{
+				// The document properties come before the body.
+				docPr = document.CreateElement(RuleWordMLDocument.WordMLPrefix, "docPr", RuleWordMLDocument.WordMLNamespace);
+				document.DocumentElement.InsertBefore(docPr, document.DocumentElement.SelectSingleNode("w:body", nsmgr));
+			}
+			XmlElement docVars = (XmlElement)docPr.SelectSingleNode("w:docVars", nsmgr);
+			if (docVars == null)
+			{
+				docVars = (XmlElement)docPr.AppendChild(document.CreateElement(RuleWordMLDocument.WordMLPrefix, "docVars", RuleWordMLDocument.WordMLNamespace));
+			}
+			ArrayList oldDocVars = new ArrayList();
+			foreach (XmlElement docVar in docVars.SelectNodes("w:" + RuleWordMLDocument.WordDocVar, nsmgr))
+			{
+				oldDocVars.Add(docVar);
+			}
+			foreach (XmlElement docVar in oldDocVars)
+			{
+				if (RuleWordMLDocument.IsRuleDocumentVariable(docVar.GetAttribute(RuleWordMLDocument.WordDocVarNameAttr, RuleWordMLDocument.WordMLNamespace)))
+				{
+					docVars.RemoveChild(docVar);
+				}
+			}
+
+			// The model is not written last: the reader does not look for a variable after it.
+			RuleWordMLDocument.WriteDocVar(docVars, RuleWordMLDocument.BomDocVar, BusinessObjectModel.SaveModel);
+			RuleWordMLDocument.WriteDocVar(docVars, RuleWordMLDocument.RulesDocVar, BlxContent.WriteContentTo);
+			RuleWordMLDocument.WriteDocVar(docVars, RuleWordMLDocument.RuleflowsDocVar, _rfxContent.WriteContentTo);
+			if (!string.IsNullOrEmpty(RulesetParametersDescriptor))
+			{
+				RuleWordMLDocument.WriteDocVar(docVars, RuleWordMLDocument.RuleSetParametersDocVar, delegate(XmlWriter writer) { writer.WriteRaw(RulesetParametersDescriptor); });
+			}
+			if (!string.IsNullOrEmpty(UserSchemasDescriptor))
+			{
+				RuleWordMLDocument.WriteDocVar(docVars, RuleWordMLDocument.UserSchemasDocVar, delegate(XmlWriter writer) { writer.WriteRaw(UserSchemasDescriptor); });
+			}
+			ArtifactSynchronizationStatus.Language = Descriptor.PublishingLanguage;
+			RuleWordMLDocument.WriteDocVar(docVars, RuleWordMLDocument.SynchronizationStatusDocVar, ArtifactSynchronizationStatus.Save);
+
+			document.Save(output);
 		}
 
 		/// <summary>
@@ -997,6 +1065,70 @@ namespace ILOG.Rules.TeamServer.Office2003
 		/// the string value of a document variable.
 		/// </summary>
 		public const string WordDocVarValueAttr = "val";
+
+		/// <summary>
+		/// A Word XML document with no content, the start of a new rule document.
+		/// </summary>
+		public const string EmptyDocument =
+			"<?xml version=\"1.0\" encoding=\"UTF-8\" standalone=\"yes\"?><?mso-application progid=\"Word.Document\"?>" +
+			"<w:wordDocument xmlns:w=\"" + WordMLNamespace + "\"><w:docPr/><w:body><w:p/></w:body></w:wordDocument>";
+
+		/// <summary>
+		/// Tells whether a document variable is one of those that hold the rule document: one of
+		/// their names, alone or followed by the rank of a part.
+		/// </summary>
+		/// <param name="name">The name of the variable.</param>
+		public static bool IsRuleDocumentVariable(string name)
+		{
+			foreach (string varName in new string[] { BomDocVar, RulesDocVar, RuleflowsDocVar, RuleSetParametersDocVar, UserSchemasDocVar, SynchronizationStatusDocVar })
+			{
+				if (name.StartsWith(varName, StringComparison.Ordinal))
+				{
+					string rank = name.Substring(varName.Length);
+					int value;
+					if (rank.Length == 0 || int.TryParse(rank, NumberStyles.None, CultureInfo.InvariantCulture, out value))
+					{
+						return true;
+					}
+				}
+			}
+			return false;
+		}
+
+		/// <summary>
+		/// Appends a document variable holding what the delegate writes, compressed (deflate) and
+		/// in base64. A value longer than the maximum length of a variable is split: the first part
+		/// has the name of the variable, the next ones the name followed by their rank (1, 2, ...).
+		/// </summary>
+		/// <param name="docVars">The docVars element of the document.</param>
+		/// <param name="varName">The name of the variable.</param>
+		/// <param name="save">Writes the value of the variable.</param>
+		public static void WriteDocVar(XmlElement docVars, string varName, SaveInDocVars save)
+		{
+			MemoryStream compressed = new MemoryStream();
+			XmlWriterSettings settings = new XmlWriterSettings();
+			settings.OmitXmlDeclaration = true;
+			settings.ConformanceLevel = ConformanceLevel.Auto;
+			settings.Encoding = new System.Text.UTF8Encoding(false);
+			using (DeflateStream deflater = new DeflateStream(compressed))
+			{
+				using (XmlWriter writer = XmlWriter.Create(deflater, settings))
+				{
+					save(writer);
+				}
+			}
+			string value = Convert.ToBase64String(compressed.ToArray());
+
+			int rank = 0;
+			for (int start = 0; start < value.Length; start += WordDocVarMaxLength)
+			{
+				XmlElement docVar = docVars.OwnerDocument.CreateElement(WordMLPrefix, WordDocVar, WordMLNamespace);
+				docVar.SetAttribute(WordDocVarNameAttr, WordMLNamespace, rank == 0 ? varName : varName + rank.ToString(CultureInfo.InvariantCulture));
+				docVar.SetAttribute(WordDocVarValueAttr, WordMLNamespace, value.Substring(start, Math.Min(WordDocVarMaxLength, value.Length - start)));
+				docVars.AppendChild(docVar);
+				rank++;
+			}
+		}
 
 		/// <summary>
 		/// The bare variable name has rank 0 and a numbered part has the rank given by its numeric

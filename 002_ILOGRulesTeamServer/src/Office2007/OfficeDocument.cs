@@ -254,17 +254,17 @@ namespace ILOG.Rules.TeamServer.Office2007
             if (artifact.ArtifactType.IsA(RuleArtifactType.BrlRule))
             {
                 e = doc.CreateElement("Rule", XmlNSRl);
-                e.Add(doc.CreateElement("Properties", XmlNSRl));
+                e.AppendChild(doc.CreateElement("Properties", XmlNSRl));
             }
             else if (artifact.ArtifactType.IsA(RuleArtifactType.Ruleflow))
             {
                 e = doc.CreateElement("Ruleflow", "http://schemas.ilog.com/Rules/7.0/Ruleflow");
-                e.Add(doc.CreateElement("Properties", "http://schemas.ilog.com/Rules/7.0/Ruleflow"));
+                e.AppendChild(doc.CreateElement("Properties", "http://schemas.ilog.com/Rules/7.0/Ruleflow"));
             }
             else if (artifact.ArtifactType.IsA(RuleArtifactType.DecisionTable))
             {
                 e = doc.CreateElement("DecisionTable", "http://schemas.ilog.com/Rules/7.0/DecisionTable");
-                e.Add(doc.CreateElement("Properties", "http://schemas.ilog.com/Rules/7.0/DecisionTable"));
+                e.AppendChild(doc.CreateElement("Properties", "http://schemas.ilog.com/Rules/7.0/DecisionTable"));
             }
             else
             {

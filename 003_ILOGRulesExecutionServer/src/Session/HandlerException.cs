@@ -91,9 +91,9 @@ namespace ILOG.Rules.ExecutionServer.Session
             else if (log)
                 LoggingUtil.LogError(message);
 
-            // The fault code string equals LoggingUtil.EXECUTION_SERVICE_CATEGORY but is written
-            // separately; keep the two in step if either changes.
-            throw new ServiceException(detail, new FaultReason(message), new FaultCode("ILOG Rule Execution Session Service"));
+            // The fault code is LoggingUtil.EXECUTION_SERVICE_CATEGORY encoded as an XML name (a fault code
+            // is written as a qualified name, which cannot hold spaces); keep the two in step if either changes.
+            throw new ServiceException(detail, new FaultReason(message), new FaultCode(System.Xml.XmlConvert.EncodeLocalName("ILOG Rule Execution Session Service")));
         }
     }
 }

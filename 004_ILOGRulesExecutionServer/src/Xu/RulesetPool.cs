@@ -370,8 +370,11 @@ namespace ILOG.Rules.ExecutionServer.Xu
 				ruleset.Invalidate();
 				LoggingUtil.LogDebug(ExecutionCodeMessage.GetMessage(
 					"RESES_RULESET_0002" , rulesetPath));
-				// We unload the AppDomain and remove the archive from rulesets list only if
-				// there are no pending execution
+				// The next look-up for ruleset will be new-one, even while executions are pending
+				if (removeFromRulesetPool)
+				    rulesets.Remove(rulesetPath);
+				// We unload the AppDomain only if there are no pending execution; otherwise the
+				// last pending execution unloads it
 				if (ruleset.Invalidated && ruleset.PendingExecution == 0)
 				{
 					AppDomain appDomain = (AppDomain)appDomains[ruleset];
@@ -380,9 +383,6 @@ namespace ILOG.Rules.ExecutionServer.Xu
 						appDomains.Remove(ruleset);
 						AppDomain.Unload(appDomain);
 					}
-					// The next look-up for ruleset will be new-one
-					if (removeFromRulesetPool)
-					    rulesets.Remove(rulesetPath);
 				}
 			}
 			finally

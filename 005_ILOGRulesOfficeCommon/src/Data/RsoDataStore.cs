@@ -12,7 +12,6 @@ using System.Xml.Linq;
 using System.Xml.Schema;
 using ILOG.CoreRuleEngine.Bom;
 using ILOG.Rules.Brl.Brldf;
-using ILOG.Rules.Builtin;
 using ILOG.Rules.BusinessModel;
 using ILOG.Rules.BusinessModel.Value;
 using ILOG.Rules.Model;

@@ -2,7 +2,6 @@ using System;
 using System.Drawing.Design;
 using System.IO;
 using System.Windows.Forms;
-using ILOG.Rules.ComponentModel.Design;
 using ILOG.Rules.Model;
 using ILOG.Rules.Office.Common.Data;
 using Microsoft.Win32;

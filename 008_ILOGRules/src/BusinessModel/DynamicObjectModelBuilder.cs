@@ -7,18 +7,12 @@ using System.Text;
 
 using ILOG.J2CsMapping.Collections;
 using ILOG.CoreRuleEngine.Bom;
-using ILOG.CoreRuleEngine.Bom.IO;
 using ILOG.CoreRuleEngine.Bom.Mutable;
 using ILOG.CoreRuleEngine.Bom.Dynamic;
 using ILOG.CoreRuleEngine.Factory;
 using ILOG.Rules.Vocabulary.Classic;
-using ILOG.Rules.Vocabulary.Model;
-using ILOG.CoreRuleEngine.Bom.Vocabulary;
 using ILOG.Rules.Vocabulary.Model.Bom;
 using ILOG.Rules.BusinessModel.Value;
-using ILOG.Rules.Vocabulary.Parser.Bom;
-using ILOG.Rules.Vocabulary.Bom;
-using ILOG.Rules.ObjectModel.Bom;
 
 namespace ILOG.Rules.BusinessModel
 {

@@ -69,6 +69,65 @@ namespace ILOG.Rules.Compilers
 			get { return _compiledRules; }
 		}
 
+		/// <summary>
+		/// The artifacts by uuid; of two artifacts with one uuid, the later.
+		/// </summary>
+		public IDictionary<Guid, RuleArtifact> ArtifactsByKey
+		{
+			get
+			{
+				Dictionary<Guid, RuleArtifact> result = new Dictionary<Guid, RuleArtifact>();
+				foreach (RuleArtifact artifact in _artifacts)
+				{
+					result[artifact.Guid] = artifact;
+				}
+				return result;
+			}
+		}
+
+		/// <summary>
+		/// The compiled rows of each decision table, by the table's uuid.
+		/// </summary>
+		public IDictionary<Guid, IList<Rule>> CompiledDecisionTablesByKey
+		{
+			get
+			{
+				Dictionary<Guid, IList<Rule>> result = new Dictionary<Guid, IList<Rule>>();
+				foreach (Rule rule in _compiledRules)
+				{
+					if (rule.DecisionTable != null)
+					{
+						IList<Rule> rows;
+						if (!result.TryGetValue(rule.DecisionTable.Uuid, out rows))
+						{
+							result[rule.DecisionTable.Uuid] = rows = new List<Rule>();
+						}
+						rows.Add(rule);
+					}
+				}
+				return result;
+			}
+		}
+
+		/// <summary>
+		/// The compiled business rules (rules that are no decision table row), by uuid.
+		/// </summary>
+		public IDictionary<Guid, Rule> CompiledBrlRulesByKey
+		{
+			get
+			{
+				Dictionary<Guid, Rule> result = new Dictionary<Guid, Rule>();
+				foreach (Rule rule in _compiledRules)
+				{
+					if (rule.DecisionTable == null)
+					{
+						result[rule.Uuid] = rule;
+					}
+				}
+				return result;
+			}
+		}
+
 		public IRuleSetBuilder RuleSetBuilder
 		{
 			get { return _builder; }

@@ -49,7 +49,7 @@ namespace ILOG.Rules.Compilers
         public RuleSetCompiler(ILoaderEnvironment loaderEnvironment)
         {
             this._loaderEnvironment = loaderEnvironment;
-            _validators["http://schemas.ilog.com/Rules/7.0/RuleLanguage"] = new BlxValidator();
+            _validators["http://schemas.ilog.com/Rules/7.0/RuleLanguage"] = new BlxCodeValidator();
             _validators["http://schemas.ilog.com/Rules/7.0/DecisionTable"] = new DtxValidator();
             _validators["http://schemas.ilog.com/Rules/7.0/Ruleflow"] = new RfxValidator();
             this._generators["http://schemas.ilog.com/Rules/7.0/RuleLanguage"] = new BlxRuleSetGenerator();

@@ -4,8 +4,6 @@ using System.Xml;
 using ILOG.J2CsMapping.Collections;
 using ILOG.Rules.Dt.Model.Common;
 using ILOG.Rules.Dt.Model.Expression;
-using ILOG.Rules.Rf.Model;
-using ILOG.Rules.Rf.Model.Languages;
 using ILOG.Rules.Xml;
 using IlrDTCondition = ILOG.Rules.Dt.Model.Common.DTCondition;
 using IlrDTModelElement = ILOG.Rules.Dt.Model.Common.DTModelElement;

@@ -3,15 +3,11 @@ using System.Globalization;
 using System.Linq;
 
 using ILOG.Rules.Brl.Brldf;
-using ILOG.Rules.Brl.BrlCorrection;
 using ILOG.Rules.BusinessModel;
 using ILOG.Rules.Model;
 
-using ILOG.Rules.Rf.Correction;
-using ILOG.Rules.Rf.Correction.Search;
 
 using ILOG.Rules.Rf.Parsing;
-using ILOG.Rules.Rf.Syntax;
 
 namespace ILOG.Rules.Parser
 {

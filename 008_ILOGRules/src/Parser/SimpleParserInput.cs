@@ -5,7 +5,6 @@ using ILOG.Rules.Brl;
 using ILOG.Rules.Brl.SyntaxTree;
 
 using ILOG.Rules.Brl.Parsing;
-using ILOG.Rules.Brl.Parsing.Definition;
 
 
 namespace ILOG.Rules.Parser

@@ -1,6 +1,5 @@
 using System;
 using ILOG.CoreRuleEngine.Bom;
-using ILOG.Rules.Vocabulary.Model.Bom;
 using ILOG.Rules.Vocabulary.Model.Bom.Generator;
 
 namespace ILOG.Rules.Vocabulary

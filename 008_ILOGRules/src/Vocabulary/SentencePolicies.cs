@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using ILOG.CoreRuleEngine.Bom;
-using ILOG.Rules.Vocabulary;
 using ILOG.Rules.Vocabulary.Model;
 using ILOG.Rules.Vocabulary.Model.Bom;
 using ILOG.Rules.Vocabulary.Model.Bom.Generator;

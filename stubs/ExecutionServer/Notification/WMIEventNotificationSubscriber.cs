@@ -6,6 +6,7 @@ using System;
 using System.Collections.Generic;
 using System.Configuration;
 using System.IO;
+using System.Threading;
 
 namespace ILOG.Rules.ExecutionServer.Model.Notification
 {
@@ -20,7 +21,9 @@ namespace ILOG.Rules.ExecutionServer.Model.Notification
         public event NotificationEventHandler EventNotifier;
 
         private readonly Dictionary<string, string> lastSeen = new Dictionary<string, string>();
+        private readonly List<string> changed = new List<string>();
         private FileSystemWatcher watcher;
+        private Timer quiet;
         private string root;
 
         /// <summary>
@@ -34,37 +37,62 @@ namespace ILOG.Rules.ExecutionServer.Model.Notification
             root = Path.GetFullPath(directory);
             foreach (string file in Directory.GetFiles(root, "*", SearchOption.AllDirectories))
                 lastSeen[file] = Stamp(file);
+            quiet = new Timer(delegate { Notify(); });
             watcher = new FileSystemWatcher(root);
             watcher.IncludeSubdirectories = true;
-            watcher.Created += OnFileEvent;
-            watcher.Changed += OnFileEvent;
-            watcher.Deleted += OnFileEvent;
-            watcher.Renamed += delegate(object sender, RenamedEventArgs e) { OnFileEvent(sender, e); };
+            FileSystemEventHandler onEvent = delegate(object sender, FileSystemEventArgs e)
+            {
+                lock (changed)
+                {
+                    if (!changed.Contains(e.FullPath))
+                        changed.Add(e.FullPath);
+                    // A file is looked at once no event has come for half a second, so a write is seen whole.
+                    quiet.Change(500, Timeout.Infinite);
+                }
+            };
+            watcher.Created += onEvent;
+            watcher.Changed += onEvent;
+            watcher.Deleted += onEvent;
+            watcher.Renamed += delegate(object sender, RenamedEventArgs e) { onEvent(sender, e); };
             watcher.EnableRaisingEvents = true;
         }
 
         /// <summary>
-        /// A new archive is an ADD, a changed one an UPDATE, a removed one a REMOVE; a changed properties file is an
-        /// UPDATE_PROPERTIES. Events that leave a file as it was last seen are dropped.
+        /// Looks at the files changed since the last quiet time.
         /// </summary>
-        private void OnFileEvent(object sender, FileSystemEventArgs e)
+        private void Notify()
         {
-            string[] segments = e.FullPath.Substring(root.Length).Trim(Path.DirectorySeparatorChar).Split(Path.DirectorySeparatorChar);
-            if (segments.Length != 5 || (segments[4] != ARCHIVE_FILE && segments[4] != PROPERTIES_FILE))
-                return;
-            string stamp = File.Exists(e.FullPath) ? Stamp(e.FullPath) : null;
-            bool known;
+            string[] files;
+            lock (changed)
+            {
+                files = changed.ToArray();
+                changed.Clear();
+            }
             lock (lastSeen)
             {
-                string previous;
-                known = lastSeen.TryGetValue(e.FullPath, out previous);
-                if (known && previous == stamp)
-                    return;
-                if (stamp == null)
-                    lastSeen.Remove(e.FullPath);
-                else
-                    lastSeen[e.FullPath] = stamp;
+                foreach (string file in files)
+                    Notify(file);
             }
+        }
+
+        /// <summary>
+        /// A new archive is an ADD, a changed one an UPDATE, a removed one a REMOVE; a changed properties file is an
+        /// UPDATE_PROPERTIES. Files left as they were last seen raise nothing.
+        /// </summary>
+        private void Notify(string file)
+        {
+            string[] segments = file.Substring(root.Length).Trim(Path.DirectorySeparatorChar).Split(Path.DirectorySeparatorChar);
+            if (segments.Length != 5 || (segments[4] != ARCHIVE_FILE && segments[4] != PROPERTIES_FILE))
+                return;
+            string stamp = File.Exists(file) ? Stamp(file) : null;
+            string previous;
+            bool known = lastSeen.TryGetValue(file, out previous);
+            if (known ? previous == stamp : stamp == null)
+                return;
+            if (stamp == null)
+                lastSeen.Remove(file);
+            else
+                lastSeen[file] = stamp;
             RulesetNotificationEnum operation;
             if (segments[4] == PROPERTIES_FILE)
                 operation = RulesetNotificationEnum.UPDATE_PROPERTIES;
@@ -73,8 +101,16 @@ namespace ILOG.Rules.ExecutionServer.Model.Notification
             else
                 operation = known ? RulesetNotificationEnum.UPDATE : RulesetNotificationEnum.ADD;
             NotificationEventHandler handler = EventNotifier;
-            if (handler != null)
-                handler("/" + string.Join("/", segments, 0, 4), operation);
+            try
+            {
+                if (handler != null)
+                    handler("/" + string.Join("/", segments, 0, 4), operation);
+            }
+            catch (Exception e)
+            {
+                // The handler runs on a timer thread, where an exception would end the process.
+                System.Diagnostics.Trace.WriteLine(e);
+            }
         }
 
         private static string Stamp(string file)

@@ -87,7 +87,7 @@ namespace ILOG.CoreRuleEngine.Bom.Util
             if (classnameToFormat != null) 
             {
                 // The iteration runs over a ListSet copy of the entries. The entry is removed
-                // through the iterator, and SetFormat runs while the walk is still in progress.
+                // from the map, and SetFormat runs while the walk is still in progress.
                 IIterator<KeyValuePair<string, IlFormat>> clazzIt =
                     new IteratorAdapter<KeyValuePair<string,IlFormat>>(new ListSet<KeyValuePair<string,IlFormat>>(classnameToFormat).GetEnumerator());
                 while (clazzIt.HasNext()) 
@@ -98,7 +98,7 @@ namespace ILOG.CoreRuleEngine.Bom.Util
                     if (ilrType != null) 
                     {
                         IlFormat format = entry.Value;
-                        clazzIt.Remove();
+                        classnameToFormat.Remove(className);
                         SetFormat(ilrType, format);
                     }
                 }

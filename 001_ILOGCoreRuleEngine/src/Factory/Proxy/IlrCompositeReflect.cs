@@ -627,13 +627,13 @@ public class IlrCompositeReflect : IlrReflect
         // The cached values are copied into a new list, so the removal and sort below leave the
         // cache itself unchanged.
         IList proxies = new System.Collections.ArrayList(classProxies.Values);
-        IIterator iter = new IteratorAdapter(proxies.GetEnumerator());
+        IIterator iter = new IteratorAdapter(new System.Collections.ArrayList(proxies).GetEnumerator());
         while (iter.HasNext()) {
             IlrClass proxy = (IlrClass) iter.Next();
             // Placeholders cached during lookups are filtered out here, so only real classes are
             // listed.
             if (proxy.IsMissingReference()) {
-                iter.Remove();
+                proxies.Remove(proxy);
             }
         }
         // The sort uses ordinal comparison of fully qualified names, so the order does not depend

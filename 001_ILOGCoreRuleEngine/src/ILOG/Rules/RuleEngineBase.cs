@@ -4723,6 +4723,7 @@ namespace ILOG.Rules
                 && !pooling && !IsUsingFlow ())
             {
                 InternalExecuteInitialRule ();
+                executeInitialRule = true;
             }
         }
         #endregion

@@ -232,7 +232,7 @@ namespace ILOG.CoreRuleEngine.Jit.CodeDom
                     {
                         if (!IsSystemAssembly(sname))
                         {
-                            dependances.Add(a.CodeBase.Substring(8));
+                            dependances.Add(new Uri(a.CodeBase).LocalPath);
                         }
                         displayNames.Add(sname);
                     }

@@ -5,7 +5,6 @@ namespace ILOG.Rules.TeamServer.Office2007.Excel
     using System.IO.Packaging;
     using System.Windows.Forms;
     using System.Xml;
-    using Support;
     using ILOG.Rules.BusinessModel;
     using ILOG.Rules.TeamServer;
     using ILOG.Rules.Dtx.Office2007;

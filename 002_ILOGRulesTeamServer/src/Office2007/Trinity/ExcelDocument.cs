@@ -10,7 +10,6 @@ using System.Xml;
 using ILOG.Rules.BusinessModel;
 using ILOG.Rules.Dt;
 using ILOG.Rules.Dt.Model;
-using ILOG.Rules.Dt.Xml;
 using ILOG.Rules.Dtx;
 using ILOG.Rules.Dtx.Office2007;
 using ILOG.Rules.Model;

@@ -303,7 +303,7 @@ namespace ILOG.Rules.TeamServer.Office2007.Trinity
         /// </param>
         protected virtual bool AddRuleArtifactsInStore(PackagePart rulesXmlPart)
         {
-            var serializer = new RuleModelSerializer(RuleModel)
+            var serializer = new RuleModelSerializer(RuleModel, null)
                                  {
                                      NamespaceUri = RuleDocumentDataNamespaceUri
                                  };
@@ -325,7 +325,7 @@ namespace ILOG.Rules.TeamServer.Office2007.Trinity
         /// </param>
         protected virtual void LoadRuleArtifactsFromStore(Package package, PackagePart rulesXmlPart)
         {
-            var serializer = new RuleModelSerializer(RuleModel)
+            var serializer = new RuleModelSerializer(RuleModel, null)
                                  {
                                      NamespaceUri = RuleDocumentDataNamespaceUri
                                  };
@@ -505,6 +505,38 @@ namespace ILOG.Rules.TeamServer.Office2007.Trinity
             }
 
             UpdateDocument(input, output);
+        }
+
+        /// <summary>
+        /// Writes a new document: the template file when there is one, otherwise the built-in
+        /// empty Word or Excel document, which is then updated in place like an existing one.
+        /// </summary>
+        /// <param name="output">
+        /// The output.
+        /// </param>
+        protected virtual void SaveNewDocument(Stream output)
+        {
+            byte[] docBytes;
+            if (!string.IsNullOrEmpty(TemplateFile) && File.Exists(TemplateFile))
+            {
+                docBytes = File.ReadAllBytes(TemplateFile);
+            }
+            else if (this is WordDocument)
+            {
+                docBytes = Properties.Resources.EmptyWordDocument;
+            }
+            else if (this is ExcelDocument)
+            {
+                docBytes = Properties.Resources.EmptyExcelDocument;
+            }
+            else
+            {
+                throw new ArgumentException("No template file has been provided");
+            }
+
+            output.Write(docBytes, 0, docBytes.Length);
+            output.Seek(0, SeekOrigin.Begin);
+            UpdateDocument(output, output);
         }
 
         /// <param name="output">

@@ -7,6 +7,7 @@ using ILOG.Rules.Vocabulary.Model;
 using ILOG.Rules.Vocabulary.Model.Helper;
 using ILOG.Rules.Brl;
 using ILOG.Rules.Brl.Value.Descriptor;
+using Brldf = ILOG.Rules.Brl.Brldf;
 using ILOG.Rules.Brl.SyntaxTree;
 using ILOG.Rules.BusinessModel;
 

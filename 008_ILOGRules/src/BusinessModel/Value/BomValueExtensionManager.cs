@@ -1,16 +1,7 @@
 using System;
 
-using ILOG.Rules.Brl.Cppi;
-using ILOG.Rules.Brl.Value;
 using ILOG.Rules.Brl.Value.Info;
 using ILOG.Rules.Brl.Value.Descriptor;
-using ILOG.Rules.Bom;
-using ILOG.Rules.Bom.Annotations;
-using ILOG.Rules.Bom.Core;
-using ILOG.Rules.Vocabulary;
-using ILOG.Rules.Vocabulary.Change;
-using ILOG.Rules.Vocabulary.Core;
-using ILOG.Rules.Vocabulary.Value;
 using ILOG.Rules.Utilities;
 
 namespace ILOG.Rules.BusinessModel.Value

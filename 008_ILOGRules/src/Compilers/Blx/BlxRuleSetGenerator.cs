@@ -191,6 +191,11 @@ namespace ILOG.Rules.Compilers.Blx {
             if (uuidAttr != string.Empty)
                 _env.RuleSetBuilder.Property("Uuid", uuidAttr);
 
+            // A decision table row names its table, so that a loaded rule set knows its rows.
+            XmlElement dtUuid = XmlUtilities.GetChildElement(props, "DtUuid", "http://schemas.ilog.com/Rules/1.1/Properties");
+            if (dtUuid != null)
+                _env.RuleSetBuilder.Property("DtUuid", dtUuid.InnerText);
+
             XmlElement active = XmlUtilities.GetChildElement(props, "Active", "http://schemas.ilog.com/Rules/1.1/Properties");
             // Only the text "false", in any case, deactivates the rule.
             if (active != null && active.InnerText.ToLower() == "false")

@@ -9,7 +9,6 @@ using ILOG.Rules.Brl.SyntaxTree;
 using ILOG.Rules.BusinessModel;
 using ILOG.Rules.Compilers.Blx;
 using ILOG.Rules.Parser;
-using ILOG.Rules.Rf;
 using ILOG.Rules.Rf.Compiler;
 using ILOG.Rules.Rf.Compiler.Model;
 using ILOG.Rules.Rf.Model;

@@ -9,9 +9,9 @@ namespace ILOG.Rules.Rf.Model
 		ACTION,
 		CONDITION,
 		SELECT,
-		/// <summary>Names the action bodies by the simple (business) language they are written in.</summary>
+		/// <summary>Another name of ACTION: with IRL, the two kinds parsed with the business rule grammar.</summary>
 		SIMPLE = ACTION,
-		/// <summary>Names the condition bodies, the other kind parsed with the business rule grammar.</summary>
+		/// <summary>Another name of CONDITION.</summary>
 		IRL = CONDITION
 	}
 }

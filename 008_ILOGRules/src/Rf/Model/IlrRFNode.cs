@@ -17,11 +17,6 @@ namespace ILOG.Rules.Rf.Model
 			_nodeType = nodeType;
 		}
 
-		public string GetNodeType()
-		{
-			return _nodeType;
-		}
-
 		public bool IsFork()
 		{
 			return _nodeType == "ForkNode";

@@ -11,11 +11,6 @@ namespace ILOG.Rules.Vocabulary.Model
 		private readonly Hashtable _cache = new Hashtable();
 		private bool _enabled;
 
-		public bool IsCachingEnabled()
-		{
-			return _enabled;
-		}
-
 		public void SetCachingEnabled(bool enabled)
 		{
 			_enabled = enabled;

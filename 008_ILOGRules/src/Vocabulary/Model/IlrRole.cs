@@ -15,7 +15,5 @@ namespace ILOG.Rules.Vocabulary.Model
 		IlrConcept GetConcept();
 
 		IlrCardinality GetCardinality();
-
-		bool IsHolderRole();
 	}
 }

@@ -17,7 +17,7 @@ namespace ILOG.Rules.Vocabulary.Model
 
 		void SetGlossary(IlrGlossary glossary);
 
-		/// <summary>The concept of that identifier (or name), or null.</summary>
+		/// <summary>The concept of that identifier, or null.</summary>
 		IlrConcept GetConcept(string identifier);
 
 		IlrConcept GetConcept(IlrConceptInstance instance);
@@ -27,20 +27,12 @@ namespace ILOG.Rules.Vocabulary.Model
 		/// <summary>The direct parent concepts of a concept.</summary>
 		IList GetParentConcepts(IlrConcept concept);
 
-		/// <summary>The direct sub-concepts of a concept.</summary>
-		IList GetSubConcepts(IlrConcept concept);
-
-		IlrConceptInstance GetConceptInstance(string identifier);
-
 		/// <summary>The instances of a concept.</summary>
 		IList GetConceptInstances(IlrConcept concept);
 
 		IlrFactType GetFactType(string identifier);
 
 		IList GetFactTypes();
-
-		/// <summary>The fact types whose holder role is played by the concept.</summary>
-		IList GetFactTypes(IlrConcept holder);
 
 		/// <summary>Any element by identifier: concept, concept instance, fact type or sentence.</summary>
 		IlrVocabularyElement GetVocabularyElement(string identifier);

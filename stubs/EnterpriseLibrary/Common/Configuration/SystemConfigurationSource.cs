@@ -30,8 +30,14 @@ namespace Microsoft.Practices.EnterpriseLibrary.Common.Configuration
                 string file = AppDomain.CurrentDomain.SetupInformation.ConfigurationFile;
                 if (watcher == null && file != null && File.Exists(file))
                 {
-                    watcher = new FileSystemWatcher(Path.GetDirectoryName(Path.GetFullPath(file)), Path.GetFileName(file));
-                    watcher.Changed += delegate { OnConfigurationFileChanged(); };
+                    file = Path.GetFullPath(file);
+                    watcher = new FileSystemWatcher(Path.GetDirectoryName(file), Path.GetFileName(file));
+                    // Some runtimes report the other files of the folder too.
+                    watcher.Changed += delegate(object sender, FileSystemEventArgs e)
+                    {
+                        if (Path.GetFullPath(e.FullPath) == file)
+                            OnConfigurationFileChanged();
+                    };
                     watcher.EnableRaisingEvents = true;
                 }
             }

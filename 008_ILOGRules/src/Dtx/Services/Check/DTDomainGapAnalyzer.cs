@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ILOG.Rules.Brl.Model.Verbalization;
 using ILOG.Rules.Dt.Expression;
 using ILOG.Rules.Dt.Model.Common;
 using ILOG.Rules.Dt.Model.Expression;

@@ -3,11 +3,9 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using ILOG.Rules.Collections;
-using ILOG.Rules.Dt.Check.Deployment;
 using ILOG.Rules.Dt.Expression;
 using ILOG.Rules.Dt.Model;
 using ILOG.Rules.Dt.Model.Expression;
-using ILOG.Rules.Shared.Dt.Check;
 
 namespace ILOG.Rules.Dtx.Services.Check
 {

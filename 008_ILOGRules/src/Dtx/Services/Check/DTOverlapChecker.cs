@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
-using ILOG.Rules.Brl.Bal.Ast;
 using ILOG.Rules.Dt.Expression;
 using ILOG.Rules.Dt.Model.Services;
 using ILOG.Rules.Dtx;

@@ -40,14 +40,18 @@ namespace ILOG.Rules.Vocabulary.Model.Bom
 		}
 
 		/// <summary>
-		/// The identifier of the fact type of a member: the method signature, or the declaring
-		/// class and the member name.
+		/// The identifier of the fact type of a member: the declaring class, '/', the member name
+		/// and, for a method, its parameter types: "ilog.rules.brl.Number/isLessThan(ilog.rules.brl.Number)".
 		/// </summary>
 		public static string GetFactTypeIdentifier(IlrMember member)
 		{
+			string id = member.GetDeclaringClass().GetFullyQualifiedName() + "/" + member.GetName();
 			if (member is IlrMethod)
-				return GetMethodSignature((IlrMethod)member);
-			return member.GetDeclaringClass().GetFullyQualifiedName() + "." + member.GetName();
+			{
+				string signature = GetMethodSignature((IlrMethod)member);
+				id += signature.Substring(signature.IndexOf('('));
+			}
+			return id;
 		}
 
 		/// <summary>The concept of a type; an array type gives the concept of its elements.</summary>

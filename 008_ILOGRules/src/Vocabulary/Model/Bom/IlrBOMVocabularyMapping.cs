@@ -1,4 +1,5 @@
 using ILOG.CoreRuleEngine.Bom;
+using ILOG.CoreRuleEngine.Bom.Util;
 using ILOG.Rules.BusinessModel;
 
 namespace ILOG.Rules.Vocabulary.Model.Bom
@@ -23,12 +24,13 @@ namespace ILOG.Rules.Vocabulary.Model.Bom
 		}
 
 		/// <summary>
-		/// The concept identifier of the type name: its business counterpart, else the name itself
-		/// when the object model has that type, else null.
+		/// The concept identifier of the type name (a C# alias such as "int" read as its .NET
+		/// name): its business counterpart, else the name itself when the object model has that
+		/// type, else null.
 		/// </summary>
 		public string GetMappedConceptIdentifier(string typeName)
 		{
-			string brl = BomUtilities.NativeTypeToBrlType(typeName);
+			string brl = BomUtilities.NativeTypeToBrlType((string)IlrModelUtilities.DOTNET_SHORTNAME2FQN_MAP[typeName] ?? typeName);
 			if (brl != null)
 				return brl;
 			IlrType type = _objectModel == null ? null : _objectModel.GetType(typeName);

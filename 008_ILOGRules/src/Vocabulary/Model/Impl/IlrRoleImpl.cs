@@ -45,11 +45,6 @@ namespace ILOG.Rules.Vocabulary.Model.Impl
 			return _cardinality;
 		}
 
-		public bool IsHolderRole()
-		{
-			return _index == 0;
-		}
-
 		public override string ToString()
 		{
 			return _label;

@@ -75,22 +75,6 @@ namespace ILOG.Rules.Vocabulary.Model.Impl
 			return parents;
 		}
 
-		public IList GetSubConcepts(IlrConcept concept)
-		{
-			ArrayList result = new ArrayList();
-			foreach (IlrConcept c in _concepts.Values)
-			{
-				if (c.GetParentConceptIdentifiers().Contains(concept.GetIdentifier()))
-					result.Add(c);
-			}
-			return result;
-		}
-
-		public IlrConceptInstance GetConceptInstance(string identifier)
-		{
-			return identifier == null ? null : (IlrConceptInstance)_instances[identifier];
-		}
-
 		public IList GetConceptInstances(IlrConcept concept)
 		{
 			ArrayList result = new ArrayList();
@@ -110,18 +94,6 @@ namespace ILOG.Rules.Vocabulary.Model.Impl
 		public IList GetFactTypes()
 		{
 			return new ArrayList(_factTypes.Values);
-		}
-
-		public IList GetFactTypes(IlrConcept holder)
-		{
-			ArrayList result = new ArrayList();
-			foreach (IlrFactType f in _factTypes.Values)
-			{
-				IlrRole role = f.GetHolderRole();
-				if (role != null && role.GetConcept() == holder)
-					result.Add(f);
-			}
-			return result;
 		}
 
 		/// <summary>

@@ -1,0 +1,33 @@
+using System.Xml;
+
+namespace ILOG.Rules.Refactor
+{
+	/// <summary>
+	/// The outcome of refactoring one document: the document as the refactoring left it, whether
+	/// the refactoring ran to its end and whether it changed the document.
+	/// </summary>
+	public class RefactoringResult
+	{
+		public RefactoringResult(XmlDocument document, bool documentChanged)
+		{
+			Document = document;
+			DocumentChanged = documentChanged;
+			Completed = true;
+		}
+
+		/// <summary>
+		/// The refactored document.
+		/// </summary>
+		public XmlDocument Document { get; private set; }
+
+		/// <summary>
+		/// True when the refactoring changed the document.
+		/// </summary>
+		public bool DocumentChanged { get; private set; }
+
+		/// <summary>
+		/// False when the refactoring stopped before its end; the document is then not to be used.
+		/// </summary>
+		public bool Completed { get; set; }
+	}
+}
