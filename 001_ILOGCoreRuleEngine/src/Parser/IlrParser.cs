@@ -292,7 +292,7 @@ namespace ILOG.CoreRuleEngine.Parser
                     Next();
                     Expect(K.LBRACE);
                     while (Accept(K.RBRACE) == null)
-                        RulesetVariable(0);
+                        RulesetVariable(1);
                     return;
                 case K.RULETASK:
                 case K.FUNCTIONTASK:
@@ -376,7 +376,7 @@ namespace ILOG.CoreRuleEngine.Parser
                             Hasher();
                             break;
                         default:
-                            RulesetVariable(0);
+                            RulesetVariable(1);
                             break;
                     }
                 }
@@ -385,18 +385,18 @@ namespace ILOG.CoreRuleEngine.Parser
             End(def);
         }
 
-        /// <summary>[in|out|inout] Type name [= value];</summary>
+        /// <summary>[in|out|inout] Type name [= value]; the modifier is 2, 4, 6 for in, out, inout, 1 for a variable.</summary>
         private void RulesetVariable(int modifier)
         {
             IlrRulesetParser rp = rulesetParser;
-            Token keyword = modifier != 0 ? Next() : LA(1);
+            Token keyword = modifier != 1 ? Next() : LA(1);
             IlrTypeExpression type = Type();
             Token name = VariableOrName();
             Token equal = Accept(ASSIGN);
             IlrExpression value = equal != null ? Expression() : null;
             Token end = Expect(K.SEMICOLON);
             // Parameters (in, out, inout) belong to the ruleset, other variables to the current package.
-            IlrPackageDefinition pkg = modifier != 0 ? null : rp.currentPackage;
+            IlrPackageDefinition pkg = modifier != 1 ? null : rp.currentPackage;
             IlrRulesetVariableDefinition def = new IlrRulesetVariableDefinition(keyword, end, name, type, modifier, pkg);
             def.equalToken = equal;
             if (value != null)
@@ -712,7 +712,7 @@ namespace ILOG.CoreRuleEngine.Parser
         /// ruletask|functiontask|flowtask name { initialaction {...} finalaction {...}
         /// property p = v; completionflag = expr; ordering = dynamic|literal|sorted;
         /// firing = rule|allrules; firinglimit = n; algorithm = default|sequential;
-        /// body ...; scope ...; agendafilter = ...; iterator = expr; matchedclasses ...; }
+        /// body ...; scope ...; agendafilter = ...; iterator = expr; matchedclasses = expr | [=] { Type, ... }; }
         /// </summary>
         private void Task()
         {
@@ -805,7 +805,7 @@ namespace ILOG.CoreRuleEngine.Parser
                         Expect(K.SEMICOLON);
                         break;
                     case K.MATCHEDCLASSES:
-                        if (Kind(2) == ASSIGN)
+                        if (Kind(2) == ASSIGN && Kind(3) != K.LBRACE)
                         {
                             def.tmatchOn = TaskSetting();
                             def.SetMatchOnExpr(Expression());
@@ -813,6 +813,7 @@ namespace ILOG.CoreRuleEngine.Parser
                         else
                         {
                             Token matched = Next();
+                            Accept(ASSIGN);
                             Expect(K.LBRACE);
                             ArrayList classes = new ArrayList();
                             if (!Is(K.RBRACE))

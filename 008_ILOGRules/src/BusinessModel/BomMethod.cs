@@ -46,6 +46,26 @@ namespace ILOG.Rules.BusinessModel
 			_parent = parent;
 		}
 
+		/// <summary>
+		/// An accessor takes the display text of its property: the getter as it is, the setter as
+		/// "set ... to {n}" ("make it {n} that ..." for a bool value), {n} being its value parameter.
+		/// </summary>
+		protected override string DefaultDisplayTextImpl
+		{
+			get
+			{
+				BomProperty property = _parent as BomProperty;
+				string text = property == null ? null : property.DisplayText;
+				if (String.IsNullOrEmpty(text) || (property.GetMethod != this && Parameters.Count == 0))
+					return base.DefaultDisplayTextImpl;
+				if (property.GetMethod == this)
+					return text;
+				BomParameter value = Parameters[Parameters.Count - 1];
+				string slot = "{" + (Parameters.Count - 1) + "}";
+				return value.TypeRef.TypeId == BomTypeId.Bool ? "make it " + slot + " that " + text : "set " + text + " to " + slot;
+			}
+		}
+
 		internal override BomRuntimeMember Copy(BomType declaringType, BomTypeImporter typeImporter)
 		{
 			BomMethod copy = new BomMethod(declaringType, Name, typeImporter.ImportTypeRef(DeclaredType));

@@ -7,7 +7,7 @@ namespace ILOG.Rules.Windows
 	/// Subclasses a native window: each message it receives first raises
 	/// <see cref="HookInvoked"/>, then goes to the window unless cancelled.
 	/// </summary>
-	public class WndProcHook : NativeWindow
+	public class WndProcHook : NativeWindow, IDisposable
 	{
 		public event EventHandler<WndProcHookEventArgs> HookInvoked;
 
@@ -22,6 +22,11 @@ namespace ILOG.Rules.Windows
 		{
 			if (Handle != IntPtr.Zero)
 				ReleaseHandle();
+		}
+
+		public void Dispose()
+		{
+			Uninstall();
 		}
 
 		protected override void WndProc(ref Message m)

@@ -10,7 +10,6 @@ using System.Text;
 using System.Xml;
 using ILOG.Rules.Brl;
 using ILOG.Rules.Brl.SyntaxTree;
-using ILOG.Rules.Brl.Xom;
 using ILOG.Rules.BusinessModel;
 using ILOG.Rules.Model;
 using ILOG.Rules.Utilities;

@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 
 namespace ILOG.Rules
 {
@@ -8,10 +9,31 @@ namespace ILOG.Rules
     public class Rule
     {
         private readonly string[] artifact;
+        private DecisionTable decisionTable;
 
         internal Rule(RuleSet ruleset, RuleBase rule)
         {
             this.artifact = RuleSet.DescribeArtifact(ruleset, rule.GetName(), rule.GetShortName(), rule.definitionPackage, rule.GetPropertyValue("Uuid"));
+            object dtUuid = rule.GetPropertyValue("DtUuid");
+            if (dtUuid != null)
+                this.decisionTable = new DecisionTable(ruleset, new Guid(dtUuid.ToString()));
+        }
+
+        /// <summary>
+        /// A rule described by the properties of its artifact (read by their names "Uuid", "Package" and "Name", or
+        /// names ending with ":Uuid", ...), as a compiler knows it.
+        /// </summary>
+        public Rule(RuleSet ruleset, ICustomTypeDescriptor properties)
+        {
+            this.artifact = RuleSet.DescribeArtifact(properties);
+        }
+
+        /// <summary>
+        /// A rule known by its uuid only, such as a row of a decision table.
+        /// </summary>
+        public Rule(RuleSet ruleset, Guid uuid)
+        {
+            this.artifact = new string[] { uuid.ToString(), "", "" };
         }
 
         /// <summary>
@@ -35,6 +57,19 @@ namespace ILOG.Rules
         public string Name
         {
             get { return artifact[2]; }
+        }
+
+        /// <summary>
+        /// Gets the decision table the rule is a row of; null for any other rule.
+        /// </summary>
+        public DecisionTable DecisionTable
+        {
+            get { return decisionTable; }
+        }
+
+        public void SetDecisionTable(DecisionTable table)
+        {
+            decisionTable = table;
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
@@ -179,6 +180,24 @@ namespace ILOG.Rules
                 }
             }
             return new string[] { uuid == null ? Guid.Empty.ToString() : uuid.ToString(), package == null ? "" : package.GetName(), shortName };
+        }
+
+        /// <summary>
+        /// Describes an artifact as { uuid, package, name } from its properties, named "Uuid", "Package" and "Name"
+        /// or qualified by a namespace ("...:Uuid").
+        /// </summary>
+        internal static string[] DescribeArtifact(ICustomTypeDescriptor properties)
+        {
+            string[] names = { "Uuid", "Package", "Name" };
+            string[] result = { Guid.Empty.ToString(), "", "" };
+            foreach (PropertyDescriptor descriptor in properties.GetProperties())
+            {
+                int i = Array.FindIndex(names, n => descriptor.Name == n || descriptor.Name.EndsWith(":" + n));
+                object value = i < 0 ? null : descriptor.GetValue(properties);
+                if (value != null)
+                    result[i] = value.ToString();
+            }
+            return result;
         }
     }
 }

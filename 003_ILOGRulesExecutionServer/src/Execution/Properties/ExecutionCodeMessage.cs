@@ -43,11 +43,12 @@ namespace ILOG.Rules.ExecutionServer.Execution.Properties
         }
 
         /// <summary>
-        /// The words that introduce the cause of an error.
+        /// The words that introduce the cause of an error, with a space on each side: callers join them to the
+        /// message and to the cause without one.
         /// </summary>
         public static String GetCausedBy()
         {
-            return messages.GetString("CAUSED_BY", CultureInfo.CurrentUICulture);
+            return " " + messages.GetString("CAUSED_BY", CultureInfo.CurrentUICulture) + " ";
         }
 
         /// <summary>

@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Runtime.ExceptionServices;
 using System.Windows.Forms;
 
 namespace ILOG.Rules.Windows.Forms
@@ -16,6 +17,7 @@ namespace ILOG.Rules.Windows.Forms
 		private readonly Label _step = new Label { Dock = DockStyle.Top, Height = 20, AutoEllipsis = true };
 		private readonly ProgressBar _progressBar = new ProgressBar { Dock = DockStyle.Top, Height = 18 };
 		private EventHandler _work;
+		private ExceptionDispatchInfo _workError;
 
 		public event EventHandler ProgressStarted;
 
@@ -97,6 +99,7 @@ namespace ILOG.Rules.Windows.Forms
 			_step.Text = string.Empty;
 			Result = null;
 			_work = work;
+			_workError = null;
 			InProgress = true;
 			OnProgressStarted(EventArgs.Empty);
 			try
@@ -118,11 +121,24 @@ namespace ILOG.Rules.Windows.Forms
 					OnProgressStopped(EventArgs.Empty);
 				}
 			}
+			if (_workError != null)
+			{
+				_workError.Throw();
+			}
 		}
 
-		protected override void OnShown(EventArgs e)
+		protected override void OnVisibleChanged(EventArgs e)
 		{
-			base.OnShown(e);
+			base.OnVisibleChanged(e);
+			// The work starts once the dialog is up, each time it is shown.
+			if (Visible && _work != null)
+			{
+				BeginInvoke(new MethodInvoker(RunWork));
+			}
+		}
+
+		private void RunWork()
+		{
 			EventHandler work = _work;
 			_work = null;
 			try
@@ -131,6 +147,10 @@ namespace ILOG.Rules.Windows.Forms
 				{
 					work(this, EventArgs.Empty);
 				}
+			}
+			catch (Exception x)
+			{
+				_workError = ExceptionDispatchInfo.Capture(x);
 			}
 			finally
 			{

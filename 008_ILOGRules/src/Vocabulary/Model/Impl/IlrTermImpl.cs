@@ -15,9 +15,9 @@ namespace ILOG.Rules.Vocabulary.Model.Impl
 		public const int PROPERTIES = 132;
 
 		private const string PluralProperty = "plural";
+		private const string GenderProperty = "Gender";
 
 		private string _label;
-		private IlrGender _gender;
 		private readonly ListDictionary _properties = new ListDictionary();
 
 		public IlrTermImpl(string label)
@@ -49,12 +49,12 @@ namespace ILOG.Rules.Vocabulary.Model.Impl
 
 		public IlrGender GetGender()
 		{
-			return _gender;
+			return IlrGender.Get(GetTermProperty(GenderProperty));
 		}
 
 		public void SetGender(IlrGender gender)
 		{
-			_gender = gender;
+			AddTermProperty(GenderProperty, gender == null ? null : gender.GetName());
 		}
 
 		public IDictionary GetTermProperties()

@@ -220,6 +220,8 @@ namespace ILOG.Rules.Vocabulary.Model.Bom.Generator
 				words = subject.StartsWith("the ") ? subject.Substring(4) : subject;
 			string holder = member.IsStatic() ? "" : "{0}";
 			StringBuilder sb = new StringBuilder();
+			if (isVoid && parameterCount == 1 && member.GetName().StartsWith("set_") && IsBoolean(((IlrParameter)((IlrMethod)member).GetParameters()[0]).GetParameterType()))
+				return "make it {1} that " + holder + (holder.Length > 0 ? " " : "") + (words.StartsWith("is ") ? words : "is " + words);
 			if (isVoid && parameterCount == 1 && member.GetName().StartsWith("set_"))
 				return "set the " + words + (holder.Length > 0 ? " of " + holder : "") + " to {1}";
 			if (isBoolean)
