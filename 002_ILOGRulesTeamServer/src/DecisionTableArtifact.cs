@@ -1,10 +1,6 @@
 using System;
 using System.Xml;
-using ILOG.Rules.Model;
 using ILOG.Rules.Dtx;
-using ILOG.Rules.Refactor;
-using ILOG.Rules.Xml;
-using System.Diagnostics.CodeAnalysis;
 using System.ComponentModel;
 
 namespace ILOG.Rules.TeamServer

@@ -5,7 +5,6 @@ namespace ILOG.Rules.TeamServer
     using System.IO;
     using System.Xml;
     using ILOG.Rules.BusinessModel;
-    using ILOG.Rules.Dt;
     using ILOG.Rules.Dtx;
     using ILOG.Rules.Model;
 

@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Xml;
 using System.IO;
-using ILOG.Rules.Parser;
 using ILOG.Rules.Model;
 using ILOG.Rules.Xml;
 

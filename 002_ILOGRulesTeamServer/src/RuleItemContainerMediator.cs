@@ -1,6 +1,5 @@
 using System.IO;
 using System.Xml;
-using ILOG.Rules.Model;
 
 namespace ILOG.Rules.TeamServer
 {

@@ -4,8 +4,6 @@ namespace ILOG.Rules.TeamServer
     using System.ComponentModel;
     using System.IO;
     using System.Xml;
-    using ILOG.Rules.Dt;
-    using ILOG.Rules.Dtx;
     using ILOG.Rules.Model;
 
     /// <summary>

@@ -1,5 +1,4 @@
 using System.ComponentModel;
-using ILOG.Rules.Deployment;
 
 using ILOG.Rules.Model;
 namespace ILOG.Rules.TeamServer.Synchronization

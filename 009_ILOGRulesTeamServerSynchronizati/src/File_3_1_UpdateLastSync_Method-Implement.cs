@@ -1,6 +1,5 @@
 using System;
 using System.ComponentModel;
-using ILOG.Rules.Shell;
 
 namespace ILOG.Rules.TeamServer.Synchronization {
     [EditorBrowsable(EditorBrowsableState.Never)]

@@ -4,7 +4,6 @@ using ILOG.Rules.Model;
 using ILOG.Rules.BusinessModel;
 using System.Globalization;
 using System.ComponentModel.Design;
-using ILOG.Rules.Shell;
 
 namespace ILOG.Rules.TeamServer.Synchronization
 {

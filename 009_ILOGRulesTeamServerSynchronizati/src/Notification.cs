@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
 
-using ILOG.Rules.Automation.Resources;
 
 namespace ILOG.Rules.TeamServer.Synchronization
 {
@@ -110,6 +109,11 @@ namespace ILOG.Rules.TeamServer.Synchronization
       public event EventHandler<MessageEventArgs> MessageEvent;
       public event EventHandler<ProgressionEventArgs> ProgressionEvent;
       public event EventHandler<ProgressionRangeEventArgs> ProgressionRangeEvent;
+
+      /// <summary>
+      /// The window that owns what is shown for these messages, or null.
+      /// </summary>
+      public System.Windows.Forms.IWin32Window Owner { get; set; }
 
       public void Message(MessageLevel level,
                           string messageText)

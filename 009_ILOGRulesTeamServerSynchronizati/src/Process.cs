@@ -15,7 +15,6 @@ using ILOG.Rules.Model;
 using ILOG.Rules.Parser;
 using ILOG.Rules.BusinessModel;
 using ILOG.Rules.Refactor;
-using ILOG.Rules.TeamServer.Studio;
 using ILOG.Rules.TeamServer.Synchronization.Properties;
 using ILOG.Rules.Utilities;
 using ILOG.Rules.Xml;
@@ -820,6 +819,41 @@ namespace ILOG.Rules.TeamServer.Synchronization
 
       document = XmlRuleUtilities2.ConvertToLatestNamespaceURI(document);
       XmlRuleUtilities.AddMissingFragments(document.DocumentElement);
+      return element;
+    }
+
+    /// <summary>
+    /// Brings a rule to the latest schema and rewrites its Body with the text that its structured
+    /// form (Bindings, Conditions, Actions) gives in the target language. A rule whose structured
+    /// form does not convert keeps its Body, with a warning.
+    /// </summary>
+    [EditorBrowsable(EditorBrowsableState.Never)]
+    public static XmlElement ConvertBlxElement(Notification notification,
+                                               XmlElement element,
+                                               BomModel objectModel,
+                                               RuleModel ruleModel,
+                                               RuleParser parser,
+                                               CultureInfo language)
+    {
+      XmlRuleUtilities2.ConvertToLatestNamespaceURI(element.OwnerDocument);
+      XmlRuleUtilities.AddMissingFragments(element);
+      BlxConverterService converter = new BlxConverterService(language)
+      {
+        BusinessObjectModel = objectModel,
+        RuleModel = ruleModel,
+        Parser = parser
+      };
+      ConversionResult result = converter.ConvertRule(element);
+      XmlElement body = XmlUtilities.GetChildElement(element, "Body");
+      if (result.IsBlxTextValid && body != null)
+      {
+        body.InnerText = result.BlxText;
+      }
+      else if (result.BlxText == null && notification != null && XmlUtilities.GetChildElement(element, "Actions") != null)
+      {
+        notification.Message(Notification.MessageLevel.Warning,
+                             TeamServerSynchronizationResources.GetString("Process.ConversionError"));
+      }
       return element;
     }
 

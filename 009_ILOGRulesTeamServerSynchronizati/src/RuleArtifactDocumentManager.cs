@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Globalization;
 using ILOG.Rules.BusinessModel;
 using ILOG.Rules.Model;
-using ILOG.Rules.TeamServer.DataAccess;
 
 namespace ILOG.Rules.TeamServer.Synchronization {
     /// <summary>
@@ -388,7 +387,7 @@ namespace ILOG.Rules.TeamServer.Synchronization {
         /// <seealso cref="RuleArtifactDescriptor.ApproximateSize"/>
         protected override RuleArtifactContainerDescriptor GetConstrainedContainerDescriptor(RuleArtifactContainerDescriptor desc) {
             // If desc is more than max size, increase its name so it is set in a new container.
-            int max = desc.Type == RuleArtifactContainerType.Word
+            int max = desc.Type == RuleArtifactContainerType.WordDocument
                 ? ((TeamServerDocumentNewArtifactPolicyBase)NewArtifactPolicy).WordThreshold
                 : ((TeamServerDocumentNewArtifactPolicyBase)NewArtifactPolicy).ExcelThreshold;
             // The test is >=, so a container is split once it already holds the maximum. With the

@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.ComponentModel;
 using ILOG.Rules.BusinessModel;
-using ILOG.Rules.Language.Model;
 using ILOG.Rules.Parser;
 using ILOG.Rules.Model;
 using ILOG.Rules.TeamServer.Synchronization.UI;

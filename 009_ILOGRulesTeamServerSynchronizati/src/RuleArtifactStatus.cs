@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using ILOG.Rules.Model;
-using ILOG.Rules.TeamServer.DataAccess;
 
 namespace ILOG.Rules.TeamServer.Synchronization {
     /// <summary>

@@ -34,7 +34,7 @@ namespace ILOG.Rules.TeamServer.Synchronization
 
     public RuleArtifactContainerDescriptor ComputeArtifactContainerDescriptor(RuleArtifactDescriptor descriptor, IRepositoryDriver driver)
     {
-      RuleArtifactContainerType containerType = RuleArtifactContainerType.BAL;
+      RuleArtifactContainerType containerType = RuleArtifactContainerType.BalArtifactStore;
       String path = null;
       if (descriptor.Type.IsA(ILOG.Rules.Model.RuleArtifactType.BrlRule))
       {
@@ -57,12 +57,12 @@ namespace ILOG.Rules.TeamServer.Synchronization
       else if (descriptor.Type.IsA(ILOG.Rules.Model.RuleArtifactType.DecisionTable))
       {
         path = GetPath(descriptor, ".dtx");
-        containerType = RuleArtifactContainerType.DecisionTable;
+        containerType = RuleArtifactContainerType.DecisionTableArtifactStore;
       }
       else if (descriptor.Type.IsA(ILOG.Rules.Model.RuleArtifactType.Ruleflow))
       {
         path = GetPath(descriptor, ".rfx");
-        containerType = RuleArtifactContainerType.RULEFLOW;
+        containerType = RuleArtifactContainerType.RuleFlowArtifactStore;
       }
       
       // Ends the folder with the driver's separator, matching folders built by
@@ -93,17 +93,17 @@ namespace ILOG.Rules.TeamServer.Synchronization
       RuleArtifactContainer fileStore = null;
       switch (containerDescriptor.Type)
       {
-        case RuleArtifactContainerType.BAL:
+        case RuleArtifactContainerType.BalArtifactStore:
           // A BAL container is loaded from the existing chosen .blx file. Decision tables and
           // ruleflows start with new, empty content.
           fileStore = RuleStudioRepositoryDriver.CreateRuleArtifactFileFromPath(_visualStudioAccessor, containerDescriptor.FullName, manager.RepositoryDriver.Separator);
           break;
-        case RuleArtifactContainerType.DecisionTable:
+        case RuleArtifactContainerType.DecisionTableArtifactStore:
           // This needs a RuleArtifactFileManager. Any other manager type makes the cast throw.
           fileStore = new DecisionTableArtifactFile(containerDescriptor, ((RuleArtifactFileManager)manager).BusinessObjectModel, _visualStudioAccessor.RuleModel);
           fileStore.CreateContent();
           break;
-        case RuleArtifactContainerType.RULEFLOW:
+        case RuleArtifactContainerType.RuleFlowArtifactStore:
           fileStore = new RuleflowArtifactFile(containerDescriptor, _visualStudioAccessor.RuleModel);
           fileStore.CreateContent();
           break;

@@ -12,7 +12,6 @@ namespace ILOG.Rules.TeamServer.Synchronization
 
   using ILOG.Rules.Dt;
   using ILOG.Rules.Dtx;
-  using ILOG.Rules.TeamServer.Synchronization.Dtx;
 
   /// <summary>
   /// Repository driver over the rule files of the local project. Lock loads each file into a store

@@ -397,7 +397,7 @@ namespace ILOG.Rules.TeamServer.Synchronization
               {
                   if (String.CompareOrdinal(clientSignature, artifactsTagList[id].ClientSignature) == 0)
                   {
-                      state = SynchronizationStatusState.Unchanged;
+                      state = SynchronizationStatusState.Synchronized;
                       if (!(_analyzer.UnchangedClientRules.Contains(id)))
                           _analyzer.AddClientUnchangedArtifact(id);
                   }
@@ -412,7 +412,7 @@ namespace ILOG.Rules.TeamServer.Synchronization
               }
               else
               {
-                  state = SynchronizationStatusState.Added;
+                  state = SynchronizationStatusState.Created;
                   if (_analyzer.AddedClientRules.Contains(id))
                       _analyzer.ModifyClientAddedArtifact(id, clientSignature);
                   else
@@ -429,13 +429,13 @@ namespace ILOG.Rules.TeamServer.Synchronization
         private SynchronizationStatus GetServerRuleArtifactStatus(RuleArtifactDescriptor descriptor)
         {
             String id = descriptor.Id;
-            SynchronizationStatusState state = SynchronizationStatusState.Unknown;
+            SynchronizationStatusState state = SynchronizationStatusState.Uninitialized;
 
             foreach (String artifactId in _analyzer.AddedServerRules)
             {
                 if (String.CompareOrdinal(artifactId, id) == 0)
                 {
-                    state = SynchronizationStatusState.Added;
+                    state = SynchronizationStatusState.Created;
                     break;
                 }
             }
@@ -451,7 +451,7 @@ namespace ILOG.Rules.TeamServer.Synchronization
             {
                 if (String.CompareOrdinal(artifactId, id) == 0)
                 {
-                    state = SynchronizationStatusState.Unchanged;
+                    state = SynchronizationStatusState.Synchronized;
                     break;
                 }
             }
@@ -464,7 +464,7 @@ namespace ILOG.Rules.TeamServer.Synchronization
         /// </summary>
         private static bool IsDeleted(RuleArtifactDescriptor descriptor)
         {
-            return descriptor.SynchronizationStatus != SynchronizationStatusState.Added;
+            return descriptor.SynchronizationStatus != SynchronizationStatusState.Created;
         }
 
         /// <summary>

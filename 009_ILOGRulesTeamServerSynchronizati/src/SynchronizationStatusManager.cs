@@ -8,7 +8,6 @@ namespace ILOG.Rules.TeamServer.Synchronization
   using System.Xml;
   using System.Xml.XPath;
   using System.Windows.Forms;
-  using ILOG.Rules.Shell;
 
   /// <summary>
   /// <para>This class type manages a status file for synchronization information.

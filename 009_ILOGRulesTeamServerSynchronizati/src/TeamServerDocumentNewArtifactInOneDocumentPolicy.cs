@@ -1,6 +1,5 @@
 using System;
 using System.ComponentModel;
-using ILOG.Rules.TeamServer.DataAccess;
 
 namespace ILOG.Rules.TeamServer.Synchronization {
     /// <summary>

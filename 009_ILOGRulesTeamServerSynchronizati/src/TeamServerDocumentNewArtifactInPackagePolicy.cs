@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.IO;
-using ILOG.Rules.TeamServer.DataAccess;
 
 namespace ILOG.Rules.TeamServer.Synchronization {
 

@@ -1,6 +1,5 @@
 using System;
 using ILOG.Rules.Model;
-using ILOG.Rules.TeamServer.DataAccess;
 using ILOG.Rules.TeamServer.Office2007;
 
 namespace ILOG.Rules.TeamServer.Synchronization {
@@ -90,10 +89,10 @@ namespace ILOG.Rules.TeamServer.Synchronization {
             // model, parameters and schemas it holds are pushed into every new document.
             RuleArtifactDocumentManager actual = (RuleArtifactDocumentManager)manager;
             switch (containerDescriptor.Type) {
-                case RuleArtifactContainerType.Word:
+                case RuleArtifactContainerType.WordDocument:
                     doc = new WordDocument(containerDescriptor, actual.BusinessObjectModel, actual.RuleSetParameters, actual.UserSchemas);
                     break;
-                case RuleArtifactContainerType.Excel:
+                case RuleArtifactContainerType.ExcelDocument:
                     doc = new ExcelDocument(containerDescriptor, actual.BusinessObjectModel, actual.RuleSetParameters, actual.UserSchemas);
                     break;
             }
@@ -119,10 +118,10 @@ namespace ILOG.Rules.TeamServer.Synchronization {
             // Decision tables go to an Excel workbook; every other artifact type goes to a Word
             // document.
             if (descriptor.Type.IsA(RuleArtifactType.DecisionTable)) {
-                type = RuleArtifactContainerType.Excel;
+                type = RuleArtifactContainerType.ExcelDocument;
                 suffix = _ExcelSuffix;
             } else {
-                type = RuleArtifactContainerType.Word;
+                type = RuleArtifactContainerType.WordDocument;
                 suffix = _WordSuffix;
             }
             return suffix;

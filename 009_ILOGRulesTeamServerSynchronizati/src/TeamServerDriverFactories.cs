@@ -4,7 +4,6 @@ using System.Globalization;
 using System.ComponentModel;
 using ILOG.Rules.TeamServer.Synchronization.UI;
 using ILOG.Rules.TeamServer;
-using ILOG.Rules.Shell;
 
 namespace ILOG.Rules.TeamServer.Synchronization
 {

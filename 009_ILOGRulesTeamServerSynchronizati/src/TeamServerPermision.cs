@@ -8,6 +8,8 @@ namespace ILOG.Rules.TeamServer.Synchronization
         Create = 0,
         Write = 1,
         Read = 2,
-        None = 3
+        None = 3,
+        FullAccess = Create,
+        ReadAndContribute = Write
     }
 }

@@ -3,7 +3,6 @@ using System.Text;
 using ILOG.Rules.TeamServer.Synchronization.UI;
 using System.Windows.Forms;
 using ILOG.Rules.Windows.Forms;
-using ILOG.Rules.Model.CFamily;
 
 namespace ILOG.Rules.TeamServer.Synchronization
 {

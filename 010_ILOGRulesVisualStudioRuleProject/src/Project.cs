@@ -51,7 +51,7 @@ namespace ILOG.Rules.VisualStudio.RuleProject
 		/// <summary>
 		/// The project file namespace URI.
 		/// </summary>
-		public const string ProjectFileNamespaceURI = "http://www.rules-studio.example/rules/visual_studio/7.0";
+		public const string ProjectFileNamespaceURI = "http://schemas.ilog.com/Rules/7.0/VisualStudio";
 
 		/// <summary>
 		/// The hierarchy property ID that returns the rule project itself.

@@ -3,7 +3,7 @@ using System.IO;
 using Ilog.Rules.Tools;
 using Xunit;
 
-namespace ILOG.Rules.RuleEngine.Tests {
+namespace ILOG.CoreRuleEngine.Tests {
 	public class VersionToolTests {
 		[Fact]
 		public void MainPrintsTheVersionDescription() {

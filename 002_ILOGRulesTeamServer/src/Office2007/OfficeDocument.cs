@@ -1,6 +1,5 @@
 using ILOG.Rules.BusinessModel;
 using ILOG.Rules.Model;
-using ILOG.Rules.Utilities;
 using ILOG.Rules.Xml;
 using System;
 using System.Collections;

@@ -15,7 +15,7 @@ namespace ILOG.Rules.Xml
 	public static class XmlRuleUtilities
 	{
 		private const string PropertiesTag = "Properties";
-		private const string MissingFragmentTag = "MissingFragment";
+		internal const string MissingFragmentTag = "MissingFragment";
 
 		private static readonly string[] ArtifactTags = { "Rule", "DecisionTable", "Ruleflow" };
 

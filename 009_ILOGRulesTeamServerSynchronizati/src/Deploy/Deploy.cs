@@ -173,7 +173,7 @@ namespace ILOG.Rules.TeamServer.Synchronization.Deploy
             RuleArtifactCollection ruleArtifacts = _ruleModel.AllArtifacts;
             // The locale of the first artifact is used for the whole compilation; en-US applies
             // only when the rule model holds no artifact.
-            CultureInfo locale = ruleArtifacts.Count == 0 ? CultureInfo.GetCultureInfo("en-US") : (CultureInfo)ruleArtifacts[0].Properties["Locale", "http://schemas.ilog.com/Rules/1.1/Properties"];
+            CultureInfo locale = ruleArtifacts.Count == 0 ? CultureInfo.GetCultureInfo("en-US") : (CultureInfo)ruleArtifacts[0].Properties[System.Xml.XmlQualifiedName.ToString("Locale", "http://schemas.ilog.com/Rules/1.1/Properties")];
             if (_businessModel.Localizable)
             {
                 _businessModel.Language = locale;
@@ -191,7 +191,7 @@ namespace ILOG.Rules.TeamServer.Synchronization.Deploy
                 EmbedArtifactProperties = this._embedRuleProperties,
                 TreatWarningsAsErrors = false,
                 IncludeDebugInformation = false,
-                OutputTypes = CompilerOutputTypes.InMemory,
+                OutputTypes = CompilerOutputTypes.Brc,
             };
             var userSchemas = this._manager.UserSchemas;
             if (!string.IsNullOrEmpty(userSchemas))

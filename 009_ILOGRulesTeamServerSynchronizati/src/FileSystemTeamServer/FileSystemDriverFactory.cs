@@ -6,7 +6,6 @@ using ILOG.Rules.TeamServer;
 using System.Windows.Forms.Design;
 using System.ComponentModel;
 using ILOG.Rules.Windows.Forms;
-using ILOG.Rules.Model.CFamily;
 using System.Windows.Forms;
 
 namespace ILOG.Rules.TeamServer.Synchronization.FileSystemTeamServer

@@ -4,10 +4,8 @@ namespace ILOG.Rules.TeamServer.Synchronization.JavaRuleTeamServer
       using System.Text;
 
       using ILOG.Rules.TeamServer.Synchronization.UI;
-      using ILOG.Shell;
       using ILOG.Rules.TeamServer.Synchronization;
       using ILOG.Rules.TeamServer.Synchronization.WSSTeamServer;
-      using ILOG.Rules.TeamServer.Client;
       using ILOG.Rules.TeamServer;
       using System.ComponentModel;
 

@@ -2,7 +2,6 @@ using Ilog.Rules.Model;
 using Ilog.Rules.Model.Impl;
 using Ilog.Rules.Model.Signature;
 using Ilog.Rules.Model.Util;
-using ILOG.Rules.Automation.Resources;
 using ILOG.Rules.BusinessModel;
 using System;
 using System.Collections.Generic;
@@ -11,8 +10,6 @@ using System.Globalization;
 using System.Xml;
 using System.Xml.Schema;
 using System.Linq;
-using ILOG.Rules.Band.XSD.Generator;
-using ILOG.Rules.Constants;
 
 namespace ILOG.Rules.TeamServer.Synchronization.JavaRuleTeamServer
 {

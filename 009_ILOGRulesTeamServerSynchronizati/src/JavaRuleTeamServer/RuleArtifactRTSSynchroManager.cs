@@ -6,7 +6,6 @@ namespace ILOG.Rules.TeamServer.Synchronization.JavaRuleTeamServer
   using System.ComponentModel;
   
   using ILOG.Rules.BusinessModel;
-  using ILOG.Rules.Teamserver;
   #endregion
 
   /// <summary>

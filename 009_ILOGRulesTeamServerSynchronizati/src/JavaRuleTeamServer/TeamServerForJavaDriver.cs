@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using System.IO;
 using System.Xml;
 
-using ILOG.Rules.Shell;
 using ILOG.Rules.TeamServer.Synchronization.WSSTeamServer;
 
 using Ilog.Rules.Synchronization;
@@ -16,8 +15,6 @@ using System.Xml.Schema;
 using Ilog.Rules.Synchronization.Remote.Xml;
 using Ilog.Rules.Model;
 using Ilog.Rules.Model.Signature;
-using ILOG.Rules.Design;
-using ILOG.Rules.Language;
 using Ilog.Rules.Model.Dataaccess;
 using System.Xml.Linq;
 using System.Linq;

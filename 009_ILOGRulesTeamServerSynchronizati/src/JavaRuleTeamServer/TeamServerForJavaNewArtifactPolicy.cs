@@ -36,7 +36,7 @@ namespace ILOG.Rules.TeamServer.Synchronization.JavaRuleTeamServer
         projectName = projectName + "?datasource=" + driver.DataSourceName;
       }
       String shortUrl = url.SubstringBeforeLast(@"/");
-      RuleArtifactRTSSynchroContainer rtsContainer = new RuleArtifactRTSSynchroContainer(new RuleArtifactContainerDescriptor(shortUrl, projectName, RuleArtifactContainerType.TeamServerForJava, ProjectName),
+      RuleArtifactRTSSynchroContainer rtsContainer = new RuleArtifactRTSSynchroContainer(new RuleArtifactContainerDescriptor(shortUrl, projectName, RuleArtifactContainerType.RuleArtifactDBStore, ProjectName),
         manager as RuleArtifactRTSSynchroManager);
       // Stored on the driver so later ComputeArtifactContainerDescriptor calls return this
       // container's descriptor.

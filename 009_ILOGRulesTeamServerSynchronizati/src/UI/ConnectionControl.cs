@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Text;
 using System.Windows.Forms;
-using ILOG.Rules.Model.CFamily;
 using ILOG.Rules.Windows.Forms;
 using ILOG.Rules.Model;
 namespace ILOG.Rules.TeamServer.Synchronization.UI

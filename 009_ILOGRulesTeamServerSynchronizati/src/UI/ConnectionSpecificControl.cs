@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using System.ComponentModel;
-using ILOG.Rules.TeamServer.Manager;
 
 namespace ILOG.Rules.TeamServer.Synchronization.UI
 {

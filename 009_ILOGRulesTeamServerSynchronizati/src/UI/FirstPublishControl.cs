@@ -1,8 +1,5 @@
 using System.ComponentModel;
 using System.Windows.Forms;
-using ILOG.Rules.Automation.Resources;
-using ILOG.Rules.Synchronization.UI;
-using ILOG.Utilities;
 
 namespace ILOG.Rules.TeamServer.Synchronization.UI
 {

@@ -6,11 +6,8 @@ using System.IO;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using System.Xml;
-using ILOG.Rules.Design;
 using ILOG.Rules.Model;
 using ILOG.Rules.Query;
-using ILOG.Rules.RuleEngine;
-using ILOG.Rules.Synchronization;
 using ILOG.Rules.Windows.Forms;
 
 namespace ILOG.Rules.TeamServer.Synchronization.UI

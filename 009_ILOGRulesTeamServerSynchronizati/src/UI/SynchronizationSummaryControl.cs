@@ -212,7 +212,7 @@ namespace ILOG.Rules.TeamServer.Synchronization.UI
         {
             // The link text is handed to the shell, so it opens in whatever the system associates
             // with it.
-            Process.Start(e.LinkText);
+            System.Diagnostics.Process.Start(e.LinkText);
         }
     }
 }

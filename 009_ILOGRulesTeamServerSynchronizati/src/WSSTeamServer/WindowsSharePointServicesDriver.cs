@@ -1,7 +1,6 @@
 using System;
 using System.Net;
 using System.Web.Services.Protocols;
-using ILOG.Rules.Design;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
@@ -328,12 +327,12 @@ namespace ILOG.Rules.TeamServer.Synchronization.WSSTeamServer
                             {
                                 switch (type)
                                 {
-                                    case RuleArtifactContainerType.Word:
+                                    case RuleArtifactContainerType.WordDocument:
                                         container = new ILOG.Rules.TeamServer.Office2003.WordDocument(
                                             descriptor, reader, true);
                                         break;
 
-                                    case RuleArtifactContainerType.Excel:
+                                    case RuleArtifactContainerType.ExcelDocument:
                                         container = new ILOG.Rules.TeamServer.Office2003.ExcelDocument(
                                             descriptor, reader, true);
                                         break;
@@ -344,12 +343,12 @@ namespace ILOG.Rules.TeamServer.Synchronization.WSSTeamServer
                         {
                             switch (type)
                             {
-                                case RuleArtifactContainerType.Word:
+                                case RuleArtifactContainerType.WordDocument:
                                     container = new ILOG.Rules.TeamServer.Office2007.WordDocument(
                                         descriptor, memoryStream, true);
                                     break;
 
-                                case RuleArtifactContainerType.Excel:
+                                case RuleArtifactContainerType.ExcelDocument:
                                     container = new ILOG.Rules.TeamServer.Office2007.ExcelDocument(
                                         descriptor, memoryStream, true);
                                     break;
@@ -963,8 +962,8 @@ namespace ILOG.Rules.TeamServer.Synchronization.WSSTeamServer
         private static RuleArtifactContainerType ConvertType(RuleArtifactContainerType type)
         {
             // Excel stays Excel, and every other type is treated as Word.
-            return (type == RuleArtifactContainerType.Excel)
-                ? RuleArtifactContainerType.Excel : RuleArtifactContainerType.Word;
+            return (type == RuleArtifactContainerType.ExcelDocument)
+                ? RuleArtifactContainerType.ExcelDocument : RuleArtifactContainerType.WordDocument;
         }
 
         /// <summary>

@@ -42,7 +42,7 @@ namespace ILOG.J2CsMapping.Reflect
 
 		public Type[] GetGenericParameterConstraints(Type type)
 		{
-			return type.GetGenericParameterConstraints();
+			return type.IsGenericParameter ? type.GetGenericParameterConstraints() : Type.EmptyTypes;
 		}
 
 		public Type GetGenericTypeDefinition(Type type)

@@ -114,13 +114,13 @@ namespace ILOG.Rules
         /// </summary>
         /// <param name="ruleset">the ruleset</param>
         [EditorBrowsable(EditorBrowsableState.Never)]
-        public RuleEngineBase(RuleSetBase ruleset)
+        public RuleEngineBase(RuleSetBase ruleset) : this()
         {
             Initialize(ruleset);
         }
 
         [EditorBrowsable(EditorBrowsableState.Never)]
-        public RuleEngineBase(RuleSetBase ruleset, Boolean pooling)
+        public RuleEngineBase(RuleSetBase ruleset, Boolean pooling) : this()
         {
             this.pooling = pooling;
             Initialize(ruleset);
@@ -136,7 +136,7 @@ namespace ILOG.Rules
         /// Build a rule context with default ruleset.
         /// </summary>
         [EditorBrowsable(EditorBrowsableState.Never)]
-        public RuleEngineBase(int code)
+        public RuleEngineBase(int code) : this()
         {
             RuleSetBase ruleset = new RuleSetBase(GetType());
             Initialize(ruleset);

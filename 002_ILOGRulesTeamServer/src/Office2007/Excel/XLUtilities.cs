@@ -5,8 +5,6 @@ namespace ILOG.Rules.TeamServer.Office2007.Excel
     using System.IO.Packaging;
     using System.Windows.Forms;
     using System.Xml;
-    using ILOG.Rules.BusinessModel;
-    using ILOG.Rules.TeamServer;
     using ILOG.Rules.Dtx.Office2007;
     using System.Collections.Generic;
     using System.Text.RegularExpressions;

@@ -8,8 +8,6 @@ using System.IO.Packaging;
 using System.Text;
 using System.Xml;
 using ILOG.Rules.BusinessModel;
-using ILOG.Rules.Dt;
-using ILOG.Rules.Dt.Model;
 using ILOG.Rules.Dtx;
 using ILOG.Rules.Dtx.Office2007;
 using ILOG.Rules.Model;

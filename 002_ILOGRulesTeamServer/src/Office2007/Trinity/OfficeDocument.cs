@@ -12,7 +12,6 @@ namespace ILOG.Rules.TeamServer.Office2007.Trinity
 
     using ILOG.Rules.BusinessModel;
     using ILOG.Rules.Model;
-    using ILOG.Rules.Utilities;
 
     public abstract partial class OfficeDocument : RuleArtifactDocument
     {

@@ -3,9 +3,7 @@ using System.IO;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Globalization;
-using System.Text;
 using System.Xml;
-using System.Xml.XPath;
 using System.IO.Packaging;
 
 using ILOG.Rules.Xml;

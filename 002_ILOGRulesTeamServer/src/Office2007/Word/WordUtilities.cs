@@ -1,4 +1,3 @@
-using System.IO.Packaging;
 
 namespace ILOG.Rules.TeamServer.Office2007.Word
 {

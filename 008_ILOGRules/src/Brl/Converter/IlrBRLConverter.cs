@@ -101,8 +101,8 @@ namespace ILOG.Rules.Brl.Converter
 					break;
 				case "T-and":
 				case "T-or":
-					buffer.Append(Text(operands[0])).Append(' ')
-						.Append(Keyword(node.GetName() == "T-and" ? "and" : "or")).Append(' ').Append(Text(operands[1]));
+					buffer.Append(Operand(node, operands[0], false)).Append(' ')
+						.Append(Keyword(node.GetName() == "T-and" ? "and" : "or")).Append(' ').Append(Operand(node, operands[1], true));
 					break;
 				case "T-not":
 					buffer.Append(Keyword("it is not true that")).Append(' ').Append(Text(operands[0]));
@@ -138,6 +138,17 @@ namespace ILOG.Rules.Brl.Converter
 						buffer.Append(buffer.Length > 0 ? " " : "").Append(Text(subNode));
 					break;
 			}
+		}
+
+		/// <summary>
+		/// The text of an operand of and/or, in parentheses where the text would otherwise group
+		/// differently: an or under an and, or a right operand of and/or that is itself one.
+		/// </summary>
+		private string Operand(IlrSyntaxTree.Node node, IlrSyntaxTree.Node operand, bool right)
+		{
+			string name = operand.GetName();
+			bool group = (name == "T-or" && (right || node.GetName() == "T-and")) || (name == "T-and" && right && node.GetName() == "T-and");
+			return group ? "(" + Text(operand) + ")" : Text(operand);
 		}
 
 		private string Join(IList<IlrSyntaxTree.Node> nodes, string separator)

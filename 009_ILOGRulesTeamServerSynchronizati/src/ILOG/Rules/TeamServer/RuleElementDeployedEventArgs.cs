@@ -1,4 +1,5 @@
 using System;
+using ILOG.Rules.Model;
 
 namespace ILOG.Rules.TeamServer
 {

@@ -1,10 +1,6 @@
 using System;
-using Ilog.Rules.Model;
-using ILOG.Rules.Challenger;
+using ILOG.Rules.Model;
 using ILOG.Rules.BusinessModel;
-using Ilog.Rules.Res;
-using ILOG.Rules.Automation.Resources;
-using ILOG.Rules.Engine.IRLWriter;
 
 namespace ILOG.Rules.TeamServer
 {

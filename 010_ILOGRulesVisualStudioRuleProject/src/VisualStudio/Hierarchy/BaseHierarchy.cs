@@ -1,0 +1,238 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.InteropServices;
+using Microsoft.VisualStudio;
+using Microsoft.VisualStudio.OLE.Interop;
+using Microsoft.VisualStudio.Shell.Interop;
+using ILOG.Rules.VisualStudio.Services;
+using IOleServiceProvider = Microsoft.VisualStudio.OLE.Interop.IServiceProvider;
+
+namespace ILOG.Rules.VisualStudio.Hierarchy
+{
+	/// <summary>
+	/// The item tree of a project, as the IDE sees it (IVsUIHierarchy). Properties are answered by
+	/// the owning project, which may add its own.
+	/// </summary>
+	public class BaseHierarchy : IVsUIHierarchy
+	{
+		private readonly Project.BaseProject _project;
+		private readonly Dictionary<uint, Item> _items = new Dictionary<uint, Item>();
+		private readonly Dictionary<uint, IVsHierarchyEvents> _sinks = new Dictionary<uint, IVsHierarchyEvents>();
+		private uint _nextItemId = 1;
+		private uint _nextCookie = 1;
+		private ProjectRootItem _root;
+		private ServiceProvider _serviceProvider;
+		private bool _isDirty;
+
+		public BaseHierarchy(Project.BaseProject project, ServiceProvider serviceProvider)
+		{
+			_project = project;
+			_serviceProvider = serviceProvider;
+		}
+
+		public ServiceProvider ServiceProvider
+		{
+			get { return _serviceProvider; }
+		}
+
+		public bool IsDirty
+		{
+			get { return _isDirty; }
+			set { _isDirty = value; }
+		}
+
+		/// <summary>The browse object of the project node.</summary>
+		public object BrowseObject { get; set; }
+
+		public Item RootItem
+		{
+			get { return _root; }
+		}
+
+		public ProjectRootItem ProjectRootItem
+		{
+			get { return _root; }
+			set
+			{
+				_root = value;
+				_root.itemId = VSConstants.VSITEMID_ROOT;
+				_items[VSConstants.VSITEMID_ROOT] = _root;
+			}
+		}
+
+		/// <summary>The item with the given ID, or null.</summary>
+		public Item GetItem(uint itemid)
+		{
+			Item item;
+			return _items.TryGetValue(itemid, out item) ? item : null;
+		}
+
+		/// <summary>All items of the tree.</summary>
+		public IEnumerable<Item> Items
+		{
+			get { return _items.Values; }
+		}
+
+		internal void Register(Item item)
+		{
+			if (item.itemId == 0)
+			{
+				item.itemId = _nextItemId++;
+			}
+			_items[item.itemId] = item;
+			uint prev = VSConstants.VSITEMID_NIL;
+			for (Item i = item.parent.firstChild; i != null && i != item; i = i.nextSibling)
+			{
+				prev = i.itemId;
+			}
+			foreach (IVsHierarchyEvents sink in new List<IVsHierarchyEvents>(_sinks.Values))
+			{
+				sink.OnItemAdded(item.parent.itemId, prev, item.itemId);
+			}
+		}
+
+		internal void Unregister(Item item)
+		{
+			for (Item child = item.firstChild; child != null; child = child.nextSibling)
+			{
+				Unregister(child);
+			}
+			foreach (IVsHierarchyEvents sink in new List<IVsHierarchyEvents>(_sinks.Values))
+			{
+				sink.OnItemDeleted(item.itemId);
+			}
+			_items.Remove(item.itemId);
+		}
+
+		/// <summary>Tells the listeners that a property of an item has changed.</summary>
+		public void OnPropertyChanged(Item item, int propid)
+		{
+			foreach (IVsHierarchyEvents sink in new List<IVsHierarchyEvents>(_sinks.Values))
+			{
+				sink.OnPropertyChanged(item.itemId, propid, 0);
+			}
+		}
+
+		#region IVsHierarchy
+
+		public int SetSite(IOleServiceProvider psp)
+		{
+			_serviceProvider = new ServiceProvider(psp);
+			return VSConstants.S_OK;
+		}
+
+		public int GetSite(out IOleServiceProvider ppSP)
+		{
+			ppSP = null;
+			return VSConstants.E_NOTIMPL;
+		}
+
+		public int QueryClose(out int pfCanClose)
+		{
+			pfCanClose = 1;
+			return VSConstants.S_OK;
+		}
+
+		public int Close()
+		{
+			return _project.Close();
+		}
+
+		public int GetGuidProperty(uint itemid, int propid, out Guid pguid)
+		{
+			pguid = Guid.Empty;
+			if (itemid != VSConstants.VSITEMID_ROOT || _root == null)
+			{
+				return VSConstants.DISP_E_MEMBERNOTFOUND;
+			}
+			switch ((__VSHPROPID)propid)
+			{
+				case __VSHPROPID.VSHPROPID_ProjectIDGuid:
+					pguid = _root.ProjectIDGuid;
+					return VSConstants.S_OK;
+				case __VSHPROPID.VSHPROPID_TypeGuid:
+					pguid = _root.ProjectTypeGuid;
+					return VSConstants.S_OK;
+			}
+			return VSConstants.DISP_E_MEMBERNOTFOUND;
+		}
+
+		public int SetGuidProperty(uint itemid, int propid, ref Guid rguid)
+		{
+			return VSConstants.DISP_E_MEMBERNOTFOUND;
+		}
+
+		public int GetProperty(uint itemid, int propid, out object pvar)
+		{
+			return _project.GetProperty(itemid, propid, out pvar);
+		}
+
+		public int SetProperty(uint itemid, int propid, object var)
+		{
+			return _project.SetProperty(itemid, propid, var);
+		}
+
+		public int GetNestedHierarchy(uint itemid, ref Guid iidHierarchyNested, out IntPtr ppHierarchyNested, out uint pitemidNested)
+		{
+			ppHierarchyNested = IntPtr.Zero;
+			pitemidNested = 0;
+			return VSConstants.E_FAIL;
+		}
+
+		public int GetCanonicalName(uint itemid, out string pbstrName)
+		{
+			Item item = GetItem(itemid);
+			pbstrName = item == null ? null : item.CanonicalName;
+			return item == null ? VSConstants.E_INVALIDARG : VSConstants.S_OK;
+		}
+
+		public int ParseCanonicalName(string pszName, out uint pitemid)
+		{
+			foreach (Item item in _items.Values)
+			{
+				if (string.Equals(item.CanonicalName, pszName, StringComparison.OrdinalIgnoreCase))
+				{
+					pitemid = item.itemId;
+					return VSConstants.S_OK;
+				}
+			}
+			pitemid = VSConstants.VSITEMID_NIL;
+			return VSConstants.E_FAIL;
+		}
+
+		public int Unused0() { return VSConstants.E_NOTIMPL; }
+		public int Unused1() { return VSConstants.E_NOTIMPL; }
+		public int Unused2() { return VSConstants.E_NOTIMPL; }
+		public int Unused3() { return VSConstants.E_NOTIMPL; }
+		public int Unused4() { return VSConstants.E_NOTIMPL; }
+
+		public int AdviseHierarchyEvents(IVsHierarchyEvents pEventSink, out uint pdwCookie)
+		{
+			pdwCookie = _nextCookie++;
+			_sinks[pdwCookie] = pEventSink;
+			return VSConstants.S_OK;
+		}
+
+		public int UnadviseHierarchyEvents(uint dwCookie)
+		{
+			_sinks.Remove(dwCookie);
+			return VSConstants.S_OK;
+		}
+
+		#endregion
+
+		#region IVsUIHierarchy
+
+		public int QueryStatusCommand(uint itemid, ref Guid pguidCmdGroup, uint cCmds, OLECMD[] prgCmds, IntPtr pCmdText)
+		{
+			return (int)Constants.OLECMDERR_E_NOTSUPPORTED;
+		}
+
+		public int ExecCommand(uint itemid, ref Guid pguidCmdGroup, uint nCmdID, uint nCmdexecopt, IntPtr pvaIn, IntPtr pvaOut)
+		{
+			return (int)Constants.OLECMDERR_E_NOTSUPPORTED;
+		}
+
+		#endregion
+	}
+}

@@ -1,0 +1,15 @@
+namespace ILOG.Rules.VisualStudio.Hierarchy
+{
+	/// <summary>
+	/// What the build does with a project file. <c>Compile</c> and <c>CoreCompile</c> name the
+	/// compile action too.
+	/// </summary>
+	public enum BuildActionType
+	{
+		NoneBuildAction,
+		CompileBuildAction,
+		ContentBuildAction,
+		Compile = CompileBuildAction,
+		CoreCompile = CompileBuildAction
+	}
+}

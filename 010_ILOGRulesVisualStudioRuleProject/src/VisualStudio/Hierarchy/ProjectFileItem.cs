@@ -1,0 +1,54 @@
+using System;
+using System.IO;
+
+namespace ILOG.Rules.VisualStudio.Hierarchy
+{
+	/// <summary>
+	/// A file of the project, with its build action.
+	/// </summary>
+	public class ProjectFileItem : Item
+	{
+		private string _path;
+		private BuildActionType _buildAction;
+
+		public ProjectFileItem(BaseHierarchy hierarchy, string fileName, BuildActionType buildAction)
+			: base(hierarchy)
+		{
+			_path = Path.GetFullPath(fileName);
+			_buildAction = buildAction;
+		}
+
+		public override string Name
+		{
+			get { return _path; }
+		}
+
+		public BuildActionType BuildAction
+		{
+			get { return _buildAction; }
+			set
+			{
+				if (_buildAction != value)
+				{
+					_buildAction = value;
+					hierarchy.OnPropertyChanged(this, BuildActionPropertyId);
+				}
+			}
+		}
+
+		/// <summary>The hierarchy property ID of the build action.</summary>
+		public const int BuildActionPropertyId = -1201;
+
+		public override void RenameItem(string newCaption)
+		{
+			string newPath = Path.Combine(Path.GetDirectoryName(_path), newCaption + Path.GetExtension(_path));
+			if (File.Exists(_path))
+			{
+				File.Move(_path, newPath);
+			}
+			_path = newPath;
+			hierarchy.OnPropertyChanged(this, (int)VsHierarchyPropID.Caption);
+			hierarchy.IsDirty = true;
+		}
+	}
+}

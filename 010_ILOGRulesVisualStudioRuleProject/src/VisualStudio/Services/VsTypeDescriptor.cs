@@ -1,0 +1,85 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Reflection;
+
+namespace ILOG.Rules.VisualStudio.Services
+{
+	/// <summary>
+	/// The type descriptor the IDE's property browser sees for a browse object: the public
+	/// properties of its owner, with localized names, descriptions and categories.
+	/// </summary>
+	public class VsTypeDescriptor : CustomTypeDescriptor
+	{
+		/// <summary>
+		/// A browse object.
+		/// </summary>
+		public interface IComponent
+		{
+			string GetComponentName();
+		}
+
+		protected IComponent ownerObject;
+
+		public VsTypeDescriptor(IComponent owner)
+		{
+			ownerObject = owner;
+		}
+
+		public IComponent OwnerObject
+		{
+			get { return ownerObject; }
+		}
+
+		public override string GetComponentName()
+		{
+			return ownerObject.GetComponentName();
+		}
+
+		public override string GetClassName()
+		{
+			foreach (VsClassNameAttribute attr in ownerObject.GetType().GetCustomAttributes(typeof(VsClassNameAttribute), true))
+			{
+				return Vs.GetResourceString(attr.ClassName);
+			}
+			return ownerObject.GetType().Name;
+		}
+
+		public override AttributeCollection GetAttributes()
+		{
+			return TypeDescriptor.GetAttributes(ownerObject, true);
+		}
+
+		public override object GetPropertyOwner(PropertyDescriptor pd)
+		{
+			return ownerObject;
+		}
+
+		public override PropertyDescriptorCollection GetProperties()
+		{
+			return GetProperties(null);
+		}
+
+		/// <summary>
+		/// The browsable public properties of the owner.
+		/// </summary>
+		public override PropertyDescriptorCollection GetProperties(Attribute[] attributes)
+		{
+			List<PropertyDescriptor> list = new List<PropertyDescriptor>();
+			foreach (PropertyInfo pinfo in ownerObject.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance))
+			{
+				if (pinfo.GetIndexParameters().Length != 0)
+				{
+					continue;
+				}
+				BrowsableAttribute browsable = (BrowsableAttribute)Attribute.GetCustomAttribute(pinfo, typeof(BrowsableAttribute));
+				if (browsable != null && !browsable.Browsable)
+				{
+					continue;
+				}
+				list.Add(new VsPropertyDescriptor(pinfo, Attribute.GetCustomAttributes(pinfo)));
+			}
+			return new PropertyDescriptorCollection(list.ToArray());
+		}
+	}
+}

@@ -1,0 +1,258 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using ILOG.Rules;
+using ILOG.Rules.Compilers.RuleSet;
+using Xunit;
+
+namespace ILOG.CoreRuleEngine.Tests
+{
+    /// <summary>One test for each job of the engine, through RuleSet and RuleEngine as a program uses them.</summary>
+    public class EngineJobTests
+    {
+        internal const string People = @"
+using ILOG.CoreRuleEngine.Tests;
+ruleset People { in int limit = 18; out int accepted = 0; }
+rule Adult {
+  priority = 10;
+  when { ?p: Person(Age >= limit); }
+  then { ?p.Accepted = true; accepted = accepted + 1; }
+}
+rule Minor {
+  when { ?p: Person(Age < limit); }
+  then { retract ?p; }
+}
+";
+
+        internal static RuleEngine Engine(string text)
+        {
+            RuleSet ruleset = new RuleSet();
+            Assert.True(ruleset.ParseString(text), string.Join("\n", ruleset.GetErrorMessages()));
+            return new RuleEngine(ruleset);
+        }
+
+        [Fact]
+        public void ParsedRulesRunOnInsertedObjects()
+        {
+            RuleEngine engine = Engine(People);
+            Person ann = new Person("Ann", 30), bob = new Person("Bob", 12);
+            engine.Insert(ann);
+            engine.Insert(bob);
+            Assert.Equal(2, engine.Execute());
+            Assert.True(ann.Accepted);
+            Assert.False(bob.Accepted);
+            Assert.Equal(1, engine.GetReturnValues()["accepted"]);
+            Assert.Equal(new object[] { ann }, engine.WorkingMemory.ToArray());
+        }
+
+        /// <summary>The rule Adult of People, built by builder calls.</summary>
+        private class BuiltRuleSet : RuleSet
+        {
+            public RuleSetBuilder Builder = null;
+
+            public BuiltRuleSet()
+            {
+                Builder = CreateRuleSetBuilder();
+                Builder.InParameter("limit", "System.Int32");
+                Builder.InOutParameter("accepted", "System.Int32");
+                Builder.StartRule("Adult");
+                Builder.StartSimpleCondition("p", typeof(Person).FullName);
+                Builder.Variable("this");
+                Builder.Property("Age");
+                Builder.Parameter("limit");
+                Builder.GreaterOrEqualTest();
+                Builder.EndSimpleCondition();
+                Builder.StartThen();
+                Builder.Variable("p");
+                Builder.Property("Accepted");
+                Builder.True();
+                Builder.Assign();
+                Builder.Parameter("accepted");
+                Builder.Parameter("accepted");
+                Builder.Constant("System.Int32", 1);
+                Builder.Add();
+                Builder.Assign();
+                Builder.EndThen();
+                Builder.EndRule();
+            }
+
+            public bool Load()
+            {
+                return LoadRuleSet(Builder);
+            }
+        }
+
+        [Fact]
+        public void BuiltRulesRunLikeParsedOnes()
+        {
+            BuiltRuleSet ruleset = new BuiltRuleSet();
+            Assert.True(ruleset.Load(), string.Join("\n", ruleset.GetErrorMessages()));
+            RuleEngine engine = new RuleEngine(ruleset);
+            engine.SetParameterValue("limit", 18);
+            engine.SetParameterValue("accepted", 0);
+            Person ann = new Person("Ann", 30);
+            engine.Insert(ann);
+            engine.Insert(new Person("Bob", 12));
+            Assert.Equal(1, engine.Execute());
+            Assert.True(ann.Accepted);
+            Assert.Equal(1, engine.GetParameterValue("accepted"));
+            Assert.Equal("System.Int32", ruleset.InParameters["limit"]);
+            Assert.Equal(new[] { "accepted" }, ruleset.InOutParameters.Keys.ToArray());
+        }
+
+        [Fact]
+        public void WorkingMemoryFollowsInsertRetractUpdateAndLogicalInserts()
+        {
+            RuleEngine engine = Engine(@"
+using ILOG.CoreRuleEngine.Tests;
+rule Major {
+  when { ?p: Person(Age >= 18); }
+  then { insert logical new System.Text.StringBuilder(?p.Name); }
+}");
+            Person ann = new Person("Ann", 30);
+            engine.Insert(ann);
+            engine.FireAllRules();
+            Assert.Equal(2, engine.GetWorkingMemorySize());
+            ann.Age = 10;
+            engine.Update(ann);
+            Assert.Equal(new object[] { ann }, engine.WorkingMemory.ToArray());
+            engine.Retract(ann);
+            Assert.Empty(engine.WorkingMemory);
+            engine.Insert(ann);
+            engine.Reset();
+            Assert.Empty(engine.WorkingMemory);
+        }
+
+        [Fact]
+        public void AgendaFiresByPriorityOnceAndThroughFilters()
+        {
+            RuleEngine engine = Engine(@"
+using ILOG.CoreRuleEngine.Tests;
+rule Low { priority = 1; when { ?p: Person(); } then { context.WriteNote(""low "" + ?p.Name); } }
+rule High { priority = 5; when { ?p: Person(); } then { context.WriteNote(""high "" + ?p.Name); } }
+");
+            List<string> notes = new List<string>();
+            engine.NoteWritten += (sender, e) => notes.Add(e.Note);
+            engine.Insert(new Person("Ann", 30));
+            Assert.Equal(2, engine.FireAllRules());
+            Assert.Equal(0, engine.FireAllRules());
+            Assert.Equal(new[] { "high Ann", "low Ann" }, notes);
+            engine.Insert(new Person("Bob", 40));
+            Assert.Equal(1, engine.FireAllRules(new LowOnly()));
+            Assert.Equal("low Bob", notes.Last());
+        }
+
+        private class LowOnly : ILOG.CoreRuleEngine.Engine.IlrAgendaFilter
+        {
+            public bool ToFire(RuleInstance instance)
+            {
+                return instance.GetRule().GetShortName() == "Low";
+            }
+        }
+
+        [Fact]
+        public void ParametersGoInAndComeOut()
+        {
+            RuleEngine engine = Engine(People);
+            engine.SetParameterValue("limit", 40);
+            engine.Insert(new Person("Ann", 30));
+            engine.Insert(new Person("Eve", 50));
+            engine.Execute();
+            Assert.Equal(1, engine.GetReturnValues()["accepted"]);
+            Assert.Equal("System.Int32", engine.RuleSet.OutParameters["accepted"]);
+            Exception unknown = Assert.ThrowsAny<Exception>(() => engine.SetParameterValue("nothing", 1));
+            Assert.Contains("nothing", unknown.Message);
+        }
+
+        internal const string Flow = @"
+using ILOG.CoreRuleEngine.Tests;
+ruleset Flow { out int accepted = 0; }
+rule Adult { when { ?p: Person(Age >= 18); } then { ?p.Accepted = true; accepted = accepted + 1; } }
+rule Minor { when { ?p: Person(Age < 18); } then { retract ?p; } }
+ruletask Clean { body = { Minor } }
+ruletask Accept { ALGORITHM body = { Adult } }
+functiontask Count { body { accepted = accepted + 10; } }
+flowtask main { body { Clean; if (accepted == 0) { Accept; } Count; } }
+";
+
+        [Theory]
+        [InlineData("algorithm = default;")]
+        [InlineData("algorithm = sequential; ordering = literal;")]
+        public void RuleflowRunsItsTasksWithEitherAlgorithm(string algorithm)
+        {
+            RuleEngine engine = Engine(Flow.Replace("ALGORITHM", algorithm));
+            Ruleflow main = engine.RuleSet.Ruleflows["main"];
+            Assert.Equal(new[] { "Clean", "Accept", "Count" }, main.Tasks.Select(t => t.Name).ToArray());
+            List<string> events = new List<string>();
+            engine.RuleflowStarted += (sender, e) => events.Add("flow " + e.Ruleflow.Name);
+            engine.TaskStarted += (sender, e) => events.Add(e.Task.Name);
+            engine.Ruleflow = main;
+            Person ann = new Person("Ann", 30);
+            engine.Insert(ann);
+            engine.Insert(new Person("Bob", 12));
+            engine.Execute();
+            Assert.True(ann.Accepted);
+            Assert.Equal(11, engine.GetReturnValues()["accepted"]);
+            Assert.Equal(new[] { "flow main", "main", "Clean", "Accept", "Count" }, events);
+        }
+
+        [Fact]
+        public void BinaryRuleSetRunsLikeTheBuiltOne()
+        {
+            MemoryStream brc = new MemoryStream();
+            using (BinaryWriter writer = new BinaryWriter(new GZipStream(brc, CompressionMode.Compress)))
+            {
+                writer.Write(new byte[] { (byte)'B', (byte)'R', (byte)'C', 0x31 });
+                writer.Write("");
+                writer.Write(0);
+                foreach (string[] table in new[] { new[] { "limit", "System.Int32" }, new string[0], new[] { "accepted", "System.Int32" } })
+                {
+                    writer.Write(table.Length / 2);
+                    foreach (string s in table)
+                        writer.Write(s);
+                }
+                writer.Write(1);
+                writer.Write("<Properties xmlns='urn:rule'><Uuid xmlns='http://schemas.ilog.com/Rules/1.1/Properties'>0123456789abcdef0123456789abcdef</Uuid>"
+                    + "<Package xmlns='http://schemas.ilog.com/Rules/1.1/Properties'>loans</Package><Name xmlns='http://schemas.ilog.com/Rules/1.1/Properties'>Adult</Name></Properties>");
+                string[] pool = { "rule_0123456789abcdef0123456789abcdef", "p", typeof(Person).FullName, "this", "Age", "limit", "System.Int32" };
+                writer.Write(pool.Length);
+                foreach (string s in pool)
+                    writer.Write(s);
+                object[] ops = { OpCode.startRule, 0, OpCode.startSimpleCondition, 1, 2, OpCode.variable, 3, OpCode.property, 4,
+                    OpCode.parameter, 5, OpCode.greaterOrEqualTest, OpCode.endSimpleCondition, OpCode.endRule };
+                writer.Write(ops.Count(o => o is OpCode));
+                foreach (object o in ops)
+                {
+                    if (o is OpCode)
+                        writer.Write((byte)(OpCode)o);
+                    else
+                        writer.Write((int)o);
+                }
+            }
+            RuleSet ruleset = new RuleSet();
+            ruleset.LoadBinaryRuleSet(new MemoryStream(brc.ToArray()));
+            Rule rule = ruleset.Rules.Single();
+            Assert.Equal("loans", rule.Package);
+            Assert.Equal("Adult", rule.Name);
+            Assert.Equal(new Guid("0123456789abcdef0123456789abcdef"), rule.Uuid);
+            RuleEngine engine = new RuleEngine(ruleset);
+            engine.SetParameterValue("limit", 18);
+            engine.Insert(new Person("Ann", 30));
+            engine.Insert(new Person("Bob", 12));
+            Assert.Equal(1, engine.Execute());
+        }
+
+        [Fact]
+        public void SyntaxErrorsAndUnknownClassesGiveTheParserMessages()
+        {
+            RuleSet ruleset = new RuleSet();
+            Assert.False(ruleset.ParseString("rule Broken {\n  when { Person( } then { } }"));
+            Assert.Contains("\"}\" at line 2, column 18", ruleset.GetErrorMessages().Single());
+            ruleset = new RuleSet();
+            Assert.False(ruleset.ParseString("rule Unknown { when { Nobody(); } then { } }"));
+            Assert.Contains(ruleset.GetErrorMessages(), m => m.Contains("Nobody"));
+        }
+    }
+}

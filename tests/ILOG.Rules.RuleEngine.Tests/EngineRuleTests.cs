@@ -1,0 +1,38 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using ILOG.Rules;
+using Xunit;
+
+namespace ILOG.CoreRuleEngine.Tests
+{
+    /// <summary>The rules that the engine jobs rest on: how rules and ruleflows are named, and what a bad stream gives.</summary>
+    public class EngineRuleTests
+    {
+        [Fact]
+        public void EventsNameTheRulesTasksAndRuleflowOfATextRuleset()
+        {
+            RuleEngine engine = EngineJobTests.Engine(EngineJobTests.Flow.Replace("ALGORITHM", ""));
+            List<string> events = new List<string>();
+            engine.Agenda.RuleInstanceExecuted += (sender, e) => events.Add(Rule.GetRule(e.Instance).Name);
+            engine.TaskEnded += (sender, e) => events.Add("end " + e.Task.Name + " of " + e.Ruleflow.FullName);
+            engine.RuleflowEnded += (sender, e) => events.Add("end flow");
+            engine.Insert(new Person("Bob", 12));
+            engine.Execute();
+            Assert.Equal(new[] { "Minor", "end Clean of main", "end Accept of main", "end Count of main", "end main of main", "end flow" }, events);
+            Assert.Null(engine.RuleSet.Ruleflows["nothing"]);
+            Assert.Equal(Guid.Empty, engine.RuleSet.Rules.First().Uuid);
+        }
+
+        [Fact]
+        public void LoadBinaryRuleSetRefusesAStreamWithoutTheSignature()
+        {
+            MemoryStream bytes = new MemoryStream();
+            using (GZipStream zip = new GZipStream(bytes, CompressionMode.Compress))
+                zip.Write(new byte[] { (byte)'I', (byte)'R', (byte)'L', 0x31 }, 0, 4);
+            Assert.Throws<InvalidDataException>(() => new RuleSet().LoadBinaryRuleSet(new MemoryStream(bytes.ToArray())));
+        }
+    }
+}
