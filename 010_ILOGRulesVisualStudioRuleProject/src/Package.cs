@@ -5,13 +5,13 @@ using System.Diagnostics.CodeAnalysis;
 using System.Reflection;
 using System.Runtime.InteropServices;
 using Microsoft.Win32;
-using Microsoft.VisualStudio.Shell;
 using Microsoft.VisualStudio.Shell.Interop;
 using Microsoft.VisualStudio;
 
 using EnvDTE;
 using System.Windows.Forms;
 using ILOG.Rules.VisualStudio.Project;
+using ILOG.Rules.VisualStudio.Services;
 using ILOG.Rules.Licensing;
 
 

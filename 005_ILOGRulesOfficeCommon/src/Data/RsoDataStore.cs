@@ -465,7 +465,7 @@ namespace ILOG.Rules.Office.Common.Data
                 IlrVocabulary result = IlrBOMVocabularySerializer.ReadBOMVocabulary(new StringReader(objectModel.Text),
                                                                                     new StringReader(vocabulary.Text),
                                                                                     culture,
-                    IlrObjectModel_Constants.Platform.PLATFORM_DOTNET);
+                    IlrObjectModel_Constants.Platform.DOTNET);
                 loadResult.Data = result;
             }
             catch (Exception e)

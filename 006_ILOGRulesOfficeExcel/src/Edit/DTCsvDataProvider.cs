@@ -9,10 +9,10 @@ using ILOG.Rules.Dtx.Commands;
 using ILOG.Rules.Dtx.Forms;
 using ILOG.Rules.Dtx.RuleTeamServer;
 using ILOG.Rules.Office.Excel.Data;
-using Excel = Microsoft.Office.Interop.Excel;
 
 namespace ILOG.Rules.Office.Excel.Edit
 {
+  using Excel = Microsoft.Office.Interop.Excel;
   public class DTCsvDataProvider : IDTPasteDataProvider
   {
     private DataNode _rootNode;

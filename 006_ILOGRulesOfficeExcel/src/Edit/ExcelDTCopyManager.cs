@@ -6,7 +6,7 @@ using Microsoft.Office.Interop.Excel;
 using ILOG.Rules.Dtx.RuleTeamServer;
 using ILOG.Rules.Dtx.Commands;
 using ILOG.Rules.Office.Excel.Utilities;
-using ILOG.Rules.Office.Excel.Services.CommandService;
+using static ILOG.Rules.Office.Excel.Services.CommandService;
 using ILOG.Rules.Office.Excel.Data;
 using ILOG.Rules.Dtx;
 using System.Windows.Forms;

@@ -1,7 +1,6 @@
 using System;
 using System.Text;
 using System.Collections.Generic;
-using Excel = Microsoft.Office.Interop.Excel;
 using ILOG.Rules.Dtx;
 using ILOG.Rules.Dtx.Services.Check;
 using ILOG.Rules.Dtx.RuleTeamServer;
@@ -11,6 +10,7 @@ using ILOG.Rules.Xml;
 
 
 namespace ILOG.Rules.Office.Excel.Forms {
+    using Excel = Microsoft.Office.Interop.Excel;
     internal class DecisionTableError {
         /// <summary>
         /// Builds the worksheet cells for one rules-engine error: rows are converted to sheet rows,

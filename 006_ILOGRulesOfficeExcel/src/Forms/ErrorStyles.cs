@@ -2,10 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Text;
-using Excel = Microsoft.Office.Interop.Excel;
 
 namespace ILOG.Rules.Office.Excel.Forms
 {
+  using Excel = Microsoft.Office.Interop.Excel;
   [Flags]
   internal enum StyleType
   {

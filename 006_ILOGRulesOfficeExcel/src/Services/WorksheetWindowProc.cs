@@ -7,7 +7,7 @@ using ILOG.Rules.Office.Excel.Utilities;
 
 using ILOG.Rules.Windows;
 
-using ILOG.Rules.Office.Excel.Services.CommandService;
+using static ILOG.Rules.Office.Excel.Services.CommandService;
 using ILOG.Rules.Office.Excel.Forms;
 using ILOG.Rules.Dtx.Commands;
 using ILOG.Rules.Dtx.RuleTeamServer;

@@ -317,7 +317,7 @@ namespace ILOG.Rules.TeamServer.Synchronization.JavaRuleTeamServer
         // life of this manager.
         if (String.IsNullOrEmpty(_bmxUuid))
         {
-          _bmxUuid = SynchronizationStatusManager.GetProperty(StatusFile, RepositoryDriver.Name, RepositoryDriver.Factory, _bmxUuidProperty);
+          _bmxUuid = SynchronizationStatusManager.GetProperty(StatusFile, ((ITeamServerDriver)RepositoryDriver).Name, RepositoryDriver.Factory, _bmxUuidProperty);
           if (String.IsNullOrEmpty(_bmxUuid))
           {
             // The generated id is 32 lowercase hex digits in 8-4-4-4-12 groups with hyphens, 36
@@ -340,7 +340,7 @@ namespace ILOG.Rules.TeamServer.Synchronization.JavaRuleTeamServer
       {
         if (String.IsNullOrEmpty(_bomUuid))
         {
-          _bomUuid = SynchronizationStatusManager.GetProperty(StatusFile, RepositoryDriver.Name, RepositoryDriver.Factory, _bomUuidProperty);
+          _bomUuid = SynchronizationStatusManager.GetProperty(StatusFile, ((ITeamServerDriver)RepositoryDriver).Name, RepositoryDriver.Factory, _bomUuidProperty);
           if (String.IsNullOrEmpty(_bomUuid))
           {
             _bomUuid = Guid.NewGuid().ToString("D", System.Globalization.CultureInfo.InvariantCulture).ToLower(System.Globalization.CultureInfo.InvariantCulture);
@@ -370,7 +370,7 @@ namespace ILOG.Rules.TeamServer.Synchronization.JavaRuleTeamServer
       {
         if (String.IsNullOrEmpty(_vocUuid))
         {
-          _vocUuid = SynchronizationStatusManager.GetProperty(StatusFile, RepositoryDriver.Name, RepositoryDriver.Factory, _vocUuidProperty);
+          _vocUuid = SynchronizationStatusManager.GetProperty(StatusFile, ((ITeamServerDriver)RepositoryDriver).Name, RepositoryDriver.Factory, _vocUuidProperty);
           if (String.IsNullOrEmpty(_vocUuid))
           {
             _vocUuid = Guid.NewGuid().ToString("D", System.Globalization.CultureInfo.InvariantCulture).ToLower(System.Globalization.CultureInfo.InvariantCulture);

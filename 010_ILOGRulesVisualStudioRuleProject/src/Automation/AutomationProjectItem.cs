@@ -2,7 +2,6 @@ using System;
 using System.Runtime.InteropServices;
 using EnvDTE;
 using Microsoft.VisualStudio;
-using Microsoft.VisualStudio.Shell;
 using Microsoft.VisualStudio.Shell.Interop;
 
 namespace ILOG.Rules.VisualStudio.RuleProject.Automation
