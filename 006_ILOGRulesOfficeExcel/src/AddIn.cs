@@ -12,11 +12,8 @@ using System.Windows.Forms;
 using ILOG.Rules;
 using ILOG.Rules.Blx.Forms;
 using ILOG.Rules.Dt;
-using ILOG.Rules.Dt.Excel;
 using ILOG.Rules.Dt.Model.Expression;
 using ILOG.Rules.Dtx;
-using ILOG.Rules.Designer;
-using ILOG.Rules.Deployer;
 using ILOG.Rules.Dt.Expression;
 using ILOG.Rules.Office.Common;
 using ILOG.Rules.Office.Common.Server;
@@ -25,9 +22,6 @@ using ILOG.Rules.Office.Excel.Data;
 using ILOG.Rules.Office.Excel.Forms;
 using ILOG.Rules.Office.Excel.Services;
 using ILOG.Rules.Office.Excel.Utilities;
-using ILOG.Rules.Office.Excel.Model;
-using ILOG.Rules.Shell;
-using ILOG.Rules.Blx.BrlExpression;
 using ILOG.Rules.Vocabulary.Model;
 using ILOG.Rules.Vocabulary.Forms;
 using ILOG.Rules.Windows.Forms;
@@ -35,8 +29,6 @@ using Microsoft.Office.Core;
 using Microsoft.Office.Tools;
 using Microsoft.Office.Interop.Excel;
 using stdole;
-using ILOG.Rules.Ref;
-using ILOG.Rules.Vocabulary.XOM;
 
 namespace ILOG.Rules.Office.Excel
 {

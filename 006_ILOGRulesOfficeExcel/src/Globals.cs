@@ -13,6 +13,8 @@ namespace ILOG.Rules.Office.Excel {
         
         private static Microsoft.Office.Tools.Excel.ApplicationFactory _factory;
         
+        private static ThisRibbonCollection _ThisRibbonCollection;
+        
         private Globals() {
         }
         

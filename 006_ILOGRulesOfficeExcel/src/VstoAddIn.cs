@@ -13,7 +13,6 @@ using Office = Microsoft.Office.Core;
 using System.Runtime.InteropServices;
 using Microsoft.Office.Tools.Excel;
 using Microsoft.Office.Tools;
-using Microsoft.Office.Tools.Excel.Extensions;
 
 
 namespace ILOG.Rules.Office.Excel

@@ -631,7 +631,7 @@ namespace ILOG.Rules.Office.Excel
             switch (e.Action)
             {
                 // clear all
-                case RuleModelChangeAction.Reset:
+                case RuleModelChangeAction.Refresh:
                     // A reset rebuilds the sheet-to-table map from the model. Elements that
                     // resolve to no worksheet are left out.
                     this._dts.Clear();
@@ -649,7 +649,7 @@ namespace ILOG.Rules.Office.Excel
                     break;
 
                 // adding new ones
-                case RuleModelChangeAction.Insert:
+                case RuleModelChangeAction.ElementAdded:
                     {
                         RuleWorkbookElement rboe = e.Element as RuleWorkbookElement;
                         if (rboe != null)
@@ -670,7 +670,7 @@ namespace ILOG.Rules.Office.Excel
                     break;
 
                 // removing old ones
-                case RuleModelChangeAction.Remove:
+                case RuleModelChangeAction.ElementRemoved:
                     {
                         RuleWorkbookElement rboe = e.Element as RuleWorkbookElement;
                         if (rboe != null)

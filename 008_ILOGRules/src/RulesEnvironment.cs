@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 
 namespace ILOG.Rules
 {
@@ -43,6 +44,16 @@ namespace ILOG.Rules
 		public static Version GetMainVersion()
 		{
 			return typeof(RulesEnvironment).Assembly.GetName().Version;
+		}
+
+		/// <summary>
+		/// The full version of the rules libraries: the file version of this assembly, else its
+		/// assembly version.
+		/// </summary>
+		public static Version GetVersion()
+		{
+			AssemblyFileVersionAttribute attribute = (AssemblyFileVersionAttribute)Attribute.GetCustomAttribute(typeof(RulesEnvironment).Assembly, typeof(AssemblyFileVersionAttribute));
+			return attribute != null ? new Version(attribute.Version) : GetMainVersion();
 		}
 	}
 }

@@ -13,9 +13,19 @@ namespace ILOG.Rules
 		/// <summary>
 		/// Formats with the invariant culture.
 		/// </summary>
-		public static string FormatString(string format, params object[] args)
+		public static string FormatString(this string format, params object[] args)
 		{
 			return string.Format(CultureInfo.InvariantCulture, format, args);
+		}
+
+		/// <summary>
+		/// The part of the text before the first occurrence of the separator, or the whole text
+		/// when the separator does not occur.
+		/// </summary>
+		public static string SubstringBeforeFirst(this string text, string separator)
+		{
+			int index = text.IndexOf(separator, StringComparison.Ordinal);
+			return index < 0 ? text : text.Substring(0, index);
 		}
 
 		/// <summary>

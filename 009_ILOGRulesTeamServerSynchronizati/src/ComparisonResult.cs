@@ -1,6 +1,5 @@
 using System.ComponentModel;
 
-using ILOG.Rules.Model;
 namespace ILOG.Rules.TeamServer.Synchronization
 {
     [EditorBrowsable(EditorBrowsableState.Never)]

@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Globalization;
-using System.Security.Cryptography;
 
-using ILOG.Rules.Model;
 
 namespace ILOG.Rules.TeamServer.Synchronization
 {

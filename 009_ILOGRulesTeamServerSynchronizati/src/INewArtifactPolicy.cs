@@ -1,10 +1,4 @@
 using System.ComponentModel;
-using System.Drawing.Design;
-using System.Resources;
-using System.Security.Cryptography;
-using System.Windows.Forms;
-using ILOG.Rules.Model;
-using ILOG.Rules.ComponentModel;
 
 namespace ILOG.Rules.TeamServer.Synchronization
 {

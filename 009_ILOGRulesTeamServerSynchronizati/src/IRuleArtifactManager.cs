@@ -1,14 +1,8 @@
-using ILOG.Rules.Model;
 using ILOG.Rules.BusinessModel;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
-using System.Windows.Forms;
 using System.Globalization;
-using System.Collections;
-using System.ComponentModel.Design;
-using System.Drawing.Design;
-using System.Security.Cryptography;
 
 namespace ILOG.Rules.TeamServer.Synchronization
 {

@@ -1,6 +1,4 @@
 using System;
-using System.Security.Cryptography;
-using System.Xml.Serialization;
 
 namespace ILOG.Rules.TeamServer.Synchronization
 {

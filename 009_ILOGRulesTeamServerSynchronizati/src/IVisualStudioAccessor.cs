@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using ILOG.Rules.Model;
 using ILOG.Rules.BusinessModel;
 using System.Globalization;
-using System.ComponentModel.Design;
 
 namespace ILOG.Rules.TeamServer.Synchronization
 {

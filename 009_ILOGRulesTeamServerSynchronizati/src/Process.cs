@@ -2,8 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
-using System.Diagnostics;
-using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -15,7 +13,6 @@ using ILOG.Rules.Model;
 using ILOG.Rules.Parser;
 using ILOG.Rules.BusinessModel;
 using ILOG.Rules.Refactor;
-using ILOG.Rules.TeamServer.Synchronization.Properties;
 using ILOG.Rules.Utilities;
 using ILOG.Rules.Xml;
 

@@ -4,7 +4,6 @@ namespace ILOG.Rules.TeamServer.Synchronization
   using ILOG.Rules.Parser;
   using ILOG.Rules.BusinessModel;
   using ILOG.Rules.Model;
-  using ILOG.Rules.Brl;
   using ILOG.Rules.Brl.Brldf;
   using ILOG.Rules.Xml;
 

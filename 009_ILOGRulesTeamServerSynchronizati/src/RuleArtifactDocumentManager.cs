@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Globalization;
 using ILOG.Rules.BusinessModel;
-using ILOG.Rules.Model;
 
 namespace ILOG.Rules.TeamServer.Synchronization {
     /// <summary>

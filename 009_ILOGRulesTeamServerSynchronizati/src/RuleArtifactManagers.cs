@@ -1,14 +1,11 @@
 using System;
-using System.IO;
 using System.Linq;
-using System.Diagnostics;
 using System.Collections.Generic;
 using System.Globalization;
 using System.ComponentModel;
 using ILOG.Rules.BusinessModel;
 using ILOG.Rules.Parser;
 using ILOG.Rules.Model;
-using ILOG.Rules.TeamServer.Synchronization.UI;
 
 namespace ILOG.Rules.TeamServer.Synchronization
 {

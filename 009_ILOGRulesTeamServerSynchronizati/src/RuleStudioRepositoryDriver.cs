@@ -10,7 +10,6 @@ namespace ILOG.Rules.TeamServer.Synchronization
   using System.IO;
   using System.Text;
 
-  using ILOG.Rules.Dt;
   using ILOG.Rules.Dtx;
 
   /// <summary>

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
-using ILOG.Rules.Model;
 
 namespace ILOG.Rules.TeamServer.Synchronization
 {

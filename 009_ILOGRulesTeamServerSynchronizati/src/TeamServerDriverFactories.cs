@@ -1,9 +1,7 @@
 using System;
-using System.Windows.Forms;
 using System.Globalization;
 using System.ComponentModel;
 using ILOG.Rules.TeamServer.Synchronization.UI;
-using ILOG.Rules.TeamServer;
 
 namespace ILOG.Rules.TeamServer.Synchronization
 {

@@ -1,5 +1,3 @@
-using System;
-using System.Text;
 using ILOG.Rules.TeamServer.Synchronization.UI;
 using System.Windows.Forms;
 using ILOG.Rules.Windows.Forms;

@@ -2,7 +2,7 @@ using System;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
 using STATUSBARCONSTANTS =
-  Microsoft.VisualStudio.Shell.Interop.__VSPROPPAGESTATUS;
+  Microsoft.VisualStudio.OLE.Interop.PROPPAGESTATUS;
 
 using Microsoft.VisualStudio.OLE.Interop;
 using Microsoft.VisualStudio.Shell.Interop;
@@ -140,7 +140,7 @@ namespace ILOG.Rules.VisualStudio.RuleProject
           propertyGrid = new PropertyGrid();
           // The grid needs the project to pick its font, so this property must not be read before
           // SetObjects has set a project.
-          EnvDTE._DTE dte = project.Package.ServiceProvider.
+          EnvDTE._DTE dte = (EnvDTE._DTE)project.Package.ServiceProvider.
             GetDTE();
           propertyGrid.Font =
             DTEUtilities.GetDialogsAndToolWindowsFont(dte);

@@ -6,7 +6,7 @@ using ILOG.Rules.VisualStudio.Services;
 namespace ILOG.Rules.VisualStudio.RuleProject
 {
 	/// <summary>
-	/// The "Publisher" page: assembly name, output type, ruleset name and namespace, default package.
+	/// The "Publisher" page: the team server the project publishes to, and its parameters.
 	/// </summary>
 	[ClassInterface(ClassInterfaceType.None)]
 	[Guid("6A3B1D42-9E0C-4F57-8B21-3C4D5E6F7A82")]

@@ -8,7 +8,6 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Xml.Linq;
-using ILOG.Rules.Model;
 using ILOG.Rules.TeamServer;
 
 namespace ILOG.Rules.TeamServers.StandIns

@@ -132,6 +132,7 @@ rule Major {
 using ILOG.CoreRuleEngine.Tests;
 rule Low { priority = 1; when { ?p: Person(); } then { context.WriteNote(""low "" + ?p.Name); } }
 rule High { priority = 5; when { ?p: Person(); } then { context.WriteNote(""high "" + ?p.Name); } }
+rule Late { packet = late; when { ?p: Person(Age > 35); } then { context.WriteNote(""late "" + ?p.Name); } }
 ");
             List<string> notes = new List<string>();
             engine.NoteWritten += (sender, e) => notes.Add(e.Note);
@@ -142,6 +143,8 @@ rule High { priority = 5; when { ?p: Person(); } then { context.WriteNote(""high
             engine.Insert(new Person("Bob", 40));
             Assert.Equal(1, engine.FireAllRules(new LowOnly()));
             Assert.Equal("low Bob", notes.Last());
+            Assert.Equal(1, engine.FirePacket("late"));
+            Assert.Equal("late Bob", notes.Last());
         }
 
         private class LowOnly : ILOG.CoreRuleEngine.Engine.IlrAgendaFilter
@@ -198,6 +201,17 @@ flowtask main { body { Clean; if (accepted == 0) { Accept; } Count; } }
             Assert.Equal(new[] { "flow main", "main", "Clean", "Accept", "Count" }, events);
         }
 
+        /// <summary>A ruleset class of the shape the compiler generates for an assembly.</summary>
+        private class CompiledRuleSet : RuleSet
+        {
+            public CompiledRuleSet(byte[] brc)
+            {
+                DeclareParameter("limit", "System.Int32", ParameterModifiers.In);
+                LoadSchemas(new System.Xml.Schema.XmlSchema[0]);
+                LoadBinaryRuleSet(new MemoryStream(brc));
+            }
+        }
+
         [Fact]
         public void BinaryRuleSetRunsLikeTheBuiltOne()
         {
@@ -231,8 +245,7 @@ flowtask main { body { Clean; if (accepted == 0) { Accept; } Count; } }
                         writer.Write((int)o);
                 }
             }
-            RuleSet ruleset = new RuleSet();
-            ruleset.LoadBinaryRuleSet(new MemoryStream(brc.ToArray()));
+            RuleSet ruleset = new CompiledRuleSet(brc.ToArray());
             Rule rule = ruleset.Rules.Single();
             Assert.Equal("loans", rule.Package);
             Assert.Equal("Adult", rule.Name);

@@ -7,25 +7,11 @@ using System.Drawing.Design;
 using System.Resources;
 using System.Security.Permissions;
 using System.Windows.Forms;
-using ILOG.Diagnostics;
-using ILOG.Rules.Dt.Model.Actions;
 using ILOG.Rules.Dt.Model.Common;
-using ILOG.Rules.Dt.Model.Conditions;
-using ILOG.Rules.Dt.Model.Expressions;
-using ILOG.Rules.Dt.Model.Expressions.Accessors;
-using ILOG.Rules.Dt.Model.Expressions.UDO;
-using ILOG.Rules.Dt.Model.Expressions.VarDef;
-using ILOG.Rules.Dt.Model.Filters;
-using ILOG.Rules.Dt.Model.Languages;
-using ILOG.Rules.Dt.Model.ModelSource.Common;
 using ILOG.Rules.Dt.Model.Services;
-using ILOG.Rules.Dt.Model.Values;
 using ILOG.Rules.Dtx;
-using ILOG.Rules.Dtx.Common;
-using ILOG.Rules.Dtx.Filters;
 using ILOG.Rules.Dtx.Forms;
 using ILOG.Rules.Dtx.Forms.Design;
-using ILOG.Rules.Shared.Transactions;
 
 namespace ILOG.Rules.Office.Excel.Data
 {

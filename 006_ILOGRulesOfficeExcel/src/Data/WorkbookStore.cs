@@ -20,7 +20,6 @@ using ILOG.Rules.Dtx;
 using ILOG.Rules.Dtx.Commands;
 using ILOG.Rules.Dtx.Forms;
 using ILOG.Rules.Dtx.Forms.Design;
-using ILOG.Rules.Dtx.OpenXml.Officedoc;
 using ILOG.Rules.Dtx.RuleTeamServer;
 using ILOG.Rules.Dtx.Services.Check;
 using ILOG.Rules.Model;
@@ -630,6 +629,22 @@ namespace ILOG.Rules.Office.Excel.Data {
       }
 
       // Called only by Excel events
+
+      void OnWorksheetActivated(object sender, EventArgs e) {
+         Excel.Worksheet worksheet = sender as Excel.Worksheet;
+         RuleWorkbookElement element = worksheet != null ? _workbookManager.GetRuleWorkbookElement(worksheet) : null;
+
+         // A sheet without a decision table leaves no current sheet.
+         CurrentSheetIndex = element != null ? worksheet.Index : 0;
+         if (element == null) return;
+
+         DTEdit dtEdit = GetMatrix(CurrentSheetIndex);
+
+         if (dtEdit != null)
+            dtEdit.Document.ExpressionChanged += OnDocumentExpressionChanged;
+
+         element.Properties.PropertyChanged += OnRulePropertyChanged;
+      }
 
       void OnWorksheetDeActivated(object sender, EventArgs e) {
          Excel.Worksheet worksheet = sender as Excel.Worksheet;
@@ -1675,7 +1690,7 @@ namespace ILOG.Rules.Office.Excel.Data {
          xmlDoc = XmlRuleUtilities2.ConvertToLatestNamespaceURI(xmlDoc);
          if (xmlDoc == null || xmlDoc.DocumentElement == null) return null;
          DTDocument doc = new DTDocument(Environment);
-         doc.CheckMode = DTCheckMode.Batch;
+         doc.CheckMode = DTCheckMode.ManualCheck;
          doc.AppendChild(doc.ImportNode(xmlDoc.DocumentElement, true));
          string checkOverlap = xmlDoc.DocumentElement.GetAttribute("CheckOverlap");
          if (!String.IsNullOrEmpty(checkOverlap)) {
@@ -2415,7 +2430,7 @@ namespace ILOG.Rules.Office.Excel.Data {
             loader.Environment = Environment;
             foreach (CustomXMLNode sheet in GetSheetNodes()) {
                DTDocument tmpDocument = new DTDocument(Environment);
-               tmpDocument.CheckMode = DTCheckMode.Batch;
+               tmpDocument.CheckMode = DTCheckMode.ManualCheck;
                CustomXMLNode dtNode = sheet.Element("DecisionTable");
                if (dtNode != null) {
                   tmpDocument.LoadXml(dtNode.NodeValue);

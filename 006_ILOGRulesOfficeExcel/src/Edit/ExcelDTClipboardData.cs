@@ -5,7 +5,6 @@ using ILOG.Rules.Dtx.Commands;
 using ILOG.Rules.Dtx.Forms;
 using ILOG.Rules.Dtx.Forms.Design;
 using ILOG.Rules.Dtx.RuleTeamServer;
-using ILOG.Rules.Dtx.Xom;
 using ILOG.Rules.Office.Excel.Data;
 using ILOG.Rules.Office.Excel.Forms;
 using ILOG.Rules.Office.Excel.Utilities;

@@ -21,10 +21,10 @@ namespace ILOG.Rules.Office.Excel.Forms {
             StringBuilder ranges = new StringBuilder();
             DecisionTableErrorSeverity severity = DecisionTableErrorSeverity.Error;
 
-            // Errors and warnings alike are shown as overlap or gap warnings depending on the
-            // cause; any other severity keeps Error.
-            if (dtError.Severity == ILOG.Rules.Utilities.ErrorMessageSeverity.TCSeverityError || dtError.Severity == ILOG.Rules.Utilities.ErrorMessageSeverity.TCSeverityWarning)
-                severity = dtError.Cause == DTErrorCause.TCErrorCauseOverlap ? DecisionTableErrorSeverity.OverlapWarning : DecisionTableErrorSeverity.GapWarning;
+            // Problems found by the table check (overlaps and gaps) are shown as overlap or gap
+            // warnings depending on the cause; any other problem keeps Error.
+            if (dtError.Cause == DTErrorCause.Overlap || dtError.Cause == DTErrorCause.Gap)
+                severity = dtError.Cause == DTErrorCause.Overlap ? DecisionTableErrorSeverity.OverlapWarning : DecisionTableErrorSeverity.GapWarning;
 
             _description = DTFriendlyMessage.TryReplaceMessage(dtError.MessageText);
             _errorCode = severity;

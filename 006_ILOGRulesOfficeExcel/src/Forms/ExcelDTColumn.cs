@@ -49,9 +49,9 @@ namespace ILOG.Rules.Office.Excel.Forms {
         /// </summary>
         public System.Collections.Generic.ICollection<DTError> Errors {
             get {
-                // Only errors whose cause is unknown are reported for the column definition; other
-                // causes are filtered out by this query.
-                return DTErrorReporter.GetErrors(Definition, DTErrorCause.TCErrorCauseUnknown);
+                // Only the errors of the column expression are reported for the column definition;
+                // overlaps and gaps are filtered out by this query.
+                return DTErrorReporter.GetErrors(Definition, DTErrorCause.Expression);
             }
         }
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 
-using ILOG.Rules.Resources;
 using ILOG.Rules.Office.Common.Forms;
 using System.Windows.Forms;
 

@@ -13,17 +13,14 @@ using Microsoft.VisualStudio.Tools.Applications.Runtime;
 using System.ComponentModel;
 using System;
 using System.Linq;
-using Point = Microsoft.Office.Interop.Excel.Point;
 using ILOG.Rules.Office.Common;
 using ILOG.Rules.Office.Common.Forms;
-using ILOG.Rules.RSOModel;
 using ILOG.Rules.Office.Excel.Data;
 using ILOG.Rules.Office.Excel.Utilities;
 using ILOG.Rules.Office.Excel.Edit;
 using ILOG.Rules.Dtx.RuleTeamServer;
 using ILOG.Rules.Dt.RuleTeamServer;
 using IlrPathUtils = ILOG.Rules.Brl.Utilities.IlrPathUtils;
-using ILOG.Rules.Application;
 
 namespace ILOG.Rules.Office.Excel.Forms
 {

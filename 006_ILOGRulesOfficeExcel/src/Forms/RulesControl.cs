@@ -12,11 +12,8 @@ using Excel = Microsoft.Office.Interop.Excel;
 using ILOG.Rules.Dtx;
 using System.ComponentModel;
 using ILOG.Rules.Brl.Converter;
-using ILOG.Rules.Brl.POM;
-using ILOG.Rules.Cci;
 using ILOG.Rules.Dtx.RuleTeamServer;
 using ILOG.Rules.Xml;
-using ILOG.Rules.Xml.Version70.Loader;
 
 namespace ILOG.Rules.Office.Excel.Forms
 {

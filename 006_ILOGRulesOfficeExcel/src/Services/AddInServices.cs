@@ -148,7 +148,29 @@ namespace ILOG.Rules.Office.Excel.Services
 			: base(workbookManager)
 		{ 
 		}
+
+		public override void Register()
+		{
+			WorkbookManager.Application.SheetSelectionChange += OnSheetSelectionChange;
+		}
+
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing)
+				WorkbookManager.Application.SheetSelectionChange -= OnSheetSelectionChange;
+		}
 		#endregion
+
+		/// <summary>
+		/// The application raises selection changes for every workbook; only those of this
+		/// service's workbook are handled.
+		/// </summary>
+		private void OnSheetSelectionChange(object sh, Excel.Range target)
+		{
+			Excel.Worksheet sheet = sh as Excel.Worksheet;
+			if (sheet != null && sheet.Parent == WorkbookManager.Workbook)
+				OnWorkbookSelectionChanged(sh, target);
+		}
 
 		#region Properties
 

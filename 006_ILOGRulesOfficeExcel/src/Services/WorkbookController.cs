@@ -38,6 +38,52 @@ namespace ILOG.Rules.Office.Excel.Services
         bool _updatingDocumentStore;
 
         bool _updatingDocumentModel;
+
+        /// <summary>
+        /// Listens to the rule model, to the document data part and to the worksheets of the
+        /// workbook.
+        /// </summary>
+        public override void Register()
+        {
+            WorkbookModel model = WorkbookManager.WorkbookModel;
+            model.ModelChanged += OnDocumentModelChanged;
+            model.ElementPropertyChanged += OnDocumentElementPropertyChanged;
+            CustomXMLPart dataPart = WorkbookManager.WorkbookStore.DocumentDataPart;
+            if (dataPart != null)
+            {
+                dataPart.NodeAfterInsert += OnDocumentDataPartNodeInserted;
+                dataPart.NodeAfterReplace += OnDocumentDataNodeReplaced;
+                dataPart.NodeAfterDelete += OnDocumentDataPartNodeAfterDelete;
+            }
+            WorkbookManager.WorksheetIndexChanged += OnWorksheeIndexChanged;
+            WorkbookManager.WorksheetNameChanged += OnWorksheetNameChanged;
+            WorkbookManager.WorksheetChanged += OnWorksheetChanged;
+        }
+
+        /// <summary>
+        /// Undoes the subscriptions made in <see cref="Register"/>.
+        /// </summary>
+        protected override void Dispose(bool disposing)
+        {
+            if (!disposing)
+                return;
+            WorkbookModel model = WorkbookManager.WorkbookModel;
+            if (model != null)
+            {
+                model.ModelChanged -= OnDocumentModelChanged;
+                model.ElementPropertyChanged -= OnDocumentElementPropertyChanged;
+            }
+            CustomXMLPart dataPart = WorkbookManager.WorkbookStore.DocumentDataPart;
+            if (dataPart != null)
+            {
+                dataPart.NodeAfterInsert -= OnDocumentDataPartNodeInserted;
+                dataPart.NodeAfterReplace -= OnDocumentDataNodeReplaced;
+                dataPart.NodeAfterDelete -= OnDocumentDataPartNodeAfterDelete;
+            }
+            WorkbookManager.WorksheetIndexChanged -= OnWorksheeIndexChanged;
+            WorkbookManager.WorksheetNameChanged -= OnWorksheetNameChanged;
+            WorkbookManager.WorksheetChanged -= OnWorksheetChanged;
+        }
         #region Document Model Events & Update
 
         /// <summary>
@@ -58,7 +104,7 @@ namespace ILOG.Rules.Office.Excel.Services
             {
                 // Only inserts and removes are mirrored into the store; other actions on a
                 // workbook element are ignored by this handler.
-                if (e.Action == RuleModelChangeAction.Inserted)
+                if (e.Action == RuleModelChangeAction.ElementAdded)
                 {
 
                     // Add branch
@@ -68,7 +114,7 @@ namespace ILOG.Rules.Office.Excel.Services
                     // its rows are laid out.
                     OnInsertDecisionTable(element);
                 }
-                else if (e.Action == RuleModelChangeAction.Removed)
+                else if (e.Action == RuleModelChangeAction.ElementRemoved)
                     // Remove branch
                     WorkbookManager.WorkbookStore.RemoveElement(element, 0);
             }

@@ -13,9 +13,7 @@ using ILOG.Rules.Dtx.Commands;
 using ILOG.Rules.Dtx.RuleTeamServer;
 
 using ILOG.Rules.Dtx.Forms;
-using ILOG.Rules.Office.Excel.Forms.EditorExtenders;
 
-using Core = ILOG.Rules.CodeModel.Core;
 
 namespace ILOG.Rules.Office.Excel.Services
 {

@@ -6,11 +6,9 @@ using Microsoft.Office.Interop.Excel;
 using Microsoft.Office.Tools;
 using ILOG.Rules;
 using ILOG.Rules.Dtx;
-using ILOG.Rules.Dtx.Excel;
 using ILOG.Rules.Dtx.RuleTeamServer;
 using ILOG.Rules.Office.Common;
 using ILOG.Rules.Office.Excel.Data;
-using ILOG.Rules.Shell;
 using ILOG.Rules.Utilities;
 using ILOG.Rules.Windows.Forms;
 using ILOG.Rules.Windows;
@@ -19,7 +17,7 @@ using Win32 = ILOG.Rules.Windows.Win32;
 
 namespace ILOG.Rules.Office.Excel.Utilities
 {
-  public sealed class ExcelUtilities
+  public static class ExcelUtilities
   {
 
     #region Constants
@@ -188,7 +186,7 @@ namespace ILOG.Rules.Office.Excel.Utilities
       return count;
     }
 
-    internal static bool IsSheetNameEquals(Worksheet sheet, string name)
+    internal static bool IsSheetNameEquals(this Worksheet sheet, string name)
     {
       if (sheet == null || String.IsNullOrEmpty(name))
       {
@@ -199,7 +197,7 @@ namespace ILOG.Rules.Office.Excel.Utilities
       return sheet.Name.Equals(name);
     }
 
-    internal static bool IsNameValid(string name)
+    internal static bool IsNameValid(this string name)
     {
       string message;
       bool result = ILOG.Rules.Model.RuleArtifact.IsArtifactNameValid(name, out message);
@@ -247,7 +245,7 @@ namespace ILOG.Rules.Office.Excel.Utilities
       return ILOG.Rules.Dtx.Office2007.Worksheet.GetColumnName(column);
     }
 
-    public static System.Windows.Forms.IWin32Window GetOwner(Application application)
+    public static System.Windows.Forms.IWin32Window GetOwner(this Application application)
     {
       return new Win32Window(ApplicationHwnd);
     }

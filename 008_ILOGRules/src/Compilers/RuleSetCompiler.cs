@@ -456,7 +456,7 @@ namespace ILOG.Rules.Compilers
                 output.Write(inputParameters.Count());
                 foreach (var ruleSetParameter in inputParameters)
                 {
-                    output.Write(ruleSetParameter.Name); // name
+                    output.Write(IrlUtilities.EncodeRuleSetParameterName(ruleSetParameter.Name)); // name, as the rules name it
                     output.Write(GetNativeType(ruleSetParameter.Type)); // type
                 }
                 // Output parameter count (new BRC version)
@@ -464,7 +464,7 @@ namespace ILOG.Rules.Compilers
                 output.Write(outputParameters.Count());
                 foreach (var ruleSetParameter in outputParameters)
                 {
-                    output.Write(ruleSetParameter.Name); // name
+                    output.Write(IrlUtilities.EncodeRuleSetParameterName(ruleSetParameter.Name)); // name, as the rules name it
                     output.Write(GetNativeType(ruleSetParameter.Type)); // type
                 }
                 // InOut parameter count (new BRC version)
@@ -472,7 +472,7 @@ namespace ILOG.Rules.Compilers
                 output.Write(inOutParameters.Count());
                 foreach (var ruleSetParameter in inOutParameters)
                 {
-                    output.Write(ruleSetParameter.Name); // name
+                    output.Write(IrlUtilities.EncodeRuleSetParameterName(ruleSetParameter.Name)); // name, as the rules name it
                     output.Write(GetNativeType(ruleSetParameter.Type)); // type
                 }
 

@@ -126,6 +126,15 @@ namespace ILOG.Rules.Model
 		}
 
 		/// <summary>
+		/// The value of a property given by local name and namespace, as this["namespace:name"].
+		/// </summary>
+		public object this[string name, string namespaceUri]
+		{
+			get { return this[XmlQualifiedName.ToString(name, namespaceUri)]; }
+			set { this[XmlQualifiedName.ToString(name, namespaceUri)] = value; }
+		}
+
+		/// <summary>
 		/// The descriptors of all the properties of the artifact type.
 		/// </summary>
 		public PropertyDescriptorCollection GetProperties()
@@ -296,9 +305,46 @@ namespace ILOG.Rules.Model
 					}
 					parent = userProperties;
 				}
-				XmlElement property = (XmlElement)parent.AppendChild(document.CreateElement(qname.Name, qname.Namespace));
-				property.InnerText = descriptor.Converter.ConvertToInvariantString(descriptor.GetValue(this)) ?? string.Empty;
+				parent.AppendChild(CreateValueElement(document, descriptor));
 			}
+		}
+
+		/// <summary>
+		/// Writes the value of one property into the Properties element of an artifact element as
+		/// Serialize(XmlElement) writes it, in place of the element it had there; a value that is
+		/// not stored removes that element.
+		/// </summary>
+		public void Serialize(string qualifiedName, XmlElement artifactElement)
+		{
+			XmlDocument document = artifactElement.OwnerDocument;
+			string name = GetQualifiedName(qualifiedName);
+			XmlQualifiedName qname = XmlRuleUtilities.GetQualifiedName(name);
+			XmlElement properties = XmlUtilities.GetChildElement(artifactElement, PropertiesTag, artifactElement.NamespaceURI)
+				?? (XmlElement)artifactElement.PrependChild(document.CreateElement(artifactElement.Prefix, PropertiesTag, artifactElement.NamespaceURI));
+			XmlElement parent = XmlRuleUtilities.IsBuiltInSchemaURI(qname.Namespace) ? properties : XmlUtilities.GetChildElement(properties, UserPropertiesTag, artifactElement.NamespaceURI);
+			XmlElement oldProperty = parent == null ? null : XmlUtilities.GetChildElement(parent, qname.Name, qname.Namespace);
+			PropertyDescriptor descriptor = GetPersistentProperties().Find(name, false);
+			XmlElement property = descriptor == null || !descriptor.ShouldSerializeValue(this) ? null : CreateValueElement(document, descriptor);
+			if (oldProperty != null && property != null)
+			{
+				parent.ReplaceChild(property, oldProperty);
+			}
+			else if (oldProperty != null)
+			{
+				parent.RemoveChild(oldProperty);
+			}
+			else if (property != null)
+			{
+				(parent ?? properties.AppendChild(document.CreateElement(artifactElement.Prefix, UserPropertiesTag, artifactElement.NamespaceURI))).AppendChild(property);
+			}
+		}
+
+		private XmlElement CreateValueElement(XmlDocument document, PropertyDescriptor descriptor)
+		{
+			XmlQualifiedName qname = XmlRuleUtilities.GetQualifiedName(descriptor.Name);
+			XmlElement property = document.CreateElement(qname.Name, qname.Namespace);
+			property.InnerText = descriptor.Converter.ConvertToInvariantString(descriptor.GetValue(this)) ?? string.Empty;
+			return property;
 		}
 
 		#region ICustomTypeDescriptor

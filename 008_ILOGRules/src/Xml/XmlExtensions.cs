@@ -1,12 +1,14 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Xml;
+using System.Xml.Linq;
 
 namespace ILOG.Rules.Xml
 {
 	/// <summary>
-	/// Child element access on DOM elements. Without a namespace argument, names match in any
-	/// namespace.
+	/// Child element access on DOM and LINQ to XML elements. Without a namespace argument, names
+	/// match in any namespace.
 	/// </summary>
 	public static class XmlExtensions
 	{
@@ -95,6 +97,23 @@ namespace ILOG.Rules.Xml
 					yield return descendant;
 				}
 			}
+		}
+
+		/// <summary>
+		/// The first child element with that local name, in any namespace; null if none.
+		/// </summary>
+		public static XElement LocalElement(this XElement element, string localName)
+		{
+			return element.Elements().FirstOrDefault(e => e.Name.LocalName == localName);
+		}
+
+		/// <summary>
+		/// The value of the attribute of that name, or null if the element has none.
+		/// </summary>
+		public static string GetAttribute(this XElement element, string name)
+		{
+			XAttribute attribute = element.Attribute(name);
+			return attribute == null ? null : attribute.Value;
 		}
 
 		/// <summary>

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
-using System.Text;
 using System.Linq;
 using System.Xml.Linq;
 
@@ -173,7 +172,7 @@ namespace ILOG.Rules.TeamServer.Synchronization.Deploy
             RuleArtifactCollection ruleArtifacts = _ruleModel.AllArtifacts;
             // The locale of the first artifact is used for the whole compilation; en-US applies
             // only when the rule model holds no artifact.
-            CultureInfo locale = ruleArtifacts.Count == 0 ? CultureInfo.GetCultureInfo("en-US") : (CultureInfo)ruleArtifacts[0].Properties[System.Xml.XmlQualifiedName.ToString("Locale", "http://schemas.ilog.com/Rules/1.1/Properties")];
+            CultureInfo locale = ruleArtifacts.Count == 0 ? CultureInfo.GetCultureInfo("en-US") : (CultureInfo)ruleArtifacts[0].Properties["Locale", "http://schemas.ilog.com/Rules/1.1/Properties"];
             if (_businessModel.Localizable)
             {
                 _businessModel.Language = locale;

@@ -2,7 +2,6 @@ namespace ILOG.Rules.TeamServer.Synchronization.FileSystemTeamServer
 {
   using System.Collections;
   using System.Collections.Generic;
-  using System.IO;
 
   /// <summary>
   /// Snapshot of every file under the directory, with subfolders walked recursively depth first

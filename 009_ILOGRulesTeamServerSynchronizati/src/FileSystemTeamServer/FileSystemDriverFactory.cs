@@ -1,12 +1,7 @@
-using System;
-using System.Text;
 using ILOG.Rules.TeamServer.Synchronization.UI;
 using System.IO;
-using ILOG.Rules.TeamServer;
 using System.Windows.Forms.Design;
 using System.ComponentModel;
-using ILOG.Rules.Windows.Forms;
-using System.Windows.Forms;
 
 namespace ILOG.Rules.TeamServer.Synchronization.FileSystemTeamServer
 {

@@ -1,5 +1,4 @@
 using System;
-using System.Windows.Forms;
 using System.Globalization;
 
 namespace ILOG.Rules.TeamServer.Synchronization.FileSystemTeamServer

@@ -2,9 +2,6 @@ using System;
 using System.CodeDom.Compiler;
 using System.ComponentModel;
 using System.Diagnostics;
-using System.Web.Services;
-using System.Web.Services.Protocols;
-using System.Xml.Serialization;
 
 namespace ILOG.Rules.TeamServer.Synchronization.ILOGRulesTeamServerWebService
 {

@@ -1,13 +1,10 @@
 namespace ILOG.Rules.TeamServer.Synchronization.JavaRuleTeamServer
 {
       using System;
-      using System.Text;
 
       using ILOG.Rules.TeamServer.Synchronization.UI;
       using ILOG.Rules.TeamServer.Synchronization;
       using ILOG.Rules.TeamServer.Synchronization.WSSTeamServer;
-      using ILOG.Rules.TeamServer;
-      using System.ComponentModel;
 
 
 

@@ -6,7 +6,6 @@ namespace ILOG.Rules.TeamServer.Synchronization.JavaRuleTeamServer
 
 	using System.Collections.Generic;
 
-	using System.ComponentModel;
 
 	using System.Globalization;
 
@@ -14,13 +13,11 @@ namespace ILOG.Rules.TeamServer.Synchronization.JavaRuleTeamServer
 
 	using System.Linq;
 
-	using System.Windows.Forms;
 
 	using System.Xml;
 
 	using System.Xml.Linq;
 
-	using ILOG.CoreRuleEngine.Bom;
 
 	using ILOG.CoreRuleEngine.Bom.Dynamic;
 
@@ -28,7 +25,6 @@ namespace ILOG.Rules.TeamServer.Synchronization.JavaRuleTeamServer
 
 	using ILOG.Rules.BusinessModel;
 
-	using ILOG.Rules.Dt;
 
 	using ILOG.Rules.Dtx;
 

@@ -1,11 +1,8 @@
 using Ilog.Rules.Model;
-using Ilog.Rules.Model.Impl;
 using Ilog.Rules.Model.Signature;
-using Ilog.Rules.Model.Util;
 using ILOG.Rules.BusinessModel;
 using System;
 using System.Collections.Generic;
-using System.Collections;
 using System.Globalization;
 using System.Xml;
 using System.Xml.Schema;

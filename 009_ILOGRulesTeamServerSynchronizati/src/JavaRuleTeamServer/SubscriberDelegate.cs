@@ -5,7 +5,6 @@ namespace ILOG.Rules.TeamServer.Synchronization.JavaRuleTeamServer {
   using Ilog.Rules.Model.Signature;
   using Ilog.Rules.Synchronization;
   using Ilog.Rules.Synchronization.Remote;
-  using Ilog.Rules.Synchronization.Remote.Xml;
 
   /// <summary>
   /// Subscriber delegate that hands back the local providers it was given. It treats no artifact as

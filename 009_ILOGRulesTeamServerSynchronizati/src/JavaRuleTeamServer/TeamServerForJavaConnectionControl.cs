@@ -1,9 +1,7 @@
 using System;
-using System.Text;
 using System.Windows.Forms;
 using System.ComponentModel;
 using ILOG.Rules.Shared.Naming;
-using ILOG.Rules.TeamServer.Synchronization;
 using ILOG.Rules.Windows.Forms;
 
 #pragma warning disable 1591

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.Windows.Forms;
 
 using System.IO;
 using System.Xml;
@@ -18,7 +17,6 @@ using Ilog.Rules.Model.Signature;
 using Ilog.Rules.Model.Dataaccess;
 using System.Xml.Linq;
 using System.Linq;
-using System.Security.Cryptography.X509Certificates;
 using System.Net.Security;
 using System.Net;
 
@@ -1169,8 +1167,8 @@ namespace ILOG.Rules.TeamServer.Synchronization.JavaRuleTeamServer {
                 if (_notification != null) {
                     // The range is changed before the position is set, so the completed value is
                     // applied against the new total.
-                    _notification.ModifyingProgressionRange(newTotalWork);
-                    _notification.Progressing(completed);
+                    _notification.ModifyingProgressionRange(newTotalWork, false);
+                    _notification.Progressing(completed, null);
                 }
             }
 

@@ -1,5 +1,4 @@
 using System;
-using ILOG.Rules.Shared.Naming;
 
 namespace ILOG.Rules.TeamServer.Synchronization.JavaRuleTeamServer
 {

@@ -8,7 +8,6 @@ using System.Windows.Forms;
 using System.Xml;
 using ILOG.Rules.Model;
 using ILOG.Rules.Query;
-using ILOG.Rules.Windows.Forms;
 
 namespace ILOG.Rules.TeamServer.Synchronization.UI
 {

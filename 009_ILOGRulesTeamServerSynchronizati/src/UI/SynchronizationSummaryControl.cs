@@ -1,8 +1,5 @@
 using System.ComponentModel;
-using System.Diagnostics;
-using System.Drawing;
 using System.Windows.Forms;
-using ILOG.Rules.TeamServer.Synchronization;
 namespace ILOG.Rules.TeamServer.Synchronization.UI
 {
     /// <summary>

@@ -6,7 +6,6 @@ using System.Globalization;
 using System.IO;
 using ILOG.Rules.TeamServer.Office2007;
 using System.Xml;
-using System.Text;
 using ILOG.Rules.TeamServer.Synchronization.ILOGRulesTeamServerWebService;
 using System.Threading;
 using System.Linq;

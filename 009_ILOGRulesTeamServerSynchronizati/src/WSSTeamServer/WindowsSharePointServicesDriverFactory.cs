@@ -1,12 +1,9 @@
 namespace ILOG.Rules.TeamServer.Synchronization.WSSTeamServer
 {
     using System;
-    using System.Text;
 
-    using ILOG.Rules.TeamServer;
     using ILOG.Rules.TeamServer.Synchronization;
     using ILOG.Rules.TeamServer.Synchronization.UI;
-    using System.Windows.Forms;
     using System.Net;
 
     public sealed class WindowsSharePointServicesDriverFactory :

@@ -1,6 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
-using Microsoft.VisualStudio.OLE.Interop;
+using Microsoft.VisualStudio;
 using Microsoft.VisualStudio.Shell.Interop;
 
 namespace ILOG.Rules.VisualStudio.RuleProject.Automation
@@ -286,33 +286,33 @@ namespace ILOG.Rules.VisualStudio.RuleProject.Automation
 
       public int OnInvalidateIcon(System.IntPtr hicon)
       {
-        return Constants.S_OK;
+        return VSConstants.S_OK;
       }
 
       public int OnItemsAppended(uint itemidParent)
       {
-        return Constants.S_OK;
+        return VSConstants.S_OK;
       }
 
       public int OnInvalidateItems(uint itemidParent)
       {
-        return Constants.S_OK;
+        return VSConstants.S_OK;
       }
 
       public int OnItemDeleted(uint itemid)
       {
         items.InvalidateItem(itemid);
-        return Constants.S_OK;
+        return VSConstants.S_OK;
       }
 
       public int OnPropertyChanged(uint itemid, int propid, uint flags)
       {
-        return Constants.S_OK;
+        return VSConstants.S_OK;
       }
 
       public int OnItemAdded(uint itemidParent, uint itemidSiblingPrev, uint itemidAdded)
       {
-        return Constants.S_OK;
+        return VSConstants.S_OK;
       }
 
       #endregion

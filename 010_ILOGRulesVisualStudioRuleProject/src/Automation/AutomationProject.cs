@@ -198,7 +198,7 @@ namespace ILOG.Rules.VisualStudio.RuleProject.Automation
                 object propertyObject;
                 // The hierarchy browse object is wrapped by the extensibility service to build the
                 // DTE Properties collection.
-                _project.GetProperty( VSITEMID.ROOT, (int)__VSHPROPID.VSHPROPID_BrowseObject, out propertyObject );
+                _project.GetProperty( Microsoft.VisualStudio.VSConstants.VSITEMID_ROOT, (int)__VSHPROPID.VSHPROPID_BrowseObject, out propertyObject );
                 EnvDTE.IVsExtensibility extensibility = _project.Package.Extensibility;
                 EnvDTE.Properties properties;
                 extensibility.get_Properties( this, propertyObject, out properties );
@@ -226,7 +226,7 @@ namespace ILOG.Rules.VisualStudio.RuleProject.Automation
                 if ( _items == null )
                 {
                     // Built once on first use and reused; Close closes and releases it.
-                    _items = new AutomationProjectItems( _project, this, unchecked( (uint)VSITEMID.ROOT ) );
+                    _items = new AutomationProjectItems( _project, this, unchecked( (uint)Microsoft.VisualStudio.VSConstants.VSITEMID_ROOT ) );
                 }
                 return _items;
             }
@@ -285,7 +285,7 @@ namespace ILOG.Rules.VisualStudio.RuleProject.Automation
                 if ( Com.Failed( res ) )
                     throw new COMException( "Save failed.", res );
                 // ForceSave writes the project even when it is not marked dirty.
-                res = runningDocTable.SaveDocuments( (uint)__VSRDTSAVEOPTIONS.RDTSAVEOPT_ForceSave, _project.NativeProject, VSITEMID.ROOT, itemid );
+                res = runningDocTable.SaveDocuments( (uint)__VSRDTSAVEOPTIONS.RDTSAVEOPT_ForceSave, _project.NativeProject, Microsoft.VisualStudio.VSConstants.VSITEMID_ROOT, itemid );
                 if ( Com.Failed( res ) )
                     throw new COMException( "Save failed.", res );
             }

@@ -116,6 +116,28 @@ namespace ILOG.Rules
             schemas.Add(schema);
         }
 
+        public void LoadSchemas(IEnumerable<XmlSchema> schemas)
+        {
+            foreach (XmlSchema schema in schemas)
+                LoadSchema(schema);
+        }
+
+        /// <summary>
+        /// Declares a ruleset parameter, as the class generated for a compiled ruleset does before it loads its binary
+        /// ruleset.
+        /// </summary>
+        protected void DeclareParameter(string name, string type, ParameterModifiers modifiers)
+        {
+            RuleSetBuilder builder = CreateRuleSetBuilder();
+            if (modifiers == ParameterModifiers.In)
+                builder.InParameter(name, type);
+            else if (modifiers == ParameterModifiers.Out)
+                builder.OutParameter(name, type);
+            else
+                builder.InOutParameter(name, type);
+            Load(builder);
+        }
+
         /// <summary>
         /// Loads a binary ruleset: a gzip stream holding the "BRC" signature and version, a header string, the
         /// extension schemas, the in, out and in/out parameter tables, the properties of each compiled artifact,
@@ -139,6 +161,11 @@ namespace ILOG.Rules
             for (int n = reader.ReadInt32(); n > 0; n--)
                 AddArtifact(reader.ReadString());
             new BinaryRuleSetDecoder().Load(reader, builder);
+            Load(builder);
+        }
+
+        private void Load(RuleSetBuilder builder)
+        {
             if (!LoadRuleSet(builder))
                 throw new ParsingException(string.Join(Environment.NewLine, GetErrorMessages()), GetRulesetParser().GetErrors());
         }

@@ -7,7 +7,6 @@ using ILOG.Rules.Office.Common.Forms.Design;
 using ILOG.Rules.Office.Excel.Data;
 using System.Windows.Forms;
 using System.Drawing;
-using ILOG.Rules.Office.Excel.Model;
 using ILOG.Rules.Office.Excel.Utilities;
 using ILOG.Rules.Windows;
 using System.Runtime.InteropServices;

@@ -17,7 +17,8 @@ namespace ILOG.Rules.Compilers.Dtx
 			DTDocument document = DtxRuleSetGenerator.LoadDocument(env, input);
 			try
 			{
-				foreach (DTError error in document.ValidateDocument())
+				// No list at all means the table has no error.
+				foreach (DTError error in document.ValidateDocument() ?? new DTError[0])
 				{
 					if (ValidationEvent != null)
 					{

@@ -27,6 +27,16 @@ namespace ILOG.Rules.VisualStudio.Services
 			}
 		}
 
+		public static Font GetDialogsAndToolWindowsFont(DTE dte)
+		{
+			return GetDialogsAndToolWindowsFont((_DTE)dte);
+		}
+
+		public static OutputWindowPane GetGeneralOutputWindowPane(DTE dte)
+		{
+			return GetGeneralOutputWindowPane((_DTE)dte);
+		}
+
 		/// <summary>
 		/// The "General" pane of the output window, created when missing.
 		/// </summary>

@@ -1,4 +1,6 @@
 using System;
+using System.Globalization;
+using ILOG.Rules.Vocabulary.Model.Impl;
 
 namespace ILOG.Rules.Vocabulary.Model.Helper
 {
@@ -13,6 +15,12 @@ namespace ILOG.Rules.Vocabulary.Model.Helper
 		public const string STRING_CONCEPT = "ilog.rules.brl.String";
 		public const string BOOLEAN_CONCEPT = "ilog.rules.brl.Boolean";
 		public const string CHARACTER_CONCEPT = "ilog.rules.brl.Character";
+
+		/// <summary>An empty vocabulary of the locale.</summary>
+		public static IlrVocabulary CreateVocabulary(CultureInfo locale)
+		{
+			return new IlrVocabularyImpl(locale);
+		}
 
 		/// <summary>The concept of all values, the root of the concepts.</summary>
 		public static IlrConcept GetObjectValueType(IlrVocabulary vocabulary)

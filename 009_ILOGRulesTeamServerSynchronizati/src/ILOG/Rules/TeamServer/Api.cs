@@ -1,7 +1,3 @@
-using System.Xml.Serialization;
-using ILOG.Rules.BusinessModel;
-using ILOG.Rules.Model;
-using ILOG.Rules.Parser;
 
 namespace ILOG.Rules.TeamServer
 {

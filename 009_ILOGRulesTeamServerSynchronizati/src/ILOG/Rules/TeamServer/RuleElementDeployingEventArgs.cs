@@ -1,6 +1,5 @@
 using System;
 using ILOG.Rules.Model;
-using ILOG.Rules.BusinessModel;
 
 namespace ILOG.Rules.TeamServer
 {
