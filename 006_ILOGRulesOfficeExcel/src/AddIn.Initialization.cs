@@ -66,18 +66,15 @@ namespace ILOG.Rules.Office.Excel
 		{
 			if (!disposing)
 				return;
-			if (Enabled)
-			{
-				Application.WorkbookOpen -= OnWorkbookOpen;
-				Application.WorkbookActivate -= OnWorkbookActivate;
-				Application.WorkbookDeactivate -= OnWorkbookDeactivate;
-				Application.WorkbookBeforeSave -= OnWorkbookBeforeSave;
-				Application.WorkbookBeforeClose -= OnWorkbookBeforeClose;
-				Application.SheetBeforeRightClick -= OnBeforeRightClick;
-				Application.AfterCalculate -= OnApplicationAfterCalculate;
-				Options.OptionsChanged -= OnOptionsChanged;
-				Options.OptionsReset -= OnOptionsReset;
-			}
+			Application.WorkbookOpen -= OnWorkbookOpen;
+			Application.WorkbookActivate -= OnWorkbookActivate;
+			Application.WorkbookDeactivate -= OnWorkbookDeactivate;
+			Application.WorkbookBeforeSave -= OnWorkbookBeforeSave;
+			Application.WorkbookBeforeClose -= OnWorkbookBeforeClose;
+			Application.SheetBeforeRightClick -= OnBeforeRightClick;
+			Application.AfterCalculate -= OnApplicationAfterCalculate;
+			Options.OptionsChanged -= OnOptionsChanged;
+			Options.OptionsReset -= OnOptionsReset;
 			foreach (WorkbookManager manager in _workbookManagers)
 			{
 				manager.Dispose();
@@ -157,14 +154,14 @@ namespace ILOG.Rules.Office.Excel
 		private void CreateTaskPanes()
 		{
 			RuleDocControl = new RuleDocControl(this);
-			RuleDocPane = CreateTaskPane(RuleDocControl, ExcelAddInResources.GetRibbonResource("Rso.Excel.RuleDocTaskPane", "Label"));
+			RuleDocPane = CreateTaskPane(RuleDocControl, RsoRibbonMessages.GetResource("Rso.Excel.RuleDocTaskPane", "Label"));
 			RuleDocPane.DockPositionChanged += OnRuleDocPaneDockPositionChanged;
 
 			PreconditionsControl = new PreconditionsControl(this);
-			PreconditionsPane = CreateTaskPane(PreconditionsControl, ExcelAddInResources.GetRibbonResource("Rso.Excel.PreconditionsTaskPane", "Label"));
+			PreconditionsPane = CreateTaskPane(PreconditionsControl, RsoRibbonMessages.GetResource("Rso.Excel.PreconditionsTaskPane", "Label"));
 
 			ShowRulesControl = new RulesControl(this);
-			ShowRulesPane = CreateTaskPane(ShowRulesControl, ExcelAddInResources.GetRibbonResource("Rso.Excel.ShowRulesTaskPane", "Label"));
+			ShowRulesPane = CreateTaskPane(ShowRulesControl, RsoRibbonMessages.GetResource("Rso.Excel.ShowRulesTaskPane", "Label"));
 
 			EditBarControl = new EditBarControl();
 			EditBarControl.EditionValidated += OnEditBarEditionValidated;
@@ -172,7 +169,7 @@ namespace ILOG.Rules.Office.Excel
 			// The pane is sized from its control's height, so the caption height is what the pane
 			// adds around the control.
 			TaskPaneCaptionHeight = System.Windows.Forms.SystemInformation.CaptionHeight;
-			EditBarPane = CreateTaskPane(EditBarControl, ExcelAddInResources.GetRibbonResource("Rso.Excel.ShowEditBarPane", "Label"));
+			EditBarPane = CreateTaskPane(EditBarControl, RsoRibbonMessages.GetResource("Rso.Excel.ShowEditBarPane", "Label"));
 
 			VocabularyControl = new VocabularyBrowserControl();
 			VocabularyPane = CreateTaskPane(VocabularyControl, RsoRibbonMessages.GetResource("Rso.View.ShowVocabularyPane", "Label"));
@@ -266,7 +263,7 @@ namespace ILOG.Rules.Office.Excel
 		{
 			CommandBarPopup popup = (CommandBarPopup)controls.Add(Type: MsoControlType.msoControlPopup, Temporary: true);
 			popup.Tag = GetControlTag(id);
-			popup.Caption = ExcelAddInResources.GetRibbonResource(popup.Tag, "Label");
+			popup.Caption = RsoRibbonMessages.GetResource(popup.Tag, "Label");
 			popup.Visible = false;
 			return popup;
 		}
@@ -275,7 +272,7 @@ namespace ILOG.Rules.Office.Excel
 		{
 			CommandBarButton button = (CommandBarButton)controls.Add(Type: MsoControlType.msoControlButton, Temporary: true);
 			button.Tag = GetControlTag(id);
-			button.Caption = ExcelAddInResources.GetRibbonResource(button.Tag, "Label");
+			button.Caption = RsoRibbonMessages.GetResource(button.Tag, "Label");
 			SetControlPicture(button, id);
 			button.Click += onClick;
 			// The button is kept so that its click handler lives as long as the add-in.

@@ -8,6 +8,7 @@ using System.Security.Permissions;
 using System.Text;
 using System.Windows.Forms;
 using MsVSConst = Microsoft.VisualStudio.VSConstants;
+using ILOG.Rules.VisualStudio.Services;
 
 namespace ILOG.Rules.VisualStudio.RuleProject {
 	/// <summary>

@@ -7,7 +7,7 @@ using STATUSBARCONSTANTS =
 using Microsoft.VisualStudio.OLE.Interop;
 using Microsoft.VisualStudio.Shell.Interop;
 
-using ILOG.Rules.Design;
+using ILOG.Rules.VisualStudio.Services;
 
 namespace ILOG.Rules.VisualStudio.RuleProject
 {

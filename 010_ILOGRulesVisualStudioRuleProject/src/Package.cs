@@ -15,7 +15,6 @@ using ILOG.Rules.VisualStudio.Services;
 using ILOG.Rules.Licensing;
 
 
-using ILOG.Rules.Shell;
 
 using ILOG.Rules.VisualStudio.RuleProject.Automation;
 using ILOG.Rules.VisualStudio.RuleProject.RuleParserService;

@@ -19,7 +19,6 @@ using ILOG.Rules.VisualStudio.Services;
 using ILOG.Rules.VisualStudio.RuleProject.Automation;
 using ILOG.Rules.VisualStudio.RuleProject.RuleModelService;
 using ILOG.Rules.VisualStudio.RuleProject.RefactoringService;
-using ILOG.Rules.Shell.Model;
 using ILOG.Rules.Brl;
 using ILOG.Rules.Utilities;
 using ILOG.Rules.Xml;

@@ -40,13 +40,14 @@ namespace Examples
 
             RuleSet ruleset = new RuleSet();
             ruleset.LoadBinaryRuleSet(results.CompiledBrc);
-            Console.WriteLine("ruleset: " + string.Join(", ", ruleset.Rules.Select(r => r.Name)));
+            Console.WriteLine("ruleset: rules " + string.Join(", ", ruleset.Rules.Select(r => r.Name)) + "; ruleflows " + string.Join(", ", ruleset.Ruleflows.Select(f => f.Name)));
             RuleEngine engine = new RuleEngine(ruleset);
+            engine.Ruleflow = ruleset.Ruleflows.First(f => f.Name == "main");
             engine.TaskStarted += (sender, e) => Console.WriteLine("  task " + e.Task.Name);
             foreach (Customer customer in new[] { new Customer("Ann", 34), new Customer("Bob", 15), new Customer("Eve", 70) })
             {
                 Console.WriteLine(customer.Name + ", " + customer.Age + ":");
-                engine.SetParameterValue("the customer", customer);
+                engine.SetParameterValue("the_customer", customer);
                 int fired = engine.Execute();
                 Console.WriteLine("  " + fired + " rules fired: " + customer.Category + ", discount " + customer.Discount + "%");
                 engine.Reset();

@@ -141,7 +141,7 @@ namespace ILOG.Rules.TeamServers.StandIns
                         .Select(a => new XElement(Ns + "RuleArtifactWSDescriptor",
                             new XElement(Ns + "Signature", a.Signature), new XElement(Ns + "Uuid", a.Uuid),
                             new XElement(Ns + "Name", a.Name), new XElement(Ns + "Package", a.Package),
-                            new XElement(Ns + "Type", a.Type.Namespace)));
+                            new XElement(Ns + "Type", a.Type == null ? null : a.Type.Namespace)));
                     return Fallible(true, null, new XElement(Ns + "Descriptors", artifacts));
                 }
                 default:

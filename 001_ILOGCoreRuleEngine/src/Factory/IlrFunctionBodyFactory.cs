@@ -175,15 +175,15 @@ namespace ILOG.CoreRuleEngine.Factory {
             public IlrReflectClass GetOutputClass(IlrFunctionFactory factory, IlrReflect reflect) {
                 IlrReflectClass returnType;
                 {
-                    // A class found by name is reused only when it relates to IlrDynamicTuple by
-                    // this test. Otherwise a numbered name is tried next.
+                    // A class found by name is reused only when it is a dynamic tuple class.
+                    // Otherwise a numbered name is tried next.
                     IlrType superClass = reflect.MapNativeType(typeof(IlrDynamicTuple));
                     string className = GetOutputClassName(factory);
                     string finalClassName = className;
                     returnType = reflect.GetClassByName(finalClassName);
                     int i = 0;
                     while (returnType != null) {
-                        if (returnType.IsAssignableFrom(superClass)) {
+                        if (superClass.IsAssignableFrom(returnType)) {
                             break;
                         }
                         // For a base name like "a.b.RateOutputTuple", the candidates tried are

@@ -148,10 +148,11 @@ namespace ILOG.CoreRuleEngine.Inset
                 {
                     result[i] = this.args[i].GetValue(env);
                     // Only primitive values are converted to the declared parameter type, for
-                    // example a boxed int to long; other types pass unchanged.
+                    // example a boxed int to long; other types, and values the parameter already
+                    // takes (a double for an IComparable), pass unchanged.
                     if (result[i] != null && result[i].GetType().IsPrimitive)
                         if (getter.meth != null)
-                            if (result[i].GetType() != this.getter.meth.GetParameters()[i].ParameterType)
+                            if (!this.getter.meth.GetParameters()[i].ParameterType.IsInstanceOfType(result[i]))
                                 result[i] = System.Convert.ChangeType(result[i], this.getter.meth.GetParameters()[i].ParameterType);
                 }
             }

@@ -7,8 +7,6 @@ using System.Drawing.Design;
 using System.Resources;
 using System.Security.Permissions;
 using System.Windows.Forms;
-using ILOG.Rules.Dt.Model.Common;
-using ILOG.Rules.Dt.Model.Services;
 using ILOG.Rules.Dtx;
 using ILOG.Rules.Dtx.Forms;
 using ILOG.Rules.Dtx.Forms.Design;

@@ -15,7 +15,6 @@ using ILOG.Rules.Dt.Model.Expression;
 using ILOG.Rules.BusinessModel;
 using ILOG.Rules.Commands;
 using ILOG.Rules.ComponentModel;
-using ILOG.Rules.Dt.Model;
 using ILOG.Rules.Dtx;
 using ILOG.Rules.Dtx.Commands;
 using ILOG.Rules.Dtx.Forms;

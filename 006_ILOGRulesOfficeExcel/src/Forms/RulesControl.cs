@@ -14,6 +14,7 @@ using System.ComponentModel;
 using ILOG.Rules.Brl.Converter;
 using ILOG.Rules.Dtx.RuleTeamServer;
 using ILOG.Rules.Xml;
+using ILOG.Rules.Model;
 
 namespace ILOG.Rules.Office.Excel.Forms
 {

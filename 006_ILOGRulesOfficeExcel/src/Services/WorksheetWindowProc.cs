@@ -2,18 +2,9 @@ using System;
 using System.Runtime.InteropServices;
 
 using Microsoft.Office.Interop.Excel;
-using ILOG.Rules.Office.Excel.Data;
 using ILOG.Rules.Office.Excel.Utilities;
 
 using ILOG.Rules.Windows;
-
-using static ILOG.Rules.Office.Excel.Services.CommandService;
-using ILOG.Rules.Office.Excel.Forms;
-using ILOG.Rules.Dtx.Commands;
-using ILOG.Rules.Dtx.RuleTeamServer;
-
-using ILOG.Rules.Dtx.Forms;
-
 
 namespace ILOG.Rules.Office.Excel.Services
 {

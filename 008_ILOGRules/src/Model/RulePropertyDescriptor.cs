@@ -52,6 +52,22 @@ namespace ILOG.Rules.Model
 			get { return _isPersistent; }
 		}
 
+		/// <summary>
+		/// True for the properties that are worked out, not stored with the artifact.
+		/// </summary>
+		public bool IsTransient
+		{
+			get { return !_isPersistent; }
+		}
+
+		/// <summary>
+		/// True for the properties that hold several values, as an array (such as the categories).
+		/// </summary>
+		public bool IsMultiValued
+		{
+			get { return _propertyType.IsArray; }
+		}
+
 		public override Type ComponentType
 		{
 			get { return typeof(RuleProperties); }

@@ -108,6 +108,14 @@ namespace ILOG.Rules.Xml
 		}
 
 		/// <summary>
+		/// The child elements with that local name, in any namespace.
+		/// </summary>
+		public static IEnumerable<XElement> LocalElements(this XElement element, string localName)
+		{
+			return element.Elements().Where(e => e.Name.LocalName == localName);
+		}
+
+		/// <summary>
 		/// The value of the attribute of that name, or null if the element has none.
 		/// </summary>
 		public static string GetAttribute(this XElement element, string name)

@@ -90,6 +90,7 @@ namespace ILOG.Rules.TeamServer.Synchronization.JavaRuleTeamServer
             Stream responseStream = accessResponse.GetResponseStream();
             StreamReader responseReader = new StreamReader(responseStream);
             string responseString = responseReader.ReadToEnd();
+            accessResponse.Close();
 
             if (accessResponse.StatusCode == HttpStatusCode.OK
                 && responseString.Contains(RemoteProvider.ACCESS_OK))
@@ -181,6 +182,7 @@ namespace ILOG.Rules.TeamServer.Synchronization.JavaRuleTeamServer
                 // Get the response.
                 HttpWebResponse accessResponse =
                     (HttpWebResponse)accessHttpRequest.GetResponse();
+                accessResponse.Close();
                 // Ok no exception if we reach this point.
                 if (accessResponse.StatusCode == HttpStatusCode.NotFound)
                 {
@@ -261,6 +263,7 @@ namespace ILOG.Rules.TeamServer.Synchronization.JavaRuleTeamServer
 		    resquestHttp.AllowAutoRedirect = false;
             resquestHttp.CookieContainer = cookieContainer;
             HttpWebResponse response = (HttpWebResponse)resquestHttp.GetResponse();
+            response.Close();
 
 
             // Cookies are looked up under the same RemoteURL used at login.

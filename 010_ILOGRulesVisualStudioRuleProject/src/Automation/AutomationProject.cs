@@ -5,6 +5,7 @@ using System.IO;
 using Microsoft.VisualStudio.Shell.Interop;
 using Microsoft.VisualStudio.OLE.Interop;
 using EnvDTE;
+using ILOG.Rules.VisualStudio.Services;
 
 namespace ILOG.Rules.VisualStudio.RuleProject.Automation
 {

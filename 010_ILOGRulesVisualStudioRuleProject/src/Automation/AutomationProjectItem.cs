@@ -3,6 +3,8 @@ using System.Runtime.InteropServices;
 using EnvDTE;
 using Microsoft.VisualStudio;
 using Microsoft.VisualStudio.Shell.Interop;
+using ILOG.Rules.VisualStudio.Hierarchy;
+using ILOG.Rules.VisualStudio.Services;
 
 namespace ILOG.Rules.VisualStudio.RuleProject.Automation
 {

@@ -8,16 +8,11 @@ namespace ILOG.Rules.VisualStudio.RuleProject.Synchronization
     using global::System.Drawing;
     using EnvDTE;
 
-    using ILOG.Rules.Shell;
-    using ILOG.Rules.Shell.Generation;
 
-    using ILOG.Rules.Design;
     using ILOG.Rules.TeamServer;
 
     using ILOG.Rules.TeamServer.Synchronization.UI;
-    using ILOG.Rules.VisualStudio.Wizards;
-    using ILOG.Rules.VisualStudio.Services.Solution;
-    using ILOG.Rules.Language.Resources;
+    using ILOG.Rules.Windows.Forms.Wizards;
 
     public class SynchronizationSummaryPage : SynchronizationSummaryControl, IWizardPage
     {

@@ -208,8 +208,16 @@ namespace ILOG.Rules.Compilers.Blx
         public void Validate(CompilerEnvironment env,
             XmlElement input)
         {
-            // Only Rule elements that are direct children are validated, each one through
-            // ValidateRule.
+            // A single Rule element, as the compiler passes each rule artifact, is validated
+            // itself when it holds its code; a rule held as text only is checked when the
+            // generator converts it. Otherwise only Rule elements that are direct children are
+            // validated, each one through ValidateRule.
+            if (input.LocalName == "Rule")
+            {
+                if (input.Element("Actions") != null)
+                    ValidateRule(env, input);
+                return;
+            }
             foreach (XmlElement ruleElt in input.ElementsNS("Rule"))
             {
                 ValidateRule(env, ruleElt);

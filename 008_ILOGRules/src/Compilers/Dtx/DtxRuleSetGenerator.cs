@@ -38,8 +38,10 @@ namespace ILOG.Rules.Compilers.Dtx
 					{
 						continue;
 					}
-					generator.GenerateRule(env, CreateRule(input, tableUuid, rowUuid, text));
-					Rule rule = new Rule(null, rowUuid);
+					XmlElement ruleElement = CreateRule(input, tableUuid, rowUuid, text);
+					generator.GenerateRule(env, ruleElement);
+					// The row keeps the package of its table, so that ruleflows select it by package.
+					Rule rule = new Rule(null, env.RuleModel.PropertiesBuilder.CreateProperties(ruleElement));
 					rule.SetDecisionTable(table);
 					env.CompiledRules.Add(rule);
 				}

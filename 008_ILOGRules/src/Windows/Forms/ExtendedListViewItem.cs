@@ -31,10 +31,16 @@ namespace ILOG.Rules.Windows.Forms
 			public SubItem(ListViewItem owner, string text, object value, int imageIndex, int column)
 				: base(owner, text)
 			{
+				Owner = owner;
 				Value = value;
 				ImageIndex = imageIndex;
 				Column = column;
 			}
+
+			/// <summary>
+			/// The item the cell belongs to.
+			/// </summary>
+			public ListViewItem Owner { get; private set; }
 
 			public object Value { get; set; }
 

@@ -13,7 +13,7 @@ namespace ILOG.Rules.VisualStudio.Hierarchy
 	/// The item tree of a project, as the IDE sees it (IVsUIHierarchy). Properties are answered by
 	/// the owning project, which may add its own.
 	/// </summary>
-	public class BaseHierarchy : IVsUIHierarchy
+	public class BaseHierarchy : IVsUIHierarchy, IVsProject3
 	{
 		private readonly Project.BaseProject _project;
 		private readonly Dictionary<uint, Item> _items = new Dictionary<uint, Item>();
@@ -232,6 +232,22 @@ namespace ILOG.Rules.VisualStudio.Hierarchy
 		{
 			return (int)Microsoft.VisualStudio.OLE.Interop.Constants.OLECMDERR_E_NOTSUPPORTED;
 		}
+
+		#endregion
+
+		#region IVsProject3 (answered by the project)
+
+		public int IsDocumentInProject(string pszMkDocument, out int pfFound, VSDOCUMENTPRIORITY[] pdwPriority, out uint pitemid) { return _project.IsDocumentInProject(pszMkDocument, out pfFound, pdwPriority, out pitemid); }
+		public int GetMkDocument(uint itemid, out string pbstrMkDocument) { return _project.GetMkDocument(itemid, out pbstrMkDocument); }
+		public int OpenItem(uint itemid, ref Guid rguidLogicalView, IntPtr punkDocDataExisting, out IVsWindowFrame ppWindowFrame) { return _project.OpenItem(itemid, ref rguidLogicalView, punkDocDataExisting, out ppWindowFrame); }
+		public int GetItemContext(uint itemid, out IOleServiceProvider ppSP) { return _project.GetItemContext(itemid, out ppSP); }
+		public int GenerateUniqueItemName(uint itemidLoc, string pszExt, string pszSuggestedRoot, out string pbstrItemName) { return _project.GenerateUniqueItemName(itemidLoc, pszExt, pszSuggestedRoot, out pbstrItemName); }
+		public int AddItem(uint itemidLoc, VSADDITEMOPERATION dwAddItemOperation, string pszItemName, uint cFilesToOpen, string[] rgpszFilesToOpen, IntPtr hwndDlgOwner, VSADDRESULT[] pResult) { return _project.AddItem(itemidLoc, dwAddItemOperation, pszItemName, cFilesToOpen, rgpszFilesToOpen, hwndDlgOwner, pResult); }
+		public int RemoveItem(uint dwReserved, uint itemid, out int pfResult) { return _project.RemoveItem(dwReserved, itemid, out pfResult); }
+		public int ReopenItem(uint itemid, ref Guid rguidEditorType, string pszPhysicalView, ref Guid rguidLogicalView, IntPtr punkDocDataExisting, out IVsWindowFrame ppWindowFrame) { return _project.ReopenItem(itemid, ref rguidEditorType, pszPhysicalView, ref rguidLogicalView, punkDocDataExisting, out ppWindowFrame); }
+		public int AddItemWithSpecific(uint itemidLoc, VSADDITEMOPERATION dwAddItemOperation, string pszItemName, uint cFilesToOpen, string[] rgpszFilesToOpen, IntPtr hwndDlgOwner, uint grfEditorFlags, ref Guid rguidEditorType, string pszPhysicalView, ref Guid rguidLogicalView, VSADDRESULT[] pResult) { return _project.AddItemWithSpecific(itemidLoc, dwAddItemOperation, pszItemName, cFilesToOpen, rgpszFilesToOpen, hwndDlgOwner, grfEditorFlags, ref rguidEditorType, pszPhysicalView, ref rguidLogicalView, pResult); }
+		public int OpenItemWithSpecific(uint itemid, uint grfEditorFlags, ref Guid rguidEditorType, string pszPhysicalView, ref Guid rguidLogicalView, IntPtr punkDocDataExisting, out IVsWindowFrame ppWindowFrame) { return _project.OpenItemWithSpecific(itemid, grfEditorFlags, ref rguidEditorType, pszPhysicalView, ref rguidLogicalView, punkDocDataExisting, out ppWindowFrame); }
+		public int TransferItem(string pszMkDocumentOld, string pszMkDocumentNew, IVsWindowFrame punkWindowFrame) { return _project.TransferItem(pszMkDocumentOld, pszMkDocumentNew, punkWindowFrame); }
 
 		#endregion
 	}

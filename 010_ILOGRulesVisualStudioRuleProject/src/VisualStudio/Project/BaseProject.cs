@@ -29,6 +29,9 @@ namespace ILOG.Rules.VisualStudio.Project
 		protected string directory;
 		protected string filename;
 		protected BaseHierarchy hierarchy;
+
+		/// <summary>The derived project, as the framework's callbacks address it; set by its constructor.</summary>
+		protected BaseProject project;
 		private ConfigurationProvider _configurationProvider;
 		private readonly object _syncRoot = new object();
 		private bool _needsUpgrade;
@@ -230,11 +233,9 @@ namespace ILOG.Rules.VisualStudio.Project
 					pvar = item.Name;
 					return VSConstants.S_OK;
 				case __VSHPROPID.VSHPROPID_FirstChild:
-				case __VSHPROPID.VSHPROPID_FirstVisibleChild:
 					pvar = item.FirstChild == null ? VSConstants.VSITEMID_NIL : item.FirstChild.ItemId;
 					return VSConstants.S_OK;
 				case __VSHPROPID.VSHPROPID_NextSibling:
-				case __VSHPROPID.VSHPROPID_NextVisibleSibling:
 					pvar = item.NextSibling == null ? VSConstants.VSITEMID_NIL : item.NextSibling.ItemId;
 					return VSConstants.S_OK;
 				case __VSHPROPID.VSHPROPID_Parent:
@@ -249,9 +250,6 @@ namespace ILOG.Rules.VisualStudio.Project
 					return VSConstants.S_OK;
 				case __VSHPROPID.VSHPROPID_ProjectDir:
 					pvar = directory;
-					return VSConstants.S_OK;
-				case __VSHPROPID.VSHPROPID_ProjectName:
-					pvar = hierarchy.RootItem.Caption;
 					return VSConstants.S_OK;
 				case __VSHPROPID.VSHPROPID_BrowseObject:
 					if (item == hierarchy.RootItem)

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using ILOG.Rules.Parser;
+using ILOG.Rules.Xml;
 
 namespace ILOG.Rules.VisualStudio.Services
 {

@@ -21,9 +21,13 @@ namespace ILOG.Rules.VisualStudio.Services
 
 		protected IComponent ownerObject;
 
+		/// <summary>The type of the owner, whose properties are shown.</summary>
+		protected Type ownerType;
+
 		public VsTypeDescriptor(IComponent owner)
 		{
 			ownerObject = owner;
+			ownerType = owner.GetType();
 		}
 
 		public IComponent OwnerObject
@@ -66,7 +70,7 @@ namespace ILOG.Rules.VisualStudio.Services
 		public override PropertyDescriptorCollection GetProperties(Attribute[] attributes)
 		{
 			List<PropertyDescriptor> list = new List<PropertyDescriptor>();
-			foreach (PropertyInfo pinfo in ownerObject.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance))
+			foreach (PropertyInfo pinfo in ownerType.GetProperties(BindingFlags.Public | BindingFlags.Instance))
 			{
 				if (pinfo.GetIndexParameters().Length != 0)
 				{

@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Text;
 using System.Xml;
+using ILOG.Rules.Dt.Model.Expression;
+using ILOG.Rules.Vocabulary.Model;
 
 namespace ILOG.Rules.Dtx.Office2007
 {
@@ -36,8 +38,9 @@ namespace ILOG.Rules.Dtx.Office2007
 		private static readonly HashSet<string> _usedNames = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
 
 		private readonly XmlElement _decisionTable;
-		private readonly CultureInfo _culture;
+		private CultureInfo _culture;
 		private readonly Styles _styles;
+		private readonly DTDocument _document;
 
 		/// <param name="name">The name of the decision table; the name of its sheet is given by
 		/// <see cref="CreateSheetName"/>.</param>
@@ -49,7 +52,20 @@ namespace ILOG.Rules.Dtx.Office2007
 			_decisionTable = decisionTable.DocumentElement;
 			_culture = culture;
 			_styles = styles;
-			_styles.CreateDefaultStyles();
+			if (_styles != null)
+			{
+				_styles.CreateDefaultStyles();
+			}
+			_document = decisionTable;
+		}
+
+		/// <param name="decisionTable">The decision table.</param>
+		/// <param name="culture">The culture of the table.</param>
+		/// <param name="styles">The styles of the workbook, or null when the cells are only
+		/// traversed.</param>
+		public Worksheet(DTDocument decisionTable, CultureInfo culture, Styles styles)
+			: this(null, decisionTable, culture, styles)
+		{
 		}
 
 		/// <summary>
@@ -135,6 +151,277 @@ namespace ILOG.Rules.Dtx.Office2007
 		private static string Cut(string text, int length)
 		{
 			return text.Length > length ? text.Substring(0, length) : text;
+		}
+
+		#endregion
+
+		#region Cell traversal
+
+		/// <summary>
+		/// The culture of the texts written (the "otherwise" text).
+		/// </summary>
+		public CultureInfo CurrentCulture
+		{
+			get { return _culture; }
+			set { _culture = value; }
+		}
+
+		/// <summary>The sheet row (from 1) of the first header row of the table.</summary>
+		public int FirstRow { get; set; }
+
+		/// <summary>The sheet column (from 1) of the first column of the table.</summary>
+		public int FirstColumn { get; set; }
+
+		/// <summary>
+		/// The number of header rows: two when a column has several arguments (its header
+		/// spans its argument columns, each of which has a sub-header), else one.
+		/// </summary>
+		public int HeaderRowSpan
+		{
+			get
+			{
+				foreach (DTDefinition definition in _document.SelectDefinitions())
+				{
+					if (GetArgumentCount(definition) > 1)
+					{
+						return 2;
+					}
+				}
+				return 1;
+			}
+		}
+
+		/// <summary>
+		/// The number of sheet columns of a definition: one per argument of its expression, at
+		/// least one.
+		/// </summary>
+		public static int GetArgumentCount(DTDefinition definition)
+		{
+			IList<IlrDTExpressionPlaceHolder> placeHolders = definition.ExpressionDefinition != null ? definition.ExpressionDefinition.PlaceHolders : null;
+			return placeHolders != null && placeHolders.Count > 1 ? placeHolders.Count : 1;
+		}
+
+		/// <summary>
+		/// Visits the header cells: per column its header (over its argument columns, and over
+		/// both header rows when it has one argument), then the argument sub-headers.
+		/// </summary>
+		public void TraverseColumnHeaderCells(TraversalCellValues traversal)
+		{
+			int headerRows = HeaderRowSpan;
+			int column = FirstColumn;
+			foreach (DTDefinition definition in _document.SelectDefinitions())
+			{
+				int count = GetArgumentCount(definition);
+				string text = definition.ExpressionDefinition != null ? definition.ExpressionDefinition.ExpressionText : string.Empty;
+				traversal.Visit(new Cell(definition.Id, text), FirstRow, column, count == 1 ? headerRows : 1, count);
+				if (headerRows > 1)
+				{
+					IList<IlrDTExpressionPlaceHolder> placeHolders = definition.ExpressionDefinition.PlaceHolders;
+					for (int arg = 0; arg < count; arg++)
+					{
+						// A one-argument column has a fake sub-header, covered by its header.
+						string argText = count > 1 ? placeHolders[arg].GetText() : string.Empty;
+						traversal.Visit(new HeaderArgCell(definition.Id + "#" + arg, argText, count > 1 ? arg : -1), FirstRow + 1, column + arg, 1, 1);
+					}
+				}
+				column += count;
+			}
+		}
+
+		/// <summary>
+		/// Visits the body cells, below the header rows: a condition over the rows of its
+		/// sub-conditions, one cell per argument, and the actions of each last condition on its
+		/// row.
+		/// </summary>
+		public void TraverseCells(TraversalCellValues traversal)
+		{
+			List<int> columns = new List<int>();
+			int column = FirstColumn;
+			foreach (DTDefinition definition in _document.SelectDefinitions())
+			{
+				columns.Add(column);
+				column += GetArgumentCount(definition);
+			}
+			DTPartition root = _document.RootPartition;
+			if (root != null)
+			{
+				TraversePartition(root, FirstRow + HeaderRowSpan, columns, traversal);
+			}
+		}
+
+		private int TraversePartition(DTPartition partition, int row, List<int> columns, TraversalCellValues traversal)
+		{
+			int rows = 0;
+			foreach (DTCondition condition in partition.Conditions)
+			{
+				int span = 1;
+				DTPartition subPartition = condition.To as DTPartition;
+				if (subPartition != null)
+				{
+					span = TraversePartition(subPartition, row + rows, columns, traversal);
+				}
+				else
+				{
+					DTActionSet actionSet = condition.To as DTActionSet;
+					if (actionSet != null)
+					{
+						foreach (DTAction action in actionSet.Actions)
+						{
+							if (action.Definition == null)
+							{
+								continue;
+							}
+							VisitArguments(action.Definition, action.Enabled ? action : null, row + rows, columns[action.DefinitionIndex + _document.ConditionDefinitions.Count], 1, traversal);
+						}
+					}
+				}
+				VisitArguments(condition.Definition, condition, row + rows, columns[Math.Max(0, partition.DefinitionIndex)], span, traversal);
+				rows += span;
+			}
+			return Math.Max(rows, 1);
+		}
+
+		private void VisitArguments(DTDefinition definition, DTExpressionInstanceHolder holder, int row, int column, int rowSpan, TraversalCellValues traversal)
+		{
+			int count = GetArgumentCount(definition);
+			DTExpressionInstance expression = holder != null ? holder.Expression : null;
+			string index = holder != null ? DTUtilities.CreateXPathExpression(_document.BodyElement, holder, null) : definition.Id;
+			if (expression != null && expression.IsOtherwisePredicate)
+			{
+				// "Otherwise" stands over all the argument columns.
+				traversal.Visit(new Cell(index, DTUtilities.GetOtherwiseDisplayText(_culture)), row, column, rowSpan, count);
+				return;
+			}
+			IList<IlrDTExpressionPlaceHolder> placeHolders = definition.ExpressionDefinition != null ? definition.ExpressionDefinition.PlaceHolders : null;
+			for (int arg = 0; arg < count; arg++)
+			{
+				string text = expression != null && arg < expression.Parameters.Count ? expression.GetParameterText(arg) : string.Empty;
+				IlrDTExpressionPlaceHolder placeHolder = placeHolders != null && arg < placeHolders.Count ? placeHolders[arg] : null;
+				traversal.Visit(new ArgCell(index + "#" + arg, text, arg, placeHolder), row, column + arg, rowSpan, 1);
+			}
+		}
+
+		/// <summary>A cell of the table: the index of its table element and its text.</summary>
+		public class Cell
+		{
+			public Cell(string index, string text)
+			{
+				Index = index;
+				Text = text;
+			}
+
+			/// <summary>The element the cell shows (its path in the table body), and the argument.</summary>
+			public string Index { get; private set; }
+
+			public string Text { get; private set; }
+		}
+
+		/// <summary>A body cell showing one argument of an expression.</summary>
+		public class ArgCell : Cell
+		{
+			/// <summary>The kinds of values of an argument, which give the cell's number format.</summary>
+			public enum ArgDataType
+			{
+				Text,
+				XLDecimal
+			}
+
+			public ArgCell(string index, string text, int argIndex, IlrDTExpressionPlaceHolder placeHolder)
+				: base(index, text)
+			{
+				ArgIndex = argIndex;
+				DataType = ComputeType(placeHolder);
+			}
+
+			/// <summary>The index of the argument, or -1 for a cell over all the arguments.</summary>
+			public int ArgIndex { get; private set; }
+
+			public ArgDataType DataType { get; private set; }
+
+			/// <summary>
+			/// Numbers (a concept of a numeric type, such as int or java.lang.Double) are decimals;
+			/// anything else is text.
+			/// </summary>
+			public static ArgDataType ComputeType(IlrDTExpressionPlaceHolder placeHolder)
+			{
+				IlrConcept concept = placeHolder != null ? placeHolder.GetConcept() : null;
+				string name = concept != null ? concept.GetName() : null;
+				if (name != null)
+				{
+					switch (name.Substring(name.LastIndexOf('.') + 1).ToLowerInvariant())
+					{
+						case "byte": case "short": case "int": case "integer": case "long":
+						case "float": case "double": case "bigdecimal": case "biginteger": case "number": case "decimal":
+							return ArgDataType.XLDecimal;
+					}
+				}
+				return ArgDataType.Text;
+			}
+		}
+
+		/// <summary>A header cell of one argument column; -1 for the fake sub-header of a one-argument column.</summary>
+		public class HeaderArgCell : Cell
+		{
+			public HeaderArgCell(string index, string text, int argIndex)
+				: base(index, text)
+			{
+				ArgIndex = argIndex;
+			}
+
+			public int ArgIndex { get; private set; }
+		}
+
+		/// <summary>
+		/// Writes the traversed cells; before each Write, the current position, span, cell and
+		/// number format are set.
+		/// </summary>
+		public abstract class IndexedCellWriter
+		{
+			public int CurrentRow { get; internal set; }
+
+			public int CurrentColumn { get; internal set; }
+
+			public int CurrentRowSpan { get; internal set; }
+
+			public int CurrentColumnSpan { get; internal set; }
+
+			public Cell ActualCell { get; internal set; }
+
+			/// <summary>The number format of the current cell, or null to leave the cell's format.</summary>
+			public string NumberFormat { get; internal set; }
+
+			public abstract void Write(string value);
+
+			/// <summary>The A1 address of a cell, as "C7".</summary>
+			public static string ComputeAddress(int row, int column)
+			{
+				return GetCellName(row, column);
+			}
+		}
+
+		/// <summary>Hands the traversed cells and their values to a writer.</summary>
+		public class TraversalCellValues
+		{
+			private readonly IndexedCellWriter _writer;
+			private readonly Worksheet _worksheet;
+
+			public TraversalCellValues(IndexedCellWriter writer, Worksheet worksheet)
+			{
+				_writer = writer;
+				_worksheet = worksheet;
+			}
+
+			internal void Visit(Cell cell, int row, int column, int rowSpan, int columnSpan)
+			{
+				_writer.CurrentRow = row;
+				_writer.CurrentColumn = column;
+				_writer.CurrentRowSpan = rowSpan;
+				_writer.CurrentColumnSpan = columnSpan;
+				_writer.ActualCell = cell;
+				ArgCell argCell = cell as ArgCell;
+				_writer.NumberFormat = argCell != null ? NumberFormatProperties.GetNumberFormatAttribute(argCell.DataType) : null;
+				_writer.Write(cell.Text);
+			}
 		}
 
 		#endregion

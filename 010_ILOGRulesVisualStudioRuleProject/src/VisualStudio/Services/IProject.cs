@@ -1,6 +1,6 @@
 using System;
 
-namespace ILOG.Rules.VisualStudio.Project
+namespace ILOG.Rules.VisualStudio.Services
 {
 	/// <summary>
 	/// A project of the framework, as other packages see it.
