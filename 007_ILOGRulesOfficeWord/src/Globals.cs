@@ -2,7 +2,6 @@ namespace ILOG.Rules.Office.Word {
     using System;
     using Microsoft.Office.Tools.Word;
     using Microsoft.Office.Interop.Word;
-    using Microsoft.Office.Tools.Word.Extensions;
     
     
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.VisualStudio.Tools.Office.ProgrammingModel.dll", "10.0.0.0")]
@@ -12,6 +11,8 @@ namespace ILOG.Rules.Office.Word {
         private static VstoAddIn _ThisAddIn;
         
         private static Microsoft.Office.Tools.Word.ApplicationFactory _factory;
+        
+        private static ThisRibbonCollection _ThisRibbonCollection;
         
         private Globals() {
         }

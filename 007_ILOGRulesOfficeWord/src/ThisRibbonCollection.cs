@@ -5,7 +5,8 @@ namespace ILOG.Rules.Office.Word
 	[System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.VisualStudio.Tools.Office.ProgrammingModel.dll", "9.0.0.0"), System.Diagnostics.DebuggerNonUserCodeAttribute()]
 	internal sealed class ThisRibbonCollection:Microsoft.Office.Tools.Ribbon.RibbonReadOnlyCollection
 	{
-		public ThisRibbonCollection()
-		{}
+		internal ThisRibbonCollection(RibbonFactory factory) : base(factory)
+		{
+		}
 	}
 }

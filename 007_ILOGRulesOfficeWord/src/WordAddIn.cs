@@ -628,9 +628,9 @@ namespace ILOG.Rules.Office.Word
         {
             // A rule document carries a custom XML part under either the 3.0 or the 7.0 schema
             // namespace; either one is enough.
-            CustomXMLPart xmlPart = document.CustomXMLParts.SelectSinglePart("http://rules-schemas.example/Rules/3.0/RuleDocumentData");
+            CustomXMLPart xmlPart = document.CustomXMLParts.SelectSinglePart("http://schemas.ilog.com/Rules/3.0/RuleDocumentData");
             if (xmlPart == null)
-                xmlPart = document.CustomXMLParts.SelectSinglePart("http://rules-schemas.example/Rules/7.0/RuleDocumentData");
+                xmlPart = document.CustomXMLParts.SelectSinglePart("http://schemas.ilog.com/Rules/7.0/RuleDocumentData");
             return (xmlPart != null);
         }
 

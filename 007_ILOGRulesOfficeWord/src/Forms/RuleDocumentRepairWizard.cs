@@ -5,9 +5,6 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using System.Windows.Forms;
-using ILOG.Rules.Windows.Forms.Documents;
-using ILOG.Rules.Office.Common.Resources;
-using ILOG.Rules.Execution.Presentation;
 using ILOG.Rules.Office.Common.Forms;
 
 namespace ILOG.Rules.Office.Word.Forms

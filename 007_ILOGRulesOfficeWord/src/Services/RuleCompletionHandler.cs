@@ -9,6 +9,7 @@ using ILOG.Rules.Brl.Parsing;
 using ILOG.Rules.Brl.Parsing.Parser.Prediction;
 using ILOG.Rules.Brl.Semantic;
 using ILOG.Rules.Brl.Value.Descriptor;
+using ILOG.Rules.Office.Common;
 using ILOG.Rules.Office.Common.Forms;
 using ILOG.Rules.Office.Word.Utilities;
 using ILOG.Rules.Parser;

@@ -43,6 +43,39 @@ namespace ILOG.Rules.Office.Word.Services
             Enabled = true;
         }
 
+        /// <inheritdoc />
+        public override void Register()
+        {
+            Document document = DocumentManager.Document;
+            document.ContentControlAfterAdd += OnContentControlAdded;
+            document.ContentControlBeforeDelete += OnContentControlBeforeDelete;
+            document.ContentControlOnExit += OnContentControlExit;
+            DocumentManager.DocumentModel.ModelChanged += OnDocumentModelChanged;
+            DocumentManager.DocumentModel.ElementPropertyChanged += OnDocumentArtifactPropertyChanged;
+            CustomXMLPart dataPart = DocumentManager.DocumentStore.DocumentDataPart;
+            dataPart.NodeAfterInsert += OnDocumentDataPartNodeInserted;
+            dataPart.NodeAfterReplace += OnDocumentDataNodeReplaced;
+            dataPart.NodeAfterDelete += OnDocumentDataPartNodeAfterDelete;
+        }
+
+        /// <inheritdoc />
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                Document document = DocumentManager.Document;
+                document.ContentControlAfterAdd -= OnContentControlAdded;
+                document.ContentControlBeforeDelete -= OnContentControlBeforeDelete;
+                document.ContentControlOnExit -= OnContentControlExit;
+                DocumentManager.DocumentModel.ModelChanged -= OnDocumentModelChanged;
+                DocumentManager.DocumentModel.ElementPropertyChanged -= OnDocumentArtifactPropertyChanged;
+                CustomXMLPart dataPart = DocumentManager.DocumentStore.DocumentDataPart;
+                dataPart.NodeAfterInsert -= OnDocumentDataPartNodeInserted;
+                dataPart.NodeAfterReplace -= OnDocumentDataNodeReplaced;
+                dataPart.NodeAfterDelete -= OnDocumentDataPartNodeAfterDelete;
+            }
+        }
+
         private void OnContentControlBeforeDelete(ContentControl oldControl, bool inUndoRedo)
         {
             if (!Enabled) return;

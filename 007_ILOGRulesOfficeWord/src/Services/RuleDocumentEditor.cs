@@ -611,7 +611,7 @@ namespace ILOG.Rules.Office.Word.Services
                         // A placeholder matches only when both its start and its length equal the
                         // selection.
                         int length = selection.Range.End - selection.Range.Start;
-                        foreach (RulePlaceHolder placeHolder ixbelix.PlaceHolders)
+                        foreach (RulePlaceHolder placeHolder in rule.PlaceHolders)
                         {
                             if (placeHolder.Offset == offset && placeHolder.Length == length)
                             {

@@ -5,9 +5,7 @@ using System.Runtime.InteropServices;
 using ILOG.Rules.Brl;
 using ILOG.Rules.Brl.Parsing.Parser.Prediction;
 
-using ILOG.Rules.Office.Word.Services.AddIn;
 using ILOG.Rules.Office.Word.Utilities;
-using ILOG.Rules.Office.Common.Utilities;
 using ILOG.Rules.Parser;
 using Microsoft.Office.Interop.Word;
 
@@ -170,7 +168,7 @@ namespace ILOG.Rules.Office.Word.Services
                 try
                 {
                     List<ContentControl> nestedControls =
-                        WordUtilities.GetChildControls(body);
+                        new List<ContentControl>(WordUtilities.GetChildControls(body));
                     foreach (ContentControl control in nestedControls)
                     {
                         // Deleting with false removes the nested controls but keeps their text in

@@ -1,4 +1,5 @@
 using System.Diagnostics;
+using ILOG.Rules.Office.Common;
 using ILOG.Rules.Office.Common.Services;
 
 namespace ILOG.Rules.Office.Word.Services

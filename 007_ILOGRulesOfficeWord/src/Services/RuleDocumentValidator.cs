@@ -741,7 +741,7 @@ namespace ILOG.Rules.Office.Word.Services
             {
                 EventHandler fixHandler = OnFixError;
                 // The bold font marks text-substitution fixes apart from the other kinds.
-                Font boldFont = new Font(dropDown.Font, FontStyle.Bold);
+                System.Drawing.Font boldFont = new System.Drawing.Font(dropDown.Font, FontStyle.Bold);
                 int sortIndex = -1;
                 foreach (RuleDocumentErrorFix fixProposal in fixProposals)
                 {

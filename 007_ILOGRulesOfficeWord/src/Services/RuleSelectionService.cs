@@ -44,6 +44,27 @@ namespace ILOG.Rules.Office.Word.Services
         {
         }
 
+        /// <inheritdoc />
+        public override void Register()
+        {
+            DocumentManager.DocumentSelectionChanged += OnDocumentSelectionChanged;
+            DocumentManager.Document.ContentControlOnEnter += OnContentControlEnter;
+            DocumentManager.Document.ContentControlOnExit += OnContentControlExit;
+            DocumentManager.Document.ContentControlBeforeDelete += OnContentControlBeforeDelete;
+        }
+
+        /// <inheritdoc />
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                DocumentManager.DocumentSelectionChanged -= OnDocumentSelectionChanged;
+                DocumentManager.Document.ContentControlOnEnter -= OnContentControlEnter;
+                DocumentManager.Document.ContentControlOnExit -= OnContentControlExit;
+                DocumentManager.Document.ContentControlBeforeDelete -= OnContentControlBeforeDelete;
+            }
+        }
+
         /// <summary>
         ///   Gets or sets the rule selection part.
         /// </summary>

@@ -542,7 +542,7 @@ namespace ILOG.Rules.Office.Word.Utilities
         /// </summary>
         /// <param name="document"></param>
         /// <returns>The top level rule artifact controls.</returns>
-        public static Dictionary<Guid, ContentControl> GetTopLevelRuleArtifactControls(Document document)
+        public static Dictionary<Guid, ContentControl> GetTopLevelRuleArtifactControls(this Document document)
         {
             Dictionary<Guid, ContentControl> topLevelRuleArtifacts = new Dictionary<Guid, ContentControl>();
             Guid guid;
@@ -596,7 +596,7 @@ namespace ILOG.Rules.Office.Word.Utilities
         /// <param name="control">The content control.</param>
         /// <param name="guid">the rule guid</param>
         /// <returns>True if the specified content control is a rule artifact container.</returns>
-        public static bool IsRuleControl(ContentControl control, out Guid guid)
+        public static bool IsRuleControl(this ContentControl control, out Guid guid)
         {
             return WordDocumentUtilities.IsRuleTag(control.Tag, out guid);
         }
@@ -633,7 +633,7 @@ namespace ILOG.Rules.Office.Word.Utilities
         /// <param name="control">The content control.</param>
         /// <param name="guid">the ruleflow guid</param>
         /// <returns>True if the specified content control is a ruleflow artifact container.</returns>
-        public static bool IsRuleflowControl(ContentControl control, out Guid guid)
+        public static bool IsRuleflowControl(this ContentControl control, out Guid guid)
         {
             return WordDocumentUtilities.IsRuleflowTag(control.Tag, out guid);
         }
@@ -663,7 +663,7 @@ namespace ILOG.Rules.Office.Word.Utilities
         /// </summary>
         /// <param name="control">The content control.</param>
         /// <returns>true if the specified content control is a rule property container.</returns>
-        public static bool IsRulePropertyControl(ContentControl control)
+        public static bool IsRulePropertyControl(this ContentControl control)
         {
             return WordDocumentUtilities.IsRulePropertyTag(control.Tag);
         }

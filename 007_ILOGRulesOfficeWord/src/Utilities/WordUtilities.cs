@@ -154,13 +154,13 @@ namespace ILOG.Rules.Office.Word.Utilities
       }
     }
  
-    public static Word.Range CreateRange(Word.Document document, int start, int end) {
+    public static Word.Range CreateRange(this Word.Document document, int start, int end) {
       object objStart = start;
       object objEnd = end;
       return document.Range(ref objStart, ref objEnd);
     }
     
-    public static Word.ContentControl GetFirstLockedControl(Word.Range range) {
+    public static Word.ContentControl GetFirstLockedControl(this Word.Range range) {
       Word.ContentControl parentControl = range.ParentContentControl;
       if (parentControl != null &&
           parentControl.LockContents == true) {
@@ -176,7 +176,7 @@ namespace ILOG.Rules.Office.Word.Utilities
       return null;
     }
     
-    public static IEnumerable<Word.ContentControl> GetChildControls(Word.ContentControl parentControl) {
+    public static IEnumerable<Word.ContentControl> GetChildControls(this Word.ContentControl parentControl) {
       if (parentControl != null) {
         string parentControlId = parentControl.ID;
         // Scans every control in the document and keeps those with the parent anywhere among their
@@ -195,6 +195,30 @@ namespace ILOG.Rules.Office.Word.Utilities
           yield return childControl;
         }
       }
+    }
+    
+    /// <summary>The document's content control with this ID, or null when there is none.</summary>
+    public static Word.ContentControl GetControlFromID(Word.Document document, string id) {
+      foreach (Word.ContentControl control in document.ContentControls) {
+        if (control.ID == id) return control;
+      }
+      return null;
+    }
+    
+    /// <summary>Reads a document variable; false when the document has none of this name.</summary>
+    public static bool TryGetVariable(Word.Document document, string name, out Word.Variable variable) {
+      try {
+        variable = document.Variables[name];
+        return true;
+      }
+      catch (COMException) {
+        variable = null;
+        return false;
+      }
+    }
+    
+    public static Word.Template GetNormalTemplate(Word.Application application) {
+      return application.NormalTemplate;
     }
     
     //
@@ -277,7 +301,7 @@ namespace ILOG.Rules.Office.Word.Utilities
       return win32Color;
     }
 
-    public static IntPtr GetHwnd(Word.Application wordApp) {
+    public static IntPtr GetHwnd(this Word.Application wordApp) {
       Word.Window window = null;
       try {
         window = wordApp.ActiveWindow;
@@ -286,7 +310,7 @@ namespace ILOG.Rules.Office.Word.Utilities
       return GetHwnd(window);
     }
     
-    public static IntPtr GetHwnd(Word.Window window) {
+    public static IntPtr GetHwnd(this Word.Window window) {
       // The Word frame caption is expected to read "<window caption> - <application caption>"; it
       // must match exactly for FindWindow.
       string windowCaption = (window != null) ?
@@ -347,7 +371,7 @@ namespace ILOG.Rules.Office.Word.Utilities
       return false;
     }
 
-    public static IntPtr[] GetTextAreasHwnd(IntPtr docWindowHwnd) {
+    public static IntPtr[] GetTextAreasHwnd(this IntPtr docWindowHwnd) {
       return Win32.CollectChildWindows(docWindowHwnd, new Win32.WindowFilter(IsTextAreaWindow));
     }
 

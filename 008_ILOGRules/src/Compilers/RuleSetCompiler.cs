@@ -586,7 +586,7 @@ namespace ILOG.Rules.Compilers
                 }
                 return new CompilerResults(messages);
             }
-            return new CompilerResults();
+            return new CompilerResults { CompiledAssembly = results.CompiledAssembly, PathToAssembly = parameters.OutputAssembly };
         }
 
         private static string ArtifactPropertiesToString(CompilerParameters options, XmlElement artifact)
@@ -646,17 +646,17 @@ namespace ILOG.Rules.Compilers
             var code = new StringBuilder();
             foreach (var p in _env.RuleModel.Parameters.Where(x => x.Mode == RuleSetParameterModes.In))
             {
-                // Name and type are pasted straight into C# string literals. A quote or backslash
-                // in either would break the generated source.
-                code.AppendLine("DeclareParameter(\"" + p.Name + "\", \"" + p.Type + "\", ParameterModifiers.In);");
+                // Name (as the rules name it) and type are pasted straight into C# string literals.
+                // A quote or backslash in the type would break the generated source.
+                code.AppendLine("DeclareParameter(\"" + IrlUtilities.EncodeRuleSetParameterName(p.Name) + "\", \"" + p.Type + "\", ParameterModifiers.In);");
             }
             foreach (var p in _env.RuleModel.Parameters.Where(x => x.Mode == RuleSetParameterModes.Out))
             {
-                code.AppendLine("DeclareParameter(\"" + p.Name + "\", \"" + p.Type + "\", ParameterModifiers.Out);");
+                code.AppendLine("DeclareParameter(\"" + IrlUtilities.EncodeRuleSetParameterName(p.Name) + "\", \"" + p.Type + "\", ParameterModifiers.Out);");
             }
             foreach (var p in _env.RuleModel.Parameters.Where(x => x.Mode == RuleSetParameterModes.InOut))
             {
-                code.AppendLine("DeclareParameter(\"" + p.Name + "\", \"" + p.Type + "\", ParameterModifiers.In | ParameterModifiers.Out);");
+                code.AppendLine("DeclareParameter(\"" + IrlUtilities.EncodeRuleSetParameterName(p.Name) + "\", \"" + p.Type + "\", ParameterModifiers.In | ParameterModifiers.Out);");
             }
             if (options.RuleModelExtensions != null && options.RuleModelExtensions.Any())
             {

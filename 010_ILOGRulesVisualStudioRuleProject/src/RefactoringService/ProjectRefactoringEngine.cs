@@ -188,7 +188,7 @@ namespace ILOG.Rules.VisualStudio.RuleProject.RefactoringService
                 // The dialog is parented to the IDE main window and runs OnRefactor. Its range is
                 // first the file count, and OnBeginSave resets it to the number of files being
                 // saved.
-                _progressDialog.Start(new IntPtr(package.MainWindow.HWnd), 0, _files.Length, 0, OnRefactor);
+                _progressDialog.Start(package.MainWindow.HWnd, 0, _files.Length, 0, OnRefactor);
                 _progressDialog.ProgressStopped += OnProgressStopped;
             }
 

@@ -110,12 +110,12 @@ namespace ILOG.Rules.VisualStudio.RuleProject.Synchronization
                     }
                 case wizardResult.wizardResultFailure:
                     {
-                        result = SynchronizationSummaryControl.Result.Cancelled;
+                        result = SynchronizationSummaryControl.Result.Cancel;
                         break;
                     }
                 default:
                     {
-                        result = SynchronizationSummaryControl.Result.Error;
+                        result = SynchronizationSummaryControl.Result.Failure;
                         break;
                     }
             }
@@ -136,6 +136,18 @@ namespace ILOG.Rules.VisualStudio.RuleProject.Synchronization
         public Image Icon
         {
             get { return _wizard.WizardIcon; }
+        }
+
+        /// <summary>The summary shows under the wizard's heading.</summary>
+        public bool ShowTopPanel
+        {
+            get { return true; }
+        }
+
+        /// <summary>The summary is the last page and may always be left.</summary>
+        public bool CanLeavePage
+        {
+            get { return true; }
         }
         #endregion
     }

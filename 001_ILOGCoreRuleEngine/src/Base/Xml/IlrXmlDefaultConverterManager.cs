@@ -584,7 +584,7 @@ namespace ILOG.CoreRuleEngine.Base.Xml
 						return obj0;
 					}
 					System.String message = enclosingInstance.errorManager.FormatMessage("ERROR_XML_014", new System.String[]{element.Name, singleton});
-					enclosingInstance.errorManager.AddError(new IlrError("ERROR_XML_014", message));
+					enclosingInstance.errorManager.AddError(new IlrError(message, "ERROR_XML_014"));
 				}
 				
 				System.Object result = ReadObject(parent, element);

@@ -173,7 +173,7 @@ namespace ILOG.CoreRuleEngine.Lut.Compilation
             catch (System.Exception exception)
             {
                 System.String error = errorManager.FormatMessage("ERROR_COMPILUT_004", new System.String[] { exception.Message });
-                IlrError legacyError = new IlrError("ERROR_COMPILUT_004", error, exception);
+                IlrError legacyError = new IlrError(error, "ERROR_COMPILUT_004", exception);
                 errorManager.AddError(legacyError);
                 return null;
             }
@@ -314,7 +314,7 @@ namespace ILOG.CoreRuleEngine.Lut.Compilation
             catch (System.Exception exception)
             {
                 System.String error = errorManager.FormatMessage("ERROR_COMPILUT_004", new System.String[] { exception.Message });
-                IlrError legacyError = new IlrError("ERROR_COMPILUT_004", error, exception);
+                IlrError legacyError = new IlrError(error, "ERROR_COMPILUT_004", exception);
                 errorManager.AddError(legacyError);
                 return null;
             }

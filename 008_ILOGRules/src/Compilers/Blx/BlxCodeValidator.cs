@@ -209,18 +209,38 @@ namespace ILOG.Rules.Compilers.Blx
             XmlElement input)
         {
             // A single Rule element, as the compiler passes each rule artifact, is validated
-            // itself when it holds its code; a rule held as text only is checked when the
-            // generator converts it. Otherwise only Rule elements that are direct children are
-            // validated, each one through ValidateRule.
+            // itself: its code, or the parsing of its text when it is held as text only.
+            // Otherwise only Rule elements that are direct children are validated, each one
+            // through ValidateRule.
             if (input.LocalName == "Rule")
             {
                 if (input.Element("Actions") != null)
                     ValidateRule(env, input);
+                else
+                    ValidateRuleText(env, input);
                 return;
             }
             foreach (XmlElement ruleElt in input.ElementsNS("Rule"))
             {
                 ValidateRule(env, ruleElt);
+            }
+        }
+
+        // The errors of parsing the text of a rule held as text only.
+        private void ValidateRuleText(CompilerEnvironment env, XmlElement input)
+        {
+            XmlElement body = input.Element("Body");
+            if (body == null)
+            {
+                return;
+            }
+            ILOG.Rules.Parser.SimpleParserInput text = new ILOG.Rules.Parser.SimpleParserInput(body.InnerText, true);
+            env.GetRuleParser(XmlRuleUtilities.GetRuleArtifactLocale(input), "ILOG/Rules/Brl/Bal60/bal").Parse(text, true);
+            foreach (ILOG.Rules.Parser.RuleParsingError error in text.Errors)
+            {
+                ErrorMessageSeverity severity = error.ErrorLevel == ILOG.Rules.Parser.RuleParsingErrorLevel.Error ? ErrorMessageSeverity.Error
+                    : error.ErrorLevel == ILOG.Rules.Parser.RuleParsingErrorLevel.Warning ? ErrorMessageSeverity.Warning : ErrorMessageSeverity.Info;
+                OnValidationEvent(new ValidationEventArgs(new ErrorMessage(severity, "BlxCompiler", error.Message)));
             }
         }
 

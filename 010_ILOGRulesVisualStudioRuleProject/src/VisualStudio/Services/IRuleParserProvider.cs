@@ -12,6 +12,9 @@ namespace ILOG.Rules.VisualStudio.Services
 	{
 		Guid ProjectGuid { get; }
 
+		/// <summary>The parser of the project's culture and default rule language.</summary>
+		RuleParser RuleParser { get; }
+
 		/// <summary>The parsers made so far.</summary>
 		IEnumerable<RuleParser> RuleParsers { get; }
 

@@ -1,4 +1,7 @@
+using System.Collections.Generic;
+using System.Linq;
 using System.Xml;
+using ILOG.Rules.Utilities;
 
 namespace ILOG.Rules.Refactor
 {
@@ -29,5 +32,15 @@ namespace ILOG.Rules.Refactor
 		/// False when the refactoring stopped before its end; the document is then not to be used.
 		/// </summary>
 		public bool Completed { get; set; }
+
+		/// <summary>
+		/// The errors met; none when the refactoring succeeded.
+		/// </summary>
+		public IEnumerable<ErrorMessage> Errors { get; set; } = new ErrorMessage[0];
+
+		public bool Succeeded
+		{
+			get { return !Errors.Any(); }
+		}
 	}
 }

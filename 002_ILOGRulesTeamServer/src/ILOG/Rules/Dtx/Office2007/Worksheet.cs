@@ -245,11 +245,15 @@ namespace ILOG.Rules.Dtx.Office2007
 			DTPartition root = _document.RootPartition;
 			if (root != null)
 			{
-				TraversePartition(root, FirstRow + HeaderRowSpan, columns, traversal);
+				TraversePartition(root, 0, FirstRow + HeaderRowSpan, columns, traversal);
 			}
 		}
 
-		private int TraversePartition(DTPartition partition, int row, List<int> columns, TraversalCellValues traversal)
+		/// <summary>
+		/// Visits a partition whose first row is the given row of the body (from 0), shown at the
+		/// given sheet row; returns the number of rows it takes, at least one.
+		/// </summary>
+		private int TraversePartition(DTPartition partition, int bodyRow, int row, List<int> columns, TraversalCellValues traversal)
 		{
 			int rows = 0;
 			foreach (DTCondition condition in partition.Conditions)
@@ -258,7 +262,7 @@ namespace ILOG.Rules.Dtx.Office2007
 				DTPartition subPartition = condition.To as DTPartition;
 				if (subPartition != null)
 				{
-					span = TraversePartition(subPartition, row + rows, columns, traversal);
+					span = TraversePartition(subPartition, bodyRow + rows, row + rows, columns, traversal);
 				}
 				else
 				{
@@ -271,25 +275,31 @@ namespace ILOG.Rules.Dtx.Office2007
 							{
 								continue;
 							}
-							VisitArguments(action.Definition, action.Enabled ? action : null, row + rows, columns[action.DefinitionIndex + _document.ConditionDefinitions.Count], 1, traversal);
+							int actionColumn = action.DefinitionIndex + _document.ConditionDefinitions.Count;
+							VisitArguments(action.Definition, action.Enabled ? action : null, bodyRow + rows, actionColumn, row + rows, columns[actionColumn], 1, traversal);
 						}
 					}
 				}
-				VisitArguments(condition.Definition, condition, row + rows, columns[Math.Max(0, partition.DefinitionIndex)], span, traversal);
+				int conditionColumn = Math.Max(0, partition.DefinitionIndex);
+				VisitArguments(condition.Definition, condition, bodyRow + rows, conditionColumn, row + rows, columns[conditionColumn], span, traversal);
 				rows += span;
 			}
 			return Math.Max(rows, 1);
 		}
 
-		private void VisitArguments(DTDefinition definition, DTExpressionInstanceHolder holder, int row, int column, int rowSpan, TraversalCellValues traversal)
+		/// <summary>
+		/// Visits the cells of an expression: one per argument, indexed "row.column.argument" with
+		/// the body row and the table column (conditions, then actions) from 0.
+		/// </summary>
+		private void VisitArguments(DTDefinition definition, DTExpressionInstanceHolder holder, int bodyRow, int tableColumn, int row, int column, int rowSpan, TraversalCellValues traversal)
 		{
 			int count = GetArgumentCount(definition);
 			DTExpressionInstance expression = holder != null ? holder.Expression : null;
-			string index = holder != null ? DTUtilities.CreateXPathExpression(_document.BodyElement, holder, null) : definition.Id;
+			string index = bodyRow.ToString(CultureInfo.InvariantCulture) + "." + tableColumn.ToString(CultureInfo.InvariantCulture) + ".";
 			if (expression != null && expression.IsOtherwisePredicate)
 			{
 				// "Otherwise" stands over all the argument columns.
-				traversal.Visit(new Cell(index, DTUtilities.GetOtherwiseDisplayText(_culture)), row, column, rowSpan, count);
+				traversal.Visit(new Cell(index + "0", DTUtilities.GetOtherwiseDisplayText(_culture)), row, column, rowSpan, count);
 				return;
 			}
 			IList<IlrDTExpressionPlaceHolder> placeHolders = definition.ExpressionDefinition != null ? definition.ExpressionDefinition.PlaceHolders : null;
@@ -297,7 +307,7 @@ namespace ILOG.Rules.Dtx.Office2007
 			{
 				string text = expression != null && arg < expression.Parameters.Count ? expression.GetParameterText(arg) : string.Empty;
 				IlrDTExpressionPlaceHolder placeHolder = placeHolders != null && arg < placeHolders.Count ? placeHolders[arg] : null;
-				traversal.Visit(new ArgCell(index + "#" + arg, text, arg, placeHolder), row, column + arg, rowSpan, 1);
+				traversal.Visit(new ArgCell(index + arg.ToString(CultureInfo.InvariantCulture), text, arg, placeHolder), row, column + arg, rowSpan, 1);
 			}
 		}
 
@@ -310,7 +320,7 @@ namespace ILOG.Rules.Dtx.Office2007
 				Text = text;
 			}
 
-			/// <summary>The element the cell shows (its path in the table body), and the argument.</summary>
+			/// <summary>The place of the cell in the table: "row.column.argument" for a body cell (see TraverseCells), the column identifier for a header.</summary>
 			public string Index { get; private set; }
 
 			public string Text { get; private set; }
