@@ -614,6 +614,46 @@ namespace ILOG.Rules.Office.Word
             }
         }
 
+        /// <summary>
+        /// Applies the saved state of a pane (see SaveTaskPaneState): visibility, dock position,
+        /// and the floating bounds or the docked size.
+        /// </summary>
+        private void LoadTaskPaneSettings(CustomTaskPane pane)
+        {
+            if (pane != null)
+            {
+                WordAddInOptions options = AddIn.WordOptions;
+                string optionsName = (pane == _ruleDocPane ? "RuleDocPane" : "VocabularyPane");
+                pane.DockPosition = (MsoCTPDockPosition)options.GetOption(optionsName + ".DockPosition",
+                    typeof(MsoCTPDockPosition), MsoCTPDockPosition.msoCTPDockPositionRight);
+                if (pane.DockPosition == MsoCTPDockPosition.msoCTPDockPositionFloating)
+                {
+                    object bounds = options.GetOption(optionsName + ".FloatingPosition", typeof(Rectangle), null);
+                    if (bounds != null)
+                    {
+                        Rectangle rect = (Rectangle)bounds;
+                        CommandBar paneCommandBar = _addIn.Application.CommandBars[pane.Title];
+                        paneCommandBar.Left = rect.Left;
+                        paneCommandBar.Top = rect.Top;
+                        paneCommandBar.Width = rect.Width;
+                        paneCommandBar.Height = rect.Height;
+                    }
+                }
+                else
+                {
+                    bool docked =
+                        pane.DockPosition == MsoCTPDockPosition.msoCTPDockPositionLeft
+                        || pane.DockPosition == MsoCTPDockPosition.msoCTPDockPositionRight;
+                    int size = Convert.ToInt32(options.GetOption(optionsName + ".Size", typeof(int), docked ? pane.Width : pane.Height));
+                    if (docked)
+                        pane.Width = size;
+                    else
+                        pane.Height = size;
+                }
+                pane.Visible = (bool)options.GetOption(optionsName + ".Visible", typeof(bool), pane == _ruleDocPane);
+            }
+        }
+
         private void OnRuleDocPaneDockPositionChanged(object sender, EventArgs e)
         {
             // Top and bottom docking lay the host out horizontally. Left, right and floating lay

@@ -414,7 +414,7 @@ namespace ILOG.Rules.Office.Word
                 else if (!document.Saved && !document.Saved)
                 {
                     string docName = Path.GetFileNameWithoutExtension(document.Name);
-                    DialogResult saveResult = PromptSave(docName, allowCancel: true);
+                    DialogResult saveResult = PromptSave(docName, true);
                     if (saveResult == DialogResult.Cancel)
                     {
                         cancel = true;

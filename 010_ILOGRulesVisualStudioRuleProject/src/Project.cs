@@ -25,7 +25,6 @@ using ILOG.Rules.Xml;
 using ILOG.Rules.TeamServer.Synchronization;
 using ILOG.Rules.VisualStudio.RuleProject.NativeLibrary;
 using ILOG.Rules.VisualStudio.RuleProject.Synchronization;
-using Microsoft.VisualStudio.VSHelp;
 
 using skdHierarchy = ILOG.Rules.VisualStudio.Hierarchy;
 using skdProject = ILOG.Rules.VisualStudio.Project;

@@ -104,6 +104,17 @@ namespace ILOG.Rules.Office.Word.Services
         {
             _rule = rule;
         }
+
+        public override void ApplyFix()
+        {
+            // The selected text becomes the rule body: it is wrapped in a rich text control
+            // tagged as the body, then the rule is parsed again.
+            object range = _rule.DocumentManager.Application.Selection.Range;
+            ContentControl body = _rule.DocumentManager.Document.ContentControls.Add(
+                WdContentControlType.wdContentControlRichText, ref range);
+            body.Tag = ILOG.Rules.Blx.Office.WordDocumentUtilities.RuleBodyTag;
+            _rule.DocumentManager.Parser.ParseRule(_rule, false, true);
+        }
         public override String Message
         {
             get { return WordAddInMessages.GetString("MissingRuleBody.FixMessage"); }

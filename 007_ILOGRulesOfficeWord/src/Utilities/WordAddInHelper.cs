@@ -310,7 +310,7 @@ namespace ILOG.Rules.Office.Word.Utilities
         /// </summary>
         /// <param name="pictureControl">The images content control Xml element.</param>
         /// <param name="relId">The relationship id.</param>
-        public static void SetPictureRelId(XmlElement pictureControl, String relId)
+        public static void SetPictureRelId(this XmlElement pictureControl, String relId)
         {
             XmlElement blip = GetPictupreBlipElt(pictureControl);
             if (blip != null)
@@ -325,7 +325,7 @@ namespace ILOG.Rules.Office.Word.Utilities
         /// </summary>
         /// <param name="pictureControl">The images content control Xml element.</param>
         /// <returns>The rel id.</returns>
-        public static String GetPictureRelId(XmlElement pictureControl)
+        public static String GetPictureRelId(this XmlElement pictureControl)
         {
             XmlElement blip = GetPictupreBlipElt(pictureControl);
             if (blip == null)
@@ -344,7 +344,7 @@ namespace ILOG.Rules.Office.Word.Utilities
         /// <param name="openXmlPackage">The Open Xml package.</param>
         /// <param name="partName">The part name.</param>
         /// <returns>the part.</returns>
-        public static XmlElement GetPart(XmlDocument openXmlPackage, String partName)
+        public static XmlElement GetPart(this XmlDocument openXmlPackage, String partName)
         {
             XmlNamespaceManager nsManager = new XmlNamespaceManager(openXmlPackage.NameTable);
 
@@ -417,7 +417,7 @@ namespace ILOG.Rules.Office.Word.Utilities
         /// </summary>
         /// <param name="openXmlPackage">The OpenXML package.</param>
         /// <returns>The rule control element.</returns>
-        public static XmlElement GetRuleControlElement(XmlDocument openXmlPackage)
+        public static XmlElement GetRuleControlElement(this XmlDocument openXmlPackage)
         {
             XmlElement documentElt = GetMainDocumentPart(openXmlPackage);
             if (documentElt != null)

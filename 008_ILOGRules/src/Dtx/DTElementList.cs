@@ -11,9 +11,9 @@ namespace ILOG.Rules.Dtx
 
         public DTElementList(XmlElement parentElement, String childName) : base(parentElement)
         {
-            // The name is taken from the document's name table; it is null if the name was never
-            // added there.
-            _childName = parentElement.OwnerDocument.NameTable.Get(childName);
+            // The name is taken from the document's name table, where it is added if it was never
+            // read there.
+            _childName = parentElement.OwnerDocument.NameTable.Add(childName);
         }
 
         protected override T GetNextElement(XmlElement currentElement, int count)

@@ -580,7 +580,7 @@ namespace ILOG.Rules.VisualStudio.RuleProject.RuleModelService
             EndUpdate();
         }
 
-        protected internal override void OnElementAdded(RuleModelElement element)
+        protected override void OnElementAdded(RuleModelElement element)
         {
             if (element is RuleArtifact)
             {
