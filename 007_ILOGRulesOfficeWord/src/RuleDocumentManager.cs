@@ -833,7 +833,7 @@ namespace ILOG.Rules.Office.Word
 
         public RuleDocumentModel DocumentModel
         {
-            get { return _documentStore.RuleModel; }
+            get { return (RuleDocumentModel)_documentStore.RuleModel; }
         }
 
         public Word.Application Application
@@ -1493,7 +1493,7 @@ namespace ILOG.Rules.Office.Word
                 if (artifactType.IsA(RuleArtifactType.BrlRule))
                 {
                     string ruleText = (creationInfo.Template != null)
-                        ? creationInfo.Template.Definition
+                        ? (string)creationInfo.Template.Definition
                         : GetDefaultRuleText(artifactType);
 
                     newRuleFragment = CreateNewRuleFragment(

@@ -85,7 +85,7 @@ namespace ILOG.Rules.VisualStudio.RuleProject
         project =  pbo.GetProject();
       }
 
-      PropertyGrid.SelectedObjects=objects;
+      PropertyGrid.SelectedObjects=(object[])objects.Clone();
     }
 
     public void Activate(IntPtr hWndParent, RECT[] pRect, int bModal)
@@ -137,7 +137,7 @@ namespace ILOG.Rules.VisualStudio.RuleProject
         throw new System.Runtime.InteropServices.COMException(Vs.GetResourceString("Project.Error.CanEditProjectFile"), unchecked((int)0x8004000C));
       }
 
-      foreach(VsTypeDescriptor objDesc in PropertyGrid.SelectedObjects)
+      foreach(VsTypeDescriptor objDesc in objects)
       {
         Project.ProjectAssemblyInfoBrowseObject obj  = (Project.ProjectAssemblyInfoBrowseObject) objDesc.GetPropertyOwner(null);
         obj.CommitPropertyChanges();

@@ -144,7 +144,7 @@ namespace ILOG.Rules.VisualStudio.RuleProject {
 			}
 			// Creating the grid here needs the project, so this line must stay after the project
 			// is taken from the first object.
-			PropertyGrid.SelectedObjects = objects;
+			PropertyGrid.SelectedObjects = (object[])objects.Clone();
 		}
 
 		// ========
@@ -218,7 +218,7 @@ namespace ILOG.Rules.VisualStudio.RuleProject {
 			}
 
 			// Apply changes
-			foreach (VsTypeDescriptor buildEventsBrowseObject in PropertyGrid.SelectedObjects) {
+			foreach (VsTypeDescriptor buildEventsBrowseObject in objects) {
 				Project.ProjectBuildEventsBrowseObject builderBrowseObject = (Project.ProjectBuildEventsBrowseObject)buildEventsBrowseObject.GetPropertyOwner(null);
 				builderBrowseObject.CommitPropertyChanges();
 			}

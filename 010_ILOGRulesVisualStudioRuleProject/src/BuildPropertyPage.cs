@@ -110,7 +110,7 @@ namespace ILOG.Rules.VisualStudio.RuleProject
         project = ((Configuration)ppunk[0]).Project;
 
       // Update the property grid.
-      PropertyGrid.SelectedObjects = objects;
+      PropertyGrid.SelectedObjects = (object[])objects.Clone();
     }
 
 
@@ -191,7 +191,7 @@ namespace ILOG.Rules.VisualStudio.RuleProject
         throw new COMException(
           Vs.GetResourceString("Project.Error.CanEditProjectFile"),
           -2147221492);
-      foreach(VsTypeDescriptor descriptor in PropertyGrid.SelectedObjects)
+      foreach(VsTypeDescriptor descriptor in objects)
       {
         Configuration.ConfigurationBrowseObject browseObject =
           (Configuration.ConfigurationBrowseObject) descriptor.

@@ -1,5 +1,9 @@
 // The host example: loads the rule project package into the in-memory IDE and says what happened.
 using System;
+using System.Collections.Generic;
+using System.Runtime.InteropServices;
+using System.Windows.Forms;
+using Microsoft.VisualStudio.Shell.Interop;
 
 namespace VisualStudioHost
 {
@@ -8,15 +12,91 @@ namespace VisualStudioHost
 		[STAThread]
 		public static int Main(string[] args)
 		{
+			// The package reports a refused licence in a message box; the host answers it as a user
+			// would, after printing its title.
+			Timer answer = new Timer();
+			answer.Interval = 200;
+			answer.Tick += delegate
+			{
+				foreach (Form box in new List<Form>(EnumerateForms()))
+				{
+					Console.WriteLine("Message box: " + box.Text);
+					box.Close();
+				}
+			};
+			answer.Start();
+
 			Host host = new Host();
 			int hr;
 			ILOG.Rules.VisualStudio.RuleProject.Package package = host.LoadPackage(out hr);
+			answer.Stop();
 			Console.WriteLine("Licence: " + (package.LicenseChecker.HasAccess ? "granted" : "refused: " + package.LicenseChecker.ErrorMessages));
 			Console.WriteLine("SetSite: 0x" + hr.ToString("X8"));
 			Console.WriteLine("Rule project type registered: " + (host.RegisterProjectTypes.GetFactory(NativePackage.RuleProjectGuid) != null));
 			Console.WriteLine("Services proffered: " + host.ServiceProvider.ProfferedServices.Count);
+			if (args.Length > 0)
+			{
+				OpenProject(host, System.IO.Path.GetFullPath(args[0]));
+			}
 			package.Close();
 			return 0;
+		}
+
+		/// <summary>
+		/// Opens a project file through the registered project factory, as the IDE does, and lists its items.
+		/// </summary>
+		private static void OpenProject(Host host, string file)
+		{
+			IVsProjectFactory factory = host.RegisterProjectTypes.GetFactory(NativePackage.RuleProjectGuid);
+			int canCreate;
+			factory.CanCreateProject(file, 0, out canCreate);
+			if (canCreate == 0)
+			{
+				Console.WriteLine("Not a rule project: " + file);
+				return;
+			}
+			Guid iid = typeof(IVsHierarchy).GUID;
+			IntPtr pointer;
+			int canceled;
+			int hr = factory.CreateProject(file, System.IO.Path.GetDirectoryName(file), System.IO.Path.GetFileNameWithoutExtension(file), 0, ref iid, out pointer, out canceled);
+			if (hr != 0)
+			{
+				Console.WriteLine("CreateProject: 0x" + hr.ToString("X8"));
+				return;
+			}
+			IVsHierarchy hierarchy = (IVsHierarchy)Marshal.GetObjectForIUnknown(pointer);
+			Marshal.Release(pointer);
+			object name;
+			hierarchy.GetProperty(VSITEMID_ROOT, (int)__VSHPROPID.VSHPROPID_Name, out name);
+			Console.WriteLine("Project: " + name);
+			PrintItems(hierarchy, VSITEMID_ROOT, "  ");
+		}
+
+		private const uint VSITEMID_ROOT = 0xFFFFFFFE;
+		private const uint VSITEMID_NIL = 0xFFFFFFFF;
+
+		private static void PrintItems(IVsHierarchy hierarchy, uint parent, string indent)
+		{
+			object child;
+			hierarchy.GetProperty(parent, (int)__VSHPROPID.VSHPROPID_FirstChild, out child);
+			for (uint id = Convert.ToUInt32(child); id != VSITEMID_NIL; )
+			{
+				object caption;
+				hierarchy.GetProperty(id, (int)__VSHPROPID.VSHPROPID_Caption, out caption);
+				Console.WriteLine(indent + caption);
+				PrintItems(hierarchy, id, indent + "  ");
+				object next;
+				hierarchy.GetProperty(id, (int)__VSHPROPID.VSHPROPID_NextSibling, out next);
+				id = Convert.ToUInt32(next);
+			}
+		}
+
+		private static IEnumerable<Form> EnumerateForms()
+		{
+			foreach (Form form in Application.OpenForms)
+			{
+				yield return form;
+			}
 		}
 	}
 }

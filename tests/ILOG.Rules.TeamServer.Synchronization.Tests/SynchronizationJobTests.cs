@@ -73,6 +73,8 @@ namespace ILOG.Rules.TeamServer.Synchronization.Tests
             RuleModel ruleModel = new RuleModel();
             ILOG.Rules.Model.RuleArtifact artifact = ruleModel.CreateNewRuleArtifact(RuleArtifactType.BalRule);
             artifact.Properties.Deserialize(rule);
+            artifact.Properties["Locale"] = English;
+            ((RuleArtifactDocumentManager)manager).BusinessObjectModel = Bom;
             manager.BeginTransaction(Notification);
             manager.Add(Notification, new[] { new BalArtifact(rule, artifact) }, (n, id) => { });
             manager.EndTransaction(Notification, true, English);

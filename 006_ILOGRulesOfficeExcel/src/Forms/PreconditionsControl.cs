@@ -20,7 +20,6 @@ using ILOG.Rules.Office.Excel.Utilities;
 using ILOG.Rules.Office.Excel.Edit;
 using ILOG.Rules.Dtx.RuleTeamServer;
 using ILOG.Rules.Dt.RuleTeamServer;
-using IlrPathUtils = ILOG.Rules.Brl.Utilities.IlrPathUtils;
 
 namespace ILOG.Rules.Office.Excel.Forms
 {

@@ -12,7 +12,6 @@ using ILOG.Rules.Blx.Forms;
 using ILOG.Rules.Dtx.RuleTeamServer;
 using ILOG.Rules.Dtx.Commands;
 using ILOG.Rules.Dtx.Forms;
-using Dialog = ILOG.Rules.Dtx.Forms.DTEditorErrorDialog;
 using ILOG.Rules.Dtx;
 using ILOG.Rules.Windows;
 using Win32 = ILOG.Rules.Windows.Win32;

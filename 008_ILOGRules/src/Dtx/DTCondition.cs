@@ -150,6 +150,13 @@ namespace ILOG.Rules.Dtx
 		}
 
 		/// <summary>
+		/// The first action set under this condition.
+		/// </summary>
+		public DTActionSet GetFirstActionSet() {
+			return DTUtilities.GetFirstActionSet(this);
+		}
+
+		/// <summary>
 		/// Get the next condition which is in the containing partition.
 		/// </summary>
 		public DTCondition NextCondition {

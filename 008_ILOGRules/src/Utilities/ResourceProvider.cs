@@ -40,5 +40,20 @@ namespace ILOG.Rules.Utilities
 			}
 			return string.Format(culture, text, args);
 		}
+
+		/// <summary>
+		/// A resource of any type (an image...); null when missing.
+		/// </summary>
+		public object GetObject(string name, CultureInfo culture)
+		{
+			try
+			{
+				return _resourceManager.GetObject(name, culture);
+			}
+			catch (MissingManifestResourceException)
+			{
+				return null;
+			}
+		}
 	}
 }

@@ -19,7 +19,7 @@ namespace ILOG.Rules.Windows
 		public const int WM_LBUTTONDOWN = 0x0201;
 		public const int WM_LBUTTONUP = 0x0202;
 
-		public delegate bool WindowFilter(IntPtr hWnd);
+		public delegate bool WindowFilter(IntPtr hWnd, IntPtr lParam, out bool processMore);
 
 		private delegate bool EnumWindowsProc(IntPtr hWnd, IntPtr lParam);
 
@@ -197,11 +197,12 @@ namespace ILOG.Rules.Windows
 			List<IntPtr> result = new List<IntPtr>();
 			EnumChildWindows(parent, delegate(IntPtr hWnd, IntPtr lParam)
 			{
-				if (filter == null || filter(hWnd))
+				bool processMore = true;
+				if (filter == null || filter(hWnd, lParam, out processMore))
 					result.Add(hWnd);
-				return true;
+				return processMore;
 			}, IntPtr.Zero);
-			return result.ToArray();
+			return result.Count == 0 ? null : result.ToArray();
 		}
 
 		/// <summary>

@@ -192,12 +192,34 @@ namespace ILOG.Rules.VisualStudio.RuleProject.Automation
     public EnvDTE.ProjectItem AddFromFileCopy(string FilePath)
     {
       CheckValidity();
-      throw new System.NotImplementedException();
+      return AddFile(FilePath, VSADDITEMOPERATION.VSADDITEMOP_OPENFILE);
     }
     public EnvDTE.ProjectItem AddFromFile(string FileName)
     {
       CheckValidity();
-      throw new System.NotImplementedException();
+      return AddFile(FileName, VSADDITEMOPERATION.VSADDITEMOP_LINKTOFILE);
+    }
+
+    /// <summary>
+    /// Adds the file under this collection's node (copied into its folder for OPENFILE when it
+    /// lies outside the project) and returns its wrapper.
+    /// </summary>
+    EnvDTE.ProjectItem AddFile(string path, VSADDITEMOPERATION operation)
+    {
+      VSADDRESULT[] result = new VSADDRESULT[1];
+      int hr = _project.AddItem(_rootID, operation, System.IO.Path.GetFileName(path), 1, new string[] { path }, IntPtr.Zero, result);
+      if (hr < 0 || result[0] != VSADDRESULT.ADDRESULT_Success)
+        throw new COMException("Add failed.", hr < 0 ? hr : VSConstants.E_FAIL);
+      object folder;
+      _project.GetProperty(_rootID, (int)__VSHPROPID.VSHPROPID_SaveName, out folder);
+      string copied = _rootID == VSConstants.VSITEMID_ROOT ? System.IO.Path.Combine(_project.ProjectFolder, System.IO.Path.GetFileName(path))
+                                                           : System.IO.Path.Combine((string)folder, System.IO.Path.GetFileName(path));
+      int found;
+      uint itemid;
+      _project.IsDocumentInProject(copied, out found, null, out itemid);
+      if (found == 0)
+        _project.IsDocumentInProject(path, out found, null, out itemid);
+      return GetItem(itemid);
     }
     public EnvDTE.ProjectItem AddFolder(string Name,string Kind)
     {

@@ -20,6 +20,7 @@ namespace ILOG.Rules.Brl.Converter
 
 		private readonly IlrVocabulary _vocabulary;
 		private readonly IlrBRLDefinition _definition;
+		private bool _keepFormatting = true;
 
 		public IlrBRLConverter(IlrVocabulary vocabulary, IlrBRLDefinition definition)
 		{
@@ -32,7 +33,16 @@ namespace ILOG.Rules.Brl.Converter
 			StringBuilder buffer = new StringBuilder();
 			if (tree.GetRoot() != null)
 				Write(tree.GetRoot(), buffer);
-			return buffer.ToString().TrimEnd();
+			string text = buffer.ToString().TrimEnd();
+			return _keepFormatting ? text : Regex.Replace(text, @"[ ]*[\n\t]+[ ]*", " ");
+		}
+
+		/// <summary>
+		/// Whether the text keeps its line breaks and indentation (the default) or comes on one line.
+		/// </summary>
+		public void KeepFormatting(bool keepFormatting)
+		{
+			_keepFormatting = keepFormatting;
 		}
 
 		private string Keyword(string key)

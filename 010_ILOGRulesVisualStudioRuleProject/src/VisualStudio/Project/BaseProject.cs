@@ -226,6 +226,7 @@ namespace ILOG.Rules.VisualStudio.Project
 			switch ((__VSHPROPID)propid)
 			{
 				case __VSHPROPID.VSHPROPID_Name:
+				case __VSHPROPID.VSHPROPID_Caption:
 				case __VSHPROPID.VSHPROPID_EditLabel:
 					pvar = item.Caption;
 					return VSConstants.S_OK;

@@ -300,14 +300,17 @@ namespace ILOG.Rules.Dtx.Services.Check
             {
                 if (_analyzers == null)
                 {
-                    _analyzers = new Dictionary<string, IDTGapAnalyzer>();
+                    // Filled before it is published, so a checker on another thread never adds to
+                    // a registry that a second first use has replaced.
+                    Dictionary<string, IDTGapAnalyzer> analyzers = new Dictionary<string, IDTGapAnalyzer>();
                     // The plain Number key uses the double analyzer. The discrete variant uses a
                     // long analyzer with integer intervals.
-                    _analyzers.Add(TypeFloat, new DTGapAnalyzer<double>(new DTNumberIntervalBuilder()));
-                    _analyzers.Add(TypeFloat + ContextContinuous, new DTGapAnalyzer<double>(new DTNumberIntervalBuilder()));
-                    _analyzers.Add(TypeFloat + ContextDiscrete, new DTGapAnalyzer<long>(new DTIntegerIntervalBuilder()));
-                    _analyzers.Add(TypeDate, new DTGapAnalyzer<DateTime>());
-                    _analyzers.Add(TypeSimpleDate, new DTGapAnalyzer<DateTime>(new DTSimpleDateIntervalBuilder()));
+                    analyzers.Add(TypeFloat, new DTGapAnalyzer<double>(new DTNumberIntervalBuilder()));
+                    analyzers.Add(TypeFloat + ContextContinuous, new DTGapAnalyzer<double>(new DTNumberIntervalBuilder()));
+                    analyzers.Add(TypeFloat + ContextDiscrete, new DTGapAnalyzer<long>(new DTIntegerIntervalBuilder()));
+                    analyzers.Add(TypeDate, new DTGapAnalyzer<DateTime>());
+                    analyzers.Add(TypeSimpleDate, new DTGapAnalyzer<DateTime>(new DTSimpleDateIntervalBuilder()));
+                    _analyzers = analyzers;
                 }
 
                 return _analyzers;

@@ -205,13 +205,15 @@ namespace ILOG.Rules.Dtx.Services.Check
             {
                 if (_analyzers == null)
                 {
-                    _analyzers = new Dictionary<string, IDTOverlapAnalyzer>();
+                    // Filled before it is published, as checkers may run on several threads.
+                    Dictionary<string, IDTOverlapAnalyzer> analyzers = new Dictionary<string, IDTOverlapAnalyzer>();
                     DTOverlapAnalyzer<double> numberAnalyzer = new DTOverlapAnalyzer<double>(new DTNumberIntervalBuilder());
-                    _analyzers.Add("ilog.rules.brl.Number", numberAnalyzer);
-                    _analyzers.Add("ilog.rules.brl.Number:continuous", numberAnalyzer);
-                    _analyzers.Add("ilog.rules.brl.Number:discrete", new DTOverlapAnalyzer<long>(new DTIntegerIntervalBuilder()));
-                    _analyzers.Add("ilog.rules.brl.Object", DTObjectOverlapAnalyzer.Instance);
-                    _analyzers.Add("ilog.rules.brl.Date", new DTOverlapAnalyzer<DateTime>());
+                    analyzers.Add("ilog.rules.brl.Number", numberAnalyzer);
+                    analyzers.Add("ilog.rules.brl.Number:continuous", numberAnalyzer);
+                    analyzers.Add("ilog.rules.brl.Number:discrete", new DTOverlapAnalyzer<long>(new DTIntegerIntervalBuilder()));
+                    analyzers.Add("ilog.rules.brl.Object", DTObjectOverlapAnalyzer.Instance);
+                    analyzers.Add("ilog.rules.brl.Date", new DTOverlapAnalyzer<DateTime>());
+                    _analyzers = analyzers;
                 }
                 return _analyzers;
             }

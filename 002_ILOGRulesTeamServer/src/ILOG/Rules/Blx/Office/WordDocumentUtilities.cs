@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.ComponentModel;
 using System.Globalization;
 using System.IO;
 using System.Xml;
@@ -48,7 +50,7 @@ namespace ILOG.Rules.Blx.Office
 		/// The built-in rule format: a heading bound to the rule name, then the rule body, in the
 		/// language of the culture.
 		/// </summary>
-		public static string GetDefaultRuleFormat(CultureInfo culture)
+		public static string GetDefaultRuleFormat(this CultureInfo culture)
 		{
 			return DefaultRuleFormat.Replace("$guid", Guid.Empty.ToString("D")).Replace("$language", GetLanguage(culture));
 		}
@@ -141,18 +143,7 @@ namespace ILOG.Rules.Blx.Office
 			{
 				throw new ArgumentException("The rule format holds no rule control.", "format");
 			}
-			XmlAttribute tag = control.SelectSingleNode("w:sdtPr/w:tag", namespaces).Attributes["val", WordMLNamespace];
-			string oldGuid = tag.Value.Substring(tag.Value.IndexOf('_') + 1);
-			string newGuid = guid.ToString("D", CultureInfo.InvariantCulture);
-			tag.Value = (type.IsA(RuleArtifactType.Ruleflow) ? RuleflowTagPrefix : RuleTagPrefix) + newGuid;
-			foreach (XmlAttribute xpath in control.SelectNodes(".//w:dataBinding/@w:xpath", namespaces))
-			{
-				xpath.Value = xpath.Value.Replace(oldGuid, newGuid);
-			}
-			foreach (XmlAttribute language in control.SelectNodes(".//w:lang/@w:val", namespaces))
-			{
-				language.Value = GetLanguage(culture);
-			}
+			ChangeArtifactControl(control, guid, type, culture);
 			XmlElement body = (XmlElement)control.SelectSingleNode(
 				".//w:sdt[w:sdtPr/w:tag/@w:val='" + RuleBodyTag + "' or w:sdtPr/w:tag/@w:val='" + RuleflowDiagramTag + "']/w:sdtContent", namespaces);
 			if (body == null)
@@ -165,6 +156,27 @@ namespace ILOG.Rules.Blx.Office
 			return body;
 		}
 
+		/// <summary>
+		/// Gives an artifact control the tag of the artifact (its type and Guid), binds its
+		/// property controls to it and sets their language to the culture's.
+		/// </summary>
+		public static void ChangeArtifactControl(this XmlElement control, Guid guid, RuleArtifactType type, CultureInfo culture)
+		{
+			XmlNamespaceManager namespaces = CreateNamespaceManager(control.OwnerDocument);
+			XmlAttribute tag = control.SelectSingleNode("w:sdtPr/w:tag", namespaces).Attributes["val", WordMLNamespace];
+			string oldGuid = tag.Value.Substring(tag.Value.IndexOf('_') + 1);
+			string newGuid = guid.ToString("D", CultureInfo.InvariantCulture);
+			tag.Value = (type.IsA(RuleArtifactType.Ruleflow) ? RuleflowTagPrefix : RuleTagPrefix) + newGuid;
+			foreach (XmlAttribute xpath in control.SelectNodes(".//w:dataBinding/@w:xpath", namespaces))
+			{
+				xpath.Value = xpath.Value.Replace(oldGuid, newGuid);
+			}
+			foreach (XmlAttribute language in control.SelectNodes(".//w:lang/@w:val", namespaces))
+			{
+				language.Value = GetLanguage(culture);
+			}
+		}
+
 		private static XmlElement AppendParagraph(XmlElement body, XmlElement paragraphProperties)
 		{
 			XmlElement paragraph = body.OwnerDocument.CreateElement("w", "p", WordMLNamespace);
@@ -174,6 +186,185 @@ namespace ILOG.Rules.Blx.Office
 			}
 			return (XmlElement)body.AppendChild(paragraph);
 		}
+
+		#region Tags
+
+		public static bool IsRuleTag(string tag, out Guid guid)
+		{
+			return TryParseTag(tag, RuleTagPrefix, out guid);
+		}
+
+		public static bool IsRuleflowTag(string tag, out Guid guid)
+		{
+			return TryParseTag(tag, RuleflowTagPrefix, out guid);
+		}
+
+		/// <summary>True for the tag of a rule or of a ruleflow control, whose Guid is then given.</summary>
+		public static bool IsRuleArtifactTag(string tag, ref Guid guid)
+		{
+			Guid found;
+			if (IsRuleTag(tag, out found) || IsRuleflowTag(tag, out found))
+			{
+				guid = found;
+				return true;
+			}
+			return false;
+		}
+
+		public static bool IsRuleBodyTag(string tag)
+		{
+			return tag == RuleBodyTag;
+		}
+
+		public static bool IsRulePropertyTag(string tag)
+		{
+			return tag == RulePropertyTag;
+		}
+
+		/// <summary>The diagram tag, alone or followed by the revision of the picture.</summary>
+		public static bool IsRuleflowDiagramTag(string tag)
+		{
+			return tag != null && (tag == RuleflowDiagramTag || tag.StartsWith(RuleflowDiagramTag + "_", StringComparison.Ordinal));
+		}
+
+		public static string CreateRuleArtifactTag(this Guid guid, RuleArtifactType type)
+		{
+			return (type.IsA(RuleArtifactType.Ruleflow) ? RuleflowTagPrefix : RuleTagPrefix) + guid.ToString("D", CultureInfo.InvariantCulture);
+		}
+
+		/// <summary>The diagram tag carrying the revision of the picture; without a revision, the plain tag.</summary>
+		public static string CreateRuleflowDiagramTag(string revisionId)
+		{
+			return string.IsNullOrEmpty(revisionId) ? RuleflowDiagramTag : RuleflowDiagramTag + "_" + revisionId;
+		}
+
+		/// <summary>The revision of the picture that a diagram tag carries, or null.</summary>
+		public static string GetRuleflowDiagramRevisionId(this string tag)
+		{
+			return IsRuleflowDiagramTag(tag) && tag.Length > RuleflowDiagramTag.Length ? tag.Substring(RuleflowDiagramTag.Length + 1) : null;
+		}
+
+		private static bool TryParseTag(string tag, string prefix, out Guid guid)
+		{
+			guid = Guid.Empty;
+			return tag != null && tag.StartsWith(prefix, StringComparison.Ordinal) && Guid.TryParse(tag.Substring(prefix.Length), out guid);
+		}
+
+		#endregion
+
+		#region Property bindings
+
+		/// <summary>The Guid of the artifact that a property binding's XPath selects by its Uuid; empty when none.</summary>
+		public static Guid GetMappedArtifactGuid(string xpath)
+		{
+			int start, length;
+			Guid guid;
+			return FindUuid(xpath, out start, out length) && Guid.TryParse(xpath.Substring(start, length), out guid) ? guid : Guid.Empty;
+		}
+
+		/// <summary>The XPath of a property binding, pointed at the artifact of the given Guid.</summary>
+		public static string ReplaceUuidInXPath(this string xpath, Guid guid)
+		{
+			int start, length;
+			return FindUuid(xpath, out start, out length)
+				? xpath.Substring(0, start) + guid.ToString("D", CultureInfo.InvariantCulture) + xpath.Substring(start + length)
+				: xpath;
+		}
+
+		private static bool FindUuid(string xpath, out int start, out int length)
+		{
+			const string uuidTest = "Uuid='";
+			int index = xpath == null ? -1 : xpath.IndexOf(uuidTest, StringComparison.Ordinal);
+			start = index + uuidTest.Length;
+			length = index < 0 ? 0 : xpath.IndexOf('\'', start) - start;
+			return index >= 0 && length >= 0;
+		}
+
+		/// <summary>The title of a control bound to a property: the property's display name.</summary>
+		public static string GetPropertyControlTitle(PropertyDescriptor property, CultureInfo culture)
+		{
+			return property.DisplayName;
+		}
+
+		#endregion
+
+		#region Word packages
+
+		/// <summary>
+		/// The built-in rule format as a Word package (the form that Word gives and takes); the
+		/// same markup serves rule documents with or without a business object model.
+		/// </summary>
+		public static string GetDefaultRuleFormat(this CultureInfo culture, bool isJavaRuleDoc)
+		{
+			return "<pkg:package xmlns:pkg=\"http://schemas.microsoft.com/office/2006/xmlPackage\">" +
+				"<pkg:part pkg:name=\"/word/document.xml\" pkg:contentType=\"application/vnd.openxmlformats-officedocument.wordprocessingml.document.main+xml\"><pkg:xmlData>" +
+				GetDefaultRuleFormat(culture) +
+				"</pkg:xmlData></pkg:part></pkg:package>";
+		}
+
+		public static string GetRuleflowDiagramTitle(this CultureInfo culture)
+		{
+			return "Ruleflow diagram";
+		}
+
+		/// <summary>The rule body control of an artifact control, or null.</summary>
+		public static XmlElement SelectRuleBody(this XmlElement control)
+		{
+			return (XmlElement)control.SelectSingleNode(".//w:sdt[w:sdtPr/w:tag/@w:val='" + RuleBodyTag + "']", CreateNamespaceManager(control.OwnerDocument));
+		}
+
+		/// <summary>The diagram control of a ruleflow control, or null.</summary>
+		public static XmlElement SelectRuleflowDiagram(this XmlElement control)
+		{
+			return (XmlElement)control.SelectSingleNode(".//w:sdt[starts-with(w:sdtPr/w:tag/@w:val, '" + RuleflowDiagramTag + "')]", CreateNamespaceManager(control.OwnerDocument));
+		}
+
+		public static void SetRuleflowDiagramTitle(this XmlElement diagram, string title)
+		{
+			GetPropertyElement(diagram, "alias").SetAttribute("val", WordMLNamespace, title);
+		}
+
+		public static void SetRuleflowDiagramRevisionId(this XmlElement diagram, string revisionId)
+		{
+			GetPropertyElement(diagram, "tag").SetAttribute("val", WordMLNamespace, CreateRuleflowDiagramTag(revisionId));
+		}
+
+		/// <summary>The element of the control's properties (w:sdtPr) of that name, added when missing.</summary>
+		private static XmlElement GetPropertyElement(XmlElement control, string name)
+		{
+			XmlNamespaceManager namespaces = CreateNamespaceManager(control.OwnerDocument);
+			XmlElement properties = (XmlElement)control.SelectSingleNode("w:sdtPr", namespaces);
+			return (XmlElement)properties.SelectSingleNode("w:" + name, namespaces)
+				?? (XmlElement)properties.PrependChild(control.OwnerDocument.CreateElement("w", name, WordMLNamespace));
+		}
+
+		/// <summary>The rule and ruleflow controls under an element, in document order.</summary>
+		public static List<XmlRuleDocumentArtifact> SelectRuleArtifacts(XmlElement root)
+		{
+			List<XmlRuleDocumentArtifact> artifacts = new List<XmlRuleDocumentArtifact>();
+			foreach (XmlElement control in root.SelectNodes(
+				".//w:sdt[starts-with(w:sdtPr/w:tag/@w:val, '" + RuleTagPrefix + "') or starts-with(w:sdtPr/w:tag/@w:val, '" + RuleflowTagPrefix + "')]",
+				CreateNamespaceManager(root.OwnerDocument)))
+			{
+				artifacts.Add(new XmlRuleDocumentArtifact(control));
+			}
+			return artifacts;
+		}
+
+		/// <summary>The XML text of a document, with or without its XML declaration.</summary>
+		public static string XmlToString(this XmlDocument document, bool omitXmlDeclaration)
+		{
+			using (StringWriter text = new StringWriter(CultureInfo.InvariantCulture))
+			{
+				using (XmlWriter writer = XmlWriter.Create(text, new XmlWriterSettings { OmitXmlDeclaration = omitXmlDeclaration }))
+				{
+					document.Save(writer);
+				}
+				return text.ToString();
+			}
+		}
+
+		#endregion
 
 		private static string GetLanguage(CultureInfo culture)
 		{

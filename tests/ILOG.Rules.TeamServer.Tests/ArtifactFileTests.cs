@@ -13,10 +13,10 @@ using Xunit;
 namespace ILOG.Rules.TeamServer.Tests
 {
     /// <summary>
-    /// Ruleflow files: the picture of a ruleflow, and a .rfx project file read, duplicated,
-    /// deactivated and saved.
+    /// Project artifact files: the picture of a ruleflow, and .rfx and .blx files read,
+    /// duplicated, deactivated and saved.
     /// </summary>
-    public class RuleflowTests
+    public class ArtifactFileTests
     {
         internal const string RfxNamespace = "http://schemas.ilog.com/Rules/7.0/Ruleflow";
         internal const string PropertiesNamespace = "http://schemas.ilog.com/Rules/1.1/Properties";
@@ -101,6 +101,40 @@ namespace ILOG.Rules.TeamServer.Tests
             saved.LoadXml(output.ToString());
             Assert.Equal("Ruleflow", saved.DocumentElement.LocalName);
             Assert.Equal(RfxNamespace, saved.DocumentElement.NamespaceURI);
+        }
+    
+
+        [Fact]
+        public void RuleFileIsReadDuplicatedDeactivatedAndSaved()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()) + Path.DirectorySeparatorChar;
+            Directory.CreateDirectory(folder);
+            string path = Path.Combine(folder, "rules.blx");
+            File.WriteAllText(path, "<?xml version='1.0'?><Rules xmlns='http://schemas.ilog.com/Rules/7.0/RuleLanguage'>"
+                + "<Rule><Properties><Uuid xmlns='" + PropertiesNamespace + "'>3d1c9a7e-2b4f-4d8a-9e6c-5a7b8c9d0e1f</Uuid><Name xmlns='" + PropertiesNamespace + "'>discount</Name></Properties><Body>if true then</Body></Rule>"
+                + "</Rules>");
+            RuleModel model = new RuleModel();
+            model.LoadRuleArtifacts(path);
+            XmlDocument content = new XmlDocument();
+            content.Load(path);
+
+            BalArtifactFile file = new BalArtifactFile("rules.blx", folder, model, content, true);
+            Assert.Equal(1, file.Count);
+            RuleArtifact rule = file.GetRuleArtifact(0);
+            Assert.Equal("discount", rule.Name);
+
+            RuleArtifact copy = file.Duplicate(rule.Descriptor, rule.CopyContent());
+            Assert.Equal(2, file.Count);
+            Assert.NotEqual(rule.Uuid, copy.Uuid);
+            file.Deactivate(rule.Descriptor, 1);
+            Assert.Equal(false, model.AllArtifacts[rule.Uuid].Properties["Active", PropertiesNamespace]);
+
+            StringWriter output = new StringWriter();
+            file.Save(output);
+            XmlDocument saved = new XmlDocument();
+            saved.LoadXml(output.ToString());
+            Assert.Equal(2, saved.GetElementsByTagName("Rule").Count);
+            Assert.Contains(copy.Uuid.ToString(), output.ToString());
         }
     }
 }

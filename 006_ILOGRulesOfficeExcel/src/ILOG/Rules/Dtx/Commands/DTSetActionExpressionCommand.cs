@@ -1,0 +1,34 @@
+using ILOG.Rules.Dtx.Forms;
+
+namespace ILOG.Rules.Dtx.Commands
+{
+	/// <summary>
+	/// Sets the text of an action of a row; the row gets the action if it has none.
+	/// </summary>
+	public class DTSetActionExpressionCommand : DTCommand
+	{
+		private readonly IDTable _table;
+		private readonly DTActionSet _actionSet;
+		private readonly int _index;
+		private readonly string _text;
+
+		public DTSetActionExpressionCommand(IDTable table, DTActionSet actionSet, int index, string text)
+		{
+			_table = table;
+			_actionSet = actionSet;
+			_index = index;
+			_text = text;
+		}
+
+		protected override DTDocument Document
+		{
+			get { return _table.Document; }
+		}
+
+		protected override void ExecuteCore()
+		{
+			DTAction action = _actionSet.GetActionForDefinition(_index) ?? _actionSet.AddAction(_index);
+			action.Expression.SetExpressionText(_text, true);
+		}
+	}
+}
