@@ -30,7 +30,6 @@ namespace ILOG.Rules.Office.Word
     using ILOG.Rules.Office.Word.Services;
     using ILOG.Rules.Office.Word.Forms;
     using ILOG.Rules.Windows.Forms;
-    using ILOG.Rules.Shell;
     using ILOG.Rules.Xml;
     using ILOG.Rules.Blx.Office;
     using ILOG.Rules.ComponentModel;

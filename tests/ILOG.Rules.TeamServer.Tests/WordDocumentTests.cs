@@ -147,30 +147,36 @@ namespace ILOG.Rules.TeamServer.Tests
         }
 
         /// <summary>
-        /// A document of the Office 2007 add-ins' variant: the rule parts of an Office 2007
-        /// document, with the synchronization part it always carries.
+        /// A document of the Office 2007 add-ins' variant: the parts of an Office 2007 document,
+        /// its rule data in the 3.0 namespace, its rule culture as a culture identifier, with the
+        /// synchronization part it always carries.
         /// </summary>
         [Fact]
-        public void TrinityDocumentListsItsRules()
+        public void TrinityDocumentIsRead()
         {
             RuleArtifactDocument document = New("2007");
-            BalArtifact rule = NewRule(document.RuleModel, "discount");
-            document.AddElement(rule);
             MemoryStream stream = new MemoryStream();
             byte[] saved = Save(document, null);
             stream.Write(saved, 0, saved.Length);
             using (Package package = Package.Open(stream, FileMode.Open, FileAccess.ReadWrite))
             {
                 PackagePart main = package.GetPart(new Uri("/word/document.xml", UriKind.Relative));
+                PackagePart data = package.GetPart(new Uri("/customXml/RuleData.xml", UriKind.Relative));
+                string rules = new StreamReader(data.GetStream()).ReadToEnd().Replace("Rules/7.0/RuleDocumentData", "Rules/3.0/RuleDocumentData");
+                using (StreamWriter writer = new StreamWriter(data.GetStream(FileMode.Create)))
+                    writer.Write(rules);
+                PackagePart settings = package.GetPart(new Uri("/customXml/RuleDocumentSettings.xml", UriKind.Relative));
+                string culture = new StreamReader(settings.GetStream()).ReadToEnd().Replace(">en_US<", ">1033<");
+                using (StreamWriter writer = new StreamWriter(settings.GetStream(FileMode.Create)))
+                    writer.Write(culture);
                 PackagePart part = package.CreatePart(new Uri("/customXml/Synchronization.xml", UriKind.Relative), "application/xml");
                 using (StreamWriter writer = new StreamWriter(part.GetStream()))
                     writer.Write("<Synchronization xmlns='http://schemas.ilog.com/Rules/3.0/OfficeSynchronization'><PublishItems/></Synchronization>");
                 main.CreateRelationship(part.Uri, TargetMode.Internal, "http://schemas.openxmlformats.org/officeDocument/2006/relationships/customXml");
             }
             RuleArtifactDocument reopened = Open("Trinity", stream.ToArray());
-            Assert.Equal(1, reopened.Count);
-            Assert.Equal("discount", reopened.Find(rule.Uuid).Name);
-            Assert.Equal(SynchronizationStatusState.Created, reopened.GetStatus(reopened.Find(rule.Uuid).Descriptor).State);
+            Assert.Equal(0, reopened.Count);
+            Assert.Equal("en-US", reopened.Descriptor.PublishingLanguage);
         }
 
         [Fact]

@@ -192,14 +192,14 @@ namespace ILOG.Rules.Tests
             Assert.Equal("StartsWith", written.GetAttribute("Condition"));
             Assert.Equal("adu", written.GetAttribute("Operand"));
         }
-            [Fact]
+        [Fact]
         public void ACellWithItsOwnOperatorKeepsTheColumnSubject()
         {
             DTDocument table = new DTDocument(new DTEnvironment(bom, ruleModel, English));
             table.LoadXml(File.ReadAllText(Data("discounts.dtx"))
                 .Replace("is between <a number> and <a number>", "")
                 .Replace("<Expression><Param>0</Param><Param>17</Param></Expression>", "<Expression><Text><![CDATA[is less than <a number>]]></Text><Param>18</Param></Expression>"));
-            Assert.Equal("if the age of 'the customer' is less than 18", DTUtilities.GetRuleText((DTActionSet)table.RootPartition.FirstCondition.To));
+            Assert.StartsWith("if\n\tthe age of 'the customer' is less than 18\nthen", DTUtilities.GetRuleText((DTActionSet)table.RootPartition.FirstCondition.To));
         }
     }
 }

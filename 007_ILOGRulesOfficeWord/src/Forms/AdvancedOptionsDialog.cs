@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Windows.Forms;
 using ILOG.Rules.Brl.Brldf;
-using ILOG.Rules.Brl.Syntax;
 using ILOG.Rules.Model;
 using ILOG.Rules.Office.Common.Forms;
 using ILOG.Rules.Office.Common;

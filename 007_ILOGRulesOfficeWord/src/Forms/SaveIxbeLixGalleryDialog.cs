@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using ILOG.Rules.Office.Common.Data;
 using ILOG.Rules.Office.Common.Forms;
-using ILOG.Rules.Office.Common.Utilities;
 using ILOG.Rules.Office.Word.Utilities;
 
 namespace ILOG.Rules.Office.Word.Forms

@@ -166,7 +166,7 @@ namespace ILOG.Rules.Office.Word.Services
 			RuleSelectionService selectionService = _documentEditor.DocumentManager.SelectionService;
 			// Any move out of the IL part of the rule being completed, or to another rule, closes
 			// the menu.
-			if (selectionService.SelectedPart != RuleDocumentPart.IL || selectionService.SelectedArtifact != _targetRule)
+			if (selectionService.SelectedPart != RuleSelectionPart.RuleBody || selectionService.SelectedArtifact != _targetRule)
 				StopCompletion();
 		}
 

@@ -686,6 +686,18 @@ namespace ILOG.Rules.Office.Word.Services
 
         #region Showing prediction menu (HIOFIOFX-502)
 
+        /// <summary>
+        /// Shows the completion menu at a position in the text of the selected rule.
+        /// </summary>
+        internal void ShowCompletionMenu(int position)
+        {
+            RuleDocumentArtifact rule = DocumentManager.SelectedRuleArtifact;
+            if (rule != null)
+            {
+                ShowCompletionMenu(rule, WordUtilities.CreateRange(DocumentManager.Document, position, position), null);
+            }
+        }
+
         private void ShowCompletionMenu(RuleDocumentArtifact rule, Range placeHolderRange, IlrIyntaxTree.Node placeHolderNode)
         {
             // Compute predictions.

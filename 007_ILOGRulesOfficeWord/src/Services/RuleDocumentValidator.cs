@@ -258,7 +258,7 @@ namespace ILOG.Rules.Office.Word.Services
                 // Only the Error level counts here; a message mapped from SystemError becomes
                 // RuleflowError, but its ErrorLevel is whatever CreateError derives, so this test
                 // goes by ErrorLevel rather than the code.
-                bool hasAnyError = validator.Errors.Any((RuleDocumentError error) => error.ErrorLevel == RuleParsingErrorLevel.Error);
+                bool hasAnyError = validator.Errors.Any((RuleDocumentError error) => error.ErrorLevel == 1);
                 ruleflow.ErrorState = hasAnyError ? RuleArtifactErrorState.Error : RuleArtifactErrorState.Warning;
             }
             else
@@ -313,7 +313,7 @@ namespace ILOG.Rules.Office.Word.Services
             }
 
             // Find error at last selection position.
-            if (DocumentManager.SelectionService.SelectedPart == SelectedPart.Body &&
+            if (DocumentManager.SelectionService.SelectedPart == RuleSelectionPart.RuleBody &&
                 e.Selection.Type == WdSelectionType.wdSelectionIP)
             {
                 RuleDocumentArtifact artifact = DocumentManager.SelectedRuleArtifact;

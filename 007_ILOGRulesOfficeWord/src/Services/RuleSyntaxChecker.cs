@@ -9,7 +9,6 @@ namespace ILOG.Rules.Office.Word.Services {
   using System.Text;
   using System.Windows.Forms;
   using ILOG.Rules.Parser;
-  using ILOG.Rules.Services;
   using ILOG.Rules.Windows.Forms;
   using ILOG.Rules.Office.Word;
   using ILOG.Rules.Office.Common.Forms;

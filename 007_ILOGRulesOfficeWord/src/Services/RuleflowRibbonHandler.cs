@@ -5,7 +5,6 @@ using System.ComponentModel.Design;
 
 using ILOG.Diagrammer.Design;
 using ILOG.Rules.Office.Common;
-using ILOG.Rules.Shell;
 using ILOG.Rules.Rfx.Forms;
 
 using Microsoft.Office.Core;

@@ -1,7 +1,6 @@
 using ILOG.Rules.Office.Common;
 using ILOG.Rules.Office.Word.Properties;
 using ILOG.Rules.Parser;
-using ILOG.Rules.Shell.Xml;
 using ILOG.Rules.Xml;
 using ILOG.Views.Internal;
 using Microsoft.Office.Interop.Word;
@@ -12,14 +11,11 @@ using System.Drawing;
 using System.Linq;
 using System.Xml;
 using System.Xml.Linq;
-using ILOG.Rules.Language;
 using ILOG.Diagrammer.GraphLayout;
-using ILOG.Rules.Office.Design;
 using ILOG.Diagrammer;
 using ILOG.Rules.Blx.Office;
 using ILOG.Rules.Brl;
 using ILOG.Rules.Model;
-using ILOG.Rules.Office.InternalUI.Widgets.Panes;
 
 namespace ILOG.Rules.Office.Word.Utilities
 {

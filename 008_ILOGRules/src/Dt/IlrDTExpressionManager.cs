@@ -127,7 +127,8 @@ namespace ILOG.Rules.Dt
 		public IlrDTExpressionInstance NewExpressionInstance(string text, bool condition, IList<string> defaultValues, IlrDTExpressionDefinition columnDefinition)
 		{
 			IlrConcept subject = condition && columnDefinition != null ? columnDefinition.GetHolderRoleConcept() : null;
-			return new ExpressionInstance(new ExpressionDefinition(this, text, defaultValues, condition, subject));
+			return new ExpressionInstance(new ExpressionDefinition(this, text, defaultValues, condition, subject,
+				subject == null ? null : ((ExpressionDefinition)columnDefinition).GetSubjectNode().Text));
 		}
 
 		/// <summary>

@@ -5,13 +5,11 @@ using System.Drawing.Design;
 using System.Windows.Forms;
 
 using ILOG.Rules.Brl.Brldf;
-using ILOG.Rules.Brl.Syntax;
 using ILOG.Rules.Office.Common.Forms.Design;
 using ILOG.Rules.Office.Common.Forms;
 using ILOG.Rules.Office.Common;
 using ILOG.Rules.Office.Word.Services;
 using ILOG.Rules.Office.Word.Utilities;
-using ILOG.Rules.Office.Word.Wizards;
 using ILOG.Rules.Parser;
 using ILOG.Rules.Windows;
 using ILOG.Rules.Windows.Forms;

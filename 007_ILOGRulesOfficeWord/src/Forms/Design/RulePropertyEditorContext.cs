@@ -12,7 +12,6 @@ using ILOG.Rules.Windows;
 using ILOG.Rules.Windows.Forms;
 using ILOG.Rules.Office.Word.Services;
 using ILOG.Rules.Office.Word.Utilities;
-using ILOG.Rules.Office.Word.Wizards;
 
 namespace ILOG.Rules.Office.Word.Forms.Design
 {

@@ -40,7 +40,7 @@ namespace ILOG.Rules.Office.Word.Forms.Ruleflow
             this._selectionPropertiesPanel = new ILOG.Rules.Windows.Forms.TaskPanel();
             this._selectionPropertyGrid = new ILOG.Rules.Office.Common.Forms.RsoPropertyGrid();
             this._toolboxPanel = new ILOG.Rules.Windows.Forms.TaskPanel();
-            this._toolbox = new ILOG.Rules.Office.Word.Forms.Ruleflow.ToolboxPanel();
+            this._toolbox = new ILOG.Rules.Office.Word.Forms.ToolboxPanel();
             this._ruleflowTaskPanel = new ILOG.Rules.Windows.Forms.TaskPanel();
             this._ruleflowPictureBox = new System.Windows.Forms.PictureBox();
             this._ruleflowLabel = new System.Windows.Forms.Label();

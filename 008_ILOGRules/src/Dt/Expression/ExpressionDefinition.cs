@@ -24,6 +24,7 @@ namespace ILOG.Rules.Dt.Expression
 		private readonly IList<string> _defaultValues;
 		private readonly bool _condition;
 		private readonly IlrConcept _subject;
+		private readonly string _subjectText;
 		private bool _read;
 		private ExpressionParser.Node _root;
 		private List<IlrDTExpressionPlaceHolder> _placeHolders;
@@ -35,8 +36,10 @@ namespace ILOG.Rules.Dt.Expression
 		/// <param name="defaultValues">The default values of the place holders, or null.</param>
 		/// <param name="condition">Whether the expression is a condition (else a condition or an action).</param>
 		/// <param name="subject">For a predicate written without its value ("is less than &lt;a number&gt;"), the concept of that value.</param>
-		public ExpressionDefinition(IlrDTExpressionManager manager, string text, IList<string> defaultValues, bool condition, IlrConcept subject)
+		/// <param name="subjectText">The text of that value, which a rule puts before the predicate.</param>
+		public ExpressionDefinition(IlrDTExpressionManager manager, string text, IList<string> defaultValues, bool condition, IlrConcept subject, string subjectText = null)
 		{
+			_subjectText = subjectText;
 			_manager = manager;
 			_text = text ?? string.Empty;
 			_defaultValues = defaultValues;
@@ -157,6 +160,16 @@ namespace ILOG.Rules.Dt.Expression
 				_placeHolders.Add(new ExpressionPlaceHolder(matches[i].Value, defaultValue,
 					node == null ? null : node.Concept, node == null ? null : node.Cardinality));
 			}
+		}
+
+		/// <summary>
+		/// A text of this definition as a whole expression: when it was read as a predicate
+		/// without its value (that value's node has no text), the value's text comes first.
+		/// </summary>
+		internal string Complete(string text)
+		{
+			Read();
+			return _subjectText != null && _root != null && _root.Arguments[0].Text.Length == 0 ? _subjectText + " " + text : text;
 		}
 
 		/// <summary>The text with the place holders replaced by the given texts; a null text keeps its place holder.</summary>

@@ -73,7 +73,7 @@ namespace ILOG.Rules.Dt.Expression
 		public IlrSyntaxTree GetSyntaxTree()
 		{
 			if (_syntaxTree == null)
-				_syntaxTree = GetManager().ParseSyntaxTree(GetExpressionText());
+				_syntaxTree = GetManager().ParseSyntaxTree(((ExpressionDefinition)_definition).Complete(GetExpressionText()));
 			return _syntaxTree;
 		}
 

@@ -265,9 +265,10 @@ namespace ILOG.Rules.Blx.Forms
 				{
 					if (token.Kind != RuleTextTokenKind.Text || token.End > TextLength)
 						continue;
+					string styleName = RuleTextToken.MapBrlStyle(token.StyleName);
 					Select(token.Offset, token.Length);
-					SelectionColor = GetStyleColor(token.StyleName);
-					if (token.StyleName == "RuleBodyError")
+					SelectionColor = GetStyleColor(styleName);
+					if (styleName == "RuleBodyError")
 						SelectionFont = new Font(Font, FontStyle.Underline);
 				}
 				Select(selectionStart, selectionLength);

@@ -1,5 +1,4 @@
 using System.ComponentModel;
-using System.Linq;
 using ILOG.Rules.Dtx.Commands;
 
 namespace ILOG.Rules.Dtx.Forms.Design
@@ -25,23 +24,20 @@ namespace ILOG.Rules.Dtx.Forms.Design
 
 		public string HeaderText
 		{
-			get { return _column.Definition.DefinitionName; }
-			set { _column.Definition.DefinitionName = value; }
+			get { return DTResourceUtilities.GetHeaderText(_column.Definition, _column.Definition.DTDocument.Culture); }
+			set { DTResourceUtilities.SetHeaderText(_column.Definition, _column.Definition.DTDocument.Culture, value); }
 		}
 
 		/// <summary>
-		/// The texts of the argument place holders of the expression.
+		/// The sub-headers of the arguments of the column.
 		/// </summary>
 		public string[] SubHeaderTexts
 		{
-			get
-			{
-				DTExpressionDefinition expression = _column.Definition.ExpressionDefinition;
-				return expression == null ? new string[0] : expression.PlaceHolders.Select(placeHolder => placeHolder.GetText()).ToArray();
-			}
+			get { return DTResourceUtilities.GetSubHeaderTexts(_column.Definition, _column.Definition.DTDocument.Culture); }
+			set { DTResourceUtilities.SetSubHeaderTexts(_column.Definition, _column.Definition.DTDocument.Culture, value); }
 		}
 
-		protected string ExpressionText
+		protected internal string ExpressionText
 		{
 			get
 			{
