@@ -752,7 +752,7 @@ namespace ILOG.Rules.Office.Word
         {
             // While the body holds a nested control, all parser errors are dropped, because the
             // nested-control error is the one reported.
-            if (HasNestedControlInBody || error.ErrorLevel == RuleParsingErrorLevel.Info)
+            if (HasNestedControlInBody || error.ErrorLevel == RuleParsingErrorLevel.Information)
             {
                 return;
             }

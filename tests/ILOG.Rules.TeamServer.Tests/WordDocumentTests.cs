@@ -115,6 +115,23 @@ namespace ILOG.Rules.TeamServer.Tests
         }
     
 
+        [Theory]
+        [InlineData("2003")]
+        [InlineData("2007")]
+        public void RuleflowsAreAddedWithTheirPicture(string format)
+        {
+            RuleArtifactDocument document = New(format);
+            XmlDocument content = ArtifactFileTests.Ruleflow(Guid.NewGuid().ToString(), "flow");
+            ILOG.Rules.Model.RuleArtifact artifact = document.RuleModel.CreateNewRuleArtifact(RuleArtifactType.Ruleflow);
+            artifact.Properties.Deserialize(content.DocumentElement);
+            RuleflowArtifact ruleflow = new RuleflowArtifact(content, artifact);
+            document.AddElement(ruleflow);
+
+            RuleArtifactDocument reopened = Open(format, Save(document, null));
+            Assert.Equal(1, reopened.Count);
+            Assert.IsType<RuleflowArtifact>(reopened.Find(ruleflow.Uuid));
+        }
+
         [Fact]
         public void EachRuleKeepsItsSynchronizationStatus()
         {

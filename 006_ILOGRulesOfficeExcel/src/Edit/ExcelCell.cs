@@ -4,7 +4,6 @@ using ILOG.Rules.Dtx.RuleTeamServer;
 using ILOG.Rules.Dtx;
 using System;
 using ILOG.Rules.Dt;
-using ILOG.Rules.Dt.RuleTeamServer;
 using ILOG.Rules.Office.Excel.Utilities;
 using ILOG.Rules.Office.Excel.Forms;
 using ILOG.Rules.Office.Excel.Data;

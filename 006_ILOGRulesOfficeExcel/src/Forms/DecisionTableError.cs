@@ -55,7 +55,7 @@ namespace ILOG.Rules.Office.Excel.Forms {
                 if (actionSet != null) {
                     // For non-overlap errors the column moves to the first invalid parameter,
                     // since each parameter occupies its own sheet column.
-                    if (!Check.DTCheckUtilities.IsOverlapped(condition)) {
+                    if (!DTCheckUtilities.IsOverlapped(condition)) {
                         //Find invalid parameter
                         int paramsCount = condition.Expression.Parameters.Count;
                         for (int param = 0; param < paramsCount; param++) {

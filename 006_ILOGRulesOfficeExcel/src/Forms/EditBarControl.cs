@@ -8,6 +8,7 @@ using ILOG.Rules.Office.Common.Forms;
 using ILOG.Rules.Windows.Forms;
 using ILOG.Rules.Dtx;
 using ILOG.Rules.Dtx.Forms;
+using ILOG.Rules.Blx.Forms;
 using ILOG.Rules.Office.Excel.Data;
 using System.Drawing.Drawing2D;
 

@@ -164,7 +164,7 @@ namespace ILOG.Rules.Office.Excel.Forms {
         public DTExpressionInstance GetExpressionInstanceAtRow(int rowIndex) {
             // The cell descriptor pairs the row with the definition index, not the worksheet
             // column index.
-            DTCellDescriptor cellDescriptor = new DTCellDescriptor(rowIndex, _definition.DefinitionIndex);
+            DTCellDescriptor cellDescriptor = new DTCellDescriptor(_definition is DTActionDefinition ? DTGridType.ActionCell : DTGridType.ConditionCell, rowIndex, _definition.DefinitionIndex);
             return _matrix.GetExpressionInstance(cellDescriptor);
         }
 

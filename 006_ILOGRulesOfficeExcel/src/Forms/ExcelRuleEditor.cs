@@ -2,7 +2,7 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 
-using ILOG.Rules.Dtx.Forms.DTEditBar;
+using ILOG.Rules.Blx.Forms;
 
 namespace ILOG.Rules.Office.Excel.Forms
 {

@@ -19,7 +19,6 @@ using ILOG.Rules.Office.Excel.Data;
 using ILOG.Rules.Office.Excel.Utilities;
 using ILOG.Rules.Office.Excel.Edit;
 using ILOG.Rules.Dtx.RuleTeamServer;
-using ILOG.Rules.Dt.RuleTeamServer;
 
 namespace ILOG.Rules.Office.Excel.Forms
 {

@@ -519,7 +519,7 @@ namespace ILOG.Rules.Office.Word.Data
          // Normalize the UUIDs to lower case.
          CustomXMLPart documentData = DocumentDataPart;
          var nsManager = new NamespaceManager(documentData.NamespaceManager);
-         string prefix_1_1_Properties = nsManager.GetOrCreatePrefix("http://schemas.ilog.com/Rules/1.1/Properties");
+         string prefix_1_1_Properties = nsManager.GetPrefix("http://schemas.ilog.com/Rules/1.1/Properties");
          string xpath = StringExtensions.FormatString("//{0}:Uuid", prefix_1_1_Properties);
          var elts = documentData.SelectNodes(xpath);
          foreach (COM.CustomXMLNode node in elts)
@@ -745,8 +745,8 @@ namespace ILOG.Rules.Office.Word.Data
       {
          Guid guid = Guid.Empty;
          var nsManager = new NamespaceManager(artifactNode.OwnerPart.NamespaceManager);
-         string prefix = nsManager.GetOrCreatePrefix(artifactNode.NamespaceURI);
-         string prefix_1_1_Properties = nsManager.GetOrCreatePrefix("http://schemas.ilog.com/Rules/1.1/Properties");
+         string prefix = nsManager.GetPrefix(artifactNode.NamespaceURI);
+         string prefix_1_1_Properties = nsManager.GetPrefix("http://schemas.ilog.com/Rules/1.1/Properties");
          COM.CustomXMLNode uuidNode = artifactNode.SelectSingleNode(prefix + ":Properties/" + prefix_1_1_Properties + ":Uuid");
          if (uuidNode != null)
          {
@@ -943,12 +943,12 @@ namespace ILOG.Rules.Office.Word.Data
       private static COM.CustomXMLNode GetRuleflowDefinitionUuidNode(COM.CustomXMLNode rfNode)
       {
          var nsManager = new NamespaceManager(rfNode.OwnerPart.NamespaceManager);
-         string prefix = nsManager.GetOrCreatePrefix(rfNode.NamespaceURI);
+         string prefix = nsManager.GetPrefix(rfNode.NamespaceURI);
          var uuidNode = rfNode.SelectSingleNode(string.Format(CultureInfo.InvariantCulture, "{0}:Properties/{0}:Uuid", prefix));
          if (uuidNode == null)
          {
             // Otherwise look for the Uuid in the 1.1 properties namespace.
-            string prefix11 = nsManager.GetOrCreatePrefix("http://schemas.ilog.com/Rules/1.1/Properties");
+            string prefix11 = nsManager.GetPrefix("http://schemas.ilog.com/Rules/1.1/Properties");
             uuidNode = rfNode.SelectSingleNode(string.Format(CultureInfo.InvariantCulture, "{0}:Properties/{1}:Uuid", prefix, prefix11));
          }
          return uuidNode;
@@ -1130,6 +1130,25 @@ namespace ILOG.Rules.Office.Word.Data
          if (!_updatingRuleflowTheme)
          {
             SaveRuleflowTheme();
+         }
+      }
+
+      /// <summary>
+      /// Writes the theme into the settings part, in place of the theme written before.
+      /// </summary>
+      private void SaveRuleflowTheme()
+      {
+         var writer = new System.IO.StringWriter(CultureInfo.InvariantCulture);
+         _ruleflowTheme.Write(writer, ILOG.Rules.Office.Common.Data.RsoDocumentSettings.SettingsNamespaceUri);
+         string themeXml = XElement.Parse(writer.ToString()).ToString(SaveOptions.DisableFormatting);
+         COM.CustomXMLNode themeNode = Settings.GetSettingNode("RuleflowTheme", false);
+         if (themeNode != null)
+         {
+            themeNode.ParentNode.ReplaceChildSubtree(themeXml, themeNode);
+         }
+         else
+         {
+            Settings.GetSettingsPart(true).DocumentElement.AppendChildSubtree(themeXml);
          }
       }
       #endregion

@@ -956,7 +956,7 @@ namespace ILOG.Rules.Office.Word.Forms
                 col.Table.GetValueAt(rowIndex) as RuleDocumentArtifact;
             // Artifacts without errors show their type name. Others show their errors as an RTF
             // list.
-            if (artifact == null || artifact.ErrorState == RuleArtifactErrorState.OK)
+            if (artifact == null || artifact.ErrorState == RuleArtifactErrorState.NoError)
             {
                 return artifact != null ? artifact.ArtifactType.DisplayName : null;
             }

@@ -19,6 +19,7 @@ using IlrIParserPrediction = ILOG.Rules.Brl.Parsing.Parser.Prediction.IlrParserP
 using IlrIyntaxTree = ILOG.Rules.Brl.SyntaxTree.IlrSyntaxTree;
 using VirtualKeys = ILOG.Rules.Windows.Win32.VirtualKeys;
 
+using ILOG.Rules.BusinessModel;
 using ILOG.Rules.BusinessModel.Value;
 using ILOG.Rules.ComponentModel.Design;
 using ILOG.Rules.Model;

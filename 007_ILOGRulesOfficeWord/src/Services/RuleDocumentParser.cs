@@ -228,6 +228,10 @@ namespace ILOG.Rules.Office.Word.Services
             if (rule.SyntaxTree == null)
             {
                 GetRuleParser(rule).Parse(rule, true);
+                if (rule.SyntaxTree == null)
+                {
+                    return;
+                }
             }
             IDictionary<string, object> styleSheet = ComputeSyntaxStyleSheet(true);
             IList<RuleTextToken> tokens = new RuleTextTokenBuilder().BuildTokens(ruleText, rule.SyntaxTree, null, RuleTextTokenBuilderModes.Syntax);

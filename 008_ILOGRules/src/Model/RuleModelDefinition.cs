@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing.Design;
+using System.Globalization;
 using System.Linq;
 using System.Xml;
 using System.Xml.Schema;
@@ -139,7 +140,7 @@ namespace ILOG.Rules.Model
 			AddBuiltIn(result, "LastModificationDate", typeof(DateTime), null, true);
 			AddBuiltIn(result, "Documentation", typeof(string), null, true);
 			AddBuiltIn(result, "Categories", typeof(string[]), null, true);
-			AddBuiltIn(result, "Locale", typeof(string), null, true);
+			AddBuiltIn(result, "Locale", typeof(CultureInfo), null, true, new TypeConverterAttribute(typeof(RuleLocaleConverter)));
 			AddBuiltIn(result, "Priority", typeof(int), 0, true);
 			AddBuiltIn(result, "Active", typeof(bool), true, true);
 

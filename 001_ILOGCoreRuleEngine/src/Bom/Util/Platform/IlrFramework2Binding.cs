@@ -862,36 +862,37 @@ namespace ILOG.CoreRuleEngine.Bom.Util.Platform
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		protected string GetSpecialMethodName(MethodInfo methodInfo)
 		{
-			// The table is built lazily on first use and shared by all instances. Unary and binary
-			// plus and minus share the symbols "+" and "-". Conversion operators are not listed
+			// The table is built lazily on first use, published once filled, and shared by all
+			// instances. Unary and binary plus and minus share the symbols "+" and "-". Conversion operators are not listed
 			// because they are handled before this lookup.
 			if (operators== null)
 			{
-				operators = new Hashtable(); 
-				operators.Add("op_Equality", "==");
-				operators.Add("op_Inequality", "!=");
-				operators.Add("op_GreaterThan", ">");
-				operators.Add("op_GreaterThanOrEqual", ">=");
-				operators.Add("op_LessThan", "<");
-				operators.Add("op_LessThanOrEqual", "<=");
-				operators.Add("op_True", "true");
-				operators.Add("op_False", "false");
-				operators.Add("op_LogicalNot", "!");
-				operators.Add("op_BitwiseAnd", "&");
-				operators.Add("op_BitwiseOr", "|");
-				operators.Add("op_ExclusiveOr", "^");
-				operators.Add("op_OnesComplement", "~");
-				operators.Add("op_UnaryPlus", "+");
-				operators.Add("op_UnaryNegation", "-");
-				operators.Add("op_Increment", "++");
-				operators.Add("op_Decrement", "--");
-				operators.Add("op_Addition", "+");
-				operators.Add("op_Subtraction", "-");
-				operators.Add("op_Multiply", "*");
-				operators.Add("op_Division", "/");
-				operators.Add("op_Modulus", "%");
-				operators.Add("op_LeftShift", "<<");
-				operators.Add("op_RightShift", ">>");
+				Hashtable table = new Hashtable();
+				table.Add("op_Equality", "==");
+				table.Add("op_Inequality", "!=");
+				table.Add("op_GreaterThan", ">");
+				table.Add("op_GreaterThanOrEqual", ">=");
+				table.Add("op_LessThan", "<");
+				table.Add("op_LessThanOrEqual", "<=");
+				table.Add("op_True", "true");
+				table.Add("op_False", "false");
+				table.Add("op_LogicalNot", "!");
+				table.Add("op_BitwiseAnd", "&");
+				table.Add("op_BitwiseOr", "|");
+				table.Add("op_ExclusiveOr", "^");
+				table.Add("op_OnesComplement", "~");
+				table.Add("op_UnaryPlus", "+");
+				table.Add("op_UnaryNegation", "-");
+				table.Add("op_Increment", "++");
+				table.Add("op_Decrement", "--");
+				table.Add("op_Addition", "+");
+				table.Add("op_Subtraction", "-");
+				table.Add("op_Multiply", "*");
+				table.Add("op_Division", "/");
+				table.Add("op_Modulus", "%");
+				table.Add("op_LeftShift", "<<");
+				table.Add("op_RightShift", ">>");
+				operators = table;
 			}
 			// Names not in the table return null, and the caller then treats the method as
 			// ordinary.

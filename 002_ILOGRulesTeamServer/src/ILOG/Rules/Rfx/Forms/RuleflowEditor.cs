@@ -97,7 +97,8 @@ namespace ILOG.Rules.Rfx.Forms
 			_elements.Clear();
 			_validationErrors.Clear();
 			Selection.ClearSelection();
-			Content.Objects.Clear();
+			foreach (GraphicObject previous in Content.Objects.ToList())
+				DesignerHost.DestroyComponent(previous);
 			CultureInfo culture = Parser != null ? Parser.Culture : ruleflow.GetRuleArtifactLocale();
 			Dictionary<string, string> data = ReadResources(ruleflow, culture.BrlName());
 			bool layout = string.Equals(Data(data, "RuleflowDesigner", "PerformLayoutOnLoad"), bool.TrueString, StringComparison.OrdinalIgnoreCase);

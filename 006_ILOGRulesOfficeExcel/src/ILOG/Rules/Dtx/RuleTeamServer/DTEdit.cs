@@ -1,6 +1,7 @@
 using System;
 using System.Xml;
 using ILOG.Rules.Commands;
+using ILOG.Rules.Dt.Model.Expression;
 
 namespace ILOG.Rules.Dtx.RuleTeamServer
 {
@@ -168,17 +169,17 @@ namespace ILOG.Rules.Dtx.RuleTeamServer
 		}
 
 		/// <summary>
-		/// The text of a header (the column's expression) or of a body cell.
+		/// The expression of a header (the column's) or of a body cell; null if none.
 		/// </summary>
-		public string GetExpressionText(DTGridDescriptor descriptor)
+		public IlrDTExpressionText GetExpressionText(DTGridDescriptor descriptor)
 		{
 			if (descriptor is DTColumnDescriptor)
 			{
 				DTDefinition definition = GetDefinition(descriptor);
-				return definition == null || definition.ExpressionDefinition == null ? null : definition.ExpressionDefinition.ExpressionText;
+				return definition == null || definition.ExpressionDefinition == null ? null : definition.ExpressionDefinition.BrlExpressionDefinition;
 			}
 			DTExpressionInstance expression = GetExpressionInstance(descriptor);
-			return expression == null ? null : expression.ExpressionText;
+			return expression == null ? null : expression.BrlExpressionInstance as IlrDTExpressionText;
 		}
 
 		/// <summary>

@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Globalization;
 using ILOG.Rules.Xml;
 
-namespace ILOG.Rules.Office.Common.Data
+namespace ILOG.Rules.Model
 {
 	/// <summary>
 	/// Converts the Locale of a rule artifact ("en_US") to and from its culture.
