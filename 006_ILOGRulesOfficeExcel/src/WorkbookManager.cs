@@ -10,6 +10,8 @@ using ILOG.Rules.Dtx;
 using ILOG.Rules.Dtx.Commands;
 using ILOG.Rules.Dtx.Forms;
 using ILOG.Rules.Dtx.Forms.Design;
+using DTCellDescriptor = ILOG.Rules.Dtx.RuleTeamServer.DTCellDescriptor;
+using DTColumnDescriptor = ILOG.Rules.Dtx.RuleTeamServer.DTColumnDescriptor;
 using ILOG.Rules.Dtx.RuleTeamServer;
 using ILOG.Rules.Dt.Model.Expression;
 using ILOG.Rules.Utilities;

@@ -796,7 +796,7 @@ namespace ILOG.Rules.Office.Word
                 IlrBRLMarker marker = error.Marker;
                 if (marker != null)
                 {
-                    IlrBRLMarkerDescriptor mk = marker.GetDescriptor();
+                    IlrBRLMarker.Descriptor mk = marker.GetDescriptor();
                     if (mk != null && mk.GetId() == "IncompleteRule")
                     {
                         hasIncompleteRuleMarker = true;
@@ -1339,7 +1339,7 @@ namespace ILOG.Rules.Office.Word
             return FullName;
         }
 
-        public void SyntaxTreeCreated(IlrBRLSemanticContext semanticContext, IlrSyntaxTree tree)
+        public void SyntaxTreeBuilt(IlrSyntaxTree tree)
         {
             tree.SetEditedElement(this);
         }

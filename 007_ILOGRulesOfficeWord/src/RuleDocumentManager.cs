@@ -1559,7 +1559,7 @@ namespace ILOG.Rules.Office.Word
         private void OnDocumentModelChanged(RuleModel sender,
             RuleModelChangedEventArgs e)
         {
-            if (e.Action == RuleModelChangeAction.Add)
+            if (e.Action == RuleModelChangeAction.ElementAdded)
             {
                 _newArtifact = e.Element as RuleDocumentArtifact;
             }

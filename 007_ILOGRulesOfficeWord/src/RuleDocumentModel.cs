@@ -229,7 +229,7 @@ namespace ILOG.Rules.Office.Word
 
 		protected override void OnModelChanged(RuleModelChangedEventArgs e)
 		{
-			if (e.Action == RuleModelChangeAction.Load)
+			if (e.Action == RuleModelChangeAction.Refresh)
 			{
 				// Controls are bound before the sorted list is rebuilt, since sorting reads each
 				// rule's Range.
@@ -248,7 +248,7 @@ namespace ILOG.Rules.Office.Word
 				RuleDocumentArtifact artifact = e.Element as RuleDocumentArtifact;
 				if (artifact != null && !artifact.IsExternalRef)
 				{
-					if (e.Action == RuleModelChangeAction.Create)
+					if (e.Action == RuleModelChangeAction.ElementAdded)
 					{
 						int index = _sortedArtifacts.BinarySearch(artifact, RulePositionComparer.Instance);
 						// A miss gives the complement of the insertion point, for example -3 means
@@ -259,7 +259,7 @@ namespace ILOG.Rules.Office.Word
 						else
 							_sortedArtifacts.Insert(index, artifact);
 					}
-					else if (e.Action == RuleModelChangeAction.Delete)
+					else if (e.Action == RuleModelChangeAction.ElementRemoved)
 					{
 						_sortedArtifacts.Remove(artifact);
 					}

@@ -51,6 +51,14 @@ namespace ILOG.Rules
 		}
 
 		/// <summary>
+		/// Replaces each line break (CR LF, CR or LF) by the replacement.
+		/// </summary>
+		public static string ReplaceNewLines(this string text, string replacement)
+		{
+			return text.Replace("\r\n", replacement).Replace("\r", replacement).Replace("\n", replacement);
+		}
+
+		/// <summary>
 		/// Puts a backslash before each backslash and each of the given characters.
 		/// </summary>
 		public static string Escape(this string text, string specialChars)

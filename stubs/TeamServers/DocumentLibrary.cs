@@ -109,7 +109,8 @@ namespace ILOG.Rules.TeamServers.StandIns
         }
 
         /// <summary>
-        /// Replaces the pending copy of a checked-out document.
+        /// Replaces the pending copy of a checked-out document; the update that follows the add of
+        /// a new document checks it in, as the driver sends no commit for documents it adds.
         /// </summary>
         public void Update(Entry entry, string language, byte[] data)
         {
@@ -123,6 +124,10 @@ namespace ILOG.Rules.TeamServers.StandIns
             }
             WriteWork(entry, data);
             Save();
+            if (!entry.Committed)
+            {
+                Commit(new[] { entry });
+            }
         }
 
         /// <summary>

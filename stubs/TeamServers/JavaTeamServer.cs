@@ -110,7 +110,8 @@ namespace ILOG.Rules.TeamServers.StandIns
                 XElement answer;
                 lock (_lock)
                 {
-                    answer = Answer(message, Path.Combine(_root, string.IsNullOrEmpty(dataSource) ? "default" : Check(dataSource)));
+                    // A data source is a JNDI name such as jdbc/ilogDataSource; its folder takes "_" for "/".
+                    answer = Answer(message, Path.Combine(_root, string.IsNullOrEmpty(dataSource) ? "default" : Check(dataSource.Replace('/', '_'))));
                 }
                 Write(response, "text/xml; charset=utf-8", answer.ToString(SaveOptions.DisableFormatting));
             }

@@ -40,7 +40,7 @@ namespace ILOG.Rules.Office.Common.Server
             _addIn = addIn;
             _configurationNode = configurationNode;
             _configuration = RsoServerConfiguration.Parse(configurationNode.XML);
-            PerformedRequest = RsoServerRequest.None;
+            PerformedRequest = CheckedOut ? RsoServerRequest.CheckOut : RsoServerRequest.None;
 
             ServicePointManager.ServerCertificateValidationCallback =
                 ValidateServerCertificate;

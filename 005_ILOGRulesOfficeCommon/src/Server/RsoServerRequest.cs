@@ -7,6 +7,7 @@ namespace ILOG.Rules.Office.Common.Server
     {
         CheckIn,
         DiscardCheckout,
-        None
+        None,
+        CheckOut
     }
 }

@@ -14,6 +14,8 @@ using System.IO;
 using ILOG.Rules.Office.Excel.Forms;
 using ILOG.Rules.Dtx.Forms;
 using ILOG.Rules.Dtx.Forms.Design;
+using DTCellDescriptor = ILOG.Rules.Dtx.RuleTeamServer.DTCellDescriptor;
+using DTColumnDescriptor = ILOG.Rules.Dtx.RuleTeamServer.DTColumnDescriptor;
 
 namespace ILOG.Rules.Office.Excel.Edit
 {

@@ -381,7 +381,7 @@ namespace ILOG.Rules.Office.Excel.Forms
 			{
 				RuleEditor ruleEditor = ( RuleEditor )sender;
 				IlrDTExpressionManager expressionManager = _dtEdit.Document.ExpressionManager;
-				IlrBRLMutableParserInput brlParserInput = expressionManager.InitPreconditionParserInput( ruleEditor.Text, null );
+				IlrBRLDefaultParserInput brlParserInput = expressionManager.InitPreconditionParserInput( ruleEditor.Text, null );
 
 				string[] dtElemCategories = this._addIn.GetRuleElementCategories ();
 

@@ -577,11 +577,11 @@ namespace ILOG.Rules.Office.Excel.Services
                     // update only cells in changed range
                     rangeToUpdate = store.GetCellsArea(sheet, true);
                     if (rangeToUpdate != null && rangeToUpdate.Intersects(range))
-                        store.UpdateCellsFormat(rangeToUpdate, true);
+                        store.UpdateCellsFormat(rangeToUpdate, true, false);
 
                     rangeToUpdate = store.GetCellsArea(sheet, false);
                     if (rangeToUpdate != null && rangeToUpdate.Intersects(range))
-                        store.UpdateCellsFormat(rangeToUpdate, false);
+                        store.UpdateCellsFormat(rangeToUpdate, false, false);
 
                     // update all column node values
                     store.UpdateAllData();

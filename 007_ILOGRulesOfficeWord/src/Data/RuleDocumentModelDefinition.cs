@@ -3,7 +3,6 @@ using System.Xml;
 using ILOG.Rules.ComponentModel.Design;
 using ILOG.Rules.Model;
 using ILOG.Rules.Model.Forms.Design;
-using ILOG.Rules.Model.Forms.Design.Actions;
 
 namespace ILOG.Rules.Office.Word.Data
 {

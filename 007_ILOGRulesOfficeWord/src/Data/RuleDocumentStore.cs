@@ -385,7 +385,7 @@ namespace ILOG.Rules.Office.Word.Data
       /// Only BRL rules produce templates. For every other artifact type this returns null.
       /// </summary>
       protected override ILOG.Rules.Office.Common.Data.RuleArtifactTemplate CreateTemplate(
-           ILOG.Rules.RuleProperties templateProperties,
+           ILOG.Rules.Model.RuleProperties templateProperties,
            XmlElement templateElt,
            RuleArtifact artifact,
            XmlElement artifactElt)
@@ -664,7 +664,7 @@ namespace ILOG.Rules.Office.Word.Data
 #pragma warning restore 612,618
                if (pd != null && pd.IsReadOnly)
                {
-                  ILOG.Rules.RuleProperties templateProps = ruleArtifact.Model.CreateDefaultProperties(ruleArtifact.ArtifactType.Namespace);
+                  ILOG.Rules.Model.RuleProperties templateProps = ruleArtifact.Model.CreateDefaultProperties(ruleArtifact.ArtifactType.Namespace);
                   object defaultValue = templateProps[propertyName, propertyNamespace];
                   if (defaultValue != null)
                      try
@@ -1197,7 +1197,7 @@ namespace ILOG.Rules.Office.Word.Data
 
          // Serialize the default values of the built-in read-only properties such as Author,
          // CreationDate, LastModificationDate...
-         ILOG.Rules.RuleProperties templateProps = null;
+         ILOG.Rules.Model.RuleProperties templateProps = null;
          foreach (System.ComponentModel.PropertyDescriptor pd in ruleArtifact.Properties.GetProperties())
          {
             XmlQualifiedName qname = XmlRuleUtilities.GetQualifiedName(pd.Name);

@@ -124,11 +124,11 @@ namespace ILOG.Rules.Office.Word.Forms
 
         private void OnDocumentModelChanged(Impl.RuleModel sender, RuleModelChangedEventArgs e)
         {
-            if (e.Action == RuleModelChangeAction.Reset)
+            if (e.Action == RuleModelChangeAction.Refresh)
             {
                 RefreshDocumentOutline();
             }
-            else if (e.Action == RuleModelChangeAction.Insert)
+            else if (e.Action == RuleModelChangeAction.ElementAdded)
             {
                 RuleDocumentArtifact newArtifact = e.Element as RuleDocumentArtifact;
                 if (newArtifact != null)
@@ -139,7 +139,7 @@ namespace ILOG.Rules.Office.Word.Forms
                         newArtifact.PositionInDocument);
                 }
             }
-            else if (e.Action == RuleModelChangeAction.Remove)
+            else if (e.Action == RuleModelChangeAction.ElementRemoved)
             {
                 _outlineTableModel.Remove(null, e.Element);
             }

@@ -16,7 +16,6 @@ using ILOG.Rules.Parser;
 using ILOG.Rules.Windows;
 
 using Microsoft.Office.Interop.Word;
-using ILOG.Rules.Brl.Parsing.Parser.Prediction.Matcher;
 
 namespace ILOG.Rules.Office.Word.Services
 {

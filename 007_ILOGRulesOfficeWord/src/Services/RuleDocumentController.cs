@@ -529,9 +529,9 @@ namespace ILOG.Rules.Office.Word.Services
             RuleDocumentArtifact ruleArtifact = e.Element as RuleDocumentArtifact;
             if(ruleArtifact != null)
             {
-                if(e.Action == RuleModelChangeAction.Add)
+                if(e.Action == RuleModelChangeAction.ElementAdded)
                     DocumentManager.DocumentStore.AddArtifact(ruleArtifact);
-                else if (e.Action == RuleModelChangeAction.Remove)                
+                else if (e.Action == RuleModelChangeAction.ElementRemoved)                
                     DocumentManager.DocumentStore.RemoveArtifact(ruleArtifact);
             }
         }

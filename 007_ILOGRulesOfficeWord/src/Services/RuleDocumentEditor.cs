@@ -435,20 +435,20 @@ namespace ILOG.Rules.Office.Word.Services
                     // probably the one holding the decorator.
                     if (node.IsVocabularyElement())
                     {
-                        IlrIyntaxTree.Node parentNode = node.GetSuperNode();
+                        IlrIyntaxTree.Node parentNode = node.GetParent();
                         while (parentNode.IsVocabularyElement())
                         {
                             node = parentNode;
-                            parentNode = node.GetSuperNode();
+                            parentNode = node.GetParent();
                         }
 
-                        string nodeType = node.GetNodeType();
-                        if ("T-voc-value".Equals(nodeType))
+                        string nodeType = node.GetName();
+                        if ("T-value".Equals(nodeType))
                         {
                             IlrIBRLValueContext valueContext = (IlrIBRLValueContext)
                                 node.GetContext();
                             UITypeEditor em;
-                            if ((em = (UITypeEditor)_valueEditorProvider.GetValueEditor(valueContext, false)) != null)
+                            if ((em = (UITypeEditor)_valueEditorProvider.GetValueEditor(valueContext.GetValueEditor(), false)) != null)
                             {
                                 RulePlaceHolder p = new RulePlaceHolder(node);
                                 Range range = rule.RegionToRange(p);
@@ -460,7 +460,7 @@ namespace ILOG.Rules.Office.Word.Services
                                 return true;
                             }
                         }
-                        else if ("T-voc-sentence".Equals(nodeType))
+                        else if ("T-sentence".Equals(nodeType))
                         {
                             // For a sentence the parent node is used, since the decorator sits on
                             // it.

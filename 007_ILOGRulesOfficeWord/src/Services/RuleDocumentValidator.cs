@@ -1,13 +1,11 @@
 using ILOG.Diagrammer;
 using ILOG.Diagrammer.GraphLayout;
 using ILOG.Rules.Brl;
-using ILOG.Rules.Brl.Ast;
 using ILOG.Rules.Brl.Parsing;
 using ILOG.Rules.Brl.Parsing.Parser.Prediction;
 using ILOG.Rules.Compilers;
 using ILOG.Rules.Model;
 using ILOG.Rules.Windows;
-using ILOG.Rules.Veto;
 using ILOG.Rules.Rfx;
 using ILOG.Rules.Rfx.Forms;
 using ILOG.Rules.Office.Common.Forms;
@@ -358,7 +356,7 @@ namespace ILOG.Rules.Office.Word.Services
         {
             // Removing an artifact drops only its errors; clearing the model drops all errors, so
             // no error outlives the artifact it points at.
-            if (args.Action == ILOG.Rules.Model.RuleModelChangeAction.Remove)
+            if (args.Action == ILOG.Rules.Model.RuleModelChangeAction.ElementRemoved)
             {
                 RuleDocumentArtifact artifact = args.Element as RuleDocumentArtifact;
                 if (artifact != null)
@@ -366,7 +364,7 @@ namespace ILOG.Rules.Office.Word.Services
                     Errors.Clear(artifact);
                 }
             }
-            else if (args.Action == ILOG.Rules.Model.RuleModelChangeAction.ModelCleared)
+            else if (args.Action == ILOG.Rules.Model.RuleModelChangeAction.Refresh)
             {
                 Errors.Clear();
             }

@@ -252,7 +252,7 @@ namespace ILOG.Rules.Office.Word.Services {
         this._ruleTextBox.SelectionColor = this._ruleTextBox.ForeColor;
         this._ruleTextBox.SelectionBackColor = this._ruleTextBox.BackColor;
         if ((this._currentRule != null) && (this._currentRule.SyntaxTree != null)) {
-          RuleTextTokenBuilderModes builderModes = RuleTextTokenBuilderModes.Indent | RuleTextTokenBuilderModes.Localize;
+          RuleTextTokenBuilderModes builderModes = RuleTextTokenBuilderModes.Syntax | RuleTextTokenBuilderModes.Errors;
           RuleTextTokenBuilder builder = new RuleTextTokenBuilder();
           IList<RuleTextToken> tokens = builder.BuildTokens(this._currentRule.RuleText, this._currentRule.SyntaxTree, GetErrors(this._currentRule), builderModes);
           foreach (RuleTextToken token in tokens) {

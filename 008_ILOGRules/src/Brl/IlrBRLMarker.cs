@@ -48,8 +48,14 @@ namespace ILOG.Rules.Brl
 
 		public IlrBRLMarker(string id, string message, int offset, int length, Severity severity,
 			bool semantic, string text, IList<string> expected)
+			: this(new Descriptor(id), message, offset, length, severity, semantic, text, expected)
 		{
-			_descriptor = new Descriptor(id);
+		}
+
+		public IlrBRLMarker(Descriptor descriptor, string message, int offset, int length, Severity severity,
+			bool semantic, string text, IList<string> expected)
+		{
+			_descriptor = descriptor;
 			_message = message;
 			_offset = offset;
 			_length = length;
@@ -133,6 +139,7 @@ namespace ILOG.Rules.Brl
 				string replacement = _length == 0 && _offset > 0 ? " " + candidates[i] : candidates[i];
 				result[i] = new IlrBRLMarkerFixProposal(candidates[i],
 					new IlrBRLMarkerFixTextCorrection(_offset, _length, replacement));
+				result[i].SetRelevantDistance(Distance(current, FirstWord(candidates[i])));
 			}
 			return result;
 		}

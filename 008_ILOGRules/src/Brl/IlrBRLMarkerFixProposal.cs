@@ -7,6 +7,7 @@ namespace ILOG.Rules.Brl
 	{
 		private readonly string _displayString;
 		private readonly IlrBRLMarkerFixTextCorrection[] _corrections;
+		private float _relevantDistance;
 
 		public IlrBRLMarkerFixProposal(string displayString, params IlrBRLMarkerFixTextCorrection[] corrections)
 		{
@@ -22,6 +23,17 @@ namespace ILOG.Rules.Brl
 		public IlrBRLMarkerFixTextCorrection[] GetTextCorrections()
 		{
 			return _corrections;
+		}
+
+		/// <summary>How far the proposal is from the text it fixes: the smaller, the more relevant.</summary>
+		public float GetRelevantDistance()
+		{
+			return _relevantDistance;
+		}
+
+		public void SetRelevantDistance(float relevantDistance)
+		{
+			_relevantDistance = relevantDistance;
 		}
 
 		public override string ToString()

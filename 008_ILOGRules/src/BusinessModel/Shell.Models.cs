@@ -557,7 +557,8 @@ namespace ILOG.Rules.Parser
 		/// </summary>
 		Information = 0,
 		Warning = 1,
-		Error = 2
+		Error = 2,
+		CriticalError = 3
 	}
 	
 	// Generated from source file: RuleTextTokenBuilder.java

@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using ILOG.J2CsMapping.Collections;
+using ILOG.Rules.Brl;
 using ILOG.Rules.Brl.Brldf;
+using ILOG.Rules.Brl.Parsing;
 using ILOG.Rules.Brl.Parsing.Parser.Prediction;
 using ILOG.Rules.Brl.SyntaxTree;
 using ILOG.Rules.Dt.Error;
@@ -74,6 +76,29 @@ namespace ILOG.Rules.Dt
 		{
 			GetPreconditionsTree();
 			return _errorManager;
+		}
+
+		/// <summary>The parser input of preconditions text, in the business action language of the vocabulary.</summary>
+		public IlrBRLDefaultParserInput InitPreconditionParserInput(string text, System.Globalization.CultureInfo locale)
+		{
+			IlrBRLDefinition definition = GetBALDefinition();
+			IlrVocabulary vocabulary = _context.GetVocabulary();
+			return new IlrBRLDefaultParserInput(text, locale ?? (vocabulary == null ? _context.GetDTRuleElement().GetLocale() : vocabulary.GetLocale()), definition);
+		}
+
+		/// <summary>The parser configuration of preconditions: errors reported, variables from the given provider.</summary>
+		public IlrBRLDefaultParserConfiguration InitPreconditionParserConfiguration(IlrBRLVariableProvider variableProvider)
+		{
+			IlrBRLDefaultParserConfiguration configuration = new IlrBRLDefaultParserConfiguration();
+			configuration.SetVariableProvider(variableProvider);
+			configuration.SetReportingErrors(true);
+			return configuration;
+		}
+
+		/// <summary>The completion configuration at an offset of an expression, for the given concepts (null: any).</summary>
+		public IlrBRLDefaultPredictionConfiguration InitExpressionPredictionConfiguration(int offset, IlrConcept[] expectedConcepts)
+		{
+			return new IlrBRLDefaultPredictionConfiguration(offset, expectedConcepts, false, false, false, false);
 		}
 
 		/// <summary>Forgets the parameter predictions made so far.</summary>

@@ -9,14 +9,14 @@ namespace ILOG.Rules.Model
 	public class RuleArtifactType
 	{
 		/// <summary>A rule written in the business rule language.</summary>
-		public static readonly RuleArtifactType BrlRule = new RuleArtifactType("http://schemas.ilog.com/Rules/7.0/RuleLanguage", "Rule", null, true, false);
+		public static readonly RuleArtifactType BrlRule = new RuleArtifactType("http://schemas.ilog.com/Rules/7.0/RuleLanguage", "Rule", null, true, false) { Documentation = "A business rule written in the business rule language." };
 
 		/// <summary>A business rule whose text is in the business action language.</summary>
-		public static readonly RuleArtifactType BalRule = new RuleArtifactType("http://schemas.ilog.com/Rules/7.0/RuleLanguage/BalRule", "Rule", BrlRule, true, false);
+		public static readonly RuleArtifactType BalRule = new RuleArtifactType("http://schemas.ilog.com/Rules/7.0/RuleLanguage/BalRule", "Rule", BrlRule, true, false) { Documentation = "A business rule written in the business action language." };
 
-		public static readonly RuleArtifactType DecisionTable = new RuleArtifactType("http://schemas.ilog.com/Rules/7.0/DecisionTable", "DecisionTable", null, true, false);
+		public static readonly RuleArtifactType DecisionTable = new RuleArtifactType("http://schemas.ilog.com/Rules/7.0/DecisionTable", "DecisionTable", null, true, false) { Documentation = "A decision table: rules as rows of condition and action cells." };
 
-		public static readonly RuleArtifactType Ruleflow = new RuleArtifactType("http://schemas.ilog.com/Rules/7.0/Ruleflow", "Ruleflow", null, true, false);
+		public static readonly RuleArtifactType Ruleflow = new RuleArtifactType("http://schemas.ilog.com/Rules/7.0/Ruleflow", "Ruleflow", null, true, false) { Documentation = "A ruleflow: the order in which the rule tasks run." };
 
 		private static readonly RuleArtifactType[] BuiltInTypes = { BrlRule, BalRule, DecisionTable, Ruleflow };
 
@@ -56,6 +56,11 @@ namespace ILOG.Rules.Model
 		{
 			get { return _displayName; }
 		}
+
+		/// <summary>
+		/// The text that describes this type where it is offered; null when none is given.
+		/// </summary>
+		public string Documentation { get; set; }
 
 		/// <summary>
 		/// The type this one derives from, or null.

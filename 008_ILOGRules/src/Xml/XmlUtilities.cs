@@ -40,6 +40,15 @@ namespace ILOG.Rules.Xml
 			return null;
 		}
 
+		/// <summary>
+		/// The text with the characters that XML markup reserves (&amp; &lt; &gt; &quot; &apos;) as
+		/// entity references, for text and attribute values.
+		/// </summary>
+		public static string XmlEncode(string text)
+		{
+			return System.Security.SecurityElement.Escape(text);
+		}
+
 		public static XmlElement GetFirstChildElement(this XmlNode parent)
 		{
 			return parent == null ? null : Next(parent.FirstChild, null, null);

@@ -123,13 +123,16 @@ namespace ILOG.Diagrammer.Design
   }
 
   /// <summary>The designer host of a surface: its components, services and undo transactions.</summary>
-  internal sealed class DiagramDesignerHost : IDesignerHost
+  public sealed class DiagramDesignerHost : IDesignerHost
   {
     private readonly DiagramDesignSurface _surface;
     private readonly Container _container = new Container();
     private readonly Stack<DesignerTransaction> _transactions = new Stack<DesignerTransaction>();
 
-    public DiagramDesignerHost(DiagramDesignSurface surface) { _surface = surface; }
+    internal DiagramDesignerHost(DiagramDesignSurface surface) { _surface = surface; }
+
+    public bool CanUndo { get { return _surface.CanUndo; } }
+    public bool CanRedo { get { return _surface.CanRedo; } }
 
     public IContainer Container { get { return _container; } }
     public bool InTransaction { get { return _transactions.Count > 0; } }

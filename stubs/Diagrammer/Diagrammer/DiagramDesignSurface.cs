@@ -45,7 +45,7 @@ namespace ILOG.Diagrammer.Design
     }
 
     public IServiceContainer ServiceContainer { get { return _services; } }
-    public IDesignerHost DesignerHost { get { return _host; } }
+    public DiagramDesignerHost DesignerHost { get { return _host; } }
     public IMenuCommandService Commands { get { return _commands; } }
     public DiagramView DesignerView { get { return _view; } }
     public GraphicContainer Content { get { return _view.Content; } }
@@ -55,6 +55,9 @@ namespace ILOG.Diagrammer.Design
     public bool Modified { get { return _undo.Count != _savedDepth; } }
 
     public void MarkAsSaved() { _savedDepth = _undo.Count; }
+
+    internal bool CanUndo { get { return _undo.Count > 0; } }
+    internal bool CanRedo { get { return _redo.Count > 0; } }
 
     /// <summary>Forgets the undo history (after loading new content).</summary>
     public void ClearUndo() { _undo.Clear(); _redo.Clear(); _savedDepth = 0; UpdateCommandStatus(); }

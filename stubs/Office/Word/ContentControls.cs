@@ -30,12 +30,11 @@ namespace Microsoft.Office.Interop.Word
 			get { return _controls[System.Convert.ToInt32(Index) - 1]; }
 		}
 
-		/// <summary>Adds an empty control in place of the range, and raises ContentControlAfterAdd.</summary>
+		/// <summary>Adds a control around the range, keeping its text, and raises ContentControlAfterAdd.</summary>
 		public ContentControl Add(WdContentControlType Type, ref object Range)
 		{
 			Range where = Range as Range ?? _range;
-			where.Document.Replace(where.Start, where.End, string.Empty);
-			ContentControl control = where.Document.AddControl(where.Start, Type);
+			ContentControl control = where.Document.AddControl(where.Start, where.End, Type);
 			where.Document.OnControlAdded(control);
 			return control;
 		}

@@ -44,6 +44,8 @@ namespace Microsoft.Office.Interop.Word
 		public event DocumentEvents2_ContentControlOnExitEventHandler ContentControlOnExit;
 		public event DocumentEvents2_ContentControlAfterAddEventHandler ContentControlAfterAdd;
 		public event DocumentEvents2_ContentControlBeforeDeleteEventHandler ContentControlBeforeDelete;
+		public event DocumentEvents2_ContentControlBeforeStoreUpdateEventHandler ContentControlBeforeStoreUpdate;
+		public event DocumentEvents2_ContentControlBeforeContentUpdateEventHandler ContentControlBeforeContentUpdate;
 
 		public Application Application { get; private set; }
 
@@ -250,12 +252,17 @@ namespace Microsoft.Office.Interop.Word
 			}
 		}
 
-		/// <summary>Puts a new content control, empty, at a position.</summary>
-		internal ContentControl AddControl(int position, WdContentControlType type)
+		/// <summary>Puts a new content control around the text between two positions (empty when they are equal).</summary>
+		internal ContentControl AddControl(int start, int end, WdContentControlType type)
 		{
 			ContentControl control = new ContentControl(this, _nextMarker, type);
 			_controls.Add(_nextMarker, control);
-			Replace(position, position, new string(new[] { _nextMarker, (char)(_nextMarker + 1) }));
+			char open = _nextMarker;
+			Edit(delegate
+			{
+				Replace(end, end, ((char)(open + 1)).ToString());
+				Replace(start, start, open.ToString());
+			});
 			_nextMarker += (char)2;
 			return control;
 		}
@@ -266,6 +273,26 @@ namespace Microsoft.Office.Interop.Word
 			{
 				ContentControlAfterAdd(control, false);
 			}
+		}
+
+		/// <summary>Raises ContentControlBeforeStoreUpdate; returns the content to store, as the handlers left it.</summary>
+		internal string OnBeforeStoreUpdate(ContentControl control, string content)
+		{
+			if (ContentControlBeforeStoreUpdate != null)
+			{
+				ContentControlBeforeStoreUpdate(control, ref content);
+			}
+			return content;
+		}
+
+		/// <summary>Raises ContentControlBeforeContentUpdate; returns the text to show, as the handlers left it.</summary>
+		internal string OnBeforeContentUpdate(ContentControl control, string content)
+		{
+			if (ContentControlBeforeContentUpdate != null)
+			{
+				ContentControlBeforeContentUpdate(control, ref content);
+			}
+			return content;
 		}
 
 		internal InlineShape AddShape(int position, string xml)

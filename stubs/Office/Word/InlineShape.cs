@@ -25,5 +25,10 @@ namespace Microsoft.Office.Interop.Word
 				return new Range(Document, position, position + 1);
 			}
 		}
+
+		public void Select()
+		{
+			Range.Select();
+		}
 	}
 }

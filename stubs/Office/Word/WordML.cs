@@ -180,7 +180,7 @@ namespace Microsoft.Office.Interop.Word
 				: properties.Element(W + "date") != null ? WdContentControlType.wdContentControlDate
 				: properties.Element(W + "dropDownList") != null ? WdContentControlType.wdContentControlDropdownList
 				: properties.Element(W + "comboBox") != null ? WdContentControlType.wdContentControlComboBox : WdContentControlType.wdContentControlRichText;
-			ContentControl control = document.AddControl(position, type);
+			ContentControl control = document.AddControl(position, position, type);
 			control.Tag = Value(properties, "tag");
 			control.Title = Value(properties, "alias");
 			control.Temporary = properties.Element(W + "temporary") != null;

@@ -80,29 +80,30 @@ namespace Microsoft.Office.Interop.Word
 			XPath = null;
 		}
 
-		/// <summary>Writes the control's text to the node.</summary>
+		/// <summary>Writes the control's text to the node, as ContentControlBeforeStoreUpdate leaves it.</summary>
 		internal void Push()
 		{
 			CustomXMLNode node = _syncing ? null : CustomXMLNode;
 			if (node != null && _control.Document.IndexOf(_control.Marker) >= 0)
 			{
 				_syncing = true;
-				try { node.Text = _control.Range.Text; }
+				try { node.Text = _control.Document.OnBeforeStoreUpdate(_control, _control.Range.Text); }
 				finally { _syncing = false; }
 			}
 		}
 
-		/// <summary>Shows the node's text in the control.</summary>
+		/// <summary>Shows the node's text in the control, as ContentControlBeforeContentUpdate leaves it.</summary>
 		private void Pull()
 		{
-			CustomXMLNode node = _syncing ? null : CustomXMLNode;
-			if (node != null && _control.Document.IndexOf(_control.Marker) >= 0 && _control.Range.Text != node.Text)
+			CustomXMLNode node = _syncing || _control.Document.IndexOf(_control.Marker) < 0 ? null : CustomXMLNode;
+			string content = node == null ? null : _control.Document.OnBeforeContentUpdate(_control, node.Text);
+			if (node != null && _control.Range.Text != content)
 			{
 				_syncing = true;
 				try
 				{
 					Range range = _control.Range;
-					_control.Document.Replace(range.Start, range.End, node.Text);
+					_control.Document.Replace(range.Start, range.End, content);
 				}
 				finally { _syncing = false; }
 			}

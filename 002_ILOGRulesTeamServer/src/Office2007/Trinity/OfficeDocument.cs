@@ -539,13 +539,18 @@ namespace ILOG.Rules.TeamServer.Office2007.Trinity
         }
 
         /// <param name="output">
-        /// The output.
+        /// The output, which gets a copy of the input first when they differ.
         /// </param>
         /// <param name="input">
         /// The input.
         /// </param>
         protected virtual void UpdateDocument(Stream input, Stream output)
         {
+            if (input != output)
+            {
+                input.CopyTo(output);
+                output.Seek(0, SeekOrigin.Begin);
+            }
             try
             {
                 using (Package outputPackage = Package.Open(output, FileMode.Open, FileAccess.ReadWrite))
@@ -624,6 +629,49 @@ namespace ILOG.Rules.TeamServer.Office2007.Trinity
                 // Any failure while updating the core properties is wrapped in a
                 // TeamServerException with the inner exception kept.
                 throw new TeamServerException(TeamServerResources.GetString("OfficeDocumentUpdateCreatorAndCreationDateError"), exception);
+            }
+            try
+            {
+                output.Seek(0, SeekOrigin.Begin);
+                using (Package package = Package.Open(output, FileMode.Open, FileAccess.ReadWrite))
+                {
+                    SaveCustomParts(package);
+                }
+            }
+            catch (Exception exception)
+            {
+                throw new TeamServerException(TeamServerResources.GetString("OfficeDocumentCustomPartsSavingError"), exception);
+            }
+        }
+
+        /// <summary>
+        /// Writes the rule data and the BOM in their custom XML parts, and the rule document
+        /// settings (culture identifier, default package, the document's own settings) when the
+        /// document has none yet; each part is created when missing.
+        /// </summary>
+        private void SaveCustomParts(Package package)
+        {
+            PackagePart mainPart = OpenXmlUtilities.GetMainDocumentPart(package);
+            AddRuleArtifactsInStore(GetRuleArtifactStore(package) ?? OpenXmlUtilities.CreateCustomXmlPart(mainPart, RuleDocDataLocationUri, new[] { RuleDocumentDataNamespaceUri }));
+            if (BusinessObjectModel != null)
+            {
+                PackagePart bomPart = GetBomStore(package) ?? OpenXmlUtilities.CreateCustomXmlPart(mainPart, RuleDocBomLocationUri, new[] { XmlNSBom });
+                using (XmlWriter writer = new XmlTextWriter(bomPart.GetStream(FileMode.Create, FileAccess.Write), null))
+                {
+                    BusinessObjectModel.SaveModel(writer);
+                }
+            }
+            if (GetRuleDocumentSettingsStore(package) == null)
+            {
+                PackagePart settingsPart = OpenXmlUtilities.CreateCustomXmlPart(mainPart, RuleDocumentSettingsLocationUri, new[] { RuleDocumentSettingsNamespaceUri });
+                using (XmlWriter writer = new XmlTextWriter(settingsPart.GetStream(FileMode.Create, FileAccess.Write), null))
+                {
+                    writer.WriteStartElement(RuleDocumentSettings, RuleDocumentSettingsNamespaceUri);
+                    writer.WriteElementString(_ruleCultureTag, RuleDocumentSettingsNamespaceUri, Culture.LCID.ToString(CultureInfo.InvariantCulture));
+                    writer.WriteElementString(_defaultPackageTag, RuleDocumentSettingsNamespaceUri, Descriptor.DefaultPackage);
+                    AddSpecificRuleDocumentSettingsInStore(writer);
+                    writer.WriteEndElement();
+                }
             }
         }
 

@@ -540,6 +540,62 @@ namespace ILOG.Rules.TeamServer.Office2007.Trinity
         }
 
         /// <summary>
+        /// Saves the document as the base does, then the ruleflows in their custom XML part and
+        /// the rules added, changed or removed since the last save in the Word markup, each rule
+        /// as a content control holding its text.
+        /// </summary>
+        /// <param name="input">The current document, or null for a new one.</param>
+        /// <param name="output">The stream the document is saved to.</param>
+        /// <param name="currentCulture">The current culture.</param>
+        public override void Save(Stream input, Stream output, CultureInfo currentCulture)
+        {
+            base.Save(input, output, currentCulture);
+            output.Seek(0, SeekOrigin.Begin);
+            using (Package package = Package.Open(output, FileMode.Open, FileAccess.ReadWrite))
+            {
+                PackagePart mainPart = OpenXmlUtilities.GetMainDocumentPart(package);
+                if (_rfxContent != null && _rfxContent.DocumentElement != null)
+                {
+                    PackagePart ruleFlowPart = GetRuleFlowPart(package) ?? OpenXmlUtilities.CreateCustomXmlPart(mainPart, RuleFlowLocationUri, new[] { _ruleFlowNameSpaceUri });
+                    using (XmlWriter writer = new XmlTextWriter(ruleFlowPart.GetStream(FileMode.Create, FileAccess.Write), null))
+                        _rfxContent.Save(writer);
+                }
+                WordMlSerializer serializer = new WordMlSerializer
+                {
+                    Culture = Culture,
+                    RuleFormat = GetDefaultFormat(package),
+                    DataStoreItemId = DataStoreItemId.ToString("B", CultureInfo.InvariantCulture).ToUpperInvariant()
+                };
+                if (_addedBlxNodes != null)
+                    foreach (XmlElement element in _addedBlxNodes)
+                        serializer.RulesToAdd.Add(XmlRuleUtilities.GetRuleArtifactGuid(element), GetBodyText(element));
+                if (_replacedBlxNodes != null)
+                    foreach (KeyValuePair<Guid, XmlElement> replaced in _replacedBlxNodes)
+                        serializer.RulesToUpdate.Add(replaced.Key, GetBodyText(replaced.Value));
+                if (_removedBlxNodes != null)
+                    serializer.RulesToRemove.AddRange(_removedBlxNodes);
+                // The markup is read whole first, since the part is truncated before it is written.
+                string markup;
+                using (StreamReader reader = new StreamReader(mainPart.GetStream(FileMode.Open, FileAccess.Read)))
+                    markup = reader.ReadToEnd();
+                using (XmlWriter writer = XmlWriter.Create(mainPart.GetStream(FileMode.Create, FileAccess.Write)))
+                    serializer.Write(new XmlTextReader(new StringReader(markup)) { XmlResolver = null }, writer);
+            }
+            _addedBlxNodes = null;
+            _replacedBlxNodes = null;
+            _removedBlxNodes = null;
+            _addedRfxNodes = null;
+            _replacedRfxNodes = null;
+            _removedRfxNodes = null;
+        }
+
+        static string GetBodyText(XmlElement element)
+        {
+            XmlNodeList bodies = element.GetElementsByTagName("Body");
+            return bodies.Count > 0 ? bodies[0].InnerText : string.Empty;
+        }
+
+        /// <summary>
         /// Creates the main content for a <c> simplified Office Document </c>.
         /// </summary>
         public override void CreateContent()

@@ -127,7 +127,7 @@ namespace ILOG.Rules.Office.Word.Forms.Ruleflow {
             if (error != null) {
 
                 _currentElement = _elementEnumerator.MoveNext() ? _elementEnumerator.Current : null;
-                _errorEnumerator = new SingletonEnumerator(error).Cast<ErrorMessage>();
+                _errorEnumerator = new SingletonCollection(error).GetEnumerator().Cast<ErrorMessage>();
                 UpdateElementNameLabel();
             }
             // The dialog is shown modeless, owned by the editor's top-level window, only when an

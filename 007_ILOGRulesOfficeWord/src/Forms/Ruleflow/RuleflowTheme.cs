@@ -195,9 +195,9 @@ namespace ILOG.Rules.Office.Word.Forms.Ruleflow {
             // GetColor looks them up by the same form. The names in _colorIndexes are unique, so
             // Add cannot collide.
             _colorTable.Add("{0}.{1}".FormatString(element.Key, "AccentColor"), accentColor);
-            _colorTable.Add("{0}.{1}".FormatString(element.Key, "GradientStart"), accentColor.TintOrShade(-0.7f));
-            _colorTable.Add("{0}.{1}".FormatString(element.Key, "GradientEnd"), accentColor.TintOrShade(-0.9f));
-            _colorTable.Add("{0}.{1}".FormatString(element.Key, "StrokeColor"), accentColor.TintOrShade(-0.3f));
+            _colorTable.Add("{0}.{1}".FormatString(element.Key, "GradientStart"), DeriveAccentColor(accentColor, -0.7f));
+            _colorTable.Add("{0}.{1}".FormatString(element.Key, "GradientEnd"), DeriveAccentColor(accentColor, -0.9f));
+            _colorTable.Add("{0}.{1}".FormatString(element.Key, "StrokeColor"), DeriveAccentColor(accentColor, -0.3f));
          }
       }
 

@@ -30,6 +30,15 @@ namespace ILOG.Rules.Brl.Brldf
 		}
 
 		/// <summary>
+		/// True for an ideograph (CJK, kana), which stands for a word by itself and so also
+		/// delimits words.
+		/// </summary>
+		public bool IsIdeograph(char ch)
+		{
+			return (ch >= '\u2E80' && ch <= '\u9FFF') || (ch >= '\uF900' && ch <= '\uFAFF');
+		}
+
+		/// <summary>
 		/// The value descriptor of a concept, from its <c>valueDescriptor</c> property through the
 		/// current <see cref="IlrValueDescriptorFactory"/>; null when its values have no literal
 		/// form.

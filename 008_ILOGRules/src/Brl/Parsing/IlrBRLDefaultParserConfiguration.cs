@@ -50,6 +50,13 @@ namespace ILOG.Rules.Brl.Parsing
 			return _syntaxTreeProcessors;
 		}
 
+		/// <summary>Replaces the processors run on each syntax tree built.</summary>
+		public void SetSyntaxTreeProcessors(params IlrBRL.SyntaxTreeProcessor[] processors)
+		{
+			_syntaxTreeProcessors.Clear();
+			_syntaxTreeProcessors.AddRange(processors);
+		}
+
 		public IlrBRLSemanticContext.SyntaxTreeListener GetSyntaxTreeListener()
 		{
 			return _listener;

@@ -160,6 +160,19 @@ namespace ILOG.Rules.Brl.Parsing
 				}
 				if (tree.GetRoot() == null)
 					tree = null;
+				if (tree != null && configuration != null)
+				{
+					// Markers a processor puts in the context (the template checks) are reported
+					// with the parser's own.
+					int known = _context.GetMarkers().Count;
+					foreach (IlrBRL.SyntaxTreeProcessor treeProcessor in configuration.GetSyntaxTreeProcessors())
+						treeProcessor.Process(tree);
+					while (_context.GetMarkers().Count > known)
+					{
+						markers.Add(_context.GetMarkers()[known]);
+						_context.GetMarkers().RemoveAt(known);
+					}
+				}
 				IlrErrorReporter reporter = new IlrErrorReporter();
 				IlrBRLMarkerFilter filter = configuration == null ? null : configuration.GetMarkerFilter();
 				foreach (IlrBRLMarker marker in markers)
@@ -173,8 +186,6 @@ namespace ILOG.Rules.Brl.Parsing
 				}
 				if (tree != null && configuration != null)
 				{
-					foreach (IlrBRL.SyntaxTreeProcessor treeProcessor in configuration.GetSyntaxTreeProcessors())
-						treeProcessor.Process(tree);
 					if (configuration.GetSyntaxTreeListener() != null)
 						configuration.GetSyntaxTreeListener().SyntaxTreeBuilt(tree);
 					foreach (Processor postProcessor in configuration.GetPostProcessors())
@@ -196,6 +207,28 @@ namespace ILOG.Rules.Brl.Parsing
 		}
 
 		#region Tokens
+
+		/// <summary>The deepest node of a tree whose region holds an offset (its end included), or null.</summary>
+		public IlrSyntaxTree.Node FindNode(IlrSyntaxTree tree, int offset)
+		{
+			IlrSyntaxTree.Node found = null;
+			for (IlrSyntaxTree.Node node = tree == null ? null : tree.GetRoot(); node != null; )
+			{
+				IlrSyntaxTree.Node next = null;
+				if (node.GetOffset() >= 0 && node.GetOffset() <= offset && offset <= node.GetOffset() + node.GetLength())
+					found = node;
+				foreach (IlrSyntaxTree.Node sub in node.GetSubNodes())
+				{
+					if (sub.GetOffset() >= 0 && sub.GetOffset() <= offset && offset <= sub.GetOffset() + sub.GetLength())
+					{
+						next = sub;
+						break;
+					}
+				}
+				node = next;
+			}
+			return found;
+		}
 
 		/// <summary>
 		/// Splits a text into words, numbers, "strings", 'variables', &lt;placeholders&gt; and

@@ -48,6 +48,24 @@ namespace ILOG.Rules.Brl.Parsing
 				return _decorator;
 			}
 
+			/// <summary>The first decorator of the chain: the one this decorator wraps, at any depth.</summary>
+			public Decorator GetRoot()
+			{
+				Decorator root = this;
+				while (root._decorator != null)
+					root = root._decorator;
+				return root;
+			}
+
+			/// <summary>The regions of this decorator.</summary>
+			public object[] GetSymbols()
+			{
+				object[] symbols = new object[_positions.Count];
+				for (int i = 0; i < symbols.Length; i++)
+					symbols[i] = _positions[i];
+				return symbols;
+			}
+
 			public void Visit(Visitor visitor)
 			{
 				foreach (IlrBRLSemanticContext.Position position in _positions)
@@ -58,6 +76,16 @@ namespace ILOG.Rules.Brl.Parsing
 		public IlrBRLParsingSemanticContext(IlrVocabulary vocabulary, IlrBRLDefinition definition)
 			: base(vocabulary, definition)
 		{
+		}
+
+		/// <summary>
+		/// The region of a symbol, a region or a node; for a symbol without one, null when orNull is
+		/// set, else an empty region at the start of the text.
+		/// </summary>
+		public static IlrBRLSemanticContext.Position GetPosition(object symbol, bool orNull)
+		{
+			IlrBRLSemanticContext.Position position = symbol as IlrBRLSemanticContext.Position ?? GetPosition(symbol as IlrSyntaxTree.Node);
+			return position != null || orNull ? position : new IlrBRLSemanticContext.Position(0, 0);
 		}
 
 		public static Decorator GetDecorator(IlrSyntaxTree.Node node)

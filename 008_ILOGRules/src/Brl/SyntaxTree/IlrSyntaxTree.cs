@@ -24,6 +24,7 @@ namespace ILOG.Rules.Brl.SyntaxTree
 		private Node _root;
 		private object _semanticContext;
 		private string _text;
+		private IlrBRLElement _editedElement;
 
 		public IlrSyntaxTree(IlrVocabulary vocabulary, IlrBRLDefinition definition)
 		{
@@ -62,6 +63,17 @@ namespace ILOG.Rules.Brl.SyntaxTree
 		public void SetText(string text)
 		{
 			_text = text;
+		}
+
+		/// <summary>The element (a rule) whose text the tree was parsed from, or null.</summary>
+		public IlrBRLElement GetEditedElement()
+		{
+			return _editedElement;
+		}
+
+		public void SetEditedElement(IlrBRLElement editedElement)
+		{
+			_editedElement = editedElement;
 		}
 
 		public object GetSemanticContext()
@@ -246,6 +258,22 @@ namespace ILOG.Rules.Brl.SyntaxTree
 			public IlrVocabularyElement GetVocabularyElement()
 			{
 				return GetProperty(ELEMENT) as IlrVocabularyElement;
+			}
+
+			/// <summary>True for a node of a vocabulary phrase: a use of a vocabulary element or a value.</summary>
+			public bool IsVocabularyElement()
+			{
+				return _type == IlrSyntaxTreeType.VOCABULARY || _type == IlrSyntaxTreeType.VALUE;
+			}
+
+			/// <summary>The value context of a value node, or null for other nodes.</summary>
+			public IlrBRLValueContext GetContext()
+			{
+				if (_type != IlrSyntaxTreeType.VALUE)
+					return null;
+				IlrConcept concept = GetProperty(CONCEPT) as IlrConcept;
+				IlrVocabulary vocabulary = GetTree() == null ? null : GetTree().GetVocabulary();
+				return new IlrBRLValueContext(concept, IlrBRLDefinitionHelper.GetValueDescriptor(concept, null, vocabulary));
 			}
 
 			public object GetProperty(string name)

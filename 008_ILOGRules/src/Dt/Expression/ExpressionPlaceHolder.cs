@@ -42,6 +42,11 @@ namespace ILOG.Rules.Dt.Expression
 			return _concept;
 		}
 
+		public bool IsValid()
+		{
+			return _concept != null;
+		}
+
 		public override string ToString()
 		{
 			return _text;

@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using System.Windows.Forms;
 
 namespace ILOG.Rules.Windows.Forms
@@ -12,6 +13,20 @@ namespace ILOG.Rules.Windows.Forms
 		private const int WM_MOUSEACTIVATE = 0x0021;
 		private const int MA_ACTIVATEANDEAT = 2;
 		private const int MA_ACTIVATE = 1;
+
+		/// <summary>
+		/// The tip window that shows the items' tool tips (internal to the tool strip: .NET names
+		/// it ToolTip, Mono ToolTipWindow); null if neither is found.
+		/// </summary>
+		protected ToolTip ToolTip
+		{
+			get
+			{
+				const BindingFlags flags = BindingFlags.Instance | BindingFlags.NonPublic;
+				PropertyInfo property = typeof(ToolStrip).GetProperty("ToolTip", flags) ?? typeof(ToolStrip).GetProperty("ToolTipWindow", flags);
+				return property == null ? null : property.GetValue(this, null) as ToolTip;
+			}
+		}
 
 		protected override void WndProc(ref Message m)
 		{

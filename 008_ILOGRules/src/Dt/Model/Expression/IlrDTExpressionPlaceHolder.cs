@@ -15,5 +15,10 @@ namespace ILOG.Rules.Dt.Model.Expression
 
 		/// <summary>The concept of the values the placeholder takes.</summary>
 		IlrConcept GetConcept();
+
+		/// <summary>
+		/// True when the type of the place holder is known.
+		/// </summary>
+		bool IsValid();
 	}
 }

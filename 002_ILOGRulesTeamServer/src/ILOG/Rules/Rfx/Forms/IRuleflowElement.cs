@@ -11,6 +11,16 @@ namespace ILOG.Rules.Rfx.Forms
 	{
 		string Identifier { get; }
 
+		/// <summary>
+		/// The name shown to the user: the task name, the label, or the kind of element.
+		/// </summary>
+		string DisplayName { get; }
+
 		IList<ErrorMessage> GetErrors();
+
+		/// <summary>
+		/// Applies the theme of the editor again.
+		/// </summary>
+		void UpdateStyles();
 	}
 }

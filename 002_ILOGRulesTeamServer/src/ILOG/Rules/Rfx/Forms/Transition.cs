@@ -9,10 +9,17 @@ namespace ILOG.Rules.Rfx.Forms
 	/// <summary>
 	/// A transition of a ruleflow diagram: a link from its source node to its target node, with
 	/// its label written at the middle of the link; a transition with errors is drawn in red.
+	/// A transition without conditions is the else branch of its source.
 	/// </summary>
 	public class Transition : Link, IRuleflowElement
 	{
 		private readonly List<ErrorMessage> _errors = new List<ErrorMessage>();
+		private string _conditions;
+
+		public Transition()
+			: this(RuleflowSymbol.NewIdentifier("transition"))
+		{
+		}
 
 		public Transition(string identifier)
 		{
@@ -23,9 +30,36 @@ namespace ILOG.Rules.Rfx.Forms
 
 		public string Label { get; set; }
 
+		/// <summary>
+		/// The guard of the transition in the rule language; null for none. Undoable.
+		/// </summary>
+		public string Conditions
+		{
+			get { return _conditions; }
+			set
+			{
+				string previous = _conditions;
+				_conditions = value;
+				RecordChange(() => _conditions = previous, () => _conditions = value);
+			}
+		}
+
+		public string DisplayName
+		{
+			get { return string.IsNullOrEmpty(Label) ? RuleflowEditorUtil.GetElementTypeDisplayName(GetType()) : Label; }
+		}
+
+		internal RuleflowEditor Editor { get; set; }
+
 		public IList<ErrorMessage> GetErrors()
 		{
 			return _errors;
+		}
+
+		public void UpdateStyles()
+		{
+			IRuleflowThemeService theme = Editor == null ? null : (IRuleflowThemeService)Editor.GetService(typeof(IRuleflowThemeService));
+			Stroke = new Stroke(theme == null ? Color.Black : theme.GetColor(GetType(), "Stroke", Color.Black), Stroke.Width);
 		}
 
 		public override void Paint(DrawingContext context)

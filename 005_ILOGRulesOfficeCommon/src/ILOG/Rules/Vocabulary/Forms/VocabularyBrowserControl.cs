@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
+using ILOG.Rules.Brl.Brldf;
 using ILOG.Rules.Vocabulary.Model;
 
 namespace ILOG.Rules.Vocabulary.Forms
@@ -97,8 +98,16 @@ namespace ILOG.Rules.Vocabulary.Forms
 			foreach (IlrVocabulary vocabulary in vocabularies)
 			{
 				Dictionary<IlrConcept, TreeNode> conceptNodes = new Dictionary<IlrConcept, TreeNode>();
+				Predicate<IlrConcept> conceptFilter = VocabularyTreeBuilder.GetConceptFilter(vocabulary);
+				string displayName = VocabularyTreeBuilder.GetDisplayName(vocabulary);
+				TreeNodeCollection target = displayName == null ? _treeView.Nodes : _treeView.Nodes.Add(displayName).Nodes;
+				IlrBRLVariableProvider variables = VocabularyTreeBuilder.GetVariableProvider(vocabulary);
+				if (variables != null)
+					variables.Visit(vocabulary, new VariableNodeAdder(target, filter));
 				foreach (IlrConcept concept in vocabulary.GetConcepts())
 				{
+					if (conceptFilter != null && !conceptFilter(concept))
+						continue;
 					TreeNode node = new TreeNode(GetLabel(concept)) { Tag = concept };
 					conceptNodes[concept] = node;
 				}
@@ -126,7 +135,7 @@ namespace ILOG.Rules.Vocabulary.Forms
 							continue;
 						node.Expand();
 					}
-					_treeView.Nodes.Add(node);
+					target.Add(node);
 				}
 			}
 			_treeView.Sort();
@@ -165,5 +174,27 @@ namespace ILOG.Rules.Vocabulary.Forms
 		}
 
 		#endregion
+
+		/// <summary>
+		/// Adds a node for each variable whose name contains the filter.
+		/// </summary>
+		private class VariableNodeAdder : IlrBRLVariableProvider_Constants.Visitor
+		{
+			private readonly TreeNodeCollection _nodes;
+			private readonly string _filter;
+
+			public VariableNodeAdder(TreeNodeCollection nodes, string filter)
+			{
+				_nodes = nodes;
+				_filter = filter;
+			}
+
+			public bool Visit(IlrBRLVariable variable)
+			{
+				if (Contains(variable.GetName(), _filter))
+					_nodes.Add(new TreeNode(variable.GetName()) { Tag = variable });
+				return true;
+			}
+		}
 	}
 }

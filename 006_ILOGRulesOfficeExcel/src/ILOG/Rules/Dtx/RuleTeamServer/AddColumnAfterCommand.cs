@@ -17,7 +17,7 @@ namespace ILOG.Rules.Dtx.RuleTeamServer
 			int index = Edit.GetDefinition(_cell).DefinitionIndex + 1;
 			if (_cell.ElementType == DTGridType.ConditionCell)
 			{
-				Document.ConditionDefinitions.Insert(index, null, string.Empty);
+				InsertConditionColumn(index);
 			}
 			else
 			{

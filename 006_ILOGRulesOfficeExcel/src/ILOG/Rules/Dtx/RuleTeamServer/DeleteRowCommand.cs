@@ -1,7 +1,8 @@
 namespace ILOG.Rules.Dtx.RuleTeamServer
 {
 	/// <summary>
-	/// Deletes the row of a cell: the last condition of the row.
+	/// Deletes the rows of a cell: its condition with the rows under it; for an action cell, the last
+	/// condition of its row.
 	/// </summary>
 	public class DeleteRowCommand : Command
 	{
@@ -14,7 +15,7 @@ namespace ILOG.Rules.Dtx.RuleTeamServer
 
 		protected override void ExecuteCore()
 		{
-			Document.RemoveCondition(GetRowCondition(_cell));
+			Document.RemoveCondition(GetCondition(_cell));
 		}
 	}
 }
