@@ -75,7 +75,8 @@ namespace ILOG.Rules.TeamServers.StandIns
                 form.TryGetValue("j_password", out password);
                 if (user != _user || password != _password)
                 {
-                    response.StatusCode = 401;
+                    // As a form-login container answers: no session, the login page again.
+                    Write(response, "text/html", "<html><body>Login failed.</body></html>");
                     return;
                 }
                 string session = Guid.NewGuid().ToString("N");
@@ -115,9 +116,50 @@ namespace ILOG.Rules.TeamServers.StandIns
                 }
                 Write(response, "text/xml; charset=utf-8", answer.ToString(SaveOptions.DisableFormatting));
             }
+            else if (path.EndsWith("/rts-sync") && request.HttpMethod == "GET")
+            {
+                // The Office add-ins' session probe (?function=authentication).
+                Write(response, "text/plain", inSession ? "access_ok" : "login required");
+            }
+            else if (path.EndsWith("/servlet/OfficeServlet") && request.HttpMethod == "POST")
+            {
+                if (!inSession)
+                {
+                    response.StatusCode = 401;
+                    return;
+                }
+                lock (_lock)
+                {
+                    Write(response, "text/xml; charset=utf-8", OfficeRequest(request).ToString());
+                }
+            }
             else
             {
                 response.StatusCode = 404;
+            }
+        }
+
+        /// <summary>
+        /// A request of the Office add-ins on one rule document (elementId): CheckIn stores the
+        /// document sent and its comment under office/; DiscardCheckOut releases it.
+        /// </summary>
+        private XElement OfficeRequest(HttpListenerRequest request)
+        {
+            string document = Path.Combine(_root, "office", new Guid(request.QueryString["elementId"]).ToString("D"));
+            Directory.CreateDirectory(Path.GetDirectoryName(document));
+            switch (request.QueryString["command"])
+            {
+                case "CheckIn":
+                    using (FileStream file = File.Create(document))
+                    {
+                        request.InputStream.CopyTo(file);
+                    }
+                    File.WriteAllText(document + ".comment", request.Headers["ILOG-Sync-Client-CheckInComment"] ?? string.Empty);
+                    return new XElement("Result", new XAttribute("Success", true));
+                case "DiscardCheckOut":
+                    return new XElement("Result", new XAttribute("Success", true));
+                default:
+                    return new XElement("Result", new XAttribute("Success", false), new XElement("Message", "Unknown command."));
             }
         }
 

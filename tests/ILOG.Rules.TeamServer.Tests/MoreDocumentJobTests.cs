@@ -168,8 +168,10 @@ namespace ILOG.Rules.TeamServer.Tests
             Assert.Equal(2, reopened.Count);
             ILOG.Rules.TeamServer.RuleArtifact changed = reopened.Find(kept.Uuid);
             Assert.Contains(RuleText, changed.Content.InnerText);
-            XmlCDataSection text = (XmlCDataSection)changed.Content["Body", changed.Content.NamespaceURI].FirstChild;
-            text.Data = text.Data.Replace("18;", "21;");
+            // The rule read holds its text as read from the markup; the new text is given as its body.
+            XmlElement body = changed.Content.OwnerDocument.CreateElement("Body", changed.Content.NamespaceURI);
+            body.AppendChild(changed.Content.OwnerDocument.CreateCDataSection(RuleText.Replace("18;", "21;")));
+            changed.Content.AppendChild(body);
             reopened.UpdateElement(changed);
             reopened.RemoveElement(reopened.Find(dropped.Uuid).Descriptor);
 

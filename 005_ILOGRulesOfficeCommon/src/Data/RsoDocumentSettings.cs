@@ -203,6 +203,7 @@ namespace ILOG.Rules.Office.Common.Data
 			if (node != null)
 			{
 				_settings["DefaultPackage"] = node.Text;
+				DefaultPackage = node.Text;
 			}
 			return true;
 		}

@@ -305,6 +305,8 @@ namespace ILOG.Rules.Office.Common.Server
                 delegate
                 {
                     requestHandler.ExecuteRequest(null);
+                    // The request runs on its own thread; the dialog stays up until its result arrives.
+                    while (progressDialog.Result == null) Application.DoEvents();
                 });
             // Show dialog to prompt for checkin comment.
             RsoServerRequestResult requestResult = (RsoServerRequestResult)progressDialog.Result;
@@ -328,6 +330,8 @@ namespace ILOG.Rules.Office.Common.Server
                 delegate
                 {
                     requestHandler.ExecuteRequest(ExecuteCheckInRequest, docPath);
+                    // The request runs on its own thread; the dialog stays up until its result arrives.
+                    while (progressDialog.Result == null) Application.DoEvents();
                 });
 
             return (RsoServerRequestResult)progressDialog.Result;
@@ -441,6 +445,8 @@ namespace ILOG.Rules.Office.Common.Server
                     RsoServerRequestHandler requestHandler = new RsoServerRequestHandler(_configuration);
                     requestHandler.RequestExecuted += OnRequestExecuted;
                     requestHandler.ExecuteRequest(ExecuteDiscardCheckoutRequest, docPath);
+                    // The request runs on its own thread; the dialog stays up until its result arrives.
+                    while (progressDialog.Result == null) Application.DoEvents();
                 });
 
             return progressDialog.Result as RsoServerRequestResult;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Globalization;
 using ILOG.Rules.Brl.Brldf;
 using ILOG.Rules.Brl.Parsing;
 using ILOG.Rules.Brl.SyntaxTree;
@@ -8,6 +9,7 @@ using ILOG.Rules.BusinessModel;
 using ILOG.Rules.Model;
 using ILOG.Rules.Parser;
 using ILOG.Rules.Windows.Forms;
+using ILOG.Rules.Xml;
 using Microsoft.Office.Interop.Word;
 using Font = System.Drawing.Font;
 
@@ -18,7 +20,7 @@ namespace ILOG.Rules.Office.Word.Services
     /// over the document's vocabulary (at once, or a moment after a change is requested), gives
     /// predictions, and shows the syntax of the rule bodies with the syntax styles.
     /// </summary>
-    internal class RuleDocumentParser : RuleDocumentServiceBase
+    internal class RuleDocumentParser : RuleDocumentServiceBase, ILoaderEnvironment
     {
         private const string BrlDefinition = "ILOG/Rules/Brl/Bal60/bal";
         private const int ParsingDelay = 500;
@@ -95,6 +97,29 @@ namespace ILOG.Rules.Office.Word.Services
         public RuleParser GetRuleParser(RuleDocumentArtifact rule)
         {
             return GetRuleParser(rule.ArtifactType);
+        }
+
+        CultureInfo ILoaderEnvironment.CurrentCulture
+        {
+            get { return DocumentManager.DocumentStore.RuleCulture; }
+        }
+
+        /// <summary>
+        /// The document gives parsers over its vocabulary, not an object model: none to offer.
+        /// </summary>
+        BomModel ILoaderEnvironment.BusinessObjectModel
+        {
+            get { return null; }
+        }
+
+        RuleModel ILoaderEnvironment.RuleModel
+        {
+            get { return DocumentManager.DocumentModel; }
+        }
+
+        RuleParser ILoaderEnvironment.GetRuleParser(CultureInfo ci, string definition)
+        {
+            return definition == "ILOG/Rules/Rf/Balselect/select" ? RuleflowSelectParser : GetRuleParser(RuleArtifactType.BalRule);
         }
 
         /// <summary>

@@ -20,6 +20,7 @@ namespace Microsoft.Office.Interop.Excel
 			Workbooks = new Workbooks(this);
 			CommandBars = new CommandBars();
 			LanguageSettings = new LanguageSettings();
+			Assistance = new Microsoft.Office.Core.Assistance();
 			Dialogs = new Dialogs();
 			ActiveWindow = new Window(this);
 			ScreenUpdating = true;
@@ -104,6 +105,13 @@ namespace Microsoft.Office.Interop.Excel
 		public Dialogs Dialogs { get; private set; }
 
 		public string UserName { get; set; }
+
+		public Microsoft.Office.Core.IAssistance Assistance { get; private set; }
+
+		public string Version
+		{
+			get { return "14.0"; }
+		}
 
 		public string Caption { get; set; }
 

@@ -25,6 +25,8 @@ namespace Microsoft.Office.Interop.Excel
 
 		public object Strikethrough { get { return Get("Strikethrough", false); } set { Set("Strikethrough", value); } }
 
+		public object FontStyle { get { return Get("FontStyle", "Regular"); } set { Set("FontStyle", value); } }
+
 		private object Get(string name, object standard)
 		{
 			object value;

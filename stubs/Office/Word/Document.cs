@@ -258,6 +258,10 @@ namespace Microsoft.Office.Interop.Word
 			ContentControl control = new ContentControl(this, _nextMarker, type);
 			_controls.Add(_nextMarker, control);
 			char open = _nextMarker;
+			if (end > start && end == _text.Length)
+			{
+				end--;
+			}
 			Edit(delegate
 			{
 				Replace(end, end, ((char)(open + 1)).ToString());

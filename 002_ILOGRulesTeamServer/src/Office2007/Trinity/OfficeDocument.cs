@@ -645,9 +645,9 @@ namespace ILOG.Rules.TeamServer.Office2007.Trinity
         }
 
         /// <summary>
-        /// Writes the rule data and the BOM in their custom XML parts, and the rule document
-        /// settings (culture identifier, default package, the document's own settings) when the
-        /// document has none yet; each part is created when missing.
+        /// Writes the rule data and the BOM in their custom XML parts; a document that has none yet
+        /// gets its rule document settings (culture identifier, default package, the document's
+        /// own settings) and an empty synchronization part. Each part is created when missing.
         /// </summary>
         private void SaveCustomParts(Package package)
         {
@@ -670,6 +670,16 @@ namespace ILOG.Rules.TeamServer.Office2007.Trinity
                     writer.WriteElementString(_ruleCultureTag, RuleDocumentSettingsNamespaceUri, Culture.LCID.ToString(CultureInfo.InvariantCulture));
                     writer.WriteElementString(_defaultPackageTag, RuleDocumentSettingsNamespaceUri, Descriptor.DefaultPackage);
                     AddSpecificRuleDocumentSettingsInStore(writer);
+                    writer.WriteEndElement();
+                }
+            }
+            if (GetSynchronizationStore(package) == null)
+            {
+                PackagePart synchroPart = OpenXmlUtilities.CreateCustomXmlPart(mainPart, RuleDocSynchroLocationUri, new[] { XmlNSSy });
+                using (XmlWriter writer = new XmlTextWriter(synchroPart.GetStream(FileMode.Create, FileAccess.Write), null))
+                {
+                    writer.WriteStartElement("Synchronization", XmlNSSy);
+                    writer.WriteElementString("PublishItems", XmlNSSy, string.Empty);
                     writer.WriteEndElement();
                 }
             }

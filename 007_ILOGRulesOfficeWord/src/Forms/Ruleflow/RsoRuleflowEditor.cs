@@ -22,7 +22,6 @@ using ILOG.Rules.Office.Common.Forms;
 using ILOG.Rules.Office.Word.Data;
 using ILOG.Rules.Office.Word.Properties;
 using ILOG.Rules.Office.Word.Services;
-using ILOG.Rules.Rfx.Data;
 using ILOG.Rules.Rfx.Forms;
 using ILOG.Rules.Windows.Forms;
 

@@ -659,9 +659,9 @@ namespace ILOG.Rules.Brl.Parsing
 				{
 					string phrase = Phrase(item, configuration.IsFullMode());
 					bool vocabulary = tag != IlrBRLParsingGenerator.Tag.List && tag.Type == IlrSyntaxTreeType.VOCABULARY;
-					engine.Add(new IlrParserPrediction(phrase,
+					engine.Add(WithValueEditor(new IlrParserPrediction(phrase,
 						vocabulary ? IlrParserPrediction.Kind.Vocabulary : (tag.Type == IlrSyntaxTreeType.VALUE ? IlrParserPrediction.Kind.Value : IlrParserPrediction.Kind.Keyword),
-						tag.Element, tag.Concept));
+						tag.Element, tag.Concept)));
 					continue;
 				}
 				switch (terminal.Kind)
@@ -679,10 +679,23 @@ namespace ILOG.Rules.Brl.Parsing
 							engine.Add(new IlrParserPrediction(terminal.GetText(), IlrParserPrediction.Kind.PlaceHolder, null, terminal.Concept));
 						break;
 					default:
-						engine.Add(new IlrParserPrediction(terminal.GetText(), IlrParserPrediction.Kind.Value, null, terminal.Concept));
+						engine.Add(WithValueEditor(new IlrParserPrediction(terminal.GetText(), IlrParserPrediction.Kind.Value, null, terminal.Concept)));
 						break;
 				}
 			}
+		}
+
+		/// <summary>A value prediction gets the value editor its concept names ("valueEditor") and
+		/// the concept's value descriptor ("valueDescriptor").</summary>
+		private IlrParserPrediction WithValueEditor(IlrParserPrediction prediction)
+		{
+			IlrConcept concept = prediction.GetConcept();
+			if (prediction.IsValue() && concept != null)
+			{
+				prediction.SetProperty("valueEditor", concept.GetProperty("valueEditor") as string);
+				prediction.SetProperty("valueDescriptor", IlrBRLDefinitionHelper.GetValueDescriptor(concept, null, _vocabulary));
+			}
+			return prediction;
 		}
 
 		/// <summary>Collects the names of the external variables.</summary>
