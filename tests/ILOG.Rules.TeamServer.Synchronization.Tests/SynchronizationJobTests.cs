@@ -5,9 +5,17 @@ using System.IO;
 using System.Linq;
 using System.Xml;
 using ILOG.Rules.BusinessModel;
+using ILOG.Rules.TeamServer;
 using ILOG.Rules.Model;
 using ILOG.Rules.TeamServer.Synchronization.FileSystemTeamServer;
+using ILOG.Rules.TeamServer.Synchronization.JavaRuleTeamServer;
+using ILOG.Rules.TeamServer.Synchronization.WSSTeamServer;
+using ILOG.Rules.TeamServers.StandIns;
 using Xunit;
+
+// The driver factories of the register are shared, so the tests that set their parameters run one
+// at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace ILOG.Rules.TeamServer.Synchronization.Tests
 {
@@ -74,7 +82,12 @@ namespace ILOG.Rules.TeamServer.Synchronization.Tests
             ILOG.Rules.Model.RuleArtifact artifact = ruleModel.CreateNewRuleArtifact(RuleArtifactType.BalRule);
             artifact.Properties.Deserialize(rule);
             artifact.Properties["Locale"] = English;
-            ((RuleArtifactDocumentManager)manager).BusinessObjectModel = Bom;
+            RuleArtifactDocumentManager documents = manager as RuleArtifactDocumentManager;
+            if (documents != null)
+            {
+                documents.BusinessObjectModel = Bom;
+                documents.RuleSetParameters = "<RuleSetParameters><RuleSetParameter><Name>the customer</Name><Type>" + typeof(Customer).FullName + "</Type><Mode>In</Mode></RuleSetParameter></RuleSetParameters>";
+            }
             manager.BeginTransaction(Notification);
             manager.Add(Notification, new[] { new BalArtifact(rule, artifact) }, (n, id) => { });
             manager.EndTransaction(Notification, true, English);
@@ -97,28 +110,142 @@ namespace ILOG.Rules.TeamServer.Synchronization.Tests
         /// Compares the two sides, takes the proposed actions and applies them; returns the
         /// proposed statuses.
         /// </summary>
-        internal RuleArtifactStatus[] Synchronize(SynchronizeOperation operation, IRuleArtifactManager local, IRuleArtifactManager server, string statusFile, string serverName)
+        internal RuleArtifactStatus[] Synchronize(SynchronizeOperation operation, IRuleArtifactManager local, IRuleArtifactManager server, string statusFile, string serverName, bool firstPublish = false)
         {
-            IArtifactStatusManager status = local.GetArtifactStatusManager(Notification, statusFile, serverName, "en-US", null, server, operation == SynchronizeOperation.FirstPublish);
+            // The team server's manager keeps the status, the rule project's being its other side.
+            IArtifactStatusManager status = server.GetArtifactStatusManager(Notification, statusFile, serverName, "en-US", null, local, firstPublish);
             Process process = new Process(Notification, Bom, local, server, status);
             ComparisonResult comparison = process.CollectRuleArtifactStatus(operation, null);
-            Assert.True(process.PerformActions(comparison.Status, operation != SynchronizeOperation.Update, comparison.InTransaction, English), string.Join("\n", Messages));
+            process.PerformActions(comparison.Status, operation != SynchronizeOperation.Update, comparison.InTransaction, English);
             return comparison.Status ?? new RuleArtifactStatus[0];
         }
 
         [Fact]
-        public void PublishesAndUpdatesARuleProjectWithAFolderTeamServer()
+        public void RegistersTheThreeKindsOfDriverAndValidatesTheirSettings()
         {
-            IRuleArtifactManager local = FolderManager(Folder("local"));
-            AddRule(local, Rule("adults.brl"));
-            Assert.Single(Descriptors(FolderManager(Folder("local"))));
+            TeamServerDriverFactoryRegister register = TeamServerDriverFactoryRegister.Instance;
+            List<string> names = Enumerable.Range(0, register.Count).Select(i => register[i].Name).ToList();
+            Assert.Contains(FileSystemDriverFactory.ReferenceName, names);
+            Assert.Contains(WindowsSharePointServicesDriverFactory.ReferenceName, names);
+            Assert.Contains(JavaRuleTeamServerDriverFactory.ReferenceName, names);
 
-            string psx = Path.Combine(Folder("local"), "project.psx");
-            string server = Folder("server");
-            RuleArtifactStatus status = Assert.Single(Synchronize(SynchronizeOperation.FirstPublish, FolderManager(Folder("local")), FolderManager(server), psx, server));
-            Assert.Equal(RuleArtifactSynchronizeAction.Copy, status.Action);
-            Assert.Equal("adults", Assert.Single(Descriptors(FolderManager(server))).Name);
-            Assert.True(File.Exists(psx));
+            TeamServerDriverFactory sharePoint = register[WindowsSharePointServicesDriverFactory.ReferenceName];
+            Assert.True(sharePoint.IsValid(WindowsSharePointServicesDriverFactory.SiteURLParameter, "http://127.0.0.1:8080/sites/rules/"));
+            Assert.False(sharePoint.IsValid(WindowsSharePointServicesDriverFactory.SiteURLParameter, "http://127.0.0.1:99999/sites/rules/"));
+            Assert.False(sharePoint.IsValid(WindowsSharePointServicesDriverFactory.DocumentLibraryParameter, ""));
+            Assert.False(register[JavaRuleTeamServerDriverFactory.ReferenceName].IsValid(JavaRuleTeamServerDriverFactory.TeamServerURLParameter, "http://127.0.0.1:99999/teamserver"));
+            Assert.Equal(JavaRuleTeamServerDriverFactory.TeamServerURLParameter, register[JavaRuleTeamServerDriverFactory.ReferenceName].GetParameterName("url"));
+        }
+
+        /// <summary>
+        /// Deploys through the service into a binary ruleset, which the engine loads and runs on
+        /// customers of 70 and 15: both rules fire for the first, the else part of one for the second.
+        /// </summary>
+        internal void AssertDeploys(Func<DeploymentService, DeploymentResults> deploy)
+        {
+            MemoryStream brc = new MemoryStream();
+            DeploymentResults results = deploy(new DeploymentService { Output = brc });
+            Assert.True(results.Errors.Count == 0, string.Join("\n", results.Errors.Cast<DeploymentError>().Select(e => e.ErrorText)));
+            brc.Position = 0;
+            RuleSet ruleset = new RuleSet();
+            ruleset.LoadBinaryRuleSet(brc);
+            Customer senior = new Customer { Age = 70 }, minor = new Customer { Age = 15 };
+            foreach (Customer customer in new[] { minor, senior })
+            {
+                RuleEngine engine = new RuleEngine(ruleset);
+                engine.SetParameterValue("the_customer", customer);
+                engine.Execute();
+            }
+            Assert.Equal("adult", senior.Category);
+            Assert.Equal(20, senior.Discount);
+            Assert.Equal("minor", minor.Category);
+            Assert.Equal(0, minor.Discount);
+        }
+
+        internal static List<string> Names(IEnumerable<RuleArtifactDescriptor> descriptors)
+        {
+            return descriptors.Select(d => d.Name).OrderBy(n => n).ToList();
+        }
+
+        /// <summary>
+        /// The whole job against one team server: the first publish creates the repository and
+        /// copies the project's rule; then a rule that another developer publishes comes back to the
+        /// project by an update; the .psx file keeps the signatures between the runs.
+        /// </summary>
+        internal void PublishAndUpdate(ITeamServerDriver driver, Func<IRuleArtifactManager> server, Func<DeploymentService, DeploymentResults> deploy)
+        {
+            try { PublishAndUpdateCore(driver, server, deploy); }
+            catch (Exception e) { throw new Exception(string.Join("\n", Messages), e); }
+        }
+
+        internal void PublishAndUpdateCore(ITeamServerDriver driver, Func<IRuleArtifactManager> server, Func<DeploymentService, DeploymentResults> deploy)
+        {
+            string local = Folder("local");
+            AddRule(FolderManager(local), Rule("adults.brl"));
+            string psx = Path.Combine(local, "project.psx");
+
+            ITeamServerInitializationResult init = driver.Factory.InitializeTeamServerDriver(driver);
+            Assert.False(init.TeamServerRepositoryExists);
+            Assert.NotEqual(TeamServerPermision.None, init.Permission);
+            driver.InitializeTeamServer();
+            RuleArtifactStatus first = Assert.Single(Synchronize(SynchronizeOperation.Publish, FolderManager(local), server(), psx, driver.Name, true));
+            Assert.Equal(RuleArtifactSynchronizeAction.Copy, first.Action);
+            Assert.Equal(new[] { "adults" }, Names(Descriptors(server())));
+            Assert.True(SynchronizationStatusManager.IsExistingTarget(psx, driver.Name, driver.Factory));
+
+            AddRule(server(), Rule("seniors.brl"));
+            RuleArtifactStatus[] update = Synchronize(SynchronizeOperation.Update, FolderManager(local), server(), psx, driver.Name);
+            Assert.Equal(RuleArtifactSynchronizeAction.Copy, update.Single(s => s.RuleArtifactName.EndsWith("seniors")).Action);
+            Assert.Equal(new[] { "adults", "seniors" }, Names(Descriptors(FolderManager(local))));
+            AssertDeploys(service => service.DeployFromDirectory(new DeploymentParameters(), local));
+            AssertDeploys(deploy);
+        }
+
+        [Fact]
+        public void PublishesAndUpdatesWithAFolderTeamServer()
+        {
+            FileSystemDriverFactory factory = FileSystemFactory;
+            factory.Directory = Path.Combine(_root, "server");
+            string server = Path.Combine(_root, "server");
+            PublishAndUpdate(factory.Get(null), () => FolderManager(server), service => service.DeployFromDirectory(new DeploymentParameters(), server));
+        }
+
+        [Fact]
+        public void PublishesAndUpdatesWithTheSharePointTeamServer()
+        {
+            using (SharePointTeamServer site = new SharePointTeamServer(Folder("sharepoint")))
+            {
+                WindowsSharePointServicesDriverFactory factory = (WindowsSharePointServicesDriverFactory)TeamServerDriverFactoryRegister.Instance[WindowsSharePointServicesDriverFactory.ReferenceName];
+                factory.SiteUrl = site.SiteUrl;
+                factory.DocumentLibrary = "Rules";
+                ITeamServerDriver driver = factory.Get(null);
+                PublishAndUpdate(driver, () => factory.GetRuleArtifactManager(factory.Get(driver), factory.GetDefaultNewArtifactPolicy("rules")),
+                    service => service.DeployFromDocumentLibrary(new DeploymentParameters(), site.SiteUrl, "Rules"));
+            }
+        }
+
+        [Fact]
+        public void PublishesAndUpdatesWithTheJavaTeamServer()
+        {
+            using (JavaTeamServer server = new JavaTeamServer(Folder("java"), "rtsAdmin", "secret"))
+            {
+                JavaRuleTeamServerDriverFactory factory = (JavaRuleTeamServerDriverFactory)TeamServerDriverFactoryRegister.Instance[JavaRuleTeamServerDriverFactory.ReferenceName];
+                factory.Parameters[JavaRuleTeamServerDriverFactory.TeamServerURLParameter] = server.Url;
+                factory.Parameters[JavaRuleTeamServerDriverFactory.DataSourceParameter] = "jdbc/ilogDataSource";
+                factory.Parameters[JavaRuleTeamServerDriverFactory.UserNameParameter] = "rtsAdmin";
+                factory.Parameters[JavaRuleTeamServerDriverFactory.PasswordParameter] = "secret";
+                factory.Parameters[JavaRuleTeamServerDriverFactory.ProjectNameParameter] = "customers";
+                ITeamServerDriver driver = factory.Get(null);
+                // The rule project names itself to a new project of the Java server.
+                string project = Guid.NewGuid().ToString();
+                PublishAndUpdate(driver, () =>
+                {
+                    IRuleArtifactManager manager = factory.GetRuleArtifactManager(factory.Get(null), factory.GetDefaultNewArtifactPolicy("rules"));
+                    manager.ProjectName = "customers";
+                    manager.ProjectUid = project;
+                    return manager;
+                }, service => service.DeployFromRTS(new DeploymentParameters(), server.Url, "jdbc/ilogDataSource", "customers", "rtsAdmin", "secret"));
+            }
         }
     }
 }

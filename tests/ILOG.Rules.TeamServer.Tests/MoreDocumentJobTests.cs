@@ -14,7 +14,8 @@ namespace ILOG.Rules.TeamServer.Tests
 {
     /// <summary>
     /// An Excel 2003 XML workbook listed and its status written back; the BOM, ruleset
-    /// parameters and user schemas of a document refreshed.
+    /// parameters and user schemas of a document refreshed; Word documents of the add-ins'
+    /// variant read with their rule text and written back.
     /// </summary>
     public class MoreDocumentJobTests
     {
@@ -64,14 +65,11 @@ namespace ILOG.Rules.TeamServer.Tests
         public void BomParametersAndSchemasOfADocumentAreRefreshed()
         {
             RuleArtifactDocument document = WordDocumentTests.New("2007");
-            BomModel model = new BomModel();
-            model.LoadModel(XmlReader.Create(new StringReader("<Model Name='M' xmlns='http://schemas.ilog.com/Rules/1.1/BusinessModel'><Types>"
-                + "<Class Name='Shop.Customer'><BaseType TypeRef='System.Object'/></Class></Types></Model>")));
             string parameters = "<RuleSetParameters><RuleSetParameter><Name>age</Name><Type>System.Int32</Type><Mode>InOut</Mode></RuleSetParameter></RuleSetParameters>";
             string schemas = "<UserSchemas><UserSchema>" + System.Security.SecurityElement.Escape(
                 "<xs:schema targetNamespace='http://shop.example/rules' xmlns='http://shop.example/rules' xmlns:xs='http://www.w3.org/2001/XMLSchema'><xs:element name='Region' type='xs:string'/></xs:schema>")
                 + "</UserSchema></UserSchemas>";
-            Assert.True(document.UpdateModel(model));
+            Assert.True(document.UpdateModel(Model()));
             Assert.True(document.UpdateRulesetParameters(parameters));
             Assert.True(document.UpdateUserSchemas(schemas));
             Assert.Equal(ILOG.Rules.Model.RuleSetParameterModes.InOut, document.RuleModel.Parameters[0].Mode);
@@ -85,7 +83,8 @@ namespace ILOG.Rules.TeamServer.Tests
 
         /// <summary>
         /// An Office 2007 package made a document of the add-ins' variant: its rule data in the
-        /// 3.0 namespace, its culture as a culture identifier, and the synchronization part it always carries.
+        /// 3.0 namespace, its culture as a culture
+        /// identifier, and the synchronization part it always carries.
         /// </summary>
         private static byte[] ToTrinity(byte[] saved)
         {
@@ -109,7 +108,7 @@ namespace ILOG.Rules.TeamServer.Tests
             return stream.ToArray();
         }
 
-        internal const string Bom = "<Model Name='M' xmlns='http://schemas.ilog.com/Rules/1.1/BusinessModel'><Types><Class Name='Shop.Customer'>"
+        private const string Bom = "<Model Name='M' xmlns='http://schemas.ilog.com/Rules/1.1/BusinessModel'><Types><Class Name='Shop.Customer'>"
             + "<Properties><Property Name='Visible'>true</Property></Properties><BaseType TypeRef='System.Object'/><Members><Property Name='Age'>"
             + "<Properties><Property Name='Visible'>true</Property></Properties><DeclaredType TypeRef='System.Int32'/>"
             + "<Get Name='get_Age'><Properties><Property Name='Visible'>true</Property></Properties><DeclaredType TypeRef='System.Int32'/></Get><Set Name='set_Age'><Properties><Property Name='Visible'>true</Property></Properties><DeclaredType TypeRef='System.Void'/>"
@@ -117,9 +116,9 @@ namespace ILOG.Rules.TeamServer.Tests
 
         private const string RuleText = "if the age of 'the customer' is at least 18 then set the age of 'the customer' to 18;";
 
-        internal const string Parameters = "<RuleSetParameters><RuleSetParameter><Name>the customer</Name><Type>Shop.Customer</Type><Mode>In</Mode></RuleSetParameter></RuleSetParameters>";
+        private const string Parameters = "<RuleSetParameters><RuleSetParameter><Name>the customer</Name><Type>Shop.Customer</Type><Mode>In</Mode></RuleSetParameter></RuleSetParameters>";
 
-        internal static BomModel Model()
+        private static BomModel Model()
         {
             BomModel model = new BomModel();
             model.LoadModel(XmlReader.Create(new StringReader(Bom)));

@@ -456,6 +456,8 @@ namespace ILOG.Rules.Office.Common.Server
         {
             string requestUrl = CreateDiscardCheckOutUrl(handler.Configuration);
             HttpWebRequest httpRequest = CreateRequest(requestUrl, handler);
+            // A POST without a body still states its length.
+            httpRequest.ContentLength = 0;
 
             return RsoServerRequestHandler.ReadRequestResult(httpRequest);
         }

@@ -217,6 +217,7 @@ namespace ILOG.Rules.Office.Common.Server
             Stream stream = response.GetResponseStream();
             var reader = new StreamReader(stream);
             string page = reader.ReadToEnd();
+            response.Close();
             if (response.StatusCode == HttpStatusCode.OK && page.Contains(AccessOk))
             {
                 authenticated = true;
@@ -267,6 +268,7 @@ namespace ILOG.Rules.Office.Common.Server
                     requestStream.Close();
 
                     var response = (HttpWebResponse) request.GetResponse();
+                    response.Close();
                     if (response.StatusCode == HttpStatusCode.NotFound)
                     {
                         throw new Exception("Error 404, check the URL of your server");

@@ -1292,7 +1292,7 @@ namespace ILOG.Rules.Office.Excel.Data {
       static string GetOrCreatePrefix(CustomXMLPrefixMappings mappings, string namespaceURI) {
          string prefix = mappings.LookupPrefix(namespaceURI);
 
-         if (prefix == null) {
+         if (String.IsNullOrEmpty(prefix)) {
             prefix = GenerateNamespacePrefix(mappings);
             mappings.AddNamespace(prefix, namespaceURI);
          }

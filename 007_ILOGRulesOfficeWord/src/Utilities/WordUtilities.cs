@@ -318,7 +318,9 @@ namespace ILOG.Rules.Office.Word.Utilities
       
       // first, try with the window caption :
       // invariant : even if the window document is unsaved, caption is always specified
-      IntPtr hWnd = Win32.FindWindow(WordClassName, windowCaption);
+      IntPtr hWnd = IntPtr.Zero;
+      // Where the system has no window-finding call (user32 absent, as under Mono), there is no frame to find.
+      try { hWnd = Win32.FindWindow(WordClassName, windowCaption); } catch (TypeLoadException) { return IntPtr.Zero; }
       
       // A caption lookup fails when the caption format differs or the window is null, because
       // FindWindow with a null caption matches any OpusApp window.
@@ -372,6 +374,8 @@ namespace ILOG.Rules.Office.Word.Utilities
     }
 
     public static IntPtr[] GetTextAreasHwnd(this IntPtr docWindowHwnd) {
+      // No frame found, no text areas (a zero parent would enumerate every top-level window).
+      if (docWindowHwnd == IntPtr.Zero) return null;
       return Win32.CollectChildWindows(docWindowHwnd, new Win32.WindowFilter(IsTextAreaWindow));
     }
 
