@@ -10,6 +10,9 @@ using ILOG.Rules.Office.Common.Data;
 using Microsoft.Office.Core;
 using Excel = Microsoft.Office.Interop.Excel;
 
+// The WinForms dialogs of the tests share one message loop: the tests run one at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace ILOG.Rules.Office.Common.Tests
 {
     /// <summary>The smallest add-in on the Excel stand-in, as Excel's and Word's add-ins derive from RsoAddIn.</summary>
@@ -75,7 +78,8 @@ namespace ILOG.Rules.Office.Common.Tests
                     {
                         _seen.Add(form);
                         Seen.Add(form.GetType().Name + ": " + form.Text + " | " + Texts(form));
-                        form.DialogResult = form is Windows.Forms.DialogForm ? ((Windows.Forms.DialogForm)form).Apply.DialogResult : DialogResult.OK;
+                        if (form.DialogResult == DialogResult.None)
+                            form.DialogResult = form is Windows.Forms.DialogForm ? ((Windows.Forms.DialogForm)form).Apply.DialogResult : DialogResult.OK;
                     }
             };
             _timer.Start();

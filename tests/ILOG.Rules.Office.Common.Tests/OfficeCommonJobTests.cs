@@ -38,7 +38,12 @@ namespace ILOG.Rules.Office.Common.Tests
             TestAddIn addIn = new TestAddIn();
             Excel.Workbook workbook = TestStore.Workbook(addIn, "settings.xml", "model.bmx", "data70.xml", "templates.xml");
             TestStore store = new TestStore(addIn, workbook.CustomXMLParts);
-            RsoLoadDataResult result = store.Load();
+            RsoLoadDataResult result;
+            using (User user = new User())
+            {
+                result = store.Load();
+                Assert.Empty(user.Seen);
+            }
             Assert.True(result.Succeded);
             Assert.Equal("en-US", store.Settings.RuleCulture.Name);
             Assert.Equal("eligibility", store.Settings.DefaultPackage);
@@ -67,7 +72,12 @@ namespace ILOG.Rules.Office.Common.Tests
             TestAddIn addIn = new TestAddIn();
             Excel.Workbook workbook = TestStore.Workbook(addIn, "settings.xml", "model.bmx", "data30.xml");
             TestStore store = new TestStore(addIn, workbook.CustomXMLParts);
-            RsoLoadDataResult result = store.Load();
+            RsoLoadDataResult result;
+            using (User user = new User())
+            {
+                result = store.Load();
+                Assert.Empty(user.Seen);
+            }
             Assert.True(result.Succeded);
             Assert.True(result.MigrationPerformed);
             Assert.Null(workbook.CustomXMLParts.SelectSinglePart(RsoDataStore.Data30NamespaceUri));
