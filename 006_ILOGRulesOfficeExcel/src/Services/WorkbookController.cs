@@ -506,7 +506,7 @@ namespace ILOG.Rules.Office.Excel.Services
             try
             {
                 // Changed part is a DT column (labels included)
-                string rangeAddress = range.Address(MsExcel.XlReferenceStyle.xlA1);
+                string rangeAddress = range.Address(MsExcel.XlReferenceStyle.xlR1C1);
                 // Whole-column and whole-row addresses mean Excel inserted or deleted lines. The
                 // table layout is reconciled instead of reading cell values.
                 if (ExcelUtilities.IsColumnRange(rangeAddress))

@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Globalization;
 using System.Xml;
+using System.Xml.Schema;
 
 namespace ILOG.Rules.Xml
 {
@@ -10,6 +11,17 @@ namespace ILOG.Rules.Xml
 	/// </summary>
 	public static class XmlSchemaUtilities
 	{
+		/// <summary>
+		/// Reads the XML schema in the file.
+		/// </summary>
+		public static XmlSchema LoadSchema(string file)
+		{
+			using (XmlReader reader = XmlReader.Create(file))
+			{
+				return XmlSchema.Read(reader, null);
+			}
+		}
+
 		public static string ToXmlString(object value)
 		{
 			if (value == null)

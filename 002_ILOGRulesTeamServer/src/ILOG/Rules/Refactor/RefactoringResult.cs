@@ -1,7 +1,9 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Xml;
 using ILOG.Rules.Utilities;
+using ILOG.Rules.Xml;
 
 namespace ILOG.Rules.Refactor
 {
@@ -41,6 +43,22 @@ namespace ILOG.Rules.Refactor
 		public bool Succeeded
 		{
 			get { return !Errors.Any(); }
+		}
+
+		/// <summary>
+		/// The refactoring that gave this result.
+		/// </summary>
+		public RefactoringTask Task { get; set; }
+
+		/// <summary>
+		/// Sets the Locale property of the document's artifacts to the culture.
+		/// </summary>
+		public void UpdateProperties(CultureInfo culture)
+		{
+			foreach (XmlElement artifact in XmlRuleUtilities.SelectRuleArtifacts(Document))
+			{
+				artifact.SetRuleArtifactLocale(culture);
+			}
 		}
 	}
 }

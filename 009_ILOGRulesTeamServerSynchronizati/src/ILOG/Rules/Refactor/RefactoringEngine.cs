@@ -1,9 +1,15 @@
+using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using System.Xml;
 using ILOG.Rules.Brl.Converter;
+using ILOG.Rules.Blx.Dom;
+using ILOG.Rules.Dtx;
 using ILOG.Rules.Parser;
+using ILOG.Rules.Rfx;
 using ILOG.Rules.Utilities;
+using ILOG.Rules.VisualStudio.Services;
 using ILOG.Rules.Xml;
 
 namespace ILOG.Rules.Refactor
@@ -12,8 +18,12 @@ namespace ILOG.Rules.Refactor
   /// Rewrites rule documents after their environment changed. On a change of culture, each
   /// artifact's rule texts (a rule's body, a decision table's column texts, a ruleflow's texts in
   /// the business action language) are parsed in the artifact's culture and written again in the
-  /// culture of the environment, which the artifact then takes. An artifact with a text that does
-  /// not parse stays as it is, and the parse errors are the result's errors.
+  /// culture of the environment, which the artifact then takes. On a change of the artifacts the
+  /// rules are written against, the texts are parsed with the parsers from before the change
+  /// (the previous session) and written again with the current ones. On a change of GUIDs, the
+  /// references to the old GUIDs are rewritten. An artifact with a text that does not parse
+  /// stays as it is, and the parse errors are the result's errors. The registered tools say
+  /// which texts each kind of artifact holds.
   /// </summary>
   public class RefactoringEngine
   {
@@ -21,6 +31,7 @@ namespace ILOG.Rules.Refactor
     ILoaderEnvironment _environment;
     // The parsers of the current session, by culture.
     Dictionary<CultureInfo, RuleParser> _parsers;
+    readonly List<RefactoringTool> _tools = new List<RefactoringTool>();
 
     public RefactoringEngine()
     {
@@ -29,7 +40,61 @@ namespace ILOG.Rules.Refactor
 
     public static RefactoringEngine CreateRefactoringEngine()
     {
-      return new RefactoringEngine();
+      RefactoringEngine engine = new RefactoringEngine();
+      engine.Register(new BlxRefactoringTool(engine));
+      engine.Register(new RfxRefactoringTool(engine));
+      engine.Register(new DtxRefactoringTool(engine));
+      return engine;
+    }
+
+    public void Register(RefactoringTool tool)
+    {
+      _tools.Add(tool);
+    }
+
+    /// <summary>
+    /// The parsers from before the change being refactored.
+    /// </summary>
+    public RefactoringSession PreviousSession { get; private set; } = new RefactoringSession();
+
+    /// <summary>
+    /// True when the documents of the namespace hold their artifacts alone and name no other
+    /// artifact by its GUID.
+    /// </summary>
+    public bool IsStandalone(string namespaceURI)
+    {
+      return _tools.Exists(tool => tool.NamespaceURI == namespaceURI);
+    }
+
+    /// <summary>
+    /// The file's document, brought to the latest schemas.
+    /// </summary>
+    public XmlDocument LoadFile(string file)
+    {
+      XmlDocument document = new XmlDocument();
+      document.Load(file);
+      PrepareRefactoring(document);
+      return document;
+    }
+
+    /// <summary>
+    /// Brings the file to the latest schemas, rewriting it when its namespace is an older one.
+    /// </summary>
+    public void PrepareRefactoring(string file)
+    {
+      XmlDocument document = new XmlDocument();
+      document.Load(file);
+      string namespaceURI = document.DocumentElement.NamespaceURI;
+      PrepareRefactoring(document);
+      if (document.DocumentElement.NamespaceURI != namespaceURI)
+      {
+        document.Save(file);
+      }
+    }
+
+    public RefactoringResult Refactor(string file, RefactoringTask task)
+    {
+      return Refactor(LoadFile(file), task);
     }
 
     /// <summary>
@@ -65,62 +130,60 @@ namespace ILOG.Rules.Refactor
     public void BeginSession()
     {
       _parsers = new Dictionary<CultureInfo, RuleParser>();
+      PreviousSession = new RefactoringSession();
     }
 
     public void EndSession()
     {
       _parsers = null;
+      if (!PreviousSession.Maintained)
+      {
+        PreviousSession = new RefactoringSession();
+      }
     }
 
     public RefactoringResult Refactor(XmlDocument document, RefactoringTask task)
     {
       List<ErrorMessage> errors = new List<ErrorMessage>();
       bool changed = false;
+      if (task.Reason == RefactoringReason.GuildsChanged)
+      {
+        Dictionary<Guid, Guid> map = ((ArtifactGuidsChangedEventArgs)task.Origin).ArtifactGuidMap;
+        // The artifacts' own GUIDs were renewed before: the map's new GUIDs.
+        changed = XmlRuleUtilities.CollectRuleArtifacts(document).Keys.Any(map.ContainsValue);
+        foreach (XmlNode node in document.SelectNodes("//text() | //@*"))
+        {
+          Guid guid;
+          if (Guid.TryParse(node.Value.Trim(), out guid) && map.TryGetValue(guid, out guid))
+          {
+            node.Value = guid.ToString();
+            changed = true;
+          }
+        }
+      }
       CultureInfo target = _environment.CurrentCulture;
       foreach (XmlElement artifact in XmlRuleUtilities.SelectRuleArtifacts(document))
       {
+        RefactoringTool tool = _tools.Find(t => t.ArtifactTag == artifact.LocalName);
         CultureInfo source = TreatLocaleAsInvariant ? target : artifact.GetRuleArtifactLocale();
-        if (task.Reason != RefactoringReason.CultureChanged || source.Name == target.Name)
+        bool cultureChanged = task.Reason == RefactoringReason.CultureChanged;
+        if (tool == null || task.Reason == RefactoringReason.GuildsChanged || (cultureChanged && source.Name == target.Name))
         {
           continue;
         }
-        List<XmlElement> texts = new List<XmlElement>();
-        foreach (XmlElement element in artifact.SelectNodes(".//*"))
-        {
-          if ((element.LocalName == "Body" && element.ParentNode == artifact && artifact.LocalName == "Rule")
-              || (element.LocalName == "Text" && element.ParentNode.LocalName == "ExpressionDefinition")
-              || element.GetAttribute("Language") == "bal")
-          {
-            texts.Add(element);
-          }
-        }
-        List<string> translations = new List<string>();
-        foreach (XmlElement text in texts)
-        {
-          translations.Add(Translate(text.InnerText, source, target, XmlRuleUtilities.GetRuleArtifactFullName(artifact), errors));
-        }
-        if (translations.Contains(null))
-        {
-          continue;
-        }
-        for (int i = 0; i < texts.Count; i++)
-        {
-          texts[i].InnerText = translations[i];
-        }
-        artifact.SetRuleArtifactLocale(target);
-        changed = true;
+        changed |= tool.Refactor(artifact, source, cultureChanged ? target : source, task.Reason == RefactoringReason.ArtifactChanged, errors);
       }
-      return new RefactoringResult(document, changed) { Errors = errors };
+      return new RefactoringResult(document, changed) { Errors = errors, Task = task };
     }
 
     /// <summary>
     /// The text written in the target culture, or null, with the errors added, when it does not
     /// parse in the source culture.
     /// </summary>
-    string Translate(string text, CultureInfo source, CultureInfo target, string name, List<ErrorMessage> errors)
+    internal string Translate(string text, RuleParser sourceParser, CultureInfo target, string name, List<ErrorMessage> errors)
     {
       SimpleParserInput input = new SimpleParserInput(text, true);
-      GetParser(source).Parse(input, true);
+      sourceParser.Parse(input, true);
       if (!input.IsSyntaxValid || input.SyntaxTree == null)
       {
         foreach (RuleParsingError error in input.Errors ?? new List<RuleParsingError>())
@@ -134,7 +197,7 @@ namespace ILOG.Rules.Refactor
       return new IlrBRLConverter(parser.BrlParser.GetVocabulary(target), parser.BrlParser.GetDefinition()).Convert(input.SyntaxTree);
     }
 
-    RuleParser GetParser(CultureInfo culture)
+    internal RuleParser GetParser(CultureInfo culture)
     {
       RuleParser parser;
       if (_parsers == null || !_parsers.TryGetValue(culture, out parser))

@@ -6,6 +6,10 @@ namespace ILOG.Rules.Refactor
   public enum RefactoringReason
   {
     /// <summary>The culture the rules are written in.</summary>
-    CultureChanged
+    CultureChanged,
+    /// <summary>The business model or vocabulary the rules are written against.</summary>
+    ArtifactChanged,
+    /// <summary>The GUIDs of the rule artifacts.</summary>
+    GuildsChanged
   }
 }
