@@ -1364,7 +1364,7 @@ namespace ILOG.Rules.Office.Excel
                     // Column index 0 places the otherwise row after the last table row. Other
                     // columns place it at the row of the last action set of the condition to the
                     // left of the header.
-                    if (((DTColumnDescriptor)desc).ColumnIndex == 0) // If we are on the action.
+                    if (desc.ColumnIndex == 0) // If we are on the action.
                     {
                         // This is the last table row. For example, a table starting at row 3 with
                         // 10 rows gives row 12.

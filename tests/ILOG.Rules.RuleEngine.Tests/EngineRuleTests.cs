@@ -34,5 +34,25 @@ namespace ILOG.CoreRuleEngine.Tests
                 zip.Write(new byte[] { (byte)'I', (byte)'R', (byte)'L', 0x31 }, 0, 4);
             Assert.Throws<InvalidDataException>(() => new RuleSet().LoadBinaryRuleSet(new MemoryStream(bytes.ToArray())));
         }
+
+        [Fact]
+        public void AfterResetOnlyTheNewParameterMatches()
+        {
+            RuleEngine engine = EngineJobTests.Engine(@"
+using ILOG.CoreRuleEngine.Tests;
+ruleset R { in Person p; }
+rule Senior { when { Person(?a: Age; ?a > 65) from p; } then { p.Accepted = true; } }
+rule Minor { when { Person(?a: Age; ?a < 18) from p; } then { } }");
+            List<string> fired = new List<string>();
+            engine.Agenda.RuleInstanceExecuted += (sender, e) => fired.Add(Rule.GetRule(e.Instance).Name);
+            engine.SetParameterValue("p", new Person("Eve", 70));
+            engine.Execute();
+            engine.Reset();
+            Person bob = new Person("Bob", 15);
+            engine.SetParameterValue("p", bob);
+            engine.Execute();
+            Assert.Equal(new[] { "Senior", "Minor" }, fired);
+            Assert.False(bob.Accepted);
+        }
     }
 }

@@ -515,7 +515,9 @@ namespace ILOG.Rules.Office.Excel.Data {
          }
          nodes = docElement.GetElementsByTagName(ResourcesEltTag);
          if (nodes != null && nodes.Count == 1) {
-            dtNode.ReplaceChildSubtree(nodes[0].OuterXml, resourceNode);
+            // A table stored without resources (a new one) gets them added.
+            if (resourceNode == null) dtNode.AppendChildSubtree(nodes[0].OuterXml);
+            else dtNode.ReplaceChildSubtree(nodes[0].OuterXml, resourceNode);
          }
       }
 
@@ -1115,10 +1117,10 @@ namespace ILOG.Rules.Office.Excel.Data {
             if (IsColumnInDTRange(firstColumn) && IsColumnInDTRange(lastColumn)) {
                Excel.Range colRange = range.Worksheet.GetDTHeaderRange(FirstDTRow, firstColumn);
 
-               int column1 = ((DTColumnDescriptor) GetCellDescriptor(colRange)).ColumnIndex;
+               int column1 = GetCellDescriptor(colRange).ColumnIndex;
 
                colRange = range.Worksheet.GetDTHeaderRange(FirstDTRow, lastColumn);
-               int column2 = ((DTColumnDescriptor) GetCellDescriptor(colRange)).ColumnIndex;
+               int column2 = GetCellDescriptor(colRange).ColumnIndex;
 
                // Counts table columns, not sheet columns, between the header cells at each end of
                // the range.

@@ -109,6 +109,7 @@ namespace ILOG.Rules.Office.Excel.Forms
           _initialSize = new Size(this.Width, this.Height);
 
          ConfigureTaskPanels();
+         InitializeProblemListPanel();
 
          _tablePropertiesToolStrip.BackColor = RsoUITheme.PaneBackground;
          _propertiesToolStrip.BackColor = RsoUITheme.PaneBackground;

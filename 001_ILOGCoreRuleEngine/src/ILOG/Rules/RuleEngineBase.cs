@@ -1011,7 +1011,7 @@ namespace ILOG.Rules
             eventDispatcher.NotifyRetractAll();
             matchContext.Reset();
             memory.ResetMemory();
-            engine.Reset(true);
+            engine.Reset(false);
         }
 
         [MethodImpl(MethodImplOptions.Synchronized)]

@@ -160,6 +160,7 @@ namespace ILOG.Rules.Refactor
             changed = true;
           }
         }
+        return new RefactoringResult(document, changed) { Task = task };
       }
       CultureInfo target = _environment.CurrentCulture;
       foreach (XmlElement artifact in XmlRuleUtilities.SelectRuleArtifacts(document))
@@ -167,7 +168,7 @@ namespace ILOG.Rules.Refactor
         RefactoringTool tool = _tools.Find(t => t.ArtifactTag == artifact.LocalName);
         CultureInfo source = TreatLocaleAsInvariant ? target : artifact.GetRuleArtifactLocale();
         bool cultureChanged = task.Reason == RefactoringReason.CultureChanged;
-        if (tool == null || task.Reason == RefactoringReason.GuildsChanged || (cultureChanged && source.Name == target.Name))
+        if (tool == null || (cultureChanged && source.Name == target.Name))
         {
           continue;
         }
