@@ -85,7 +85,8 @@ namespace ILOG.Rules.Office.Word.Services {
         this.CheckerState = RuleSyntaxCheckerState.Active;
         if (!this.Visible) {
           IWin32Window owner = new Win32Window(Utilities.WordUtilities.GetHwnd(this._validator.DocumentManager.Application));
-          this.Show(owner);
+          // Without Word's frame window (no handle), the checker shows unowned.
+          if (owner.Handle != IntPtr.Zero) this.Show(owner); else this.Show();
           this._ruleTextBox.Refresh();
         }
       }

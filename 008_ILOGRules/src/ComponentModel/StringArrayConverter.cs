@@ -40,7 +40,7 @@ namespace ILOG.Rules.ComponentModel
 			string text = value as string;
 			if (text == null)
 			{
-				return base.ConvertFrom(context, culture, value);
+				return value == null ? null : base.ConvertFrom(context, culture, value);
 			}
 			if (text.Trim().Length == 0)
 			{

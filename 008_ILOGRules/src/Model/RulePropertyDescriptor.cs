@@ -91,7 +91,22 @@ namespace ILOG.Rules.Model
 				{
 					return new StringArrayConverter(true);
 				}
+				if (_propertyType == typeof(bool))
+				{
+					return new XmlBooleanConverter();
+				}
 				return base.Converter;
+			}
+		}
+
+		/// <summary>
+		/// Writes booleans in their XML form ("true", "false"), as the rule schemas expect.
+		/// </summary>
+		private class XmlBooleanConverter : BooleanConverter
+		{
+			public override object ConvertTo(ITypeDescriptorContext context, System.Globalization.CultureInfo culture, object value, Type destinationType)
+			{
+				return destinationType == typeof(string) && value is bool ? XmlConvert.ToString((bool)value) : base.ConvertTo(context, culture, value, destinationType);
 			}
 		}
 
