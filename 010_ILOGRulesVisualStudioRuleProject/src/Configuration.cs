@@ -82,6 +82,7 @@ namespace ILOG.Rules.VisualStudio.RuleProject
 			CompilerParameters parameters = new CompilerParameters();
 			parameters.OutputDirectory = OutputPath;
 			parameters.OutputBaseName = _project.AssemblyName;
+			parameters.RuleSetQualifiedName = _project.RulesetNamespace + "." + _project.RulesetName;
 			parameters.TreatWarningsAsErrors = TreatWarningsAsErrors;
 			parameters.IncludeDebugInformation = DebugSymbols;
 			parameters.EmbedArtifactProperties = EmbedRuleProperties;

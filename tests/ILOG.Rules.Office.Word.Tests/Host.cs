@@ -70,7 +70,7 @@ namespace ILOG.Rules.Office.Word.Tests
         private readonly HashSet<Form> _seen = new HashSet<Form>();
         public readonly List<string> Seen = new List<string>();
 
-        public User()
+        public User(System.Action<Form> fill = null)
         {
             _timer.Tick += delegate
             {
@@ -79,6 +79,7 @@ namespace ILOG.Rules.Office.Word.Tests
                     {
                         _seen.Add(form);
                         Seen.Add(form.GetType().Name + ": " + form.Text + " | " + Texts(form));
+                        if (fill != null) fill(form);
                         if (form.DialogResult == DialogResult.None)
                             form.DialogResult = DialogResult.OK;
                     }

@@ -63,6 +63,7 @@ namespace ILOG.Rules.Office.Word.Data
          ILOG.Rules.Office.Common.Data.RsoLoadDataResult result = base.LoadCore();
          if (result.Succeded)
          {
+            LoadRuleflowTheme();
             // The order matters, and a short-circuit stops at the first failure. Ruleflow
             // definitions need RuleModel artifacts, and template infos need both Templates and the
             // artifacts.
@@ -1298,6 +1299,12 @@ namespace ILOG.Rules.Office.Word.Data
          public override IEnumerator GetEnumerator()
          {
             return GetMappingsPrefix().GetEnumerator();
+         }
+
+         /// <summary>The mappings in the form content controls take them: xmlns:prefix='uri' ...</summary>
+         public override string ToString()
+         {
+            return string.Join(" ", _mappings.Cast<COM.CustomXMLPrefixMapping>().Select(m => "xmlns:" + m.Prefix + "='" + m.NamespaceURI + "'"));
          }
 
          private IEnumerable GetMappingsPrefix()

@@ -51,6 +51,8 @@ namespace ILOG.Rules.Office.Word.Services
             document.ContentControlAfterAdd += OnContentControlAdded;
             document.ContentControlBeforeDelete += OnContentControlBeforeDelete;
             document.ContentControlOnExit += OnContentControlExit;
+            document.ContentControlBeforeContentUpdate += OnContentControlContentUpdating;
+            document.ContentControlBeforeStoreUpdate += OnContentControlStoreUpdating;
             DocumentManager.DocumentModel.ModelChanged += OnDocumentModelChanged;
             DocumentManager.DocumentModel.ElementPropertyChanged += OnDocumentArtifactPropertyChanged;
             CustomXMLPart dataPart = DocumentManager.DocumentStore.DocumentDataPart;
@@ -68,6 +70,8 @@ namespace ILOG.Rules.Office.Word.Services
                 document.ContentControlAfterAdd -= OnContentControlAdded;
                 document.ContentControlBeforeDelete -= OnContentControlBeforeDelete;
                 document.ContentControlOnExit -= OnContentControlExit;
+                document.ContentControlBeforeContentUpdate -= OnContentControlContentUpdating;
+                document.ContentControlBeforeStoreUpdate -= OnContentControlStoreUpdating;
                 DocumentManager.DocumentModel.ModelChanged -= OnDocumentModelChanged;
                 DocumentManager.DocumentModel.ElementPropertyChanged -= OnDocumentArtifactPropertyChanged;
                 CustomXMLPart dataPart = DocumentManager.DocumentStore.DocumentDataPart;

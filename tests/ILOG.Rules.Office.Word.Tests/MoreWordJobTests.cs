@@ -1,0 +1,211 @@
+using System;
+using System.Linq;
+using ILOG.Rules.Model;
+using ILOG.Rules.Office.Word.Services;
+using Xunit;
+using WordApi = Microsoft.Office.Interop.Word;
+
+namespace ILOG.Rules.Office.Word.Tests
+{
+    /// <summary>More jobs of the Word add-in (part 007), below the licence check.</summary>
+    public class MoreWordJobTests
+    {
+        private const string ValidRule = "definitions set 'the customer' to a customer; if the age of 'the customer' is at least 18 then set the category of 'the customer' to \"adult\";";
+
+        private static RuleDocumentArtifact Rule(RuleDocumentManager manager, string text)
+        {
+            RuleDocumentArtifact rule = manager.InsertNewRuleArtifact(RuleCreationInfo.Default, true);
+            rule.BodyRange.Text = text;
+            manager.Validator.ValidateArtifact(rule);
+            return rule;
+        }
+
+        [Fact]
+        public void AppliesAndClearsTheSyntaxStyle()
+        {
+            RuleDocumentManager manager = Host.RuleDocument();
+            RuleDocumentArtifact rule = Rule(manager, ValidRule);
+            rule.ControlRange.Select();
+            Assert.Contains(rule, manager.GetRuleArtifactsInRange(manager.Application.Selection.Range));
+            Assert.True(WordAddInCommands.IsCommandEnabled(manager, "Rso.Format.ApplySyntaxStyle"));
+            using (User user = new User())
+            {
+                manager.ApplySyntaxStyle();
+                manager.ClearSyntaxStyle();
+                Assert.True(user.Seen.Count == 0, string.Join("\n", user.Seen));
+            }
+            Assert.Equal(ValidRule, rule.BodyText.Trim());
+            Assert.Empty(rule.ParsingErrors);
+        }
+
+        [Fact]
+        public void SetsAndAppliesTheDefaultRuleFormatAndText()
+        {
+            RuleDocumentManager manager = Host.RuleDocument();
+            RuleDocumentArtifact rule = Rule(manager, ValidRule);
+            using (User user = new User())
+            {
+                manager.SetAsDefaultRuleFormat(rule);
+                Assert.NotEmpty(user.Seen);
+            }
+            Assert.Contains("pkg:package", manager.DocumentStore.DefaultRuleFormat);
+            manager.ApplyDefaultRuleFormat(rule);
+            Assert.NotNull(rule.BodyControl);
+            manager.DocumentStore.DefaultRuleText = "if true then ;";
+            Assert.Equal("if true then ;", manager.GetDefaultRuleText(RuleArtifactType.BalRule));
+        }
+
+        [Fact]
+        public void RegeneratesTheIdentifiers()
+        {
+            RuleDocumentManager manager = Host.RuleDocument();
+            RuleDocumentArtifact rule = Rule(manager, ValidRule);
+            Guid before = rule.Guid;
+            Assert.True(manager.RegenerateArtifactIdentifiers());
+            Assert.NotEqual(before, manager.DocumentModel.SortedArtifacts.Single().Guid);
+        }
+
+        [Fact]
+        public void ContextMenuAsksItsSubscribers()
+        {
+            RuleDocumentManager manager = Host.RuleDocument();
+            WordApi.Selection seenSelection = null;
+            manager.BeforeContextMenu += (s, e) => { seenSelection = e.Selection; e.Cancel = true; };
+            bool cancel = false;
+            manager.OnBeforeContextMenu(manager.Application.Selection, ref cancel);
+            Assert.True(cancel);
+            Assert.NotNull(seenSelection);
+        }
+
+        [Fact]
+        public void CompletionTogglesAreKeptInTheOptions()
+        {
+            WordAddInOptions options = Host.WordAddIn.WordOptions;
+            bool template = options.TemplateCompletionEnabled, auto = options.AutoDisplayCompletion;
+            options.TemplateCompletionEnabled = !template;
+            options.AutoDisplayCompletion = !auto;
+            Assert.Equal(!template, options.TemplateCompletionEnabled);
+            Assert.Equal(!auto, options.AutoDisplayCompletion);
+            options.TemplateCompletionEnabled = template;
+            options.AutoDisplayCompletion = auto;
+            Assert.True(WordAddInCommands.IsCommandEnabled(Host.RuleDocument(), "Rso.Write.TemplateCompletion"));
+        }
+
+        [Fact]
+        public void ShowsTheVocabularyPane()
+        {
+            RuleDocumentManager manager = Host.RuleDocument();
+            manager.VocabularyPaneVisible = true;
+            Assert.True(manager.VocabularyPaneVisible);
+            Assert.NotNull(manager.VocabularyBrowser);
+            manager.VocabularyPaneVisible = false;
+            Assert.False(manager.VocabularyPaneVisible);
+        }
+        [Fact]
+        public void InsertsAPropertyFieldIntoTheText()
+        {
+            RuleDocumentManager manager = Host.RuleDocument();
+            RuleDocumentArtifact rule = Rule(manager, ValidRule);
+            System.ComponentModel.PropertyDescriptor pd = rule.GetBrowsableProperties().Cast<System.ComponentModel.PropertyDescriptor>().First(p => !p.IsReadOnly);
+            using (User user = new User())
+            {
+                rule.InsertPropertyBinding(rule.ControlRange, pd.Name, true);
+                Assert.True(user.Seen.Count == 0, string.Join("\n", user.Seen));
+            }
+            Assert.NotEmpty(rule.PropertyBindings.Cast<RulePropertyBinding>());
+        }
+
+        [Fact]
+        public void ShowsTheRuleflowThemeDialog()
+        {
+            RuleDocumentManager manager = Host.RuleDocument();
+            using (User user = new User())
+            {
+                manager.RuleflowEditor.ShowRuleflowThemeDialog();
+                Assert.Contains(user.Seen, s => s.StartsWith("RuleflowThemeDialog"));
+            }
+            Assert.NotNull(manager.DocumentStore.RuleflowTheme);
+        }
+        [Fact]
+        public void ChecksInAndDiscardsTheCheckoutThroughTheServer()
+        {
+            string root = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            using (ILOG.Rules.TeamServers.StandIns.JavaTeamServer server = new ILOG.Rules.TeamServers.StandIns.JavaTeamServer(root, "rtsAdmin", "secret"))
+            using (User user = new User(form =>
+            {
+                foreach (System.Windows.Forms.TextBox box in form.Controls.Find("_passwordTextBox", true)) box.Text = "secret";
+                foreach (System.Windows.Forms.TextBox box in form.Controls.Find("_commentTextBox", true)) box.Text = "Adults are 18.";
+            }))
+            {
+                WordApi.Document document = Host.Document("model.bmx", "data.xml", "templates.xml");
+                document.CustomXMLParts.Add(System.IO.File.ReadAllText("RuleDocument/settings.xml").Replace("</DefaultPackage>",
+                    "</DefaultPackage><RuleTeamServer><Url>" + server.Url + "/servlet/OfficeServlet</Url><ArtifactUuid>8a6e0f52-1c3b-4d2e-b7a9-5e4d3c2b1a01</ArtifactUuid>"
+                    + "<DataSource>jdbc/ilogDataSource</DataSource><UserName>rtsAdmin</UserName></RuleTeamServer>"));
+                RuleDocumentManager manager = new RuleDocumentManager(Host.WordAddIn, document);
+                object name = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid() + ".docx"), missing = Type.Missing;
+                document.SaveAs(ref name, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing,
+                    ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing);
+                Assert.NotNull(manager.ServerController);
+
+                ILOG.Rules.Office.Common.Server.RsoServerRequestResult result = Host.WordAddIn.CheckIn(manager, false);
+                Assert.True(result.Success, result.Message + " " + result.Details + "\n" + string.Join("\n", user.Seen));
+                Assert.Equal("Adults are 18.", System.IO.File.ReadAllText(System.IO.Path.Combine(root, "office", "8a6e0f52-1c3b-4d2e-b7a9-5e4d3c2b1a01.comment")));
+                result = Host.WordAddIn.DiscardCheckOut(manager);
+                Assert.True(result.Success, result.Message + " " + result.Details);
+            }
+        }
+        [Fact]
+        public void RepairsARuleWhoseBodyWasRemoved()
+        {
+            RuleDocumentManager manager = Host.RuleDocument();
+            RuleDocumentArtifact rule = Rule(manager, ValidRule);
+            rule.BodyControl.Delete(false);
+            Assert.Null(rule.BodyControl);
+            // Content.Text leaves out the content controls' marks, which hold positions: the body is looked for near its offset.
+            int at = manager.Document.Content.Text.IndexOf("definitions");
+            WordApi.Range body = Enumerable.Range(at - 2, 6).Select(start =>
+            {
+                object from = start, to = start + ValidRule.Length;
+                return manager.Document.Range(ref from, ref to);
+            }).FirstOrDefault(r => r.Text == ValidRule);
+            Assert.True(body != null, manager.Document.Content.Text);
+            Assert.Equal(ValidRule, body.Text);
+            body.Select();
+            using (User user = new User())
+            {
+                new MissingRuleBodyFix(rule).ApplyFix();
+                Assert.True(user.Seen.Count == 0, string.Join("\n", user.Seen));
+            }
+            // The selection became a body control inside the rule. (The rule's cached BodyControl is not renewed:
+            // the controller sees the control added before ApplyFix tags it.)
+            Assert.Contains(manager.Document.ContentControls.Cast<WordApi.ContentControl>(),
+                c => c.Tag == ILOG.Rules.Blx.Office.WordDocumentUtilities.RuleBodyTag && c.Range.Text == ValidRule);
+        }
+        [Fact]
+        public void HighlightsTheSyntaxOnAndOff()
+        {
+            RuleDocumentManager manager = Host.RuleDocument();
+            RuleDocumentArtifact rule = Rule(manager, ValidRule);
+            bool highlight = manager.HighlightSyntax;
+            using (User user = new User())
+            {
+                manager.HighlightSyntax = !highlight;
+                manager.HighlightSyntax = highlight;
+                Assert.True(user.Seen.Count == 0, string.Join("\n", user.Seen));
+            }
+            Assert.Equal(highlight, manager.DocumentStore.HighlightSyntax);
+            Assert.Equal(ValidRule, rule.BodyText.Trim());
+        }
+
+        [Fact]
+        public void SetsTheDefaultRuleTextInItsDialog()
+        {
+            RuleDocumentManager manager = Host.RuleDocument();
+            using (User user = new User())
+            {
+                manager.SetDefaultRuleText();
+                Assert.Contains(user.Seen, s => s.StartsWith("SetDefaultRuleTextDialog"));
+            }
+        }
+    }
+}
