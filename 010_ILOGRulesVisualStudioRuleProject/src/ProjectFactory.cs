@@ -103,6 +103,11 @@ namespace ILOG.Rules.VisualStudio.RuleProject
 			{
 				project.OnNewProjectCreated();
 			}
+			else
+			{
+				// The IDE upgrades the project next (IVsProjectUpgrade), reporting to its upgrade logger.
+				project.MigrationTool = new ProjectMigrationTool(_package.ServiceProvider.GetService(typeof(SVsUpgradeLogger)) as IVsUpgradeLogger);
+			}
 			return project;
 		}
 

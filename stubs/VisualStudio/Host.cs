@@ -1,5 +1,7 @@
 // Stands in for the Visual Studio shell's part in loading a package: it holds the IDE services, creates the
 // package, hands it its native satellite (SetNativePackage) and sites it (SetSite), as the shell does.
+// Its services: project types, proffering, error list, DTE (windows, output window), solution, open
+// documents and running document table, upgrade report, and the business model and options packages.
 using System;
 using Microsoft.VisualStudio.Shell.Interop;
 using ILOG.Rules.VisualStudio.RuleProject;
@@ -18,9 +20,19 @@ namespace VisualStudioHost
 		private readonly BusinessModelProviderService _businessModels = new BusinessModelProviderService();
 		private readonly RuleOptionsService _options = new RuleOptionsService();
 		private readonly NativePackage _nativePackage = new NativePackage();
+		private readonly Dte _dte = new Dte();
+		private readonly SolutionStandIn _solution;
+		private readonly OpenDocuments _documents = new OpenDocuments();
+		private readonly UpgradeLogger _upgradeLogger = new UpgradeLogger();
 
 		public Host()
 		{
+			_solution = new SolutionStandIn(_registerProjectTypes);
+			_provider.AddService(typeof(EnvDTE.DTE).GUID, _dte);
+			_provider.AddService(typeof(SVsSolution).GUID, _solution);
+			_provider.AddService(typeof(SVsUIShellOpenDocument).GUID, _documents);
+			_provider.AddService(typeof(SVsRunningDocumentTable).GUID, _documents);
+			_provider.AddService(typeof(SVsUpgradeLogger).GUID, _upgradeLogger);
 			_provider.AddService(typeof(SVsRegisterProjectTypes).GUID, _registerProjectTypes);
 			_provider.AddService(typeof(SProfferService).GUID, new ProfferServiceStandIn(_provider));
 			_provider.AddService(typeof(SVsErrorList).GUID, _errorList);
@@ -34,6 +46,10 @@ namespace VisualStudioHost
 		public BusinessModelProviderService BusinessModels { get { return _businessModels; } }
 		public RuleOptionsService Options { get { return _options; } }
 		public NativePackage NativePackage { get { return _nativePackage; } }
+		public Dte Dte { get { return _dte; } }
+		public SolutionStandIn Solution { get { return _solution; } }
+		public OpenDocuments Documents { get { return _documents; } }
+		public UpgradeLogger UpgradeLogger { get { return _upgradeLogger; } }
 
 		/// <summary>
 		/// Loads the package as the shell does: creates it, hands it the satellite, sites it.

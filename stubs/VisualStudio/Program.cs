@@ -43,7 +43,7 @@ namespace VisualStudioHost
 		}
 
 		/// <summary>
-		/// Opens a project file through the registered project factory, as the IDE does, and lists its items.
+		/// Opens a project file through the solution (which asks the registered project factory), as the IDE does, and lists its items.
 		/// </summary>
 		private static void OpenProject(Host host, string file)
 		{
@@ -55,10 +55,10 @@ namespace VisualStudioHost
 				Console.WriteLine("Not a rule project: " + file);
 				return;
 			}
+			Guid type = NativePackage.RuleProjectGuid;
 			Guid iid = typeof(IVsHierarchy).GUID;
 			IntPtr pointer;
-			int canceled;
-			int hr = factory.CreateProject(file, System.IO.Path.GetDirectoryName(file), System.IO.Path.GetFileNameWithoutExtension(file), 0, ref iid, out pointer, out canceled);
+			int hr = host.Solution.CreateProject(ref type, file, System.IO.Path.GetDirectoryName(file), System.IO.Path.GetFileNameWithoutExtension(file), 0, ref iid, out pointer);
 			if (hr != 0)
 			{
 				Console.WriteLine("CreateProject: 0x" + hr.ToString("X8"));

@@ -201,6 +201,19 @@ flowtask main { body { Clean; if (accepted == 0) { Accept; } Count; } }
             Assert.Equal(new[] { "flow main", "main", "Clean", "Accept", "Count" }, events);
         }
 
+        [Fact]
+        public void RuleflowRunsSeveralSequentialTasks()
+        {
+            RuleEngine engine = Engine(Flow.Replace("ALGORITHM", "algorithm = sequential; ordering = literal;").Replace("Clean { body", "Clean { algorithm = sequential; ordering = literal; body"));
+            engine.Ruleflow = engine.RuleSet.Ruleflows["main"];
+            Person ann = new Person("Ann", 30), bob = new Person("Bob", 12);
+            engine.Insert(ann);
+            engine.Insert(bob);
+            engine.Execute();
+            Assert.True(ann.Accepted);
+            Assert.Equal(new object[] { ann }, engine.WorkingMemory.ToArray());
+        }
+
         /// <summary>A ruleset class of the shape the compiler generates for an assembly.</summary>
         private class CompiledRuleSet : RuleSet
         {

@@ -76,6 +76,22 @@ rule Rate {
             Assert.False(bob.Accepted);
             Assert.True(cy.Accepted);
             Assert.Equal(22, engine.GetReturnValues()["total"]);
+            object row = engine.InvokeFunction("rate", new object[] { 70 });
+            Assert.Equal(7, ((ILOG.CoreRuleEngine.Factory.IlrDynamicTuple)row).GetIntValue("rate"));
+        }
+
+        [Fact]
+        public void SequentialTasksRunBesideALookupTable()
+        {
+            RuleSet ruleset = new RuleSet();
+            Assert.True(DeclareTable(ruleset, RateTable(ruleset.GetReflect(), new[] { new object[] { 0, 200, 1, true } })));
+            Assert.True(ruleset.ParseString(EngineJobTests.Flow.Replace("ALGORITHM", "algorithm = sequential; ordering = literal;")), string.Join("\n", ruleset.GetErrorMessages()));
+            RuleEngine engine = new RuleEngine(ruleset);
+            engine.Ruleflow = ruleset.Ruleflows["main"];
+            Person ann = new Person("Ann", 30);
+            engine.Insert(ann);
+            engine.Execute();
+            Assert.True(ann.Accepted);
         }
 
         [Fact]

@@ -179,5 +179,60 @@ namespace ILOG.Rules.VisualStudio.RuleProject.Tests
 			}
 			Assert.Equal("Pricing rules", project.AssemblyInformations.Title);
 		}
+
+		/// <summary>Opens a project page on the project's browse object in a frame, lets edit change its control, and applies it.</summary>
+		private void OpenAndApply(ProjectPropertyPage page, Project project, Action<Control> edit)
+		{
+			object browseObject;
+			Assert.Equal(0, ((IVsHierarchy)project.NativeProject).GetProperty(VSITEMID_ROOT, (int)__VSHPROPID.VSHPROPID_BrowseObject, out browseObject));
+			page.SetPageSite(new PageSite());
+			using (Form frame = new Form())
+			{
+				frame.Show();
+				page.SetObjects(1, new[] { browseObject });
+				page.Activate(frame.Handle, new[] { new Microsoft.VisualStudio.OLE.Interop.RECT { right = 450, bottom = 325 } }, 0);
+				page.Show(1);
+				edit(frame.Controls[0]);
+				Assert.Equal(0, page.IsPageDirty());
+				Assert.Equal(0, page.Apply());
+				page.Deactivate();
+			}
+		}
+
+		[Fact]
+		public void PublisherSchemaLibraryAndRuleSetParametersPagesOpenAndApply()
+		{
+			File.WriteAllText(Path.Combine(_dir, "orders.xsd"), "<xs:schema xmlns:xs=\"http://www.w3.org/2001/XMLSchema\" targetNamespace=\"urn:orders\"><xs:element name=\"order\" type=\"xs:string\" /></xs:schema>");
+			Project project = Open(WriteProject("Pages.rulep", "<File Path=\"rules.blx\" />",
+				"<RulesetParameters><RulesetParameter Name=\"the customer\" Type=\"Shop.Customer\" Mode=\"In\" /></RulesetParameters>"));
+
+			OpenAndApply(new PublisherPropertyPage(), project, control =>
+			{
+				PropertyGrid grid = Assert.IsType<PropertyGrid>(control);
+				System.ComponentModel.TypeDescriptor.GetProperties(grid.SelectedObject)["NewRuleFile"].SetValue(grid.SelectedObject, "rules.blx");
+			});
+			Assert.Equal("rules.blx", project.NewRuleFile);
+
+			OpenAndApply(new SchemaLibraryPropertyPage(), project, control =>
+			{
+				DataGridView grid = Assert.IsType<DataGridView>(control);
+				int row = grid.Rows.Add();
+				grid.Rows[row].Cells[0].Value = Path.Combine(_dir, "orders.xsd");
+				grid.Rows[row].Cells[1].Value = "orders";
+			});
+			Project.SchemaDescription schema = Assert.Single(project.SchemaLibrary.Cast<Project.SchemaDescription>());
+			Assert.Equal("orders", schema.Alias);
+
+			OpenAndApply(new RuleSetParametersPropertyPage(), project, control =>
+			{
+				DataGridView grid = Assert.IsType<DataGridView>(control);
+				Assert.Equal("Shop.Customer", grid.Rows[0].Cells[1].Value);
+				grid.Rows[0].Cells[1].Value = "Shop.Client";
+				grid.Rows[0].Cells[2].Value = "InOut";
+			});
+			Project.RuleSetParameter parameter = Assert.Single(project.RuleSetParameters.Cast<Project.RuleSetParameter>());
+			Assert.Equal("Shop.Client", parameter.Type);
+			Assert.Equal("InOut", parameter.Mode);
+		}
 	}
 }

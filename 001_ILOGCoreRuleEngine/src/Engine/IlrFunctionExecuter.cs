@@ -552,6 +552,7 @@ namespace ILOG.CoreRuleEngine.Engine
 				{
 					IlrLookUpTable lut = lbp.GetLutImplementation(body.GetTableModel());
 					IlrTuple itp = lut.CreateInputTuple();
+					itp.SetValues(args);
 					IlrTuple otp = lut.Invoke(itp);
 					return IlrExecLookupTableValue.GetReturnArgument(otp, IlrExecLookupTableValue.GetOTupleConstructor(func.GetReflectReturnType()));
 				}

@@ -5,6 +5,7 @@ namespace ILOG.Rules.VisualStudio.RuleProject.Synchronization
     using global::System.Globalization;
     using global::System.IO;
     using global::System.Linq;
+    using global::System.Security;
     using ILOG.Rules.BusinessModel;
     using ILOG.Rules.Model;
     using ILOG.Rules.TeamServer;
@@ -57,24 +58,31 @@ namespace ILOG.Rules.VisualStudio.RuleProject.Synchronization
             get { return _project.RuleModel; }
         }
 
-        /// <summary>The ruleset parameters, one "name:type:mode" a line.</summary>
+        /// <summary>The ruleset parameters, as the team server documents keep them (empty when none).</summary>
         public string RulesetParametersString
         {
             get
             {
-                return string.Join(Environment.NewLine, _project.RuleSetParameters.Cast<Project.RuleSetParameter>()
-                    .Select(p => p.Name + ":" + p.Type + ":" + p.Mode).ToArray());
+                return _project.RuleSetParameters.Count == 0 ? string.Empty : "<RuleSetParameters>" + string.Concat(_project.RuleSetParameters.Cast<Project.RuleSetParameter>()
+                    .Select(p => "<RuleSetParameter><Name>" + SecurityElement.Escape(p.Name) + "</Name><Type>" + SecurityElement.Escape(p.Type) + "</Type><Mode>" + SecurityElement.Escape(p.Mode) + "</Mode></RuleSetParameter>").ToArray()) + "</RuleSetParameters>";
             }
         }
 
-        /// <summary>The schemas of the project, one "alias:file" a line.</summary>
+        /// <summary>The schemas of the project, each file's schema in a UserSchema element (empty when none).</summary>
         public string UserSchemasString
         {
             get
             {
-                return string.Join(Environment.NewLine, _project.SchemaLibrary.Cast<Project.SchemaDescription>()
-                    .Select(s => s.Alias + ":" + s.Filename).ToArray());
+                return _project.SchemaLibrary.Count == 0 ? string.Empty : "<UserSchemas>" + string.Concat(_project.SchemaLibrary.Cast<Project.SchemaDescription>()
+                    .Select(s => "<UserSchema>" + LoadSchema(s.Filename) + "</UserSchema>").ToArray()) + "</UserSchemas>";
             }
+        }
+
+        private static string LoadSchema(string file)
+        {
+            global::System.Xml.XmlDocument schema = new global::System.Xml.XmlDocument();
+            schema.Load(file);
+            return schema.DocumentElement.OuterXml;
         }
 
         public BomModel LocalizedBusinessObjectModel

@@ -527,12 +527,13 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential
 
 		/// <summary>
 		/// All the function methods are declared before any body is translated, so a function
-		/// can call any other, itself included.
+		/// can call any other, itself included. Lookup-table functions have no statements: like
+		/// the interpreter's executer, they get no method, and MakeExpr refuses a call to one.
 		/// </summary>
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		protected internal void TranslateFunctions(IlrActionRunnerDefinition definition)
 		{
-			IlrFunction[] functions = definition.GetFunctions();
+			IlrFunction[] functions = Array.FindAll(definition.GetFunctions(), f => f.HasStatementBody());
 			int modifiers = definition.GetFunctionModifiers();
 			for (int i = 0; i < functions.Length; i++)
 			{

@@ -215,8 +215,9 @@ namespace ILOG.CoreRuleEngine.Jit.CodeDom
         //*******************************************************
         private static System.String[] FindDependances()
         {
-            // Passes every loaded assembly as a reference except the filtered names, so generated
-            // code may use any type already loaded.
+            // Passes every loaded assembly that has a file as a reference, except the filtered
+            // names, so generated code may use any type already loaded. Assemblies loaded from
+            // memory (earlier generated code) have no file to reference.
             Assembly[] domains = AppDomain.CurrentDomain.GetAssemblies();
             ArrayList dependances = new ArrayList();
             IList<String> displayNames = new List<String>();
@@ -230,7 +231,7 @@ namespace ILOG.CoreRuleEngine.Jit.CodeDom
                     // Assemblies with the same full name are referenced only once.
                     if (!displayNames.Contains(sname))
                     {
-                        if (!IsSystemAssembly(sname))
+                        if (!IsSystemAssembly(sname) && a.Location.Length != 0)
                         {
                             dependances.Add(new Uri(a.CodeBase).LocalPath);
                         }

@@ -124,13 +124,13 @@ namespace ILOG.Rules.Windows.Forms.Wizards
 			_topPanel.Visible = page.ShowTopPanel;
 			_heading.Text = page.HeadingLabel;
 			_heading.Font = new Font(Font, FontStyle.Bold);
-			_description.Text = page.DescriptionLabel;
 			_icon.Image = page.Icon;
 			if (!page.OnEnterPage() && index < _pages.Count - 1)
 			{
 				ShowPage(index + 1);
 				return;
 			}
+			_description.Text = page.DescriptionLabel;
 			bool last = index == _pages.Count - 1;
 			_back.Enabled = CanBackOut && index > 0;
 			_next.Enabled = !last && page.CanLeavePage;

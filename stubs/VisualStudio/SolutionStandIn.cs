@@ -1,0 +1,128 @@
+// Stands in for the IDE's solution (SVsSolution): the projects opened through it, created by the
+// factories registered for their types, found again by their GUIDs.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Runtime.InteropServices;
+using Microsoft.VisualStudio.Shell.Interop;
+
+namespace VisualStudioHost
+{
+	/// <summary>
+	/// The solution: its file (none until set) and its projects by GUID.
+	/// </summary>
+	public class SolutionStandIn : IVsSolution, IVsSolution2
+	{
+		private const int E_NOTIMPL = unchecked((int)0x80004001);
+		private const int E_INVALIDARG = unchecked((int)0x80070057);
+		private const uint VSITEMID_ROOT = 0xFFFFFFFE;
+		private readonly RegisterProjectTypes _projectTypes;
+		private readonly Dictionary<Guid, IVsHierarchy> _projects = new Dictionary<Guid, IVsHierarchy>();
+
+		public SolutionStandIn(RegisterProjectTypes projectTypes)
+		{
+			_projectTypes = projectTypes;
+		}
+
+		/// <summary>The solution file; null while the solution is not saved.</summary>
+		public string SolutionFile { get; set; }
+
+		/// <summary>
+		/// Opens a project file as the IDE does: through the factory registered for its type; the
+		/// project joins the solution.
+		/// </summary>
+		public int CreateProject(ref Guid rguidProjectType, string lpszMoniker, string lpszLocation, string lpszName, uint grfCreateFlags, ref Guid iidProject, out IntPtr ppProject)
+		{
+			ppProject = IntPtr.Zero;
+			IVsProjectFactory factory = _projectTypes.GetFactory(rguidProjectType);
+			if (factory == null)
+			{
+				return E_INVALIDARG;
+			}
+			Guid iidHierarchy = typeof(IVsHierarchy).GUID;
+			IntPtr pointer;
+			int canceled;
+			int hr = factory.CreateProject(lpszMoniker, lpszLocation, lpszName, grfCreateFlags, ref iidHierarchy, out pointer, out canceled);
+			if (hr != 0)
+			{
+				return hr;
+			}
+			IVsHierarchy hierarchy = (IVsHierarchy)Marshal.GetObjectForIUnknown(pointer);
+			Marshal.Release(pointer);
+			Guid projectGuid;
+			hierarchy.GetGuidProperty(VSITEMID_ROOT, (int)__VSHPROPID.VSHPROPID_ProjectIDGuid, out projectGuid);
+			_projects[projectGuid] = hierarchy;
+			IntPtr unknown = Marshal.GetIUnknownForObject(hierarchy);
+			try
+			{
+				return Marshal.QueryInterface(unknown, ref iidProject, out ppProject);
+			}
+			finally
+			{
+				Marshal.Release(unknown);
+			}
+		}
+
+		public int GetProjectOfGuid(ref Guid rguidProjectID, out IVsHierarchy ppHierarchy)
+		{
+			return _projects.TryGetValue(rguidProjectID, out ppHierarchy) ? 0 : E_INVALIDARG;
+		}
+
+		public int GetGuidOfProject(IVsHierarchy pHierarchy, out Guid pguidProjectID)
+		{
+			foreach (KeyValuePair<Guid, IVsHierarchy> project in _projects)
+			{
+				if (project.Value == pHierarchy)
+				{
+					pguidProjectID = project.Key;
+					return 0;
+				}
+			}
+			pguidProjectID = Guid.Empty;
+			return E_INVALIDARG;
+		}
+
+		public int GetSolutionInfo(out string pbstrSolutionDirectory, out string pbstrSolutionFile, out string pbstrUserOptsFile)
+		{
+			pbstrSolutionFile = SolutionFile;
+			pbstrSolutionDirectory = SolutionFile == null ? null : Path.GetDirectoryName(SolutionFile) + Path.DirectorySeparatorChar;
+			pbstrUserOptsFile = SolutionFile == null ? null : Path.ChangeExtension(SolutionFile, ".suo");
+			return 0;
+		}
+
+		public int GetProjectEnum(uint grfEnumFlags, ref Guid rguidEnumOnlyThisType, out IEnumHierarchies ppenum) { ppenum = default(IEnumHierarchies); return E_NOTIMPL; }
+		public int GenerateUniqueProjectName(string lpszRoot, out string pbstrProjectName) { pbstrProjectName = default(string); return E_NOTIMPL; }
+		public int AdviseSolutionEvents(IVsSolutionEvents pSink, out uint pdwCookie) { pdwCookie = default(uint); return E_NOTIMPL; }
+		public int UnadviseSolutionEvents(uint dwCookie) { return E_NOTIMPL; }
+		public int SaveSolutionElement(uint grfSaveOpts, IVsHierarchy pHier, uint docCookie) { return E_NOTIMPL; }
+		public int CloseSolutionElement(uint grfCloseOpts, IVsHierarchy pHier, uint docCookie) { return E_NOTIMPL; }
+		public int GetProjectOfProjref(string pszProjref, out IVsHierarchy ppHierarchy, out string pbstrUpdatedProjref, VSUPDATEPROJREFREASON[] puprUpdateReason) { ppHierarchy = default(IVsHierarchy); pbstrUpdatedProjref = default(string); return E_NOTIMPL; }
+		public int GetProjrefOfProject(IVsHierarchy pHierarchy, out string pbstrProjref) { pbstrProjref = default(string); return E_NOTIMPL; }
+		public int GetProjectInfoOfProjref(string pszProjref, int propid, out object pvar) { pvar = default(object); return E_NOTIMPL; }
+		public int AddVirtualProject(IVsHierarchy pHierarchy, uint grfAddVPFlags) { return E_NOTIMPL; }
+		public int GetItemOfProjref(string pszProjref, out IVsHierarchy ppHierarchy, out uint pitemid, out string pbstrUpdatedProjref, VSUPDATEPROJREFREASON[] puprUpdateReason) { ppHierarchy = default(IVsHierarchy); pitemid = default(uint); pbstrUpdatedProjref = default(string); return E_NOTIMPL; }
+		public int GetProjrefOfItem(IVsHierarchy pHierarchy, uint itemid, out string pbstrProjref) { pbstrProjref = default(string); return E_NOTIMPL; }
+		public int GetItemInfoOfProjref(string pszProjref, int propid, out object pvar) { pvar = default(object); return E_NOTIMPL; }
+		public int GetProjectOfUniqueName(string pszUniqueName, out IVsHierarchy ppHierarchy) { ppHierarchy = default(IVsHierarchy); return E_NOTIMPL; }
+		public int GetUniqueNameOfProject(IVsHierarchy pHierarchy, out string pbstrUniqueName) { pbstrUniqueName = default(string); return E_NOTIMPL; }
+		public int GetProperty(int propid, out object pvar) { pvar = default(object); return E_NOTIMPL; }
+		public int SetProperty(int propid, object var) { return E_NOTIMPL; }
+		public int OpenSolutionFile(uint grfOpenOpts, string pszFilename) { return E_NOTIMPL; }
+		public int QueryEditSolutionFile(out uint pdwEditResult) { pdwEditResult = default(uint); return E_NOTIMPL; }
+		public int CreateSolution(string lpszLocation, string lpszName, uint grfCreateFlags) { return E_NOTIMPL; }
+		public int GetProjectFactory(uint dwReserved, ref Guid pguidProjectType, string pszMkProject, out IVsProjectFactory ppProjectFactory) { ppProjectFactory = default(IVsProjectFactory); return E_NOTIMPL; }
+		public int GetProjectTypeGuid(uint dwReserved, string pszMkProject, out Guid pguidProjectType) { pguidProjectType = default(Guid); return E_NOTIMPL; }
+		public int OpenSolutionViaDlg(string pszStartDirectory, int fDefaultToAllProjectsFilter) { return E_NOTIMPL; }
+		public int AddVirtualProjectEx(IVsHierarchy pHierarchy, uint grfAddVPFlags, ref Guid rguidProjectID) { return E_NOTIMPL; }
+		public int QueryRenameProject(IVsProject pProject, string pszMkOldName, string pszMkNewName, uint dwReserved, out int pfRenameCanContinue) { pfRenameCanContinue = default(int); return E_NOTIMPL; }
+		public int OnAfterRenameProject(IVsProject pProject, string pszMkOldName, string pszMkNewName, uint dwReserved) { return E_NOTIMPL; }
+		public int RemoveVirtualProject(IVsHierarchy pHierarchy, uint grfRemoveVPFlags) { return E_NOTIMPL; }
+		public int CreateNewProjectViaDlg(string pszExpand, string pszSelect, uint dwReserved) { return E_NOTIMPL; }
+		public int GetVirtualProjectFlags(IVsHierarchy pHierarchy, out uint pgrfAddVPFlags) { pgrfAddVPFlags = default(uint); return E_NOTIMPL; }
+		public int GenerateNextDefaultProjectName(string pszBaseName, string pszLocation, out string pbstrProjectName) { pbstrProjectName = default(string); return E_NOTIMPL; }
+		public int GetProjectFilesInSolution(uint grfGetOpts, uint cProjects, string[] rgbstrProjectNames, out uint pcProjectsFetched) { pcProjectsFetched = default(uint); return E_NOTIMPL; }
+		public int CanCreateNewProjectAtLocation(int fCreateNewSolution, string pszFullProjectFilePath, out int pfCanCreate) { pfCanCreate = default(int); return E_NOTIMPL; }
+		public int UpdateProjectFileLocation(IVsHierarchy pHierarchy) { return E_NOTIMPL; }
+		public int GetProjectFactory(uint dwReserved, Guid[] pguidProjectType, string pszMkProject, out IVsProjectFactory ppProjectFactory) { ppProjectFactory = default(IVsProjectFactory); return E_NOTIMPL; }
+	}
+}

@@ -1,0 +1,233 @@
+// The package's jobs that rest on the IDE's solution, DTE and documents (issue 15), on projects opened
+// through the host's solution as the IDE opens them.
+using System;
+using System.IO;
+using System.Linq;
+using System.Runtime.InteropServices;
+using System.Windows.Forms;
+using System.Xml;
+using ILOG.Rules.BusinessModel;
+using ILOG.Rules.Parser;
+using ILOG.Rules.TeamServer.Synchronization;
+using ILOG.Rules.TeamServer.Synchronization.FileSystemTeamServer;
+using ILOG.Rules.VisualStudio.RuleProject.Synchronization;
+using ILOG.Rules.VisualStudio.Services;
+using Microsoft.VisualStudio.Shell.Interop;
+using VisualStudioHost;
+using Xunit;
+using RulePackage = ILOG.Rules.VisualStudio.RuleProject.Package;
+
+namespace ILOG.Rules.VisualStudio.RuleProject.Tests
+{
+	public class HostServiceJobTests : IDisposable
+	{
+		private const string Ns = "http://schemas.ilog.com/Rules/7.0/VisualStudio";
+		private const string Parameters = "<RulesetParameters><RulesetParameter Name=\"the customer\" Type=\"ILOG.Rules.Tests.Customer\" Mode=\"In\" /></RulesetParameters>";
+
+		private readonly string _dir = Path.Combine(Path.GetTempPath(), "rulep-" + Guid.NewGuid().ToString("N"));
+		private readonly Host _host = new Host();
+		private readonly RulePackage _package;
+		private readonly Timer _answer = new Timer { Interval = 100 };
+
+		public HostServiceJobTests()
+		{
+			Directory.CreateDirectory(_dir);
+			int hr;
+			// Message boxes (the licence refusal, and any error a job reports) are answered as a user would, so no test waits on one.
+			_answer.Tick += delegate { foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().DeclaringType == typeof(MessageBox)).ToList()) box.Close(); };
+			_answer.Start();
+			_package = _host.LoadPackage(out hr);
+			// The user's rule options: rules in US English.
+			_host.Options.SetOption("ILOG.Rules.VisualStudio.CurrentCulture", System.Globalization.CultureInfo.GetCultureInfo("en-US"));
+			foreach (string name in new[] { "customer.bmx", "adults.brl", "discounts.dtx", "main.rfx" })
+				File.Copy(CompilerJobs(name), Path.Combine(_dir, name));
+		}
+
+		public void Dispose()
+		{
+			_answer.Dispose();
+			_package.Close();
+			Directory.Delete(_dir, true);
+		}
+
+		private static string CompilerJobs(string file)
+		{
+			string bin = Path.GetDirectoryName(new Uri(typeof(HostServiceJobTests).Assembly.CodeBase).LocalPath);
+			return Path.GetFullPath(Path.Combine(bin, "..", "..", "..", "..", "ILOG.Rules.Tests", "CompilerJobs", file));
+		}
+
+		/// <summary>A project file as this version writes it (every property the reader expects), so it needs no upgrade.</summary>
+		private string WriteCurrentProject(string name, string items)
+		{
+			string file = Path.Combine(_dir, name);
+			File.WriteAllText(file, "<Project ProjectGuid=\"{" + Guid.NewGuid() + "}\" xmlns=\"" + Ns + "\"><Items>" + items + "</Items>" +
+				"<Properties AssemblyName=\"Orders\" RulesetNamespace=\"Shop\" RulesetName=\"Pricing\" DefaultPackage=\"Shop\" OutputType=\"ClassLibrary\"" +
+				" PreBuildEvent=\"\" PostBuildEvent=\"\" RunPostBuildEvent=\"OnBuildSuccessful\" AssemblyInfoTitle=\"\" AssemblyInfoDescription=\"\"" +
+				" AssemblyInfoConfiguration=\"\" AssemblyInfoCompany=\"\" AssemblyInfoProduct=\"\" AssemblyInfoCopyright=\"\" AssemblyInfoTrademark=\"\"" +
+				" AssemblyInfoCulture=\"\" AssemblyInfoVersion=\"1.0.0.0\" AssemblyInfoDelaySign=\"False\" AssemblyInfoKeyFile=\"\" AssemblyInfoKeyName=\"\">" +
+				Parameters + "</Properties></Project>");
+			return file;
+		}
+
+		/// <summary>Opens a project file as the IDE does: the solution has the registered factory create it.</summary>
+		private Project OpenInSolution(string file)
+		{
+			Guid type = NativePackage.RuleProjectGuid;
+			Guid iid = typeof(IVsHierarchy).GUID;
+			IntPtr pointer;
+			Assert.Equal(0, _host.Solution.CreateProject(ref type, file, _dir, Path.GetFileNameWithoutExtension(file), 0, ref iid, out pointer));
+			Marshal.Release(pointer);
+			return _package.Projects.Cast<Project>().Last();
+		}
+
+		private static string[] ArtifactNames(Project project)
+		{
+			return project.RuleModel.AllArtifacts.Select(a => a.Name).OrderBy(n => n).ToArray();
+		}
+
+		[Fact]
+		public void RuleModelFollowsTheProjectItems()
+		{
+			Project project = OpenInSolution(WriteCurrentProject("Model.rulep", "<File Path=\"main.rfx\" BuildAction=\"Compile\" />"));
+			Assert.Equal(new[] { "main" }, ArtifactNames(project));
+			Assert.NotNull(_host.Dte.OutputWindow.Item("General"));
+
+			IVsProject2 hierarchy = (IVsProject2)project.NativeProject;
+			VSADDRESULT[] result = new VSADDRESULT[1];
+			Assert.Equal(0, hierarchy.AddItem(0xFFFFFFFE, VSADDITEMOPERATION.VSADDITEMOP_OPENFILE, "discounts.dtx", 1, new[] { Path.Combine(_dir, "discounts.dtx") }, IntPtr.Zero, result));
+			Assert.Equal(new[] { "discounts", "main" }, ArtifactNames(project));
+
+			int found;
+			uint itemid;
+			Assert.Equal(0, project.IsDocumentInProject(Path.Combine(_dir, "discounts.dtx"), out found, null, out itemid));
+			int removed;
+			Assert.Equal(0, hierarchy.RemoveItem(0, itemid, out removed));
+			Assert.Equal(new[] { "main" }, ArtifactNames(project));
+		}
+
+		[Fact]
+		public void RuleParserServiceGivesAParserForTheProject()
+		{
+			Project project = OpenInSolution(WriteCurrentProject("Parsed.rulep", ""));
+			BomModel bom = new BomModel();
+			bom.LoadModel(Path.Combine(_dir, "customer.bmx"));
+			// The business model package makes the project's model once the project is open.
+			_host.BusinessModels.CreateModel(project.ProjectGuid, bom);
+
+			IRuleParserProviderService service = (IRuleParserProviderService)_package.ServiceProvider.GetService(Guids.RuleParserProviderService);
+			IRuleParserProvider provider = service.GetRuleParserProvider(project.ProjectGuid);
+			SimpleParserInput input = new SimpleParserInput("if the age of 'the customer' is at least 18 then set the category of 'the customer' to \"adult\";", true);
+			provider.RuleParser.Parse(input, true);
+			Assert.Empty(input.Errors);
+			Assert.Equal("T-rule", input.SyntaxTree.GetRoot().GetName());
+		}
+
+		[Fact]
+		public void OlderProjectFileIsUpgraded()
+		{
+			string file = Path.Combine(_dir, "Old.rulep");
+			File.WriteAllText(file, "<Project xmlns=\"" + Ns + "\"><Items><File Path=\"discounts.dtx\" BuildAction=\"Compile\" /></Items>" +
+				"<Properties AssemblyName=\"Old\" RulesetNamespace=\"Shop\" RulesetName=\"Pricing\" DefaultPackage=\"Shop\" OutputType=\"ClassLibrary\" /></Project>");
+			Project project = OpenInSolution(file);
+			Assert.True(project.NeedsUpgrade);
+			// The IDE upgrades the project it has just opened.
+			Assert.Equal(0, ((IVsProjectUpgrade)project).UpgradeProject(0));
+
+			Assert.Contains(_host.UpgradeLogger.Messages, m => m.StartsWith("0|Old|") && m.EndsWith("|The project has been upgraded."));
+			Assert.Equal(new[] { "discounts" }, ArtifactNames(project));
+			XmlDocument saved = new XmlDocument();
+			saved.Load(file);
+			Assert.Equal(project.ProjectGuid, new Guid(saved.DocumentElement.GetAttribute("ProjectGuid")));
+			XmlElement properties = (XmlElement)saved.DocumentElement.GetElementsByTagName("Properties", Ns)[0];
+			Assert.True(properties.HasAttribute("PreBuildEvent") && properties.HasAttribute("AssemblyInfoVersion"));
+			Assert.Equal("Old", properties.GetAttribute("AssemblyName"));
+		}
+
+		[Fact]
+		public void SynchronizationWizardPublishesTheProjectAndItsSummaryShowsTheResult()
+		{
+			Project project = OpenInSolution(WriteCurrentProject("Synced.rulep", "<File Path=\"discounts.dtx\" BuildAction=\"Compile\" />"));
+			BomModel bom = new BomModel();
+			bom.LoadModel(Path.Combine(_dir, "customer.bmx"));
+			_host.BusinessModels.CreateModel(project.ProjectGuid, bom);
+			string folder = Path.Combine(_dir, "server");
+			Directory.CreateDirectory(folder);
+			FileSystemDriverFactory factory = (FileSystemDriverFactory)TeamServerDriverFactoryRegister.Instance[FileSystemDriverFactory.ReferenceName];
+			factory.Directory = folder;
+			ITeamServerDriver driver = factory.Get(null);
+			factory.InitializeTeamServerDriver(driver);
+			driver.InitializeTeamServer();
+			IRuleArtifactManager server = factory.GetRuleArtifactManager(driver, factory.GetDefaultNewArtifactPolicy("rules"));
+
+			// What the wizard's operation does: part 009's process between the project and the team server.
+			SynchronizationManager manager = new SynchronizationManager(project);
+			ProjectVisualStudioAccessor accessor = new ProjectVisualStudioAccessor(project);
+			RuleArtifactFileManager local = new RuleArtifactFileManager(manager.RuleStudioRepositoryDriver, new RuleStudioNewArtifactPolicy(accessor, new string[0]), bom, accessor.RulesetParametersString, accessor.UserSchemasString);
+			IArtifactStatusManager status = server.GetArtifactStatusManager(manager.Notification, Path.Combine(_dir, "Synced.psx"), driver.Name, "en-US", null, local, true);
+			Process process = new Process(manager.Notification, bom, local, server, status);
+			ComparisonResult comparison = process.CollectRuleArtifactStatus(SynchronizeOperation.Publish, null);
+			process.PerformActions(comparison.Status, true, comparison.InTransaction, project.CurrentCulture);
+			Assert.Equal(RuleArtifactSynchronizeAction.Copy, Assert.Single(comparison.Status).Action);
+			IRuleArtifactManager published = factory.GetRuleArtifactManager(factory.Get(null), factory.GetDefaultNewArtifactPolicy("rules"));
+			published.BeginTransaction(manager.Notification);
+			Assert.Equal("discounts", Assert.Single(published.GetRuleArtifactDescriptors(manager.Notification, null)).Name);
+			published.EndTransaction(manager.Notification, false, project.CurrentCulture);
+
+			SynchronizationWizard wizard = new SynchronizationWizard(manager, SynchronizeOperation.Publish, "Publish", null);
+			wizard.WizardResult = EnvDTE.wizardResult.wizardResultSuccess;
+			string shown = null;
+			Timer read = new Timer { Interval = 100 };
+			read.Tick += delegate
+			{
+				if (wizard.Visible)
+				{
+					shown = Descendants(wizard).OfType<SynchronizationSummaryPage>().Single().DescriptionLabel;
+					wizard.Close();
+				}
+			};
+			read.Start();
+			object[] args = new object[0];
+			IWin32Window owner = null;
+			try { wizard.Execute(IntPtr.Zero, ref args, ref owner); }
+			finally { read.Stop(); read.Dispose(); }
+			Assert.Equal("The publish succeeded.", shown);
+		}
+
+		private static System.Collections.Generic.IEnumerable<Control> Descendants(Control control)
+		{
+			foreach (Control child in control.Controls)
+			{
+				yield return child;
+				foreach (Control descendant in Descendants(child))
+					yield return descendant;
+			}
+		}
+
+		[Fact]
+		public void RefactoringRewritesRuleFilesAfterABusinessModelRename()
+		{
+			string rules = Path.Combine(_dir, "adults.blx");
+			File.Copy(Path.Combine(_dir, "adults.brl"), rules);
+			Project project = OpenInSolution(WriteCurrentProject("Refactored.rulep", "<File Path=\"adults.blx\" BuildAction=\"Compile\" />"));
+			BomModel bom = new BomModel();
+			bom.LoadModel(Path.Combine(_dir, "customer.bmx"));
+			BusinessModelProvider model = _host.BusinessModels.CreateModel(project.ProjectGuid, bom);
+			Assert.True(project.RefactoringEngine.Running);
+			// An editor of the project parses its rules before the change.
+			IRuleParserProviderService service = (IRuleParserProviderService)_package.ServiceProvider.GetService(Guids.RuleParserProviderService);
+			Assert.NotNull(service.GetRuleParserProvider(project.ProjectGuid).RuleParser);
+
+			// The business model renames the customer's age: "the years of" a customer.
+			string renamedFile = Path.Combine(_dir, "renamed.bmx");
+			File.WriteAllText(renamedFile, System.Text.RegularExpressions.Regex.Replace(File.ReadAllText(Path.Combine(_dir, "customer.bmx")),
+				"(<Property Name=\"Age\">\\s*<Properties>)", "$1<Property Name=\"DisplayText\">the years of {this}</Property>"));
+			BomModel renamed = new BomModel();
+			renamed.LoadModel(renamedFile);
+			model.ChangeModel(renamed, BusinessModelChangedReason.Renamed, BusinessModelChanges.Structure);
+
+			string text = File.ReadAllText(rules);
+			Assert.Contains("the years of 'the customer' is at least 18", text);
+			Assert.DoesNotContain("the age of", text);
+		}
+	}
+}
