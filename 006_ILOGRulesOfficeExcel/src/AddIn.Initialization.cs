@@ -39,8 +39,9 @@ namespace ILOG.Rules.Office.Excel
 			base.Initialize();
 			if (!Enabled)
 				return;
-			CreateServices();
+			// The panes first: the command service takes up their edit bar and text boxes.
 			CreateTaskPanes();
+			CreateServices();
 			Options.OptionsChanged += OnOptionsChanged;
 			Options.OptionsReset += OnOptionsReset;
 

@@ -1253,6 +1253,8 @@ namespace ILOG.Rules.Office.Excel
                         this.Application.ScreenUpdating = false;
                         DTSetDefinitionExpressionCommand command = new DTSetDefinitionExpressionCommand(workbookStore, definition, editorForm.ExpressionText, null);
                         command.Execute();
+                        // The sheet is rewritten from the table, its header showing the new expression.
+                        workbookStore.UpdateAllData();
                     }
                 }
                 else
@@ -1868,10 +1870,11 @@ namespace ILOG.Rules.Office.Excel
             Guid genId = artifact.Guid;
             Guid newId = Guid.NewGuid();
 
+            // The artifact takes the new guid first: the node's change handler finds it by the guid written.
+            artifact.ChangeGuid(newId);
+
             // Updates xml property
             uuidNode.Text = System.Xml.XmlConvert.ToString(newId);
-
-            artifact.ChangeGuid(newId);
 
             // Updates DT CustomXML GeneratedIdentifier
             int sheetIndex = this.WorkbookStore.GetSheetIndex(genId);

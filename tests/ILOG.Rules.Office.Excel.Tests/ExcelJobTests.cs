@@ -31,7 +31,7 @@ namespace ILOG.Rules.Office.Excel.Tests
         }
 
         /// <summary>A rule workbook's manager, with the template discounts inserted as a decision table in the active sheet.</summary>
-        private static WorkbookManager Discounts(User user, out XL.Worksheet sheet)
+        internal static WorkbookManager Discounts(User user, out XL.Worksheet sheet)
         {
             XL.Workbook workbook = Host.RuleWorkbook();
             WorkbookManager manager = Host.Open(workbook);

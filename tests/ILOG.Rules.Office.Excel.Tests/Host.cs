@@ -9,6 +9,9 @@ using ILOG.Rules.Office.Common.Services;
 using Xunit;
 using XL = Microsoft.Office.Interop.Excel;
 
+// One Excel and one add-in per process (see Host): the jobs run one after another.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace ILOG.Rules.Office.Excel.Tests
 {
     /// <summary>
@@ -56,16 +59,18 @@ namespace ILOG.Rules.Office.Excel.Tests
 
         /// <summary>
         /// An add-in below the licence check that does what Initialize does once the licence is
-        /// granted (the task panes), then takes up the workbook as WorkbookOpen and
+        /// granted (task panes, command service), then takes up the workbook as WorkbookOpen and
         /// WorkbookActivate do; returns the workbook's manager.
         /// </summary>
         public static WorkbookManager Open(XL.Workbook workbook)
         {
             AddIn addIn = UnlicensedAddIn();
-            // CreateServices is left out: its CommandService installs global Windows hooks (008 WindowsHook), which Mono lacks.
+            // As Initialize: the task panes, the command service (its global hooks hook nothing where user32 is absent).
             Call(addIn, "CreateTaskPanes");
+            Call(addIn, "CreateServices");
             // As OnWorkbookOpen → OnWorkbookAdded: the manager of a rule workbook, without the
-            // WorksheetWindowProc service, which subclasses Excel's sheet window through user32 (absent on Mono).
+            // WorksheetWindowProc service: on each table-sheet activation it subclasses Excel's sheet window with user32's
+            // SetWindowLong, unguarded, which throws EntryPointNotFoundException on Mono.
             Assert.True(addIn.IsILOGDTDocument(workbook));
             WorkbookManager manager = new WorkbookManager(addIn, workbook);
             RsoServiceCollection services = (RsoServiceCollection)typeof(WorkbookManager).GetField("_services", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(manager);
@@ -84,16 +89,48 @@ namespace ILOG.Rules.Office.Excel.Tests
             }
             catch (TargetInvocationException e)
             {
-                throw e.InnerException;
+                System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+                throw;
             }
+        }
+
+        /// <summary>
+        /// The ribbon (whose command states the context menus follow) serving the given add-in below the
+        /// licence check, as it serves a licensed one, until disposed.
+        /// </summary>
+        public static IDisposable Ribbon(AddIn addIn)
+        {
+            FieldInfo field = typeof(VstoAddIn).GetField("_addIn", BindingFlags.Instance | BindingFlags.NonPublic);
+            object refused = field.GetValue(VstoAddIn);
+            field.SetValue(VstoAddIn, addIn);
+            return new Restore(() => field.SetValue(VstoAddIn, refused));
+        }
+
+        private sealed class Restore : IDisposable
+        {
+            private readonly Action _restore;
+            public Restore(Action restore) { _restore = restore; }
+            public void Dispose() { _restore(); }
+        }
+
+        /// <summary>A private field of the add-in's own objects (a pane's grid, a dialog's list).</summary>
+        public static T Field<T>(object target, string name)
+        {
+            return (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
         }
 
         /// <summary>A rule workbook: settings, the customer business model and rule data holding the given artifacts.</summary>
         public static XL.Workbook RuleWorkbook(params string[] artifacts)
         {
+            return ServerWorkbook(string.Empty, artifacts);
+        }
+
+        /// <summary>A rule workbook whose settings name its team server (empty: none).</summary>
+        public static XL.Workbook ServerWorkbook(string server, params string[] artifacts)
+        {
             Start();
             XL.Workbook workbook = App.Workbooks.Add();
-            workbook.CustomXMLParts.Add("<RuleDocumentSettings xmlns=\"http://schemas.ilog.com/Rules/3.0/RuleDocumentSettings\"><RuleCulture>en-US</RuleCulture><DefaultPackage>pricing</DefaultPackage></RuleDocumentSettings>");
+            workbook.CustomXMLParts.Add("<RuleDocumentSettings xmlns=\"http://schemas.ilog.com/Rules/3.0/RuleDocumentSettings\"><RuleCulture>en-US</RuleCulture><DefaultPackage>pricing</DefaultPackage>" + server + "</RuleDocumentSettings>");
             workbook.CustomXMLParts.Add(Data("customer.bmx"));
             // The decision table discounts.dtx offered as a template.
             workbook.CustomXMLParts.Add("<RuleDocumentTemplates xmlns=\"http://schemas.ilog.com/Rules/7.0/RuleDocumentTemplates\"><DecisionTableTemplate><Properties>"
@@ -117,19 +154,35 @@ namespace ILOG.Rules.Office.Excel.Tests
     internal sealed class User : IDisposable
     {
         private readonly Timer _timer = new Timer { Interval = 50 };
+        private readonly HashSet<Form> _seen = new HashSet<Form>();
         public readonly List<string> Seen = new List<string>();
 
-        public User()
+        /// <summary>Answers OK, or as <paramref name="answer"/> does (clicks a button, fills a field) when given.</summary>
+        public User(Action<Form> answer = null)
         {
             _timer.Tick += delegate
             {
-                foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Modal && f.DialogResult == DialogResult.None).ToList())
+                foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Modal && !_seen.Contains(f)).ToList())
                 {
+                    _seen.Add(form);
                     Seen.Add(form.Text + " | " + Texts(form));
-                    form.DialogResult = DialogResult.OK;
+                    // Answered after the tick: Mono's timer does not tick again while a box the answer opens is up.
+                    form.BeginInvoke((MethodInvoker)delegate
+                    {
+                        if (answer != null)
+                            answer(form);
+                        if (form.DialogResult == DialogResult.None)
+                            form.DialogResult = DialogResult.OK;
+                    });
                 }
             };
             _timer.Start();
+        }
+
+        /// <summary>Clicks the control of the given name on the form, as the person would.</summary>
+        public static void Click(Form form, string name)
+        {
+            ((Button)form.Controls.Find(name, true).Single()).PerformClick();
         }
 
         private static string Texts(Control control)

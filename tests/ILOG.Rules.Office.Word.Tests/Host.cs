@@ -29,8 +29,15 @@ namespace ILOG.Rules.Office.Word.Tests
                 AddIn.Start("Microsoft.WordApi.Document");
                 StartupMessages = user.Seen;
             }
-            // A first run has no saved outline columns; part 008's StringArrayConverter does not yet turn that null into
-            // the null the rule document pane expects, so the tests start from an empty saved list.
+            StartOptions();
+        }
+
+        /// <summary>
+        /// A first run has no saved outline columns; part 008's StringArrayConverter does not yet turn that null into
+        /// the null the rule document pane expects, so the tests start from an empty saved list.
+        /// </summary>
+        public static void StartOptions()
+        {
             WordAddIn.WordOptions.SetOptionQuietly("RuleDocOutline.Details", string.Empty);
             WordAddIn.WordOptions.SetOptionQuietly("RuleDocOutline.ColumnSizes", string.Empty);
         }
@@ -79,9 +86,14 @@ namespace ILOG.Rules.Office.Word.Tests
                     {
                         _seen.Add(form);
                         Seen.Add(form.GetType().Name + ": " + form.Text + " | " + Texts(form));
-                        if (fill != null) fill(form);
-                        if (form.DialogResult == DialogResult.None)
-                            form.DialogResult = DialogResult.OK;
+                        // Answered once this tick is over, so that a dialog opened by the answer gets its own tick.
+                        Form shown = form;
+                        form.BeginInvoke((MethodInvoker)delegate
+                        {
+                            if (fill != null) fill(shown);
+                            if (shown.DialogResult == DialogResult.None)
+                                shown.DialogResult = DialogResult.OK;
+                        });
                     }
             };
             _timer.Start();

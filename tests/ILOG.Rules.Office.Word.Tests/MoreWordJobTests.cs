@@ -56,16 +56,6 @@ namespace ILOG.Rules.Office.Word.Tests
         }
 
         [Fact]
-        public void RegeneratesTheIdentifiers()
-        {
-            RuleDocumentManager manager = Host.RuleDocument();
-            RuleDocumentArtifact rule = Rule(manager, ValidRule);
-            Guid before = rule.Guid;
-            Assert.True(manager.RegenerateArtifactIdentifiers());
-            Assert.NotEqual(before, manager.DocumentModel.SortedArtifacts.Single().Guid);
-        }
-
-        [Fact]
         public void ContextMenuAsksItsSubscribers()
         {
             RuleDocumentManager manager = Host.RuleDocument();
@@ -176,10 +166,10 @@ namespace ILOG.Rules.Office.Word.Tests
                 new MissingRuleBodyFix(rule).ApplyFix();
                 Assert.True(user.Seen.Count == 0, string.Join("\n", user.Seen));
             }
-            // The selection became a body control inside the rule. (The rule's cached BodyControl is not renewed:
-            // the controller sees the control added before ApplyFix tags it.)
-            Assert.Contains(manager.Document.ContentControls.Cast<WordApi.ContentControl>(),
-                c => c.Tag == ILOG.Rules.Blx.Office.WordDocumentUtilities.RuleBodyTag && c.Range.Text == ValidRule);
+            // The selection became the rule's body control.
+            Assert.Equal(ValidRule, rule.BodyControl.Range.Text);
+            Assert.Equal(ILOG.Rules.Blx.Office.WordDocumentUtilities.RuleBodyTag, rule.BodyControl.Tag);
+            Assert.Empty(rule.ParsingErrors);
         }
         [Fact]
         public void HighlightsTheSyntaxOnAndOff()

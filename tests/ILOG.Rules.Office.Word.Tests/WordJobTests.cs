@@ -75,7 +75,7 @@ namespace ILOG.Rules.Office.Word.Tests
             Assert.True(rule.ParsingErrors.Count == 0, string.Join("\n", rule.ParsingErrors.Select(e => e.Message)));
         }
         [Fact]
-        public void InsertsARuleflowEditsItInTheRuleflowEditorAndChecksIt()
+        public void InsertsARuleflowAndChecksIt()
         {
             RuleDocumentManager manager = Host.RuleDocument();
             using (User user = new User())

@@ -4,16 +4,15 @@ using System.Collections.ObjectModel;
 namespace ILOG.Rules.Office.Common.Services
 {
     /// <summary>
-    /// Services keyed by the GUID of their runtime type, so only one instance per type can be
-    /// added.
+    /// Services keyed by their runtime type, so only one instance per type can be added.
     /// </summary>
-    public class RsoServiceCollection : KeyedCollection<Guid, IRsoService>
+    public class RsoServiceCollection : KeyedCollection<Type, IRsoService>
     {
         #region Overrides
 
-        protected override Guid GetKeyForItem(IRsoService service)
+        protected override Type GetKeyForItem(IRsoService service)
         {
-            return service.GetType().GUID;
+            return service.GetType();
         }
 
         #endregion
@@ -26,20 +25,20 @@ namespace ILOG.Rules.Office.Common.Services
         public IRsoService GetService(Type serviceType)
         {
             IRsoService service;
-            TryGetValue(serviceType.GUID, out service);
+            TryGetValue(serviceType, out service);
 
             return service;
         }
 
-        public bool TryGetValue(Guid guid, out IRsoService service)
+        public bool TryGetValue(Type serviceType, out IRsoService service)
         {
-            if (!Contains(guid))
+            if (!Contains(serviceType))
             {
                 service = null;
                 return false;
             }
 
-            service = this[guid];
+            service = this[serviceType];
             return true;
         }
         #endregion

@@ -1594,7 +1594,7 @@ namespace ILOG.Rules.Office.Excel.Data {
                document.LoadXml(dtxml);
                document.RemovePartition(document.RootPartition);
                document.AddPartition(null, null, null);
-               for (int i = 0; i < NewDTRowNumber; i++)
+               for (int i = 1; i < NewDTRowNumber; i++)
                   document.RootPartition.AddCondition(null, null);
 
                // Get the document fragment without the properties node
@@ -1873,6 +1873,10 @@ namespace ILOG.Rules.Office.Excel.Data {
                _workbookManager.Application.ScreenUpdating = false;
                
                UpdateAllData();
+            } else {
+               // The column keeps its cells; its header shows the new expression.
+               _workbookManager.IsInternalModification = true;
+               RefreshDTHeader();
             }
          } finally {
             _workbookManager.IsInternalModification = savedModif;

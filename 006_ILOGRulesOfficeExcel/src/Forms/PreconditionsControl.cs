@@ -50,6 +50,10 @@ namespace ILOG.Rules.Office.Excel.Forms
 	        _addIn = addIn;
             CreateRuleEditorControl();
             InitializeComponent();
+            // The pane follows the add-in's active sheet and workbook.
+            _addIn.SheetActivated += OnSheetActivated;
+            _addIn.WorkbookActivated += OnWorkbookActivated;
+            AddIn.Application.WorkbookDeactivate += OnWorkbookDeactivated;
         }
 
         protected override void Dispose(bool disposing)

@@ -102,6 +102,11 @@ namespace ILOG.Rules.Office.Excel.Forms
 
          InitializeComponent();
 
+         // The pane follows the add-in's active sheet and selection, and Excel's cell changes.
+         _addIn.SheetActivated += OnSheetActivated;
+         _addIn.SheetSelectionChanged += OnSheetSelectionChanged;
+         AddIn.Application.SheetChange += OnWorkSheetModified;
+
          InitializePropertyNames();
 
           // Captured right after InitializeComponent, so it holds the designer size before any

@@ -43,6 +43,10 @@ namespace ILOG.Rules.Office.Excel.Forms
     {
       _addIn = addIn;
       InitializeComponent();
+      // The pane follows the add-in's selection and Excel's workbook and sheet changes.
+      _addIn.SheetSelectionChanged += OnSheetSelectionChanged;
+      AddIn.Application.WorkbookDeactivate += OnWorkbookDeactivate;
+      AddIn.Application.SheetChange += OnSheetChange;
     }
     #endregion
 

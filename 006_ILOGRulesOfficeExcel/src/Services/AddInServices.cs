@@ -130,7 +130,6 @@ namespace ILOG.Rules.Office.Excel.Services
 	/// <summary>
 	/// Service to handle various selection events.
 	/// </summary>
-	[System.Runtime.InteropServices.Guid("3313b4d7-0732-4e98-bfbb-9d00da453528")] // the key of its service collection (Type.GUID is empty on Mono without it)
 	internal class SelectionService : WorkbookServiceBase
 	{
 		#region Fields
@@ -233,7 +232,6 @@ namespace ILOG.Rules.Office.Excel.Services
 	/// The value editor displays tip with a value picker to edit BOM
 	/// parameters value.
 	/// </summary>
-	[System.Runtime.InteropServices.Guid("b6f0aeb6-d2f1-4fb3-9452-aad5804798fc")] // the key of its service collection (Type.GUID is empty on Mono without it)
 	internal class CellValueEditor : WorkbookServiceBase
 	{
 		#region Fields

@@ -23,7 +23,6 @@ namespace ILOG.Rules.Office.Excel.Services
     /// <summary>
     /// Workbook Controller
     /// </summary>
-    [System.Runtime.InteropServices.Guid("cbda9660-a236-44ee-95fa-fee2c63637f7")] // the key of its service collection (Type.GUID is empty on Mono without it)
     internal class WorkbookController : WorkbookServiceBase
     {
         /// <summary>

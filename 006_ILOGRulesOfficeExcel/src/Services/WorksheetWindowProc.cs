@@ -12,7 +12,6 @@ namespace ILOG.Rules.Office.Excel.Services
    /// Encapsulates the handling of worksheet messages, such as scrolling
    /// events.
    /// </summary>
-   [System.Runtime.InteropServices.Guid("993d9b08-14e4-4f8a-bec2-aafc494e9dd9")] // the key of its service collection (Type.GUID is empty on Mono without it)
    internal class WorksheetWindowProc : WorkbookServiceBase
    {
       /// <summary>

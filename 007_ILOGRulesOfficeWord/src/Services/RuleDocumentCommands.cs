@@ -3,7 +3,6 @@ using Microsoft.Office.Interop.Word;
 
 namespace ILOG.Rules.Office.Word.Services
 {
-    [System.Runtime.InteropServices.Guid("1c18c3e3-35c5-445c-a664-afd9e77144f3")] // the service's key in RsoServiceCollection (Type.GUID)
     internal partial class RuleDocumentCommands : RuleDocumentServiceBase
     {
         public const string CommandsNamespaceUri = "http://schemas.ilog.com/Rules/7.0/RueDocumentCommands";

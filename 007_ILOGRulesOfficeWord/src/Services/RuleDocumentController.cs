@@ -23,7 +23,6 @@ namespace ILOG.Rules.Office.Word.Services
     /// <summary>
     /// Represents a RuleDocumentController.
     /// </summary>
-    [System.Runtime.InteropServices.Guid("e0f78291-4ed6-4a64-b568-66e0ddf214db")] // the service's key in RsoServiceCollection (Type.GUID)
     internal class RuleDocumentController : RuleDocumentServiceBase
     {
         /// <summary>

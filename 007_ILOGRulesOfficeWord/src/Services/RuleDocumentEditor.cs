@@ -35,7 +35,6 @@ using ILOG.Rules.Office.Word.Forms.Design;
 
 namespace ILOG.Rules.Office.Word.Services
 {
-    [System.Runtime.InteropServices.Guid("89d02b9d-63bf-40f9-85b7-769c6b21827c")] // the service's key in RsoServiceCollection (Type.GUID)
     internal partial class RuleDocumentEditor : RuleDocumentServiceBase
     {
         #region Ctors

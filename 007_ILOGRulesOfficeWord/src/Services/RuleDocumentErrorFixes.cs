@@ -113,6 +113,8 @@ namespace ILOG.Rules.Office.Word.Services
             ContentControl body = _rule.DocumentManager.Document.ContentControls.Add(
                 WdContentControlType.wdContentControlRichText, ref range);
             body.Tag = ILOG.Rules.Blx.Office.WordDocumentUtilities.RuleBodyTag;
+            // The control was added before it was tagged, so the rule looks its body up again.
+            _rule.InvalidateBody();
             _rule.DocumentManager.Parser.ParseRule(_rule, false, true);
         }
         public override String Message

@@ -20,7 +20,6 @@ namespace ILOG.Rules.Office.Word.Services
     /// over the document's vocabulary (at once, or a moment after a change is requested), gives
     /// predictions, and shows the syntax of the rule bodies with the syntax styles.
     /// </summary>
-    [System.Runtime.InteropServices.Guid("49252c9d-bc8d-4c9e-9015-5e8a147f5e7f")] // the service's key in RsoServiceCollection (Type.GUID)
     internal class RuleDocumentParser : RuleDocumentServiceBase, ILoaderEnvironment
     {
         private const string BrlDefinition = "ILOG/Rules/Brl/Bal60/bal";

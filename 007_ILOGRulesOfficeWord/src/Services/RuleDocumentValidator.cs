@@ -33,7 +33,6 @@ namespace ILOG.Rules.Office.Word.Services
     /// Service associated to a document that determines if BRL rules have fixable errors.
     /// </summary>
     // --------------------------------------------------------------------------------------------
-    [System.Runtime.InteropServices.Guid("f65659bd-ac64-49ab-b82c-8030fee023f3")] // the service's key in RsoServiceCollection (Type.GUID)
     internal class RuleDocumentValidator : RuleDocumentServiceBase
     {
         private static readonly RuleDocumentErrorFix[] NoFixProposal = new RuleDocumentErrorFix[] { };

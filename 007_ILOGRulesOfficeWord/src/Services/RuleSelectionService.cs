@@ -14,7 +14,6 @@ namespace ILOG.Rules.Office.Word.Services
     /// <summary>
     ///   The rule selection service for a document manager.
     /// </summary>
-    [System.Runtime.InteropServices.Guid("0b600a8a-3727-4691-88a0-843627a195f7")] // the service's key in RsoServiceCollection (Type.GUID)
     internal class RuleSelectionService : RuleDocumentServiceBase
     {
         /// <summary>

@@ -42,7 +42,6 @@ namespace ILOG.Rules.Office.Word.Services
 	#region class RuleflowEditorService
 
 	// Enables a user to edit a ruleflow.
-	[System.Runtime.InteropServices.Guid("e0667ddd-8e51-4eb2-8a27-2a238d3ccfb9")] // the service's key in RsoServiceCollection (Type.GUID)
 	internal class RuleflowEditorService : RuleDocumentServiceBase, IRsoRuleflowEditorService
 	{
 		public RuleflowEditorService(RuleDocumentManager documentManager)

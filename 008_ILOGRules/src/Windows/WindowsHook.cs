@@ -40,7 +40,8 @@ namespace ILOG.Rules.Windows
 				return;
 			bool lowLevel = _hookType == WindowsHookType.KeyboardDll || _hookType == WindowsHookType.MouseDll;
 			IntPtr module = lowLevel ? Marshal.GetHINSTANCE(typeof(WindowsHook).Module) : IntPtr.Zero;
-			_hook = SetWindowsHookEx((int)_hookType, _hookProc, module, lowLevel ? 0 : GetCurrentThreadId());
+			// Where the system has no hooks (user32 absent, as under Mono), nothing is hooked.
+			try { _hook = SetWindowsHookEx((int)_hookType, _hookProc, module, lowLevel ? 0 : GetCurrentThreadId()); } catch (TypeLoadException) { }
 		}
 
 		public void Uninstall()

@@ -329,6 +329,15 @@ namespace Microsoft.Office.Interop.Excel
 			string address = string.Empty;
 			foreach (Rectangle area in Areas)
 			{
+				// Whole rows and whole columns are written as Excel writes them: R4, R4:R6, C2 in R1C1 style, $4:$4, $B:$B in A1 style.
+				bool rows = area.Left == 1 && area.Right - 1 == Worksheet.MaxColumns, columns = !rows && area.Top == 1 && area.Bottom - 1 == Worksheet.MaxRows;
+				if (rows || columns)
+				{
+					int first = rows ? area.Top : area.Left, last = rows ? area.Bottom - 1 : area.Right - 1;
+					address += (address.Length > 0 ? "," : string.Empty) + LineReference(first, rows, rows ? rowAbs : colAbs, ReferenceStyle)
+						+ (first != last || ReferenceStyle != XlReferenceStyle.xlR1C1 ? ":" + LineReference(last, rows, rows ? rowAbs : colAbs, ReferenceStyle) : string.Empty);
+					continue;
+				}
 				address += (address.Length > 0 ? "," : string.Empty) + Reference(area.Top, area.Left, rowAbs, colAbs, ReferenceStyle);
 				if (area.Width > 1 || area.Height > 1)
 				{
@@ -373,6 +382,15 @@ namespace Microsoft.Office.Interop.Excel
 			}
 			int row = a1.Groups[2].Value.Length > 0 ? int.Parse(a1.Groups[2].Value) : first ? 1 : Worksheet.MaxRows;
 			return new[] { row, column > 0 ? column : first ? 1 : Worksheet.MaxColumns };
+		}
+
+		private static string LineReference(int index, bool row, bool absolute, XlReferenceStyle style)
+		{
+			if (style == XlReferenceStyle.xlR1C1)
+			{
+				return (row ? "R" : "C") + index;
+			}
+			return row ? (absolute ? "$" : string.Empty) + index : Reference(1, index, false, absolute, style).TrimEnd('1');
 		}
 
 		private static string Reference(int row, int column, bool rowAbs, bool colAbs, XlReferenceStyle style)

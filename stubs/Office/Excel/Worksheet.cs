@@ -80,6 +80,15 @@ namespace Microsoft.Office.Interop.Excel
 			Activate();
 		}
 
+		/// <summary>Copies the sheet (cells, merged areas, column widths) as "Name (2)" before or after another one (last by default) and activates the copy.</summary>
+		public void Copy(object Before = null, object After = null)
+		{
+			Worksheet copy = Parent.Worksheets.Create(Name + " (2)", Before is Worksheet ? ((Worksheet)Before).Index - 1 : After is Worksheet ? ((Worksheet)After).Index : (int?)null);
+			copy.FromXml(ToXml());
+			copy._columnWidths = new Dictionary<int, double>(_columnWidths);
+			copy.Activate();
+		}
+
 		public void Delete()
 		{
 			Parent.Worksheets.Remove(this);

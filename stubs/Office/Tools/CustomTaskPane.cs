@@ -33,6 +33,8 @@ namespace Microsoft.Office.Tools
 				if (_visible != value)
 				{
 					_visible = value;
+					// A shown pane hosts its control: the control is created and loads, as in the host.
+					if (value) Control.CreateControl();
 					if (VisibleChanged != null) VisibleChanged(this, EventArgs.Empty);
 				}
 			}

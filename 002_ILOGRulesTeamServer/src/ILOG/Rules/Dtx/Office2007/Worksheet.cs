@@ -266,18 +266,18 @@ namespace ILOG.Rules.Dtx.Office2007
 				}
 				else
 				{
+					// A row ending before the last condition column: its later condition cells and
+					// every action cell are still cells of the table, empty where nothing is set.
 					DTActionSet actionSet = condition.To as DTActionSet;
-					if (actionSet != null)
+					int conditionCount = _document.ConditionDefinitions.Count;
+					for (int empty = Math.Max(0, partition.DefinitionIndex) + 1; empty < conditionCount; empty++)
 					{
-						foreach (DTAction action in actionSet.Actions)
-						{
-							if (action.Definition == null)
-							{
-								continue;
-							}
-							int actionColumn = action.DefinitionIndex + _document.ConditionDefinitions.Count;
-							VisitArguments(action.Definition, action.Enabled ? action : null, bodyRow + rows, actionColumn, row + rows, columns[actionColumn], 1, traversal);
-						}
+						VisitArguments(_document.ConditionDefinitions[empty], null, bodyRow + rows, empty, row + rows, columns[empty], 1, traversal);
+					}
+					for (int index = 0; index < _document.ActionDefinitions.Count; index++)
+					{
+						DTAction action = actionSet != null ? actionSet.GetActionForDefinition(index) : null;
+						VisitArguments(_document.ActionDefinitions[index], action != null && action.Enabled ? action : null, bodyRow + rows, conditionCount + index, row + rows, columns[conditionCount + index], 1, traversal);
 					}
 				}
 				int conditionColumn = Math.Max(0, partition.DefinitionIndex);

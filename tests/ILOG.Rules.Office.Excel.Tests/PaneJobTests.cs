@@ -1,0 +1,238 @@
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using ILOG.Rules.Office.Common.Data;
+using ILOG.Rules.Office.Excel.Data;
+using Microsoft.Office.Core;
+using Xunit;
+using XL = Microsoft.Office.Interop.Excel;
+
+namespace ILOG.Rules.Office.Excel.Tests
+{
+    /// <summary>The table's dialogs, context menu and task panes, from below the licence check.</summary>
+    public class PaneJobTests
+    {
+        public PaneJobTests()
+        {
+            Host.Start();
+        }
+
+        private static string Cell(XL.Worksheet sheet, int row, int column)
+        {
+            return System.Convert.ToString(((XL.Range)sheet.Cells[row, column]).Value2);
+        }
+
+        [Fact]
+        public void CopyingATableSheetCopiesItsDecisionTable()
+        {
+            using (User user = new User())
+            {
+                XL.Worksheet sheet;
+                WorkbookManager manager = ExcelJobTests.Discounts(user, out sheet);
+                // Excel's Move or Copy command as the ribbon relays it; Excel copies the sheet, activates the copy and recalculates.
+                bool cancel = false;
+                using (Host.Ribbon(manager.AddIn))
+                    manager.AddIn.XLRibbon.OnCommandAction(new RibbonControl("SheetMoveOrCopy"), ref cancel);
+                sheet.Copy(After: sheet);
+                XL.Worksheet copy = (XL.Worksheet)manager.Workbook.ActiveSheet;
+                Host.Call(manager.AddIn, "OnApplicationAfterCalculate");
+                Assert.True(user.Seen.Count == 0, string.Join("\n", user.Seen));
+                RuleWorkbookElement table = manager.GetRuleWorkbookElement(copy);
+                Assert.NotNull(table);
+                Assert.NotEqual(manager.GetRuleWorkbookElement(sheet).Guid, table.Guid);
+                manager.AddIn.OnSheetActivate(copy);
+                Assert.Equal(3, manager.WorkbookStore.DTEdit.DataSourceCount);
+                Assert.Equal("set the discount of 'the customer' to <a number>", manager.WorkbookStore.DTEdit.Document.ActionDefinitions[0].ExpressionDefinition.ExpressionText);
+            }
+        }
+
+        [Fact]
+        public void EditsAColumnsExpression()
+        {
+            using (User user = new User(form =>
+            {
+                if (form is ILOG.Rules.Dtx.Forms.DTColumnExpressionEditorForm)
+                    form.Controls.OfType<TextBox>().Single().Text = "set the age of 'the customer' to <a number>";
+            }))
+            {
+                XL.Worksheet sheet;
+                WorkbookManager manager = ExcelJobTests.Discounts(user, out sheet);
+                ((XL.Range)sheet.Cells[1, 3]).Select();
+                manager.EditColumnExpression();
+                Assert.Single(user.Seen);
+                Assert.Equal("set the age of 'the customer' to <a number>", manager.WorkbookStore.DTEdit.Document.ActionDefinitions[0].ExpressionDefinition.ExpressionText);
+                Assert.Equal(new[] { "set the age of 'the customer' to <a number>", "5" }, new[] { Cell(sheet, 1, 3), Cell(sheet, 4, 3) });
+            }
+        }
+
+        /// <summary>The add-in's items of the cell context menu: whether each is visible and enabled.</summary>
+        private static string[] ContextMenu(WorkbookManager manager, XL.Worksheet sheet, int row, int column)
+        {
+            XL.Range cell = (XL.Range)sheet.Cells[row, column];
+            using (Host.Ribbon(manager.AddIn))
+            {
+                cell.Select();
+                typeof(AddIn).GetMethod("OnBeforeRightClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(manager.AddIn, new object[] { sheet, cell, false });
+            }
+            CommandBar bar = Host.App.CommandBars["Cell"];
+            return new[] { ExcelRibbon.ControlId.InsertPopup, ExcelRibbon.ControlId.InsertRowAfter, ExcelRibbon.ControlId.InsertColumnAfter, ExcelRibbon.ControlId.DeleteRows }
+                .Select(id => bar.FindControl(Tag: manager.AddIn.XLRibbon.GetControlTag(id), Recursive: true))
+                .Select(c => (c.Visible ? "visible" : "hidden") + (c.Enabled ? " enabled" : " disabled")).ToArray();
+        }
+
+        [Fact]
+        public void TheCellContextMenuOffersTheTableCommandsInTheTableOnly()
+        {
+            using (User user = new User())
+            {
+                XL.Worksheet sheet;
+                WorkbookManager manager = ExcelJobTests.Discounts(user, out sheet);
+                Assert.Equal(new[] { "visible enabled", "visible enabled", "visible enabled", "visible enabled" }, ContextMenu(manager, sheet, 4, 1));
+                // Below the table: Excel's own items, not the table's.
+                Assert.Equal("hidden", ContextMenu(manager, sheet, 20, 1)[0].Split(' ')[0]);
+                Assert.True(user.Seen.Count == 0, string.Join("\n", user.Seen));
+            }
+        }
+
+        [Fact]
+        public void ThePropertyPaneShowsTheTableAndEditsTheSelectedCell()
+        {
+            using (User user = new User())
+            {
+                XL.Worksheet sheet;
+                WorkbookManager manager = ExcelJobTests.Discounts(user, out sheet);
+                Forms.RuleDocControl pane = manager.AddIn.RuleDocControl;
+                Assert.Same(manager.GetRuleWorkbookElement(sheet), Host.Field<PropertyGrid>(pane, "_tablePropertyGrid").SelectedObject);
+                ((XL.Range)sheet.Cells[4, 3]).Select();
+                object cell = Host.Field<PropertyGrid>(pane, "_propertyGrid").SelectedObject;
+                System.ComponentModel.TypeDescriptor.GetProperties(cell)["Comment"].SetValue(cell, "for adults");
+                Assert.Equal("for adults", manager.WorkbookStore.GetActionSetAt(1).GetActionForDefinition(0).Comment);
+                Assert.True(user.Seen.Count == 0, string.Join("\n", user.Seen));
+            }
+        }
+
+        [Fact]
+        public void ThePreconditionsPaneSetsTheTablesPreconditions()
+        {
+            using (User user = new User())
+            {
+                XL.Worksheet sheet;
+                WorkbookManager manager = ExcelJobTests.Discounts(user, out sheet);
+                Forms.PreconditionsControl pane = manager.AddIn.PreconditionsControl;
+                Assert.True(pane.PreconditionEditor.ReadOnly);
+                Host.Call(pane, "_editLinkLabel_LinkClicked", pane, new LinkLabelLinkClickedEventArgs(null));
+                pane.PreconditionEditor.Text = "the category of 'the customer' is \"adult\"";
+                Host.Call(pane, "_enterLinkLabel_LinkClicked", pane, new LinkLabelLinkClickedEventArgs(null));
+                Assert.Equal("the category of 'the customer' is \"adult\"", manager.WorkbookStore.DTEdit.Document.Preconditions.ExpressionText);
+                Assert.True(manager.GetRuleWorkbookElement(sheet).IsModified);
+                Assert.True(user.Seen.Count == 0, string.Join("\n", user.Seen));
+            }
+        }
+
+        [Fact]
+        public void TheRulesPaneShowsTheRulesOfTheSelectedRows()
+        {
+            using (User user = new User())
+            {
+                XL.Worksheet sheet;
+                WorkbookManager manager = ExcelJobTests.Discounts(user, out sheet);
+                sheet.get_Range("A4", "A5").EntireRow.Select();
+                object[] rules = Host.Field<ListBox>(manager.AddIn.ShowRulesControl.BlxEditor, "_ruleList").Items.Cast<object>().ToArray();
+                string[] bodies = rules.Select(r => (string)r.GetType().GetProperty("Body").GetValue(r)).ToArray();
+                Assert.True(bodies.Length == 2, string.Join("\n", bodies) + string.Join("\n", user.Seen));
+                Assert.Contains("18", bodies[0]);
+                Assert.Contains("set the discount of 'the customer' to 5", bodies[0]);
+                Assert.Contains("set the discount of 'the customer' to 20", bodies[1]);
+            }
+        }
+
+        [Fact]
+        public void TheEditBarShowsTheSelectedCellAndEditsAColumnsExpression()
+        {
+            using (User user = new User())
+            {
+                XL.Worksheet sheet;
+                WorkbookManager manager = ExcelJobTests.Discounts(user, out sheet);
+                Forms.EditBarControl bar = manager.AddIn.EditBarControl;
+                ((XL.Range)sheet.Cells[4, 1]).Select();
+                Assert.Equal("the age of 'the customer' is between 18 and 64", bar.Text);
+                ((XL.Range)sheet.Cells[1, 3]).Select();
+                bar.Text = "set the age of 'the customer' to <a number>";
+                bar.ValidateEdition();
+                Assert.Equal("set the age of 'the customer' to <a number>", manager.WorkbookStore.DTEdit.Document.ActionDefinitions[0].ExpressionDefinition.ExpressionText);
+                Assert.Equal(new[] { "set the age of 'the customer' to <a number>", "5" }, new[] { Cell(sheet, 1, 3), Cell(sheet, 4, 3) });
+                Assert.True(user.Seen.Count == 0, string.Join("\n", user.Seen));
+            }
+        }
+
+        [Fact]
+        public void TheVocabularyPaneShowsTheWorkbooksVocabulary()
+        {
+            using (User user = new User())
+            {
+                XL.Worksheet sheet;
+                WorkbookManager manager = ExcelJobTests.Discounts(user, out sheet);
+                Assert.Same(manager.Vocabulary, manager.AddIn.VocabularyControl.Vocabulary);
+                TreeView tree = Host.Field<TreeView>(manager.AddIn.VocabularyControl, "_treeView");
+                string[] texts = Texts(tree.Nodes).ToArray();
+                Assert.True(texts.Any(t => t.Contains("customer")), string.Join("\n", texts));
+                Assert.True(texts.Any(t => t.Contains("discount")), string.Join("\n", texts));
+            }
+        }
+
+        private static System.Collections.Generic.IEnumerable<string> Texts(TreeNodeCollection nodes)
+        {
+            return nodes.Cast<TreeNode>().SelectMany(n => new[] { n.Text }.Concat(Texts(n.Nodes)));
+        }
+
+        [Fact]
+        public void CopiesAndPastesCellsOfTheTable()
+        {
+            using (User user = new User())
+            {
+                XL.Worksheet sheet;
+                WorkbookManager manager = ExcelJobTests.Discounts(user, out sheet);
+                bool cancel = false;
+                using (Host.Ribbon(manager.AddIn))
+                {
+                    // Copy as Excel runs it: the ribbon's command first, then Excel's own copy.
+                    ((XL.Range)sheet.Cells[5, 3]).Select();
+                    manager.AddIn.XLRibbon.OnCommandAction(new RibbonControl("Copy"), ref cancel);
+                    Host.App.ActiveWindow.RangeSelection.Copy();
+                    ((XL.Range)sheet.Cells[3, 3]).Select();
+                    manager.AddIn.XLRibbon.OnCommandAction(new RibbonControl("Paste"), ref cancel);
+                }
+                Assert.True(cancel);
+                Assert.True(user.Seen.Count == 0, string.Join("\n", user.Seen));
+                Assert.Equal(new[] { "20", "20" }, new[] { Cell(sheet, 3, 3), Cell(sheet, 5, 3) });
+                Assert.Equal("20", manager.WorkbookStore.GetActionSetAt(0).GetActionForDefinition(0).Expression.GetParameterText(0));
+            }
+        }
+
+        [Fact]
+        public void ChecksInAndDiscardsTheCheckoutThroughTheServer()
+        {
+            string root = System.IO.Path.Combine(System.IO.Path.GetTempPath(), System.Guid.NewGuid().ToString("N"));
+            using (ILOG.Rules.TeamServers.StandIns.JavaTeamServer server = new ILOG.Rules.TeamServers.StandIns.JavaTeamServer(root, "rtsAdmin", "secret"))
+            using (User user = new User(form =>
+            {
+                foreach (TextBox box in form.Controls.Find("_passwordTextBox", true)) box.Text = "secret";
+                foreach (TextBox box in form.Controls.Find("_commentTextBox", true)) box.Text = "Seniors get 20.";
+            }))
+            {
+                XL.Workbook workbook = Host.ServerWorkbook("<RuleTeamServer><Url>" + server.Url + "/servlet/OfficeServlet</Url><ArtifactUuid>6d2e0f1a-2b3c-4d5e-8f9a-0b1c2d3e4f51</ArtifactUuid>"
+                    + "<DataSource>jdbc/ilogDataSource</DataSource><UserName>rtsAdmin</UserName></RuleTeamServer>");
+                WorkbookManager manager = Host.Open(workbook);
+                manager.InsertDecisionTableFromTemplate(manager.WorkbookStore.Templates.Cast<RuleArtifactTemplate>().Single());
+                workbook.SaveAs(System.IO.Path.Combine(System.IO.Path.GetTempPath(), System.Guid.NewGuid() + ".xlsx"));
+                Assert.True(manager.IsServerDoc);
+
+                ILOG.Rules.Office.Common.Server.RsoServerRequestResult result = manager.AddIn.CheckIn(manager, false);
+                Assert.True(result.Success, result.Message + " " + result.Details + "\n" + string.Join("\n", user.Seen));
+                Assert.Equal("Seniors get 20.", System.IO.File.ReadAllText(System.IO.Path.Combine(root, "office", "6d2e0f1a-2b3c-4d5e-8f9a-0b1c2d3e4f51.comment")));
+                result = manager.AddIn.DiscardCheckOut(manager);
+                Assert.True(result.Success, result.Message + " " + result.Details);
+            }
+        }
+    }
+}

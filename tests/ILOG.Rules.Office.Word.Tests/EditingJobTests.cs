@@ -1,0 +1,134 @@
+using System;
+using System.Linq;
+using System.Windows.Forms;
+using ILOG.Rules.Office.Word.Forms;
+using ILOG.Rules.Office.Word.Services;
+using Xunit;
+using WordApi = Microsoft.Office.Interop.Word;
+
+namespace ILOG.Rules.Office.Word.Tests
+{
+    /// <summary>Jobs of the Word add-in (part 007) done through its dialogs, panes and editors, below the licence check.</summary>
+    public class EditingJobTests
+    {
+        private const string ValidRule = "definitions set 'the customer' to a customer; if the age of 'the customer' is at least 18 then set the category of 'the customer' to \"adult\";";
+
+        [Fact]
+        public void SavesARuleToTheGallery()
+        {
+            RuleDocumentManager manager = Host.RuleDocument();
+            RuleDocumentArtifact rule = manager.InsertNewRuleArtifact(RuleCreationInfo.Default, true);
+            rule.BodyRange.Text = ValidRule;
+            WordApi.Template normal = Host.Application.NormalTemplate;
+            string name = "adults " + Guid.NewGuid().ToString("N").Substring(0, 8);
+            using (User user = new User(form =>
+            {
+                form.Controls.Find("_nameTextBox", true).Single().Text = name;
+                ((SaveIxbeLixGalleryDialog)form).Apply.PerformClick();
+            }))
+            {
+                manager.SaveIxbeLixGallery(rule);
+                Assert.True(user.Seen.Count == 1 && user.Seen[0].StartsWith("SaveIxbeLixGalleryDialog"), string.Join("\n", user.Seen));
+            }
+            object key = name;
+            WordApi.BuildingBlock entry = normal.BuildingBlockEntries.Item(ref key);
+            Assert.Contains("definitions set", entry.Value);
+        }
+
+        [Fact]
+        public void EditsARuleWithTheCompletionMenu()
+        {
+            RuleDocumentManager manager = Host.RuleDocument();
+            Host.WordAddIn.WordOptions.AutoDisplayCompletion = true;
+            ILOG.Rules.Blx.Forms.RuleCompletionMenu[] others = Application.OpenForms.OfType<ILOG.Rules.Blx.Forms.RuleCompletionMenu>().ToArray();
+            RuleDocumentArtifact rule = manager.InsertNewRuleArtifact(RuleCreationInfo.Default, true);
+            string before = rule.BodyText;
+            // A new rule's first place holder is selected and the completion menu lists what may stand there.
+            Assert.True(manager.Editor.IsInCompletion, before);
+            ILOG.Rules.Blx.Forms.PredictionsView predictions = Application.OpenForms.OfType<ILOG.Rules.Blx.Forms.RuleCompletionMenu>().Except(others).Single(m => m.Visible).PredictionsView;
+            // The user picks "true" in the list and double-clicks it.
+            predictions.SelectedNode = predictions.Nodes.Cast<TreeNode>().Single(n => n.Text == "true");
+            typeof(Control).GetMethod("OnDoubleClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(predictions, new object[] { EventArgs.Empty });
+            Assert.False(manager.Editor.IsInCompletion);
+            Assert.DoesNotContain("<condition>", rule.BodyText);
+            Assert.Matches(@"^if\s+true\s+then", rule.BodyText);
+        }
+
+        [Fact]
+        public void PutsARuleflowPictureBackIntoTheDocument()
+        {
+            RuleDocumentManager manager = Host.RuleDocument();
+            RuleDocumentArtifact ruleflow = manager.InsertNewRuleArtifact(RuleCreationInfo.DefaultRuleflow, true);
+            string before = ruleflow.DiagramControl.Tag;
+            using (User user = new User())
+            {
+                manager.RuleflowEditor.UpdateRuleflowDiagram(ruleflow);
+                Assert.True(user.Seen.Count == 0, string.Join("\n", user.Seen));
+            }
+            // The diagram control is replaced by one of a new revision, holding the picture of the diagram.
+            Assert.NotEqual(before, ruleflow.DiagramControl.Tag);
+            Assert.NotNull(ILOG.Rules.Blx.Office.WordDocumentUtilities.GetRuleflowDiagramRevisionId(ruleflow.DiagramControl.Tag));
+            Assert.NotNull(ruleflow.DiagramShape);
+            Assert.Contains("<a:blip r:embed=", ruleflow.DiagramControl.Range.WordOpenXML);
+            Assert.Single(manager.Document.ContentControls.Cast<WordApi.ContentControl>(), c => ILOG.Rules.Blx.Office.WordDocumentUtilities.IsRuleflowDiagramTag(c.Tag));
+        }
+
+        [Fact]
+        public void EditsARulePropertyInThePane()
+        {
+            RuleDocumentManager manager = Host.RuleDocument();
+            manager.RuleDocPaneVisible = true;
+            RuleDocumentArtifact rule = manager.InsertNewRuleArtifact(RuleCreationInfo.Default, true);
+            // The user puts the cursor in the rule; Word reports the new selection.
+            rule.ControlRange.Select();
+            manager.OnDocumentSelectionChanged(manager.Application.Selection);
+            PropertyGrid grid = (PropertyGrid)manager.RuleDocPaneHost.Controls.Find("_rulePropertyGrid", true).Single();
+            Assert.Same(rule, grid.SelectedObject);
+            GridItem root = grid.SelectedGridItem;
+            while (root.Parent != null) root = root.Parent;
+            GridItem name = Items(root).Single(i => i.PropertyDescriptor != null && i.PropertyDescriptor.Name.EndsWith(":Name"));
+            // The user selects the row, types a name and presses Enter: the grid's entry sets the value.
+            grid.SelectedGridItem = name;
+            object[] args = { "adults", null };
+            Assert.True((bool)name.GetType().GetMethod("SetValue", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic).Invoke(name, args), (string)args[1]);
+            Assert.Equal("adults", rule.Name);
+            Assert.Contains(">adults<", manager.Document.CustomXMLParts.Cast<Microsoft.Office.Core.CustomXMLPart>()
+                .Single(p => p.NamespaceURI == ILOG.Rules.Office.Common.Data.RsoDataStore.DataNamespaceUri).XML);
+        }
+
+        private static System.Collections.Generic.IEnumerable<GridItem> Items(GridItem item)
+        {
+            return new[] { item }.Concat(item.GridItems.Cast<GridItem>().SelectMany(Items));
+        }
+
+        [Fact]
+        public void AdvancedOptionsRegenerateTheIdentifiersAndResetTheOptions()
+        {
+            RuleDocumentManager manager = Host.RuleDocument();
+            RuleDocumentArtifact rule = manager.InsertNewRuleArtifact(RuleCreationInfo.Default, true);
+            Guid before = rule.Guid;
+            WordAddInOptions options = Host.WordAddIn.WordOptions;
+            options.IncrementalLayout = true;
+            // The dialog as WordAddIn.ShowAdvancedOptions opens it for the active rule document; the user clicks both
+            // buttons, says Yes to the prompt, then closes the dialog.
+            using (User user = new User(form =>
+            {
+                if (form is AdvancedOptionsDialog)
+                {
+                    ((Button)form.Controls.Find("_regenerateGuidsButton", true).Single()).PerformClick();
+                    ((Button)form.Controls.Find("_resetOptionsButton", true).Single()).PerformClick();
+                }
+                else if (form is ILOG.Rules.Windows.Forms.DialogForm && ((ILOG.Rules.Windows.Forms.DialogForm)form).Buttons == MessageBoxButtons.YesNo)
+                    ((ILOG.Rules.Windows.Forms.DialogForm)form).Apply.PerformClick();
+            }))
+            using (AdvancedOptionsDialog dialog = new AdvancedOptionsDialog(Host.WordAddIn, manager))
+            {
+                dialog.ShowDialog();
+                Assert.True(user.Seen.Count == 4, string.Join("\n", user.Seen));
+            }
+            Host.StartOptions();
+            Assert.NotEqual(before, manager.DocumentModel.SortedArtifacts.Single().Guid);
+            Assert.False(options.IncrementalLayout);
+        }
+    }
+}
