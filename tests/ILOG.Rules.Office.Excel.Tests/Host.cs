@@ -106,6 +106,18 @@ namespace ILOG.Rules.Office.Excel.Tests
             return new Restore(() => field.SetValue(VstoAddIn, refused));
         }
 
+        /// <summary>
+        /// Excel's main window, handed to the add-in as the host has it, until disposed: the add-in
+        /// finds it with user32's FindWindow, absent under Mono, and keeps it in a cache.
+        /// </summary>
+        public static IDisposable ExcelWindow()
+        {
+            Form window = new Form();
+            FieldInfo field = typeof(Utilities.ExcelUtilities).GetField("_applicationHwnd", BindingFlags.Static | BindingFlags.NonPublic);
+            field.SetValue(null, window.Handle);
+            return new Restore(() => { field.SetValue(null, IntPtr.Zero); window.Dispose(); });
+        }
+
         private sealed class Restore : IDisposable
         {
             private readonly Action _restore;

@@ -1,5 +1,7 @@
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
+using ILOG.Rules.Office.Common.Data;
 using ILOG.Rules.Office.Excel.Data;
 using ILOG.Rules.Windows.Forms;
 using Xunit;
@@ -52,6 +54,38 @@ namespace ILOG.Rules.Office.Excel.Tests
                 Assert.Same(table, manager.GetRuleArtifact(table.Guid));
                 Assert.Equal(table.Guid, manager.WorkbookStore.GetGuid(sheet.Index));
                 Assert.Equal(3, user.Seen.Count);
+            }
+        }
+
+        [Fact]
+        public void MigratesAnOldWorkbookAndSendsAVersion2OneToTheMigrationTool()
+        {
+            using (Host.ExcelWindow())
+            using (User user = new User())
+            {
+                // A version 2 workbook (it has the global variable sheet) is not taken up: the user is told to migrate it.
+                XL.Workbook version2 = Host.App.Workbooks.Add();
+                ((XL.Worksheet)version2.Sheets.Add()).Name = "ILOGGlobalVariableSheet";
+                AddIn addIn = Host.UnlicensedAddIn();
+                Host.Call(addIn, "OnWorkbookAdded", version2);
+                Assert.Null(Host.Call(addIn, "GetWorkbookManager", version2));
+                Assert.Single(user.Seen);
+
+                // A 3.0 workbook: its rule data and its sheet's decision table in the 3.0 namespaces.
+                XL.Workbook workbook = Host.RuleWorkbook();
+                workbook.CustomXMLParts.SelectByNamespace(RsoDataStore.DataNamespaceUri)[1].Delete();
+                string uuid = "<Uuid xmlns=\"http://schemas.ilog.com/Rules/1.1/Properties\">270b5d5c-3960-41ee-8d07-7c270f0e1605</Uuid>";
+                workbook.CustomXMLParts.Add("<RuleDocumentData xmlns=\"" + RsoDataStore.Data30NamespaceUri + "\"><RuleParameters><RuleParameter Name=\"the customer\" Type=\"ILOG.Rules.Tests.Customer\" Modifiers=\"In\" /></RuleParameters>"
+                    + "<RuleArtifacts><DecisionTable xmlns=\"http://schemas.ilog.com/Rules/3.0/DecisionTable\"><Properties>" + uuid + "<Name xmlns=\"http://schemas.ilog.com/Rules/1.1/Properties\">Sheet1</Name></Properties></DecisionTable></RuleArtifacts></RuleDocumentData>");
+                workbook.CustomXMLParts.Add("<WorkbookData xmlns=\"" + WorkbookStore.WorkbookDataNamespaceUri + "\"><sheets><sheet id=\"1\" name=\"Sheet1\"><startColumn>1</startColumn><startRow>1</startRow>" + uuid
+                    + Regex.Replace(Host.Data("discounts.dtx").Replace("7.0/DecisionTable", "3.0/DecisionTable"), "<Properties>.*?</Properties>", "", RegexOptions.Singleline) + "<sheetHash /><dtxHash /></sheet></sheets></WorkbookData>");
+                WorkbookManager manager = Host.Open(workbook);
+                // The progress box, then the message that the workbook was migrated.
+                Assert.True(user.Seen.Count == 3 && user.Seen[2].Contains("migrated"), string.Join("\n", user.Seen));
+                Assert.True(manager.LoadingResult.MigrationPerformed);
+                Assert.Equal("http://schemas.ilog.com/Rules/7.0/DecisionTable", manager.WorkbookStore.GetDecisionTableNode(1).NamespaceURI);
+                Assert.Equal(3, manager.WorkbookStore.DTEdit.DataSourceCount);
+                Assert.Equal("5", System.Convert.ToString(((XL.Range)((XL.Worksheet)workbook.ActiveSheet).Cells[4, 3]).Value2));
             }
         }
     }

@@ -65,6 +65,33 @@ namespace ILOG.Rules.Office.Excel.Tests
             }
         }
 
+        [Fact]
+        public void CopiesTheTableToANewSheetAndInsertsACopyInAnotherThroughTheRibbonsDialog()
+        {
+            // The first entry of the sorted list: the new worksheet to copy to, then Sheet1's table to insert a copy of.
+            using (Host.ExcelWindow())
+            using (User user = new User(form => form.Controls.Find("_sheetListBox", true).OfType<ListBox>().Single().SelectedIndex = 0))
+            {
+                XL.Worksheet sheet;
+                WorkbookManager manager = ExcelJobTests.Discounts(user, out sheet);
+                ((XL.Range)sheet.Cells[4, 3]).Value2 = "7";
+                using (Host.Ribbon(manager.AddIn))
+                    manager.AddIn.XLRibbon.OnCopyDecisionTableToWorksheet(new RibbonControl("CopyDecisionTableToWorksheet"));
+                XL.Worksheet copy = (XL.Worksheet)manager.Workbook.ActiveSheet;
+                Assert.NotEqual(manager.GetRuleWorkbookElement(sheet).Guid, manager.GetRuleWorkbookElement(copy).Guid);
+                Assert.Equal(new[] { "the age of 'the customer' is between <a number> and <a number>", "7" }, new[] { Cell(copy, 1, 1), Cell(copy, 4, 3) });
+
+                XL.Worksheet other = (XL.Worksheet)manager.Workbook.Sheets.Add();
+                manager.AddIn.OnSheetActivate(other);
+                using (Host.Ribbon(manager.AddIn))
+                    manager.AddIn.XLRibbon.OnInsertCopiedDecisionTable(new RibbonControl("InsertCopiedDecisionTable"));
+                Assert.NotNull(manager.GetRuleWorkbookElement(other));
+                Assert.Equal(3, manager.WorkbookStore.DTEdit.DataSourceCount);
+                Assert.Equal("7", Cell(other, 4, 3));
+                Assert.True(user.Seen.Count == 2 && user.Seen.All(s => s.StartsWith("Copy Decision Table") || s.StartsWith("Insert Decision Table")), string.Join("\n", user.Seen));
+            }
+        }
+
         /// <summary>The add-in's items of the cell context menu: whether each is visible and enabled.</summary>
         private static string[] ContextMenu(WorkbookManager manager, XL.Worksheet sheet, int row, int column)
         {
@@ -161,6 +188,28 @@ namespace ILOG.Rules.Office.Excel.Tests
                 bar.ValidateEdition();
                 Assert.Equal("set the age of 'the customer' to <a number>", manager.WorkbookStore.DTEdit.Document.ActionDefinitions[0].ExpressionDefinition.ExpressionText);
                 Assert.Equal(new[] { "set the age of 'the customer' to <a number>", "5" }, new[] { Cell(sheet, 1, 3), Cell(sheet, 4, 3) });
+                Assert.True(user.Seen.Count == 0, string.Join("\n", user.Seen));
+            }
+        }
+
+        [Fact]
+        public void TheEditBarEditsTheValuesOfTheSelectedCell()
+        {
+            using (User user = new User())
+            {
+                XL.Worksheet sheet;
+                WorkbookManager manager = ExcelJobTests.Discounts(user, out sheet);
+                Forms.EditBarControl bar = manager.AddIn.EditBarControl;
+                ((XL.Range)sheet.Cells[4, 1]).Select();
+                bar.Text = "the age of 'the customer' is between 21 and 60";
+                bar.ValidateEdition();
+                ((XL.Range)sheet.Cells[4, 3]).Select();
+                bar.Text = "set the discount of 'the customer' to 8";
+                bar.ValidateEdition();
+                ILOG.Rules.Dtx.DTExpressionInstance condition = manager.WorkbookStore.GetCellAt(1, 0).Condition.Expression;
+                Assert.Equal(new[] { "21", "60", "8" }, new[] { condition.GetParameterText(0), condition.GetParameterText(1), manager.WorkbookStore.GetActionSetAt(1).GetActionForDefinition(0).Expression.GetParameterText(0) });
+                Assert.Null(condition.ExpressionText);
+                Assert.Equal(new[] { "21", "60", "8" }, new[] { Cell(sheet, 4, 1), Cell(sheet, 4, 2), Cell(sheet, 4, 3) });
                 Assert.True(user.Seen.Count == 0, string.Join("\n", user.Seen));
             }
         }

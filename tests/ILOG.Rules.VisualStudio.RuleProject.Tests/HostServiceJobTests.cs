@@ -57,7 +57,7 @@ namespace ILOG.Rules.VisualStudio.RuleProject.Tests
 		}
 
 		/// <summary>A project file as this version writes it (every property the reader expects), so it needs no upgrade.</summary>
-		private string WriteCurrentProject(string name, string items)
+		private string WriteCurrentProject(string name, string items, string synchronization = "")
 		{
 			string file = Path.Combine(_dir, name);
 			File.WriteAllText(file, "<Project ProjectGuid=\"{" + Guid.NewGuid() + "}\" xmlns=\"" + Ns + "\"><Items>" + items + "</Items>" +
@@ -65,7 +65,7 @@ namespace ILOG.Rules.VisualStudio.RuleProject.Tests
 				" PreBuildEvent=\"\" PostBuildEvent=\"\" RunPostBuildEvent=\"OnBuildSuccessful\" AssemblyInfoTitle=\"\" AssemblyInfoDescription=\"\"" +
 				" AssemblyInfoConfiguration=\"\" AssemblyInfoCompany=\"\" AssemblyInfoProduct=\"\" AssemblyInfoCopyright=\"\" AssemblyInfoTrademark=\"\"" +
 				" AssemblyInfoCulture=\"\" AssemblyInfoVersion=\"1.0.0.0\" AssemblyInfoDelaySign=\"False\" AssemblyInfoKeyFile=\"\" AssemblyInfoKeyName=\"\">" +
-				Parameters + "</Properties></Project>");
+				Parameters + synchronization + "</Properties></Project>");
 			return file;
 		}
 
@@ -146,35 +146,34 @@ namespace ILOG.Rules.VisualStudio.RuleProject.Tests
 		[Fact]
 		public void SynchronizationWizardPublishesTheProjectAndItsSummaryShowsTheResult()
 		{
-			Project project = OpenInSolution(WriteCurrentProject("Synced.rulep", "<File Path=\"discounts.dtx\" BuildAction=\"Compile\" />"));
+			// The project's synchronization parameters name its team server: a folder on the file system.
+			string folder = Path.Combine(_dir, "server");
+			Directory.CreateDirectory(folder);
+			Project project = OpenInSolution(WriteCurrentProject("Synced.rulep", "<File Path=\"discounts.dtx\" BuildAction=\"Compile\" />",
+				"<SynchronizationParameters><Section name=\"Project.General.Category\"><Parameter name=\"FactoryName\" value=\"" + FileSystemDriverFactory.ReferenceName + "\" /></Section>" +
+				"<Section name=\"" + FileSystemDriverFactory.ReferenceName + "\"><Parameter name=\"Directory\" value=\"" + folder + "\" /></Section></SynchronizationParameters>"));
 			BomModel bom = new BomModel();
 			bom.LoadModel(Path.Combine(_dir, "customer.bmx"));
 			_host.BusinessModels.CreateModel(project.ProjectGuid, bom);
-			string folder = Path.Combine(_dir, "server");
-			Directory.CreateDirectory(folder);
-			FileSystemDriverFactory factory = (FileSystemDriverFactory)TeamServerDriverFactoryRegister.Instance[FileSystemDriverFactory.ReferenceName];
-			factory.Directory = folder;
-			ITeamServerDriver driver = factory.Get(null);
-			factory.InitializeTeamServerDriver(driver);
-			driver.InitializeTeamServer();
-			IRuleArtifactManager server = factory.GetRuleArtifactManager(driver, factory.GetDefaultNewArtifactPolicy("rules"));
-
-			// What the wizard's operation does: part 009's process between the project and the team server.
 			SynchronizationManager manager = new SynchronizationManager(project);
-			ProjectVisualStudioAccessor accessor = new ProjectVisualStudioAccessor(project);
-			RuleArtifactFileManager local = new RuleArtifactFileManager(manager.RuleStudioRepositoryDriver, new RuleStudioNewArtifactPolicy(accessor, new string[0]), bom, accessor.RulesetParametersString, accessor.UserSchemasString);
-			IArtifactStatusManager status = server.GetArtifactStatusManager(manager.Notification, Path.Combine(_dir, "Synced.psx"), driver.Name, "en-US", null, local, true);
-			Process process = new Process(manager.Notification, bom, local, server, status);
-			ComparisonResult comparison = process.CollectRuleArtifactStatus(SynchronizeOperation.Publish, null);
-			process.PerformActions(comparison.Status, true, comparison.InTransaction, project.CurrentCulture);
-			Assert.Equal(RuleArtifactSynchronizeAction.Copy, Assert.Single(comparison.Status).Action);
+
+			Assert.Equal("The publish succeeded.", RunWizard(manager));
+			FileSystemDriverFactory factory = (FileSystemDriverFactory)project.TeamServerDriverFactory;
 			IRuleArtifactManager published = factory.GetRuleArtifactManager(factory.Get(null), factory.GetDefaultNewArtifactPolicy("rules"));
 			published.BeginTransaction(manager.Notification);
 			Assert.Equal("discounts", Assert.Single(published.GetRuleArtifactDescriptors(manager.Notification, null)).Name);
 			published.EndTransaction(manager.Notification, false, project.CurrentCulture);
 
+			// A team server that cannot be reached: the wizard's summary tells the publish failed.
+			factory.Directory = Path.Combine(_dir, "customer.bmx", "server");
+			project.UpdateConnectionParameters(factory);
+			Assert.Equal("The publish failed.", RunWizard(manager));
+		}
+
+		/// <summary>Runs the publish wizard as the package does and returns what its summary shows.</summary>
+		private static string RunWizard(SynchronizationManager manager)
+		{
 			SynchronizationWizard wizard = new SynchronizationWizard(manager, SynchronizeOperation.Publish, "Publish", null);
-			wizard.WizardResult = EnvDTE.wizardResult.wizardResultSuccess;
 			string shown = null;
 			Timer read = new Timer { Interval = 100 };
 			read.Tick += delegate
@@ -190,7 +189,7 @@ namespace ILOG.Rules.VisualStudio.RuleProject.Tests
 			IWin32Window owner = null;
 			try { wizard.Execute(IntPtr.Zero, ref args, ref owner); }
 			finally { read.Stop(); read.Dispose(); }
-			Assert.Equal("The publish succeeded.", shown);
+			return shown;
 		}
 
 		private static System.Collections.Generic.IEnumerable<Control> Descendants(Control control)

@@ -2440,7 +2440,7 @@ namespace ILOG.Rules.Office.Excel.Data {
                tmpDocument.CheckMode = DTCheckMode.ManualCheck;
                CustomXMLNode dtNode = sheet.Element("DecisionTable");
                if (dtNode != null) {
-                  tmpDocument.LoadXml(dtNode.NodeValue);
+                  tmpDocument.LoadXml(dtNode.XML);
 
                   // The sheet's current properties are copied into the old-format table so the
                   // loader can migrate them together.
@@ -2470,7 +2470,7 @@ namespace ILOG.Rules.Office.Excel.Data {
                         progressDialog.IncrementProgress(progressDialog.ProgressMaximum / 20, null);
                   }
                   if (loaderResult.Succeeded && loaderResult.MigrationPerformed) {
-                     ReplaceDecisionTableElement(guid, loaderResult.Document.DocumentElement);
+                     sheet.ReplaceChildSubtree(loaderResult.Document.DocumentElement.OuterXml, dtNode);
 
                      XmlNamespaceManager nsmgr = new XmlNamespaceManager(loaderResult.Document.NameTable);
                      nsmgr.AddNamespace("dt", "http://schemas.ilog.com/Rules/7.0/DecisionTable");
@@ -2482,11 +2482,11 @@ namespace ILOG.Rules.Office.Excel.Data {
                      CustomXMLNode sheetNode = (CustomXMLNode)propertiesNode.Parent; // WorksheetDataNode parent
 
                      // The migrated properties replace the old Properties node. The new node is
-                     // taken as the sheet's third child.
+                     // the last child, where it was appended.
                      sheetNode.RemoveChild(propertiesNode);
                      sheetNode.AppendChildNode("Properties", "http://schemas.ilog.com/Rules/7.0/DecisionTable",
                         MsoCustomXMLNodeType.msoCustomXMLNodeElement, null);
-                     propertiesNode = sheetNode.ChildNodes[2];
+                     propertiesNode = sheetNode.LastChild;
                      foreach (XmlNode propNode in newPropertiesElement.ChildNodes) {
                         if (propNode.NodeType == XmlNodeType.Element) {
                            sheetNode.OwnerPart.AddNode(propertiesNode, propNode.Name,

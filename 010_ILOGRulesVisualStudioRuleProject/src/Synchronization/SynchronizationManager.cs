@@ -2,6 +2,8 @@ namespace ILOG.Rules.VisualStudio.RuleProject.Synchronization
 {
     using global::System;
     using global::System.IO;
+    using global::System.Linq;
+    using global::System.Text;
     using ILOG.Rules.TeamServer.Synchronization;
 
     /// <summary>
@@ -33,6 +35,55 @@ namespace ILOG.Rules.VisualStudio.RuleProject.Synchronization
         public RuleStudioRepositoryDriver RuleStudioRepositoryDriver
         {
             get { return _ruleStudioRepositoryDriver; }
+        }
+
+        /// <summary>
+        /// Performs the operation between the project and the team server its synchronization
+        /// parameters name, through the synchronization process. What the process reports, and the
+        /// error that stopped it, make the result's summary.
+        /// </summary>
+        public SynchronizeOperationResult PerformSynchronizeOperation(SynchronizeOperation operation)
+        {
+            StringBuilder summary = new StringBuilder();
+            EventHandler<MessageEventArgs> log = delegate(object sender, MessageEventArgs e)
+            {
+                if (e.MessageLevel <= Notification.MessageLevel.Warning)
+                {
+                    summary.AppendLine(e.Message);
+                }
+            };
+            _notification.MessageEvent += log;
+            Exception error = null;
+            try
+            {
+                TeamServerDriverFactory factory = _project.TeamServerDriverFactory;
+                _project.InitializeFactoryParameters(factory);
+                ProjectVisualStudioAccessor accessor = new ProjectVisualStudioAccessor(_project);
+                using (ITeamServerDriver driver = factory.Get(null))
+                {
+                    IRuleArtifactManager server = factory.GetRuleArtifactManager(driver, factory.GetDefaultNewArtifactPolicy(_project.ProjectName));
+                    RuleArtifactFileManager local = new RuleArtifactFileManager(_ruleStudioRepositoryDriver,
+                        new RuleStudioNewArtifactPolicy(accessor, accessor.RuleFiles.Where(f => Path.GetExtension(f) == ".blx").ToArray()),
+                        _project.BusinessObjectModel, accessor.RulesetParametersString, accessor.UserSchemasString);
+                    IArtifactStatusManager status = server.GetArtifactStatusManager(_notification, _project.PSXFilePath, driver.Name, _project.PublishingLanguage.Name, null, local, false);
+                    Process process = new Process(_notification, _project.BusinessObjectModel, local, server, status);
+                    ComparisonResult comparison = process.CollectRuleArtifactStatus(operation, null);
+                    process.PerformActions(comparison.Status, operation != SynchronizeOperation.Update, comparison.InTransaction, _project.CurrentCulture);
+                }
+            }
+            catch (Exception ex)
+            {
+                error = ex;
+                summary.AppendLine(ex.Message);
+            }
+            finally
+            {
+                _notification.MessageEvent -= log;
+            }
+            SynchronizeOperationResult result = new SynchronizeOperationResult(summary.ToString().Trim());
+            result.Error = error == null ? null : error.Message;
+            result.ErrorCause = error;
+            return result;
         }
 
         /// <summary>

@@ -123,6 +123,7 @@ namespace ILOG.Rules.VisualStudio.RuleProject.Synchronization
             // The summary is built from the wizard's operation together with the outcome chosen
             // above.
             base.Initialize(Wizard.Operation, result);
+            Summary = Wizard.Result.Summary;
             return true;
         }
 

@@ -40,11 +40,22 @@ namespace ILOG.Rules.VisualStudio.RuleProject.Synchronization
 
         public Image WizardIcon { get; private set; }
 
-        /// <summary>How the operation ended; set by the page that performs it.</summary>
-        public wizardResult WizardResult { get; set; }
+        /// <summary>What the operation reported, once the wizard has performed it.</summary>
+        public SynchronizeOperationResult Result { get; private set; }
 
+        /// <summary>How the operation ended: success when it ran without error.</summary>
+        public wizardResult WizardResult { get; private set; }
+
+        /// <summary>
+        /// Performs the operation, then adds the summary page, which shows its outcome.
+        /// </summary>
         protected override void Initialize()
         {
+            Result = _manager.PerformSynchronizeOperation(_operation);
+            if (Result.Error == null)
+            {
+                WizardResult = wizardResult.wizardResultSuccess;
+            }
             AddPage(new SynchronizationSummaryPage());
         }
     }

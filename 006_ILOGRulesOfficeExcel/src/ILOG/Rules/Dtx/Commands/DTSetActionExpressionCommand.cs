@@ -1,9 +1,12 @@
+using System;
 using ILOG.Rules.Dtx.Forms;
 
 namespace ILOG.Rules.Dtx.Commands
 {
 	/// <summary>
-	/// Sets the text of an action of a row; the row gets the action if it has none.
+	/// Sets the text of an action of a row, that is its parameters; the row gets the action if it
+	/// has none. An action has no expression of its own: a text that does not read as its
+	/// column's expression is refused.
 	/// </summary>
 	public class DTSetActionExpressionCommand : DTCommand
 	{
@@ -28,7 +31,10 @@ namespace ILOG.Rules.Dtx.Commands
 		protected override void ExecuteCore()
 		{
 			DTAction action = _actionSet.GetActionForDefinition(_index) ?? _actionSet.AddAction(_index);
-			action.Expression.SetExpressionText(_text, true);
+			if (!SetInstanceText(action.Expression, _text))
+			{
+				throw new FormatException(_text);
+			}
 		}
 	}
 }

@@ -4,7 +4,8 @@ using ILOG.Rules.Dtx.Forms;
 namespace ILOG.Rules.Dtx.Commands
 {
 	/// <summary>
-	/// Sets the text of the condition of a cell.
+	/// Sets the text of the condition of a cell: its parameters when the text reads as its
+	/// expression, else the text becomes the cell's own expression.
 	/// </summary>
 	public class DTSetConditionExpressionCommand : DTCommand
 	{
@@ -31,7 +32,10 @@ namespace ILOG.Rules.Dtx.Commands
 			{
 				throw new InvalidOperationException();
 			}
-			condition.Expression.SetExpressionText(_text, true);
+			if (!SetInstanceText(condition.Expression, _text))
+			{
+				condition.Expression.SetExpressionText(_text, true);
+			}
 		}
 	}
 }
