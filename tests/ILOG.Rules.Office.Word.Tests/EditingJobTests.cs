@@ -102,6 +102,43 @@ namespace ILOG.Rules.Office.Word.Tests
         }
 
         [Fact]
+        public void RepairsABrokenRuleDocumentThroughTheWizard()
+        {
+            // Broken while the add-in was off: the data keep a rule whose text was cut out, and a rule's content
+            // control was pasted in without its data.
+            Guid stored = Guid.NewGuid(), stray = Guid.NewGuid();
+            WordApi.Document document = Host.Document("settings.xml", "model.bmx", "templates.xml");
+            document.CustomXMLParts.Add(System.IO.File.ReadAllText("RuleDocument/data.xml").Replace("<RuleArtifacts />",
+                "<RuleArtifacts><Rule xmlns=\"http://schemas.ilog.com/Rules/7.0/RuleLanguage\"><Properties><Uuid xmlns=\"http://schemas.ilog.com/Rules/1.1/Properties\">"
+                + stored + "</Uuid></Properties></Rule></RuleArtifacts>"));
+            document.Content.Text = "pasted rule";
+            object range = document.Content;
+            document.ContentControls.Add(WordApi.WdContentControlType.wdContentControlRichText, ref range).Tag = "urn:ILOG.RuleDoc.3:Rule_" + stray;
+            RuleDocumentManager manager;
+            // The user goes past the welcome page (Next), deletes the pasted rule through the table's context menu,
+            // keeps "Add to the document" for the stored one and clicks Finish.
+            using (User user = new User(form =>
+            {
+                form.AcceptButton.PerformClick();
+                ListView table = (ListView)form.Controls.Find("_recoverTable", true).Single();
+                table.Items.Cast<ListViewItem>().Single(i => i.SubItems[1].Text == stray.ToString()).Selected = true;
+                table.ContextMenuStrip.Show(table, 10, 10);
+                table.ContextMenuStrip.Items.Cast<ToolStripItem>().Single(i => i.Text == "Delete").PerformClick();
+                form.AcceptButton.PerformClick();
+            }))
+            {
+                manager = new RuleDocumentManager(Host.WordAddIn, document);
+                Assert.True(user.Seen.Count == 1 && user.Seen[0].StartsWith("RuleDocumentRepairWizard"), string.Join("\n", user.Seen));
+            }
+            Assert.True(manager.Enabled);
+            Assert.Equal(stored, manager.DocumentModel.SortedArtifacts.Single().Guid);
+            Assert.NotNull(manager.DocumentModel.SortedArtifacts.Single().BodyControl);
+            Assert.Equal(new[] { stored }, ILOG.Rules.Office.Word.Utilities.WordAddInUtilities.GetTopLevelRuleArtifactControls(document).Keys);
+            // Disposed as WordAddIn does once its document is closed: left alive, this repaired manager stalls the next scan.
+            manager.Dispose();
+        }
+
+        [Fact]
         public void AdvancedOptionsRegenerateTheIdentifiersAndResetTheOptions()
         {
             RuleDocumentManager manager = Host.RuleDocument();

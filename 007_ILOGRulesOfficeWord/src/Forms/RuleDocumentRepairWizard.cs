@@ -1,10 +1,7 @@
-using ILOG.Rules.Windows.Forms;
 using ILOG.Rules.Windows.Forms.Wizards;
 
 using System;
 using System.Collections.Generic;
-using System.Text;
-using System.Windows.Forms;
 using ILOG.Rules.Office.Common.Forms;
 
 namespace ILOG.Rules.Office.Word.Forms
