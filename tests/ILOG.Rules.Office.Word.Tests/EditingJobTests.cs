@@ -110,7 +110,7 @@ namespace ILOG.Rules.Office.Word.Tests
             WordApi.Document document = Host.Document("settings.xml", "model.bmx", "templates.xml");
             document.CustomXMLParts.Add(System.IO.File.ReadAllText("RuleDocument/data.xml").Replace("<RuleArtifacts />",
                 "<RuleArtifacts><Rule xmlns=\"http://schemas.ilog.com/Rules/7.0/RuleLanguage\"><Properties><Uuid xmlns=\"http://schemas.ilog.com/Rules/1.1/Properties\">"
-                + stored + "</Uuid></Properties></Rule></RuleArtifacts>"));
+                + stored + "</Uuid><Name xmlns=\"http://schemas.ilog.com/Rules/1.1/Properties\">kept rule</Name></Properties></Rule></RuleArtifacts>"));
             document.Content.Text = "pasted rule";
             object range = document.Content;
             document.ContentControls.Add(WordApi.WdContentControlType.wdContentControlRichText, ref range).Tag = "urn:ILOG.RuleDoc.3:Rule_" + stray;
@@ -134,8 +134,6 @@ namespace ILOG.Rules.Office.Word.Tests
             Assert.Equal(stored, manager.DocumentModel.SortedArtifacts.Single().Guid);
             Assert.NotNull(manager.DocumentModel.SortedArtifacts.Single().BodyControl);
             Assert.Equal(new[] { stored }, ILOG.Rules.Office.Word.Utilities.WordAddInUtilities.GetTopLevelRuleArtifactControls(document).Keys);
-            // Disposed as WordAddIn does once its document is closed: left alive, this repaired manager stalls the next scan.
-            manager.Dispose();
         }
 
         [Fact]
