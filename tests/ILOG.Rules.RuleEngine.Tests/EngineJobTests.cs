@@ -7,6 +7,9 @@ using ILOG.Rules;
 using ILOG.Rules.Compilers.RuleSet;
 using Xunit;
 
+// Mono's runtime can deadlock loading types while the JIT's compiler runs beside another test.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace ILOG.CoreRuleEngine.Tests
 {
     /// <summary>One test for each job of the engine, through RuleSet and RuleEngine as a program uses them.</summary>
