@@ -5,7 +5,7 @@ namespace ILOG.Rules.VisualStudio.RuleProject.Synchronization
     using global::System.Globalization;
     using global::System.IO;
     using global::System.Linq;
-    using global::System.Security;
+    using global::System.Xml.Linq;
     using ILOG.Rules.BusinessModel;
     using ILOG.Rules.Model;
     using ILOG.Rules.TeamServer;
@@ -63,8 +63,8 @@ namespace ILOG.Rules.VisualStudio.RuleProject.Synchronization
         {
             get
             {
-                return _project.RuleSetParameters.Count == 0 ? string.Empty : "<RuleSetParameters>" + string.Concat(_project.RuleSetParameters.Cast<Project.RuleSetParameter>()
-                    .Select(p => "<RuleSetParameter><Name>" + SecurityElement.Escape(p.Name) + "</Name><Type>" + SecurityElement.Escape(p.Type) + "</Type><Mode>" + SecurityElement.Escape(p.Mode) + "</Mode></RuleSetParameter>").ToArray()) + "</RuleSetParameters>";
+                return _project.RuleSetParameters.Count == 0 ? string.Empty : new XElement("RuleSetParameters", _project.RuleSetParameters.Cast<Project.RuleSetParameter>()
+                    .Select(p => new XElement("RuleSetParameter", new XElement("Name", p.Name), new XElement("Type", p.Type), new XElement("Mode", p.Mode)))).ToString();
             }
         }
 
@@ -73,16 +73,9 @@ namespace ILOG.Rules.VisualStudio.RuleProject.Synchronization
         {
             get
             {
-                return _project.SchemaLibrary.Count == 0 ? string.Empty : "<UserSchemas>" + string.Concat(_project.SchemaLibrary.Cast<Project.SchemaDescription>()
-                    .Select(s => "<UserSchema>" + LoadSchema(s.Filename) + "</UserSchema>").ToArray()) + "</UserSchemas>";
+                return _project.SchemaLibrary.Count == 0 ? string.Empty : new XElement("UserSchemas", _project.SchemaLibrary.Cast<Project.SchemaDescription>()
+                    .Select(s => new XElement("UserSchema", XElement.Load(s.Filename)))).ToString();
             }
-        }
-
-        private static string LoadSchema(string file)
-        {
-            global::System.Xml.XmlDocument schema = new global::System.Xml.XmlDocument();
-            schema.Load(file);
-            return schema.DocumentElement.OuterXml;
         }
 
         public BomModel LocalizedBusinessObjectModel
