@@ -15,7 +15,8 @@ namespace Examples
     /// Compiles a folder of rule files (a business model .bmx, business rules .brl, decision tables .dtx and
     /// ruleflows .rfx) into a binary ruleset, as the deploy of a rule project does, then loads it and runs it on a
     /// few customers and prints what the rules did.
-    /// Usage: CompilerExample.exe [rule folder], by default the rules folder beside the program.
+    /// Usage: CompilerExample.exe [rule folder] [name=number ...], by default the rules folder beside the program;
+    /// each name=number declares a ruleset parameter of type int and gives it that value.
     /// </summary>
     public static class Program
     {
@@ -27,6 +28,9 @@ namespace Examples
                 bom.LoadModel(model);
             RuleModel ruleModel = new RuleModel();
             ruleModel.Parameters.Add(new RuleSetParameter("the customer", typeof(Customer).FullName, RuleSetParameterModes.In));
+            string[][] numbers = args.Skip(1).Select(a => a.Split('=')).ToArray();
+            foreach (string[] number in numbers)
+                ruleModel.Parameters.Add(new RuleSetParameter(number[0], "int", RuleSetParameterModes.In));
             CultureInfo locale = CultureInfo.GetCultureInfo("en-US");
             RuleSetCompiler compiler = new RuleSetCompiler { LoaderEnvironment = new LoaderEnvironment(bom, ruleModel, locale) };
             CompilerParameters parameters = new CompilerParameters { GenerateInMemory = true, OutputTypes = CompilerOutputTypes.Brc };
@@ -48,6 +52,8 @@ namespace Examples
             {
                 Console.WriteLine(customer.Name + ", " + customer.Age + ":");
                 engine.SetParameterValue("the_customer", customer);
+                foreach (string[] number in numbers)
+                    engine.SetParameterValue(IrlUtilities.EncodeRuleSetParameterName(number[0]), int.Parse(number[1]));
                 int fired = engine.Execute();
                 Console.WriteLine("  " + fired + " rules fired: " + customer.Category + ", discount " + customer.Discount + "%");
                 engine.Reset();

@@ -307,6 +307,39 @@ namespace ILOG.Rules.Tests
         }
 
         [Fact]
+        public void ARuleComparesARulesetParameterOfASimpleType()
+        {
+            // A parameter of a simple type has the sentences of its type, as a member of that type.
+            string folder = Path.Combine(Path.GetTempPath(), "t008-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            try
+            {
+                string file = Path.Combine(folder, "limit.brl");
+                File.WriteAllText(file, File.ReadAllText(Data("adults.brl")).Replace("the age of 'the customer' is at least 18", "'the limit' is more than 10"));
+                ruleModel.Parameters.Add(new RuleSetParameter("the limit", "int", RuleSetParameterModes.In));
+                CompilerResults results = new RuleSetCompiler { LoaderEnvironment = new LoaderEnvironment(bom, ruleModel, English) }
+                    .Compile(new CompilerParameters { GenerateInMemory = true, OutputTypes = CompilerOutputTypes.Brc }, new[] { file });
+                Assert.Empty(results.Errors);
+                RuleSet ruleset = new RuleSet();
+                ruleset.LoadBinaryRuleSet(results.CompiledBrc);
+                RuleEngine engine = new RuleEngine(ruleset);
+                Customer ann = new Customer("Ann", 34), bob = new Customer("Bob", 15);
+                foreach (Tuple<Customer, int> run in new[] { Tuple.Create(ann, 20), Tuple.Create(bob, 5) })
+                {
+                    engine.SetParameterValue("the_customer", run.Item1);
+                    engine.SetParameterValue("the_limit", run.Item2);
+                    engine.Execute();
+                    engine.Reset();
+                }
+                Assert.Equal(new[] { "adult", "minor" }, new[] { ann.Category, bob.Category });
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
         public void J6_ReplaysABuiltRulesetIntoABuilder()
         {
             // The encoder and the replaying generator are internal to the compiler.

@@ -520,10 +520,11 @@ namespace ILOG.Rules.Compilers
 
         private string GetNativeType(string typeName)
         {
-            // A type name is replaced by its translation when one exists; otherwise the name is
-            // written unchanged.
-            BomType type = BusinessModel.BomUtilities.FindReferencedType(_env.BusinessObjectModel, typeName);
-            string result = type.GetTranslation();
+            // A type name (a C# alias read as its .NET name) is replaced by its translation when one
+            // exists; otherwise the name is written unchanged.
+            BomType type = BusinessModel.BomUtilities.FindReferencedType(_env.BusinessObjectModel,
+                (string)ILOG.CoreRuleEngine.Bom.Util.IlrModelUtilities.DOTNET_SHORTNAME2FQN_MAP[typeName] ?? typeName);
+            string result = type == null ? null : type.GetTranslation();
             if (!string.IsNullOrEmpty(result))
             {
                 return result;

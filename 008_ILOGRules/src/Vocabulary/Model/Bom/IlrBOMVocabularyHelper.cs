@@ -54,12 +54,19 @@ namespace ILOG.Rules.Vocabulary.Model.Bom
 			return id;
 		}
 
-		/// <summary>The concept of a type; an array type gives the concept of its elements.</summary>
+		/// <summary>
+		/// The concept of a type, else the concept that stands for it (System.Int32: number), as
+		/// for a member of that type; an array type gives the concept of its elements.
+		/// </summary>
 		public static IlrConcept GetConcept(IlrVocabulary vocabulary, IlrType type)
 		{
 			while (type != null && type.IsArray())
 				type = type.GetComponentType();
-			return type == null ? null : vocabulary.GetConcept(GetConceptIdentifier(type));
+			if (type == null)
+				return null;
+			IlrConcept concept = vocabulary.GetConcept(GetConceptIdentifier(type));
+			string mapped = concept == null ? IlrBOMVocabularyMapping.GetMapping(type).GetMappedConceptIdentifier(GetConceptIdentifier(type)) : null;
+			return mapped == null ? concept : vocabulary.GetConcept(mapped);
 		}
 
 		/// <summary>
