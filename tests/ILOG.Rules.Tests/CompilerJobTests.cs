@@ -109,6 +109,20 @@ namespace ILOG.Rules.Tests
         }
 
         [Fact]
+        public void CompletionListsEachProposalOnce()
+        {
+            // Kept unmerged, as the Word add-in's completion menu asks; several parse paths expect "(", "the", ...
+            RuleParser parser = RuleParser.Create(bom, ruleModel, English);
+            IlrBRLPredictions predictions = new IlrBRLPredictions();
+            predictions.SetMergeProposal(false);
+            parser.Predict(new SimpleParserInput("if ", false), 3, null, false, predictions);
+            List<string> proposals = predictions.Cast<IlrParserPrediction>().Select(p => p.GetProposal()).ToList();
+            Assert.Contains("(", proposals);
+            Assert.Contains("'the customer'", proposals);
+            Assert.Equal(proposals.Distinct(), proposals);
+        }
+
+        [Fact]
         public void J11_BuildsTokensForSyntaxColouring()
         {
             RuleParser parser = RuleParser.Create(bom, ruleModel, English);

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using ILOG.J2CsMapping.Collections;
 using ILOG.Rules.Brl.Parsing.Parser.Prediction;
 using ILOG.Rules.Vocabulary.Model;
@@ -23,6 +24,7 @@ namespace ILOG.Rules.Brl.Parsing
 		private readonly IlrBRLPredictionConfigurationDef _configuration;
 		private readonly string _prefix;
 		private readonly ISet _predictions;
+		private readonly HashSet<string> _proposals = new HashSet<string>();
 
 		/// <param name="configuration">The prediction configuration.</param>
 		/// <param name="prefix">The start of the word being completed, or an empty text.</param>
@@ -38,7 +40,10 @@ namespace ILOG.Rules.Brl.Parsing
 			return _predictions;
 		}
 
-		/// <summary>Adds a prediction unless the settings or filters leave it out.</summary>
+		/// <summary>
+		/// Adds a prediction unless the settings or filters leave it out, or a prediction of the same
+		/// proposal was added: the parse gives one prediction per path, and each proposal is listed once.
+		/// </summary>
 		public bool Add(IlrParserPrediction prediction)
 		{
 			if (!prediction.GetProposal().StartsWith(_prefix, StringComparison.OrdinalIgnoreCase))
@@ -61,7 +66,7 @@ namespace ILOG.Rules.Brl.Parsing
 			foreach (PredictionFilter filter in _configuration.GetPredictionFilters())
 				if (!filter.Accept(prediction))
 					return false;
-			return _predictions.Add(prediction);
+			return _proposals.Add(prediction.GetProposal()) && _predictions.Add(prediction);
 		}
 	}
 }
