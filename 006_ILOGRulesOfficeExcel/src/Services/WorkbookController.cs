@@ -541,7 +541,7 @@ namespace ILOG.Rules.Office.Excel.Services
                                 if (cell != null && manager.WorkbookStore.IsFirstCellInDTRange(cell))
                                 {
                                     // On a merge zone, update cells only from the first cell in the merge zone
-                                    if (!cell.MergeCells || IsFirstCellInMerge(cell))
+                                    if (!(bool)cell.MergeCells || IsFirstCellInMerge(cell))
                                     {
                                         bool updateResult = OnCellModified(sheet, cell);
                                         if (updateResult) displayNeedsUpdate = true;

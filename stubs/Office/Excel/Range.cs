@@ -239,8 +239,8 @@ namespace Microsoft.Office.Interop.Excel
 			get { return 15.0 * (LastRow - Row + 1); }
 		}
 
-		/// <summary>Whether the first cell is merged (dynamic, as the host's interop types give it).</summary>
-		public dynamic MergeCells
+		/// <summary>Whether the first cell is merged (an object, as the host's interop types give it).</summary>
+		public object MergeCells
 		{
 			get { return Worksheet.FindMerge(Row, Column).HasValue; }
 			set { if ((bool)value) Merge(); else UnMerge(); }
@@ -270,12 +270,13 @@ namespace Microsoft.Office.Interop.Excel
 		{
 		}
 
-		/// <summary>Selects the range, activating its sheet, and raises SheetSelectionChange.</summary>
+		/// <summary>Selects the range (a cell of a merged area selects the area, as in Excel), activating its sheet, and raises SheetSelectionChange.</summary>
 		public object Select()
 		{
+			Range selection = Row == LastRow && Column == LastColumn ? MergeArea : this;
 			Worksheet.Activate();
-			Application.ActiveWindow.RangeSelection = this;
-			Application.OnSelectionChanged(this);
+			Application.ActiveWindow.RangeSelection = selection;
+			Application.OnSelectionChanged(selection);
 			return true;
 		}
 
@@ -295,8 +296,8 @@ namespace Microsoft.Office.Interop.Excel
 		}
 
 		/// <summary>
-		/// Inserts cells where this range is, shifting the others down or right; while cells are on
-		/// the clipboard it inserts a copy of them, as the host does.
+		/// Inserts cells where this range is, shifting the others down or right, this range with its
+		/// cells; while cells are on the clipboard it inserts a copy of them, as the host does.
 		/// </summary>
 		public object Insert(object Shift = null, object CopyOrigin = null)
 		{
@@ -311,6 +312,11 @@ namespace Microsoft.Office.Interop.Excel
 				Application.ClipboardRange = null;
 			}
 			Worksheet.Parent.OnSheetChanged(this);
+			int rows = down ? area.Height : 0, columns = down ? 0 : area.Width;
+			Row += rows;
+			LastRow += rows;
+			Column += columns;
+			LastColumn += columns;
 			return true;
 		}
 
@@ -405,6 +411,11 @@ namespace Microsoft.Office.Interop.Excel
 				letters = (char)('A' + (c - 1) % 26) + letters;
 			}
 			return (colAbs ? "$" : string.Empty) + letters + (rowAbs ? "$" : string.Empty) + row;
+		}
+
+		internal Range Clone()
+		{
+			return new Range(Worksheet, Row, Column, LastRow, LastColumn, _unit) { _otherAreas = _otherAreas };
 		}
 
 		private Range Cell(int row, int column)

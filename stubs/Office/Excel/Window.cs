@@ -17,7 +17,7 @@ namespace Microsoft.Office.Interop.Excel
 			ScrollColumn = 1;
 		}
 
-		/// <summary>The selected range; A1 of the active sheet when nothing was selected there.</summary>
+		/// <summary>The selected range, a new one each time as Excel gives it (inserting cells moves that one only); A1 of the active sheet when nothing was selected there.</summary>
 		public Range RangeSelection
 		{
 			get
@@ -27,7 +27,7 @@ namespace Microsoft.Office.Interop.Excel
 				{
 					_selection = sheet.Cells[1, 1];
 				}
-				return sheet == null ? null : _selection;
+				return sheet == null ? null : _selection.Clone();
 			}
 			internal set { _selection = value; }
 		}
