@@ -166,16 +166,13 @@ namespace Microsoft.Office.Interop.Excel
 			return cancel;
 		}
 
+		/// <summary>Makes a new workbook active; an opened one is active when WorkbookOpen is raised, before WorkbookActivate, as in Excel.</summary>
 		internal void OnWorkbookAdded(Workbook workbook, bool opened)
 		{
-			if (opened && WorkbookOpen != null)
-			{
-				WorkbookOpen(workbook);
-			}
-			Activate(workbook);
+			Activate(workbook, opened ? WorkbookOpen : null);
 		}
 
-		internal void Activate(Workbook workbook)
+		internal void Activate(Workbook workbook, AppEvents_WorkbookOpenEventHandler opened = null)
 		{
 			if (_activeWorkbook == workbook)
 			{
@@ -186,6 +183,10 @@ namespace Microsoft.Office.Interop.Excel
 				WorkbookDeactivate(_activeWorkbook);
 			}
 			_activeWorkbook = workbook;
+			if (opened != null)
+			{
+				opened(workbook);
+			}
 			if (workbook != null && WorkbookActivate != null)
 			{
 				WorkbookActivate(workbook);

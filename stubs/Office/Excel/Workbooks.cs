@@ -37,8 +37,8 @@ namespace Microsoft.Office.Interop.Excel
 		}
 
 		/// <summary>
-		/// Opens a workbook and raises WorkbookOpen. The stand-in keeps a workbook's sheets in memory
-		/// only: a file it saved gives back the custom XML parts; its sheets start empty.
+		/// Opens a workbook, makes it active and raises WorkbookOpen. A file the stand-in saved gives
+		/// back the custom XML parts and the sheets' values, formulas and merged areas.
 		/// </summary>
 		public Workbook Open(string Filename, object UpdateLinks = null, object ReadOnly = null)
 		{
