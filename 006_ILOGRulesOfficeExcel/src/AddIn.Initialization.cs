@@ -95,8 +95,9 @@ namespace ILOG.Rules.Office.Excel
 		#region Workbooks
 
 		/// <summary>
-		/// Gives a rule workbook its manager, which loads the workbook's rule data. An old
-		/// (version 2) rule workbook is not handled: the user is told to migrate it.
+		/// Gives a rule workbook its manager, which loads the workbook's rule data; a server
+		/// workbook is then saved once as a draft. An old (version 2) rule workbook is not handled:
+		/// the user is told to migrate it.
 		/// </summary>
 		private void OnWorkbookAdded(Workbook wb)
 		{
@@ -112,6 +113,13 @@ namespace ILOG.Rules.Office.Excel
 			WorkbookManager manager = new WorkbookManager(this, wb);
 			_workbookManagers.Add(manager);
 			manager.Initialize();
+			// As a server document in Word: saved once as a draft unless already done, then stamped
+			// again, so that the draft does not count as a save since opening.
+			if (manager.IsServerDoc && !manager.ServerController.SavedAsDraft)
+			{
+				SaveAsDraft(manager, (object o) => ((WorkbookManager)o).DoSaveAsDraft());
+				manager.Stamp();
+			}
 		}
 
 		/// <summary>
