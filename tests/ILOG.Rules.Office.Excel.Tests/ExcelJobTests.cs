@@ -10,6 +10,11 @@ namespace ILOG.Rules.Office.Excel.Tests
     /// <summary>The Excel add-in's start through the host, then its jobs from below the licence check.</summary>
     public class ExcelJobTests
     {
+        public ExcelJobTests()
+        {
+            Host.Start();
+        }
+
         [Fact]
         public void LicenceGateRefusesThroughTheHostAndLeavesTheAddInDisabled()
         {
@@ -30,13 +35,13 @@ namespace ILOG.Rules.Office.Excel.Tests
             Assert.False(addIn.IsILOGDTDocument(Host.App.Workbooks.Add()));
         }
 
-        /// <summary>A rule workbook's manager, with the template discounts inserted as a decision table in the active sheet.</summary>
-        internal static WorkbookManager Discounts(User user, out XL.Worksheet sheet)
+        /// <summary>A rule workbook's manager, with the template discounts (or the given one) inserted as a decision table in the active sheet.</summary>
+        internal static WorkbookManager Discounts(User user, out XL.Worksheet sheet, string template = "discounts")
         {
             XL.Workbook workbook = Host.RuleWorkbook();
             WorkbookManager manager = Host.Open(workbook);
             Assert.True(manager.LoadingResult.Succeded, string.Join("\n", user.Seen));
-            manager.InsertDecisionTableFromTemplate(manager.WorkbookStore.Templates.Cast<RuleArtifactTemplate>().Single());
+            manager.InsertDecisionTableFromTemplate(manager.WorkbookStore.Templates.Cast<RuleArtifactTemplate>().Single(t => t.Name == template));
             sheet = (XL.Worksheet)workbook.ActiveSheet;
             return manager;
         }
@@ -151,23 +156,31 @@ namespace ILOG.Rules.Office.Excel.Tests
         }
 
         [Fact]
-        public void DeletesTheSelectedRowAndInsertsAColumnAfterTheSelectedOne()
+        public void DeletesTheSelectedRowAndInsertsColumnsAfterTheSelectedOneAndBeforeTheFirst()
         {
             using (User user = new User())
             {
                 XL.Worksheet sheet;
-                WorkbookManager manager = Discounts(user, out sheet);
-                ((XL.Range)sheet.Cells[4, 1]).Select();
+                WorkbookManager manager = Discounts(user, out sheet, "categories");
+                ((XL.Range)sheet.Cells[4, 4]).Select();
                 manager.DeleteRows();
                 Assert.True(user.Seen.Count == 0, string.Join("\n", user.Seen));
-                Assert.Equal(2, manager.WorkbookStore.DTEdit.DataSourceCount);
-                Assert.Equal("65", Cell(sheet, 4, 1));
+                Assert.Equal(3, manager.WorkbookStore.DTEdit.DataSourceCount);
+                Assert.Equal(new[] { "65", "20" }, new[] { Cell(sheet, 4, 1), Cell(sheet, 4, 4) });
 
                 ((XL.Range)sheet.Cells[3, 1]).Select();
                 manager.AddColumnAfter();
                 Assert.True(user.Seen.Count == 0, string.Join("\n", user.Seen));
-                Assert.Equal(2, manager.WorkbookStore.DTEdit.ConditionCount);
-                Assert.Equal("set the discount of 'the customer' to <a number>", Cell(sheet, 1, 4));
+                Assert.Equal(3, manager.WorkbookStore.DTEdit.ConditionCount);
+                Assert.Equal("set the discount of 'the customer' to <a number>", Cell(sheet, 1, 5));
+
+                // Before the first condition column: the new condition comes first in the sheet and in the model.
+                ((XL.Range)sheet.Cells[3, 1]).Select();
+                manager.AddColumnBefore();
+                Assert.True(user.Seen.Count == 0, string.Join("\n", user.Seen));
+                Assert.Equal(4, manager.WorkbookStore.DTEdit.ConditionCount);
+                Assert.Equal("the age of 'the customer' is between <a number> and <a number>", manager.WorkbookStore.DTEdit.Document.ConditionDefinitions[1].ExpressionDefinition.ExpressionText);
+                Assert.Equal(new[] { "", "the age of 'the customer' is between <a number> and <a number>", "65", "set the discount of 'the customer' to <a number>" }, new[] { Cell(sheet, 1, 1), Cell(sheet, 1, 2), Cell(sheet, 4, 2), Cell(sheet, 1, 6) });
             }
         }
     }

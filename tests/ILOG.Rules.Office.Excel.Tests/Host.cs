@@ -68,15 +68,16 @@ namespace ILOG.Rules.Office.Excel.Tests
             // As Initialize: the task panes, the command service (its global hooks hook nothing where user32 is absent).
             Call(addIn, "CreateTaskPanes");
             Call(addIn, "CreateServices");
-            // As OnWorkbookOpen → OnWorkbookAdded: the manager of a rule workbook, without the
-            // WorksheetWindowProc service: on each table-sheet activation it subclasses Excel's sheet window with user32's
+            // As OnWorkbookOpen: the add-in's OnWorkbookAdded; then the manager's WorksheetWindowProc service is
+            // taken out: on each table-sheet activation it subclasses Excel's sheet window with user32's
             // SetWindowLong, unguarded, which throws EntryPointNotFoundException on Mono.
             Assert.True(addIn.IsILOGDTDocument(workbook));
-            WorkbookManager manager = new WorkbookManager(addIn, workbook);
+            Call(addIn, "OnWorkbookAdded", workbook);
+            WorkbookManager manager = (WorkbookManager)Call(addIn, "GetWorkbookManager", workbook);
             RsoServiceCollection services = (RsoServiceCollection)typeof(WorkbookManager).GetField("_services", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(manager);
-            services.Remove(services.OfType<ILOG.Rules.Office.Excel.Services.WorksheetWindowProc>().Single());
-            ((List<WorkbookManager>)typeof(AddIn).GetField("_workbookManagers", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(addIn)).Add(manager);
-            manager.Initialize();
+            ILOG.Rules.Office.Excel.Services.WorksheetWindowProc windowProc = services.OfType<ILOG.Rules.Office.Excel.Services.WorksheetWindowProc>().Single();
+            services.Remove(windowProc);
+            windowProc.Dispose();
             Call(addIn, "OnWorkbookActivate", workbook);
             return addIn.ActiveWorkbookManager;
         }
@@ -144,10 +145,10 @@ namespace ILOG.Rules.Office.Excel.Tests
             XL.Workbook workbook = App.Workbooks.Add();
             workbook.CustomXMLParts.Add("<RuleDocumentSettings xmlns=\"http://schemas.ilog.com/Rules/3.0/RuleDocumentSettings\"><RuleCulture>en-US</RuleCulture><DefaultPackage>pricing</DefaultPackage>" + server + "</RuleDocumentSettings>");
             workbook.CustomXMLParts.Add(Data("customer.bmx"));
-            // The decision table discounts.dtx offered as a template.
-            workbook.CustomXMLParts.Add("<RuleDocumentTemplates xmlns=\"http://schemas.ilog.com/Rules/7.0/RuleDocumentTemplates\"><DecisionTableTemplate><Properties>"
-                + "<Uuid xmlns=\"http://schemas.ilog.com/Rules/1.1/Properties\">6d2e0f1a-2b3c-4d5e-8f9a-0b1c2d3e4f50</Uuid><Name xmlns=\"http://schemas.ilog.com/Rules/1.1/Properties\">discounts</Name></Properties>"
-                + Data("discounts.dtx") + "</DecisionTableTemplate></RuleDocumentTemplates>");
+            // The decision tables discounts.dtx (one condition) and categories.dtx (two) offered as templates.
+            workbook.CustomXMLParts.Add("<RuleDocumentTemplates xmlns=\"http://schemas.ilog.com/Rules/7.0/RuleDocumentTemplates\">" + string.Concat(new[] { "discounts", "categories" }.Select((name, i) => "<DecisionTableTemplate><Properties>"
+                + "<Uuid xmlns=\"http://schemas.ilog.com/Rules/1.1/Properties\">6d2e0f1a-2b3c-4d5e-8f9a-0b1c2d3e4f" + (50 + 10 * i) + "</Uuid><Name xmlns=\"http://schemas.ilog.com/Rules/1.1/Properties\">" + name + "</Name></Properties>"
+                + Data(name + ".dtx") + "</DecisionTableTemplate>")) + "</RuleDocumentTemplates>");
             workbook.CustomXMLParts.Add("<RuleDocumentData xmlns=\"http://schemas.ilog.com/Rules/7.0/RuleDocumentData\">"
                 + "<RuleParameters><RuleParameter Name=\"the customer\" Type=\"ILOG.Rules.Tests.Customer\" Modifiers=\"In\" /></RuleParameters><RuleArtifacts>"
                 + string.Concat(artifacts.Select(Data))

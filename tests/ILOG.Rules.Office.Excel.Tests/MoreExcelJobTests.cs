@@ -71,21 +71,36 @@ namespace ILOG.Rules.Office.Excel.Tests
                 Assert.Null(Host.Call(addIn, "GetWorkbookManager", version2));
                 Assert.Single(user.Seen);
 
-                // A 3.0 workbook: its rule data and its sheet's decision table in the 3.0 namespaces.
+                // A 3.0 workbook saved to its file: its rule data and its sheet's decision table in the 3.0 namespaces.
                 XL.Workbook workbook = Host.RuleWorkbook();
                 workbook.CustomXMLParts.SelectByNamespace(RsoDataStore.DataNamespaceUri)[1].Delete();
                 string uuid = "<Uuid xmlns=\"http://schemas.ilog.com/Rules/1.1/Properties\">270b5d5c-3960-41ee-8d07-7c270f0e1605</Uuid>";
                 workbook.CustomXMLParts.Add("<RuleDocumentData xmlns=\"" + RsoDataStore.Data30NamespaceUri + "\"><RuleParameters><RuleParameter Name=\"the customer\" Type=\"ILOG.Rules.Tests.Customer\" Modifiers=\"In\" /></RuleParameters>"
                     + "<RuleArtifacts><DecisionTable xmlns=\"http://schemas.ilog.com/Rules/3.0/DecisionTable\"><Properties>" + uuid + "<Name xmlns=\"http://schemas.ilog.com/Rules/1.1/Properties\">Sheet1</Name></Properties></DecisionTable></RuleArtifacts></RuleDocumentData>");
                 workbook.CustomXMLParts.Add("<WorkbookData xmlns=\"" + WorkbookStore.WorkbookDataNamespaceUri + "\"><sheets><sheet id=\"1\" name=\"Sheet1\"><startColumn>1</startColumn><startRow>1</startRow>" + uuid
-                    + Regex.Replace(Host.Data("discounts.dtx").Replace("7.0/DecisionTable", "3.0/DecisionTable"), "<Properties>.*?</Properties>", "", RegexOptions.Singleline) + "<sheetHash /><dtxHash /></sheet></sheets></WorkbookData>");
-                WorkbookManager manager = Host.Open(workbook);
+                    + Regex.Replace(Host.Data("categories.dtx").Replace("7.0/DecisionTable", "3.0/DecisionTable"), "<Properties>.*?</Properties>", "", RegexOptions.Singleline) + "<sheetHash /><dtxHash /></sheet></sheets></WorkbookData>");
+                string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), System.Guid.NewGuid() + ".xlsx");
+                workbook.SaveAs(file);
+                workbook.Close();
+
+                // Opened from its file, taken up on WorkbookOpen as the licensed add-in does.
+                WorkbookManager manager = null;
+                XL.AppEvents_WorkbookOpenEventHandler open = opened => manager = Host.Open(opened);
+                Host.App.WorkbookOpen += open;
+                try
+                {
+                    workbook = Host.App.Workbooks.Open(file);
+                }
+                finally
+                {
+                    Host.App.WorkbookOpen -= open;
+                }
                 // The progress box, then the message that the workbook was migrated.
                 Assert.True(user.Seen.Count == 3 && user.Seen[2].Contains("migrated"), string.Join("\n", user.Seen));
                 Assert.True(manager.LoadingResult.MigrationPerformed);
                 Assert.Equal("http://schemas.ilog.com/Rules/7.0/DecisionTable", manager.WorkbookStore.GetDecisionTableNode(1).NamespaceURI);
-                Assert.Equal(3, manager.WorkbookStore.DTEdit.DataSourceCount);
-                Assert.Equal("5", System.Convert.ToString(((XL.Range)((XL.Worksheet)workbook.ActiveSheet).Cells[4, 3]).Value2));
+                Assert.Equal(4, manager.WorkbookStore.DTEdit.DataSourceCount);
+                Assert.Equal("5", System.Convert.ToString(((XL.Range)((XL.Worksheet)workbook.ActiveSheet).Cells[4, 4]).Value2));
             }
         }
     }

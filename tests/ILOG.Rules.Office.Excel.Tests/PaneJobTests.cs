@@ -198,18 +198,20 @@ namespace ILOG.Rules.Office.Excel.Tests
             using (User user = new User())
             {
                 XL.Worksheet sheet;
-                WorkbookManager manager = ExcelJobTests.Discounts(user, out sheet);
+                WorkbookManager manager = ExcelJobTests.Discounts(user, out sheet, "categories");
                 Forms.EditBarControl bar = manager.AddIn.EditBarControl;
+                // The lower cell of the age 0–64, merged over the rows of both categories.
                 ((XL.Range)sheet.Cells[4, 1]).Select();
+                Assert.Equal("the age of 'the customer' is between 0 and 64", bar.Text);
                 bar.Text = "the age of 'the customer' is between 21 and 60";
                 bar.ValidateEdition();
-                ((XL.Range)sheet.Cells[4, 3]).Select();
+                ((XL.Range)sheet.Cells[4, 4]).Select();
                 bar.Text = "set the discount of 'the customer' to 8";
                 bar.ValidateEdition();
                 ILOG.Rules.Dtx.DTExpressionInstance condition = manager.WorkbookStore.GetCellAt(1, 0).Condition.Expression;
                 Assert.Equal(new[] { "21", "60", "8" }, new[] { condition.GetParameterText(0), condition.GetParameterText(1), manager.WorkbookStore.GetActionSetAt(1).GetActionForDefinition(0).Expression.GetParameterText(0) });
                 Assert.Null(condition.ExpressionText);
-                Assert.Equal(new[] { "21", "60", "8" }, new[] { Cell(sheet, 4, 1), Cell(sheet, 4, 2), Cell(sheet, 4, 3) });
+                Assert.Equal(new[] { "21", "60", "8" }, new[] { Cell(sheet, 3, 1), Cell(sheet, 3, 2), Cell(sheet, 4, 4) });
                 Assert.True(user.Seen.Count == 0, string.Join("\n", user.Seen));
             }
         }
@@ -259,7 +261,7 @@ namespace ILOG.Rules.Office.Excel.Tests
         }
 
         [Fact]
-        public void ChecksInAndDiscardsTheCheckoutThroughTheServer()
+        public void SavesAServerWorkbooksDraftThenChecksInAndDiscardsTheCheckoutThroughTheServer()
         {
             string root = System.IO.Path.Combine(System.IO.Path.GetTempPath(), System.Guid.NewGuid().ToString("N"));
             using (ILOG.Rules.TeamServers.StandIns.JavaTeamServer server = new ILOG.Rules.TeamServers.StandIns.JavaTeamServer(root, "rtsAdmin", "secret"))
@@ -272,9 +274,12 @@ namespace ILOG.Rules.Office.Excel.Tests
                 XL.Workbook workbook = Host.ServerWorkbook("<RuleTeamServer><Url>" + server.Url + "/servlet/OfficeServlet</Url><ArtifactUuid>6d2e0f1a-2b3c-4d5e-8f9a-0b1c2d3e4f51</ArtifactUuid>"
                     + "<DataSource>jdbc/ilogDataSource</DataSource><UserName>rtsAdmin</UserName></RuleTeamServer>");
                 WorkbookManager manager = Host.Open(workbook);
-                manager.InsertDecisionTableFromTemplate(manager.WorkbookStore.Templates.Cast<RuleArtifactTemplate>().Single());
-                workbook.SaveAs(System.IO.Path.Combine(System.IO.Path.GetTempPath(), System.Guid.NewGuid() + ".xlsx"));
-                Assert.True(manager.IsServerDoc);
+                // Opening saved the workbook as a draft, and told the user where.
+                Assert.True(manager.IsServerDoc && manager.ServerController.SavedAsDraft);
+                Assert.Equal(ILOG.Rules.Office.Common.Server.RsoServerController.DraftFolder, workbook.Path);
+                Assert.True(System.IO.File.Exists(workbook.FullName));
+                Assert.Contains(user.Seen, s => s.Contains(ILOG.Rules.Office.Common.Server.RsoServerController.DraftFolderName));
+                manager.InsertDecisionTableFromTemplate(manager.WorkbookStore.Templates.Cast<RuleArtifactTemplate>().Single(t => t.Name == "categories"));
 
                 ILOG.Rules.Office.Common.Server.RsoServerRequestResult result = manager.AddIn.CheckIn(manager, false);
                 Assert.True(result.Success, result.Message + " " + result.Details + "\n" + string.Join("\n", user.Seen));
