@@ -1,11 +1,16 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.ComponentModel;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Microsoft.VisualStudio;
 using Microsoft.VisualStudio.OLE.Interop;
 using Microsoft.VisualStudio.Shell.Interop;
 using ILOG.Rules.Compilers;
+using ILOG.Rules.Utilities;
 using ILOG.Rules.Xml;
 using ILOG.Rules.VisualStudio.Services;
 using skdHierarchy = ILOG.Rules.VisualStudio.Hierarchy;
@@ -17,11 +22,13 @@ namespace ILOG.Rules.VisualStudio.RuleProject
 	/// A build configuration of a rule project ("Debug", "Release"): where the build writes, and how
 	/// the rules are compiled.
 	/// </summary>
-	public class Configuration : skdProject.IConfiguration, IVsProjectCfg
+	public class Configuration : skdProject.IConfiguration, IVsProjectCfg, IVsBuildableProjectCfg
 	{
 		private readonly Project _project;
 		private readonly string _name;
 		private readonly string _platform;
+		private readonly Dictionary<uint, IVsBuildStatusCallback> _buildCallbacks = new Dictionary<uint, IVsBuildStatusCallback>();
+		private uint _nextBuildCallbackCookie = 1;
 
 		public Configuration(Project project, string name, string platform)
 		{
@@ -75,9 +82,37 @@ namespace ILOG.Rules.VisualStudio.RuleProject
 
 		/// <summary>
 		/// Compiles the project's rule files (build action Compile) into the ruleset assembly
-		/// &lt;AssemblyName&gt;.dll in the output folder.
+		/// &lt;AssemblyName&gt;.dll in the output folder, between the project's pre-build and post-build
+		/// events; the errors go to the project's task list.
 		/// </summary>
 		public CompilerResults Build()
+		{
+			CompilerParameters parameters = CreateCompilerParameters();
+			_project.ClearTaskList();
+			Directory.CreateDirectory(OutputPath);
+			CompilerResults results = RunBuildEvent(_project.PreBuildEventCommandLine);
+			if (!results.Errors.Any())
+			{
+				string output = Path.Combine(OutputPath, _project.OutputFile);
+				DateTime written = File.GetLastWriteTimeUtc(output);
+				RuleSetCompiler compiler = new RuleSetCompiler(new LoaderEnvironment(_project.BusinessObjectModel, _project.RuleModel, _project.CurrentCulture));
+				results = compiler.Compile(parameters, _project.GetSourceFiles(skdHierarchy.BuildActionType.CompileBuildAction));
+				bool succeeded = !results.Failed(parameters);
+				PostBuildEventMode mode = _project.PostBuildEventMode;
+				if (mode == PostBuildEventMode.Always || (succeeded && (mode == PostBuildEventMode.OnBuildSuccessful || File.GetLastWriteTimeUtc(output) != written)))
+				{
+					results.Combine(RunBuildEvent(_project.PostBuildEventCommandLine));
+				}
+			}
+			foreach (ErrorMessage error in results.Errors)
+			{
+				_project.AddTaskItem(error);
+			}
+			_project.RefreshTaskList();
+			return results;
+		}
+
+		private CompilerParameters CreateCompilerParameters()
 		{
 			CompilerParameters parameters = new CompilerParameters();
 			parameters.OutputDirectory = OutputPath;
@@ -86,9 +121,40 @@ namespace ILOG.Rules.VisualStudio.RuleProject
 			parameters.TreatWarningsAsErrors = TreatWarningsAsErrors;
 			parameters.IncludeDebugInformation = DebugSymbols;
 			parameters.EmbedArtifactProperties = EmbedRuleProperties;
-			Directory.CreateDirectory(OutputPath);
-			RuleSetCompiler compiler = new RuleSetCompiler(new LoaderEnvironment(_project.BusinessObjectModel, _project.RuleModel, _project.CurrentCulture));
-			return compiler.Compile(parameters, _project.GetSourceFiles(skdHierarchy.BuildActionType.CompileBuildAction));
+			return parameters;
+		}
+
+		/// <summary>
+		/// Runs a build event's command lines, their macros ($(TargetDir) and the others of
+		/// <see cref="Project.BuildEventsMacros"/>) replaced, in the output folder; a command that fails
+		/// gives a build error.
+		/// </summary>
+		private CompilerResults RunBuildEvent(string commandLine)
+		{
+			if (string.IsNullOrEmpty(commandLine))
+			{
+				return new CompilerResults();
+			}
+			Hashtable macros = new Hashtable(_project.BuildEventsMacros, StringComparer.OrdinalIgnoreCase);
+			bool windows = Path.DirectorySeparatorChar == '\\';
+			string script = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + (windows ? ".bat" : ".sh"));
+			File.WriteAllText(script, Regex.Replace(commandLine, @"\$\((\w+)\)", m => Convert.ToString(macros[m.Groups[1].Value])));
+			try
+			{
+				ProcessStartInfo start = new ProcessStartInfo(windows ? "cmd.exe" : "/bin/sh", (windows ? "/c " : string.Empty) + "\"" + script + "\"");
+				start.UseShellExecute = false;
+				start.WorkingDirectory = OutputPath;
+				using (Process process = Process.Start(start))
+				{
+					process.WaitForExit();
+					return process.ExitCode == 0 ? new CompilerResults()
+						: new CompilerResults(new ErrorMessage(ErrorMessageSeverity.Error, null, RuleProjectResources.GetString("Configuration.BuildEventFailed", commandLine, process.ExitCode)));
+				}
+			}
+			finally
+			{
+				File.Delete(script);
+			}
 		}
 
 		#region IVsProjectCfg
@@ -131,8 +197,8 @@ namespace ILOG.Rules.VisualStudio.RuleProject
 
 		public int get_BuildableProjectCfg(out IVsBuildableProjectCfg ppIVsBuildableProjectCfg)
 		{
-			ppIVsBuildableProjectCfg = null;
-			return VSConstants.E_NOTIMPL;
+			ppIVsBuildableProjectCfg = this;
+			return VSConstants.S_OK;
 		}
 
 		public int get_CanonicalName(out string pbstrCanonicalName)
@@ -173,6 +239,113 @@ namespace ILOG.Rules.VisualStudio.RuleProject
 		public int get_RootURL(out string pbstrRootURL)
 		{
 			pbstrRootURL = OutputPath;
+			return VSConstants.S_OK;
+		}
+
+		#endregion
+
+		#region IVsBuildableProjectCfg
+
+		public int AdviseBuildStatusCallback(IVsBuildStatusCallback pIVsBuildStatusCallback, out uint pdwCookie)
+		{
+			pdwCookie = _nextBuildCallbackCookie++;
+			_buildCallbacks[pdwCookie] = pIVsBuildStatusCallback;
+			return VSConstants.S_OK;
+		}
+
+		public int UnadviseBuildStatusCallback(uint dwCookie)
+		{
+			_buildCallbacks.Remove(dwCookie);
+			return VSConstants.S_OK;
+		}
+
+		public int get_ProjectCfg(out IVsProjectCfg ppIVsProjectCfg)
+		{
+			ppIVsProjectCfg = this;
+			return VSConstants.S_OK;
+		}
+
+		public int QueryStartBuild(uint dwOptions, int[] pfSupported, int[] pfReady)
+		{
+			return QueryStart(true, pfSupported, pfReady);
+		}
+
+		public int QueryStartClean(uint dwOptions, int[] pfSupported, int[] pfReady)
+		{
+			return QueryStart(false, pfSupported, pfReady);
+		}
+
+		public int QueryStartUpToDateCheck(uint dwOptions, int[] pfSupported, int[] pfReady)
+		{
+			return QueryStart(false, pfSupported, pfReady);
+		}
+
+		private static int QueryStart(bool supported, int[] pfSupported, int[] pfReady)
+		{
+			if (pfSupported != null && pfSupported.Length > 0)
+			{
+				pfSupported[0] = supported ? 1 : 0;
+			}
+			if (pfReady != null && pfReady.Length > 0)
+			{
+				pfReady[0] = 1;
+			}
+			return VSConstants.S_OK;
+		}
+
+		/// <summary>
+		/// Builds the configuration (<see cref="Build"/>) for the IDE: the build callbacks are told it
+		/// begins and how it ended, its errors are written to the output pane. The build is done when
+		/// this returns.
+		/// </summary>
+		public int StartBuild(IVsOutputWindowPane pIVsOutputWindowPane, uint dwOptions)
+		{
+			List<IVsBuildStatusCallback> callbacks = new List<IVsBuildStatusCallback>(_buildCallbacks.Values);
+			int fContinue = 1;
+			foreach (IVsBuildStatusCallback callback in callbacks)
+			{
+				callback.BuildBegin(ref fContinue);
+				if (fContinue == 0)
+				{
+					return VSConstants.S_OK;
+				}
+			}
+			CompilerResults results = Build();
+			foreach (ErrorMessage error in pIVsOutputWindowPane == null ? Enumerable.Empty<ErrorMessage>() : results.Errors)
+			{
+				pIVsOutputWindowPane.OutputString(error + Environment.NewLine);
+			}
+			int fSuccess = results.Failed(CreateCompilerParameters()) ? 0 : 1;
+			foreach (IVsBuildStatusCallback callback in callbacks)
+			{
+				callback.BuildEnd(fSuccess);
+			}
+			return VSConstants.S_OK;
+		}
+
+		public int StartClean(IVsOutputWindowPane pIVsOutputWindowPane, uint dwOptions)
+		{
+			return VSConstants.E_NOTIMPL;
+		}
+
+		public int StartUpToDateCheck(IVsOutputWindowPane pIVsOutputWindowPane, uint dwOptions)
+		{
+			return VSConstants.E_NOTIMPL;
+		}
+
+		public int QueryStatus(out int pfBuildDone)
+		{
+			pfBuildDone = 1;
+			return VSConstants.S_OK;
+		}
+
+		public int Stop(int fSync)
+		{
+			return VSConstants.S_OK;
+		}
+
+		public int Wait(uint dwMilliseconds, int fTickWhenMessageQNotEmpty)
+		{
 			return VSConstants.S_OK;
 		}
 

@@ -92,6 +92,11 @@ namespace ILOG.Rules.VisualStudio.RuleProject {
         /// The rule project services
         /// </summary>
         RuleProjectServiceManager ruleProjectServiceManager;
+
+        /// <summary>
+        /// The business model service
+        /// </summary>
+        BusinessModelProviderService businessModelService;
         
         /// <summary>
         /// Default constructor of the package.
@@ -400,6 +405,9 @@ namespace ILOG.Rules.VisualStudio.RuleProject {
             if (ruleProjectServiceManager != null) {
                 ruleProjectServiceManager.Close();
             }
+            if (businessModelService != null) {
+                businessModelService.Close();
+            }
             if (automationProjects != null) {
                 automationProjects.Close();
                 automationProjects = null;
@@ -459,10 +467,21 @@ namespace ILOG.Rules.VisualStudio.RuleProject {
         }
 
         /// <summary>
-        /// Initializes references to the host.
+        /// Initializes references to the host. Without licence access (the constructor has shown
+        /// why) the package stays disabled: it registers no project type and proffers no service.
+        /// </summary>
+        public int SetSite(Microsoft.VisualStudio.OLE.Interop.IServiceProvider provider) {
+            if (!LicenseChecker.HasAccess) {
+                return VSConstants.S_OK;
+            }
+            return Initialize(provider);
+        }
+
+        /// <summary>
+        /// Initializes references to the host, once the licence has granted access.
         /// </summary>
         [SuppressMessage("Microsoft.Security", "CA2122:DoNotIndirectlyExposeMethodsWithLinkDemands")]
-        public int SetSite(Microsoft.VisualStudio.OLE.Interop.IServiceProvider provider) {
+        int Initialize(Microsoft.VisualStudio.OLE.Interop.IServiceProvider provider) {
 
             // The host calls SetSite only after SetNativePackage has run, because the GUIDs below
             // come from nativePackage.
@@ -474,6 +493,14 @@ namespace ILOG.Rules.VisualStudio.RuleProject {
             // The cookie returned here is what Close uses to unregister the project type. Close
             // treats a zero cookie as "not registered".
             registerProjectTypes.RegisterProjectType(ref ruleProjectId, new ProjectFactory(this), out projectFactoryCookie);
+
+            // The business model service is proffered first: the parser manager listens to it.
+            businessModelService = new BusinessModelProviderService(serviceProvider);
+            businessModelService.Initialize();
+            IProfferService proffer = serviceProvider.GetProfferService();
+            uint dwCookie;
+            Guid businessModelServiceGUID = Guids.BusinessModelProviderService;
+            proffer.ProfferService(ref businessModelServiceGUID, this, out dwCookie);
 
             // The managers are created and initialized here, so QueryService normally finds them
             // already built and does not create them again.
@@ -487,10 +514,7 @@ namespace ILOG.Rules.VisualStudio.RuleProject {
             ruleProjectServiceManager.Initialize();
 
             // Proffer services
-            IProfferService proffer = serviceProvider.GetProfferService();
-
             Guid ruleModelServiceGUID = nativePackage.GetRuleModelServiceGUID();
-            uint dwCookie;
             proffer.ProfferService(ref ruleModelServiceGUID, this, out dwCookie);
 
             Guid ruleParserServiceGUID = nativePackage.GetRuleParserServiceGUID();
@@ -542,6 +566,8 @@ namespace ILOG.Rules.VisualStudio.RuleProject {
                     ruleProjectServiceManager = new RuleProjectServiceManager(this);
                 }
                 serviceObject = ruleProjectServiceManager;
+            } else if (guidService == Guids.BusinessModelProviderService) {
+                serviceObject = businessModelService;
             } else if (guidService == typeof(ILOG.Rules.Vocabulary.IVocabularyProviderService).GUID) {
                 if (_vocabularyProviderService == null) {
                     _vocabularyProviderService = new RuleParserService.VocabularyProviderService(this);

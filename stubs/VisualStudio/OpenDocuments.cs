@@ -1,25 +1,35 @@
 // Stands in for the IDE's open documents (SVsUIShellOpenDocument and the running document table,
-// SVsRunningDocumentTable). The stand-in opens no editor, so no document is ever open in it; the saves
-// asked of it are kept.
+// SVsRunningDocumentTable). The stand-in opens no editor, so no document is ever open in an editor; the
+// table holds the documents registered in it (the solution registers each project file), saves them
+// through their document data and tells its listeners of saves.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Runtime.InteropServices;
 using Microsoft.VisualStudio.Shell.Interop;
 using IServiceProvider = Microsoft.VisualStudio.OLE.Interop.IServiceProvider;
 
 namespace VisualStudioHost
 {
 	/// <summary>
-	/// The documents open in the IDE: none.
+	/// The documents of the IDE: none open in an editor; the running document table's entries.
 	/// </summary>
 	public class OpenDocuments : IVsUIShellOpenDocument, IVsRunningDocumentTable
 	{
 		private const int E_NOTIMPL = unchecked((int)0x80004001);
-		private readonly List<IVsHierarchy> _saves = new List<IVsHierarchy>();
+		private const int S_FALSE = 1;
+		private const uint VSITEMID_ROOT = 0xFFFFFFFE;
+		private readonly Dictionary<uint, Document> _documents = new Dictionary<uint, Document>();
+		private readonly Dictionary<uint, IVsRunningDocTableEvents> _sinks = new Dictionary<uint, IVsRunningDocTableEvents>();
+		private uint _nextCookie = 1;
 
-		/// <summary>The hierarchies whose documents were asked to be saved.</summary>
-		public IList<IVsHierarchy> Saves
+		/// <summary>An entry of the running document table.</summary>
+		private class Document
 		{
-			get { return _saves; }
+			public string Moniker;
+			public IVsHierarchy Hierarchy;
+			public uint ItemId;
+			public object DocData;
 		}
 
 		/// <summary>No editor is open, so no document is.</summary>
@@ -31,10 +41,89 @@ namespace VisualStudioHost
 			return 0;
 		}
 
-		/// <summary>No document is open, so none is dirty: the save is kept and nothing is written.</summary>
+		public int RegisterAndLockDocument(uint grfRDTLockType, string pszMkDocument, IVsHierarchy pHier, uint itemid, IntPtr punkDocData, out uint pdwCookie)
+		{
+			pdwCookie = _nextCookie++;
+			_documents[pdwCookie] = new Document { Moniker = pszMkDocument, Hierarchy = pHier, ItemId = itemid, DocData = punkDocData == IntPtr.Zero ? null : Marshal.GetObjectForIUnknown(punkDocData) };
+			return 0;
+		}
+
+		public int FindAndLockDocument(uint dwRDTLockType, string pszMkDocument, out IVsHierarchy ppHier, out uint pitemid, out IntPtr ppunkDocData, out uint pdwCookie)
+		{
+			ppHier = null;
+			pitemid = 0;
+			ppunkDocData = IntPtr.Zero;
+			pdwCookie = 0;
+			foreach (KeyValuePair<uint, Document> entry in _documents)
+			{
+				if (string.Equals(Path.GetFullPath(entry.Value.Moniker), Path.GetFullPath(pszMkDocument), StringComparison.OrdinalIgnoreCase))
+				{
+					uint flags, readLocks, editLocks;
+					pdwCookie = entry.Key;
+					return GetDocumentInfo(entry.Key, out flags, out readLocks, out editLocks, out pszMkDocument, out ppHier, out pitemid, out ppunkDocData);
+				}
+			}
+			return S_FALSE;
+		}
+
+		public int GetDocumentInfo(uint docCookie, out uint pgrfRDTFlags, out uint pdwReadLocks, out uint pdwEditLocks, out string pbstrMkDocument, out IVsHierarchy ppHier, out uint pitemid, out IntPtr ppunkDocData)
+		{
+			Document document = _documents[docCookie];
+			pgrfRDTFlags = pdwReadLocks = pdwEditLocks = 0;
+			pbstrMkDocument = document.Moniker;
+			ppHier = document.Hierarchy;
+			pitemid = document.ItemId;
+			ppunkDocData = document.DocData == null ? IntPtr.Zero : Marshal.GetIUnknownForObject(document.DocData);
+			return 0;
+		}
+
+		/// <summary>
+		/// Saves the registered documents whose document data persists to a file: the one with the
+		/// cookie, or else those of the hierarchy's item (all of them for its root); forced, or when
+		/// dirty. The listeners are told of each save.
+		/// </summary>
 		public int SaveDocuments(uint grfSaveOpts, IVsHierarchy pHier, uint itemid, uint docCookie)
 		{
-			_saves.Add(pHier);
+			foreach (KeyValuePair<uint, Document> entry in new List<KeyValuePair<uint, Document>>(_documents))
+			{
+				Document document = entry.Value;
+				IPersistFileFormat file = document.DocData as IPersistFileFormat;
+				bool chosen = docCookie != 0 ? docCookie == entry.Key : document.Hierarchy == pHier && (itemid == VSITEMID_ROOT || itemid == document.ItemId);
+				int dirty = 1;
+				if (file == null || !chosen || ((grfSaveOpts & (uint)__VSRDTSAVEOPTIONS.RDTSAVEOPT_ForceSave) == 0 && (file.IsDirty(out dirty) < 0 || dirty == 0)))
+				{
+					continue;
+				}
+				int hr = file.Save(null, 1, 0);
+				if (hr < 0)
+				{
+					return hr;
+				}
+				NotifyOnAfterSave(entry.Key);
+			}
+			return 0;
+		}
+
+		public int AdviseRunningDocTableEvents(IVsRunningDocTableEvents pSink, out uint pdwCookie)
+		{
+			pdwCookie = _nextCookie++;
+			_sinks[pdwCookie] = pSink;
+			return 0;
+		}
+
+		public int UnadviseRunningDocTableEvents(uint dwCookie)
+		{
+			_sinks.Remove(dwCookie);
+			return 0;
+		}
+
+		/// <summary>A document was saved outside the table (by its editor): the listeners are told.</summary>
+		public int NotifyOnAfterSave(uint dwCookie)
+		{
+			foreach (IVsRunningDocTableEvents sink in new List<IVsRunningDocTableEvents>(_sinks.Values))
+			{
+				sink.OnAfterSave(dwCookie);
+			}
 			return 0;
 		}
 
@@ -52,16 +141,10 @@ namespace VisualStudioHost
 		public int GetFirstDefaultPreviewer(out string pbstrDefBrowserPath, out int pfIsInternalBrowser, out int pfIsSystemBrowser) { pbstrDefBrowserPath = default(string); pfIsInternalBrowser = default(int); pfIsSystemBrowser = default(int); return E_NOTIMPL; }
 		public int SearchProjectsForRelativePath(uint grfRPS, string pszRelPath, string[] pbstrAbsPath) { return E_NOTIMPL; }
 		public int AddStandardPreviewer(string pszExePath, string pszDisplayName, int fUseDDE, string pszDDEService, string pszDDETopicOpenURL, string pszDDEItemOpenURL, string pszDDETopicActivate, string pszDDEItemActivate, uint aspAddPreviewerFlags) { return E_NOTIMPL; }
-		public int RegisterAndLockDocument(uint grfRDTLockType, string pszMkDocument, IVsHierarchy pHier, uint itemid, IntPtr punkDocData, out uint pdwCookie) { pdwCookie = default(uint); return E_NOTIMPL; }
 		public int LockDocument(uint grfRDTLockType, uint dwCookie) { return E_NOTIMPL; }
 		public int UnlockDocument(uint grfRDTLockType, uint dwCookie) { return E_NOTIMPL; }
-		public int FindAndLockDocument(uint dwRDTLockType, string pszMkDocument, out IVsHierarchy ppHier, out uint pitemid, out IntPtr ppunkDocData, out uint pdwCookie) { ppHier = default(IVsHierarchy); pitemid = default(uint); ppunkDocData = default(IntPtr); pdwCookie = default(uint); return E_NOTIMPL; }
 		public int RenameDocument(string pszMkDocumentOld, string pszMkDocumentNew, IntPtr pHier, uint itemidNew) { return E_NOTIMPL; }
-		public int AdviseRunningDocTableEvents(IVsRunningDocTableEvents pSink, out uint pdwCookie) { pdwCookie = default(uint); return E_NOTIMPL; }
-		public int UnadviseRunningDocTableEvents(uint dwCookie) { return E_NOTIMPL; }
-		public int GetDocumentInfo(uint docCookie, out uint pgrfRDTFlags, out uint pdwReadLocks, out uint pdwEditLocks, out string pbstrMkDocument, out IVsHierarchy ppHier, out uint pitemid, out IntPtr ppunkDocData) { pgrfRDTFlags = default(uint); pdwReadLocks = default(uint); pdwEditLocks = default(uint); pbstrMkDocument = default(string); ppHier = default(IVsHierarchy); pitemid = default(uint); ppunkDocData = default(IntPtr); return E_NOTIMPL; }
 		public int NotifyDocumentChanged(uint dwCookie, uint grfDocChanged) { return E_NOTIMPL; }
-		public int NotifyOnAfterSave(uint dwCookie) { return E_NOTIMPL; }
 		public int GetRunningDocumentsEnum(out IEnumRunningDocuments ppenum) { ppenum = default(IEnumRunningDocuments); return E_NOTIMPL; }
 		public int NotifyOnBeforeSave(uint dwCookie) { return E_NOTIMPL; }
 		public int RegisterDocumentLockHolder(uint grfRDLH, uint dwCookie, IVsDocumentLockHolder pLockHolder, out uint pdwLHCookie) { pdwLHCookie = default(uint); return E_NOTIMPL; }

@@ -1,7 +1,9 @@
-// Stands in for a pane of the IDE's output window (EnvDTE.OutputWindowPane): it keeps the text written to it.
+// Stands in for a pane of the IDE's output window (EnvDTE.OutputWindowPane, and the shell's IVsOutputWindowPane
+// a build writes to): it keeps the text written to it.
 using System;
 using System.Text;
 using EnvDTE;
+using Microsoft.VisualStudio.Shell.Interop;
 using static VisualStudioHost.StandIn;
 
 namespace VisualStudioHost
@@ -9,7 +11,7 @@ namespace VisualStudioHost
 	/// <summary>
 	/// A pane of the output window.
 	/// </summary>
-	public class OutputWindowPaneStandIn : OutputWindowPane
+	public class OutputWindowPaneStandIn : OutputWindowPane, IVsOutputWindowPane
 	{
 		private readonly OutputWindowStandIn _collection;
 		private readonly string _name;
@@ -38,5 +40,16 @@ namespace VisualStudioHost
 		public TextDocument TextDocument { get { throw NotHeld(); } }
 		public void ForceItemsToTaskList() { throw NotHeld(); }
 		public void OutputTaskItemString(string Text, vsTaskPriority Priority, string SubCategory, vsTaskIcon Icon, string FileName, int Line, string Description, bool Force) { throw NotHeld(); }
+
+		int IVsOutputWindowPane.OutputString(string pszOutputString) { OutputString(pszOutputString); return 0; }
+		int IVsOutputWindowPane.OutputStringThreadSafe(string pszOutputString) { OutputString(pszOutputString); return 0; }
+		int IVsOutputWindowPane.Activate() { Activate(); return 0; }
+		int IVsOutputWindowPane.Clear() { Clear(); return 0; }
+		int IVsOutputWindowPane.GetName(ref string pbstrPaneName) { pbstrPaneName = _name; return 0; }
+		int IVsOutputWindowPane.SetName(string pszPaneName) { throw NotHeld(); }
+		int IVsOutputWindowPane.Hide() { throw NotHeld(); }
+		int IVsOutputWindowPane.FlushToTaskList() { throw NotHeld(); }
+		int IVsOutputWindowPane.OutputTaskItemString(string pszOutputString, VSTASKPRIORITY nPriority, VSTASKCATEGORY nCategory, string pszSubcategory, int nBitmap, string pszFilename, uint nLineNum, string pszTaskItemText) { throw NotHeld(); }
+		int IVsOutputWindowPane.OutputTaskItemStringEx(string pszOutputString, VSTASKPRIORITY nPriority, VSTASKCATEGORY nCategory, string pszSubcategory, int nBitmap, string pszFilename, uint nLineNum, string pszTaskItemText, string pszLookupKwd) { throw NotHeld(); }
 	}
 }

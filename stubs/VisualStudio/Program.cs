@@ -1,4 +1,5 @@
-// The host example: loads the rule project package into the in-memory IDE and says what happened.
+// The host example: loads the rule project package into the in-memory IDE and says what happened; opens
+// the project given, and builds it when "build" follows, as the IDE's Build command does.
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
@@ -34,9 +35,10 @@ namespace VisualStudioHost
 			Console.WriteLine("SetSite: 0x" + hr.ToString("X8"));
 			Console.WriteLine("Rule project type registered: " + (host.RegisterProjectTypes.GetFactory(NativePackage.RuleProjectGuid) != null));
 			Console.WriteLine("Services proffered: " + host.ServiceProvider.ProfferedServices.Count);
-			if (args.Length > 0)
+			IVsHierarchy project = args.Length > 0 ? OpenProject(host, System.IO.Path.GetFullPath(args[0])) : null;
+			if (project != null && Array.IndexOf(args, "build", 1) > 0)
 			{
-				OpenProject(host, System.IO.Path.GetFullPath(args[0]));
+				Build(host, project);
 			}
 			package.Close();
 			return 0;
@@ -45,15 +47,21 @@ namespace VisualStudioHost
 		/// <summary>
 		/// Opens a project file through the solution (which asks the registered project factory), as the IDE does, and lists its items.
 		/// </summary>
-		private static void OpenProject(Host host, string file)
+		/// <returns>The project opened, or null.</returns>
+		private static IVsHierarchy OpenProject(Host host, string file)
 		{
 			IVsProjectFactory factory = host.RegisterProjectTypes.GetFactory(NativePackage.RuleProjectGuid);
+			if (factory == null)
+			{
+				Console.WriteLine("Not opened, no project type is registered for rule projects: " + file);
+				return null;
+			}
 			int canCreate;
 			factory.CanCreateProject(file, 0, out canCreate);
 			if (canCreate == 0)
 			{
 				Console.WriteLine("Not a rule project: " + file);
-				return;
+				return null;
 			}
 			Guid type = NativePackage.RuleProjectGuid;
 			Guid iid = typeof(IVsHierarchy).GUID;
@@ -62,7 +70,7 @@ namespace VisualStudioHost
 			if (hr != 0)
 			{
 				Console.WriteLine("CreateProject: 0x" + hr.ToString("X8"));
-				return;
+				return null;
 			}
 			IVsHierarchy hierarchy = (IVsHierarchy)Marshal.GetObjectForIUnknown(pointer);
 			Marshal.Release(pointer);
@@ -70,6 +78,24 @@ namespace VisualStudioHost
 			hierarchy.GetProperty(VSITEMID_ROOT, (int)__VSHPROPID.VSHPROPID_Name, out name);
 			Console.WriteLine("Project: " + name);
 			PrintItems(hierarchy, VSITEMID_ROOT, "  ");
+			return hierarchy;
+		}
+
+		/// <summary>
+		/// Builds the project as the IDE's Build command does; prints the Build pane and the error list.
+		/// </summary>
+		private static void Build(Host host, IVsHierarchy project)
+		{
+			int hr = host.BuildManager.StartSimpleUpdateProjectConfiguration(project, null, null, (uint)VSSOLNBUILDUPDATEFLAGS.SBF_OPERATION_BUILD, 0, 0);
+			Console.Write(host.BuildManager.BuildPane.Text);
+			Console.WriteLine("Build: " + (hr != 0 ? "0x" + hr.ToString("X8") : host.BuildManager.LastBuildSucceeded == true ? "succeeded" : "failed"));
+			foreach (List<string> tasks in host.ErrorList.Tasks.Values)
+			{
+				foreach (string task in tasks)
+				{
+					Console.WriteLine("Error list: " + task);
+				}
+			}
 		}
 
 		private const uint VSITEMID_ROOT = 0xFFFFFFFE;

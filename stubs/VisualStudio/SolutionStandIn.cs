@@ -1,5 +1,6 @@
 // Stands in for the IDE's solution (SVsSolution): the projects opened through it, created by the
-// factories registered for their types, found again by their GUIDs.
+// factories registered for their types, found again by their GUIDs; each project file is registered in
+// the running document table, and the solution's listeners are told of each project opened.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -17,11 +18,15 @@ namespace VisualStudioHost
 		private const int E_INVALIDARG = unchecked((int)0x80070057);
 		private const uint VSITEMID_ROOT = 0xFFFFFFFE;
 		private readonly RegisterProjectTypes _projectTypes;
+		private readonly OpenDocuments _documents;
 		private readonly Dictionary<Guid, IVsHierarchy> _projects = new Dictionary<Guid, IVsHierarchy>();
+		private readonly Dictionary<uint, IVsSolutionEvents> _sinks = new Dictionary<uint, IVsSolutionEvents>();
+		private uint _nextCookie = 1;
 
-		public SolutionStandIn(RegisterProjectTypes projectTypes)
+		public SolutionStandIn(RegisterProjectTypes projectTypes, OpenDocuments documents)
 		{
 			_projectTypes = projectTypes;
+			_documents = documents;
 		}
 
 		/// <summary>The solution file; null while the solution is not saved.</summary>
@@ -29,7 +34,8 @@ namespace VisualStudioHost
 
 		/// <summary>
 		/// Opens a project file as the IDE does: through the factory registered for its type; the
-		/// project joins the solution.
+		/// project joins the solution, its file the running document table (the project as its
+		/// document data), and the listeners are told.
 		/// </summary>
 		public int CreateProject(ref Guid rguidProjectType, string lpszMoniker, string lpszLocation, string lpszName, uint grfCreateFlags, ref Guid iidProject, out IntPtr ppProject)
 		{
@@ -48,19 +54,38 @@ namespace VisualStudioHost
 				return hr;
 			}
 			IVsHierarchy hierarchy = (IVsHierarchy)Marshal.GetObjectForIUnknown(pointer);
-			Marshal.Release(pointer);
 			Guid projectGuid;
 			hierarchy.GetGuidProperty(VSITEMID_ROOT, (int)__VSHPROPID.VSHPROPID_ProjectIDGuid, out projectGuid);
 			_projects[projectGuid] = hierarchy;
-			IntPtr unknown = Marshal.GetIUnknownForObject(hierarchy);
+			string projectFile;
+			uint cookie;
+			hierarchy.GetCanonicalName(VSITEMID_ROOT, out projectFile);
+			_documents.RegisterAndLockDocument((uint)_VSRDTFLAGS.RDT_EditLock, projectFile, hierarchy, VSITEMID_ROOT, pointer, out cookie);
+			foreach (IVsSolutionEvents sink in new List<IVsSolutionEvents>(_sinks.Values))
+			{
+				sink.OnAfterOpenProject(hierarchy, 1);
+			}
 			try
 			{
-				return Marshal.QueryInterface(unknown, ref iidProject, out ppProject);
+				return Marshal.QueryInterface(pointer, ref iidProject, out ppProject);
 			}
 			finally
 			{
-				Marshal.Release(unknown);
+				Marshal.Release(pointer);
 			}
+		}
+
+		public int AdviseSolutionEvents(IVsSolutionEvents pSink, out uint pdwCookie)
+		{
+			pdwCookie = _nextCookie++;
+			_sinks[pdwCookie] = pSink;
+			return 0;
+		}
+
+		public int UnadviseSolutionEvents(uint dwCookie)
+		{
+			_sinks.Remove(dwCookie);
+			return 0;
 		}
 
 		public int GetProjectOfGuid(ref Guid rguidProjectID, out IVsHierarchy ppHierarchy)
@@ -92,8 +117,6 @@ namespace VisualStudioHost
 
 		public int GetProjectEnum(uint grfEnumFlags, ref Guid rguidEnumOnlyThisType, out IEnumHierarchies ppenum) { ppenum = default(IEnumHierarchies); return E_NOTIMPL; }
 		public int GenerateUniqueProjectName(string lpszRoot, out string pbstrProjectName) { pbstrProjectName = default(string); return E_NOTIMPL; }
-		public int AdviseSolutionEvents(IVsSolutionEvents pSink, out uint pdwCookie) { pdwCookie = default(uint); return E_NOTIMPL; }
-		public int UnadviseSolutionEvents(uint dwCookie) { return E_NOTIMPL; }
 		public int SaveSolutionElement(uint grfSaveOpts, IVsHierarchy pHier, uint docCookie) { return E_NOTIMPL; }
 		public int CloseSolutionElement(uint grfCloseOpts, IVsHierarchy pHier, uint docCookie) { return E_NOTIMPL; }
 		public int GetProjectOfProjref(string pszProjref, out IVsHierarchy ppHierarchy, out string pbstrUpdatedProjref, VSUPDATEPROJREFREASON[] puprUpdateReason) { ppHierarchy = default(IVsHierarchy); pbstrUpdatedProjref = default(string); return E_NOTIMPL; }

@@ -6,7 +6,6 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using System.Xml;
-using ILOG.Rules.BusinessModel;
 using ILOG.Rules.Parser;
 using ILOG.Rules.TeamServer.Synchronization;
 using ILOG.Rules.TeamServer.Synchronization.FileSystemTeamServer;
@@ -37,6 +36,7 @@ namespace ILOG.Rules.VisualStudio.RuleProject.Tests
 			_answer.Tick += delegate { foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().DeclaringType == typeof(MessageBox)).ToList()) box.Close(); };
 			_answer.Start();
 			_package = _host.LoadPackage(out hr);
+			BehindTheLicence.Site(_package, _host);
 			// The user's rule options: rules in US English.
 			_host.Options.SetOption("ILOG.Rules.VisualStudio.CurrentCulture", System.Globalization.CultureInfo.GetCultureInfo("en-US"));
 			foreach (string name in new[] { "customer.bmx", "adults.brl", "discounts.dtx", "main.rfx" })
@@ -103,16 +103,20 @@ namespace ILOG.Rules.VisualStudio.RuleProject.Tests
 			int removed;
 			Assert.Equal(0, hierarchy.RemoveItem(0, itemid, out removed));
 			Assert.Equal(new[] { "main" }, ArtifactNames(project));
+
+			// Renamed by its label, as the solution explorer does: one extension, and the rule model follows the file.
+			Assert.Equal(0, project.IsDocumentInProject(Path.Combine(_dir, "main.rfx"), out found, null, out itemid));
+			Assert.Equal(0, ((IVsHierarchy)hierarchy).SetProperty(itemid, (int)__VSHPROPID.VSHPROPID_EditLabel, "flow.rfx"));
+			Assert.True(File.Exists(Path.Combine(_dir, "flow.rfx")));
+			Assert.Equal(Path.Combine(_dir, "flow.rfx"), project.RuleModel.AllArtifacts.Single().SourcePath, StringComparer.OrdinalIgnoreCase);
 		}
 
 		[Fact]
 		public void RuleParserServiceGivesAParserForTheProject()
 		{
-			Project project = OpenInSolution(WriteCurrentProject("Parsed.rulep", ""));
-			BomModel bom = new BomModel();
-			bom.LoadModel(Path.Combine(_dir, "customer.bmx"));
-			// The business model package makes the project's model once the project is open.
-			_host.BusinessModels.CreateModel(project.ProjectGuid, bom);
+			// The project's business model is loaded from its .bmx item once the solution has opened it.
+			Project project = OpenInSolution(WriteCurrentProject("Parsed.rulep", "<File Path=\"customer.bmx\" />"));
+			Assert.NotNull(project.BusinessObjectModel.FindType("ILOG.Rules.Tests.Customer"));
 
 			IRuleParserProviderService service = (IRuleParserProviderService)_package.ServiceProvider.GetService(Guids.RuleParserProviderService);
 			IRuleParserProvider provider = service.GetRuleParserProvider(project.ProjectGuid);
@@ -120,6 +124,41 @@ namespace ILOG.Rules.VisualStudio.RuleProject.Tests
 			provider.RuleParser.Parse(input, true);
 			Assert.Empty(input.Errors);
 			Assert.Equal("T-rule", input.SyntaxTree.GetRoot().GetName());
+		}
+
+		[Fact]
+		public void HostBuildRunsTheEventsAroundTheCompileAndPutsErrorsInTheTaskList()
+		{
+			string rules = Path.Combine(_dir, "adults.blx");
+			File.Copy(Path.Combine(_dir, "adults.brl"), rules);
+			Project project = OpenInSolution(WriteCurrentProject("Built.rulep", "<File Path=\"customer.bmx\" /><File Path=\"adults.blx\" /><File Path=\"discounts.dtx\" /><File Path=\"main.rfx\" />",
+				"<Build><Config Name=\"Debug\" /></Build>"));
+			project.PreBuildEventCommandLine = "echo $(ProjectName) > pre.txt";
+			project.PostBuildEventCommandLine = "echo $(TargetFileName) > post.txt";
+			string output = Path.Combine(_dir, "bin", "Debug");
+
+			// The IDE's Build command: the build manager builds the project's active configuration.
+			Assert.Equal(0, _host.BuildManager.StartSimpleUpdateProjectConfiguration(project.NativeProject, null, null, 0, 0, 0));
+			Assert.True(_host.BuildManager.LastBuildSucceeded);
+			Assert.Equal("Built", File.ReadAllText(Path.Combine(output, "pre.txt")).Trim());
+			Assert.Equal("Orders.dll", File.ReadAllText(Path.Combine(output, "post.txt")).Trim());
+			RuleSet ruleset = new RuleSet();
+			using (Stream brc = File.OpenRead(Path.Combine(output, "Orders.brc")))
+				ruleset.LoadBinaryRuleSet(brc);
+			RuleEngine engine = new RuleEngine(ruleset) { Ruleflow = ruleset.Ruleflows.First(f => f.Name == "main") };
+			ILOG.Rules.Tests.Customer eve = new ILOG.Rules.Tests.Customer { Name = "Eve", Age = 70 };
+			engine.SetParameterValue("the_customer", eve);
+			engine.Execute();
+			Assert.Equal("adult", eve.Category);
+			Assert.Equal(20, eve.Discount);
+
+			// A rule naming a term the business model lacks: the build fails, its error reaches the task list, no post-build event runs.
+			File.WriteAllText(rules, File.ReadAllText(rules).Replace("the age of", "the height of"));
+			File.Delete(Path.Combine(output, "post.txt"));
+			Assert.Equal(0, _host.BuildManager.StartSimpleUpdateProjectConfiguration(project.NativeProject, null, null, 0, 0, 0));
+			Assert.False(_host.BuildManager.LastBuildSucceeded);
+			Assert.Contains(_host.ErrorList.Tasks[project.BuildTaskProviderCookie], t => t.Contains("height"));
+			Assert.False(File.Exists(Path.Combine(output, "post.txt")));
 		}
 
 		[Fact]
@@ -149,12 +188,9 @@ namespace ILOG.Rules.VisualStudio.RuleProject.Tests
 			// The project's synchronization parameters name its team server: a folder on the file system.
 			string folder = Path.Combine(_dir, "server");
 			Directory.CreateDirectory(folder);
-			Project project = OpenInSolution(WriteCurrentProject("Synced.rulep", "<File Path=\"discounts.dtx\" BuildAction=\"Compile\" />",
+			Project project = OpenInSolution(WriteCurrentProject("Synced.rulep", "<File Path=\"customer.bmx\" /><File Path=\"discounts.dtx\" BuildAction=\"Compile\" />",
 				"<SynchronizationParameters><Section name=\"Project.General.Category\"><Parameter name=\"FactoryName\" value=\"" + FileSystemDriverFactory.ReferenceName + "\" /></Section>" +
 				"<Section name=\"" + FileSystemDriverFactory.ReferenceName + "\"><Parameter name=\"Directory\" value=\"" + folder + "\" /></Section></SynchronizationParameters>"));
-			BomModel bom = new BomModel();
-			bom.LoadModel(Path.Combine(_dir, "customer.bmx"));
-			_host.BusinessModels.CreateModel(project.ProjectGuid, bom);
 			SynchronizationManager manager = new SynchronizationManager(project);
 
 			Assert.Equal("The publish succeeded.", RunWizard(manager));
@@ -207,22 +243,21 @@ namespace ILOG.Rules.VisualStudio.RuleProject.Tests
 		{
 			string rules = Path.Combine(_dir, "adults.blx");
 			File.Copy(Path.Combine(_dir, "adults.brl"), rules);
-			Project project = OpenInSolution(WriteCurrentProject("Refactored.rulep", "<File Path=\"adults.blx\" BuildAction=\"Compile\" />"));
-			BomModel bom = new BomModel();
-			bom.LoadModel(Path.Combine(_dir, "customer.bmx"));
-			BusinessModelProvider model = _host.BusinessModels.CreateModel(project.ProjectGuid, bom);
+			Project project = OpenInSolution(WriteCurrentProject("Refactored.rulep", "<File Path=\"customer.bmx\" /><File Path=\"adults.blx\" BuildAction=\"Compile\" />"));
 			Assert.True(project.RefactoringEngine.Running);
 			// An editor of the project parses its rules before the change.
 			IRuleParserProviderService service = (IRuleParserProviderService)_package.ServiceProvider.GetService(Guids.RuleParserProviderService);
 			Assert.NotNull(service.GetRuleParserProvider(project.ProjectGuid).RuleParser);
 
-			// The business model renames the customer's age: "the years of" a customer.
-			string renamedFile = Path.Combine(_dir, "renamed.bmx");
-			File.WriteAllText(renamedFile, System.Text.RegularExpressions.Regex.Replace(File.ReadAllText(Path.Combine(_dir, "customer.bmx")),
+			// The business model editor renames the customer's age, "the years of" a customer, and saves the model.
+			string model = Path.Combine(_dir, "customer.bmx");
+			File.WriteAllText(model, System.Text.RegularExpressions.Regex.Replace(File.ReadAllText(model),
 				"(<Property Name=\"Age\">\\s*<Properties>)", "$1<Property Name=\"DisplayText\">the years of {this}</Property>"));
-			BomModel renamed = new BomModel();
-			renamed.LoadModel(renamedFile);
-			model.ChangeModel(renamed, BusinessModelChangedReason.Renamed, BusinessModelChanges.Structure);
+			int found;
+			uint itemid, cookie;
+			project.IsDocumentInProject(model, out found, null, out itemid);
+			_host.Documents.RegisterAndLockDocument(0, model, project.NativeProject, itemid, IntPtr.Zero, out cookie);
+			_host.Documents.NotifyOnAfterSave(cookie);
 
 			string text = File.ReadAllText(rules);
 			Assert.Contains("the years of 'the customer' is at least 18", text);

@@ -3,7 +3,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
-using ILOG.Rules.BusinessModel;
 using Microsoft.VisualStudio.Shell.Interop;
 using VisualStudioHost;
 using Xunit;
@@ -32,6 +31,7 @@ namespace ILOG.Rules.VisualStudio.RuleProject.Tests
 			answer.Start();
 			try { _package = _host.LoadPackage(out hr); }
 			finally { answer.Stop(); answer.Dispose(); }
+			BehindTheLicence.Site(_package, _host);
 		}
 
 		public void Dispose()
@@ -48,35 +48,15 @@ namespace ILOG.Rules.VisualStudio.RuleProject.Tests
 			return file;
 		}
 
+		/// <summary>Opens a project file as the IDE does: the solution has the registered factory create it.</summary>
 		private Project Open(string file)
 		{
-			return new ProjectFactory(_package).OpenProject(file);
-		}
-
-		private static string CompilerJobs(string file)
-		{
-			string bin = Path.GetDirectoryName(new Uri(typeof(MoreProjectJobTests).Assembly.CodeBase).LocalPath);
-			return Path.GetFullPath(Path.Combine(bin, "..", "..", "..", "..", "ILOG.Rules.Tests", "CompilerJobs", file));
-		}
-
-		[Fact]
-		public void BuildCompilesTheRulesIntoTheNamedOutput()
-		{
-			foreach (string name in new[] { "customer.bmx", "adults.brl", "discounts.dtx", "main.rfx" })
-				File.Copy(CompilerJobs(name), Path.Combine(_dir, name));
-			Project project = Open(WriteProject("Built.rulep",
-				"<File Path=\"adults.brl\" BuildAction=\"Compile\" /><File Path=\"discounts.dtx\" BuildAction=\"Compile\" /><File Path=\"main.rfx\" BuildAction=\"Compile\" />",
-				"<RulesetParameters><RulesetParameter Name=\"the customer\" Type=\"ILOG.Rules.Tests.Customer\" Mode=\"In\" /></RulesetParameters><Build><Config Name=\"Debug\" DebugSymbols=\"True\" /></Build>"));
-			BomModel bom = new BomModel();
-			bom.LoadModel(Path.Combine(_dir, "customer.bmx"));
-			_host.BusinessModels.CreateModel(project.ProjectGuid, bom);
-			// The model takes the parameters from the project through the solution, which the host stand-in lacks.
-			project.RuleModel.Parameters.Add(new ILOG.Rules.Model.RuleSetParameter("the customer", "ILOG.Rules.Tests.Customer", ILOG.Rules.Model.RuleSetParameterModes.In));
-
-			Configuration debug = (Configuration)project.ConfigurationProvider.GetConfiguration("Debug", ".NET");
-			ILOG.Rules.Compilers.CompilerResults results = debug.Build();
-			Assert.Empty(results.Errors.Select(e => e.MessageText));
-			Assert.True(File.Exists(Path.Combine(debug.OutputPath, "Orders.dll")));
+			Guid type = NativePackage.RuleProjectGuid;
+			Guid iid = typeof(IVsHierarchy).GUID;
+			IntPtr pointer;
+			Assert.Equal(0, _host.Solution.CreateProject(ref type, file, _dir, Path.GetFileNameWithoutExtension(file), 0, ref iid, out pointer));
+			System.Runtime.InteropServices.Marshal.Release(pointer);
+			return _package.Projects.Cast<Project>().Last();
 		}
 
 		[Fact]
@@ -94,6 +74,10 @@ namespace ILOG.Rules.VisualStudio.RuleProject.Tests
 			EnvDTE.ProjectItem item = automation.ProjectItems.AddFromFile(added);
 			Assert.Equal("b.blx", item.Name);
 			Assert.Equal(2, automation.ProjectItems.Count);
+
+			Assert.Equal("Auto.rulep", automation.Properties.Item("ProjectFile").Value);
+			automation.Save(null);
+			Assert.Contains("Path=\"b.blx\"", File.ReadAllText(Path.Combine(_dir, "Auto.rulep")));
 		}
 
 		/// <summary>The page's frame, as the shell gives it: keeps the last status the page reports.</summary>
@@ -108,76 +92,6 @@ namespace ILOG.Rules.VisualStudio.RuleProject.Tests
 			public void GetPageContainer(out object ppunk) { ppunk = null; }
 
 			public int TranslateAccelerator(Microsoft.VisualStudio.OLE.Interop.MSG[] pMsg) { return 1; }
-		}
-
-		[Fact]
-		public void BuildPropertyPageOpensAndApplies()
-		{
-			Project project = Open(WriteProject("Paged.rulep", "", "<Build><Config Name=\"Debug\" DebugSymbols=\"True\" /></Build>"));
-			Configuration debug = (Configuration)project.ConfigurationProvider.GetConfiguration("Debug", ".NET");
-			BuildPropertyPage page = new BuildPropertyPage();
-			page.SetPageSite(new PageSite());
-			using (Form frame = new Form())
-			{
-				frame.Show();
-				page.SetObjects(1, new object[] { debug });
-				page.Activate(frame.Handle, new[] { new Microsoft.VisualStudio.OLE.Interop.RECT { right = 450, bottom = 325 } }, 0);
-				page.Show(1);
-				PropertyGrid grid = Assert.IsType<PropertyGrid>(frame.Controls[0]);
-				System.ComponentModel.PropertyDescriptor symbols = System.ComponentModel.TypeDescriptor.GetProperties(grid.SelectedObject)["DebugSymbols"];
-				Assert.Equal(true, symbols.GetValue(grid.SelectedObject));
-				symbols.SetValue(grid.SelectedObject, false);
-				Assert.Equal(0, page.IsPageDirty());
-				Assert.Equal(0, page.Apply());
-				page.Deactivate();
-			}
-			Assert.False(debug.DebugSymbols);
-		}
-
-		[Fact]
-		public void BuildEventsPropertyPageOpensAndApplies()
-		{
-			Project project = Open(WriteProject("Events.rulep", ""));
-			object browseObject;
-			Assert.Equal(0, ((IVsHierarchy)project.NativeProject).GetProperty(VSITEMID_ROOT, (int)__VSHPROPID.VSHPROPID_BrowseObject, out browseObject));
-			BuildEventsPropertyPage page = new BuildEventsPropertyPage();
-			page.SetPageSite(new PageSite());
-			using (Form frame = new Form())
-			{
-				frame.Show();
-				page.SetObjects(1, new[] { browseObject });
-				page.Activate(frame.Handle, new[] { new Microsoft.VisualStudio.OLE.Interop.RECT { right = 450, bottom = 325 } }, 0);
-				page.Show(1);
-				PropertyGrid grid = Assert.IsType<PropertyGrid>(frame.Controls[0]);
-				System.ComponentModel.TypeDescriptor.GetProperties(grid.SelectedObject)["PreBuildEventCommandLine"].SetValue(grid.SelectedObject, "echo before");
-				Assert.Equal(0, page.IsPageDirty());
-				Assert.Equal(0, page.Apply());
-				page.Deactivate();
-			}
-			Assert.Equal("echo before", project.PreBuildEventCommandLine);
-		}
-
-		[Fact]
-		public void AssemblyInfoPropertyPageOpensAndApplies()
-		{
-			Project project = Open(WriteProject("Info.rulep", ""));
-			object browseObject;
-			Assert.Equal(0, ((IVsHierarchy)project.NativeProject).GetProperty(VSITEMID_ROOT, (int)__VSHPROPID.VSHPROPID_BrowseObject, out browseObject));
-			AssemblyInfoPropertyPage page = new AssemblyInfoPropertyPage();
-			page.SetPageSite(new PageSite());
-			using (Form frame = new Form())
-			{
-				frame.Show();
-				page.SetObjects(1, new[] { browseObject });
-				page.Activate(frame.Handle, new[] { new Microsoft.VisualStudio.OLE.Interop.RECT { right = 450, bottom = 325 } }, 0);
-				page.Show(1);
-				PropertyGrid grid = Assert.IsType<PropertyGrid>(frame.Controls[0]);
-				System.ComponentModel.TypeDescriptor.GetProperties(grid.SelectedObject)["Title"].SetValue(grid.SelectedObject, "Pricing rules");
-				Assert.Equal(0, page.IsPageDirty());
-				Assert.Equal(0, page.Apply());
-				page.Deactivate();
-			}
-			Assert.Equal("Pricing rules", project.AssemblyInformations.Title);
 		}
 
 		/// <summary>Opens a project page on the project's browse object in a frame, lets edit change its control, and applies it.</summary>

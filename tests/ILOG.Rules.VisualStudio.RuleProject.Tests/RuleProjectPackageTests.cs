@@ -22,12 +22,13 @@ namespace ILOG.Rules.VisualStudio.RuleProject.Tests
 		private readonly List<string> _boxes = new List<string>();
 		private readonly Host _host = new Host();
 		private RulePackage _package;
-		private int _siteResult;
 
 		public RuleProjectPackageTests()
 		{
 			Directory.CreateDirectory(Path.Combine(_dir, "Rules"));
-			_package = WithBoxesClosed(() => _host.LoadPackage(out _siteResult));
+			int hr;
+			_package = WithBoxesClosed(() => _host.LoadPackage(out hr));
+			BehindTheLicence.Site(_package, _host);
 		}
 
 		public void Dispose()
@@ -128,13 +129,18 @@ namespace ILOG.Rules.VisualStudio.RuleProject.Tests
 		}
 
 		[Fact]
-		public void LicenceRefusalIsShownAndPackageIsSited()
+		public void LicenceRefusalIsShownAndThePackageStaysDisabled()
 		{
-			Assert.False(_package.LicenseChecker.HasAccess);
+			Host host = new Host();
+			int hr = -1;
+			_boxes.Clear();
+			RulePackage package = WithBoxesClosed(() => host.LoadPackage(out hr));
+			Assert.False(package.LicenseChecker.HasAccess);
 			Assert.Contains(_boxes, b => b.StartsWith(ILOG.Rules.Licensing.LicenseChecker.AccessErrorTitle));
-			Assert.Equal(0, _siteResult);
-			Assert.NotNull(_host.RegisterProjectTypes.GetFactory(NativePackage.RuleProjectGuid));
-			Assert.NotEmpty(_host.ServiceProvider.ProfferedServices);
+			Assert.Equal(0, hr);
+			Assert.Null(host.RegisterProjectTypes.GetFactory(NativePackage.RuleProjectGuid));
+			Assert.Empty(host.ServiceProvider.ProfferedServices);
+			package.Close();
 		}
 
 		[Fact]
@@ -142,9 +148,10 @@ namespace ILOG.Rules.VisualStudio.RuleProject.Tests
 		{
 			File.WriteAllText(Path.Combine(_dir, "Rules", "Discount.blx"), "");
 			File.WriteAllText(Path.Combine(_dir, "New.blx"), "");
+			File.WriteAllText(Path.Combine(_dir, "Notes.txt"), "");
 			string file = WriteProject("Sample.rulep",
 				"<Project ProjectGuid=\"{6c1f7a0e-0d55-4e2a-9a3e-2b6f0f1d3c44}\" xmlns=\"" + Ns + "\"><Items>" +
-				"<Folder Path=\"Rules\" /><File Path=\"Rules/Discount.blx\" BuildAction=\"Compile\" /></Items>" +
+				"<Folder Path=\"Rules\" /><File Path=\"Rules/Discount.blx\" BuildAction=\"Compile\" /><File Path=\"Notes.txt\" BuildAction=\"Content\" /></Items>" +
 				"<Properties AssemblyName=\"Orders\" RulesetNamespace=\"Shop\" RulesetName=\"Pricing\" DefaultPackage=\"Shop\" OutputType=\"ClassLibrary\">" +
 				"<Build><Config Name=\"Debug\" DebugSymbols=\"True\" /></Build>" +
 				"<SynchronizationParameters><Section name=\"Project.General.Category\"><Parameter name=\"NewRuleFile\" value=\"Rules/Imported.blx\" /></Section>" +
@@ -163,8 +170,9 @@ namespace ILOG.Rules.VisualStudio.RuleProject.Tests
 			saved.Load(file);
 			XmlNamespaceManager ns = new XmlNamespaceManager(saved.NameTable);
 			ns.AddNamespace("r", Ns);
-			Assert.NotNull(saved.SelectSingleNode("//r:Items/r:File[@Path='New.blx']", ns));
-			Assert.NotNull(saved.SelectSingleNode("//r:Items/r:File[@Path='Rules/Discount.blx']", ns));
+			Assert.NotNull(saved.SelectSingleNode("//r:Items/r:File[@Path='New.blx'][@BuildAction='Compile']", ns));
+			Assert.NotNull(saved.SelectSingleNode("//r:Items/r:File[@Path='Rules/Discount.blx'][@BuildAction='Compile']", ns));
+			Assert.NotNull(saved.SelectSingleNode("//r:Items/r:File[@Path='Notes.txt'][@BuildAction='Content']", ns));
 			XmlElement properties = (XmlElement)saved.SelectSingleNode("//r:Properties", ns);
 			Assert.Equal("Orders", properties.GetAttribute("AssemblyName"));
 			Assert.Equal("Pricing", properties.GetAttribute("RulesetName"));

@@ -11,9 +11,9 @@ namespace ILOG.Rules.VisualStudio.Hierarchy
 {
 	/// <summary>
 	/// The item tree of a project, as the IDE sees it (IVsUIHierarchy). Properties are answered by
-	/// the owning project, which may add its own.
+	/// the owning project, which may add its own; so is the saving of the project file.
 	/// </summary>
-	public class BaseHierarchy : IVsUIHierarchy, IVsProject3
+	public class BaseHierarchy : IVsUIHierarchy, IVsProject3, IPersistFileFormat
 	{
 		private readonly Project.BaseProject _project;
 		private readonly Dictionary<uint, Item> _items = new Dictionary<uint, Item>();
@@ -248,6 +248,19 @@ namespace ILOG.Rules.VisualStudio.Hierarchy
 		public int AddItemWithSpecific(uint itemidLoc, VSADDITEMOPERATION dwAddItemOperation, string pszItemName, uint cFilesToOpen, string[] rgpszFilesToOpen, IntPtr hwndDlgOwner, uint grfEditorFlags, ref Guid rguidEditorType, string pszPhysicalView, ref Guid rguidLogicalView, VSADDRESULT[] pResult) { return _project.AddItemWithSpecific(itemidLoc, dwAddItemOperation, pszItemName, cFilesToOpen, rgpszFilesToOpen, hwndDlgOwner, grfEditorFlags, ref rguidEditorType, pszPhysicalView, ref rguidLogicalView, pResult); }
 		public int OpenItemWithSpecific(uint itemid, uint grfEditorFlags, ref Guid rguidEditorType, string pszPhysicalView, ref Guid rguidLogicalView, IntPtr punkDocDataExisting, out IVsWindowFrame ppWindowFrame) { return _project.OpenItemWithSpecific(itemid, grfEditorFlags, ref rguidEditorType, pszPhysicalView, ref rguidLogicalView, punkDocDataExisting, out ppWindowFrame); }
 		public int TransferItem(string pszMkDocumentOld, string pszMkDocumentNew, IVsWindowFrame punkWindowFrame) { return _project.TransferItem(pszMkDocumentOld, pszMkDocumentNew, punkWindowFrame); }
+
+		#endregion
+
+		#region IPersistFileFormat (answered by the project)
+
+		public int GetClassID(out Guid pClassID) { return _project.GetClassID(out pClassID); }
+		int IPersistFileFormat.IsDirty(out int pfIsDirty) { return _project.IsDirty(out pfIsDirty); }
+		public int InitNew(uint nFormatIndex) { return _project.InitNew(nFormatIndex); }
+		public int Load(string pszFilename, uint grfMode, int fReadOnly) { return _project.Load(pszFilename, grfMode, fReadOnly); }
+		public int Save(string pszFilename, int fRemember, uint nFormatIndex) { return _project.Save(pszFilename, fRemember, nFormatIndex); }
+		public int SaveCompleted(string pszFilename) { return _project.SaveCompleted(pszFilename); }
+		public int GetCurFile(out string ppszFilename, out uint pnFormatIndex) { return _project.GetCurFile(out ppszFilename, out pnFormatIndex); }
+		public int GetFormatList(out string ppszFormatList) { return _project.GetFormatList(out ppszFormatList); }
 
 		#endregion
 	}

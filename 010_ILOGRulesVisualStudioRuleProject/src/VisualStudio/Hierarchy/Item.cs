@@ -66,7 +66,7 @@ namespace ILOG.Rules.VisualStudio.Hierarchy
 		}
 
 		/// <summary>
-		/// Renames the item's file, keeping its extension; the new caption is given without extension.
+		/// Renames the item's file or folder to the new caption, as the item shows it.
 		/// </summary>
 		public virtual void RenameItem(string newCaption)
 		{

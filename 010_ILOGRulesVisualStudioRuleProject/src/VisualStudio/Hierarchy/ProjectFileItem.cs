@@ -39,15 +39,20 @@ namespace ILOG.Rules.VisualStudio.Hierarchy
 		/// <summary>The hierarchy property ID of the build action.</summary>
 		public const int BuildActionPropertyId = -1201;
 
+		/// <summary>The hierarchy property ID raised when the item's file has moved.</summary>
+		public const int DocumentMovedPropertyId = -2018;
+
+		/// <summary>Renames the file; the new caption is its file name, extension included.</summary>
 		public override void RenameItem(string newCaption)
 		{
-			string newPath = Path.Combine(Path.GetDirectoryName(_path), newCaption + Path.GetExtension(_path));
+			string newPath = Path.Combine(Path.GetDirectoryName(_path), newCaption);
 			if (File.Exists(_path))
 			{
 				File.Move(_path, newPath);
 			}
 			_path = newPath;
 			hierarchy.OnPropertyChanged(this, (int)VsHierarchyPropID.Caption);
+			hierarchy.OnPropertyChanged(this, DocumentMovedPropertyId);
 			hierarchy.IsDirty = true;
 		}
 	}

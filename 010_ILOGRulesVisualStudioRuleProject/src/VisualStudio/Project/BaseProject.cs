@@ -420,7 +420,7 @@ namespace ILOG.Rules.VisualStudio.Project
 						ProjectFileItem file = AddFile(path);
 						if (elem.HasAttribute("BuildAction"))
 						{
-							file.BuildAction = (BuildActionType)Enum.Parse(typeof(BuildActionType), elem.GetAttribute("BuildAction"));
+							file.BuildAction = (BuildActionType)Enum.Parse(typeof(BuildActionType), elem.GetAttribute("BuildAction") + "BuildAction");
 						}
 						break;
 					case "Reference":
@@ -459,6 +459,11 @@ namespace ILOG.Rules.VisualStudio.Project
 			return VSConstants.S_OK;
 		}
 
+		/// <summary>
+		/// The name of each build action in the project file ("Compile" for CompileBuildAction), one a build action.
+		/// </summary>
+		private static readonly string[] BuildActionNames = { "None", "Compile", "Content" };
+
 		private void SaveItems(Item parent, XmlElement items)
 		{
 			for (Item item = parent.FirstChild; item != null; item = item.NextSibling)
@@ -471,7 +476,7 @@ namespace ILOG.Rules.VisualStudio.Project
 				else if (item is ProjectFileItem)
 				{
 					elem = items.OwnerDocument.CreateElement("File", NamespaceURI);
-					elem.SetAttribute("BuildAction", ((ProjectFileItem)item).BuildAction.ToString());
+					elem.SetAttribute("BuildAction", BuildActionNames[(int)((ProjectFileItem)item).BuildAction]);
 				}
 				else if (item is ProjectReferenceItem)
 				{
