@@ -844,7 +844,9 @@ namespace ILOG.Rules.TeamServer.Synchronization
       XmlElement body = XmlUtilities.GetChildElement(element, "Body");
       if (result.IsBlxTextValid && body != null)
       {
-        body.InnerText = result.BlxText;
+        // The Body holds its text in a CDATA section, as the rule documents read it.
+        body.IsEmpty = true;
+        body.AppendChild(element.OwnerDocument.CreateCDataSection(result.BlxText));
       }
       else if (result.BlxText == null && notification != null && XmlUtilities.GetChildElement(element, "Actions") != null)
       {

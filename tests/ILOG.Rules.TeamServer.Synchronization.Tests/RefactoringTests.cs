@@ -62,7 +62,9 @@ namespace ILOG.Rules.TeamServer.Synchronization.Tests
             Assert.True(result.Succeeded);
             Assert.True(result.DocumentChanged);
             XmlElement rule = XmlRuleUtilities.SelectRuleArtifacts(result.Document).Single();
-            Assert.Equal("en-GB", rule.GetRuleArtifactLocale().Name);
+            // The Locale keeps its form, and the Body its CDATA section.
+            Assert.Equal("en-GB", rule.SelectSingleNode("*/*[local-name()='Locale']").InnerText);
+            Assert.IsType<XmlCDataSection>(rule.GetChildElement("Body").FirstChild);
             string body = rule.GetChildElement("Body").InnerText;
             Assert.Contains("if", body);
             Assert.Contains("the age of 'the customer' is at least 18", body);

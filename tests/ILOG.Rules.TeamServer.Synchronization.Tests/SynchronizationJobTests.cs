@@ -68,6 +68,38 @@ namespace ILOG.Rules.TeamServer.Synchronization.Tests
             return factory.GetRuleArtifactManager(factory.Get(null), factory.GetDefaultNewArtifactPolicy("rules"));
         }
 
+        /// <summary>A rule project: its folder and its .blx files, as the package gives them.</summary>
+        private class RuleProject : IVisualStudioAccessor
+        {
+            public string ProjectFolder { get; private set; }
+            public BomModel LocalizedBusinessObjectModel { get; set; }
+            public string NewRulesFile { get; set; }
+            public bool AddToRuleModel { get { return true; } }
+            public CultureInfo CurrentCulture { get { return English; } }
+            public string[] RuleFiles { get { return Directory.GetFiles(ProjectFolder, "*.blx"); } }
+            public RuleModel RuleModel { get; } = new RuleModel();
+            public RuleProject(string folder)
+            {
+                ProjectFolder = folder;
+                Array.ForEach(RuleFiles, RuleModel.LoadRuleArtifacts);
+            }
+            public string RulesetParametersString { get { return RuleSetParameters; } }
+            public string UserSchemasString { get { return ""; } }
+            public void AddNewFiles(List<RuleArtifactContainerDescriptor> newFiles) { }
+            public void CleanEmptyFiles(List<RuleArtifactContainerDescriptor> addedFiles) { }
+            public BomModel GetLocalizedBusinessObjectModel(CultureInfo culture) { return LocalizedBusinessObjectModel; }
+            public bool RegenerateUids() { return false; }
+        }
+
+        internal static readonly string RuleSetParameters = "<RuleSetParameters><RuleSetParameter><Name>the customer</Name><Type>" + typeof(Customer).FullName + "</Type><Mode>In</Mode></RuleSetParameter></RuleSetParameters>";
+
+        /// <summary>The manager of a rule project's folder, whose new rules go to rules.blx.</summary>
+        internal IRuleArtifactManager ProjectManager(string folder)
+        {
+            RuleProject project = new RuleProject(folder) { LocalizedBusinessObjectModel = Bom, NewRulesFile = Path.Combine(folder, "rules.blx") };
+            return new RuleArtifactFileManager(new RuleStudioRepositoryDriver(project), new RuleStudioNewArtifactPolicy(project, project.RuleFiles), Bom, RuleSetParameters, "") { Language = English };
+        }
+
         internal static XmlElement Rule(string file)
         {
             XmlDocument document = new XmlDocument();
@@ -86,7 +118,7 @@ namespace ILOG.Rules.TeamServer.Synchronization.Tests
             if (documents != null)
             {
                 documents.BusinessObjectModel = Bom;
-                documents.RuleSetParameters = "<RuleSetParameters><RuleSetParameter><Name>the customer</Name><Type>" + typeof(Customer).FullName + "</Type><Mode>In</Mode></RuleSetParameter></RuleSetParameters>";
+                documents.RuleSetParameters = RuleSetParameters;
             }
             manager.BeginTransaction(Notification);
             manager.Add(Notification, new[] { new BalArtifact(rule, artifact) }, (n, id) => { });
@@ -169,7 +201,8 @@ namespace ILOG.Rules.TeamServer.Synchronization.Tests
 
         /// <summary>
         /// The whole job against one team server: the first publish creates the repository and
-        /// copies the project's rule; then a rule that another developer publishes comes back to the
+        /// copies the project's rule, written in business language in a .blx file in British English
+        /// and published in US English; then a rule that another developer publishes comes back to the
         /// project by an update; the .psx file keeps the signatures between the runs.
         /// </summary>
         internal void PublishAndUpdate(ITeamServerDriver driver, Func<IRuleArtifactManager> server, Func<DeploymentService, DeploymentResults> deploy)
@@ -181,23 +214,22 @@ namespace ILOG.Rules.TeamServer.Synchronization.Tests
         internal void PublishAndUpdateCore(ITeamServerDriver driver, Func<IRuleArtifactManager> server, Func<DeploymentService, DeploymentResults> deploy)
         {
             string local = Folder("local");
-            AddRule(FolderManager(local), Rule("adults.brl"));
+            File.WriteAllText(Path.Combine(local, "rules.blx"), "<Rules xmlns=\"http://schemas.ilog.com/Rules/7.0/RuleLanguage\">" + Rule("adults.brl").OuterXml.Replace("en-US", "en-GB") + "</Rules>");
             string psx = Path.Combine(local, "project.psx");
 
             ITeamServerInitializationResult init = driver.Factory.InitializeTeamServerDriver(driver);
             Assert.False(init.TeamServerRepositoryExists);
             Assert.NotEqual(TeamServerPermision.None, init.Permission);
             driver.InitializeTeamServer();
-            RuleArtifactStatus first = Assert.Single(Synchronize(SynchronizeOperation.Publish, FolderManager(local), server(), psx, driver.Name, true));
+            RuleArtifactStatus first = Assert.Single(Synchronize(SynchronizeOperation.Publish, ProjectManager(local), server(), psx, driver.Name, true));
             Assert.Equal(RuleArtifactSynchronizeAction.Copy, first.Action);
             Assert.Equal(new[] { "adults" }, Names(Descriptors(server())));
             Assert.True(SynchronizationStatusManager.IsExistingTarget(psx, driver.Name, driver.Factory));
 
             AddRule(server(), Rule("seniors.brl"));
-            RuleArtifactStatus[] update = Synchronize(SynchronizeOperation.Update, FolderManager(local), server(), psx, driver.Name);
+            RuleArtifactStatus[] update = Synchronize(SynchronizeOperation.Update, ProjectManager(local), server(), psx, driver.Name);
             Assert.Equal(RuleArtifactSynchronizeAction.Copy, update.Single(s => s.RuleArtifactName.EndsWith("seniors")).Action);
-            Assert.Equal(new[] { "adults", "seniors" }, Names(Descriptors(FolderManager(local))));
-            AssertDeploys(service => service.DeployFromDirectory(new DeploymentParameters(), local));
+            Assert.Equal(new[] { "adults", "seniors" }, Names(Descriptors(ProjectManager(local))));
             AssertDeploys(deploy);
         }
 

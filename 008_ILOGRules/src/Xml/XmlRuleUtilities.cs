@@ -124,7 +124,8 @@ namespace ILOG.Rules.Xml
 			{
 				locale = (XmlElement)properties.AppendChild(artifact.OwnerDocument.CreateElement("Locale", RuleModelDefinition.PropertiesNamespace));
 			}
-			locale.InnerText = culture.BrlName();
+			// A Locale keeps the form it was read in: "en-US" or "en_US".
+			locale.InnerText = locale.InnerText.Contains("-") ? culture.Name : culture.BrlName();
 		}
 
 		#endregion

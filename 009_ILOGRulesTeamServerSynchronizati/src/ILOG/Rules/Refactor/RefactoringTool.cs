@@ -51,7 +51,16 @@ namespace ILOG.Rules.Refactor
       for (int i = 0; i < texts.Count; i++)
       {
         changed |= texts[i].InnerText != translations[i];
-        texts[i].InnerText = translations[i];
+        // A text kept in a CDATA section (a rule's Body) stays in one.
+        XmlCDataSection data = texts[i].FirstChild as XmlCDataSection;
+        if (data != null)
+        {
+          data.Data = translations[i];
+        }
+        else
+        {
+          texts[i].InnerText = translations[i];
+        }
       }
       if (source.Name != target.Name)
       {
