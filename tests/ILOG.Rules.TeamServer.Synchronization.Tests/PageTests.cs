@@ -1,6 +1,10 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using ILOG.Rules.Model;
+using ILOG.Rules.TeamServer.Synchronization.JavaRuleTeamServer;
 using ILOG.Rules.TeamServer.Synchronization.UI;
 using ILOG.Rules.TeamServer.Synchronization.WSSTeamServer;
 using Xunit;
@@ -42,6 +46,35 @@ namespace ILOG.Rules.TeamServer.Synchronization.Tests
                 Assert.Equal("", fields.GetValidationSummary() ?? "");
                 factory.SiteUrl = "http://127.0.0.1:99999/sites/rules/";
                 Assert.NotEmpty(fields.GetValidationSummary());
+            }
+        }
+   
+        [Fact]
+        public void TheJavaConnectionPageTakesValidEntriesAndRefusesAMissingUser()
+        {
+            JavaRuleTeamServerDriverFactory factory = (JavaRuleTeamServerDriverFactory)TeamServerDriverFactoryRegister.Instance[JavaRuleTeamServerDriverFactory.ReferenceName];
+            factory.Parameters[JavaRuleTeamServerDriverFactory.TeamServerURLParameter] = "http://127.0.0.1:8080/teamserver";
+            factory.Parameters[JavaRuleTeamServerDriverFactory.DataSourceParameter] = "jdbc/ilogDataSource";
+            factory.Parameters[JavaRuleTeamServerDriverFactory.UserNameParameter] = "alice";
+            factory.Parameters[JavaRuleTeamServerDriverFactory.PasswordParameter] = "secret";
+            factory.Parameters[JavaRuleTeamServerDriverFactory.ProjectNameParameter] = "customers";
+            using (Form form = new Form())
+            using (ConnectionControl page = new ConnectionControl())
+            using (Timer answer = new Timer { Interval = 200 })
+            {
+                // The page shows what it refuses in a message box, which the user closes.
+                answer.Tick += delegate { foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().DeclaringType == typeof(MessageBox)).ToList()) box.Close(); };
+                answer.Start();
+                page.Initialize(SynchronizeOperation.Publish);
+                page.InitializeSpecificFields(factory, "customers");
+                form.Controls.Add(page);
+                form.Show();
+                Assert.True(page.ValidatePage("Publish", new RuleModel()));
+                Func<Control, IEnumerable<Control>> all = null;
+                all = control => control.Controls.Cast<Control>().SelectMany(child => new[] { child }.Concat(all(child)));
+                TextBox user = all(page).OfType<TextBox>().Single(box => box.Text == "alice");
+                user.Text = "";
+                Assert.False(page.ValidatePage("Publish", new RuleModel()));
             }
         }
     }

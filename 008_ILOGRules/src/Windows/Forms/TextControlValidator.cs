@@ -144,9 +144,11 @@ namespace ILOG.Rules.Windows.Forms
 				string message = GetRegularExpressionMessage != null ? GetRegularExpressionMessage(this, control, text, constraints.RegularExpression) : null;
 				return message ?? string.Format(CultureInfo.CurrentCulture, "{0}: the value is not in the expected format.", name);
 			}
-			if (!string.IsNullOrEmpty(constraints.MinValue) && Compare(text, constraints.MinValue) < 0)
+			// Equal bounds (the designer's "0" and "0") set no range.
+			bool range = constraints.MinValue != constraints.MaxValue;
+			if (range && !string.IsNullOrEmpty(constraints.MinValue) && Compare(text, constraints.MinValue) < 0)
 				return string.Format(CultureInfo.CurrentCulture, "{0}: the value must be at least {1}.", name, constraints.MinValue);
-			if (!string.IsNullOrEmpty(constraints.MaxValue) && Compare(text, constraints.MaxValue) > 0)
+			if (range && !string.IsNullOrEmpty(constraints.MaxValue) && Compare(text, constraints.MaxValue) > 0)
 				return string.Format(CultureInfo.CurrentCulture, "{0}: the value must be at most {1}.", name, constraints.MaxValue);
 			return Validate != null ? Validate(this, control, text) : null;
 		}
