@@ -54,6 +54,11 @@ namespace ILOG.Rules.TeamServers.StandIns
                 {
                     return;
                 }
+                catch (InvalidOperationException)
+                {
+                    // Mono's listener throws this once it is stopped.
+                    return;
+                }
                 ThreadPool.QueueUserWorkItem(state => Answer(context));
             }
         }

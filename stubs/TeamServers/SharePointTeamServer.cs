@@ -1,7 +1,8 @@
 // Stands in for the SharePoint site that hosts the rule team-server web service
 // (<site>/_vti_bin/ILOGRulesTeamServerWebService.asmx) called by part 009's
 // WindowsSharePointServicesDriver: it answers the SOAP 1.1 operations of the driver's proxy, on
-// 127.0.0.1, and keeps each document library as a DocumentLibrary folder under a root folder.
+// 127.0.0.1, to the one user given (HTTP Basic authentication, a 401 answer to another), and keeps
+// each document library as a DocumentLibrary folder under a root folder.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -21,17 +22,19 @@ namespace ILOG.Rules.TeamServers.StandIns
         private static readonly XNamespace Ns = "ILOG/Rules/SharePoint/ILOGRulesTeamServerWebService";
 
         private readonly string _root;
+        private readonly string _authorization;
         private readonly Dictionary<string, DocumentLibrary> _libraries = new Dictionary<string, DocumentLibrary>();
         private readonly object _lock = new object();
 
         /// <summary>
-        /// Serves the libraries under the root folder on the given port, or on a free port when
-        /// it is 0.
+        /// Serves the libraries under the root folder to the one user given, on the given port, or
+        /// on a free port when it is 0.
         /// </summary>
-        public SharePointTeamServer(string rootFolder, int port = 0)
+        public SharePointTeamServer(string rootFolder, string user, string password, int port = 0)
             : base(port)
         {
             _root = rootFolder;
+            _authorization = "Basic " + Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(user + ":" + password));
             Directory.CreateDirectory(rootFolder);
         }
 
@@ -48,6 +51,12 @@ namespace ILOG.Rules.TeamServers.StandIns
             if (request.HttpMethod != "POST" || !request.Url.AbsolutePath.EndsWith("/_vti_bin/ILOGRulesTeamServerWebService.asmx", StringComparison.OrdinalIgnoreCase))
             {
                 response.StatusCode = 404;
+                return;
+            }
+            if (request.Headers["Authorization"] != _authorization)
+            {
+                response.AddHeader("WWW-Authenticate", "Basic realm=\"rules\"");
+                response.StatusCode = 401;
                 return;
             }
             XElement operation = XDocument.Load(request.InputStream).Root.Element(Soap + "Body").Elements().First();

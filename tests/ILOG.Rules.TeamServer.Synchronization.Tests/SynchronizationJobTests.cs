@@ -245,14 +245,16 @@ namespace ILOG.Rules.TeamServer.Synchronization.Tests
         [Fact]
         public void PublishesAndUpdatesWithTheSharePointTeamServer()
         {
-            using (SharePointTeamServer site = new SharePointTeamServer(Folder("sharepoint")))
+            using (SharePointTeamServer site = new SharePointTeamServer(Folder("sharepoint"), "alice", "secret"))
             {
                 WindowsSharePointServicesDriverFactory factory = (WindowsSharePointServicesDriverFactory)TeamServerDriverFactoryRegister.Instance[WindowsSharePointServicesDriverFactory.ReferenceName];
+                factory.Parameters[WindowsSharePointServicesDriverFactory.UserNameParameter] = "alice";
+                factory.Parameters[WindowsSharePointServicesDriverFactory.PasswordParameter] = "secret";
                 factory.SiteUrl = site.SiteUrl;
                 factory.DocumentLibrary = "Rules";
                 ITeamServerDriver driver = factory.Get(null);
                 PublishAndUpdate(driver, () => factory.GetRuleArtifactManager(factory.Get(driver), factory.GetDefaultNewArtifactPolicy("rules")),
-                    service => service.DeployFromDocumentLibrary(new DeploymentParameters(), site.SiteUrl, "Rules"));
+                    service => service.DeployFromDocumentLibrary(new DeploymentParameters(), site.SiteUrl, "Rules", new System.Net.NetworkCredential("alice", "secret")));
             }
         }
 
@@ -277,6 +279,42 @@ namespace ILOG.Rules.TeamServer.Synchronization.Tests
                     manager.ProjectUid = project;
                     return manager;
                 }, service => service.DeployFromRTS(new DeploymentParameters(), server.Url, "jdbc/ilogDataSource", "customers", "rtsAdmin", "secret"));
+            }
+        }
+
+        /// <summary>
+        /// A first publish with a wrong password: each server refuses the login, and the driver
+        /// reports it with its factory's login message.
+        /// </summary>
+        [Fact]
+        public void AWrongPasswordIsReportedAsARefusedLogin()
+        {
+            string local = Folder("local");
+            File.WriteAllText(Path.Combine(local, "rules.blx"), "<Rules xmlns=\"http://schemas.ilog.com/Rules/7.0/RuleLanguage\">" + Rule("adults.brl").OuterXml + "</Rules>");
+            Func<TeamServerDriverFactory, Exception> publish = factory => Record.Exception(() =>
+            {
+                ITeamServerDriver driver = factory.Get(null);
+                driver.InitializeTeamServer();
+                Synchronize(SynchronizeOperation.Publish, ProjectManager(local), factory.GetRuleArtifactManager(driver, factory.GetDefaultNewArtifactPolicy("rules")),
+                    Path.Combine(local, "project.psx"), driver.Name, true);
+            });
+            using (SharePointTeamServer site = new SharePointTeamServer(Folder("sharepoint"), "alice", "secret"))
+            using (JavaTeamServer server = new JavaTeamServer(Folder("java"), "rtsAdmin", "secret"))
+            {
+                WindowsSharePointServicesDriverFactory sharePoint = (WindowsSharePointServicesDriverFactory)TeamServerDriverFactoryRegister.Instance[WindowsSharePointServicesDriverFactory.ReferenceName];
+                sharePoint.SiteUrl = site.SiteUrl;
+                sharePoint.DocumentLibrary = "Rules";
+                sharePoint.Parameters[WindowsSharePointServicesDriverFactory.UserNameParameter] = "alice";
+                sharePoint.Parameters[WindowsSharePointServicesDriverFactory.PasswordParameter] = "wrong";
+                Assert.Equal(sharePoint.PromptNewLoginMessage, publish(sharePoint).Message);
+
+                JavaRuleTeamServerDriverFactory java = (JavaRuleTeamServerDriverFactory)TeamServerDriverFactoryRegister.Instance[JavaRuleTeamServerDriverFactory.ReferenceName];
+                java.Parameters[JavaRuleTeamServerDriverFactory.TeamServerURLParameter] = server.Url;
+                java.Parameters[JavaRuleTeamServerDriverFactory.DataSourceParameter] = "jdbc/ilogDataSource";
+                java.Parameters[JavaRuleTeamServerDriverFactory.UserNameParameter] = "rtsAdmin";
+                java.Parameters[JavaRuleTeamServerDriverFactory.PasswordParameter] = "wrong";
+                java.Parameters[JavaRuleTeamServerDriverFactory.ProjectNameParameter] = "customers";
+                Assert.Equal(java.PromptNewLoginMessage, publish(java).Message.Trim());
             }
         }
     }

@@ -1436,5 +1436,27 @@ namespace ILOG.Rules.TeamServer.Synchronization.ILOGRulesTeamServerWebService {
             }
             return false;
         }
+        
+        /// <summary>
+        /// A login the site refuses (401) fails the call with the factory's login message.
+        /// </summary>
+        protected override System.Net.WebResponse GetWebResponse(System.Net.WebRequest request, System.IAsyncResult result) {
+            System.Net.WebResponse response;
+            try {
+                response = base.GetWebResponse(request, result);
+            }
+            catch (System.Net.WebException e) {
+                response = e.Response;
+                if ((response == null)) {
+                    throw;
+                }
+            }
+            System.Net.HttpWebResponse httpResponse = response as System.Net.HttpWebResponse;
+            if (((httpResponse != null) 
+                        && (httpResponse.StatusCode == System.Net.HttpStatusCode.Unauthorized))) {
+                throw new System.Net.WebException(TeamServerSynchronizationResources.GetString("WindowsSharePointServicesDriverFactory.PromptNewLoginMessage"), null, System.Net.WebExceptionStatus.ProtocolError, null);
+            }
+            return response;
+        }
     }
 }

@@ -180,7 +180,8 @@ namespace Ilog.Rules.Synchronization.Remote
 
         /// <summary>
         /// Sends a request and returns the answer when its status is OK, else null; the messages
-        /// of the answer, and a failure to reach the server, go to the notification.
+        /// of the answer, and a refused login or a failure to reach the server, go to the
+        /// notification.
         /// </summary>
         private XElement Send(XElement request, ITaskNotification notification)
         {
@@ -188,10 +189,13 @@ namespace Ilog.Rules.Synchronization.Remote
             string taskName = request.Name.LocalName;
             notification.NotifyTaskBegin(taskName, 1);
             request.SetAttributeValue("ClientId", ".NET");
-            string answer = _provider.Configuration == null ? null : _provider.Invoke(request.ToString(SaveOptions.DisableFormatting), notification);
+            // A provider that keeps its configuration without being connected had its login refused.
+            bool refused = _provider.Configuration != null && !_provider.IsConnected();
+            string answer = _provider.Configuration == null || refused ? null : _provider.Invoke(request.ToString(SaveOptions.DisableFormatting), notification);
             if (answer == null)
             {
-                notification.NotifyMessage((int)TaskNotificationMessageLevel.error, "The team server cannot be reached.", new object[] { "The team server cannot be reached." });
+                string text = refused ? ILOG.Rules.TeamServer.Synchronization.TeamServerSynchronizationResources.GetString("TeamServerForJavaDriverFactory_PromptNewLoginMessage") : "The team server cannot be reached.";
+                notification.NotifyMessage((int)TaskNotificationMessageLevel.error, text, new object[] { text });
                 notification.NotifyTaskDone();
                 return null;
             }
