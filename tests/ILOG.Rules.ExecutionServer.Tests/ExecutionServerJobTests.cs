@@ -66,9 +66,13 @@ namespace ILOG.Rules.ExecutionServer.Tests
             RuleflowInfo ruleflow = Assert.Single(trace.Tasks);
             Assert.Equal("main", ruleflow.Name);
             Assert.Equal(new[] { "Count" }, ruleflow.Tasks.Select(t => t.Name));
-            RuleflowEvent started = Assert.IsType<RuleflowEvent>(trace.ExecutionEvents.First());
+            Assert.Equal(1, trace.TotalExecutedTasks);
+            RuleflowEvent started = Assert.IsType<RuleflowEvent>(Assert.Single(trace.ExecutionEvents));
             Assert.Equal("main", started.RuleflowInfo.Name);
             Assert.True(started.Duration >= TimeSpan.Zero);
+            TaskEvent task = Assert.Single(started.TaskEvents);
+            Assert.Equal("Count", task.TaskInfo.Name);
+            Assert.Equal(new[] { "Long", "Long" }, task.RuleEvents.Select(r => r.RuleInfo.Name));
             Assert.Contains(">3<", trace.InputParameters["limit"]);
         }
 

@@ -21,7 +21,7 @@ namespace ILOG.CoreRuleEngine.Tests
             engine.RuleflowEnded += (sender, e) => events.Add("end flow");
             engine.Insert(new Person("Bob", 12));
             engine.Execute();
-            Assert.Equal(new[] { "Minor", "end Clean of main", "end Accept of main", "end Count of main", "end main of main", "end flow" }, events);
+            Assert.Equal(new[] { "Minor", "end Clean of main", "end Accept of main", "end Count of main", "end flow" }, events);
             Assert.Null(engine.RuleSet.Ruleflows["nothing"]);
             Assert.Equal(Guid.Empty, engine.RuleSet.Rules.First().Uuid);
         }

@@ -7,6 +7,7 @@ namespace ILOG.Rules
     public class RuleEngine : RuleEngineBase
     {
         private Ruleflow runningRuleflow;
+        private TaskBase runningFlowTask;
 
         public RuleEngine()
         {
@@ -51,6 +52,7 @@ namespace ILOG.Rules
         {
             base.OnRuleFlowStarted(args);
             runningRuleflow = FindRuleflow(args.Task);
+            runningFlowTask = args.Task;
             Raise(RuleflowStarted, args);
         }
 
@@ -60,16 +62,21 @@ namespace ILOG.Rules
             Raise(RuleflowEnded, args);
         }
 
+        /// <summary>
+        /// The running ruleflow's own flow task is reported as the ruleflow only, not as a task of itself.
+        /// </summary>
         protected internal override void OnTaskStarted(TaskEventArgs args)
         {
             base.OnTaskStarted(args);
-            Raise(TaskStarted, args);
+            if (args.Task != runningFlowTask)
+                Raise(TaskStarted, args);
         }
 
         protected internal override void OnTaskEnded(TaskEventArgs args)
         {
             base.OnTaskEnded(args);
-            Raise(TaskEnded, args);
+            if (args.Task != runningFlowTask)
+                Raise(TaskEnded, args);
         }
     }
 }
