@@ -84,14 +84,17 @@ rule Rate {
         public void SequentialTasksRunBesideALookupTable()
         {
             RuleSet ruleset = new RuleSet();
-            Assert.True(DeclareTable(ruleset, RateTable(ruleset.GetReflect(), new[] { new object[] { 0, 200, 1, true } })));
-            Assert.True(ruleset.ParseString(EngineJobTests.Flow.Replace("ALGORITHM", "algorithm = sequential; ordering = literal;")), string.Join("\n", ruleset.GetErrorMessages()));
+            Assert.True(DeclareTable(ruleset, RateTable(ruleset.GetReflect(), new[] { new object[] { 0, 200, 5, true } })));
+            string flow = EngineJobTests.Flow.Replace("ALGORITHM", "algorithm = sequential; ordering = literal;")
+                .Replace("accepted = accepted + 1;", "accepted = accepted + rate(?p.Age).rate;");
+            Assert.True(ruleset.ParseString(flow), string.Join("\n", ruleset.GetErrorMessages()));
             RuleEngine engine = new RuleEngine(ruleset);
             engine.Ruleflow = ruleset.Ruleflows["main"];
             Person ann = new Person("Ann", 30);
             engine.Insert(ann);
             engine.Execute();
             Assert.True(ann.Accepted);
+            Assert.Equal(15, engine.GetReturnValues()["accepted"]);
         }
 
         [Fact]

@@ -528,7 +528,7 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential
 		/// <summary>
 		/// All the function methods are declared before any body is translated, so a function
 		/// can call any other, itself included. Lookup-table functions have no statements: like
-		/// the interpreter's executer, they get no method, and MakeExpr refuses a call to one.
+		/// the interpreter's executer, they get no method, and MakeExpr calls them through the engine.
 		/// </summary>
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		protected internal void TranslateFunctions(IlrActionRunnerDefinition definition)
@@ -622,10 +622,20 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential
 			return actions;
 		}
 
+		/// <summary>
+		/// A function with no statements (a lookup table) has no method: it is called through the
+		/// engine's InvokeFunction, as the rules of the RETE network call it through the engine.
+		/// </summary>
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		protected internal override SolbevanJITExpr MakeExpr(IlrFunctionValue value_ren)
 		{
 			SolbevanJITMethodFactory jitMethod = GetFunctionMethod(value_ren.function);
+			if (jitMethod == null && !value_ren.function.HasStatementBody())
+			{
+				SolbevanJITMethod jitInvoke = GetEngineMethod("InvokeFunction", jitReflect.GetStringType(), jitReflect.GetType(typeof(object[])));
+				SolbevanJITExpr jitResult = jitFactory.MakeInvoke(MakeContextExpr(), jitInvoke, jitFactory.MakeString(value_ren.function.GetName()), MakeBoxedArguments(MakeExprs(value_ren.arguments)));
+				return MakeCastExpr(jitResult, value_ren.function.GetReflectReturnType());
+			}
 			if (jitMethod == null)
 			{
 				throw new IlrJitterException(MakeError("messages.SequentialMode.16"));
