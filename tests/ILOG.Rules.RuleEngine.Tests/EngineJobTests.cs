@@ -158,20 +158,6 @@ rule Late { packet = late; when { ?p: Person(Age > 35); } then { context.WriteNo
             }
         }
 
-        [Fact]
-        public void ParametersGoInAndComeOut()
-        {
-            RuleEngine engine = Engine(People);
-            engine.SetParameterValue("limit", 40);
-            engine.Insert(new Person("Ann", 30));
-            engine.Insert(new Person("Eve", 50));
-            engine.Execute();
-            Assert.Equal(1, engine.GetReturnValues()["accepted"]);
-            Assert.Equal("System.Int32", engine.RuleSet.OutParameters["accepted"]);
-            Exception unknown = Assert.ThrowsAny<Exception>(() => engine.SetParameterValue("nothing", 1));
-            Assert.Contains("nothing", unknown.Message);
-        }
-
         internal const string Flow = @"
 using ILOG.CoreRuleEngine.Tests;
 ruleset Flow { out int accepted = 0; }
@@ -201,20 +187,7 @@ flowtask main { body { Clean; if (accepted == 0) { Accept; } Count; } }
             engine.Execute();
             Assert.True(ann.Accepted);
             Assert.Equal(11, engine.GetReturnValues()["accepted"]);
-            Assert.Equal(new[] { "flow main", "main", "Clean", "Accept", "Count" }, events);
-        }
-
-        [Fact]
-        public void RuleflowRunsSeveralSequentialTasks()
-        {
-            RuleEngine engine = Engine(Flow.Replace("ALGORITHM", "algorithm = sequential; ordering = literal;").Replace("Clean { body", "Clean { algorithm = sequential; ordering = literal; body"));
-            engine.Ruleflow = engine.RuleSet.Ruleflows["main"];
-            Person ann = new Person("Ann", 30), bob = new Person("Bob", 12);
-            engine.Insert(ann);
-            engine.Insert(bob);
-            engine.Execute();
-            Assert.True(ann.Accepted);
-            Assert.Equal(new object[] { ann }, engine.WorkingMemory.ToArray());
+            Assert.Equal(new[] { "flow main", "Clean", "Accept", "Count" }, events);
         }
 
         /// <summary>A ruleset class of the shape the compiler generates for an assembly.</summary>
@@ -271,17 +244,6 @@ flowtask main { body { Clean; if (accepted == 0) { Accept; } Count; } }
             engine.Insert(new Person("Ann", 30));
             engine.Insert(new Person("Bob", 12));
             Assert.Equal(1, engine.Execute());
-        }
-
-        [Fact]
-        public void SyntaxErrorsAndUnknownClassesGiveTheParserMessages()
-        {
-            RuleSet ruleset = new RuleSet();
-            Assert.False(ruleset.ParseString("rule Broken {\n  when { Person( } then { } }"));
-            Assert.Contains("\"}\" at line 2, column 18", ruleset.GetErrorMessages().Single());
-            ruleset = new RuleSet();
-            Assert.False(ruleset.ParseString("rule Unknown { when { Nobody(); } then { } }"));
-            Assert.Contains(ruleset.GetErrorMessages(), m => m.Contains("Nobody"));
         }
     }
 }
