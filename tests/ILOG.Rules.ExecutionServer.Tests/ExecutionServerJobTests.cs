@@ -116,27 +116,33 @@ namespace ILOG.Rules.ExecutionServer.Tests
         }
 
         [Fact]
-        public void ChangedRulesetIsReloadedAndDisabledOneIsRefused()
+        public void ChangedOrNewerRulesetIsTakenAndDisabledOneIsRefused()
         {
             string directory = TestRuleset.Deploy(server.Folder, "redeployed", 1, "status=enabled");
             IRuleSessionContract client = server.Client();
             Assert.Equal(2, client.Execute(Request("/app/redeployed", null)).RulesetParameters["accepted"]);
-
-            File.WriteAllBytes(Path.Combine(directory, "ruleset.brc"), TestRuleset.Brc(10));
             // A call that meets the swap of the ruleset domains may fail (the service says so of its own locking).
-            Assert.True(Eventually(() =>
+            Func<int, bool> accepted = expected =>
             {
                 try
                 {
-                    return (int)client.Execute(Request("/app/redeployed", null)).RulesetParameters["accepted"] == 20;
+                    return (int)client.Execute(Request("/app/redeployed", null)).RulesetParameters["accepted"] == expected;
                 }
                 catch (FaultException<RuleSessionExceptionDetail>)
                 {
                     return false;
                 }
-            }));
+            };
 
-            File.WriteAllLines(Path.Combine(directory, "ruleset.properties"), new[] { "status=disabled" });
+            // A newer version deployed beside it is taken by the path without versions, then its changes.
+            string newer = Directory.CreateDirectory(Path.Combine(Path.GetDirectoryName(directory), "1.1")).FullName;
+            File.WriteAllLines(Path.Combine(newer, "ruleset.properties"), new[] { "status=enabled" });
+            File.WriteAllBytes(Path.Combine(newer, "ruleset.brc"), TestRuleset.Brc(100));
+            Assert.True(Eventually(() => accepted(200)));
+            File.WriteAllBytes(Path.Combine(newer, "ruleset.brc"), TestRuleset.Brc(10));
+            Assert.True(Eventually(() => accepted(20)));
+
+            File.WriteAllLines(Path.Combine(newer, "ruleset.properties"), new[] { "status=disabled" });
             Assert.True(Eventually(() =>
             {
                 try

@@ -58,7 +58,8 @@ namespace ILOG.Rules.ExecutionServer.Model.Notification
         }
 
         /// <summary>
-        /// Looks at the files changed since the last quiet time.
+        /// Looks at the files changed since the last quiet time, and at the files of a new folder: the watcher may not
+        /// have watched the folder yet when they were written.
         /// </summary>
         private void Notify()
         {
@@ -71,7 +72,15 @@ namespace ILOG.Rules.ExecutionServer.Model.Notification
             lock (lastSeen)
             {
                 foreach (string file in files)
-                    Notify(file);
+                {
+                    if (Directory.Exists(file))
+                    {
+                        foreach (string inner in Directory.GetFiles(file, "*", SearchOption.AllDirectories))
+                            Notify(inner);
+                    }
+                    else
+                        Notify(file);
+                }
             }
         }
 

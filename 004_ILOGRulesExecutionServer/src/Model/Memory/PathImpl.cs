@@ -31,15 +31,32 @@ namespace ILOG.Rules.ExecutionServer.Model.Memory
 
         /// <summary>
         /// True when upper names the same ruleapp and ruleset as path, and each version that upper gives is the
-        /// version of path: /app/rs covers every version of it, /app/1.0/rs/1.0 only itself.
+        /// version of path or a newer one, the ruleapp version first: /app/rs covers every version of it,
+        /// /app/1.0/rs/1.1 covers /app/1/rs/1.0 and itself.
         /// </summary>
         public static bool IsUpperOrEqualsVersionOf(IPath upper, IPath path)
         {
             PathImpl u = (PathImpl)upper;
             PathImpl p = (PathImpl)path;
-            return u.RuleAppName == p.RuleAppName && u.RulesetName == p.RulesetName
-                && (u.RuleAppVersion == null || u.RuleAppVersion == p.RuleAppVersion)
-                && (u.RulesetVersion == null || u.RulesetVersion == p.RulesetVersion);
+            if (u.RuleAppName != p.RuleAppName || u.RulesetName != p.RulesetName)
+                return false;
+            int app = u.RuleAppVersion == null ? 0 : CompareVersions(u.RuleAppVersion, p.RuleAppVersion);
+            return app > 0 || (app == 0 && (u.RulesetVersion == null || CompareVersions(u.RulesetVersion, p.RulesetVersion) >= 0));
+        }
+
+        /// <summary>
+        /// Compares two versions number by number, a missing number counting as 0 ("1" is "1.0").
+        /// </summary>
+        private static int CompareVersions(string version, string other)
+        {
+            string[] v = version.Split('.'), o = other.Split('.');
+            for (int i = 0; i < Math.Max(v.Length, o.Length); i++)
+            {
+                int compared = (i < v.Length ? long.Parse(v[i]) : 0).CompareTo(i < o.Length ? long.Parse(o[i]) : 0);
+                if (compared != 0)
+                    return compared;
+            }
+            return 0;
         }
 
         public override string ToString()
