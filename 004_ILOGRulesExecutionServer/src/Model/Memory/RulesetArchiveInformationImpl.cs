@@ -1,11 +1,12 @@
-// Part of the stand-in persistence service: the archive information it sends, binary-serialized.
 using System;
 using ILOG.Rules.Engine.Archive;
-using ILOG.Rules.ExecutionServer.Model;
-using ILOG.Rules.ExecutionServer.Model.Memory;
 
-namespace ILOG.Rules.ExecutionServer.Persistence
+namespace ILOG.Rules.ExecutionServer.Model.Memory
 {
+    /// <summary>
+    /// A ruleset archive with its properties, display name and description; sent binary-serialized by the
+    /// persistence service.
+    /// </summary>
     [Serializable]
     public class RulesetArchiveInformationImpl : IRulesetArchiveInformation
     {
