@@ -81,18 +81,18 @@ namespace ILOG.Rules.ExecutionServer.Tests
         {
             using (HttpClient http = new HttpClient())
             {
-                string wsdl = http.GetStringAsync(ServerFixture.DecisionServiceAddress + "/app/words?wsdl").Result;
+                string wsdl = http.GetStringAsync(ServerFixture.DecisionServiceAddress + "/app/sum?wsdl").Result;
                 XDocument description = XDocument.Parse(wsdl);
                 string address = description.Descendants(XName.Get("address", "http://schemas.xmlsoap.org/wsdl/soap/")).Single().Attribute("location").Value;
-                Assert.Equal(ServerFixture.DecisionServiceAddress + "/htds/app/words", address);
+                Assert.Equal(ServerFixture.DecisionServiceAddress + "/htds/app/sum", address);
                 Assert.Contains(description.Descendants(XName.Get("element", "http://www.w3.org/2001/XMLSchema")), e => (string)e.Attribute("name") == "limit");
 
                 HttpResponseMessage reply = Post(http, address, "<limit>3</limit>");
                 Assert.Equal(HttpStatusCode.OK, reply.StatusCode);
                 XElement response = XDocument.Parse(reply.Content.ReadAsStringAsync().Result).Descendants(DecisionService + "DecisionServiceResponse").Single();
-                Assert.Equal("/app/1.0/words/1.0", (string)response.Element(DecisionService + "ILOG.Rules.RulesetPath"));
-                Assert.Equal(0, (int)response.Element(DecisionService + "ILOG.Rules.FiredRulesCount"));
-                Assert.Equal(0, (int)response.Element(DecisionService + "accepted"));
+                Assert.Equal("/app/1.0/sum/1.0", (string)response.Element(DecisionService + "ILOG.Rules.RulesetPath"));
+                Assert.Equal(1, (int)response.Element(DecisionService + "ILOG.Rules.FiredRulesCount"));
+                Assert.Equal(8, (int)response.Element(DecisionService + "accepted"));
             }
         }
 
@@ -118,7 +118,7 @@ namespace ILOG.Rules.ExecutionServer.Tests
         [Fact]
         public void ChangedOrNewerRulesetIsTakenAndDisabledOneIsRefused()
         {
-            string directory = TestRuleset.Deploy(server.Folder, "redeployed", 1, "status=enabled");
+            string directory = TestRuleset.Deploy(server.Folder, "redeployed", TestRuleset.Brc(1), "status=enabled");
             IRuleSessionContract client = server.Client();
             Assert.Equal(2, client.Execute(Request("/app/redeployed", null)).RulesetParameters["accepted"]);
             // A call that meets the swap of the ruleset domains may fail (the service says so of its own locking).
@@ -169,18 +169,39 @@ namespace ILOG.Rules.ExecutionServer.Tests
         }
 
         [Fact]
-        public void RulesetDomainsLogIntoTheServiceLog()
+        public void RulesetDomainsLogIntoTheServiceLogAtTheLevelOfTheConfigurationFile()
+        {
+            Assert.Contains("RESES_EXECUTION_0004: The ruleset /app/1.0/words/1.0 has been executed.", ExecuteAndReadLog());
+
+            // The configuration file replaced while the server runs, with the level Error: executions log no more.
+            string config = Path.GetFullPath("ExecutionServerHost.exe.config");
+            string text = File.ReadAllText(config);
+            try
+            {
+                File.WriteAllText(config + ".new", text.Replace("switchValue=\"Information\"", "switchValue=\"Error\""));
+                File.Replace(config + ".new", config, null);
+                Assert.True(Eventually(() => ExecuteAndReadLog() == ""));
+            }
+            finally
+            {
+                File.WriteAllText(config, text);
+            }
+            Assert.True(Eventually(() => ExecuteAndReadLog() != ""));
+        }
+
+        /// <summary>
+        /// What the service log gets while a ruleset executes.
+        /// </summary>
+        private string ExecuteAndReadLog()
         {
             string log = Path.GetFullPath("ExecutionServer.log");
             long before = File.Exists(log) ? new FileInfo(log).Length : 0;
             server.Client().Execute(Request("/app/words", null));
-            string written;
             using (FileStream stream = new FileStream(log, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
             {
                 stream.Seek(before, SeekOrigin.Begin);
-                written = new StreamReader(stream).ReadToEnd();
+                return new StreamReader(stream).ReadToEnd();
             }
-            Assert.Contains("RESES_EXECUTION_0004: The ruleset /app/1.0/words/1.0 has been executed.", written);
         }
 
         [Fact]

@@ -7,7 +7,8 @@ using ILOG.Rules.ExecutionServer.Session;
 namespace ILOG.Rules.ExecutionServer.Tests
 {
     /// <summary>
-    /// The started host of the tests: the ruleset folder with the ruleset /app/1.0/words/1.0, and the host program
+    /// The started host of the tests: the ruleset folder with the rulesets /app/1.0/words/1.0 and /app/1.0/sum/1.0 (its
+    /// rule tests the parameter only), and the host program
     /// (persistence service, rule session service, decision service) started beside the tests with its app.config.
     /// </summary>
     public sealed class ServerFixture : IDisposable
@@ -24,7 +25,8 @@ namespace ILOG.Rules.ExecutionServer.Tests
             Folder = Path.GetFullPath("rulesets");
             if (Directory.Exists(Folder))
                 Directory.Delete(Folder, true);
-            TestRuleset.Deploy(Folder, "words", 1, "status=enabled", "ruleset.debug.enabled=true");
+            TestRuleset.Deploy(Folder, "words", TestRuleset.Brc(1), "status=enabled", "ruleset.debug.enabled=true");
+            TestRuleset.Deploy(Folder, "sum", TestRuleset.Brc(5, false), "status=enabled");
             string program = Path.GetFullPath("ExecutionServerHost.exe");
             bool mono = Type.GetType("Mono.Runtime") != null;
             host = Process.Start(new ProcessStartInfo(mono ? "mono" : program, mono ? "\"" + program + "\"" : "")

@@ -9,14 +9,14 @@ namespace ILOG.Rules.ExecutionServer.Tests
 {
     /// <summary>
     /// The binary ruleset the tests deploy, as a compiler would write it: in int limit, out int accepted; rule
-    /// words.Long: when ?s: String(Length >= limit) then accepted = accepted + increment; rule task Count { Long };
-    /// ruleflow main { Count; }.
+    /// words.Long: when ?s: String(Length >= limit) then accepted = accepted + increment (without strings: when
+    /// ?n: Int32() from limit then accepted = limit + increment); rule task Count { Long }; ruleflow main { Count; }.
     /// </summary>
     public static class TestRuleset
     {
         public const string RuleUuid = "0123456789abcdef0123456789abcdef";
 
-        public static byte[] Brc(int increment)
+        public static byte[] Brc(int increment, bool strings = true)
         {
             MemoryStream brc = new MemoryStream();
             using (BinaryWriter writer = new BinaryWriter(new GZipStream(brc, CompressionMode.Compress)))
@@ -38,15 +38,25 @@ namespace ILOG.Rules.ExecutionServer.Tests
                 Action<OpCode, string[]> op = (code, strings) => { ops.Add(code); foreach (string s in strings) { if (!pool.Contains(s)) pool.Add(s); ops.Add(pool.IndexOf(s)); } };
                 string rule = "rule_" + RuleUuid;
                 op(OpCode.startRule, new[] { rule });
-                op(OpCode.startSimpleCondition, new[] { "s", "System.String" });
-                op(OpCode.variable, new[] { "this" });
-                op(OpCode.property, new[] { "Length" });
-                op(OpCode.parameter, new[] { "limit" });
-                op(OpCode.greaterOrEqualTest, new string[0]);
+                if (strings)
+                {
+                    op(OpCode.startSimpleCondition, new[] { "s", "System.String" });
+                    op(OpCode.variable, new[] { "this" });
+                    op(OpCode.property, new[] { "Length" });
+                    op(OpCode.parameter, new[] { "limit" });
+                    op(OpCode.greaterOrEqualTest, new string[0]);
+                }
+                else
+                {
+                    op(OpCode.startSimpleCondition, new[] { "n", "System.Int32" });
+                    op(OpCode.startFromClause, new string[0]);
+                    op(OpCode.parameter, new[] { "limit" });
+                    op(OpCode.endFromClause, new string[0]);
+                }
                 op(OpCode.endSimpleCondition, new string[0]);
                 op(OpCode.startThen, new string[0]);
                 op(OpCode.parameter, new[] { "accepted" });
-                op(OpCode.parameter, new[] { "accepted" });
+                op(OpCode.parameter, new[] { strings ? "accepted" : "limit" });
                 op(OpCode.then_constant, new[] { "System.Int32", typeof(System.ComponentModel.Int32Converter).AssemblyQualifiedName, increment.ToString() });
                 op(OpCode.add, new string[0]);
                 op(OpCode.assign, new string[0]);
@@ -80,13 +90,13 @@ namespace ILOG.Rules.ExecutionServer.Tests
         }
 
         /// <summary>
-        /// Deploys the ruleset at folder/app/1.0/name/1.0 with the given properties file lines.
+        /// Deploys the binary ruleset at folder/app/1.0/name/1.0 with the given properties file lines.
         /// </summary>
-        public static string Deploy(string folder, string name, int increment, params string[] properties)
+        public static string Deploy(string folder, string name, byte[] brc, params string[] properties)
         {
             string directory = Path.Combine(folder, "app", "1.0", name, "1.0");
             Directory.CreateDirectory(directory);
-            File.WriteAllBytes(Path.Combine(directory, "ruleset.brc"), Brc(increment));
+            File.WriteAllBytes(Path.Combine(directory, "ruleset.brc"), brc);
             File.WriteAllLines(Path.Combine(directory, "ruleset.properties"), properties);
             return directory;
         }
