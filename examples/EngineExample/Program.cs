@@ -1,12 +1,16 @@
 using System;
 using System.IO;
+using ILOG.CoreRuleEngine.Factory;
+using ILOG.CoreRuleEngine.Lut.Model;
+using ILOG.CoreRuleEngine.Lut.Service;
 using ILOG.Rules;
 
 namespace Examples
 {
     /// <summary>
     /// Parses a ruleset from rule-language text, runs it on a few applicants and prints what the rules did.
-    /// Usage: EngineExample.exe [ruleset file], by default loans.irl beside the program.
+    /// Usage: EngineExample.exe [ruleset file [lookup table file]...], by default loans.irl beside the program. A lookup
+    /// table file holds a table model in its XML form; the rules call the table as a function of its name.
     /// </summary>
     public static class Program
     {
@@ -14,7 +18,16 @@ namespace Examples
         {
             string path = args.Length > 0 ? args[0] : Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "loans.irl");
             RuleSet ruleset = new RuleSet();
-            if (!ruleset.ParseFileName(path))
+            IlrRulesetFactory tables = new IlrRulesetFactory(ruleset.GetReflect());
+            for (int i = 1; i < args.Length; i++)
+            {
+                using (StreamReader reader = new StreamReader(args[i]))
+                {
+                    IlrLutModel table = IlrLutServiceProvider.CreateModelService(null).ReadXmlLutModel(reader, args[i], ruleset.GetReflect());
+                    tables.AddFunction(new IlrFunctionFactory(ruleset.GetReflect(), tables.GetDefaultPackage(), table.GetName(), table));
+                }
+            }
+            if ((args.Length > 1 && !ruleset.ParseFactory(tables)) || !ruleset.ParseFileName(path))
             {
                 foreach (string message in ruleset.GetErrorMessages())
                     Console.Error.WriteLine(message);
