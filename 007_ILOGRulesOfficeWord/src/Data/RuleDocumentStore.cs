@@ -335,7 +335,7 @@ namespace ILOG.Rules.Office.Word.Data
          CustomXMLPart part = CustomXmlParts.SelectSinglePart("http://schemas.ilog.com/Rules/7.0/RuleDocumentTemplateInfo");
          if (part == null)
          {
-            part = CustomXmlParts.Add(string.Empty, Type.Missing);
+            part = CustomXmlParts.Add("<RuleDocumentTemplateInfo xmlns=\"http://schemas.ilog.com/Rules/7.0/RuleDocumentTemplateInfo\" />", Type.Missing);
          }
          else
          {
