@@ -20,33 +20,43 @@ namespace ILOG.Rules.Office.Word
         private const string AutoDisplayCompletionTag = "Rso.ContextMenu.AutoDisplayCompletion";
 
         /// <summary>
-        /// Checks the licence, then, only when the add-in is enabled, listens to Word and takes up
-        /// the documents already open.
+        /// Checks the licence, then, only when the add-in is enabled, makes the keyboard hook,
+        /// listens to Word and takes up the documents already open.
         /// </summary>
         public override void Initialize()
         {
             _commandBarButtons = new ArrayList();
-            _keyboardHook = new WindowsHook(WindowsHookType.KeyboardDll);
-            base.Initialize();
-            if (!Enabled)
+            try
             {
-                return;
+                base.Initialize();
+                if (!Enabled)
+                {
+                    return;
+                }
+                _keyboardHook = new WindowsHook(WindowsHookType.KeyboardDll);
+                _keyboardHook.HookInvoked += OnGlobalKeyboardMessage;
+                _keyboardHook.Install();
+                _options.OptionsChanged += OnOptionsChanged;
+
+                Application.DocumentOpen += OnOpenDocument;
+                Application.NewDocument += OnNewDocument;
+                Application.DocumentBeforeSave += OnDocumentBeforeSave;
+                Application.DocumentBeforeClose += OnDocumentBeforeClose;
+                Application.DocumentChange += OnDocumentChange;
+                Application.WindowSelectionChange += OnWindowSelectionChange;
+                Application.WindowBeforeRightClick += OnBeforeRightClick;
+
+                foreach (Document document in Application.Documents)
+                {
+                    OnDocumentAdded(document);
+                }
             }
-            _keyboardHook.HookInvoked += OnGlobalKeyboardMessage;
-            _keyboardHook.Install();
-            _options.OptionsChanged += OnOptionsChanged;
-
-            Application.DocumentOpen += OnOpenDocument;
-            Application.NewDocument += OnNewDocument;
-            Application.DocumentBeforeSave += OnDocumentBeforeSave;
-            Application.DocumentBeforeClose += OnDocumentBeforeClose;
-            Application.DocumentChange += OnDocumentChange;
-            Application.WindowSelectionChange += OnWindowSelectionChange;
-            Application.WindowBeforeRightClick += OnBeforeRightClick;
-
-            foreach (Document document in Application.Documents)
+            catch
             {
-                OnDocumentAdded(document);
+                // A start that fails, the licence check's own included, leaves the add-in
+                // disabled; VstoAddIn reports the error.
+                Enabled = false;
+                throw;
             }
         }
 

@@ -29,6 +29,9 @@ namespace ILOG.Rules.Office.Word.Tests
                 AddIn.Start("Microsoft.WordApi.Document");
                 StartupMessages = user.Seen;
             }
+            // What Initialize does past the licence check that rule documents need: the keyboard hook (not installed: that needs Windows).
+            typeof(WordAddIn).GetField("_keyboardHook", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .SetValue(AddIn.WordAddIn, new ILOG.Rules.Windows.WindowsHook(ILOG.Rules.Windows.WindowsHookType.KeyboardDll));
             StartOptions();
         }
 

@@ -24,6 +24,25 @@ namespace ILOG.Rules.Office.Word.Tests
             Assert.False((bool)((Microsoft.Office.Tools.AddInBase)Host.AddIn).Ribbon.Invoke("Rso.Write.InsertNewRule", "getEnabled"));
         }
 
+        /// <summary>A start that fails in the licence check: finding Word's window (what needs Windows itself) throws.</summary>
+        private sealed class WindowlessWordAddIn : WordAddIn
+        {
+            public WindowlessWordAddIn() : base(Host.AddIn) { }
+
+            public override System.IntPtr GetOwnerWindow(object application)
+            {
+                throw new System.InvalidOperationException("No window.");
+            }
+        }
+
+        [Fact]
+        public void StartThatFailsLeavesTheAddInDisabled()
+        {
+            WordAddIn addIn = new WindowlessWordAddIn();
+            Assert.Throws<System.InvalidOperationException>(() => addIn.Initialize());
+            Assert.False(addIn.Enabled);
+        }
+
         [Fact]
         public void RuleDocumentManagerRegistersItsServices()
         {
@@ -123,6 +142,23 @@ namespace ILOG.Rules.Office.Word.Tests
                 Assert.True(user.Seen.Count == 0, string.Join("\n", user.Seen));
                 Assert.NotNull(rule.TemplateInfo);
                 Assert.Contains("at least 18", rule.BodyText);
+                // A second rule at the end of the document.
+                object end = manager.Document.Content.End - 1;
+                manager.Document.Range(ref end, ref end).Select();
+                manager.InsertNewRuleArtifact(RuleCreationInfo.Default, true);
+                // Saved, then reopened: the rule made from the template still knows its template.
+                object name = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "rule-doc-" + System.Guid.NewGuid().ToString("N") + ".docx"), missing = System.Type.Missing;
+                // Word's DocumentBeforeSave, as the add-in passes it on once the licence is granted.
+                ((System.EventHandler<RuleDocumentEventArgs>)typeof(WordAddIn).GetField("DocumentSaving", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                    .GetValue(Host.WordAddIn))(Host.WordAddIn, new RuleDocumentEventArgs(manager));
+                manager.Document.SaveAs(ref name, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing,
+                    ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing);
+                Microsoft.Office.Interop.Word.Document again = Host.Application.Documents.Open(ref name, ref missing, ref missing, ref missing, ref missing,
+                    ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing);
+                RuleDocumentManager reopened = new RuleDocumentManager(Host.WordAddIn, again);
+                Assert.True(user.Seen.Count == 0, string.Join("\n", user.Seen));
+                Assert.Equal(2, reopened.DocumentModel.SortedArtifacts.Count());
+                Assert.Equal(template.Uuid, reopened.DocumentModel.SortedArtifacts.Single(r => r.Guid == rule.Guid).TemplateInfo.TemplateId);
             }
         }
         [Fact]
