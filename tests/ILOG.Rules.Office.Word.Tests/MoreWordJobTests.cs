@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Xml.Linq;
 using ILOG.Rules.Model;
 using ILOG.Rules.Office.Word.Services;
 using Xunit;
@@ -20,6 +21,17 @@ namespace ILOG.Rules.Office.Word.Tests
             return rule;
         }
 
+        /// <summary>The colour that the saved document gives the rule's keyword "then" (none: null).</summary>
+        private static string KeywordColour(RuleDocumentManager manager, RuleDocumentArtifact rule)
+        {
+            object name = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "rule-doc-" + Guid.NewGuid().ToString("N") + ".docx"), missing = Type.Missing;
+            manager.Document.SaveAs(ref name, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing,
+                ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing);
+            XNamespace w = "http://schemas.openxmlformats.org/wordprocessingml/2006/main";
+            XElement run = XElement.Load((string)name).Descendants(w + "r").Single(r => r.Element(w + "t") != null && r.Element(w + "t").Value.Split(' ').Contains("then"));
+            return (string)run.Descendants(w + "color").Attributes(w + "val").SingleOrDefault();
+        }
+
         [Fact]
         public void AppliesAndClearsTheSyntaxStyle()
         {
@@ -31,9 +43,11 @@ namespace ILOG.Rules.Office.Word.Tests
             using (User user = new User())
             {
                 manager.ApplySyntaxStyle();
+                Assert.Equal("000080", KeywordColour(manager, rule));
                 manager.ClearSyntaxStyle();
                 Assert.True(user.Seen.Count == 0, string.Join("\n", user.Seen));
             }
+            Assert.Null(KeywordColour(manager, rule));
             Assert.Equal(ValidRule, rule.BodyText.Trim());
             Assert.Empty(rule.ParsingErrors);
         }
@@ -43,14 +57,21 @@ namespace ILOG.Rules.Office.Word.Tests
         {
             RuleDocumentManager manager = Host.RuleDocument();
             RuleDocumentArtifact rule = Rule(manager, ValidRule);
+            object end = manager.Document.Content.End - 1;
+            manager.Document.Range(ref end, ref end).Select();
+            RuleDocumentArtifact other = Rule(manager, ValidRule);
+            // The user makes the first rule's text bold and sets it as the default format.
+            rule.BodyRange.Font.Bold = -1;
+            Assert.Equal(0, other.BodyRange.Font.Bold);
             using (User user = new User())
             {
                 manager.SetAsDefaultRuleFormat(rule);
                 Assert.NotEmpty(user.Seen);
             }
             Assert.Contains("pkg:package", manager.DocumentStore.DefaultRuleFormat);
-            manager.ApplyDefaultRuleFormat(rule);
-            Assert.NotNull(rule.BodyControl);
+            manager.ApplyDefaultRuleFormat(other);
+            Assert.Equal(-1, other.BodyRange.Font.Bold);
+            Assert.Equal(ValidRule, other.BodyText.Trim());
             manager.DocumentStore.DefaultRuleText = "if true then ;";
             Assert.Equal("if true then ;", manager.GetDefaultRuleText(RuleArtifactType.BalRule));
         }
@@ -176,14 +197,15 @@ namespace ILOG.Rules.Office.Word.Tests
         {
             RuleDocumentManager manager = Host.RuleDocument();
             RuleDocumentArtifact rule = Rule(manager, ValidRule);
-            bool highlight = manager.HighlightSyntax;
             using (User user = new User())
             {
-                manager.HighlightSyntax = !highlight;
-                manager.HighlightSyntax = highlight;
+                manager.HighlightSyntax = true;
+                Assert.Equal("000080", KeywordColour(manager, rule));
+                manager.HighlightSyntax = false;
+                Assert.Null(KeywordColour(manager, rule));
                 Assert.True(user.Seen.Count == 0, string.Join("\n", user.Seen));
             }
-            Assert.Equal(highlight, manager.DocumentStore.HighlightSyntax);
+            Assert.False(manager.DocumentStore.HighlightSyntax);
             Assert.Equal(ValidRule, rule.BodyText.Trim());
         }
 

@@ -240,13 +240,13 @@ namespace ILOG.Rules.Office.Word.Services
         }
 
         /// <summary>
-        /// Gives each token of the rule body the font and colour of its syntax style, when the
-        /// body changed since it was last styled, or when forced.
+        /// Gives each token of the rule body the font and colour of its syntax style, when syntax
+        /// highlighting is on and the body changed since it was last styled, or when forced.
         /// </summary>
         public void ApplyBodyStyles(RuleDocumentArtifact rule, bool force)
         {
             string ruleText = rule.RuleText;
-            if (rule.BodyControl == null || (!force && rule.LastSyntaxStylingText == ruleText))
+            if (rule.BodyControl == null || (!force && (!DocumentManager.HighlightSyntax || rule.LastSyntaxStylingText == ruleText)))
             {
                 return;
             }

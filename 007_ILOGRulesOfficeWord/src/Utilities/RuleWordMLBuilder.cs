@@ -39,7 +39,7 @@ namespace ILOG.Rules.Office.Word.Utilities {
       namespaces.AddNamespace("w", WordDocumentUtilities.WordMLNamespace);
       XmlElement content = (XmlElement)bodyControl.SelectSingleNode("w:sdtContent", namespaces);
       XmlNode paragraphProperties = content.SelectSingleNode("w:p/w:pPr", namespaces);
-      XmlNode runProperties = content.SelectSingleNode("w:p/w:r/w:rPr", namespaces);
+      XmlNode runProperties = content.SelectSingleNode(".//w:r/w:rPr", namespaces);
       while (content.HasChildNodes) {
         content.RemoveChild(content.FirstChild);
       }

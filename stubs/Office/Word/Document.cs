@@ -8,7 +8,7 @@ using Microsoft.Office.Core;
 namespace Microsoft.Office.Interop.Word
 {
 	/// <summary>
-	/// A document: its text, content controls, inline shapes and custom XML parts. Positions count
+	/// A document: its text and the font of each character, content controls, inline shapes and custom XML parts. Positions count
 	/// characters, the two boundaries of each content control and each inline shape, as in the host.
 	/// Saving writes the body (as WordprocessingML) and the custom XML parts to one XML file, which
 	/// Documents.Open reads back.
@@ -16,10 +16,11 @@ namespace Microsoft.Office.Interop.Word
 	public class Document : _Document
 	{
 		private StringBuilder _text = new StringBuilder("\r");
+		private List<Font> _fonts = new List<Font> { new Font() };
 		private readonly Dictionary<char, ContentControl> _controls = new Dictionary<char, ContentControl>();
 		private readonly Dictionary<char, InlineShape> _shapes = new Dictionary<char, InlineShape>();
-		private readonly Stack<string> _undo = new Stack<string>();
-		private readonly Stack<string> _redo = new Stack<string>();
+		private readonly Stack<KeyValuePair<string, List<Font>>> _undo = new Stack<KeyValuePair<string, List<Font>>>();
+		private readonly Stack<KeyValuePair<string, List<Font>>> _redo = new Stack<KeyValuePair<string, List<Font>>>();
 		private char _nextMarker = '\uE000';
 		private int _editDepth;
 
@@ -34,7 +35,6 @@ namespace Microsoft.Office.Interop.Word
 			Variables = new Variables();
 			DocumentTheme = new OfficeTheme();
 			ActiveWindow = new Window(this);
-			Font = new Font();
 			ParagraphFormat = new ParagraphFormat();
 			PageSetup = new PageSetup();
 			Saved = true;
@@ -67,9 +67,7 @@ namespace Microsoft.Office.Interop.Word
 
 		public Window ActiveWindow { get; private set; }
 
-		/// <summary>The document's one font, paragraph format and page setup (the stand-in formats the whole text alike).</summary>
-		internal Font Font { get; private set; }
-
+		/// <summary>The document's one paragraph format and page setup (the stand-in lays out all paragraphs alike).</summary>
 		internal ParagraphFormat ParagraphFormat { get; private set; }
 
 		internal PageSetup PageSetup { get; private set; }
@@ -225,11 +223,32 @@ namespace Microsoft.Office.Interop.Word
 			}
 			if (_editDepth == 0)
 			{
-				_undo.Push(_text.ToString());
+				_undo.Push(Snapshot());
 				_redo.Clear();
 			}
+			// New text takes the font of the first character it replaces, else of the one before it.
+			Font font = FontAt(end > start || start == 0 ? start : start - 1);
+			text = text.Replace("\r\n", "\r").Replace('\n', '\r');
 			_text.Remove(start, end - start);
-			_text.Insert(start, text.Replace("\r\n", "\r").Replace('\n', '\r'));
+			_text.Insert(start, text);
+			_fonts.RemoveRange(start, end - start);
+			_fonts.InsertRange(start, System.Linq.Enumerable.Repeat(font, text.Length));
+			Saved = false;
+		}
+
+		/// <summary>The font of the character at a position (of the last one past the end).</summary>
+		internal Font FontAt(int position)
+		{
+			return _fonts[System.Math.Min(position, _fonts.Count - 1)];
+		}
+
+		/// <summary>Gives each character between two positions the font made from its own.</summary>
+		internal void Format(int start, int end, System.Func<Font, Font> format)
+		{
+			for (int i = start; i < end && i < _fonts.Count; i++)
+			{
+				_fonts[i] = format(_fonts[i]);
+			}
 			Saved = false;
 		}
 
@@ -238,7 +257,7 @@ namespace Microsoft.Office.Interop.Word
 		{
 			if (_editDepth == 0)
 			{
-				_undo.Push(_text.ToString());
+				_undo.Push(Snapshot());
 				_redo.Clear();
 			}
 			_editDepth++;
@@ -323,14 +342,21 @@ namespace Microsoft.Office.Interop.Word
 			return !cancel;
 		}
 
-		private bool Step(Stack<string> from, Stack<string> to, object times)
+		private KeyValuePair<string, List<Font>> Snapshot()
+		{
+			return new KeyValuePair<string, List<Font>>(_text.ToString(), new List<Font>(_fonts));
+		}
+
+		private bool Step(Stack<KeyValuePair<string, List<Font>>> from, Stack<KeyValuePair<string, List<Font>>> to, object times)
 		{
 			int count = times is int ? (int)times : 1;
 			bool done = false;
 			for (int i = 0; i < count && from.Count > 0; i++)
 			{
-				to.Push(_text.ToString());
-				_text = new StringBuilder(from.Pop());
+				to.Push(Snapshot());
+				KeyValuePair<string, List<Font>> state = from.Pop();
+				_text = new StringBuilder(state.Key);
+				_fonts = state.Value;
 				done = true;
 			}
 			return done;

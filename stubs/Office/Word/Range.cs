@@ -105,9 +105,10 @@ namespace Microsoft.Office.Interop.Word
 			get { return new Tables(); }
 		}
 
+		/// <summary>The font of the range's characters (its first one's when they differ).</summary>
 		public Font Font
 		{
-			get { return Document.Font; }
+			get { return Document.FontAt(_start).Copy(this); }
 		}
 
 		public ParagraphFormat ParagraphFormat

@@ -8,8 +8,9 @@ namespace Microsoft.Office.Interop.Word
 {
 	/// <summary>
 	/// Converts between a document's text and WordprocessingML in a flat package (the form of
-	/// Range.WordOpenXML and Range.InsertXML): paragraphs, runs of text, tabs and breaks, content
-	/// controls (tag, id, lock, type, temporary, data binding) and inline shapes.
+	/// Range.WordOpenXML and Range.InsertXML): paragraphs, runs of text with their font (name, size,
+	/// bold, italic, colour, underline), tabs and breaks, content controls (tag, id, lock, type,
+	/// temporary, data binding) and inline shapes.
 	/// </summary>
 	internal static class WordML
 	{
@@ -108,13 +109,62 @@ namespace Microsoft.Office.Interop.Word
 			{
 				return new XElement(W + "r", XElement.Parse(shape.Xml));
 			}
+			Font font = document.FontAt(position - 1);
 			StringBuilder text = new StringBuilder(c.ToString());
-			while (position < end && !document.IsMarker(document.CharAt(position)) && "\r\t\v".IndexOf(document.CharAt(position)) < 0 && "\t\v".IndexOf(c) < 0)
+			while (position < end && !document.IsMarker(document.CharAt(position)) && "\r\t\v".IndexOf(document.CharAt(position)) < 0 && "\t\v".IndexOf(c) < 0
+				&& document.FontAt(position).SameAs(font))
 			{
 				text.Append(document.CharAt(position++));
 			}
-			return c == '\t' ? new XElement(W + "r", new XElement(W + "tab")) : c == '\v' ? new XElement(W + "r", new XElement(W + "br"))
-				: new XElement(W + "r", new XElement(W + "t", new XAttribute(XNamespace.Xml + "space", "preserve"), text.ToString()));
+			return new XElement(W + "r", RunProperties(font), c == '\t' ? new XElement(W + "tab") : c == '\v' ? new XElement(W + "br")
+				: new XElement(W + "t", new XAttribute(XNamespace.Xml + "space", "preserve"), text.ToString()));
+		}
+
+		/// <summary>The run properties of a font, where it differs from the default one (none when it does not).</summary>
+		private static XElement RunProperties(Font font)
+		{
+			Font plain = new Font();
+			XElement properties = new XElement(W + "rPr",
+				font.Name != plain.Name ? new XElement(W + "rFonts", new XAttribute(W + "ascii", font.Name), new XAttribute(W + "hAnsi", font.Name)) : null,
+				font.Bold != 0 ? new XElement(W + "b") : null,
+				font.BoldBi != 0 ? new XElement(W + "bCs") : null,
+				font.Italic != 0 ? new XElement(W + "i") : null,
+				font.ItalicBi != 0 ? new XElement(W + "iCs") : null,
+				font.Color != plain.Color ? new XElement(W + "color", new XAttribute(W + "val", (font.Color & 0xFF).ToString("X2") + ((font.Color >> 8) & 0xFF).ToString("X2") + ((font.Color >> 16) & 0xFF).ToString("X2"))) : null,
+				font.Size != plain.Size ? new XElement(W + "sz", new XAttribute(W + "val", (int)(font.Size * 2))) : null,
+				font.Underline != WdUnderline.wdUnderlineNone ? new XElement(W + "u", new XAttribute(W + "val", "single")) : null);
+			return properties.HasElements ? properties : null;
+		}
+
+		/// <summary>The font that run properties give (the default one where they say nothing).</summary>
+		private static Font RunFont(XElement properties)
+		{
+			Font font = new Font();
+			properties = properties ?? new XElement(W + "rPr");
+			font.Name = (string)properties.Elements(W + "rFonts").Attributes(W + "ascii").FirstOrDefault() ?? font.Name;
+			font.Bold = On(properties, "b");
+			font.BoldBi = On(properties, "bCs");
+			font.Italic = On(properties, "i");
+			font.ItalicBi = On(properties, "iCs");
+			string color = Value(properties, "color");
+			if (color != null && color != "auto")
+			{
+				int rgb = System.Convert.ToInt32(color, 16);
+				font.Color = (rgb >> 16) | (rgb & 0xFF00) | ((rgb & 0xFF) << 16);
+			}
+			string size = Value(properties, "sz");
+			font.Size = size != null ? int.Parse(size) / 2f : font.Size;
+			string underline = Value(properties, "u");
+			font.Underline = underline != null && underline != "none" ? WdUnderline.wdUnderlineSingle : WdUnderline.wdUnderlineNone;
+			return font;
+		}
+
+		/// <summary>-1 when a flag of the run properties is there and not set off, else 0.</summary>
+		private static int On(XElement properties, string name)
+		{
+			XElement flag = properties.Element(W + name);
+			string value = flag == null ? "0" : (string)flag.Attribute(W + "val") ?? "1";
+			return value == "0" || value == "false" || value == "off" ? 0 : -1;
 		}
 
 		/// <summary>Inserts WordprocessingML (a flat package, a document or a fragment) at a position; returns the position after it.</summary>
@@ -168,6 +218,11 @@ namespace Microsoft.Office.Interop.Word
 					return position + 1;
 				case "sdt":
 					return Control(document, e, position);
+				case "r":
+					Font font = RunFont(e.Element(W + "rPr"));
+					int after = Content(document, e, position);
+					document.Format(position, after, f => font);
+					return after;
 				default:
 					return Content(document, e, position);
 			}
