@@ -80,26 +80,37 @@ namespace ILOG.Rules.Office.Word.Tests
         public void ContextMenuAsksItsSubscribers()
         {
             RuleDocumentManager manager = Host.RuleDocument();
-            WordApi.Selection seenSelection = null;
-            manager.BeforeContextMenu += (s, e) => { seenSelection = e.Selection; e.Cancel = true; };
+            RuleDocumentArtifact rule = Rule(manager, "if the age of 'the customer' is at least then set");
+            // The user right-clicks in the rule's error (Word moves the caret there, then asks the add-in).
+            object at = rule.OffsetToPosition(rule.ParsingErrors[0].Offset + 1);
+            manager.Document.Range(ref at, ref at).Select();
+            manager.OnDocumentSelectionChanged(manager.Application.Selection);
             bool cancel = false;
             manager.OnBeforeContextMenu(manager.Application.Selection, ref cancel);
+            // The validator shows its menu of fixes in place of Word's own.
             Assert.True(cancel);
-            Assert.NotNull(seenSelection);
+            System.Windows.Forms.ContextMenuStrip menu = (System.Windows.Forms.ContextMenuStrip)typeof(RuleDocumentValidator)
+                .GetField("_fixContextMenu", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(manager.Validator);
+            Assert.True(menu.Visible);
+            Assert.NotEmpty(menu.Items.Cast<System.Windows.Forms.ToolStripItem>().Where(i => i.Enabled && i.Tag is RuleDocumentErrorFix));
+            menu.Close();
         }
 
         [Fact]
         public void CompletionTogglesAreKeptInTheOptions()
         {
+            Microsoft.Office.Core.RibbonHost ribbon = ((Microsoft.Office.Tools.AddInBase)Host.AddIn).Ribbon;
             WordAddInOptions options = Host.WordAddIn.WordOptions;
-            bool template = options.TemplateCompletionEnabled, auto = options.AutoDisplayCompletion;
-            options.TemplateCompletionEnabled = !template;
-            options.AutoDisplayCompletion = !auto;
-            Assert.Equal(!template, options.TemplateCompletionEnabled);
-            Assert.Equal(!auto, options.AutoDisplayCompletion);
-            options.TemplateCompletionEnabled = template;
-            options.AutoDisplayCompletion = auto;
-            Assert.True(WordAddInCommands.IsCommandEnabled(Host.RuleDocument(), "Rso.Write.TemplateCompletion"));
+            foreach (string id in new[] { "Rso.Write.TemplateCompletion", "Rso.Write.AutoDisplayCompletion" })
+            {
+                Func<bool> option = () => id.EndsWith("TemplateCompletion") ? options.TemplateCompletionEnabled : options.AutoDisplayCompletion;
+                bool pressed = option();
+                // The user clicks the toggle, then clicks it again.
+                ribbon.Invoke(id, "onAction", null, !pressed);
+                Assert.Equal(!pressed, option());
+                ribbon.Invoke(id, "onAction", null, pressed);
+                Assert.Equal(pressed, option());
+            }
         }
 
         [Fact]
@@ -130,12 +141,22 @@ namespace ILOG.Rules.Office.Word.Tests
         public void ShowsTheRuleflowThemeDialog()
         {
             RuleDocumentManager manager = Host.RuleDocument();
-            using (User user = new User())
+            string task = typeof(ILOG.Rules.Rfx.Forms.RuleTaskNode).Name;
+            ILOG.Rules.Office.Word.Forms.Ruleflow.ColorSchemeIndex before = manager.DocumentStore.RuleflowTheme.ColorIndexes.Single(c => c.Key == task).Value, chosen = 0;
+            // The user clicks another colour for rule tasks, then OK.
+            using (User user = new User(form =>
+            {
+                System.Windows.Forms.ToolStripItem colour = form.Controls.Find("_ruleTaskColorIndexPicker", true).Single().Controls.OfType<System.Windows.Forms.ToolStrip>().Single()
+                    .Items.Cast<System.Windows.Forms.ToolStripItem>().First(i => !i.Tag.Equals(before));
+                chosen = (ILOG.Rules.Office.Word.Forms.Ruleflow.ColorSchemeIndex)colour.Tag;
+                colour.PerformClick();
+            }))
             {
                 manager.RuleflowEditor.ShowRuleflowThemeDialog();
                 Assert.Contains(user.Seen, s => s.StartsWith("RuleflowThemeDialog"));
             }
-            Assert.NotNull(manager.DocumentStore.RuleflowTheme);
+            Assert.Equal(chosen, manager.DocumentStore.RuleflowTheme.ColorIndexes.Single(c => c.Key == task).Value);
+            Assert.Contains("Name=\"" + task + "\" ColorIndex=\"" + chosen + "\"", manager.DocumentStore.Settings.GetSettingNode("RuleflowTheme", false).XML);
         }
         [Fact]
         public void ChecksInAndDiscardsTheCheckoutThroughTheServer()
