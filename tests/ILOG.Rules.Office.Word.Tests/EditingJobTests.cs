@@ -74,6 +74,61 @@ namespace ILOG.Rules.Office.Word.Tests
         }
 
         [Fact]
+        public void EditsARuleflowInItsEditor()
+        {
+            RuleDocumentManager manager = Host.RuleDocument();
+            RuleDocumentArtifact ruleflow = manager.InsertNewRuleArtifact(RuleCreationInfo.DefaultRuleflow, true);
+            RuleflowEditorService service = manager.RuleflowEditor;
+            System.Reflection.BindingFlags own = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+            ILOG.Rules.Rfx.Forms.RuleTaskNode task;
+            using (User user = new User())
+            {
+                // As StartEditCore does once it has Word's window (user32's FindWindow, GetParent, SetParent, absent
+                // under Mono): the editor loads the ruleflow and is followed, the pane shows the toolbox.
+                typeof(RuleflowEditorService).GetField("_editedRuleflow", own).SetValue(service, ruleflow);
+                typeof(RuleflowEditorService).GetMethod("LoadRuleflow", own).Invoke(service, new object[] { ruleflow });
+                ILOG.Rules.Office.Word.Forms.Ruleflow.RsoRuleflowEditor editor = service.Editor;
+                editor.Selection.SelectionChanged += (EventHandler<ILOG.Diagrammer.Design.SelectionChangedEventArgs>)Delegate.CreateDelegate(
+                    typeof(EventHandler<ILOG.Diagrammer.Design.SelectionChangedEventArgs>), service, "OnEditorSelectionChanged");
+                editor.ValidationEnded += (EventHandler)Delegate.CreateDelegate(typeof(EventHandler), service, "OnEditorValidationEnded");
+                editor.Validate();
+                editor.ResetZoom();
+                Control pane = (Control)typeof(RuleflowEditorService).GetProperty("PaneControl", own).GetValue(service);
+                manager.RuleDocPaneHost.Control = pane;
+                pane.GetType().GetMethod("StartEdit").Invoke(pane, new object[] { ruleflow });
+                // The new ruleflow checks clean.
+                service.StartCheck(null);
+                Assert.True(user.Seen.Count == 1 && user.Seen[0].Contains("The ruleflow check is complete."), string.Join("\n", user.Seen));
+
+                // The user double-clicks the rule task in the toolbox, then joins the start node to it.
+                ToolboxPanel toolbox = (ToolboxPanel)pane.Controls.Find("_toolbox", true).Single();
+                toolbox.SelectedItem = toolbox.ToolboxItems.Single(i => i.TypeName == typeof(ILOG.Rules.Rfx.Forms.RuleTaskNode).FullName);
+                typeof(ToolboxPanel).GetMethod("OnButtonDoubleClick", own).Invoke(toolbox, new object[] { toolbox, EventArgs.Empty });
+                task = editor.Tasks.OfType<ILOG.Rules.Rfx.Forms.RuleTaskNode>().Single();
+                editor.Selection.SetSelectedObjects(new ILOG.Diagrammer.GraphicObject[] { editor.FirstStartTask, task });
+                Assert.True(editor.Execute(ILOG.Rules.Office.Word.Forms.Ruleflow.RsoRuleflowEditorCommands.AddTransition, true));
+
+                // Half a second later the editor has validated the flow; the user checks it: the checker tells that
+                // the task does not lead to the stop node, and applying its suggestion adds that transition.
+                editor.Validate();
+                service.StartCheck(null);
+                Form checker = Application.OpenForms.OfType<ILOG.Rules.Office.Word.Forms.Ruleflow.RuleflowCheckerDialog>().Single();
+                Assert.Contains("The stop node cannot be reached from the node", checker.Controls.Find("_errorLabel", true).Single().Text);
+                Assert.Equal("Connect to the stop node", ((ListBox)checker.Controls.Find("_suggestionsListBox", true).Single()).SelectedItem.ToString());
+                ((Button)checker.Controls.Find("_applyButton", true).Single()).PerformClick();
+                Assert.Contains(task.GetLinks(ILOG.Diagrammer.LinkType.Start), l => l.End is ILOG.Rules.Rfx.Forms.StopTaskNode);
+                checker.Close();
+
+                // Ending the edit stores the diagram's ruleflow (StopEdit then gives Word's window back).
+                service.CommitChanges();
+                Assert.True(user.Seen.Count == 1, string.Join("\n", user.Seen));
+            }
+            System.Xml.XmlElement body = ILOG.Rules.Office.Word.Data.RuleDocumentStore.GetRuleflowDefinition(ruleflow).DocumentElement["Body"];
+            Assert.Equal(task.TaskIdentifier, body["TaskList"]["RuleTask"].GetAttribute("Identifier"));
+            Assert.Equal(2, body["TransitionList"].ChildNodes.Cast<System.Xml.XmlElement>().Count(t => t.GetAttribute("Source") == task.Identifier || t.GetAttribute("Target") == task.Identifier));
+        }
+
+        [Fact]
         public void EditsARulePropertyInThePane()
         {
             RuleDocumentManager manager = Host.RuleDocument();

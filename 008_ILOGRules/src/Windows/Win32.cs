@@ -181,12 +181,23 @@ namespace ILOG.Rules.Windows
 		}
 
 		/// <summary>
-		/// The root window of hWnd's chain of parents.
+		/// The root window of hWnd's chain of parents; where the system has no user32 (as under
+		/// Mono), the root of its chain of parent controls.
 		/// </summary>
 		public static IntPtr GetTopLevelWindow(IntPtr hWnd)
 		{
 			const uint GA_ROOT = 2;
-			return GetAncestor(hWnd, GA_ROOT);
+			try
+			{
+				return GetAncestor(hWnd, GA_ROOT);
+			}
+			catch (TypeLoadException)
+			{
+				System.Windows.Forms.Control control = System.Windows.Forms.Control.FromHandle(hWnd);
+				while (control != null && control.Parent != null)
+					control = control.Parent;
+				return control != null ? control.Handle : hWnd;
+			}
 		}
 
 		/// <summary>

@@ -55,9 +55,10 @@ namespace ILOG.Diagrammer.Design
     public IEnumerable<GraphicObject> GetSelectedObjects() { return _selected.ToArray(); }
     public bool Contains(GraphicObject obj) { return _selected.Contains(obj); }
 
+    /// <summary>Selects these objects in place of the selected ones; none (null) clears the selection.</summary>
     public void SetSelectedObjects(IEnumerable<GraphicObject> objects)
     {
-      Change(() => { _selected.Clear(); _selected.AddRange(objects.Where(o => o != null).Distinct()); });
+      Change(() => { _selected.Clear(); _selected.AddRange((objects ?? new GraphicObject[0]).Where(o => o != null).Distinct()); });
     }
 
     public void AddSelectedObject(GraphicObject obj)

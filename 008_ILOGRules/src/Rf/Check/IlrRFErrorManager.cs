@@ -153,11 +153,12 @@ namespace ILOG.Rules.Rf.Check
 		private void CheckNode(IlrRFNode node, bool disconnected, bool notConnectedToStop)
 		{
 			IList<IlrRFTransition> outgoing = node.GetOutgoingTransitions();
+			// A missing link comes with the connection error it causes (RfxErrorCodes.IsRedundantError).
 			if (!IsTask<IlrRFStartTask>(node) && node.GetIncomingTransitions().Count == 0)
 			{
 				Add(node, "missingIncomingLink");
 			}
-			else if (disconnected)
+			if (disconnected)
 			{
 				Add(node, "disconnectedNode");
 			}
@@ -165,7 +166,7 @@ namespace ILOG.Rules.Rf.Check
 			{
 				Add(node, "missingOutgoingLink");
 			}
-			else if (notConnectedToStop)
+			if (notConnectedToStop)
 			{
 				Add(node, "notConnectedToStop");
 			}

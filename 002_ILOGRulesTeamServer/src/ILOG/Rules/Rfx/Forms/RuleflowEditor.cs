@@ -275,6 +275,9 @@ namespace ILOG.Rules.Rfx.Forms
 			validator.TreatIrlCodeAsError = TreatIrlCodeAsError;
 			validator.ValidationEvent += delegate(object sender, ValidationEventArgs e)
 			{
+				// A missing link is told by the connection error that comes with it.
+				if (ILOG.Rules.Compilers.Rfx.RfxErrorCodes.IsRedundantError(e.Error.Code))
+					return;
 				_validationErrors.Add(e.Error);
 				(GetElementFromOrigin(e.Error.Origin) ?? _root).GetErrors().Add(e.Error);
 			};
