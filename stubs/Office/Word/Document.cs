@@ -8,8 +8,9 @@ using Microsoft.Office.Core;
 namespace Microsoft.Office.Interop.Word
 {
 	/// <summary>
-	/// A document: its text and the font of each character, content controls, inline shapes and custom XML parts. Positions count
-	/// characters, the two boundaries of each content control and each inline shape, as in the host.
+	/// A document: its text and the font of each character, content controls, inline shapes and
+	/// custom XML parts. Positions count characters, the two boundaries of each content control and
+	/// each inline shape, as in the host.
 	/// Saving writes the body (as WordprocessingML) and the custom XML parts to one XML file, which
 	/// Documents.Open reads back.
 	/// </summary>
