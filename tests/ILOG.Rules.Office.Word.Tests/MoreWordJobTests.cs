@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Xml.Linq;
 using ILOG.Rules.Model;
 using ILOG.Rules.Office.Word.Services;
 using Xunit;
@@ -20,6 +21,17 @@ namespace ILOG.Rules.Office.Word.Tests
             return rule;
         }
 
+        /// <summary>The colour that the saved document gives the rule's keyword "then" (none: null).</summary>
+        private static string KeywordColour(RuleDocumentManager manager, RuleDocumentArtifact rule)
+        {
+            object name = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "rule-doc-" + Guid.NewGuid().ToString("N") + ".docx"), missing = Type.Missing;
+            manager.Document.SaveAs(ref name, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing,
+                ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing);
+            XNamespace w = "http://schemas.openxmlformats.org/wordprocessingml/2006/main";
+            XElement run = XElement.Load((string)name).Descendants(w + "r").Single(r => r.Element(w + "t") != null && r.Element(w + "t").Value.Split(' ').Contains("then"));
+            return (string)run.Descendants(w + "color").Attributes(w + "val").SingleOrDefault();
+        }
+
         [Fact]
         public void AppliesAndClearsTheSyntaxStyle()
         {
@@ -31,9 +43,11 @@ namespace ILOG.Rules.Office.Word.Tests
             using (User user = new User())
             {
                 manager.ApplySyntaxStyle();
+                Assert.Equal("000080", KeywordColour(manager, rule));
                 manager.ClearSyntaxStyle();
                 Assert.True(user.Seen.Count == 0, string.Join("\n", user.Seen));
             }
+            Assert.Null(KeywordColour(manager, rule));
             Assert.Equal(ValidRule, rule.BodyText.Trim());
             Assert.Empty(rule.ParsingErrors);
         }
@@ -43,14 +57,21 @@ namespace ILOG.Rules.Office.Word.Tests
         {
             RuleDocumentManager manager = Host.RuleDocument();
             RuleDocumentArtifact rule = Rule(manager, ValidRule);
+            object end = manager.Document.Content.End - 1;
+            manager.Document.Range(ref end, ref end).Select();
+            RuleDocumentArtifact other = Rule(manager, ValidRule);
+            // The user makes the first rule's text bold and sets it as the default format.
+            rule.BodyRange.Font.Bold = -1;
+            Assert.Equal(0, other.BodyRange.Font.Bold);
             using (User user = new User())
             {
                 manager.SetAsDefaultRuleFormat(rule);
                 Assert.NotEmpty(user.Seen);
             }
             Assert.Contains("pkg:package", manager.DocumentStore.DefaultRuleFormat);
-            manager.ApplyDefaultRuleFormat(rule);
-            Assert.NotNull(rule.BodyControl);
+            manager.ApplyDefaultRuleFormat(other);
+            Assert.Equal(-1, other.BodyRange.Font.Bold);
+            Assert.Equal(ValidRule, other.BodyText.Trim());
             manager.DocumentStore.DefaultRuleText = "if true then ;";
             Assert.Equal("if true then ;", manager.GetDefaultRuleText(RuleArtifactType.BalRule));
         }
@@ -59,26 +80,37 @@ namespace ILOG.Rules.Office.Word.Tests
         public void ContextMenuAsksItsSubscribers()
         {
             RuleDocumentManager manager = Host.RuleDocument();
-            WordApi.Selection seenSelection = null;
-            manager.BeforeContextMenu += (s, e) => { seenSelection = e.Selection; e.Cancel = true; };
+            RuleDocumentArtifact rule = Rule(manager, "if the age of 'the customer' is at least then set");
+            // The user right-clicks in the rule's error (Word moves the caret there, then asks the add-in).
+            object at = rule.OffsetToPosition(rule.ParsingErrors[0].Offset + 1);
+            manager.Document.Range(ref at, ref at).Select();
+            manager.OnDocumentSelectionChanged(manager.Application.Selection);
             bool cancel = false;
             manager.OnBeforeContextMenu(manager.Application.Selection, ref cancel);
+            // The validator shows its menu of fixes in place of Word's own.
             Assert.True(cancel);
-            Assert.NotNull(seenSelection);
+            System.Windows.Forms.ContextMenuStrip menu = (System.Windows.Forms.ContextMenuStrip)typeof(RuleDocumentValidator)
+                .GetField("_fixContextMenu", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(manager.Validator);
+            Assert.True(menu.Visible);
+            Assert.NotEmpty(menu.Items.Cast<System.Windows.Forms.ToolStripItem>().Where(i => i.Enabled && i.Tag is RuleDocumentErrorFix));
+            menu.Close();
         }
 
         [Fact]
         public void CompletionTogglesAreKeptInTheOptions()
         {
+            Microsoft.Office.Core.RibbonHost ribbon = ((Microsoft.Office.Tools.AddInBase)Host.AddIn).Ribbon;
             WordAddInOptions options = Host.WordAddIn.WordOptions;
-            bool template = options.TemplateCompletionEnabled, auto = options.AutoDisplayCompletion;
-            options.TemplateCompletionEnabled = !template;
-            options.AutoDisplayCompletion = !auto;
-            Assert.Equal(!template, options.TemplateCompletionEnabled);
-            Assert.Equal(!auto, options.AutoDisplayCompletion);
-            options.TemplateCompletionEnabled = template;
-            options.AutoDisplayCompletion = auto;
-            Assert.True(WordAddInCommands.IsCommandEnabled(Host.RuleDocument(), "Rso.Write.TemplateCompletion"));
+            foreach (string id in new[] { "Rso.Write.TemplateCompletion", "Rso.Write.AutoDisplayCompletion" })
+            {
+                Func<bool> option = () => id.EndsWith("TemplateCompletion") ? options.TemplateCompletionEnabled : options.AutoDisplayCompletion;
+                bool pressed = option();
+                // The user clicks the toggle, then clicks it again.
+                ribbon.Invoke(id, "onAction", null, !pressed);
+                Assert.Equal(!pressed, option());
+                ribbon.Invoke(id, "onAction", null, pressed);
+                Assert.Equal(pressed, option());
+            }
         }
 
         [Fact]
@@ -109,12 +141,22 @@ namespace ILOG.Rules.Office.Word.Tests
         public void ShowsTheRuleflowThemeDialog()
         {
             RuleDocumentManager manager = Host.RuleDocument();
-            using (User user = new User())
+            string task = typeof(ILOG.Rules.Rfx.Forms.RuleTaskNode).Name;
+            ILOG.Rules.Office.Word.Forms.Ruleflow.ColorSchemeIndex before = manager.DocumentStore.RuleflowTheme.ColorIndexes.Single(c => c.Key == task).Value, chosen = 0;
+            // The user clicks another colour for rule tasks, then OK.
+            using (User user = new User(form =>
+            {
+                System.Windows.Forms.ToolStripItem colour = form.Controls.Find("_ruleTaskColorIndexPicker", true).Single().Controls.OfType<System.Windows.Forms.ToolStrip>().Single()
+                    .Items.Cast<System.Windows.Forms.ToolStripItem>().First(i => !i.Tag.Equals(before));
+                chosen = (ILOG.Rules.Office.Word.Forms.Ruleflow.ColorSchemeIndex)colour.Tag;
+                colour.PerformClick();
+            }))
             {
                 manager.RuleflowEditor.ShowRuleflowThemeDialog();
                 Assert.Contains(user.Seen, s => s.StartsWith("RuleflowThemeDialog"));
             }
-            Assert.NotNull(manager.DocumentStore.RuleflowTheme);
+            Assert.Equal(chosen, manager.DocumentStore.RuleflowTheme.ColorIndexes.Single(c => c.Key == task).Value);
+            Assert.Contains("Name=\"" + task + "\" ColorIndex=\"" + chosen + "\"", manager.DocumentStore.Settings.GetSettingNode("RuleflowTheme", false).XML);
         }
         [Fact]
         public void ChecksInAndDiscardsTheCheckoutThroughTheServer()
@@ -176,14 +218,15 @@ namespace ILOG.Rules.Office.Word.Tests
         {
             RuleDocumentManager manager = Host.RuleDocument();
             RuleDocumentArtifact rule = Rule(manager, ValidRule);
-            bool highlight = manager.HighlightSyntax;
             using (User user = new User())
             {
-                manager.HighlightSyntax = !highlight;
-                manager.HighlightSyntax = highlight;
+                manager.HighlightSyntax = true;
+                Assert.Equal("000080", KeywordColour(manager, rule));
+                manager.HighlightSyntax = false;
+                Assert.Null(KeywordColour(manager, rule));
                 Assert.True(user.Seen.Count == 0, string.Join("\n", user.Seen));
             }
-            Assert.Equal(highlight, manager.DocumentStore.HighlightSyntax);
+            Assert.False(manager.DocumentStore.HighlightSyntax);
             Assert.Equal(ValidRule, rule.BodyText.Trim());
         }
 
