@@ -77,18 +77,21 @@ namespace ILOG.Rules.Dtx.Services.Check
         {
             String sentenceId = IlrDTPredicateHelper.GetSentenceIdentifier(predicate);
             DTPredicateOpCode predicateOpCode;
-            if (DTCheckUtilities.PredicateOpCodes.TryGetValue(sentenceId, out predicateOpCode))
+            // The shared dictionary is read and written under the lock of its lazy creation, as
+            // concurrent compilations classify unseen sentence ids.
+            lock (typeof(DTCheckUtilities))
             {
+                if (DTCheckUtilities.PredicateOpCodes.TryGetValue(sentenceId, out predicateOpCode))
+                {
+                    return predicateOpCode;
+                }
+                // Sentence ids not in the seed table are classified once through the helper tests and
+                // cached, so later lookups skip the chain of checks, including ids that end up as
+                // Undefined.
+                predicateOpCode = DTCheckUtilities.ComputePredicateOpCode(sentenceId);
+                DTCheckUtilities.PredicateOpCodes[sentenceId] = predicateOpCode;
                 return predicateOpCode;
             }
-            // Sentence ids not in the seed table are classified once through the helper tests and
-            // cached, so later lookups skip the chain of checks, including ids that end up as
-            // Undefined.
-            predicateOpCode = DTCheckUtilities.ComputePredicateOpCode(sentenceId);
-            // The shared dictionary is written here without the lock, so concurrent callers with
-            // unseen sentence ids can race on it; only the lazy creation is guarded.
-            DTCheckUtilities.PredicateOpCodes[sentenceId] = predicateOpCode;
-            return predicateOpCode;
         }
 
         /// <summary>
