@@ -1559,6 +1559,42 @@ namespace ILOG.Rules.VisualStudio.RuleProject
 
 
 		/// <summary>
+		/// The synchronization commands of the package's command group are enabled on every item.
+		/// </summary>
+		public override int QueryStatusCommand(uint itemid, ref Guid pguidCmdGroup, uint cCmds, OLECMD[] prgCmds, IntPtr pCmdText)
+		{
+			if (pguidCmdGroup != Package.GetCommandGroupGUID())
+			{
+				return base.QueryStatusCommand(itemid, ref pguidCmdGroup, cCmds, prgCmds, pCmdText);
+			}
+			for (int i = 0; i < cCmds; i++)
+			{
+				if (SynchronizationCommands.GetOperation(prgCmds[i].cmdID) == null)
+				{
+					return (int)Microsoft.VisualStudio.OLE.Interop.Constants.OLECMDERR_E_NOTSUPPORTED;
+				}
+				prgCmds[i].cmdf = (uint)(OLECMDF.OLECMDF_SUPPORTED | OLECMDF.OLECMDF_ENABLED);
+			}
+			return 0;
+		} // QueryStatusCommand
+
+
+		/// <summary>
+		/// A synchronization command opens the synchronization wizard on the project.
+		/// </summary>
+		public override int ExecCommand(uint itemid, ref Guid pguidCmdGroup, uint nCmdID, uint nCmdexecopt, IntPtr pvaIn, IntPtr pvaOut)
+		{
+			SynchronizeOperation? operation = SynchronizationCommands.GetOperation(nCmdID);
+			if (pguidCmdGroup != Package.GetCommandGroupGUID() || operation == null)
+			{
+				return base.ExecCommand(itemid, ref pguidCmdGroup, nCmdID, nCmdexecopt, pvaIn, pvaOut);
+			}
+			SynchronizationCommands.Execute(this, operation.Value);
+			return 0;
+		} // ExecCommand
+
+
+		/// <summary>
 		/// Called when the project is closed.
 		/// </summary>
 		/// <returns>true if successful, otherwise false.</returns>

@@ -1,10 +1,12 @@
 // The host example: loads the rule project package into the in-memory IDE and says what happened; opens
-// the project given, and builds it when "build" follows, as the IDE's Build command does.
+// the project given, and builds it when "build" follows, as the IDE's Build command does, or synchronizes it when
+// "publish" or "update" follows, as a click on the project's menu does.
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using Microsoft.VisualStudio.Shell.Interop;
+using ILOG.Rules.VisualStudio.RuleProject.Synchronization;
 
 namespace VisualStudioHost
 {
@@ -39,6 +41,11 @@ namespace VisualStudioHost
 			if (project != null && Array.IndexOf(args, "build", 1) > 0)
 			{
 				Build(host, project);
+			}
+			string command = Array.Find(args, a => a == "publish" || a == "update");
+			if (project != null && command != null)
+			{
+				Synchronize(project, command);
 			}
 			package.Close();
 			return 0;
@@ -96,6 +103,18 @@ namespace VisualStudioHost
 					Console.WriteLine("Error list: " + task);
 				}
 			}
+		}
+
+		/// <summary>
+		/// Sends the project node the synchronization command named ("publish" or "update"), as a click on its menu does: the
+		/// package opens its synchronization wizard.
+		/// </summary>
+		private static void Synchronize(IVsHierarchy project, string command)
+		{
+			Guid group = NativePackage.CommandGroupGuid;
+			uint id = command == "update" ? SynchronizationCommands.Update : SynchronizationCommands.Publish;
+			int hr = ((IVsUIHierarchy)project).ExecCommand(VSITEMID_ROOT, ref group, id, 0, IntPtr.Zero, IntPtr.Zero);
+			Console.WriteLine("Command " + command + ": 0x" + hr.ToString("X8"));
 		}
 
 		private const uint VSITEMID_ROOT = 0xFFFFFFFE;

@@ -114,7 +114,8 @@ namespace ILOG.Rules.TeamServer.Synchronization.FileSystemTeamServer
         this._validator.SetMaxValue(this._directoryTextBox, "");
         this._validator.SetMinValue(this._directoryTextBox, "");
         this._directoryTextBox.Name = "_directoryTextBox";
-        this._validator.SetRegularExpression(this._directoryTextBox, "^((([a-zA-Z]\\:\\\\)[^\\:\\x00\\+\\?\\\"<>\\/\\\\\\|]+(\\\\[^\\:\\x00\\+\\?\\\"<>\\/\\\\\\|]*)*)|(\\" +
+        // A Windows path, a network share, or a rooted path of the system the product runs on (Mono).
+        this._validator.SetRegularExpression(this._directoryTextBox, "^(/[^\\x00]*|(([a-zA-Z]\\:\\\\)[^\\:\\x00\\+\\?\\\"<>\\/\\\\\\|]+(\\\\[^\\:\\x00\\+\\?\\\"<>\\/\\\\\\|]*)*)|(\\" +
             "\\\\\\\\[^\\:\\x00\\+\\?\\\"<>\\/\\\\\\|]+(\\\\[^\\:\\x00\\+\\?\\\"<>\\/\\\\\\|]+)+)\\\\?)(\\\\)?$");
         this._validator.SetRequired(this._directoryTextBox, true);
         this._toolTip.SetToolTip(this._directoryTextBox, resources.GetString("_directoryTextBox.ToolTip"));

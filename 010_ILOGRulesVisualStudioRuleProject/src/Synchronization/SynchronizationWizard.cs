@@ -2,13 +2,15 @@ namespace ILOG.Rules.VisualStudio.RuleProject.Synchronization
 {
     using global::System;
     using global::System.Drawing;
+    using global::System.Windows.Forms;
     using EnvDTE;
     using ILOG.Rules.TeamServer.Synchronization;
     using ILOG.Rules.Windows.Forms.Wizards;
 
     /// <summary>
-    /// The wizard that synchronizes a rule project with its team server; it ends on the summary
-    /// page, which shows the outcome of the operation.
+    /// The wizard that synchronizes a rule project with its team server: the team server's kind,
+    /// the connection, the repository's creation when it is missing, the settings and the actions;
+    /// it ends on the summary page, which shows the outcome of the operation.
     /// </summary>
     public class SynchronizationWizard : WizardBase
     {
@@ -40,23 +42,41 @@ namespace ILOG.Rules.VisualStudio.RuleProject.Synchronization
 
         public Image WizardIcon { get; private set; }
 
+        /// <summary>What the connection page found on the team server.</summary>
+        public InitializeTeamServerResult InitializeResult { get; internal set; }
+
         /// <summary>What the operation reported, once the wizard has performed it.</summary>
-        public SynchronizeOperationResult Result { get; private set; }
+        public SynchronizeOperationResult Result { get; internal set; }
 
         /// <summary>How the operation ended: success when it ran without error.</summary>
-        public wizardResult WizardResult { get; private set; }
+        public wizardResult WizardResult { get; internal set; }
 
         /// <summary>
-        /// Performs the operation, then adds the summary page, which shows its outcome.
+        /// Adds the pages in their order; the first publish page shows only when the repository is
+        /// missing, and the action page performs the operation before the summary page.
         /// </summary>
         protected override void Initialize()
         {
-            Result = _manager.PerformSynchronizeOperation(_operation);
-            if (Result.Error == null)
-            {
-                WizardResult = wizardResult.wizardResultSuccess;
-            }
+            AddPage(new TeamServerDriverFactoryPage());
+            AddPage(new ConnectionPage());
+            AddPage(new FirstPublishPage());
+            AddPage(new SynchronizationSettingsPage());
+            AddPage(new DocumentNewRulePolicyPage());
+            AddPage(new SynchronizationActionPage());
             AddPage(new SynchronizationSummaryPage());
+        }
+
+        /// <summary>
+        /// A comparison left unperformed ends without a change, and the team server is let go.
+        /// </summary>
+        protected override void OnFormClosed(FormClosedEventArgs e)
+        {
+            _manager.CancelOperation();
+            if (_manager.Driver != null)
+            {
+                _manager.Driver.Dispose();
+            }
+            base.OnFormClosed(e);
         }
     }
 }

@@ -342,6 +342,27 @@ namespace ILOG.Rules.VisualStudio.Project
 
 		#endregion
 
+		#region Commands
+
+		/// <summary>
+		/// The state of the commands of an item (the IDE asks before it shows a menu); derived
+		/// projects answer their own.
+		/// </summary>
+		public virtual int QueryStatusCommand(uint itemid, ref Guid pguidCmdGroup, uint cCmds, OLECMD[] prgCmds, IntPtr pCmdText)
+		{
+			return (int)Microsoft.VisualStudio.OLE.Interop.Constants.OLECMDERR_E_NOTSUPPORTED;
+		}
+
+		/// <summary>
+		/// Runs a command on an item (a menu click); derived projects run their own.
+		/// </summary>
+		public virtual int ExecCommand(uint itemid, ref Guid pguidCmdGroup, uint nCmdID, uint nCmdexecopt, IntPtr pvaIn, IntPtr pvaOut)
+		{
+			return (int)Microsoft.VisualStudio.OLE.Interop.Constants.OLECMDERR_E_NOTSUPPORTED;
+		}
+
+		#endregion
+
 		#region Close
 
 		/// <summary>Closes the project.</summary>

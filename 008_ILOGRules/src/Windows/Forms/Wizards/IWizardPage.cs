@@ -33,7 +33,7 @@ namespace ILOG.Rules.Windows.Forms.Wizards
 		bool OnEnterPage();
 
 		/// <summary>
-		/// Called on Next; the number of pages to move forward.
+		/// Called on Next; the number of pages to move forward (0 stays on the page).
 		/// </summary>
 		ushort OnLeavePage();
 

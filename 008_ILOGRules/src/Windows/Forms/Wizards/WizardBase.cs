@@ -33,7 +33,12 @@ namespace ILOG.Rules.Windows.Forms.Wizards
 			Controls.Add(_topPanel);
 			Controls.Add(buttons);
 			_back.Click += delegate { ShowPage(_current - 1); };
-			_next.Click += delegate { ShowPage(_current + Math.Max(1, (int)CurrentPage.OnLeavePage())); };
+			_next.Click += delegate
+			{
+				int step = CurrentPage.OnLeavePage();
+				if (step > 0)
+					ShowPage(_current + step);
+			};
 			_finish.Click += OnFinish;
 			CancelButton = _cancel;
 			FormBorderStyle = FormBorderStyle.FixedDialog;
@@ -112,8 +117,15 @@ namespace ILOG.Rules.Windows.Forms.Wizards
 		private void ShowPage(int index)
 		{
 			index = Math.Max(0, Math.Min(index, _pages.Count - 1));
+			int step = index < _current ? -1 : 1;
 			IWizardPage page = _pages[index];
 			_current = index;
+			// A page that is not entered is passed over in the direction of travel.
+			if (!page.OnEnterPage() && index + step >= 0 && index + step < _pages.Count)
+			{
+				ShowPage(index + step);
+				return;
+			}
 			_pagePanel.Controls.Clear();
 			Control control = page as Control;
 			if (control != null)
@@ -125,11 +137,6 @@ namespace ILOG.Rules.Windows.Forms.Wizards
 			_heading.Text = page.HeadingLabel;
 			_heading.Font = new Font(Font, FontStyle.Bold);
 			_icon.Image = page.Icon;
-			if (!page.OnEnterPage() && index < _pages.Count - 1)
-			{
-				ShowPage(index + 1);
-				return;
-			}
 			_description.Text = page.DescriptionLabel;
 			bool last = index == _pages.Count - 1;
 			_back.Enabled = CanBackOut && index > 0;
