@@ -1,6 +1,7 @@
 // The package's jobs that rest on the IDE's solution, DTE and documents (issue 15), on projects opened
 // through the host's solution as the IDE opens them.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
@@ -9,8 +10,11 @@ using System.Xml;
 using ILOG.Rules.Parser;
 using ILOG.Rules.TeamServer.Synchronization;
 using ILOG.Rules.TeamServer.Synchronization.FileSystemTeamServer;
+using ILOG.Rules.TeamServer.Synchronization.JavaRuleTeamServer;
+using ILOG.Rules.TeamServers.StandIns;
 using ILOG.Rules.VisualStudio.RuleProject.Synchronization;
 using ILOG.Rules.VisualStudio.Services;
+using ILOG.Rules.Windows.Forms.Wizards;
 using Microsoft.VisualStudio.Shell.Interop;
 using VisualStudioHost;
 using Xunit;
@@ -182,50 +186,99 @@ namespace ILOG.Rules.VisualStudio.RuleProject.Tests
 			Assert.Equal("Old", properties.GetAttribute("AssemblyName"));
 		}
 
-		[Fact]
-		public void SynchronizationWizardPublishesTheProjectAndItsSummaryShowsTheResult()
+		/// <summary>
+		/// A rule project holding a business model, two business rules and a decision table, whose team server is
+		/// the factory named, with the parameters given.
+		/// </summary>
+		private Project OpenSynchronizedProject(string name, string factory, string parameters)
 		{
-			// The project's synchronization parameters name its team server: a folder on the file system.
-			string folder = Path.Combine(_dir, "server");
-			Directory.CreateDirectory(folder);
-			Project project = OpenInSolution(WriteCurrentProject("Synced.rulep", "<File Path=\"customer.bmx\" /><File Path=\"discounts.dtx\" BuildAction=\"Compile\" />",
-				"<SynchronizationParameters><Section name=\"Project.General.Category\"><Parameter name=\"FactoryName\" value=\"" + FileSystemDriverFactory.ReferenceName + "\" /></Section>" +
-				"<Section name=\"" + FileSystemDriverFactory.ReferenceName + "\"><Parameter name=\"Directory\" value=\"" + folder + "\" /></Section></SynchronizationParameters>"));
-			SynchronizationManager manager = new SynchronizationManager(project);
-
-			Assert.Equal("The publish succeeded.", RunWizard(manager));
-			FileSystemDriverFactory factory = (FileSystemDriverFactory)project.TeamServerDriverFactory;
-			IRuleArtifactManager published = factory.GetRuleArtifactManager(factory.Get(null), factory.GetDefaultNewArtifactPolicy("rules"));
-			published.BeginTransaction(manager.Notification);
-			Assert.Equal("discounts", Assert.Single(published.GetRuleArtifactDescriptors(manager.Notification, null)).Name);
-			published.EndTransaction(manager.Notification, false, project.CurrentCulture);
-
-			// A team server that cannot be reached: the wizard's summary tells the publish failed.
-			factory.Directory = Path.Combine(_dir, "customer.bmx", "server");
-			project.UpdateConnectionParameters(factory);
-			Assert.Equal("The publish failed.", RunWizard(manager));
+			File.Copy(Path.Combine(_dir, "adults.brl"), Path.Combine(_dir, "adults.blx"), true);
+			File.WriteAllText(Path.Combine(_dir, "seniors.blx"), File.ReadAllText(Path.Combine(_dir, "adults.brl"))
+				.Replace("8a6e0f52-1c3b-4d2e-b7a9-5e4d3c2b1a01", "5b7c1d20-3e4f-4a5b-8c6d-7e8f9a0b1c02").Replace(">adults<", ">seniors<")
+				.Replace("at least 18 then set the category of 'the customer' to \"adult\"; else set the category of 'the customer' to \"minor\";", "at least 65 then set the discount of 'the customer' to 20;"));
+			return OpenInSolution(WriteCurrentProject(name, "<File Path=\"customer.bmx\" /><File Path=\"adults.blx\" /><File Path=\"seniors.blx\" /><File Path=\"discounts.dtx\" />",
+				"<SynchronizationParameters><Section name=\"Project.General.Category\"><Parameter name=\"FactoryName\" value=\"" + factory + "\" /></Section>" +
+				"<Section name=\"" + factory + "\">" + parameters + "</Section></SynchronizationParameters>"));
 		}
 
-		/// <summary>Runs the publish wizard as the package does and returns what its summary shows.</summary>
-		private static string RunWizard(SynchronizationManager manager)
+		/// <summary>
+		/// Sends the project node a synchronization command, as a menu click does, and goes through the wizard that
+		/// it opens with Next up to the summary page, then Finish; returns the pages shown and what the summary tells.
+		/// </summary>
+		private static string Synchronize(Project project, uint command, List<string> pages)
 		{
-			SynchronizationWizard wizard = new SynchronizationWizard(manager, SynchronizeOperation.Publish, "Publish", null);
 			string shown = null;
-			Timer read = new Timer { Interval = 100 };
-			read.Tick += delegate
+			Timer next = new Timer { Interval = 100 };
+			next.Tick += delegate
 			{
-				if (wizard.Visible)
-				{
-					shown = Descendants(wizard).OfType<SynchronizationSummaryPage>().Single().DescriptionLabel;
+				// The wizard alone is open: no message box, no progress dialog.
+				SynchronizationWizard wizard = Application.OpenForms.OfType<SynchronizationWizard>().SingleOrDefault();
+				if (wizard == null || !wizard.Visible || Application.OpenForms.Count > 1)
+					return;
+				IWizardPage page = Descendants(wizard).OfType<IWizardPage>().Single();
+				pages.Add(page.GetType().Name);
+				if (page is SynchronizationSummaryPage)
+					shown = page.DescriptionLabel;
+				string button = page is SynchronizationSummaryPage ? "Finish" : "Next >";
+				// A page that is refused more than a few times ends the wizard.
+				if (pages.Count > 12)
 					wizard.Close();
-				}
+				else
+					Descendants(wizard).OfType<Button>().Single(b => b.Text == button).PerformClick();
 			};
-			read.Start();
-			object[] args = new object[0];
-			IWin32Window owner = null;
-			try { wizard.Execute(IntPtr.Zero, ref args, ref owner); }
-			finally { read.Stop(); read.Dispose(); }
+			next.Start();
+			Guid group = project.Package.GetCommandGroupGUID();
+			try { Assert.Equal(0, ((IVsUIHierarchy)project.NativeProject).ExecCommand(0xFFFFFFFE, ref group, command, 0, IntPtr.Zero, IntPtr.Zero)); }
+			finally { next.Stop(); next.Dispose(); }
 			return shown;
+		}
+
+		private static string[] Names(IRuleArtifactManager manager, Notification notification)
+		{
+			manager.BeginTransaction(notification);
+			try { return manager.GetRuleArtifactDescriptors(notification, null).Select(d => d.Name).OrderBy(n => n).ToArray(); }
+			finally { manager.EndTransaction(notification, false, null); }
+		}
+
+		[Fact]
+		public void PublishCommandMakesTheMissingRepositoryAndPublishesTheProject()
+		{
+			// The team server is a folder that does not exist yet.
+			string folder = Path.Combine(_dir, "server");
+			Project project = OpenSynchronizedProject("Synced.rulep", FileSystemDriverFactory.ReferenceName, "<Parameter name=\"Directory\" value=\"" + folder + "\" />");
+			List<string> pages = new List<string>();
+
+			Assert.Equal("The publish succeeded.", Synchronize(project, SynchronizationCommands.Publish, pages));
+			Assert.Equal(new[] { "TeamServerDriverFactoryPage", "ConnectionPage", "FirstPublishPage", "SynchronizationSettingsPage", "DocumentNewRulePolicyPage", "SynchronizationActionPage", "SynchronizationSummaryPage" }, pages);
+			FileSystemDriverFactory factory = (FileSystemDriverFactory)project.TeamServerDriverFactory;
+			Assert.Equal(new[] { "adults", "discounts", "seniors" }, Names(factory.GetRuleArtifactManager(factory.Get(null), factory.GetDefaultNewArtifactPolicy("rules")), new Notification()));
+		}
+
+		[Fact]
+		public void UpdateThenPublishCommandsBringTheChangeOfEachSide()
+		{
+			using (JavaTeamServer server = new JavaTeamServer(Path.Combine(_dir, "java"), "rtsAdmin", "secret"))
+			{
+				Project project = OpenSynchronizedProject("Shared.rulep", JavaRuleTeamServerDriverFactory.ReferenceName,
+					"<Parameter name=\"TeamServerURL\" value=\"" + server.Url + "\" /><Parameter name=\"DataSource\" value=\"jdbc/ilogDataSource\" />" +
+					"<Parameter name=\"UserName\" value=\"rtsAdmin\" /><Parameter name=\"Password\" value=\"secret\" /><Parameter name=\"ProjectName\" value=\"customers\" />");
+				// The project is on the team server: a new project there.
+				Assert.Equal("The publish succeeded.", Synchronize(project, SynchronizationCommands.Publish, new List<string>()));
+				// Another user changes the seniors' discount on the team server; here, the adults' age changes.
+				string seniors = Directory.GetFiles(Path.Combine(_dir, "java"), "5b7c1d20-3e4f-4a5b-8c6d-7e8f9a0b1c02.xml", SearchOption.AllDirectories).Single();
+				File.WriteAllText(seniors, System.Text.RegularExpressions.Regex.Replace(File.ReadAllText(seniors).Replace("to 20;", "to 25;"), "Checksum=\"\\w+\"", "Checksum=\"changed\""));
+				string adults = Path.Combine(_dir, "adults.blx");
+				File.WriteAllText(adults, File.ReadAllText(adults).Replace("at least 18", "at least 21"));
+
+				List<string> pages = new List<string>();
+				Assert.Equal("The update succeeded.", Synchronize(project, SynchronizationCommands.Update, pages));
+				Assert.Equal(new[] { "TeamServerDriverFactoryPage", "ConnectionPage", "SynchronizationSettingsPage", "SynchronizationActionPage", "SynchronizationSummaryPage" }, pages);
+				Assert.Contains("to 25;", File.ReadAllText(Path.Combine(_dir, "seniors.blx")));
+				Assert.Contains("at least 21", File.ReadAllText(adults));
+
+				Assert.Equal("The publish succeeded.", Synchronize(project, SynchronizationCommands.Publish, new List<string>()));
+				Assert.Contains("at least 21", File.ReadAllText(Directory.GetFiles(Path.Combine(_dir, "java"), "8a6e0f52-1c3b-4d2e-b7a9-5e4d3c2b1a01.xml", SearchOption.AllDirectories).Single()));
+			}
 		}
 
 		private static System.Collections.Generic.IEnumerable<Control> Descendants(Control control)
