@@ -11,6 +11,7 @@ using ILOG.Rules.Parser;
 using ILOG.Rules.TeamServer.Synchronization;
 using ILOG.Rules.TeamServer.Synchronization.FileSystemTeamServer;
 using ILOG.Rules.TeamServer.Synchronization.JavaRuleTeamServer;
+using ILOG.Rules.TeamServer.Synchronization.UI;
 using ILOG.Rules.TeamServers.StandIns;
 using ILOG.Rules.VisualStudio.RuleProject.Synchronization;
 using ILOG.Rules.VisualStudio.Services;
@@ -211,9 +212,9 @@ namespace ILOG.Rules.VisualStudio.RuleProject.Tests
 			Timer next = new Timer { Interval = 100 };
 			next.Tick += delegate
 			{
-				// The wizard alone is open: no message box, no progress dialog.
+				// The wizard is open, with no message box or progress dialog over it.
 				SynchronizationWizard wizard = Application.OpenForms.OfType<SynchronizationWizard>().SingleOrDefault();
-				if (wizard == null || !wizard.Visible || Application.OpenForms.Count > 1)
+				if (wizard == null || !wizard.Visible || Application.OpenForms.Cast<Form>().Any(f => f is SynchronizationProgressDialog || f.GetType().DeclaringType == typeof(MessageBox)))
 					return;
 				IWizardPage page = Descendants(wizard).OfType<IWizardPage>().Single();
 				pages.Add(page.GetType().Name);
