@@ -117,6 +117,15 @@ namespace ILOG.Rules.Office.Word.Tests
                 Assert.Equal("Connect to the stop node", ((ListBox)checker.Controls.Find("_suggestionsListBox", true).Single()).SelectedItem.ToString());
                 ((Button)checker.Controls.Find("_applyButton", true).Single()).PerformClick();
                 Assert.Contains(task.GetLinks(ILOG.Diagrammer.LinkType.Start), l => l.End is ILOG.Rules.Rfx.Forms.StopTaskNode);
+                // Then that the task selects no rule: its suggestion selects the Rules row of the pane's grid, where
+                // the user enters a package.
+                Assert.Contains("selects no rule", checker.Controls.Find("_errorLabel", true).Single().Text);
+                Assert.Equal("Edit Rules...", ((ListBox)checker.Controls.Find("_suggestionsListBox", true).Single()).SelectedItem.ToString());
+                ((Button)checker.Controls.Find("_applyButton", true).Single()).PerformClick();
+                GridItem rules = ((ILOG.Rules.Office.Common.Forms.RsoPropertyGrid)pane.Controls.Find("_selectionPropertyGrid", true).Single()).PropertyGrid.SelectedGridItem;
+                Assert.Equal("Rules", rules.PropertyDescriptor.Name);
+                object[] args = { "eligibility", null };
+                Assert.True((bool)rules.GetType().GetMethod("SetValue", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic).Invoke(rules, args), (string)args[1]);
                 checker.Close();
 
                 // Ending the edit stores the diagram's ruleflow (StopEdit then gives Word's window back).
@@ -125,6 +134,7 @@ namespace ILOG.Rules.Office.Word.Tests
             }
             System.Xml.XmlElement body = ILOG.Rules.Office.Word.Data.RuleDocumentStore.GetRuleflowDefinition(ruleflow).DocumentElement["Body"];
             Assert.Equal(task.TaskIdentifier, body["TaskList"]["RuleTask"].GetAttribute("Identifier"));
+            Assert.Equal("eligibility", body["TaskList"]["RuleTask"]["RuleList"]["Package"].GetAttribute("Name"));
             Assert.Equal(2, body["TransitionList"].ChildNodes.Cast<System.Xml.XmlElement>().Count(t => t.GetAttribute("Source") == task.Identifier || t.GetAttribute("Target") == task.Identifier));
         }
 

@@ -22,7 +22,7 @@ namespace ILOG.Rules.Office.Word.Forms.Ruleflow
     using global::ILOG.Views.Windows.Forms;
 
     [ToolboxItem(false)]
-    internal partial class RuleflowPaneControl : UserControl, IRsoPaneControl
+    internal partial class RuleflowPaneControl : UserControl, IRsoPaneControl, IRuleflowEditorEnvironmentService
     {
         // determines that the error selection was not triggered by a double click
         private bool _internalErrorSelect;
@@ -189,6 +189,8 @@ namespace ILOG.Rules.Office.Word.Forms.Ruleflow
             // The designer host is added for the session and removed in StopEdit, so the grid only
             // resolves it while a ruleflow is being edited.
             _propertyGridSite.AddService(typeof(IDesignerHost), (manager.RuleflowEditor.Editor).DesignerHost);
+            // The editor's fixes edit a property of an element in this pane's selection grid.
+            manager.RuleflowEditor.Editor.ServiceContainer.AddService(typeof(IRuleflowEditorEnvironmentService), this);
 
             _ruleflowLabel.Text = artifact.Name; 
             _toolTip.SetToolTip(_ruleflowLabel, artifact.Name);
@@ -203,6 +205,7 @@ namespace ILOG.Rules.Office.Word.Forms.Ruleflow
             _ruleflowFolderLabel.Text = null;
             _ruleflowTaskPanel.Visible = false;
             _propertyGridSite.RemoveService(typeof(IDesignerHost));
+            _docManager.RuleflowEditor.Editor.ServiceContainer.RemoveService(typeof(IRuleflowEditorEnvironmentService));
 
             _selectionPropertyGrid.PropertyGrid.SelectedObject = null;
             // The handler is removed from this control's own manager, while StartEdit attached it
@@ -226,6 +229,39 @@ namespace ILOG.Rules.Office.Word.Forms.Ruleflow
                     ? ((RsoRuleflowEditor)sender).GetSelectionBrowseObject()
                     : null;
             }
+        }
+
+        /// <summary>
+        /// Selects the element in the editor (the ruleflow when it is none of the diagram's), so the
+        /// selection grid shows it, and the row of its property in the grid, showing the panel.
+        /// </summary>
+        void IRuleflowEditorEnvironmentService.EditProperty(object element, string propertyName)
+        {
+            GraphicObject graphic = element as GraphicObject;
+            _docManager.RuleflowEditor.Editor.Selection.SetSelectedObjects(graphic != null ? new[] { graphic } : null);
+            _docManager.RuleDocPaneVisible = true;
+            _selectionPropertiesPanel.IsExpanded = true;
+            PropertyGrid grid = _selectionPropertyGrid.PropertyGrid;
+            GridItem item = grid.SelectedGridItem;
+            while (item != null && item.Parent != null)
+            {
+                item = item.Parent;
+            }
+            item = FindGridItem(item, propertyName);
+            if (item != null)
+            {
+                grid.Focus();
+                grid.SelectedGridItem = item;
+            }
+        }
+
+        private static GridItem FindGridItem(GridItem item, string propertyName)
+        {
+            if (item == null || (item.PropertyDescriptor != null && item.PropertyDescriptor.Name == propertyName))
+            {
+                return item;
+            }
+            return item.GridItems.Cast<GridItem>().Select(child => FindGridItem(child, propertyName)).FirstOrDefault(found => found != null);
         }
 
         #endregion
