@@ -24,7 +24,7 @@ namespace ILOG.Rules.Rfx.Forms
 			get
 			{
 				XmlElement list = Element.Element("RuleList");
-				return list == null ? null : string.Join(",", list.Elements().Select(e => e.GetAttribute(e.LocalName == "Package" ? "Name" : "Uuid")));
+				return list == null ? null : string.Join(", ", list.Elements().Select(e => e.GetAttribute(e.LocalName == "Package" ? "Name" : "Uuid")));
 			}
 			set
 			{
