@@ -169,10 +169,10 @@ namespace Microsoft.Office.Interop.Excel
 		/// <summary>Makes a new workbook active; an opened one is active when WorkbookOpen is raised, before WorkbookActivate, as in Excel.</summary>
 		internal void OnWorkbookAdded(Workbook workbook, bool opened)
 		{
-			Activate(workbook, opened ? WorkbookOpen : null);
+			Activate(workbook, opened);
 		}
 
-		internal void Activate(Workbook workbook, AppEvents_WorkbookOpenEventHandler opened = null)
+		internal void Activate(Workbook workbook, bool opened = false)
 		{
 			if (_activeWorkbook == workbook)
 			{
@@ -183,9 +183,9 @@ namespace Microsoft.Office.Interop.Excel
 				WorkbookDeactivate(_activeWorkbook);
 			}
 			_activeWorkbook = workbook;
-			if (opened != null)
+			if (opened && WorkbookOpen != null)
 			{
-				opened(workbook);
+				WorkbookOpen(workbook);
 			}
 			if (workbook != null && WorkbookActivate != null)
 			{
