@@ -1,6 +1,11 @@
 // The tests begin behind the licence check: the licence stand-in refuses, so the package's SetSite leaves it
 // disabled; the tests then do what SetSite does once the licence grants access.
+using System;
+using System.IO;
+using System.Linq;
 using System.Reflection;
+using System.Runtime.InteropServices;
+using Microsoft.VisualStudio.Shell.Interop;
 using VisualStudioHost;
 using Xunit;
 using RulePackage = ILOG.Rules.VisualStudio.RuleProject.Package;
@@ -17,6 +22,17 @@ namespace ILOG.Rules.VisualStudio.RuleProject.Tests
 		{
 			MethodInfo initialize = typeof(RulePackage).GetMethod("Initialize", BindingFlags.Instance | BindingFlags.NonPublic);
 			Assert.Equal(0, initialize.Invoke(package, new object[] { host.ServiceProvider }));
+		}
+
+		/// <summary>Opens a project file as the IDE does: the solution has the registered factory create it.</summary>
+		public static Project OpenInSolution(Host host, RulePackage package, string file)
+		{
+			Guid type = NativePackage.RuleProjectGuid;
+			Guid iid = typeof(IVsHierarchy).GUID;
+			IntPtr pointer;
+			Assert.Equal(0, host.Solution.CreateProject(ref type, file, Path.GetDirectoryName(file), Path.GetFileNameWithoutExtension(file), 0, ref iid, out pointer));
+			Marshal.Release(pointer);
+			return package.Projects.Cast<Project>().Last();
 		}
 	}
 }

@@ -74,17 +74,6 @@ namespace ILOG.Rules.VisualStudio.RuleProject.Tests
 			return file;
 		}
 
-		/// <summary>Opens a project file as the IDE does: the solution has the registered factory create it.</summary>
-		private Project OpenInSolution(string file)
-		{
-			Guid type = NativePackage.RuleProjectGuid;
-			Guid iid = typeof(IVsHierarchy).GUID;
-			IntPtr pointer;
-			Assert.Equal(0, _host.Solution.CreateProject(ref type, file, _dir, Path.GetFileNameWithoutExtension(file), 0, ref iid, out pointer));
-			Marshal.Release(pointer);
-			return _package.Projects.Cast<Project>().Last();
-		}
-
 		private static string[] ArtifactNames(Project project)
 		{
 			return project.RuleModel.AllArtifacts.Select(a => a.Name).OrderBy(n => n).ToArray();
@@ -93,7 +82,7 @@ namespace ILOG.Rules.VisualStudio.RuleProject.Tests
 		[Fact]
 		public void RuleModelFollowsTheProjectItems()
 		{
-			Project project = OpenInSolution(WriteCurrentProject("Model.rulep", "<File Path=\"main.rfx\" BuildAction=\"Compile\" />"));
+			Project project = BehindTheLicence.OpenInSolution(_host, _package, WriteCurrentProject("Model.rulep", "<File Path=\"main.rfx\" BuildAction=\"Compile\" />"));
 			Assert.Equal(new[] { "main" }, ArtifactNames(project));
 			Assert.NotNull(_host.Dte.OutputWindow.Item("General"));
 
@@ -120,7 +109,7 @@ namespace ILOG.Rules.VisualStudio.RuleProject.Tests
 		public void RuleParserServiceGivesAParserForTheProject()
 		{
 			// The project's business model is loaded from its .bmx item once the solution has opened it.
-			Project project = OpenInSolution(WriteCurrentProject("Parsed.rulep", "<File Path=\"customer.bmx\" />"));
+			Project project = BehindTheLicence.OpenInSolution(_host, _package, WriteCurrentProject("Parsed.rulep", "<File Path=\"customer.bmx\" />"));
 			Assert.NotNull(project.BusinessObjectModel.FindType("ILOG.Rules.Tests.Customer"));
 
 			IRuleParserProviderService service = (IRuleParserProviderService)_package.ServiceProvider.GetService(Guids.RuleParserProviderService);
@@ -136,7 +125,7 @@ namespace ILOG.Rules.VisualStudio.RuleProject.Tests
 		{
 			string rules = Path.Combine(_dir, "adults.blx");
 			File.Copy(Path.Combine(_dir, "adults.brl"), rules);
-			Project project = OpenInSolution(WriteCurrentProject("Built.rulep", "<File Path=\"customer.bmx\" /><File Path=\"adults.blx\" /><File Path=\"discounts.dtx\" /><File Path=\"main.rfx\" />",
+			Project project = BehindTheLicence.OpenInSolution(_host, _package, WriteCurrentProject("Built.rulep", "<File Path=\"customer.bmx\" /><File Path=\"adults.blx\" /><File Path=\"discounts.dtx\" /><File Path=\"main.rfx\" />",
 				"<Build><Config Name=\"Debug\" /></Build>"));
 			project.PreBuildEventCommandLine = "echo $(ProjectName) > pre.txt";
 			project.PostBuildEventCommandLine = "echo $(TargetFileName) > post.txt";
@@ -172,7 +161,7 @@ namespace ILOG.Rules.VisualStudio.RuleProject.Tests
 			string file = Path.Combine(_dir, "Old.rulep");
 			File.WriteAllText(file, "<Project xmlns=\"" + Ns + "\"><Items><File Path=\"discounts.dtx\" BuildAction=\"Compile\" /></Items>" +
 				"<Properties AssemblyName=\"Old\" RulesetNamespace=\"Shop\" RulesetName=\"Pricing\" DefaultPackage=\"Shop\" OutputType=\"ClassLibrary\" /></Project>");
-			Project project = OpenInSolution(file);
+			Project project = BehindTheLicence.OpenInSolution(_host, _package, file);
 			Assert.True(project.NeedsUpgrade);
 			// The IDE upgrades the project it has just opened.
 			Assert.Equal(0, ((IVsProjectUpgrade)project).UpgradeProject(0));
@@ -197,7 +186,7 @@ namespace ILOG.Rules.VisualStudio.RuleProject.Tests
 			File.WriteAllText(Path.Combine(_dir, "seniors.blx"), File.ReadAllText(Path.Combine(_dir, "adults.brl"))
 				.Replace("8a6e0f52-1c3b-4d2e-b7a9-5e4d3c2b1a01", "5b7c1d20-3e4f-4a5b-8c6d-7e8f9a0b1c02").Replace(">adults<", ">seniors<")
 				.Replace("at least 18 then set the category of 'the customer' to \"adult\"; else set the category of 'the customer' to \"minor\";", "at least 65 then set the discount of 'the customer' to 20;"));
-			return OpenInSolution(WriteCurrentProject(name, "<File Path=\"customer.bmx\" /><File Path=\"adults.blx\" /><File Path=\"seniors.blx\" /><File Path=\"discounts.dtx\" />",
+			return BehindTheLicence.OpenInSolution(_host, _package, WriteCurrentProject(name, "<File Path=\"customer.bmx\" /><File Path=\"adults.blx\" /><File Path=\"seniors.blx\" /><File Path=\"discounts.dtx\" />",
 				"<SynchronizationParameters><Section name=\"Project.General.Category\"><Parameter name=\"FactoryName\" value=\"" + factory + "\" /></Section>" +
 				"<Section name=\"" + factory + "\">" + parameters + "</Section></SynchronizationParameters>"));
 		}
@@ -297,7 +286,7 @@ namespace ILOG.Rules.VisualStudio.RuleProject.Tests
 		{
 			string rules = Path.Combine(_dir, "adults.blx");
 			File.Copy(Path.Combine(_dir, "adults.brl"), rules);
-			Project project = OpenInSolution(WriteCurrentProject("Refactored.rulep", "<File Path=\"customer.bmx\" /><File Path=\"adults.blx\" BuildAction=\"Compile\" />"));
+			Project project = BehindTheLicence.OpenInSolution(_host, _package, WriteCurrentProject("Refactored.rulep", "<File Path=\"customer.bmx\" /><File Path=\"adults.blx\" BuildAction=\"Compile\" />"));
 			Assert.True(project.RefactoringEngine.Running);
 			// An editor of the project parses its rules before the change.
 			IRuleParserProviderService service = (IRuleParserProviderService)_package.ServiceProvider.GetService(Guids.RuleParserProviderService);

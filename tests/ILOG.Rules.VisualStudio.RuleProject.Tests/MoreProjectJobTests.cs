@@ -48,24 +48,13 @@ namespace ILOG.Rules.VisualStudio.RuleProject.Tests
 			return file;
 		}
 
-		/// <summary>Opens a project file as the IDE does: the solution has the registered factory create it.</summary>
-		private Project Open(string file)
-		{
-			Guid type = NativePackage.RuleProjectGuid;
-			Guid iid = typeof(IVsHierarchy).GUID;
-			IntPtr pointer;
-			Assert.Equal(0, _host.Solution.CreateProject(ref type, file, _dir, Path.GetFileNameWithoutExtension(file), 0, ref iid, out pointer));
-			System.Runtime.InteropServices.Marshal.Release(pointer);
-			return _package.Projects.Cast<Project>().Last();
-		}
-
 		[Fact]
 		public void AutomationListsAndAddsItems()
 		{
 			File.WriteAllText(Path.Combine(_dir, "a.blx"), "");
 			string added = Path.Combine(_dir, "b.blx");
 			File.WriteAllText(added, "");
-			Project project = Open(WriteProject("Auto.rulep", "<File Path=\"a.blx\" />"));
+			Project project = BehindTheLicence.OpenInSolution(_host, _package, WriteProject("Auto.rulep", "<File Path=\"a.blx\" />"));
 			EnvDTE.Projects projects = _package.AutomationProjects;
 			Assert.Equal(1, projects.Count);
 			EnvDTE.Project automation = projects.Item(1);
@@ -117,7 +106,7 @@ namespace ILOG.Rules.VisualStudio.RuleProject.Tests
 		public void PublisherSchemaLibraryAndRuleSetParametersPagesOpenAndApply()
 		{
 			File.WriteAllText(Path.Combine(_dir, "orders.xsd"), "<xs:schema xmlns:xs=\"http://www.w3.org/2001/XMLSchema\" targetNamespace=\"urn:orders\"><xs:element name=\"order\" type=\"xs:string\" /></xs:schema>");
-			Project project = Open(WriteProject("Pages.rulep", "<File Path=\"rules.blx\" />",
+			Project project = BehindTheLicence.OpenInSolution(_host, _package, WriteProject("Pages.rulep", "<File Path=\"rules.blx\" />",
 				"<RulesetParameters><RulesetParameter Name=\"the customer\" Type=\"Shop.Customer\" Mode=\"In\" /></RulesetParameters>"));
 
 			OpenAndApply(new PublisherPropertyPage(), project, control =>
