@@ -263,12 +263,7 @@ namespace ILOG.Rules.TeamServer.Synchronization.Tests
         {
             using (JavaTeamServer server = new JavaTeamServer(Folder("java"), "rtsAdmin", "secret"))
             {
-                JavaRuleTeamServerDriverFactory factory = (JavaRuleTeamServerDriverFactory)TeamServerDriverFactoryRegister.Instance[JavaRuleTeamServerDriverFactory.ReferenceName];
-                factory.Parameters[JavaRuleTeamServerDriverFactory.TeamServerURLParameter] = server.Url;
-                factory.Parameters[JavaRuleTeamServerDriverFactory.DataSourceParameter] = "jdbc/ilogDataSource";
-                factory.Parameters[JavaRuleTeamServerDriverFactory.UserNameParameter] = "rtsAdmin";
-                factory.Parameters[JavaRuleTeamServerDriverFactory.PasswordParameter] = "secret";
-                factory.Parameters[JavaRuleTeamServerDriverFactory.ProjectNameParameter] = "customers";
+                JavaRuleTeamServerDriverFactory factory = JavaFactory(server, "secret");
                 ITeamServerDriver driver = factory.Get(null);
                 // The rule project names itself to a new project of the Java server.
                 string project = Guid.NewGuid().ToString();
@@ -280,6 +275,18 @@ namespace ILOG.Rules.TeamServer.Synchronization.Tests
                     return manager;
                 }, service => service.DeployFromRTS(new DeploymentParameters(), server.Url, "jdbc/ilogDataSource", "customers", "rtsAdmin", "secret"));
             }
+        }
+
+        /// <summary>The Java team-server driver factory, connected to the stand-in's project "customers" as rtsAdmin.</summary>
+        private static JavaRuleTeamServerDriverFactory JavaFactory(JavaTeamServer server, string password)
+        {
+            JavaRuleTeamServerDriverFactory factory = (JavaRuleTeamServerDriverFactory)TeamServerDriverFactoryRegister.Instance[JavaRuleTeamServerDriverFactory.ReferenceName];
+            factory.Parameters[JavaRuleTeamServerDriverFactory.TeamServerURLParameter] = server.Url;
+            factory.Parameters[JavaRuleTeamServerDriverFactory.DataSourceParameter] = "jdbc/ilogDataSource";
+            factory.Parameters[JavaRuleTeamServerDriverFactory.UserNameParameter] = "rtsAdmin";
+            factory.Parameters[JavaRuleTeamServerDriverFactory.PasswordParameter] = password;
+            factory.Parameters[JavaRuleTeamServerDriverFactory.ProjectNameParameter] = "customers";
+            return factory;
         }
 
         /// <summary>
@@ -308,12 +315,7 @@ namespace ILOG.Rules.TeamServer.Synchronization.Tests
                 sharePoint.Parameters[WindowsSharePointServicesDriverFactory.PasswordParameter] = "wrong";
                 Assert.Equal(sharePoint.PromptNewLoginMessage, publish(sharePoint).Message);
 
-                JavaRuleTeamServerDriverFactory java = (JavaRuleTeamServerDriverFactory)TeamServerDriverFactoryRegister.Instance[JavaRuleTeamServerDriverFactory.ReferenceName];
-                java.Parameters[JavaRuleTeamServerDriverFactory.TeamServerURLParameter] = server.Url;
-                java.Parameters[JavaRuleTeamServerDriverFactory.DataSourceParameter] = "jdbc/ilogDataSource";
-                java.Parameters[JavaRuleTeamServerDriverFactory.UserNameParameter] = "rtsAdmin";
-                java.Parameters[JavaRuleTeamServerDriverFactory.PasswordParameter] = "wrong";
-                java.Parameters[JavaRuleTeamServerDriverFactory.ProjectNameParameter] = "customers";
+                JavaRuleTeamServerDriverFactory java = JavaFactory(server, "wrong");
                 Assert.Equal(java.PromptNewLoginMessage, publish(java).Message.Trim());
             }
         }
