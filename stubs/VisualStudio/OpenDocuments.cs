@@ -1,7 +1,7 @@
 // Stands in for the IDE's open documents (SVsUIShellOpenDocument and the running document table,
 // SVsRunningDocumentTable). The stand-in opens no editor, so no document is ever open in an editor; the
-// table holds the documents registered in it (the solution registers each project file), saves them
-// through their document data and tells its listeners of saves.
+// table holds the documents registered in it (the solution registers each project file), renames them as
+// their projects tell it, saves them through their document data and tells its listeners of saves.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -104,6 +104,22 @@ namespace VisualStudioHost
 			return 0;
 		}
 
+		/// <summary>A document renamed by its project: its entry takes the new name, hierarchy and item.</summary>
+		public int RenameDocument(string pszMkDocumentOld, string pszMkDocumentNew, IntPtr pHier, uint itemidNew)
+		{
+			foreach (Document document in _documents.Values)
+			{
+				if (string.Equals(Path.GetFullPath(document.Moniker), Path.GetFullPath(pszMkDocumentOld), StringComparison.OrdinalIgnoreCase))
+				{
+					document.Moniker = pszMkDocumentNew;
+					document.Hierarchy = (IVsHierarchy)Marshal.GetObjectForIUnknown(pHier);
+					document.ItemId = itemidNew;
+					return 0;
+				}
+			}
+			return S_FALSE;
+		}
+
 		public int AdviseRunningDocTableEvents(IVsRunningDocTableEvents pSink, out uint pdwCookie)
 		{
 			pdwCookie = _nextCookie++;
@@ -143,7 +159,6 @@ namespace VisualStudioHost
 		public int AddStandardPreviewer(string pszExePath, string pszDisplayName, int fUseDDE, string pszDDEService, string pszDDETopicOpenURL, string pszDDEItemOpenURL, string pszDDETopicActivate, string pszDDEItemActivate, uint aspAddPreviewerFlags) { return E_NOTIMPL; }
 		public int LockDocument(uint grfRDTLockType, uint dwCookie) { return E_NOTIMPL; }
 		public int UnlockDocument(uint grfRDTLockType, uint dwCookie) { return E_NOTIMPL; }
-		public int RenameDocument(string pszMkDocumentOld, string pszMkDocumentNew, IntPtr pHier, uint itemidNew) { return E_NOTIMPL; }
 		public int NotifyDocumentChanged(uint dwCookie, uint grfDocChanged) { return E_NOTIMPL; }
 		public int GetRunningDocumentsEnum(out IEnumRunningDocuments ppenum) { ppenum = default(IEnumRunningDocuments); return E_NOTIMPL; }
 		public int NotifyOnBeforeSave(uint dwCookie) { return E_NOTIMPL; }

@@ -2,6 +2,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using Microsoft.VisualStudio.Shell.Interop;
 using VisualStudioHost;
@@ -67,6 +68,30 @@ namespace ILOG.Rules.VisualStudio.RuleProject.Tests
 			Assert.Equal("Auto.rulep", automation.Properties.Item("ProjectFile").Value);
 			automation.Save(null);
 			Assert.Contains("Path=\"b.blx\"", File.ReadAllText(Path.Combine(_dir, "Auto.rulep")));
+		}
+
+		[Fact]
+		public void RenamedProjectIsSavedUnderItsNewName()
+		{
+			File.WriteAllText(Path.Combine(_dir, "a.blx"), "");
+			string added = Path.Combine(_dir, "b.blx");
+			File.WriteAllText(added, "");
+			Project project = BehindTheLicence.OpenInSolution(_host, _package, WriteProject("Old.rulep", "<File Path=\"a.blx\" />"));
+			Assert.Equal(0, ((IVsProject)project.NativeProject).AddItem(VSITEMID_ROOT, VSADDITEMOPERATION.VSADDITEMOP_OPENFILE, "b.blx", 1, new[] { added }, IntPtr.Zero, new VSADDRESULT[1]));
+			Assert.Equal(0, project.NativeProject.SetProperty(VSITEMID_ROOT, (int)__VSHPROPID.VSHPROPID_EditLabel, "New"));
+
+			// The IDE saves the project's entry of the running document table, found under its new name.
+			string renamed = Path.Combine(_dir, "New.rulep");
+			IVsHierarchy hierarchy;
+			uint itemid, cookie;
+			IntPtr docData;
+			Assert.Equal(0, _host.Documents.FindAndLockDocument((uint)_VSRDTFLAGS.RDT_NoLock, renamed, out hierarchy, out itemid, out docData, out cookie));
+			Marshal.Release(docData);
+			Assert.Equal(0, _host.Documents.SaveDocuments((uint)__VSRDTSAVEOPTIONS.RDTSAVEOPT_SaveIfDirty, null, 0, cookie));
+
+			Assert.Equal(new[] { renamed }, Directory.GetFiles(_dir, "*.rulep"));
+			Project reopened = BehindTheLicence.OpenInSolution(_host, _package, renamed);
+			Assert.Equal(new[] { "a.blx", "b.blx" }, reopened.ProjectHierarchy.Items.OfType<ILOG.Rules.VisualStudio.Hierarchy.ProjectFileItem>().Select(i => i.Caption).OrderBy(c => c).ToArray());
 		}
 
 		/// <summary>The page's frame, as the shell gives it: keeps the last status the page reports.</summary>

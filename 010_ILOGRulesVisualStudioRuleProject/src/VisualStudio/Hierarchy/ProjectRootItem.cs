@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Runtime.InteropServices;
+using Microsoft.VisualStudio;
 using ILOG.Rules.VisualStudio.Services;
 
 namespace ILOG.Rules.VisualStudio.Hierarchy
@@ -9,6 +11,7 @@ namespace ILOG.Rules.VisualStudio.Hierarchy
 	/// </summary>
 	public class ProjectRootItem : ProjectParentItem
 	{
+		private readonly Project.BaseProject _project;
 		private string _projectFile;
 		private readonly Guid _projectIDGuid;
 		private readonly Guid _projectTypeGuid;
@@ -16,6 +19,7 @@ namespace ILOG.Rules.VisualStudio.Hierarchy
 		public ProjectRootItem(Project.BaseProject project, BaseHierarchy hierarchy, Guid projectID, Guid projectType)
 			: base(hierarchy)
 		{
+			_project = project;
 			_projectFile = Path.GetFullPath(project.ProjectFilePath);
 			_projectIDGuid = projectID;
 			_projectTypeGuid = projectType;
@@ -55,16 +59,27 @@ namespace ILOG.Rules.VisualStudio.Hierarchy
 		}
 
 		/// <summary>
-		/// Renames the project file; the project is saved under its new name.
+		/// Renames the project file; the project is saved under its new name, which the running document table is told.
 		/// </summary>
 		public override void RenameItem(string newCaption)
 		{
+			string oldFile = _projectFile;
 			string newFile = Path.Combine(Path.GetDirectoryName(_projectFile), newCaption + Path.GetExtension(_projectFile));
 			if (File.Exists(_projectFile) && !File.Exists(newFile))
 			{
 				File.Move(_projectFile, newFile);
 			}
 			_projectFile = newFile;
+			_project.ProjectFilePath = newFile;
+			IntPtr unknown = Marshal.GetIUnknownForObject(hierarchy);
+			try
+			{
+				hierarchy.ServiceProvider.GetRunningDocumentTable().RenameDocument(oldFile, newFile, unknown, VSConstants.VSITEMID_ROOT);
+			}
+			finally
+			{
+				Marshal.Release(unknown);
+			}
 			hierarchy.OnPropertyChanged(this, (int)VsHierarchyPropID.Caption);
 			hierarchy.IsDirty = true;
 		}

@@ -54,6 +54,7 @@ namespace ILOG.Rules.VisualStudio.Project
 		public string ProjectFilePath
 		{
 			get { return Path.Combine(directory, filename); }
+			internal set { filename = Path.GetFileName(value); }
 		}
 
 		/// <summary>The extension of this type's project files, e.g. ".proj".</summary>
