@@ -35,6 +35,7 @@ namespace Examples
             }
             RuleEngine engine = new RuleEngine(ruleset);
             engine.TaskStarted += (sender, e) => Console.WriteLine("task " + e.Task.Name + " starts");
+            engine.TaskEnded += (sender, e) => Console.WriteLine("task " + e.Task.Name + " ends");
             Applicant[] applicants = { new Applicant("Ann", 34), new Applicant("Bob", 15), new Applicant("Eve", 40) };
             foreach (Applicant applicant in applicants)
                 engine.Insert(applicant);

@@ -190,6 +190,21 @@ flowtask main { body { Clean; if (accepted == 0) { Accept; } Count; } }
             Assert.Equal(new[] { "flow main", "Clean", "Accept", "Count" }, events);
         }
 
+        [Fact]
+        public void AMainRuleTaskRaisesItsTaskEvents()
+        {
+            RuleEngine engine = Engine(Flow.Replace("ALGORITHM", ""));
+            List<string> events = new List<string>();
+            engine.TaskStarted += (sender, e) => events.Add("start " + e.Task.Name);
+            engine.TaskEnded += (sender, e) => events.Add("end " + e.Task.Name);
+            engine.SetMainTask("Accept");
+            Person ann = new Person("Ann", 30);
+            engine.Insert(ann);
+            engine.Execute();
+            Assert.True(ann.Accepted);
+            Assert.Equal(new[] { "start Accept", "end Accept" }, events);
+        }
+
         /// <summary>A ruleset class of the shape the compiler generates for an assembly.</summary>
         private class CompiledRuleSet : RuleSet
         {

@@ -52,7 +52,7 @@ namespace ILOG.Rules
         {
             base.OnRuleFlowStarted(args);
             runningRuleflow = FindRuleflow(args.Task);
-            runningFlowTask = args.Task;
+            runningFlowTask = runningRuleflow != null ? args.Task : null;
             Raise(RuleflowStarted, args);
         }
 
