@@ -16,7 +16,7 @@ namespace Examples
     /// ruleflows .rfx) into a binary ruleset, as the deploy of a rule project does, then loads it and runs it on a
     /// few customers and prints what the rules did.
     /// Usage: CompilerExample.exe [rule folder] [name=number ...], by default the rules folder beside the program;
-    /// each name=number declares a ruleset parameter of type int and gives it that value.
+    /// each name=number (or name=true, name=false) declares a ruleset parameter of type int (or bool) and gives it that value.
     /// </summary>
     public static class Program
     {
@@ -30,7 +30,7 @@ namespace Examples
             ruleModel.Parameters.Add(new RuleSetParameter("the customer", typeof(Customer).FullName, RuleSetParameterModes.In));
             string[][] numbers = args.Skip(1).Select(a => a.Split('=')).ToArray();
             foreach (string[] number in numbers)
-                ruleModel.Parameters.Add(new RuleSetParameter(number[0], "int", RuleSetParameterModes.In));
+                ruleModel.Parameters.Add(new RuleSetParameter(number[0], Value(number[1]) is bool ? "bool" : "int", RuleSetParameterModes.In));
             CultureInfo locale = CultureInfo.GetCultureInfo("en-US");
             RuleSetCompiler compiler = new RuleSetCompiler { LoaderEnvironment = new LoaderEnvironment(bom, ruleModel, locale) };
             CompilerParameters parameters = new CompilerParameters { GenerateInMemory = true, OutputTypes = CompilerOutputTypes.Brc };
@@ -53,12 +53,18 @@ namespace Examples
                 Console.WriteLine(customer.Name + ", " + customer.Age + ":");
                 engine.SetParameterValue("the_customer", customer);
                 foreach (string[] number in numbers)
-                    engine.SetParameterValue(IrlUtilities.EncodeRuleSetParameterName(number[0]), int.Parse(number[1]));
+                    engine.SetParameterValue(IrlUtilities.EncodeRuleSetParameterName(number[0]), Value(number[1]));
                 int fired = engine.Execute();
                 Console.WriteLine("  " + fired + " rules fired: " + customer.Category + ", discount " + customer.Discount + "%");
                 engine.Reset();
             }
             return 0;
+        }
+
+        private static object Value(string text)
+        {
+            bool flag;
+            return bool.TryParse(text, out flag) ? (object)flag : int.Parse(text);
         }
     }
 }

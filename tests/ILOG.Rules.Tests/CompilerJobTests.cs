@@ -320,17 +320,21 @@ namespace ILOG.Rules.Tests
             }
         }
 
-        [Fact]
-        public void ARuleComparesARulesetParameterOfASimpleType()
+        [Theory]
+        [InlineData("int", "'the value' is more than 10", 20, 5)]
+        // A value neither a string, a character nor a number is converted from its text as the ruleset runs.
+        [InlineData("bool", "'the value' is true", true, false)]
+        [InlineData("bool", "'the value' is false", false, true)]
+        public void ARuleComparesARulesetParameterOfASimpleType(string type, string condition, object annValue, object bobValue)
         {
             // A parameter of a simple type has the sentences of its type, as a member of that type.
             string folder = Path.Combine(Path.GetTempPath(), "t008-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             try
             {
-                string file = Path.Combine(folder, "limit.brl");
-                File.WriteAllText(file, File.ReadAllText(Data("adults.brl")).Replace("the age of 'the customer' is at least 18", "'the limit' is more than 10"));
-                ruleModel.Parameters.Add(new RuleSetParameter("the limit", "int", RuleSetParameterModes.In));
+                string file = Path.Combine(folder, "value.brl");
+                File.WriteAllText(file, File.ReadAllText(Data("adults.brl")).Replace("the age of 'the customer' is at least 18", condition));
+                ruleModel.Parameters.Add(new RuleSetParameter("the value", type, RuleSetParameterModes.In));
                 CompilerResults results = new RuleSetCompiler { LoaderEnvironment = new LoaderEnvironment(bom, ruleModel, English) }
                     .Compile(new CompilerParameters { GenerateInMemory = true, OutputTypes = CompilerOutputTypes.Brc }, new[] { file });
                 Assert.Empty(results.Errors);
@@ -338,10 +342,10 @@ namespace ILOG.Rules.Tests
                 ruleset.LoadBinaryRuleSet(results.CompiledBrc);
                 RuleEngine engine = new RuleEngine(ruleset);
                 Customer ann = new Customer("Ann", 34), bob = new Customer("Bob", 15);
-                foreach (Tuple<Customer, int> run in new[] { Tuple.Create(ann, 20), Tuple.Create(bob, 5) })
+                foreach (Tuple<Customer, object> run in new[] { Tuple.Create(ann, annValue), Tuple.Create(bob, bobValue) })
                 {
                     engine.SetParameterValue("the_customer", run.Item1);
-                    engine.SetParameterValue("the_limit", run.Item2);
+                    engine.SetParameterValue("the_value", run.Item2);
                     engine.Execute();
                     engine.Reset();
                 }

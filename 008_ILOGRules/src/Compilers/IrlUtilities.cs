@@ -1,5 +1,7 @@
 using System;
 using System.Collections;
+using System.ComponentModel;
+using System.Globalization;
 using System.Reflection;
 using System.Text;
 using System.Xml;
@@ -179,6 +181,15 @@ namespace ILOG.Rules.Compilers
 		public static bool IsBetweenIE(IComparable value, IComparable min, IComparable max)
 		{
 			return Compare(value, min) >= 0 && Compare(value, max) < 0;
+		}
+
+		/// <summary>
+		/// The value of a business rule written as text, in the type of that name that the engine finds:
+		/// converted by the type's converter with the invariant culture.
+		/// </summary>
+		public static object ConvertFromString(string text, string typeName, RuleEngineBase context)
+		{
+			return TypeDescriptor.GetConverter(context.FindType(typeName)).ConvertFromString(null, CultureInfo.InvariantCulture, text);
 		}
 
 		/// <summary>
