@@ -277,6 +277,25 @@ namespace ILOG.Rules.TeamServer.Synchronization.Tests
             }
         }
 
+        /// <summary>
+        /// A deploy from an empty folder path, from an empty document library and from an empty Java
+        /// project: each returns its own error, with its message filled in, and throws nothing.
+        /// </summary>
+        [Fact]
+        public void ADeployFromAnEmptySourceReturnsItsError()
+        {
+            Func<Func<DeploymentService, DeploymentResults>, string> error = deploy =>
+                Assert.Single(deploy(new DeploymentService { Output = new MemoryStream() }).Errors.Cast<DeploymentError>()).ErrorText;
+            string[] errors =
+            {
+                error(service => service.DeployFromDirectory(new DeploymentParameters(), "")),
+                error(service => service.DeployFromDocumentLibrary(new DeploymentParameters(), "http://127.0.0.1/sites/rules/", "")),
+                error(service => service.DeployFromRTS(new DeploymentParameters(), "http://127.0.0.1/teamserver", "", "", "rtsAdmin", "secret")),
+            };
+            Assert.All(errors, text => Assert.False(string.IsNullOrWhiteSpace(text) || text.Contains("{")));
+            Assert.Equal(3, errors.Distinct().Count());
+        }
+
         /// <summary>The Java team-server driver factory, connected to the stand-in's project "customers" as rtsAdmin.</summary>
         private static JavaRuleTeamServerDriverFactory JavaFactory(JavaTeamServer server, string password)
         {
