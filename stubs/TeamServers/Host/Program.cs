@@ -11,7 +11,7 @@ namespace ILOG.Rules.TeamServers.StandIns
         {
             if (args.Length != 5 || (args[0] != "sharepoint" && args[0] != "java"))
             {
-                Console.Error.WriteLine("Usage: ILOG.Rules.TeamServers.StandIns.exe sharepoint|java <folder> <port> <user> <password>");
+                Console.Error.WriteLine("Usage: TeamServersHost.exe sharepoint|java <folder> <port> <user> <password>");
                 return 1;
             }
             int port = int.Parse(args[2]);
