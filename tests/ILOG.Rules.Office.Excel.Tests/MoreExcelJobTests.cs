@@ -71,14 +71,17 @@ namespace ILOG.Rules.Office.Excel.Tests
                 Assert.Null(Host.Call(addIn, "GetWorkbookManager", version2));
                 Assert.Single(user.Seen);
 
-                // A 3.0 workbook saved to its file: its rule data and its sheet's decision table in the 3.0 namespaces.
+                // A 3.0 workbook saved to its file: its rule data and the decision tables of Sheet1 and Sheet2 in the 3.0 namespaces.
                 XL.Workbook workbook = Host.RuleWorkbook();
+                workbook.Sheets.Add(After: workbook.Sheets[1]);
                 workbook.CustomXMLParts.SelectByNamespace(RsoDataStore.DataNamespaceUri)[1].Delete();
-                string uuid = "<Uuid xmlns=\"http://schemas.ilog.com/Rules/1.1/Properties\">270b5d5c-3960-41ee-8d07-7c270f0e1605</Uuid>";
-                workbook.CustomXMLParts.Add("<RuleDocumentData xmlns=\"" + RsoDataStore.Data30NamespaceUri + "\"><RuleParameters><RuleParameter Name=\"the customer\" Type=\"ILOG.Rules.Tests.Customer\" Modifiers=\"In\" /></RuleParameters>"
-                    + "<RuleArtifacts><DecisionTable xmlns=\"http://schemas.ilog.com/Rules/3.0/DecisionTable\"><Properties>" + uuid + "<Name xmlns=\"http://schemas.ilog.com/Rules/1.1/Properties\">Sheet1</Name></Properties></DecisionTable></RuleArtifacts></RuleDocumentData>");
-                workbook.CustomXMLParts.Add("<WorkbookData xmlns=\"" + WorkbookStore.WorkbookDataNamespaceUri + "\"><sheets><sheet id=\"1\" name=\"Sheet1\"><startColumn>1</startColumn><startRow>1</startRow>" + uuid
-                    + Regex.Replace(Host.Data("categories.dtx").Replace("7.0/DecisionTable", "3.0/DecisionTable"), "<Properties>.*?</Properties>", "", RegexOptions.Singleline) + "<sheetHash /><dtxHash /></sheet></sheets></WorkbookData>");
+                string[] tables = { "categories", "discounts" };
+                System.Func<int, string> uuid = i => "<Uuid xmlns=\"http://schemas.ilog.com/Rules/1.1/Properties\">270b5d5c-3960-41ee-8d07-7c270f0e160" + (5 + i) + "</Uuid>";
+                workbook.CustomXMLParts.Add("<RuleDocumentData xmlns=\"" + RsoDataStore.Data30NamespaceUri + "\"><RuleParameters><RuleParameter Name=\"the customer\" Type=\"ILOG.Rules.Tests.Customer\" Modifiers=\"In\" /></RuleParameters><RuleArtifacts>"
+                    + string.Concat(tables.Select((t, i) => "<DecisionTable xmlns=\"http://schemas.ilog.com/Rules/3.0/DecisionTable\"><Properties>" + uuid(i) + "<Name xmlns=\"http://schemas.ilog.com/Rules/1.1/Properties\">Sheet" + (i + 1) + "</Name></Properties></DecisionTable>"))
+                    + "</RuleArtifacts></RuleDocumentData>");
+                workbook.CustomXMLParts.Add("<WorkbookData xmlns=\"" + WorkbookStore.WorkbookDataNamespaceUri + "\"><sheets>" + string.Concat(tables.Select((t, i) => "<sheet id=\"" + (i + 1) + "\" name=\"Sheet" + (i + 1) + "\"><startColumn>1</startColumn><startRow>1</startRow>" + uuid(i)
+                    + Regex.Replace(Host.Data(t + ".dtx").Replace("7.0/DecisionTable", "3.0/DecisionTable"), "<Properties>.*?</Properties>", "", RegexOptions.Singleline) + "<sheetHash /><dtxHash /></sheet>")) + "</sheets></WorkbookData>");
                 string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), System.Guid.NewGuid() + ".xlsx");
                 workbook.SaveAs(file);
                 workbook.Close();
@@ -98,9 +101,11 @@ namespace ILOG.Rules.Office.Excel.Tests
                 // The progress box, then the message that the workbook was migrated.
                 Assert.True(user.Seen.Count == 3 && user.Seen[2].Contains("migrated"), string.Join("\n", user.Seen));
                 Assert.True(manager.LoadingResult.MigrationPerformed);
-                Assert.Equal("http://schemas.ilog.com/Rules/7.0/DecisionTable", manager.WorkbookStore.GetDecisionTableNode(1).NamespaceURI);
-                Assert.Equal(4, manager.WorkbookStore.DTEdit.DataSourceCount);
-                Assert.Equal("5", System.Convert.ToString(((XL.Range)((XL.Worksheet)workbook.ActiveSheet).Cells[4, 4]).Value2));
+                // Each table migrated and written into its own sheet.
+                Assert.Equal(new[] { "http://schemas.ilog.com/Rules/7.0/DecisionTable", "http://schemas.ilog.com/Rules/7.0/DecisionTable" }, new[] { manager.WorkbookStore.GetDecisionTableNode(1).NamespaceURI, manager.WorkbookStore.GetDecisionTableNode(2).NamespaceURI });
+                Assert.Equal(new[] { 4, 3 }, new[] { manager.WorkbookStore.GetMatrix(1).DataSourceCount, manager.WorkbookStore.GetMatrix(2).DataSourceCount });
+                System.Func<int, int, int, string> cell = (s, r, c) => System.Convert.ToString(((XL.Range)((XL.Worksheet)workbook.Sheets[s]).Cells[r, c]).Value2);
+                Assert.Equal(new[] { "5", "the age of 'the customer' is between <a number> and <a number>", "18", "5" }, new[] { cell(1, 4, 4), cell(2, 1, 1), cell(2, 4, 1), cell(2, 4, 3) });
             }
         }
     }

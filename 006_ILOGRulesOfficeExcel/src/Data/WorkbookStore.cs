@@ -2500,9 +2500,11 @@ namespace ILOG.Rules.Office.Excel.Data {
                         progressDialog.IncrementProgress(progressDialog.ProgressMaximum / 20, null);
                   }
                   if (loaderResult.Succeeded && loaderResult.MigrationPerformed) {
-                     // After migrating, the sheet's table is selected and rewritten into the
-                     // cells.
+                     // After migrating, the sheet's table is selected, its sheet is made the
+                     // active one (UpdateAllData writes to the active sheet) and the table is
+                     // rewritten into the cells.
                      CurrentSheetIndex = Convert.ToInt32(sheet.GetAttribute("id"));
+                     ((Excel.Worksheet) _workbookManager.Application.Worksheets[CurrentSheetIndex]).Activate();
                      UpdateAllData();
                   }
                   if (progressDialog.InProgress) {
