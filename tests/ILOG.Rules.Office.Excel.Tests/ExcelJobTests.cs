@@ -1,5 +1,6 @@
 using System.Linq;
 using System.Reflection;
+using System.Windows.Forms;
 using ILOG.Rules.Office.Common.Data;
 using ILOG.Rules.Office.Excel.Data;
 using Xunit;
@@ -68,9 +69,10 @@ namespace ILOG.Rules.Office.Excel.Tests
         }
 
         [Fact]
-        public void AnEditedCellChangesTheModelAndSavingWritesItToTheCustomXmlPart()
+        public void AnEditedCellChangesTheModelAndSavingWritesItToTheCustomXmlPartAndClosingAsksToSave()
         {
-            using (User user = new User())
+            DialogResult answer = DialogResult.OK;
+            using (User user = new User(form => { if (form.GetType().DeclaringType == typeof(MessageBox)) form.DialogResult = answer; }))
             {
                 XL.Worksheet sheet;
                 WorkbookManager manager = Discounts(user, out sheet);
@@ -86,6 +88,24 @@ namespace ILOG.Rules.Office.Excel.Tests
                 string data = manager.Workbook.CustomXMLParts.SelectByNamespace(WorkbookStore.WorkbookDataNamespaceUri)[1].XML;
                 Assert.Contains("set the discount of 'the customer' to", data);
                 Assert.Contains("<Param><![CDATA[7]]></Param>", data);
+
+                // Closing it, with the add-in on WorkbookBeforeClose: asked to save, Cancel keeps it open, No closes it.
+                XL.AppEvents_WorkbookBeforeCloseEventHandler close = (XL.AppEvents_WorkbookBeforeCloseEventHandler)System.Delegate.CreateDelegate(typeof(XL.AppEvents_WorkbookBeforeCloseEventHandler), manager.AddIn, "OnWorkbookBeforeClose");
+                Host.App.WorkbookBeforeClose += close;
+                try
+                {
+                    answer = DialogResult.Cancel;
+                    manager.Workbook.Close();
+                    Assert.Contains(manager.Workbook, Host.App.Workbooks.Cast<XL.Workbook>());
+                    answer = DialogResult.No;
+                    manager.Workbook.Close();
+                    Assert.DoesNotContain(manager.Workbook, Host.App.Workbooks.Cast<XL.Workbook>());
+                }
+                finally
+                {
+                    Host.App.WorkbookBeforeClose -= close;
+                }
+                Assert.True(user.Seen.Count == 2, string.Join("\n", user.Seen));
             }
         }
 

@@ -14,6 +14,7 @@ namespace Microsoft.Office.Interop.Excel
 	{
 		private readonly Dictionary<MsoFileDialogType, FileDialog> _fileDialogs = new Dictionary<MsoFileDialogType, FileDialog>();
 		private Workbook _activeWorkbook;
+		private System.Windows.Forms.Form _window;
 
 		public Application()
 		{
@@ -95,9 +96,17 @@ namespace Microsoft.Office.Interop.Excel
 
 		public XlMousePointer Cursor { get; set; }
 
+		/// <summary>The handle of the application's main window: a hidden window of its own, made on first use.</summary>
 		public int Hwnd
 		{
-			get { return 0; }
+			get
+			{
+				if (_window == null)
+				{
+					_window = new System.Windows.Forms.Form();
+				}
+				return _window.Handle.ToInt32();
+			}
 		}
 
 		public IDictionary<XlApplicationInternational, object> International { get; private set; }
