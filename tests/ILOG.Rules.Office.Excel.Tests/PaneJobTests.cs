@@ -212,6 +212,10 @@ namespace ILOG.Rules.Office.Excel.Tests
                 Assert.Equal(new[] { "21", "60", "8" }, new[] { condition.GetParameterText(0), condition.GetParameterText(1), manager.WorkbookStore.GetActionSetAt(1).GetActionForDefinition(0).Expression.GetParameterText(0) });
                 Assert.Null(condition.ExpressionText);
                 Assert.Equal(new[] { "21", "60", "8" }, new[] { Cell(sheet, 3, 1), Cell(sheet, 3, 2), Cell(sheet, 4, 4) });
+                // With a row more the age cell is merged over three rows: two cells inside it select it whole.
+                manager.AddRowAfter();
+                sheet.get_Range("A4", "A5").Select();
+                Assert.Equal("the age of 'the customer' is between 21 and 60", bar.Text);
                 Assert.True(user.Seen.Count == 0, string.Join("\n", user.Seen));
             }
         }

@@ -186,9 +186,15 @@ namespace Microsoft.Office.Interop.Excel
 			set { Write(value, (c, v) => c.NumberFormat = v); }
 		}
 
+		/// <summary>The cells' style; null when they differ, as in the host.</summary>
 		public object Style
 		{
-			get { return Read(c => c.Style); }
+			get
+			{
+				object style = Read(c => c.Style);
+				List<object> distinct = style is object[,] ? ((object[,])style).Cast<object>().Distinct().ToList() : new List<object> { style };
+				return distinct.Count == 1 ? distinct[0] : null;
+			}
 			set { Write(value, (c, v) => c.Style = v); }
 		}
 
@@ -270,10 +276,11 @@ namespace Microsoft.Office.Interop.Excel
 		{
 		}
 
-		/// <summary>Selects the range (a cell of a merged area selects the area, as in Excel), activating its sheet, and raises SheetSelectionChange.</summary>
+		/// <summary>Selects the range (widened to the whole merged areas it touches, as in Excel), activating its sheet, and raises SheetSelectionChange.</summary>
 		public object Select()
 		{
-			Range selection = Row == LastRow && Column == LastColumn ? MergeArea : this;
+			Rectangle area = Worksheet.Widen(Area);
+			Range selection = area == Area ? this : new Range(Worksheet, area.Top, area.Left, area.Bottom - 1, area.Right - 1, _unit) { _otherAreas = _otherAreas };
 			Worksheet.Activate();
 			Application.ActiveWindow.RangeSelection = selection;
 			Application.OnSelectionChanged(selection);

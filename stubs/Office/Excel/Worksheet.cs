@@ -134,6 +134,17 @@ namespace Microsoft.Office.Interop.Excel
 			return null;
 		}
 
+		/// <summary>The area grown until it holds every merged area it touches whole, as Excel widens a selection.</summary>
+		internal Rectangle Widen(Rectangle area)
+		{
+			Rectangle merge;
+			while ((merge = _merges.Find(m => m.IntersectsWith(area) && !area.Contains(m))) != Rectangle.Empty)
+			{
+				area = Rectangle.Union(area, merge);
+			}
+			return area;
+		}
+
 		internal void Merge(Rectangle area)
 		{
 			Unmerge(area);
