@@ -84,7 +84,7 @@ namespace ILOG.Rules.Office.Word
       if (ribbonHandler == null)
         return true;
 
-      return ribbonHandler.GetVisible(control);
+      return ribbonHandler.GetMsoVisible(control);
     }
 
     bool IRsoRibbonHandler.GetPressed(IRibbonControl control)

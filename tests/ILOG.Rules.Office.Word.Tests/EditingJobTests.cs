@@ -88,6 +88,9 @@ namespace ILOG.Rules.Office.Word.Tests
                 typeof(RuleflowEditorService).GetField("_editedRuleflow", own).SetValue(service, ruleflow);
                 typeof(RuleflowEditorService).GetMethod("LoadRuleflow", own).Invoke(service, new object[] { ruleflow });
                 ILOG.Rules.Office.Word.Forms.Ruleflow.RsoRuleflowEditor editor = service.Editor;
+                // While it is edited, the ruleflow ribbon served to the second add-in hides Word's own controls.
+                Host.Granted(manager, () => Assert.False(((ILOG.Rules.Office.Common.IRsoRibbonHandler)Host.WordAddIn.AddInHandle)
+                    .GetMsoVisible(new Microsoft.Office.Core.RibbonControl("FileSave", manager.Document.ActiveWindow, null))));
                 editor.Selection.SelectionChanged += (EventHandler<ILOG.Diagrammer.Design.SelectionChangedEventArgs>)Delegate.CreateDelegate(
                     typeof(EventHandler<ILOG.Diagrammer.Design.SelectionChangedEventArgs>), service, "OnEditorSelectionChanged");
                 editor.ValidationEnded += (EventHandler)Delegate.CreateDelegate(typeof(EventHandler), service, "OnEditorValidationEnded");
@@ -194,6 +197,7 @@ namespace ILOG.Rules.Office.Word.Tests
             {
                 manager = new RuleDocumentManager(Host.WordAddIn, document);
                 Assert.True(user.Seen.Count == 1 && user.Seen[0].StartsWith("RuleDocumentRepairWizard"), string.Join("\n", user.Seen));
+                Assert.Contains("do not match", user.Seen[0]);
             }
             Assert.True(manager.Enabled);
             Assert.Equal(stored, manager.DocumentModel.SortedArtifacts.Single().Guid);
@@ -225,6 +229,7 @@ namespace ILOG.Rules.Office.Word.Tests
             {
                 dialog.ShowDialog();
                 Assert.True(user.Seen.Count == 4, string.Join("\n", user.Seen));
+                Assert.Contains("default values", user.Seen[0]);
             }
             Host.StartOptions();
             Assert.NotEqual(before, manager.DocumentModel.SortedArtifacts.Single().Guid);

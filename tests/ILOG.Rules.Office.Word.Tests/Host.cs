@@ -50,6 +50,29 @@ namespace ILOG.Rules.Office.Word.Tests
             get { return AddIn.WordAddIn; }
         }
 
+        /// <summary>
+        /// Runs a job on the add-in as a granted licence leaves it (Initialize sets Enabled), with the
+        /// manager as the one WordAddIn keeps for its active rule document.
+        /// </summary>
+        public static void Granted(RuleDocumentManager manager, System.Action job)
+        {
+            System.Reflection.PropertyInfo enabled = typeof(ILOG.Rules.Office.Common.RsoAddIn).GetProperty("Enabled");
+            List<RuleDocumentManager> managers = (List<RuleDocumentManager>)typeof(WordAddIn)
+                .GetField("_documentManagers", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(WordAddIn);
+            enabled.SetValue(WordAddIn, true);
+            managers.Add(manager);
+            try
+            {
+                manager.Document.Activate();
+                job();
+            }
+            finally
+            {
+                managers.Remove(manager);
+                enabled.SetValue(WordAddIn, false);
+            }
+        }
+
         /// <summary>A new document whose custom XML parts hold the named files of RuleDocument/.</summary>
         public static WordApi.Document Document(params string[] files)
         {

@@ -135,6 +135,12 @@ namespace ILOG.Rules.Office.Word.Tests
                 Assert.True(user.Seen.Count == 0, string.Join("\n", user.Seen));
             }
             Assert.NotEmpty(rule.PropertyBindings.Cast<RulePropertyBinding>());
+            // The ribbon's gallery of properties lists each by its own name, not its qualified name.
+            Microsoft.Office.Core.RibbonHost ribbon = ((Microsoft.Office.Tools.AddInBase)Host.AddIn).Ribbon;
+            rule.ControlRange.Select();
+            manager.OnDocumentSelectionChanged(manager.Application.Selection);
+            Host.Granted(manager, () => Assert.Contains(pd.Name.Substring(pd.Name.LastIndexOf(':') + 1), Enumerable.Range(0, (int)ribbon.Invoke("Rso.Format.InsertRuleProperty", "getItemCount"))
+                .Select(i => (string)ribbon.Invoke("Rso.Format.InsertRuleProperty", "getItemLabel", null, i))));
         }
 
         [Fact]
@@ -174,16 +180,30 @@ namespace ILOG.Rules.Office.Word.Tests
                     "</DefaultPackage><RuleTeamServer><Url>" + server.Url + "/servlet/OfficeServlet</Url><ArtifactUuid>8a6e0f52-1c3b-4d2e-b7a9-5e4d3c2b1a01</ArtifactUuid>"
                     + "<DataSource>jdbc/ilogDataSource</DataSource><UserName>rtsAdmin</UserName></RuleTeamServer>"));
                 RuleDocumentManager manager = new RuleDocumentManager(Host.WordAddIn, document);
-                object name = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid() + ".docx"), missing = Type.Missing;
-                document.SaveAs(ref name, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing,
-                    ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing);
+                RuleDocumentArtifact rule = manager.InsertNewRuleArtifact(RuleCreationInfo.Default, true);
+                rule.Name = "adults" + Guid.NewGuid().ToString("N");
                 Assert.NotNull(manager.ServerController);
+                // Opened, the server document is saved as a draft, beside an earlier draft of the same name.
+                string drafts = ILOG.Rules.Office.Common.Server.RsoServerController.DraftFolder;
+                System.IO.Directory.CreateDirectory(drafts);
+                System.IO.File.WriteAllText(System.IO.Path.Combine(drafts, rule.Name + ".docx"), "");
+                Host.WordAddIn.SaveAsDraft(manager, o => ((RuleDocumentManager)o).DoSaveAsDraft());
+                Assert.Equal(System.IO.Path.Combine(drafts, rule.Name + " (1).docx"), document.FullName);
+                // The ribbon shows the server's commands and hides the insert commands.
+                Microsoft.Office.Core.RibbonHost ribbon = ((Microsoft.Office.Tools.AddInBase)Host.AddIn).Ribbon;
+                Host.Granted(manager, () =>
+                {
+                    Assert.True((bool)ribbon.Invoke("Rso.Server.Group", "getVisible"));
+                    Assert.False((bool)ribbon.Invoke("Rso.Write.InsertNewRule", "getVisible"));
+                });
 
                 ILOG.Rules.Office.Common.Server.RsoServerRequestResult result = Host.WordAddIn.CheckIn(manager, false);
                 Assert.True(result.Success, result.Message + " " + result.Details + "\n" + string.Join("\n", user.Seen));
                 Assert.Equal("Adults are 18.", System.IO.File.ReadAllText(System.IO.Path.Combine(root, "office", "8a6e0f52-1c3b-4d2e-b7a9-5e4d3c2b1a01.comment")));
                 result = Host.WordAddIn.DiscardCheckOut(manager);
                 Assert.True(result.Success, result.Message + " " + result.Details);
+                System.IO.File.Delete(System.IO.Path.Combine(drafts, rule.Name + ".docx"));
+                System.IO.File.Delete(document.FullName);
             }
         }
         [Fact]

@@ -24,6 +24,18 @@ namespace ILOG.Rules.Office.Word.Tests
             Assert.False((bool)((Microsoft.Office.Tools.AddInBase)Host.AddIn).Ribbon.Invoke("Rso.Write.InsertNewRule", "getEnabled"));
         }
 
+        [Fact]
+        public void ShowsTheAboutBoxFromTheRibbon()
+        {
+            Microsoft.Office.Core.RibbonHost ribbon = ((Microsoft.Office.Tools.AddInBase)Host.AddIn).Ribbon;
+            Assert.Equal("About", ribbon.Invoke("Rso.Customize.About", "getLabel"));
+            using (User user = new User())
+            {
+                ribbon.Invoke("Rso.Customize.About", "onAction");
+                Assert.Contains(user.Seen, s => s.StartsWith("AboutBox") && s.Contains("refused"));
+            }
+        }
+
         /// <summary>A start that fails in the licence check: finding Word's window (what needs Windows itself) throws.</summary>
         private sealed class WindowlessWordAddIn : WordAddIn
         {

@@ -191,7 +191,7 @@ namespace ILOG.Rules.Office.Common.Server
             int count = 1;
             while (File.Exists(draftDocPath))
             {
-                draftDocPath = Path.Combine(draftFolder, "{0} ({2}){1} ".FormatString(baseName,
+                draftDocPath = Path.Combine(draftFolder, "{0} ({2}){1}".FormatString(baseName,
                     extension, count++));
             }
 

@@ -28,6 +28,11 @@ namespace ILOG.Rules.ComponentModel
 			return wrapper != null ? wrapper.OwnerObject : component;
 		}
 
+		public override string DisplayName
+		{
+			get { return _inner.DisplayName; }
+		}
+
 		public override Type ComponentType
 		{
 			get { return _inner.ComponentType; }
