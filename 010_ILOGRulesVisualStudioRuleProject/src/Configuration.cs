@@ -22,7 +22,7 @@ namespace ILOG.Rules.VisualStudio.RuleProject
 	/// A build configuration of a rule project ("Debug", "Release"): where the build writes, and how
 	/// the rules are compiled.
 	/// </summary>
-	public class Configuration : skdProject.IConfiguration, IVsProjectCfg, IVsBuildableProjectCfg
+	public class Configuration : skdProject.IConfiguration, IVsProjectCfg, IVsBuildableProjectCfg, ISpecifyPropertyPages
 	{
 		private readonly Project _project;
 		private readonly string _name;
@@ -78,6 +78,15 @@ namespace ILOG.Rules.VisualStudio.RuleProject
 		public object GetBrowseObject()
 		{
 			return new VsTypeDescriptor(new ConfigurationBrowseObject(this));
+		}
+
+		/// <summary>The configuration's own pages, which the IDE shows with the configuration as their object: the "Build" page.</summary>
+		public void GetPages(CAUUID[] pPages)
+		{
+			ComStructureArray guids = new ComStructureArray(1, typeof(Guid));
+			guids[0] = typeof(BuildPropertyPage).GUID;
+			pPages[0].cElems = 1;
+			pPages[0].pElems = guids.Pointer;
 		}
 
 		/// <summary>

@@ -68,6 +68,12 @@ namespace ILOG.Rules.VisualStudio.RuleProject.Tests
 			Assert.Equal("Auto.rulep", automation.Properties.Item("ProjectFile").Value);
 			automation.Save(null);
 			Assert.Contains("Path=\"b.blx\"", File.ReadAllText(Path.Combine(_dir, "Auto.rulep")));
+
+			// Saved as another file, the project goes on under its new name.
+			automation.SaveAs(Path.Combine(_dir, "Copy.rulep"));
+			Assert.Equal("Copy.rulep", automation.Properties.Item("ProjectFile").Value);
+			Assert.Equal("Copy", automation.Name);
+			automation.Save(null);
 		}
 
 		[Fact]
@@ -113,11 +119,16 @@ namespace ILOG.Rules.VisualStudio.RuleProject.Tests
 		{
 			object browseObject;
 			Assert.Equal(0, ((IVsHierarchy)project.NativeProject).GetProperty(VSITEMID_ROOT, (int)__VSHPROPID.VSHPROPID_BrowseObject, out browseObject));
+			OpenAndApply(page, browseObject, edit);
+		}
+
+		private void OpenAndApply(Microsoft.VisualStudio.OLE.Interop.IPropertyPage page, object pageObject, Action<Control> edit)
+		{
 			page.SetPageSite(new PageSite());
 			using (Form frame = new Form())
 			{
 				frame.Show();
-				page.SetObjects(1, new[] { browseObject });
+				page.SetObjects(1, new[] { pageObject });
 				page.Activate(frame.Handle, new[] { new Microsoft.VisualStudio.OLE.Interop.RECT { right = 450, bottom = 325 } }, 0);
 				page.Show(1);
 				edit(frame.Controls[0]);
@@ -125,6 +136,44 @@ namespace ILOG.Rules.VisualStudio.RuleProject.Tests
 				Assert.Equal(0, page.Apply());
 				page.Deactivate();
 			}
+		}
+
+		[Fact]
+		public void BuildPageOfTheActiveConfigurationOpensAndApplies()
+		{
+			Project project = BehindTheLicence.OpenInSolution(_host, _package, WriteProject("Cfg.rulep", "", "<Build><Config Name=\"Debug\" DebugSymbols=\"True\" /></Build>"));
+			IVsProjectCfg[] active = new IVsProjectCfg[1];
+			Assert.Equal(0, _host.BuildManager.FindActiveProjectCfg(IntPtr.Zero, IntPtr.Zero, project.NativeProject, active));
+			// The IDE asks the configuration for its pages and shows each with the configuration as its object.
+			Microsoft.VisualStudio.OLE.Interop.CAUUID[] pages = new Microsoft.VisualStudio.OLE.Interop.CAUUID[1];
+			((Microsoft.VisualStudio.OLE.Interop.ISpecifyPropertyPages)active[0]).GetPages(pages);
+			Assert.Equal(typeof(BuildPropertyPage).GUID, (Guid)Marshal.PtrToStructure(pages[0].pElems, typeof(Guid)));
+			Marshal.FreeCoTaskMem(pages[0].pElems);
+			BuildPropertyPage page = new BuildPropertyPage();
+			Microsoft.VisualStudio.OLE.Interop.PROPPAGEINFO[] info = new Microsoft.VisualStudio.OLE.Interop.PROPPAGEINFO[1];
+			page.GetPageInfo(info);
+			Assert.Equal("Build", info[0].pszTitle);
+			OpenAndApply(page, active[0], control =>
+			{
+				PropertyGrid grid = Assert.IsType<PropertyGrid>(control);
+				System.ComponentModel.TypeDescriptor.GetProperties(grid.SelectedObject)["DebugSymbols"].SetValue(grid.SelectedObject, false);
+			});
+			Assert.False(((Configuration)active[0]).DebugSymbols);
+		}
+
+		[Fact]
+		public void BindableTypesPageOffersAllOrSpecificTypes()
+		{
+			Project project = BehindTheLicence.OpenInSolution(_host, _package, WriteProject("Bind.rulep", ""));
+			object browseObject;
+			Assert.Equal(0, project.NativeProject.GetProperty(VSITEMID_ROOT, (int)__VSHPROPID.VSHPROPID_BrowseObject, out browseObject));
+			OpenAndApply(new BindableTypesPropertyPage(), browseObject, control =>
+			{
+				RadioButton[] choices = control.Controls.OfType<RadioButton>().OrderBy(r => r.Top).ToArray();
+				Assert.Equal(new[] { "All types", "Specific types" }, choices.Select(r => r.Text).ToArray());
+				choices[1].Checked = true;
+			});
+			Assert.Empty(project.BindableTypes);
 		}
 
 		[Fact]

@@ -69,8 +69,18 @@ namespace ILOG.Rules.VisualStudio.Hierarchy
 			{
 				File.Move(_projectFile, newFile);
 			}
-			_projectFile = newFile;
 			_project.ProjectFilePath = newFile;
+			ProjectFileMoved();
+			hierarchy.IsDirty = true;
+		}
+
+		/// <summary>
+		/// The project's file has a new name (renamed, or saved as another file): the node and the running document table take it.
+		/// </summary>
+		internal void ProjectFileMoved()
+		{
+			string oldFile = _projectFile;
+			string newFile = _projectFile = Path.GetFullPath(_project.ProjectFilePath);
 			IntPtr unknown = Marshal.GetIUnknownForObject(hierarchy);
 			try
 			{
@@ -81,7 +91,6 @@ namespace ILOG.Rules.VisualStudio.Hierarchy
 				Marshal.Release(unknown);
 			}
 			hierarchy.OnPropertyChanged(this, (int)VsHierarchyPropID.Caption);
-			hierarchy.IsDirty = true;
 		}
 	}
 }

@@ -476,6 +476,10 @@ namespace ILOG.Rules.VisualStudio.Project
 			{
 				directory = Path.GetDirectoryName(Path.GetFullPath(file)) + Path.DirectorySeparatorChar;
 				filename = Path.GetFileName(file);
+				if (!string.Equals(Path.GetFullPath(file), hierarchy.ProjectRootItem.Name, StringComparison.OrdinalIgnoreCase))
+				{
+					hierarchy.ProjectRootItem.ProjectFileMoved();
+				}
 				hierarchy.IsDirty = false;
 			}
 			return VSConstants.S_OK;
