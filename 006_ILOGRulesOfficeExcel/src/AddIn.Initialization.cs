@@ -36,30 +36,40 @@ namespace ILOG.Rules.Office.Excel
 		/// </summary>
 		public override void Initialize()
 		{
-			base.Initialize();
-			if (!Enabled)
-				return;
-			// The panes first: the command service takes up their edit bar and text boxes.
-			CreateTaskPanes();
-			CreateServices();
-			Options.OptionsChanged += OnOptionsChanged;
-			Options.OptionsReset += OnOptionsReset;
-
-			Application.WorkbookOpen += OnWorkbookOpen;
-			Application.WorkbookActivate += OnWorkbookActivate;
-			Application.WorkbookDeactivate += OnWorkbookDeactivate;
-			Application.WorkbookBeforeSave += OnWorkbookBeforeSave;
-			Application.WorkbookBeforeClose += OnWorkbookBeforeClose;
-			Application.SheetBeforeRightClick += OnBeforeRightClick;
-			Application.AfterCalculate += OnApplicationAfterCalculate;
-
-			foreach (Workbook workbook in Application.Workbooks)
+			try
 			{
-				OnWorkbookOpen(workbook);
+				base.Initialize();
+				if (!Enabled)
+					return;
+				// The panes first: the command service takes up their edit bar and text boxes.
+				CreateTaskPanes();
+				CreateServices();
+				Options.OptionsChanged += OnOptionsChanged;
+				Options.OptionsReset += OnOptionsReset;
+
+				Application.WorkbookOpen += OnWorkbookOpen;
+				Application.WorkbookActivate += OnWorkbookActivate;
+				Application.WorkbookDeactivate += OnWorkbookDeactivate;
+				Application.WorkbookBeforeSave += OnWorkbookBeforeSave;
+				Application.WorkbookBeforeClose += OnWorkbookBeforeClose;
+				Application.SheetBeforeRightClick += OnBeforeRightClick;
+				Application.AfterCalculate += OnApplicationAfterCalculate;
+
+				foreach (Workbook workbook in Application.Workbooks)
+				{
+					OnWorkbookOpen(workbook);
+				}
+				if (Application.ActiveWorkbook != null)
+				{
+					OnWorkbookActivate(Application.ActiveWorkbook);
+				}
 			}
-			if (Application.ActiveWorkbook != null)
+			catch
 			{
-				OnWorkbookActivate(Application.ActiveWorkbook);
+				// A start that fails, the licence check's own included, leaves the add-in
+				// disabled; VstoAddIn reports the error.
+				Enabled = false;
+				throw;
 			}
 		}
 

@@ -777,6 +777,9 @@ namespace ILOG.Rules.Office.Excel
                 _commandStatus[ControlId.DeleteColumns] = canDeleteColumn && !isCut;
                 _commandStatus[ControlId.InsertColumnAfter] = workbookStore.CanAddColumn(selection, true) && !isCut;
                 _commandStatus[ControlId.InsertColumnBefore] = workbookStore.CanAddColumn(selection, false) && !isCut;
+                // The ribbon's Insert and Delete menus are enabled while one of their items is.
+                _commandStatus[ControlId.InsertPopup] = new[] { ControlId.InsertRowBefore, ControlId.InsertRowAfter, ControlId.InsertRowOtherwise, ControlId.InsertColumnBefore, ControlId.InsertColumnAfter, ControlId.InsertCopiedCells }.Any(id => _commandStatus[id]);
+                _commandStatus[ControlId.DeletePopup] = _commandStatus[ControlId.DeleteRows] || _commandStatus[ControlId.DeleteColumns];
                 // ChangeOperator is always disabled here, whatever the selection.
                 _commandStatus[ControlId.ChangeOperator] = false;
 

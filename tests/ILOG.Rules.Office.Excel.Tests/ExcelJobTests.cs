@@ -28,6 +28,23 @@ namespace ILOG.Rules.Office.Excel.Tests
             Assert.False(Host.VstoAddIn.AddIn.IsILOGDTDocument(workbook));
         }
 
+        /// <summary>A start that fails in the licence check: finding Excel's window throws.</summary>
+        private sealed class WindowlessAddIn : AddIn
+        {
+            public override System.IntPtr GetOwnerWindow(object application)
+            {
+                throw new System.InvalidOperationException("No window.");
+            }
+        }
+
+        [Fact]
+        public void StartThatFailsLeavesTheAddInDisabled()
+        {
+            AddIn addIn = new WindowlessAddIn();
+            Assert.Throws<System.InvalidOperationException>(() => addIn.Initialize());
+            Assert.False(addIn.Enabled);
+        }
+
         [Fact]
         public void RecognisesARuleWorkbook()
         {

@@ -25,7 +25,12 @@ namespace ILOG.Rules.Office.Excel.Tests
             {
                 WorkbookManager manager = Host.Open(workbook);
                 XL.Worksheet sheet = (XL.Worksheet)workbook.Sheets.Add();
-                manager.InsertDecisionTable();
+                // From the ribbon's New Decision Table gallery, which lists the workbook's decision table type.
+                using (Host.Ribbon(manager.AddIn))
+                {
+                    Assert.Equal(1, Host.VstoAddIn.Ribbon.Invoke("Rso.Excel.InsertDecisionTable.Menu.Default", "getItemCount"));
+                    Host.VstoAddIn.Ribbon.Invoke("Rso.Excel.InsertDecisionTable.Menu.Default", "onAction", null, "", 0);
+                }
                 Assert.True(user.Seen.Count == 0, string.Join("\n", user.Seen));
                 Assert.NotNull(manager.GetRuleWorkbookElement(sheet));
                 // Three empty conditions and two empty actions over fifteen rows, each cell joined to the model.

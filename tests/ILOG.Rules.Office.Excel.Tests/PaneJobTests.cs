@@ -115,8 +115,14 @@ namespace ILOG.Rules.Office.Excel.Tests
                 XL.Worksheet sheet;
                 WorkbookManager manager = ExcelJobTests.Discounts(user, out sheet);
                 Assert.Equal(new[] { "visible enabled", "visible enabled", "visible enabled", "visible enabled" }, ContextMenu(manager, sheet, 4, 1));
+                Assert.Equal("Insert Sheet Rows", Host.App.CommandBars["Cell"].FindControl(Tag: "Rso.Excel.ExcelInsertSheetRows", Recursive: true).Caption);
+                // The ribbon's Insert and Delete menus follow their items.
+                using (Host.Ribbon(manager.AddIn))
+                    Assert.Equal(new object[] { true, true }, new[] { "Rso.Excel.Insert", "Rso.Excel.Delete" }.Select(id => Host.VstoAddIn.Ribbon.Invoke(id, "getEnabled")));
                 // Below the table: Excel's own items, not the table's.
                 Assert.Equal("hidden", ContextMenu(manager, sheet, 20, 1)[0].Split(' ')[0]);
+                using (Host.Ribbon(manager.AddIn))
+                    Assert.Equal(new object[] { false, false }, new[] { "Rso.Excel.Insert", "Rso.Excel.Delete" }.Select(id => Host.VstoAddIn.Ribbon.Invoke(id, "getEnabled")));
                 Assert.True(user.Seen.Count == 0, string.Join("\n", user.Seen));
             }
         }

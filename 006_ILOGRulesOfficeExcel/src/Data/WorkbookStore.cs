@@ -628,6 +628,7 @@ namespace ILOG.Rules.Office.Excel.Data {
       }
 
       protected override void OnDocumentDataLoaded(bool migrationPerformed) {
+         _workbookManager.WorkbookModel.OnDocumentDataLoaded();
          InitializeDTEnvironment(migrationPerformed);
       }
 
