@@ -255,10 +255,17 @@ namespace ILOG.Rules.Tests
             }
         }
 
-        [Fact]
-        public void J1_CompilesAProjectIntoABinaryRulesetThatTheEngineRuns()
+        [Theory]
+        [InlineData(null)]
+        // The pricing task picks by a select, among the rules of its package, the rows of the table.
+        [InlineData("the name of 'rule' is \"discounts\"")]
+        public void J1_CompilesAProjectIntoABinaryRulesetThatTheEngineRuns(string select)
         {
-            CompilerResults results = Compile(CompilerOutputTypes.Brc, "adults.brl", "discounts.dtx", "main.rfx");
+            string flow = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".rfx");
+            File.WriteAllText(flow, File.ReadAllText(Data("main.rfx")).Replace("<RuleTask Identifier=\"pricing\">",
+                "<RuleTask Identifier=\"pricing\">" + (select == null ? "" : "<Select><![CDATA[" + select + "]]></Select>")));
+            CompilerResults results = Compile(CompilerOutputTypes.Brc, "adults.brl", "discounts.dtx", flow);
+            File.Delete(flow);
             Assert.Empty(results.Errors);
             RuleSet ruleset = new RuleSet();
             ruleset.LoadBinaryRuleSet(results.CompiledBrc);
@@ -322,10 +329,11 @@ namespace ILOG.Rules.Tests
 
         [Theory]
         [InlineData("int", "'the value' is more than 10", 20, 5)]
+        [InlineData("int", "'the value' is more than 10", 20, 5, "set 'the value' to 'the value' + 1;")]
         // A value neither a string, a character nor a number is converted from its text as the ruleset runs.
         [InlineData("bool", "'the value' is true", true, false)]
         [InlineData("bool", "'the value' is false", false, true)]
-        public void ARuleComparesARulesetParameterOfASimpleType(string type, string condition, object annValue, object bobValue)
+        public void ARuleComparesARulesetParameterOfASimpleType(string type, string condition, object annValue, object bobValue, string action = "")
         {
             // A parameter of a simple type has the sentences of its type, as a member of that type.
             string folder = Path.Combine(Path.GetTempPath(), "t008-" + Guid.NewGuid().ToString("N"));
@@ -333,7 +341,7 @@ namespace ILOG.Rules.Tests
             try
             {
                 string file = Path.Combine(folder, "value.brl");
-                File.WriteAllText(file, File.ReadAllText(Data("adults.brl")).Replace("the age of 'the customer' is at least 18", condition));
+                File.WriteAllText(file, File.ReadAllText(Data("adults.brl")).Replace("the age of 'the customer' is at least 18", condition).Replace("then ", "then " + action));
                 ruleModel.Parameters.Add(new RuleSetParameter("the value", type, RuleSetParameterModes.In));
                 CompilerResults results = new RuleSetCompiler { LoaderEnvironment = new LoaderEnvironment(bom, ruleModel, English) }
                     .Compile(new CompilerParameters { GenerateInMemory = true, OutputTypes = CompilerOutputTypes.Brc }, new[] { file });

@@ -6,6 +6,7 @@ namespace ILOG.Rules.Tests
         public int Age { get; set; }
         public string Name { get; set; }
         public bool IsMinor { get; set; }
+        public bool Vip { get; set; }
 
         public void AddPoints(int points)
         {

@@ -90,6 +90,8 @@ namespace ILOG.Rules.Tests
             Assert.Equal("action", sentences["set the age of {0} to {1}"]);
             Assert.Equal("predicate", sentences["{0} is minor"]);
             Assert.Equal("action", sentences["make it {1} that {0} is minor"]);
+            Assert.Equal("predicate", sentences["{0} is vip"]);
+            Assert.Equal("action", sentences["make it {1} that {0} is vip"]);
             Assert.Equal("action", sentences["add points {0} with {1}"]);
         }
 

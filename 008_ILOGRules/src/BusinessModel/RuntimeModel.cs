@@ -52,7 +52,8 @@ namespace ILOG.Rules.BusinessModel {
 			foreach (var descriptor in ruleModel.ModelDefinition.SelectAllDescriptors()) {
 				// Only browsable descriptors become properties; every descriptor must be a
 				// RulePropertyDescriptor or the cast throws.
-				if (descriptor.IsBrowsable) {
+				// A property the rule class already shows (its name, package...) is kept as it is.
+				if (descriptor.IsBrowsable && !members.Elements().Any(e => e.GetAttribute("Name") == descriptor.DisplayName)) {
 					AddArtifactProperty(bomModel, members, (RulePropertyDescriptor)descriptor);
 				}
 			}

@@ -605,7 +605,8 @@ namespace ILOG.Rules.Xml {
          } else if (!variables.TryGetValue(name, out type)) {
             RuleSetParameter parameter = FindParameter(name);
             kind = parameter != null ? Parameter : "ImplicitVariable";
-            type = (parameter == null ? null : FindType(parameter.Type))
+            // A parameter of a simple type names it by its C# alias ("int"), read as its .NET name.
+            type = (parameter == null ? null : FindType((string)ILOG.CoreRuleEngine.Bom.Util.IlrModelUtilities.DOTNET_SHORTNAME2FQN_MAP[parameter.Type] ?? parameter.Type))
                ?? TypeOf(node.GetProperty(IlrSyntaxTree.CONCEPT) as IlrConcept);
          }
          AppendMember(parent, type, name).SetAttribute("MemberType", kind);

@@ -106,6 +106,21 @@ namespace ILOG.Rules
         }
 
         /// <summary>
+        /// Gets the rules that are rows of the decision table of the given uuid.
+        /// </summary>
+        public RuleBase[] GetRulesFromDecisionTable(string uuid)
+        {
+            ArrayList rules = new ArrayList();
+            foreach (RuleBase rule in GetAllRules())
+            {
+                DecisionTable table = new Rule(this, rule).DecisionTable;
+                if (table != null && table.Uuid == new Guid(uuid))
+                    rules.Add(rule);
+            }
+            return (RuleBase[])rules.ToArray(typeof(RuleBase));
+        }
+
+        /// <summary>
         /// Adds a schema of extension properties; the artifact properties of binary rulesets loaded afterwards
         /// are checked against it.
         /// </summary>

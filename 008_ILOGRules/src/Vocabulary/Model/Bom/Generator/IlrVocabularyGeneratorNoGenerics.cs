@@ -225,7 +225,7 @@ namespace ILOG.Rules.Vocabulary.Model.Bom.Generator
 			if (isVoid && parameterCount == 1 && member.GetName().StartsWith("set_"))
 				return "set the " + words + (holder.Length > 0 ? " of " + holder : "") + " to {1}";
 			if (isBoolean)
-				sb.Append(holder).Append(holder.Length > 0 ? " " : "").Append(words.StartsWith("is ") || attribute == false ? words : "is " + words);
+				sb.Append(holder).Append(holder.Length > 0 ? " " : "").Append(words.StartsWith("is ") || attribute == false && !member.GetName().StartsWith("get_") ? words : "is " + words);
 			else if (isVoid)
 				sb.Append(words).Append(holder.Length > 0 ? " " + holder : "");
 			else
