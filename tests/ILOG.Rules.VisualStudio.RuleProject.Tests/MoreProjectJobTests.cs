@@ -100,6 +100,24 @@ namespace ILOG.Rules.VisualStudio.RuleProject.Tests
 			Assert.Equal(new[] { "a.blx", "b.blx" }, reopened.ProjectHierarchy.Items.OfType<ILOG.Rules.VisualStudio.Hierarchy.ProjectFileItem>().Select(i => i.Caption).OrderBy(c => c).ToArray());
 		}
 
+		[Fact]
+		public void RenamedFolderKeepsItsItems()
+		{
+			Directory.CreateDirectory(Path.Combine(_dir, "Rules"));
+			File.WriteAllText(Path.Combine(_dir, "Rules", "a.blx"), "");
+			string file = WriteProject("Folders.rulep", "<File Path=\"" + Path.Combine("Rules", "a.blx") + "\" />");
+			Project project = BehindTheLicence.OpenInSolution(_host, _package, file);
+			uint folder;
+			Assert.Equal(0, ((IVsHierarchy)project.NativeProject).ParseCanonicalName(Path.Combine(_dir, "Rules"), out folder));
+			Assert.Equal(0, project.NativeProject.SetProperty(folder, (int)__VSHPROPID.VSHPROPID_EditLabel, "Pricing"));
+			Assert.True(File.Exists(Path.Combine(_dir, "Pricing", "a.blx")));
+			Assert.Equal(0, _host.Documents.SaveDocuments((uint)__VSRDTSAVEOPTIONS.RDTSAVEOPT_SaveIfDirty, project.NativeProject, VSITEMID_ROOT, 0));
+
+			Project reopened = BehindTheLicence.OpenInSolution(_host, _package, file);
+			ILOG.Rules.VisualStudio.Hierarchy.Item item = reopened.ProjectHierarchy.Items.OfType<ILOG.Rules.VisualStudio.Hierarchy.ProjectFileItem>().Single();
+			Assert.Equal(new[] { "Pricing", "a.blx" }, new[] { item.Parent.Caption, item.Caption });
+		}
+
 		/// <summary>The page's frame, as the shell gives it: keeps the last status the page reports.</summary>
 		private class PageSite : Microsoft.VisualStudio.OLE.Interop.IPropertyPageSite
 		{

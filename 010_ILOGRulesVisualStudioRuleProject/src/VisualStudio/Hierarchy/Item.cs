@@ -73,6 +73,15 @@ namespace ILOG.Rules.VisualStudio.Hierarchy
 			throw new InvalidOperationException("This item cannot be renamed: " + Caption);
 		}
 
+		/// <summary>A folder above the item has moved: the item and its children take their paths under the new folder.</summary>
+		internal virtual void FolderMoved(string oldFolder, string newFolder)
+		{
+			for (Item child = firstChild; child != null; child = child.nextSibling)
+			{
+				child.FolderMoved(oldFolder, newFolder);
+			}
+		}
+
 		/// <summary>Adds a child at the end of this item's children.</summary>
 		public void AddChild(Item child)
 		{

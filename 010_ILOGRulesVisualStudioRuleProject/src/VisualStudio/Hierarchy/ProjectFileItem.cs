@@ -55,5 +55,11 @@ namespace ILOG.Rules.VisualStudio.Hierarchy
 			hierarchy.OnPropertyChanged(this, DocumentMovedPropertyId);
 			hierarchy.IsDirty = true;
 		}
+
+		internal override void FolderMoved(string oldFolder, string newFolder)
+		{
+			_path = newFolder + _path.Substring(oldFolder.Length);
+			hierarchy.OnPropertyChanged(this, DocumentMovedPropertyId);
+		}
 	}
 }

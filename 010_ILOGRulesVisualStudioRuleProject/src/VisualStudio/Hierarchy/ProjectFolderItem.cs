@@ -25,5 +25,24 @@ namespace ILOG.Rules.VisualStudio.Hierarchy
 		{
 			get { return _path + Path.DirectorySeparatorChar; }
 		}
+
+		/// <summary>Renames the folder; the items below it follow it.</summary>
+		public override void RenameItem(string newCaption)
+		{
+			string newPath = Path.Combine(Path.GetDirectoryName(_path), newCaption);
+			if (System.IO.Directory.Exists(_path))
+			{
+				System.IO.Directory.Move(_path, newPath);
+			}
+			FolderMoved(_path, newPath);
+			hierarchy.OnPropertyChanged(this, (int)VsHierarchyPropID.Caption);
+			hierarchy.IsDirty = true;
+		}
+
+		internal override void FolderMoved(string oldFolder, string newFolder)
+		{
+			_path = newFolder + _path.Substring(oldFolder.Length);
+			base.FolderMoved(oldFolder, newFolder);
+		}
 	}
 }
