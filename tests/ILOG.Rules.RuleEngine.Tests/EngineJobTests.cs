@@ -216,8 +216,11 @@ flowtask main { body { Clean; if (accepted == 0) { Accept; } Count; } }
             }
         }
 
-        [Fact]
-        public void BinaryRuleSetRunsLikeTheBuiltOne()
+        [Theory]
+        [InlineData("System.Int32")]
+        // A ruleset that fails to load tells why: its parameter is declared with two types.
+        [InlineData("System.String")]
+        public void BinaryRuleSetRunsLikeTheBuiltOne(string limitType)
         {
             MemoryStream brc = new MemoryStream();
             using (BinaryWriter writer = new BinaryWriter(new GZipStream(brc, CompressionMode.Compress)))
@@ -225,7 +228,7 @@ flowtask main { body { Clean; if (accepted == 0) { Accept; } Count; } }
                 writer.Write(new byte[] { (byte)'B', (byte)'R', (byte)'C', 0x31 });
                 writer.Write("");
                 writer.Write(0);
-                foreach (string[] table in new[] { new[] { "limit", "System.Int32" }, new string[0], new[] { "accepted", "System.Int32" } })
+                foreach (string[] table in new[] { new[] { "limit", limitType }, new string[0], new[] { "accepted", "System.Int32" } })
                 {
                     writer.Write(table.Length / 2);
                     foreach (string s in table)
@@ -248,6 +251,11 @@ flowtask main { body { Clean; if (accepted == 0) { Accept; } Count; } }
                     else
                         writer.Write((int)o);
                 }
+            }
+            if (limitType != "System.Int32")
+            {
+                Assert.Contains("The variable limit is declared with the types System.Int32 and System.String", Assert.Throws<ParsingException>(() => new CompiledRuleSet(brc.ToArray())).Message);
+                return;
             }
             RuleSet ruleset = new CompiledRuleSet(brc.ToArray());
             Rule rule = ruleset.Rules.Single();

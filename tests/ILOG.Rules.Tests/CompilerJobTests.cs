@@ -215,10 +215,15 @@ namespace ILOG.Rules.Tests
         {
             Recorder recorder = new Recorder();
             CompilerEnvironment env = Environment(recorder.Builder);
+            // A date column: the cell holds the date as the table editors write it.
+            ruleModel.Parameters.Add(new RuleSetParameter("the day", "System.DateTime", RuleSetParameterModes.In));
             XmlElement table = Load("discounts.dtx");
+            table.InnerXml = table.InnerXml.Replace("</ConditionDefinitions>", "<ConditionDefinition Id=\"C2\"><ExpressionDefinition><Text>'the day' is after &lt;a date&gt;</Text></ExpressionDefinition></ConditionDefinition></ConditionDefinitions>")
+                .Replace("<ActionSet>", "<Partition DefId=\"C2\"><Condition><Expression><Param>12/31/2022</Param></Expression><ActionSet>").Replace("</ActionSet>", "</ActionSet></Condition></Partition>");
             Assert.Empty(Validate(new DtxValidator(), env, table));
             new DtxRuleSetGenerator().Generate(env, table);
             string calls = recorder.Log.ToString();
+            Assert.Contains("Constant(System.String,System.DateTime) Variable(context) StaticMethodCall(ConvertFromString", calls);
             Assert.Equal(3, env.CompiledRules.Count);
             Assert.All(env.CompiledRules, r => Assert.Equal("pricing", r.Package));
             Assert.Equal(3, calls.Split(new[] { "StartRule(dt_3f1c2b6e0d7a4c559a1e6b2f4e8d9c01_" }, StringSplitOptions.None).Length - 1);

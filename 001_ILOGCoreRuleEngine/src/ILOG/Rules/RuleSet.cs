@@ -182,7 +182,7 @@ namespace ILOG.Rules
         private void Load(RuleSetBuilder builder)
         {
             if (!LoadRuleSet(builder))
-                throw new ParsingException(string.Join(Environment.NewLine, GetErrorMessages()), GetRulesetParser().GetErrors());
+                throw new ParsingException(null, GetRulesetParser().GetErrors(), new StringWriter(new System.Text.StringBuilder(string.Join(Environment.NewLine, GetErrorMessages()))));
         }
 
         private void AddArtifact(string properties)

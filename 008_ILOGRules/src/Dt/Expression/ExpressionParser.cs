@@ -208,6 +208,9 @@ namespace ILOG.Rules.Dt.Expression
 				return node;
 			}
 			string literalConcept = LiteralConcept(text);
+			// A date is written as the editors write it (1/1/2022), read for the expected date concept.
+			if (literalConcept == null && expected != null && ExpressionParameter.ReadValue(text, expected) is DateTime)
+				literalConcept = "";
 			if (literalConcept != null)
 			{
 				node.IsLiteral = true;
