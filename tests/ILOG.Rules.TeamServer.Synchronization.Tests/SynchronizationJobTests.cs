@@ -203,7 +203,8 @@ namespace ILOG.Rules.TeamServer.Synchronization.Tests
         /// The whole job against one team server: the first publish creates the repository and
         /// copies the project's rule, written in business language in a .blx file in British English
         /// and published in US English; then a rule that another developer publishes comes back to the
-        /// project by an update; the .psx file keeps the signatures between the runs.
+        /// project by an update, and is published back once changed there; the
+        /// .psx file keeps the signatures between the runs.
         /// </summary>
         internal void PublishAndUpdate(ITeamServerDriver driver, Func<IRuleArtifactManager> server, Func<DeploymentService, DeploymentResults> deploy)
         {
@@ -230,6 +231,14 @@ namespace ILOG.Rules.TeamServer.Synchronization.Tests
             RuleArtifactStatus[] update = Synchronize(SynchronizeOperation.Update, ProjectManager(local), server(), psx, driver.Name);
             Assert.Equal(RuleArtifactSynchronizeAction.Copy, update.Single(s => s.RuleArtifactName.EndsWith("seniors")).Action);
             Assert.Equal(new[] { "adults", "seniors" }, Names(Descriptors(ProjectManager(local))));
+
+            // The rule that came from the team server, changed in the project, is published over its
+            // copy, after which an update finds nothing changed on the team server.
+            string rules = Path.Combine(local, "rules.blx");
+            File.WriteAllText(rules, File.ReadAllText(rules).Replace("at least 65", "at least 60"));
+            RuleArtifactStatus[] republish = Synchronize(SynchronizeOperation.Publish, ProjectManager(local), server(), psx, driver.Name);
+            Assert.Equal(RuleArtifactSynchronizeAction.Synchronize, republish.Single(s => s.RuleArtifactName.EndsWith("seniors")).Action);
+            Assert.All(Synchronize(SynchronizeOperation.Update, ProjectManager(local), server(), psx, driver.Name), s => Assert.Equal(RuleArtifactState.Unchanged, s.TeamServerState));
             AssertDeploys(deploy);
         }
 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Globalization;
 using System.IO;
+using System.Text.RegularExpressions;
 using System.Xml;
 using ILOG.Rules.Model;
 
@@ -64,7 +65,9 @@ namespace ILOG.Rules.Blx.Office
 			XmlDocument document = LoadFormat(format);
 			XmlElement paragraphProperties;
 			XmlElement body = ChangeArtifactControl(document, guid, type, culture, out paragraphProperties);
-			string[] lines = (ruleText ?? string.Empty).Replace("\r\n", "\n").Split('\n');
+			// Each paragraph reads back as its line and a line break, so a last line break ends the
+			// last paragraph instead of opening an empty one.
+			string[] lines = Regex.Replace((ruleText ?? string.Empty).Replace("\r\n", "\n"), "\n$", "").Split('\n');
 			foreach (string line in lines)
 			{
 				XmlElement paragraph = AppendParagraph(body, paragraphProperties);
