@@ -86,6 +86,7 @@ namespace ILOG.Rules.Office.Excel
 			Application.AfterCalculate -= OnApplicationAfterCalculate;
 			Options.OptionsChanged -= OnOptionsChanged;
 			Options.OptionsReset -= OnOptionsReset;
+			Options.Save();
 			foreach (WorkbookManager manager in _workbookManagers)
 			{
 				manager.Dispose();

@@ -69,6 +69,7 @@ namespace ILOG.Rules.Office.Word
             _keyboardHook.HookInvoked -= OnGlobalKeyboardMessage;
             _keyboardHook.Dispose();
             _options.OptionsChanged -= OnOptionsChanged;
+            _options.Save();
 
             Application.DocumentOpen -= OnOpenDocument;
             Application.NewDocument -= OnNewDocument;

@@ -40,6 +40,16 @@ namespace ILOG.Rules.Office.Excel.Tests
         }
 
         [Fact]
+        public void TheOptionsAreKeptForTheNextSession()
+        {
+            // The edit bar's state (its default, so the other jobs see no change), then Excel closes.
+            AddIn addIn = Host.UnlicensedAddIn();
+            addIn.Options.SetOptionQuietly("EditBar.Collapsed", true);
+            addIn.Dispose();
+            Assert.Equal(true, Host.UnlicensedAddIn().Options["EditBar.Collapsed"]);
+        }
+
+        [Fact]
         public void AdvancedOptionsRegenerateTheIdentifiers()
         {
             using (User user = new User(form =>

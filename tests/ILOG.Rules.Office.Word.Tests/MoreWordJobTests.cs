@@ -111,6 +111,16 @@ namespace ILOG.Rules.Office.Word.Tests
                 ribbon.Invoke(id, "onAction", null, pressed);
                 Assert.Equal(pressed, option());
             }
+            // The next session reads them: an add-in (its start past the licence check as Host's) shuts down with
+            // Word, and the next one reads its options.
+            WordAddIn closing = new WordAddIn(Host.AddIn);
+            using (new User())
+                closing.Initialize();
+            typeof(WordAddIn).GetField("_keyboardHook", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .SetValue(closing, new ILOG.Rules.Windows.WindowsHook(ILOG.Rules.Windows.WindowsHookType.KeyboardDll));
+            closing.WordOptions.TemplateCompletionEnabled = options.TemplateCompletionEnabled;
+            closing.Dispose();
+            Assert.Equal(options.TemplateCompletionEnabled, new WordAddIn(Host.AddIn).WordOptions["TemplateModeEnabled"]);
         }
 
         [Fact]
