@@ -135,14 +135,16 @@ namespace ILOG.Rules.TeamServer.Tests
             document.UpdateModel(Model());
             document.UpdateRulesetParameters(Parameters);
             BalArtifact rule = WordDocumentTests.NewRule(document.RuleModel, "threes");
-            rule.Content["Body", rule.Content.NamespaceURI].AppendChild(rule.Content.OwnerDocument.CreateCDataSection(RuleText));
+            // An empty line in the middle of the text reads back empty.
+            string text = RuleText.Replace(" then", "\n\nthen");
+            rule.Content["Body", rule.Content.NamespaceURI].AppendChild(rule.Content.OwnerDocument.CreateCDataSection(text));
             document.AddElement(rule);
 
             RuleArtifactDocument trinity = WordDocumentTests.Open("Trinity", ToTrinity(WordDocumentTests.Save(document, null)));
             Assert.Equal(1, trinity.Count);
             ILOG.Rules.TeamServer.RuleArtifact read = trinity.Find(rule.Uuid);
             Assert.Equal("threes", read.Name);
-            Assert.Contains(RuleText, read.Content.InnerText);
+            Assert.Contains(text, read.Content.InnerText);
         }
 
         /// <summary>

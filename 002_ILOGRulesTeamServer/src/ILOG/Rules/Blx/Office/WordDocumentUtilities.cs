@@ -76,7 +76,9 @@ namespace ILOG.Rules.Blx.Office
 				XmlElement language = (XmlElement)runProperties.AppendChild(document.CreateElement("w", "lang", WordMLNamespace));
 				language.SetAttribute("val", WordMLNamespace, GetLanguage(culture));
 				XmlElement text = (XmlElement)run.AppendChild(document.CreateElement("w", "t", WordMLNamespace));
-				text.SetAttribute("xml:space", "preserve");
+				// An empty w:t that preserves space reads back as a space: an empty line keeps none.
+				if (line.Length != 0)
+					text.SetAttribute("xml:space", "preserve");
 				text.InnerText = line;
 			}
 			return document.OuterXml;
