@@ -63,7 +63,6 @@ namespace ILOG.Rules.VisualStudio.Hierarchy
 		/// </summary>
 		public override void RenameItem(string newCaption)
 		{
-			string oldFile = _projectFile;
 			string newFile = Path.Combine(Path.GetDirectoryName(_projectFile), newCaption + Path.GetExtension(_projectFile));
 			if (File.Exists(_projectFile) && !File.Exists(newFile))
 			{
