@@ -67,7 +67,7 @@ namespace ILOG.Rules.Blx.Office
 			XmlElement body = ChangeArtifactControl(document, guid, type, culture, out paragraphProperties);
 			// Each paragraph reads back as its line and a line break, so a last line break ends the
 			// last paragraph instead of opening an empty one.
-			string[] lines = Regex.Replace((ruleText ?? string.Empty).Replace("\r\n", "\n"), "\n$", "").Split('\n');
+			string[] lines = Regex.Replace((ruleText ?? string.Empty).Replace("\r\n", "\n"), "\n\\z", "").Split('\n');
 			foreach (string line in lines)
 			{
 				XmlElement paragraph = AppendParagraph(body, paragraphProperties);
