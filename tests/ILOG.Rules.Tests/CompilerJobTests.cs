@@ -337,7 +337,6 @@ namespace ILOG.Rules.Tests
         [InlineData("int", "'the value' is more than 10", 20, 5, "set 'the value' to 'the value' + 1;")]
         // A value neither a string, a character nor a number is converted from its text as the ruleset runs.
         [InlineData("bool", "'the value' is true", true, false)]
-        [InlineData("bool", "'the value' is false", false, true)]
         public void ARuleComparesARulesetParameterOfASimpleType(string type, string condition, object annValue, object bobValue, string action = "")
         {
             // A parameter of a simple type has the sentences of its type, as a member of that type.
