@@ -110,6 +110,12 @@ namespace ILOG.Rules.Office.Common
 
             try
             {
+                // No option leaves no file (Mono's writer throws when no resource was added).
+                if (_options.Count == 0)
+                {
+                    File.Delete(OptionsFileName);
+                    return;
+                }
                 using (ResXResourceWriter writer = new ResXResourceWriter(OptionsFileName))
                 {
                     // Entries are written sorted by key, so the file stays in a stable order;

@@ -75,7 +75,7 @@ namespace ILOG.Rules.Office.Excel
 
 		protected virtual void Dispose(bool disposing)
 		{
-			if (!disposing)
+			if (!disposing || RuleDocPane == null)
 				return;
 			Application.WorkbookOpen -= OnWorkbookOpen;
 			Application.WorkbookActivate -= OnWorkbookActivate;

@@ -42,8 +42,9 @@ namespace ILOG.Rules.Office.Excel.Tests
         [Fact]
         public void TheOptionsAreKeptForTheNextSession()
         {
-            // The edit bar's state (its default, so the other jobs see no change), then Excel closes.
+            // A started add-in (its panes made as Initialize makes them) keeps the edit bar's state (its default, so the other jobs see no change), then Excel closes.
             AddIn addIn = Host.UnlicensedAddIn();
+            Host.Call(addIn, "CreateTaskPanes");
             addIn.Options.SetOptionQuietly("EditBar.Collapsed", true);
             addIn.Dispose();
             Assert.Equal(true, Host.UnlicensedAddIn().Options["EditBar.Collapsed"]);
@@ -121,6 +122,23 @@ namespace ILOG.Rules.Office.Excel.Tests
                 Assert.Equal(new[] { 4, 3 }, new[] { manager.WorkbookStore.GetMatrix(1).DataSourceCount, manager.WorkbookStore.GetMatrix(2).DataSourceCount });
                 System.Func<int, int, int, string> cell = (s, r, c) => System.Convert.ToString(((XL.Range)((XL.Worksheet)workbook.Sheets[s]).Cells[r, c]).Value2);
                 Assert.Equal(new[] { "5", "the age of 'the customer' is between <a number> and <a number>", "18", "5" }, new[] { cell(1, 4, 4), cell(2, 1, 1), cell(2, 4, 1), cell(2, 4, 3) });
+
+                // Saved, as the add-in does on WorkbookBeforeSave, and opened again: a rule workbook with both tables.
+                bool cancel = false;
+                manager.OnDocumentBeforeSave(ref cancel);
+                workbook.Save();
+                workbook.Close();
+                Host.App.WorkbookOpen += open;
+                try
+                {
+                    workbook = Host.App.Workbooks.Open(file);
+                }
+                finally
+                {
+                    Host.App.WorkbookOpen -= open;
+                }
+                Assert.True(user.Seen.Count == 3 && manager.LoadingResult.Succeded && !manager.LoadingResult.MigrationPerformed, string.Join("\n", user.Seen));
+                Assert.Equal(new[] { 4, 3 }, new[] { manager.WorkbookStore.GetMatrix(1).DataSourceCount, manager.WorkbookStore.GetMatrix(2).DataSourceCount });
             }
         }
     }

@@ -597,7 +597,7 @@ namespace ILOG.Rules.Office.Excel.Data {
             }
          }
 
-         Environment = new DTEnvironment(bom, _workbookManager.WorkbookModel);
+         Environment = new DTEnvironment(bom, _workbookManager.WorkbookModel, Settings.RuleCulture);
 
          if (error != null)
             _workbookManager.AddIn.ReportError(null, error, ed);
