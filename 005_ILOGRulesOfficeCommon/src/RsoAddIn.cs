@@ -360,7 +360,8 @@ namespace ILOG.Rules.Office.Common
 			if (useStdMessageBox)
 			{
 				Win32Window owner = new Win32Window(GetOwnerWindow(ApplicationObject));
-				return MessageBox.Show(owner, text, RsoAddInMessages.GetString("RsoDialogCaption"), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
+				// Without the host's window (no handle, as Word's under Mono), the message shows unowned.
+				return MessageBox.Show(owner.Handle != IntPtr.Zero ? owner : null, text, RsoAddInMessages.GetString("RsoDialogCaption"), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
 			}
 			else
 			{
@@ -481,7 +482,8 @@ namespace ILOG.Rules.Office.Common
 		public DialogResult PromptDiscardCheckout()
 		{
 			Win32Window owner = new Win32Window(GetOwnerWindow(ApplicationObject));
-			return MessageBox.Show(owner,
+			// Without the host's window (no handle), the message shows unowned.
+			return MessageBox.Show(owner.Handle != IntPtr.Zero ? owner : null,
 			                       "The edited artifact is still checked out to you.\n" +
 			                       "Would you like to discard the check out to allow others to edit the artifact?",
 			                       RsoAddInMessages.GetString("RsoDialogCaption"), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);

@@ -178,11 +178,13 @@ namespace ILOG.Rules.Office.Word.Tests
         public void ChecksInAndDiscardsTheCheckoutThroughTheServer()
         {
             string root = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            System.Collections.Generic.Queue<System.Windows.Forms.DialogResult> answers = new System.Collections.Generic.Queue<System.Windows.Forms.DialogResult>();
             using (ILOG.Rules.TeamServers.StandIns.JavaTeamServer server = new ILOG.Rules.TeamServers.StandIns.JavaTeamServer(root, "rtsAdmin", "secret"))
             using (User user = new User(form =>
             {
                 foreach (System.Windows.Forms.TextBox box in form.Controls.Find("_passwordTextBox", true)) box.Text = "secret";
                 foreach (System.Windows.Forms.TextBox box in form.Controls.Find("_commentTextBox", true)) box.Text = "Adults are 18.";
+                if (form.GetType().DeclaringType == typeof(System.Windows.Forms.MessageBox) && answers.Count > 0) form.DialogResult = answers.Dequeue();
             }))
             {
                 WordApi.Document document = Host.Document("model.bmx", "data.xml", "templates.xml");
@@ -206,6 +208,37 @@ namespace ILOG.Rules.Office.Word.Tests
                     Assert.True((bool)ribbon.Invoke("Rso.Server.Group", "getVisible"));
                     Assert.False((bool)ribbon.Invoke("Rso.Write.InsertNewRule", "getVisible"));
                 });
+
+                // Changed, then closed with the add-in on Word's DocumentBeforeClose: asked to save, Cancel keeps it open;
+                // No asks whether to discard the check-out, and No to that closes it still checked out.
+                rule.BodyRange.Text = ValidRule;
+                WordApi.ApplicationEvents4_DocumentBeforeCloseEventHandler close = (WordApi.ApplicationEvents4_DocumentBeforeCloseEventHandler)Delegate.CreateDelegate(
+                    typeof(WordApi.ApplicationEvents4_DocumentBeforeCloseEventHandler), Host.WordAddIn, "OnDocumentBeforeClose");
+                Host.Application.DocumentBeforeClose += close;
+                try
+                {
+                    Host.Granted(manager, () =>
+                    {
+                        object missing = Type.Missing;
+                        answers.Enqueue(System.Windows.Forms.DialogResult.Cancel);
+                        document.Close(ref missing, ref missing, ref missing);
+                        Assert.Contains(document, Host.Application.Documents.Cast<WordApi.Document>());
+                        answers.Enqueue(System.Windows.Forms.DialogResult.No);
+                        answers.Enqueue(System.Windows.Forms.DialogResult.No);
+                        document.Close(ref missing, ref missing, ref missing);
+                        Assert.DoesNotContain(document, Host.Application.Documents.Cast<WordApi.Document>());
+                    });
+                }
+                finally
+                {
+                    Host.Application.DocumentBeforeClose -= close;
+                }
+                Assert.True(answers.Count == 0 && user.Seen.Count(s => s.StartsWith("MessageBoxForm")) == 3, string.Join("\n", user.Seen));
+                // Its draft opened again is still checked out.
+                object draft = document.FullName, none = Type.Missing;
+                document = Host.Application.Documents.Open(ref draft, ref none, ref none, ref none, ref none, ref none, ref none, ref none,
+                    ref none, ref none, ref none, ref none, ref none, ref none, ref none, ref none);
+                manager = new RuleDocumentManager(Host.WordAddIn, document);
 
                 ILOG.Rules.Office.Common.Server.RsoServerRequestResult result = Host.WordAddIn.CheckIn(manager, false);
                 Assert.True(result.Success, result.Message + " " + result.Details + "\n" + string.Join("\n", user.Seen));

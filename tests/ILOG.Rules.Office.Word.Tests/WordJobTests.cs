@@ -186,8 +186,10 @@ namespace ILOG.Rules.Office.Word.Tests
                 RuleSyntaxChecker checker = System.Windows.Forms.Application.OpenForms.OfType<RuleSyntaxChecker>().Single();
                 Assert.True(checker.Visible);
                 Assert.NotEmpty(rule.ParsingErrors);
-                checker.Close();
                 Assert.True(user.Seen.Count == 0, string.Join("\n", user.Seen));
+                // Next Rule past the document's only rule ends the walk: the checker closes and reports the check complete.
+                checker.Controls.Find("_gotoNextRuleButton", true).OfType<System.Windows.Forms.Button>().Single().PerformClick();
+                Assert.True(user.Seen.Count == 1 && user.Seen[0].StartsWith("MessageBoxForm: " + ILOG.Rules.Office.Common.RsoAddInMessages.GetString("RsoDialogCaption")), string.Join("\n", user.Seen));
             }
             Assert.Empty(System.Windows.Forms.Application.OpenForms.OfType<RuleSyntaxChecker>());
         }

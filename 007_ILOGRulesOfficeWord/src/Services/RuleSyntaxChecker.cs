@@ -139,7 +139,8 @@ namespace ILOG.Rules.Office.Word.Services {
       }
       IWin32Window owner = new Win32Window(Utilities.WordUtilities.GetHwnd(this._validator.DocumentManager.Application));
       string msg = WordAddInMessages.GetString("RuleSyntaxCheckComplete.Message");
-      MessageBox.Show(owner, msg, RsoAddInMessages.GetString("RsoDialogCaption"),
+      // Without Word's frame window (no handle), the message shows unowned.
+      MessageBox.Show(owner.Handle != IntPtr.Zero ? owner : null, msg, RsoAddInMessages.GetString("RsoDialogCaption"),
                       MessageBoxButtons.OK, MessageBoxIcon.Information);
     }
 
