@@ -105,7 +105,10 @@ namespace ILOG.Rules.VisualStudio.RuleProject.Tests
 		{
 			Directory.CreateDirectory(Path.Combine(_dir, "Rules"));
 			File.WriteAllText(Path.Combine(_dir, "Rules", "a.blx"), "");
-			string file = WriteProject("Folders.rulep", "<File Path=\"" + Path.Combine("Rules", "a.blx") + "\" />");
+			// Two business models in the folder: the model reloaded for the one moved reads the other.
+			foreach (string model in new[] { "a.bmx", "b.bmx" })
+				File.WriteAllText(Path.Combine(_dir, "Rules", model), "<Model Name=\"" + model + "\" xmlns=\"http://schemas.ilog.com/Rules/1.1/BusinessModel\"><Types /></Model>");
+			string file = WriteProject("Folders.rulep", "<File Path=\"" + Path.Combine("Rules", "a.blx") + "\" /><File Path=\"" + Path.Combine("Rules", "a.bmx") + "\" /><File Path=\"" + Path.Combine("Rules", "b.bmx") + "\" />");
 			Project project = BehindTheLicence.OpenInSolution(_host, _package, file);
 			uint folder;
 			Assert.Equal(0, ((IVsHierarchy)project.NativeProject).ParseCanonicalName(Path.Combine(_dir, "Rules"), out folder));
@@ -114,8 +117,7 @@ namespace ILOG.Rules.VisualStudio.RuleProject.Tests
 			Assert.Equal(0, _host.Documents.SaveDocuments((uint)__VSRDTSAVEOPTIONS.RDTSAVEOPT_SaveIfDirty, project.NativeProject, VSITEMID_ROOT, 0));
 
 			Project reopened = BehindTheLicence.OpenInSolution(_host, _package, file);
-			ILOG.Rules.VisualStudio.Hierarchy.Item item = reopened.ProjectHierarchy.Items.OfType<ILOG.Rules.VisualStudio.Hierarchy.ProjectFileItem>().Single();
-			Assert.Equal(new[] { "Pricing", "a.blx" }, new[] { item.Parent.Caption, item.Caption });
+			Assert.Equal(new[] { "Pricing/a.blx", "Pricing/a.bmx", "Pricing/b.bmx" }, reopened.ProjectHierarchy.Items.OfType<ILOG.Rules.VisualStudio.Hierarchy.ProjectFileItem>().Select(i => i.Parent.Caption + "/" + i.Caption).OrderBy(c => c).ToArray());
 		}
 
 		/// <summary>The page's frame, as the shell gives it: keeps the last status the page reports.</summary>
@@ -185,7 +187,18 @@ namespace ILOG.Rules.VisualStudio.RuleProject.Tests
 			Project project = BehindTheLicence.OpenInSolution(_host, _package, WriteProject("Bind.rulep", ""));
 			object browseObject;
 			Assert.Equal(0, project.NativeProject.GetProperty(VSITEMID_ROOT, (int)__VSHPROPID.VSHPROPID_BrowseObject, out browseObject));
-			OpenAndApply(new BindableTypesPropertyPage(), browseObject, control =>
+			// The IDE asks the browse object for the project's pages and configurations, and creates each page from its CLSID.
+			Microsoft.VisualStudio.OLE.Interop.CAUUID[] pages = new Microsoft.VisualStudio.OLE.Interop.CAUUID[1];
+			Assert.IsAssignableFrom<Microsoft.VisualStudio.OLE.Interop.ISpecifyPropertyPages>(browseObject).GetPages(pages);
+			Guid[] clsids = Enumerable.Range(0, (int)pages[0].cElems).Select(i => (Guid)Marshal.PtrToStructure(new IntPtr(pages[0].pElems.ToInt64() + i * 16), typeof(Guid))).ToArray();
+			Marshal.FreeCoTaskMem(pages[0].pElems);
+			Assert.Equal(new[] { typeof(GeneralPropertyPage), typeof(AssemblyInfoPropertyPage), typeof(RuleSetParametersPropertyPage), typeof(BindableTypesPropertyPage),
+				typeof(PublisherPropertyPage), typeof(SchemaLibraryPropertyPage), typeof(BuildEventsPropertyPage) }.Select(t => t.GUID).ToArray(), clsids);
+			IVsCfgProvider configurations;
+			Assert.Equal(0, Assert.IsAssignableFrom<IVsGetCfgProvider>(browseObject).GetCfgProvider(out configurations));
+			Assert.NotNull(configurations);
+			Type pageClass = typeof(Project).Assembly.GetTypes().Single(t => t.GUID == clsids[3] && typeof(Microsoft.VisualStudio.OLE.Interop.IPropertyPage).IsAssignableFrom(t));
+			OpenAndApply((Microsoft.VisualStudio.OLE.Interop.IPropertyPage)Activator.CreateInstance(pageClass), browseObject, control =>
 			{
 				RadioButton[] choices = control.Controls.OfType<RadioButton>().OrderBy(r => r.Top).ToArray();
 				Assert.Equal(new[] { "All types", "Specific types" }, choices.Select(r => r.Text).ToArray());

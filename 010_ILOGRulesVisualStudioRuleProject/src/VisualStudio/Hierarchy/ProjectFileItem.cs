@@ -59,7 +59,6 @@ namespace ILOG.Rules.VisualStudio.Hierarchy
 		internal override void FolderMoved(string oldFolder, string newFolder)
 		{
 			_path = newFolder + _path.Substring(oldFolder.Length);
-			hierarchy.OnPropertyChanged(this, DocumentMovedPropertyId);
 		}
 	}
 }

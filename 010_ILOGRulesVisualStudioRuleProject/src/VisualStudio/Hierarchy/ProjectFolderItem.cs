@@ -35,6 +35,14 @@ namespace ILOG.Rules.VisualStudio.Hierarchy
 				System.IO.Directory.Move(_path, newPath);
 			}
 			FolderMoved(_path, newPath);
+			// Every item has its new path before any is told it moved: a listener may read the others.
+			foreach (Item item in hierarchy.Items)
+			{
+				if (item is ProjectFileItem && item.Name.StartsWith(Directory, StringComparison.OrdinalIgnoreCase))
+				{
+					hierarchy.OnPropertyChanged(item, ProjectFileItem.DocumentMovedPropertyId);
+				}
+			}
 			hierarchy.OnPropertyChanged(this, (int)VsHierarchyPropID.Caption);
 			hierarchy.IsDirty = true;
 		}

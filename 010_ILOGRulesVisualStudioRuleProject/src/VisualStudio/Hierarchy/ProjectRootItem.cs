@@ -64,7 +64,7 @@ namespace ILOG.Rules.VisualStudio.Hierarchy
 		public override void RenameItem(string newCaption)
 		{
 			string newFile = Path.Combine(Path.GetDirectoryName(_projectFile), newCaption + Path.GetExtension(_projectFile));
-			if (File.Exists(_projectFile) && !File.Exists(newFile))
+			if (File.Exists(_projectFile))
 			{
 				File.Move(_projectFile, newFile);
 			}

@@ -464,7 +464,7 @@ namespace ILOG.Rules.VisualStudio.Project
 			root.SetAttribute("ProjectGuid", hierarchy.ProjectRootItem.ProjectIDGuid.ToString("B"));
 			XmlElement items = doc.CreateElement("Items", NamespaceURI);
 			root.AppendChild(items);
-			SaveItems(hierarchy.RootItem, items);
+			SaveItems(hierarchy.RootItem, items, Path.GetDirectoryName(Path.GetFullPath(file)));
 			AppendSaveFileNodes(root);
 			XmlWriterSettings settings = new XmlWriterSettings();
 			settings.Indent = true;
@@ -490,7 +490,7 @@ namespace ILOG.Rules.VisualStudio.Project
 		/// </summary>
 		private static readonly string[] BuildActionNames = { "None", "Compile", "Content" };
 
-		private void SaveItems(Item parent, XmlElement items)
+		private void SaveItems(Item parent, XmlElement items, string folder)
 		{
 			for (Item item = parent.FirstChild; item != null; item = item.NextSibling)
 			{
@@ -512,10 +512,10 @@ namespace ILOG.Rules.VisualStudio.Project
 				if (elem != null)
 				{
 					bool rooted = Path.IsPathRooted(item.Name);
-					elem.SetAttribute("Path", rooted ? PathUtilities.GetRelativePath(directory, item.Name) : item.Name);
+					elem.SetAttribute("Path", rooted ? PathUtilities.GetRelativePath(folder, item.Name) : item.Name);
 					items.AppendChild(elem);
 				}
-				SaveItems(item, items);
+				SaveItems(item, items, folder);
 			}
 		}
 

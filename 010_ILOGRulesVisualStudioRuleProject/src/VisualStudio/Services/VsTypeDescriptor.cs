@@ -2,14 +2,17 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Reflection;
+using Microsoft.VisualStudio.OLE.Interop;
+using Microsoft.VisualStudio.Shell.Interop;
 
 namespace ILOG.Rules.VisualStudio.Services
 {
 	/// <summary>
 	/// The type descriptor the IDE's property browser sees for a browse object: the public
-	/// properties of its owner, with localized names, descriptions and categories.
+	/// properties of its owner, with localized names, descriptions and categories; and the owner's
+	/// property pages and configurations, where the owner has them.
 	/// </summary>
-	public class VsTypeDescriptor : CustomTypeDescriptor
+	public class VsTypeDescriptor : CustomTypeDescriptor, ISpecifyPropertyPages, IVsGetCfgProvider
 	{
 		/// <summary>
 		/// A browse object.
@@ -84,6 +87,29 @@ namespace ILOG.Rules.VisualStudio.Services
 				list.Add(new VsPropertyDescriptor(pinfo, Attribute.GetCustomAttributes(pinfo)));
 			}
 			return new PropertyDescriptorCollection(list.ToArray());
+		}
+
+		/// <summary>The owner's property pages; none where it has no pages.</summary>
+		public void GetPages(CAUUID[] pPages)
+		{
+			ISpecifyPropertyPages pages = ownerObject as ISpecifyPropertyPages;
+			if (pages != null)
+			{
+				pages.GetPages(pPages);
+			}
+			else
+			{
+				pPages[0].cElems = 0;
+				pPages[0].pElems = IntPtr.Zero;
+			}
+		}
+
+		/// <summary>The owner's configuration provider, where it has one.</summary>
+		public int GetCfgProvider(out IVsCfgProvider ppCfgProvider)
+		{
+			IVsGetCfgProvider provider = ownerObject as IVsGetCfgProvider;
+			ppCfgProvider = null;
+			return provider != null ? provider.GetCfgProvider(out ppCfgProvider) : Microsoft.VisualStudio.VSConstants.E_NOTIMPL;
 		}
 	}
 }
