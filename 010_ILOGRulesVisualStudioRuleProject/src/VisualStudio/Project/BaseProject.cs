@@ -464,8 +464,15 @@ namespace ILOG.Rules.VisualStudio.Project
 			root.SetAttribute("ProjectGuid", hierarchy.ProjectRootItem.ProjectIDGuid.ToString("B"));
 			XmlElement items = doc.CreateElement("Items", NamespaceURI);
 			root.AppendChild(items);
-			SaveItems(hierarchy.RootItem, items, Path.GetDirectoryName(Path.GetFullPath(file)));
+			// Every path is written relative to the file written, which Save As may put in another folder.
+			string folder = directory;
+			directory = Path.GetDirectoryName(Path.GetFullPath(file)) + Path.DirectorySeparatorChar;
+			SaveItems(hierarchy.RootItem, items);
 			AppendSaveFileNodes(root);
+			if (fRemember == 0)
+			{
+				directory = folder;
+			}
 			XmlWriterSettings settings = new XmlWriterSettings();
 			settings.Indent = true;
 			using (XmlWriter writer = XmlWriter.Create(file, settings))
@@ -490,7 +497,7 @@ namespace ILOG.Rules.VisualStudio.Project
 		/// </summary>
 		private static readonly string[] BuildActionNames = { "None", "Compile", "Content" };
 
-		private void SaveItems(Item parent, XmlElement items, string folder)
+		private void SaveItems(Item parent, XmlElement items)
 		{
 			for (Item item = parent.FirstChild; item != null; item = item.NextSibling)
 			{
@@ -512,10 +519,10 @@ namespace ILOG.Rules.VisualStudio.Project
 				if (elem != null)
 				{
 					bool rooted = Path.IsPathRooted(item.Name);
-					elem.SetAttribute("Path", rooted ? PathUtilities.GetRelativePath(folder, item.Name) : item.Name);
+					elem.SetAttribute("Path", rooted ? PathUtilities.GetRelativePath(directory, item.Name) : item.Name);
 					items.AppendChild(elem);
 				}
-				SaveItems(item, items, folder);
+				SaveItems(item, items);
 			}
 		}
 
