@@ -194,8 +194,9 @@ namespace ILOG.Rules.VisualStudio.RuleProject.Tests
 		/// <summary>
 		/// Sends the project node a synchronization command, as a menu click does, and goes through the wizard that
 		/// it opens with Next up to the summary page, then Finish; returns the pages shown and what the summary tells.
+		/// The user's doings on the action page, if any, come before its Next.
 		/// </summary>
-		private static string Synchronize(Project project, uint command, List<string> pages)
+		private static string Synchronize(Project project, uint command, List<string> pages, Action<Control> onActionPage = null)
 		{
 			string shown = null;
 			Timer next = new Timer { Interval = 100 };
@@ -209,6 +210,8 @@ namespace ILOG.Rules.VisualStudio.RuleProject.Tests
 				pages.Add(page.GetType().Name);
 				if (page is SynchronizationSummaryPage)
 					shown = page.DescriptionLabel;
+				if (page is SynchronizationActionPage && onActionPage != null)
+					onActionPage((Control)page);
 				string button = page is SynchronizationSummaryPage ? "Finish" : "Next >";
 				// A page that is refused more than a few times ends the wizard.
 				if (pages.Count > 12)
@@ -268,6 +271,23 @@ namespace ILOG.Rules.VisualStudio.RuleProject.Tests
 
 				Assert.Equal("The publish succeeded.", Synchronize(project, SynchronizationCommands.Publish, new List<string>()));
 				Assert.Contains("at least 21", File.ReadAllText(Directory.GetFiles(Path.Combine(_dir, "java"), "8a6e0f52-1c3b-4d2e-b7a9-5e4d3c2b1a01.xml", SearchOption.AllDirectories).Single()));
+
+				// Both sides change the seniors' discount: the update shows the conflict row, and the user chooses, from the
+				// row's menu, to take the team server's.
+				File.WriteAllText(seniors, System.Text.RegularExpressions.Regex.Replace(File.ReadAllText(seniors).Replace("to 25;", "to 35;"), "Checksum=\"\\w+\"", "Checksum=\"changed2\""));
+				File.WriteAllText(Path.Combine(_dir, "seniors.blx"), File.ReadAllText(Path.Combine(_dir, "seniors.blx")).Replace("to 25;", "to 30;"));
+				string row = null;
+				Assert.Equal("The update succeeded.", Synchronize(project, SynchronizationCommands.Update, new List<string>(), page =>
+				{
+					ListView rules = Descendants(page).OfType<ListView>().Single();
+					ListViewItem conflict = rules.Items.Cast<ListViewItem>().Single(i => i.SubItems[1].Text == "eligibility.seniors");
+					row = conflict.ImageIndex + " " + conflict.SubItems[2].Text + " / " + conflict.SubItems[3].Text;
+					conflict.Selected = true;
+					typeof(ContextMenu).GetMethod("OnPopup", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(rules.ContextMenu, new object[] { EventArgs.Empty });
+					rules.ContextMenu.MenuItems.Cast<MenuItem>().Single(m => m.Text == "Synchronize").PerformClick();
+				}));
+				Assert.Equal("0 Modified / Modified", row);
+				Assert.Contains("to 35;", File.ReadAllText(Path.Combine(_dir, "seniors.blx")));
 			}
 		}
 

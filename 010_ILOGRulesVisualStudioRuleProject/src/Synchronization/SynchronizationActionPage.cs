@@ -90,7 +90,6 @@ namespace ILOG.Rules.VisualStudio.RuleProject.Synchronization
             using (SynchronizationProgressDialog dialog = new SynchronizationProgressDialog())
             {
                 dialog.Text = _wizard.Title;
-                dialog.Message = DescriptionLabel;
                 dialog.MessageIcon = _wizard.WizardIcon;
                 EventHandler<ProgressionRangeEventArgs> range = delegate(object sender, ProgressionRangeEventArgs e)
                 {

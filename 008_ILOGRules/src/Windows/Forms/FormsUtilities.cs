@@ -24,7 +24,7 @@ namespace ILOG.Rules.Windows.Forms
 			{
 				list.ImageSize = size;
 				list.TransparentColor = Color.Magenta;
-				list.Images.AddStrip(strip);
+				list.Images.AddStrip(new Bitmap(strip)); // a copy the list keeps: Mono cuts the images from it at the first drawing
 			}
 		}
 	}
