@@ -4,6 +4,9 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Xml;
+using ILOG.CoreRuleEngine.Bom;
+using ILOG.CoreRuleEngine.Bom.Serializer;
+using ILOG.CoreRuleEngine.Factory;
 using ILOG.Rules.BusinessModel;
 using ILOG.Rules.TeamServer;
 using ILOG.Rules.Model;
@@ -283,6 +286,12 @@ namespace ILOG.Rules.TeamServer.Synchronization.Tests
                     manager.ProjectUid = project;
                     return manager;
                 }, service => service.DeployFromRTS(new DeploymentParameters(), server.Url, "jdbc/ilogDataSource", "customers", "rtsAdmin", "secret"));
+                // The object model published with the rules is written whole: its text reads back.
+                XmlDocument bom = new XmlDocument();
+                bom.Load(Directory.GetFiles(Folder("java"), "*.xml", SearchOption.AllDirectories).Single(f => File.ReadAllText(f).Contains("Kind=\"BusinessObjectModel\"")));
+                IlrReflect model = new IlrReflect(IlrObjectModel_Constants.Kind.BUSINESS);
+                new IlrJavaSerializer().ReadObjectModel(model, new StringReader(bom.DocumentElement.InnerText));
+                Assert.NotNull(model.GetClass(typeof(Customer).FullName));
             }
         }
 

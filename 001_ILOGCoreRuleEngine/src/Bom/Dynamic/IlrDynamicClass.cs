@@ -377,7 +377,7 @@ namespace ILOG.CoreRuleEngine.Bom.Dynamic
           SuperclassesChanged();
           break;
         case ATTRIBUTES:
-          foreach (IlrAttribute attribute in definition.GetAttributes())
+          foreach (IlrAttribute attribute in IlrCollections.Vector(definition.GetAttributes()))
           {
             IlrMutableAttribute copy = factory.CreateAttribute(this, attribute.GetName());
             copy.SetAttributeType(genericInfo.MapParameter(attribute.GetAttributeType()));
@@ -386,7 +386,7 @@ namespace ILOG.CoreRuleEngine.Bom.Dynamic
           }
           break;
         case CONSTRUCTORS:
-          foreach (IlrConstructor constructor in definition.GetConstructors())
+          foreach (IlrConstructor constructor in IlrCollections.Vector(definition.GetConstructors()))
           {
             MapParameters(constructor, factory.CreateConstructor(this), factory);
           }
