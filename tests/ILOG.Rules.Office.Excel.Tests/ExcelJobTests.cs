@@ -54,9 +54,9 @@ namespace ILOG.Rules.Office.Excel.Tests
         }
 
         /// <summary>A rule workbook's manager, with the template discounts (or the given one) inserted as a decision table in the active sheet.</summary>
-        internal static WorkbookManager Discounts(User user, out XL.Worksheet sheet, string template = "discounts")
+        internal static WorkbookManager Discounts(User user, out XL.Worksheet sheet, string template = "discounts", XL.Workbook workbook = null)
         {
-            XL.Workbook workbook = Host.RuleWorkbook();
+            workbook = workbook ?? Host.RuleWorkbook();
             WorkbookManager manager = Host.Open(workbook);
             Assert.True(manager.LoadingResult.Succeded, string.Join("\n", user.Seen));
             manager.InsertDecisionTableFromTemplate(manager.WorkbookStore.Templates.Cast<RuleArtifactTemplate>().Single(t => t.Name == template));
@@ -185,10 +185,16 @@ namespace ILOG.Rules.Office.Excel.Tests
             using (User user = new User())
             {
                 XL.Worksheet sheet;
-                WorkbookManager manager = Discounts(user, out sheet);
+                // The workbook from its file, with the decision-table cell styles the rule tools write into it.
+                WorkbookManager manager = Discounts(user, out sheet, "discounts", Host.WrittenRuleWorkbook());
                 Assert.Empty(Problems(manager));
                 ((XL.Range)sheet.Cells[5, 3]).Value2 = "twenty";
                 Assert.NotEmpty(Problems(manager));
+
+                // The value fixed, the action cell takes the Action style's fill (FFFFCC) again, no longer the error's.
+                ((XL.Range)sheet.Cells[5, 3]).Value2 = "20";
+                Assert.Empty(Problems(manager));
+                Assert.Equal(0xCCFFFF, System.Convert.ToInt32(((XL.Range)sheet.Cells[5, 3]).Interior.Color));
             }
         }
 

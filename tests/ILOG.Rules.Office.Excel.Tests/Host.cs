@@ -5,7 +5,9 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using ILOG.Rules.BusinessModel;
 using ILOG.Rules.Office.Common.Services;
+using ILOG.Rules.TeamServer;
 using Xunit;
 using XL = Microsoft.Office.Interop.Excel;
 
@@ -145,15 +147,41 @@ namespace ILOG.Rules.Office.Excel.Tests
             XL.Workbook workbook = App.Workbooks.Add();
             workbook.CustomXMLParts.Add("<RuleDocumentSettings xmlns=\"http://schemas.ilog.com/Rules/3.0/RuleDocumentSettings\"><RuleCulture>en-US</RuleCulture><DefaultPackage>pricing</DefaultPackage>" + server + "</RuleDocumentSettings>");
             workbook.CustomXMLParts.Add(Data("customer.bmx"));
-            // The decision tables discounts.dtx (one condition) and categories.dtx (two) offered as templates.
-            workbook.CustomXMLParts.Add("<RuleDocumentTemplates xmlns=\"http://schemas.ilog.com/Rules/7.0/RuleDocumentTemplates\">" + string.Concat(new[] { "discounts", "categories" }.Select((name, i) => "<DecisionTableTemplate><Properties>"
-                + "<Uuid xmlns=\"http://schemas.ilog.com/Rules/1.1/Properties\">6d2e0f1a-2b3c-4d5e-8f9a-0b1c2d3e4f" + (50 + 10 * i) + "</Uuid><Name xmlns=\"http://schemas.ilog.com/Rules/1.1/Properties\">" + name + "</Name></Properties>"
-                + Data(name + ".dtx") + "</DecisionTableTemplate>")) + "</RuleDocumentTemplates>");
+            workbook.CustomXMLParts.Add(Templates());
             workbook.CustomXMLParts.Add("<RuleDocumentData xmlns=\"http://schemas.ilog.com/Rules/7.0/RuleDocumentData\">"
                 + "<RuleParameters><RuleParameter Name=\"the customer\" Type=\"ILOG.Rules.Tests.Customer\" Modifiers=\"In\" /></RuleParameters><RuleArtifacts>"
                 + string.Concat(artifacts.Select(Data))
                 + "</RuleArtifacts></RuleDocumentData>");
             return workbook;
+        }
+
+        /// <summary>
+        /// A rule workbook as the rule tools write its file (part 002's Excel document, as the synchronization
+        /// writes a new one: settings, the customer business model and parameter, the decision-table cell
+        /// styles), opened in Excel, with the templates part added.
+        /// </summary>
+        public static XL.Workbook WrittenRuleWorkbook()
+        {
+            Start();
+            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xlsx");
+            BomModel model = new BomModel();
+            model.LoadModel(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "customer.bmx"));
+            ILOG.Rules.TeamServer.Office2007.ExcelDocument document = new ILOG.Rules.TeamServer.Office2007.ExcelDocument(new RuleArtifactContainerDescriptor(Path.GetTempPath(), Path.GetFileName(file), RuleArtifactContainerType.ExcelDocument), model,
+                "<RuleSetParameters><RuleSetParameter><Name>the customer</Name><Type>ILOG.Rules.Tests.Customer</Type><Mode>In</Mode></RuleSetParameter></RuleSetParameters>", null);
+            document.CreateContent();
+            using (FileStream output = File.Create(file))
+                document.Save(null, output, System.Globalization.CultureInfo.GetCultureInfo("en-US"));
+            XL.Workbook workbook = App.Workbooks.Open(file);
+            workbook.CustomXMLParts.Add(Templates());
+            return workbook;
+        }
+
+        /// <summary>The decision tables discounts.dtx (one condition) and categories.dtx (two) offered as templates.</summary>
+        private static string Templates()
+        {
+            return "<RuleDocumentTemplates xmlns=\"http://schemas.ilog.com/Rules/7.0/RuleDocumentTemplates\">" + string.Concat(new[] { "discounts", "categories" }.Select((name, i) => "<DecisionTableTemplate><Properties>"
+                + "<Uuid xmlns=\"http://schemas.ilog.com/Rules/1.1/Properties\">6d2e0f1a-2b3c-4d5e-8f9a-0b1c2d3e4f" + (50 + 10 * i) + "</Uuid><Name xmlns=\"http://schemas.ilog.com/Rules/1.1/Properties\">" + name + "</Name></Properties>"
+                + Data(name + ".dtx") + "</DecisionTableTemplate>")) + "</RuleDocumentTemplates>";
         }
 
         public static string Data(string file)

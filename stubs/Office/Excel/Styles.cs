@@ -1,6 +1,8 @@
 // Stands in for the Excel host's object model (Microsoft.Office.Interop.Excel), in memory.
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
+using System.Xml.Linq;
 
 namespace Microsoft.Office.Interop.Excel
 {
@@ -38,6 +40,31 @@ namespace Microsoft.Office.Interop.Excel
 			Style style = new Style(Name);
 			_styles.Add(style);
 			return style;
+		}
+
+		/// <summary>Takes the named cell styles of a workbook's styles part, with their fill and font colours.</summary>
+		internal void Load(XElement styleSheet)
+		{
+			XNamespace x = styleSheet.Name.Namespace;
+			List<XElement> formats = styleSheet.Elements(x + "cellStyleXfs").Elements(x + "xf").ToList();
+			foreach (XElement cellStyle in styleSheet.Elements(x + "cellStyles").Elements(x + "cellStyle"))
+			{
+				Style style = this[(string)cellStyle.Attribute("name")] ?? Add((string)cellStyle.Attribute("name"));
+				XElement format = formats[(int)cellStyle.Attribute("xfId")];
+				XElement fill = styleSheet.Elements(x + "fills").Elements(x + "fill").ElementAt((int?)format.Attribute("fillId") ?? 0);
+				XAttribute fillColor = fill.Elements(x + "patternFill").Elements(x + "fgColor").Attributes("rgb").FirstOrDefault();
+				if (fillColor != null) style.Interior.Color = OleColor(fillColor.Value);
+				XElement font = styleSheet.Elements(x + "fonts").Elements(x + "font").ElementAt((int?)format.Attribute("fontId") ?? 0);
+				XAttribute fontColor = font.Elements(x + "color").Attributes("rgb").FirstOrDefault();
+				if (fontColor != null) style.Font.Color = OleColor(fontColor.Value);
+			}
+		}
+
+		/// <summary>An ARGB colour of the styles part (AARRGGBB) as an OLE colour (0x00BBGGRR).</summary>
+		private static int OleColor(string argb)
+		{
+			int rgb = System.Convert.ToInt32(argb.Substring(argb.Length - 6), 16);
+			return (rgb >> 16) | (rgb & 0xFF00) | ((rgb & 0xFF) << 16);
 		}
 
 		public IEnumerator GetEnumerator()

@@ -1,5 +1,7 @@
 // Stands in for the Excel host's object model (Microsoft.Office.Interop.Excel), in memory.
 using System.IO;
+using System.IO.Compression;
+using System.Linq;
 using System.Xml.Linq;
 using Microsoft.Office.Core;
 
@@ -7,7 +9,8 @@ namespace Microsoft.Office.Interop.Excel
 {
 	/// <summary>
 	/// A workbook: its sheets, styles and custom XML parts. Saving writes the sheets' cell values
-	/// and formulas and the custom XML parts to one XML file, which Workbooks.Open reads back.
+	/// and formulas and the custom XML parts to one XML file, which Workbooks.Open reads back; of an
+	/// Office Open XML file it reads the custom XML parts and the named cell styles.
 	/// </summary>
 	public class Workbook : _Workbook
 	{
@@ -167,6 +170,11 @@ namespace Microsoft.Office.Interop.Excel
 
 		internal void Load(string fullName)
 		{
+			if (File.ReadAllBytes(fullName).Take(2).SequenceEqual(new byte[] { (byte)'P', (byte)'K' }))
+			{
+				LoadPackage(fullName);
+				return;
+			}
 			XElement root = XElement.Load(fullName);
 			foreach (XElement part in root.Elements("CustomXMLPart"))
 			{
@@ -181,6 +189,39 @@ namespace Microsoft.Office.Interop.Excel
 				first = false;
 			}
 			Saved = true;
+		}
+
+		/// <summary>
+		/// An Office Open XML workbook (as the rule tools write one): the custom XML parts that the
+		/// workbook part relates to, and the named cell styles of its styles part.
+		/// </summary>
+		private void LoadPackage(string fullName)
+		{
+			XNamespace relationships = "http://schemas.openxmlformats.org/package/2006/relationships";
+			using (ZipArchive package = ZipFile.OpenRead(fullName))
+			{
+				foreach (XElement relationship in Part(package, "xl/_rels/workbook.xml.rels").Elements(relationships + "Relationship"))
+				{
+					string target = ((string)relationship.Attribute("Target")).TrimStart('/');
+					if (((string)relationship.Attribute("Type")).EndsWith("/customXml"))
+					{
+						CustomXMLParts.Add(Part(package, target).ToString(SaveOptions.DisableFormatting));
+					}
+					else if (((string)relationship.Attribute("Type")).EndsWith("/styles"))
+					{
+						Styles.Load(Part(package, target.Contains("/") ? target : "xl/" + target));
+					}
+				}
+			}
+			Saved = true;
+		}
+
+		private static XElement Part(ZipArchive package, string name)
+		{
+			using (Stream stream = package.Entries.First(e => string.Equals(e.FullName, name, System.StringComparison.OrdinalIgnoreCase)).Open())
+			{
+				return XElement.Load(stream);
+			}
 		}
 	}
 }

@@ -38,7 +38,8 @@ namespace Microsoft.Office.Interop.Excel
 
 		/// <summary>
 		/// Opens a workbook, makes it active and raises WorkbookOpen. A file the stand-in saved gives
-		/// back the custom XML parts and the sheets' values, formulas and merged areas.
+		/// back the custom XML parts and the sheets' values, formulas and merged areas; an Office Open
+		/// XML file its custom XML parts and named cell styles.
 		/// </summary>
 		public Workbook Open(string Filename, object UpdateLinks = null, object ReadOnly = null)
 		{
