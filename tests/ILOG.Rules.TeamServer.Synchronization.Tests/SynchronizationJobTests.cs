@@ -227,7 +227,10 @@ namespace ILOG.Rules.TeamServer.Synchronization.Tests
             Assert.Equal(new[] { "adults" }, Names(Descriptors(server())));
             Assert.True(SynchronizationStatusManager.IsExistingTarget(psx, driver.Name, driver.Factory));
 
-            AddRule(server(), Rule("seniors.brl"));
+            // The other developer's rule is of another package, so it has a document of its own.
+            XmlElement seniors = Rule("seniors.brl");
+            seniors.GetElementsByTagName("Package", "http://schemas.ilog.com/Rules/1.1/Properties")[0].InnerText = "pricing";
+            AddRule(server(), seniors);
             RuleArtifactStatus[] update = Synchronize(SynchronizeOperation.Update, ProjectManager(local), server(), psx, driver.Name);
             Assert.Equal(RuleArtifactSynchronizeAction.Copy, update.Single(s => s.RuleArtifactName.EndsWith("seniors")).Action);
             Assert.Equal(new[] { "adults", "seniors" }, Names(Descriptors(ProjectManager(local))));
@@ -239,6 +242,8 @@ namespace ILOG.Rules.TeamServer.Synchronization.Tests
             RuleArtifactStatus[] republish = Synchronize(SynchronizeOperation.Publish, ProjectManager(local), server(), psx, driver.Name);
             Assert.Equal(RuleArtifactSynchronizeAction.Synchronize, republish.Single(s => s.RuleArtifactName.EndsWith("seniors")).Action);
             Assert.All(Synchronize(SynchronizeOperation.Update, ProjectManager(local), server(), psx, driver.Name), s => Assert.Equal(RuleArtifactState.Unchanged, s.TeamServerState));
+            // A publish right after that update proposes nothing from the project.
+            Assert.All(Synchronize(SynchronizeOperation.Publish, ProjectManager(local), server(), psx, driver.Name), s => Assert.Equal(RuleArtifactState.Unchanged, s.RuleStudioState));
             AssertDeploys(deploy);
         }
 

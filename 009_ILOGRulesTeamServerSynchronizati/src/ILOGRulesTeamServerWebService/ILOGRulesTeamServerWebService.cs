@@ -1438,6 +1438,22 @@ namespace ILOG.Rules.TeamServer.Synchronization.ILOGRulesTeamServerWebService {
         }
         
         /// <summary>
+        /// Begins each call outside the caller's synchronization context: Mono's web request can go
+        /// on through the context it was begun on, and the driver waits for the end of the call on
+        /// that very thread (the wizard's), which would never run it.
+        /// </summary>
+        protected new System.IAsyncResult BeginInvoke(string methodName, object[] parameters, System.AsyncCallback callback, object asyncState) {
+            System.Threading.SynchronizationContext context = System.Threading.SynchronizationContext.Current;
+            System.Threading.SynchronizationContext.SetSynchronizationContext(null);
+            try {
+                return base.BeginInvoke(methodName, parameters, callback, asyncState);
+            }
+            finally {
+                System.Threading.SynchronizationContext.SetSynchronizationContext(context);
+            }
+        }
+        
+        /// <summary>
         /// A login the site refuses (401) fails the call with the factory's login message.
         /// </summary>
         protected override System.Net.WebResponse GetWebResponse(System.Net.WebRequest request, System.IAsyncResult result) {

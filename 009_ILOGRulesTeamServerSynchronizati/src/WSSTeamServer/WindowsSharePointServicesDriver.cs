@@ -847,6 +847,9 @@ namespace ILOG.Rules.TeamServer.Synchronization.WSSTeamServer
                                         Name = container.Name,
                                         Type = container.Descriptor.Type.ToString()
                                     };
+                // The library keeps the language sent with the document, and Lock gives it back as
+                // the container's publishing language, which a publish compares with its own.
+                result.Descriptor.PublishingLanguage = container.Descriptor.PublishingLanguage;
                 return result;
 
             }
