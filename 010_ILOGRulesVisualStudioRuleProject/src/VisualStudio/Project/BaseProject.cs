@@ -481,7 +481,6 @@ namespace ILOG.Rules.VisualStudio.Project
 			}
 			if (fRemember != 0)
 			{
-				directory = Path.GetDirectoryName(Path.GetFullPath(file)) + Path.DirectorySeparatorChar;
 				filename = Path.GetFileName(file);
 				if (!string.Equals(Path.GetFullPath(file), hierarchy.ProjectRootItem.Name, StringComparison.OrdinalIgnoreCase))
 				{
