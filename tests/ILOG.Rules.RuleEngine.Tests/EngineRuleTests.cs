@@ -54,5 +54,19 @@ rule Minor { when { Person(?a: Age; ?a < 18) from p; } then { } }");
             Assert.Equal(new[] { "Senior", "Minor" }, fired);
             Assert.False(bob.Accepted);
         }
+
+        [Fact]
+        public void ARuleCreatesAGenericListWithNew()
+        {
+            RuleEngine engine = EngineJobTests.Engine(@"
+using ILOG.CoreRuleEngine.Tests;
+ruleset R { out int count = 0; }
+rule Names { when { ?p: Person(?n: Name); } then {
+  System.Collections.Generic.List<string> names = new System.Collections.Generic.List<string>();
+  names.Add(?n); names.Add(?n); count = names.Count; } }");
+            engine.Insert(new Person("Ann", 30));
+            engine.Execute();
+            Assert.Equal(2, engine.GetReturnValues()["count"]);
+        }
     }
 }

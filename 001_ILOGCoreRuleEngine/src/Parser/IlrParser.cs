@@ -1951,7 +1951,7 @@ namespace ILOG.CoreRuleEngine.Parser
         private IlrExpression New()
         {
             Token newToken = Next();
-            IlrSimpleTypeExpression type = TypeName();
+            IlrSimpleTypeExpression type = GenericTypeName();
             if (Is(K.LPAREN))
                 return new IlrNewInstanceExpression(newToken, type, Arguments());
             Token open = LA(1), close = null;
@@ -2037,7 +2037,19 @@ namespace ILOG.CoreRuleEngine.Parser
         /// <summary>Name(.Name)* [&lt;Type, ...&gt;] ([])*</summary>
         private IlrTypeExpression Type()
         {
-            IlrTypeExpression type = TypeName();
+            IlrTypeExpression type = GenericTypeName();
+            while (Is(K.LBRACKET) && Kind(2) == K.RBRACKET)
+            {
+                Token open = Next();
+                type = new IlrArrayTypeExpression(open, Next(), type);
+            }
+            return type;
+        }
+
+        /// <summary>Name(.Name)* [&lt;Type, ...&gt;]</summary>
+        private IlrSimpleTypeExpression GenericTypeName()
+        {
+            IlrSimpleTypeExpression type = TypeName();
             if (Is(LT))
             {
                 Next();
@@ -2056,12 +2068,7 @@ namespace ILOG.CoreRuleEngine.Parser
                 }
                 while (Accept(K.COMMA) != null);
                 Expect(GT);
-                ((IlrSimpleTypeExpression) type).SetGenerics(generics);
-            }
-            while (Is(K.LBRACKET) && Kind(2) == K.RBRACKET)
-            {
-                Token open = Next();
-                type = new IlrArrayTypeExpression(open, Next(), type);
+                type.SetGenerics(generics);
             }
             return type;
         }
