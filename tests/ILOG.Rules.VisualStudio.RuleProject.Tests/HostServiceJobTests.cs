@@ -55,7 +55,7 @@ namespace ILOG.Rules.VisualStudio.RuleProject.Tests
 			Directory.Delete(_dir, true);
 		}
 
-		private static string CompilerJobs(string file)
+		internal static string CompilerJobs(string file)
 		{
 			string bin = Path.GetDirectoryName(new Uri(typeof(HostServiceJobTests).Assembly.CodeBase).LocalPath);
 			return Path.GetFullPath(Path.Combine(bin, "..", "..", "..", "..", "ILOG.Rules.Tests", "CompilerJobs", file));

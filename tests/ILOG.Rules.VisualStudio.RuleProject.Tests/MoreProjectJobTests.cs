@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
+using System.Xml;
 using Microsoft.VisualStudio.Shell.Interop;
 using VisualStudioHost;
 using Xunit;
@@ -52,28 +53,60 @@ namespace ILOG.Rules.VisualStudio.RuleProject.Tests
 		[Fact]
 		public void AutomationListsAndAddsItems()
 		{
-			File.WriteAllText(Path.Combine(_dir, "a.blx"), "");
+			// Three rules on the customer model, so that the project builds.
+			string rule = File.ReadAllText(HostServiceJobTests.CompilerJobs("adults.brl"));
+			foreach (string name in new[] { "a", "b", "c" })
+				File.WriteAllText(Path.Combine(_dir, name + ".blx"), rule.Replace("adults", name).Replace("8a6e0f52-1c3b-4d2e-b7a9-5e4d3c2b1a01", Guid.NewGuid().ToString()));
+			File.Copy(HostServiceJobTests.CompilerJobs("customer.bmx"), Path.Combine(_dir, "customer.bmx"));
+			_host.Options.SetOption("ILOG.Rules.VisualStudio.CurrentCulture", System.Globalization.CultureInfo.GetCultureInfo("en-US"));
 			string added = Path.Combine(_dir, "b.blx");
-			File.WriteAllText(added, "");
-			Project project = BehindTheLicence.OpenInSolution(_host, _package, WriteProject("Auto.rulep", "<File Path=\"a.blx\" />"));
+			File.WriteAllText(Path.Combine(_dir, "orders.xsd"), "<xs:schema xmlns:xs=\"http://www.w3.org/2001/XMLSchema\" targetNamespace=\"urn:orders\"><xs:element name=\"order\" type=\"xs:string\" /></xs:schema>");
+			Project project = BehindTheLicence.OpenInSolution(_host, _package, WriteProject("Auto.rulep", "<File Path=\"a.blx\" /><File Path=\"customer.bmx\" />",
+				"<Build><Config Name=\"Debug\" ExtractorPath=\"extractor.dll\" /></Build><Schemas><File Path=\"orders.xsd\" Alias=\"orders\" /></Schemas>" +
+				"<RulesetParameters><RulesetParameter Name=\"the customer\" Type=\"ILOG.Rules.Tests.Customer\" Mode=\"In\" /></RulesetParameters>"));
+			project.AssemblyInformations.KeyFile = Path.Combine(_dir, "key.snk");
 			EnvDTE.Projects projects = _package.AutomationProjects;
 			Assert.Equal(1, projects.Count);
 			EnvDTE.Project automation = projects.Item(1);
 			Assert.Equal("Auto", automation.Name);
-			Assert.Equal(new[] { "a.blx" }, automation.ProjectItems.Cast<EnvDTE.ProjectItem>().Select(i => i.Name).ToArray());
+			Assert.Equal(new[] { "a.blx", "customer.bmx" }, automation.ProjectItems.Cast<EnvDTE.ProjectItem>().Select(i => i.Name).ToArray());
 			EnvDTE.ProjectItem item = automation.ProjectItems.AddFromFile(added);
 			Assert.Equal("b.blx", item.Name);
-			Assert.Equal(2, automation.ProjectItems.Count);
+			Assert.Equal(3, automation.ProjectItems.Count);
 
 			Assert.Equal("Auto.rulep", automation.Properties.Item("ProjectFile").Value);
 			automation.Save(null);
 			Assert.Contains("Path=\"b.blx\"", File.ReadAllText(Path.Combine(_dir, "Auto.rulep")));
 
-			// Saved as another file, the project goes on under its new name.
-			automation.SaveAs(Path.Combine(_dir, "Copy.rulep"));
+			// Saved as a file of a folder that does not exist: the save fails and the project stays as it was.
+			Assert.Throws<DirectoryNotFoundException>(() => automation.SaveAs(Path.Combine(_dir, "Missing", "Lost.rulep")));
+			Assert.Equal("Auto.rulep", automation.Properties.Item("ProjectFile").Value);
+			automation.Save(null);
+			automation.ProjectItems.AddFromFile(Path.Combine(_dir, "c.blx"));
+
+			// Saved as a file of another folder, the project goes on under its new name, its paths relative to that file.
+			string other = Path.Combine(_dir, "Other");
+			Directory.CreateDirectory(other);
+			string copy = Path.Combine(other, "Copy.rulep");
+			automation.SaveAs(copy);
 			Assert.Equal("Copy.rulep", automation.Properties.Item("ProjectFile").Value);
 			Assert.Equal("Copy", automation.Name);
 			automation.Save(null);
+			XmlDocument saved = new XmlDocument();
+			saved.Load(copy);
+			XmlNamespaceManager ns = new XmlNamespaceManager(saved.NameTable);
+			ns.AddNamespace("r", Ns);
+			Assert.Equal(new[] { "a.blx", "b.blx", "c.blx", "customer.bmx" }.Select(n => Path.Combine("..", n)).ToArray(),
+				saved.SelectNodes("//r:Items/r:File/@Path", ns).Cast<XmlNode>().Select(a => a.Value).OrderBy(v => v).ToArray());
+			Assert.Equal(Path.Combine("..", "key.snk"), saved.SelectSingleNode("//r:Properties/@AssemblyInfoKeyFile", ns).Value);
+			Assert.Equal(Path.Combine("..", "extractor.dll"), saved.SelectSingleNode("//r:Config[@Name='Debug']/@ExtractorPath", ns).Value);
+			Assert.Equal(Path.Combine("..", "orders.xsd"), saved.SelectSingleNode("//r:Schemas/r:File/@Path", ns).Value);
+
+			Project reopened = BehindTheLicence.OpenInSolution(_host, _package, copy);
+			Assert.Equal(new[] { "a.blx", "b.blx", "c.blx", "customer.bmx" }, reopened.ProjectHierarchy.Items.OfType<ILOG.Rules.VisualStudio.Hierarchy.ProjectFileItem>().Select(i => i.Caption).OrderBy(c => c).ToArray());
+			Assert.Equal(0, _host.BuildManager.StartSimpleUpdateProjectConfiguration(reopened.NativeProject, null, null, 0, 0, 0));
+			Assert.True(_host.BuildManager.LastBuildSucceeded);
+			Assert.True(File.Exists(Path.Combine(other, "bin", "Debug", "Orders.brc")));
 		}
 
 		[Fact]

@@ -469,10 +469,7 @@ namespace ILOG.Rules.VisualStudio.Project
 			directory = Path.GetDirectoryName(Path.GetFullPath(file)) + Path.DirectorySeparatorChar;
 			SaveItems(hierarchy.RootItem, items);
 			AppendSaveFileNodes(root);
-			if (fRemember == 0)
-			{
-				directory = folder;
-			}
+			directory = folder;
 			XmlWriterSettings settings = new XmlWriterSettings();
 			settings.Indent = true;
 			using (XmlWriter writer = XmlWriter.Create(file, settings))
@@ -481,6 +478,7 @@ namespace ILOG.Rules.VisualStudio.Project
 			}
 			if (fRemember != 0)
 			{
+				directory = Path.GetDirectoryName(Path.GetFullPath(file)) + Path.DirectorySeparatorChar;
 				filename = Path.GetFileName(file);
 				if (!string.Equals(Path.GetFullPath(file), hierarchy.ProjectRootItem.Name, StringComparison.OrdinalIgnoreCase))
 				{
