@@ -174,6 +174,7 @@ namespace ILOG.Rules.Office.Excel
 		private void CreateTaskPanes()
 		{
 			RuleDocControl = new RuleDocControl(this);
+			RuleDocControl.LoadSettings();
 			RuleDocPane = CreateTaskPane(RuleDocControl, RsoRibbonMessages.GetResource("Rso.Excel.RuleDocTaskPane", "Label"));
 			RuleDocPane.DockPositionChanged += OnRuleDocPaneDockPositionChanged;
 
@@ -184,6 +185,7 @@ namespace ILOG.Rules.Office.Excel
 			ShowRulesPane = CreateTaskPane(ShowRulesControl, RsoRibbonMessages.GetResource("Rso.Excel.ShowRulesTaskPane", "Label"));
 
 			EditBarControl = new EditBarControl();
+			EditBarControl.LoadSettings();
 			EditBarControl.EditionValidated += OnEditBarEditionValidated;
 			EditBarControl.ExpandButtonClick += OnExpandButtonClick;
 			// The pane is sized from its control's height, so the caption height is what the pane

@@ -47,7 +47,12 @@ namespace ILOG.Rules.Office.Excel.Tests
             Host.Call(addIn, "CreateTaskPanes");
             addIn.Options.SetOptionQuietly("EditBar.Collapsed", true);
             addIn.Dispose();
-            Assert.Equal(true, Host.UnlicensedAddIn().Options["EditBar.Collapsed"]);
+            // The next session's add-in (its edit bar reads the options of the bundle's add-in, which it is once licensed) shows the bar collapsed.
+            AddIn next = Host.UnlicensedAddIn();
+            using (Host.Ribbon(next))
+                Host.Call(next, "CreateTaskPanes");
+            Assert.Equal(true, next.Options["EditBar.Collapsed"]);
+            Assert.True(next.EditBarControl.Collapsed);
         }
 
         [Fact]
