@@ -465,8 +465,8 @@ namespace ILOG.Rules.VisualStudio.Project
 			XmlElement items = doc.CreateElement("Items", NamespaceURI);
 			root.AppendChild(items);
 			// Every path is written relative to the file written, which Save As may put in another folder.
-			string folder = directory;
-			directory = Path.GetDirectoryName(Path.GetFullPath(file)) + Path.DirectorySeparatorChar;
+			string folder = directory, written = Path.GetDirectoryName(Path.GetFullPath(file)) + Path.DirectorySeparatorChar;
+			directory = written;
 			SaveItems(hierarchy.RootItem, items);
 			AppendSaveFileNodes(root);
 			directory = folder;
@@ -478,7 +478,7 @@ namespace ILOG.Rules.VisualStudio.Project
 			}
 			if (fRemember != 0)
 			{
-				directory = Path.GetDirectoryName(Path.GetFullPath(file)) + Path.DirectorySeparatorChar;
+				directory = written;
 				filename = Path.GetFileName(file);
 				if (!string.Equals(Path.GetFullPath(file), hierarchy.ProjectRootItem.Name, StringComparison.OrdinalIgnoreCase))
 				{
