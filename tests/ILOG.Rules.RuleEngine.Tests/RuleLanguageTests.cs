@@ -99,6 +99,12 @@ rule Minor {
             RuleSet ruleset = new RuleSet();
             Assert.False(ruleset.ParseString("rule Bad { when { Nobody(); } then { } }"));
             Assert.Equal(new[] { "Unknown name Nobody" }, ruleset.GetErrorMessages());
+            ruleset = new RuleSet();
+            StringWriter output = new StringWriter();
+            ruleset.SetMessageWriter(output);
+            Assert.False(ruleset.ParseString("rule Bad { when { } then {\n  object o = new System.Collections.Generic.Dictionary<string,\n    Nope.Missing>(); } }"));
+            Assert.Equal(new[] { "Unknown name Nope.Missing" }, ruleset.GetErrorMessages());
+            Assert.Contains("parseString, line 3: error: Unknown name Nope.Missing", output.ToString());
         }
 
         [Fact]

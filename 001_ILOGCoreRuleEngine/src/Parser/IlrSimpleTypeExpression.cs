@@ -142,7 +142,8 @@ namespace ILOG.CoreRuleEngine.Parser
                         IlrType[] types = new IlrType [this.generics.Count];
 
                         // Each generic argument must resolve; one unresolved argument makes the
-                        // whole type null, and that argument has already reported its own error.
+                        // whole type null, and the type takes that argument's error (a wildcard's
+                        // from its bound).
                         for (int i = 0; i < (types.Length); i++)
                         {
                             Object obj = this.generics [i];
@@ -155,7 +156,11 @@ namespace ILOG.CoreRuleEngine.Parser
                             {
                                 types [i] = ((IlrWildcardExpression)obj).GetType (parser);
                             }
-                            if (types [i] == null) return null;
+                            if (types [i] == null)
+                            {
+                                error = (obj is IlrWildcardExpression ? ((IlrWildcardExpression)obj).bound : (IlrTypeExpression)obj).error;
+                                return null;
+                            }
                         }
 
                         // The second argument tells the lookup whether the name was written with
