@@ -145,6 +145,42 @@ namespace ILOG.Rules.Office.Excel.Tests
         }
 
         [Fact]
+        public void TheRulesPanesPanelsFoldAndKeepTheirSizesDockedAtTheBottomAndBack()
+        {
+            using (User user = new User())
+            {
+                XL.Worksheet sheet;
+                WorkbookManager manager = ExcelJobTests.Discounts(user, out sheet);
+                Forms.RuleDocControl pane = manager.AddIn.RuleDocControl;
+                ILOG.Rules.Windows.Forms.TaskPanel table = Host.Field<ILOG.Rules.Windows.Forms.TaskPanel>(pane, "_tablePropertiesPanel");
+                ILOG.Rules.Windows.Forms.TaskPanel selection = Host.Field<ILOG.Rules.Windows.Forms.TaskPanel>(pane, "_selectionPropertiesPanel");
+                // The pane that Office shows the control in.
+                Microsoft.Office.Tools.CustomTaskPane office = manager.AddIn.CustomTaskPanes.Cast<Microsoft.Office.Tools.CustomTaskPane>().Single(p => p.Control == pane);
+                int[] heights = { table.Height, selection.Height };
+                // A click on the caption folds or unfolds the panel.
+                System.Action click = () => Host.Call(table, "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0));
+                // Docked at the bottom, as Office docks it when the user drags it there: the panels side by side.
+                office.DockPosition = MsoCTPDockPosition.msoCTPDockPositionBottom;
+                int width = table.Width;
+                click();
+                string sizes = "bottom: " + width + " folded " + table.Size;
+                Assert.True(!table.IsExpanded && table.Width == table.CaptionSize + 1, sizes);
+                click();
+                Assert.True(table.IsExpanded && table.Width == width, sizes + " unfolded " + table.Size);
+
+                // Docked at the right again: stacked, each panel about as high as before, folding to its caption.
+                office.DockPosition = MsoCTPDockPosition.msoCTPDockPositionRight;
+                sizes += "; right: " + table.Size + ", " + selection.Size + " of " + pane.Size + " (before: " + string.Join(", ", heights) + ")";
+                Assert.True(System.Math.Abs(table.Height - heights[0]) <= 2 && System.Math.Abs(selection.Height - heights[1]) <= 2, sizes);
+                click();
+                Assert.True(!table.IsExpanded && table.Height == table.CaptionSize + 1, sizes + " folded " + table.Size);
+                click();
+                Assert.True(table.IsExpanded && System.Math.Abs(table.Height - heights[0]) <= 2, sizes + " unfolded " + table.Size);
+                Assert.True(user.Seen.Count == 0, string.Join("\n", user.Seen));
+            }
+        }
+
+        [Fact]
         public void ThePreconditionsPaneSetsTheTablesPreconditions()
         {
             using (User user = new User())

@@ -15,7 +15,7 @@ namespace ILOG.Rules.Windows.Forms
 	{
 		private readonly Panel _contentsPanel;
 		private TaskPanelColorTable _colorTable = new TaskPanelColorTable();
-		private Orientation _orientation = Orientation.Horizontal;
+		private Orientation _orientation = Orientation.Vertical;
 		private bool _isExpanded = true;
 		private int _expandedSize = 150;
 
@@ -47,7 +47,7 @@ namespace ILOG.Rules.Windows.Forms
 		}
 
 		/// <summary>
-		/// The height of the caption, or its width when the orientation is vertical.
+		/// The height of the caption, or its width when the orientation is horizontal.
 		/// </summary>
 		public int CaptionSize
 		{
@@ -55,7 +55,7 @@ namespace ILOG.Rules.Windows.Forms
 		}
 
 		/// <summary>
-		/// Horizontal: the caption is on top and the panel grows in height; vertical: the caption
+		/// Vertical: the caption is on top and the panel grows in height; horizontal: the caption
 		/// is on the left and the panel grows in width.
 		/// </summary>
 		public Orientation Orientation
@@ -111,10 +111,10 @@ namespace ILOG.Rules.Windows.Forms
 
 		private int CurrentSize
 		{
-			get { return _orientation == Orientation.Horizontal ? Height : Width; }
+			get { return _orientation == Orientation.Vertical ? Height : Width; }
 			set
 			{
-				if (_orientation == Orientation.Horizontal)
+				if (_orientation == Orientation.Vertical)
 					Height = value;
 				else
 					Width = value;
@@ -125,7 +125,7 @@ namespace ILOG.Rules.Windows.Forms
 		{
 			get
 			{
-				return _orientation == Orientation.Horizontal
+				return _orientation == Orientation.Vertical
 					? new Rectangle(0, 0, Width, CaptionSize)
 					: new Rectangle(0, 0, CaptionSize, Height);
 			}
@@ -133,7 +133,7 @@ namespace ILOG.Rules.Windows.Forms
 
 		private void UpdatePadding()
 		{
-			Padding = _orientation == Orientation.Horizontal
+			Padding = _orientation == Orientation.Vertical
 				? new Padding(1, CaptionSize, 1, 1)
 				: new Padding(CaptionSize, 1, 1, 1);
 		}
@@ -163,7 +163,7 @@ namespace ILOG.Rules.Windows.Forms
 			Rectangle caption = CaptionBounds;
 			if (caption.Width <= 0 || caption.Height <= 0)
 				return;
-			LinearGradientMode mode = _orientation == Orientation.Horizontal ? LinearGradientMode.Vertical : LinearGradientMode.Horizontal;
+			LinearGradientMode mode = _orientation == Orientation.Vertical ? LinearGradientMode.Vertical : LinearGradientMode.Horizontal;
 			using (LinearGradientBrush brush = new LinearGradientBrush(caption, _colorTable.GradientBegin, _colorTable.GradientEnd, mode))
 			{
 				ColorBlend blend = new ColorBlend(3);
@@ -177,7 +177,7 @@ namespace ILOG.Rules.Windows.Forms
 				e.Graphics.DrawRectangle(pen, 0, 0, Width - 1, Height - 1);
 			}
 			string glyph = _isExpanded ? "\u25BC " : "\u25BA ";
-			if (_orientation == Orientation.Horizontal)
+			if (_orientation == Orientation.Vertical)
 			{
 				TextRenderer.DrawText(e.Graphics, glyph + Text, Font, Rectangle.Inflate(caption, -4, 0), ForeColor,
 					TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis);
