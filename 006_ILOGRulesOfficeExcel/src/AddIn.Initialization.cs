@@ -174,7 +174,6 @@ namespace ILOG.Rules.Office.Excel
 		private void CreateTaskPanes()
 		{
 			RuleDocControl = new RuleDocControl(this);
-			RuleDocControl.LoadSettings();
 			RuleDocPane = CreateTaskPane(RuleDocControl, RsoRibbonMessages.GetResource("Rso.Excel.RuleDocTaskPane", "Label"));
 			RuleDocPane.DockPositionChanged += OnRuleDocPaneDockPositionChanged;
 
@@ -185,7 +184,6 @@ namespace ILOG.Rules.Office.Excel
 			ShowRulesPane = CreateTaskPane(ShowRulesControl, RsoRibbonMessages.GetResource("Rso.Excel.ShowRulesTaskPane", "Label"));
 
 			EditBarControl = new EditBarControl();
-			EditBarControl.LoadSettings();
 			EditBarControl.EditionValidated += OnEditBarEditionValidated;
 			EditBarControl.ExpandButtonClick += OnExpandButtonClick;
 			// The pane is sized from its control's height, so the caption height is what the pane
@@ -195,17 +193,19 @@ namespace ILOG.Rules.Office.Excel
 
 			VocabularyControl = new VocabularyBrowserControl();
 			VocabularyPane = CreateTaskPane(VocabularyControl, RsoRibbonMessages.GetResource("Rso.View.ShowVocabularyPane", "Label"));
+			// The options are read once each pane is stored: a pane finds its settings under its
+			// own name, and the rules pane's panels take their sizes once its dock has set their
+			// orientation.
+			OnOptionsReset(this, EventArgs.Empty);
 		}
 
 		/// <summary>
-		/// Adds a pane for the control, placed and sized as the options say (the pane's default
-		/// otherwise), hidden until a rule workbook is active.
+		/// Adds a pane for the control, hidden until a rule workbook is active.
 		/// </summary>
 		private CustomTaskPane CreateTaskPane(System.Windows.Forms.UserControl control, string title)
 		{
 			control.HelpRequested += OnTaskPaneHelpRequested;
 			CustomTaskPane pane = CustomTaskPanes.Add(control, title);
-			LoadTaskPaneSettings(pane);
 			pane.Visible = false;
 			pane.VisibleChanged += OnTaskPaneVisibleChanged;
 			return pane;

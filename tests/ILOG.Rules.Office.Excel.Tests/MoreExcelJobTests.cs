@@ -46,6 +46,11 @@ namespace ILOG.Rules.Office.Excel.Tests
             AddIn addIn = Host.UnlicensedAddIn();
             Host.Call(addIn, "CreateTaskPanes");
             addIn.Options.SetOptionQuietly("EditBar.Collapsed", true);
+            // The rules pane docked at the bottom, its table properties panel 240 wide, is kept as the last workbook closes.
+            ((Microsoft.Office.Tools.CustomTaskPane)Host.Call(addIn, "get_RuleDocPane")).DockPosition = Microsoft.Office.Core.MsoCTPDockPosition.msoCTPDockPositionBottom;
+            TaskPanel table = Host.Field<TaskPanel>(addIn.RuleDocControl, "_tablePropertiesPanel");
+            table.ExpandedSize = 240;
+            addIn.SaveTaskPaneSettings();
             addIn.Dispose();
             // The next session's add-in (its edit bar reads the options of the bundle's add-in, which it is once licensed) shows the bar collapsed.
             AddIn next = Host.UnlicensedAddIn();
@@ -53,6 +58,9 @@ namespace ILOG.Rules.Office.Excel.Tests
                 Host.Call(next, "CreateTaskPanes");
             Assert.Equal(true, next.Options["EditBar.Collapsed"]);
             Assert.True(next.EditBarControl.Collapsed);
+            // It opens at the bottom, its panels side by side, table properties as wide as it was.
+            Assert.Equal(Microsoft.Office.Core.MsoCTPDockPosition.msoCTPDockPositionBottom, ((Microsoft.Office.Tools.CustomTaskPane)Host.Call(next, "get_RuleDocPane")).DockPosition);
+            Assert.Equal(240, Host.Field<TaskPanel>(next.RuleDocControl, "_tablePropertiesPanel").Width);
         }
 
         [Fact]
