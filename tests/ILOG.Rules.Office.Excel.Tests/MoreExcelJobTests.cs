@@ -61,6 +61,9 @@ namespace ILOG.Rules.Office.Excel.Tests
             // It opens at the bottom, its panels side by side, table properties as wide as it was.
             Assert.Equal(Microsoft.Office.Core.MsoCTPDockPosition.msoCTPDockPositionBottom, ((Microsoft.Office.Tools.CustomTaskPane)Host.Call(next, "get_RuleDocPane")).DockPosition);
             Assert.Equal(240, Host.Field<TaskPanel>(next.RuleDocControl, "_tablePropertiesPanel").Width);
+            // Back to the defaults, so the other jobs see no change.
+            next.Options.ResetAll();
+            next.Options.Save();
         }
 
         [Fact]
