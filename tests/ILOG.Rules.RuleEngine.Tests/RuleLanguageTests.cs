@@ -151,6 +151,8 @@ rule Teen {
   when { ?c: Client(Age == 13); }
   then {
     int n = 0;
+    string none = null;
+    if (none == null) log = log + ""none;"";
     for (int i = 0; i < 10; i++) { if (i == 4) break; if (i == 1) continue; n = n + 1; }
     while (n < 5) { n = n + 1; }
     foreach (string s in new string[] { ""a"", ""b"" }) { log = log + s; }
@@ -164,7 +166,7 @@ rule Teen {
 rule Flagged { when { ?f: Flag(); } then { log = log + "";flag "" + ?f.Name; } }
 rule Grow { when { ?c: Client(Age < 3); } then { modify refresh ?c { Age = Age + 1; } } }
 ", bob, kid);
-            Assert.Equal("setup;ab;caught;5;flag Bob", engine.GetReturnValues()["log"]);
+            Assert.Equal("setup;none;ab;caught;5;flag Bob", engine.GetReturnValues()["log"]);
             Assert.Equal(13, bob.Age);
             Assert.True(bob.Accepted);
             Assert.Equal(3, kid.Age);

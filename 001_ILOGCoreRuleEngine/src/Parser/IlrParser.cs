@@ -2143,7 +2143,8 @@ namespace ILOG.CoreRuleEngine.Parser
                 t.beginLine = minus.beginLine;
                 t.beginColumn = minus.beginColumn;
             }
-            return new IlrConstantExpression(t, new IlrConstantValue(reflect, value));
+            // null is the factory's one NULL value, the one that IlrValue.IsNull knows.
+            return new IlrConstantExpression(t, t.kind == K.NULL ? reflect.factory.NULL : new IlrConstantValue(reflect, value));
         }
 
         /// <summary>
