@@ -59,8 +59,8 @@ namespace ILOG.CoreRuleEngine.Base {
         Collections.Put(typeFromBoxingType, typeof(long), typeof(long));
         Collections.Put(typeFromBoxingType, typeof(float), typeof(float));
         Collections.Put(typeFromBoxingType, typeof(double), typeof(double));
-        // The key here is object, so object and bool are treated as the same boxing type.
-        Collections.Put(typeFromBoxingType, typeof(object), typeof(bool));
+        // The boolean type maps to itself.
+        Collections.Put(typeFromBoxingType, typeof(bool), typeof(bool));
       }
       if (type1 == type2) {
         return true;
