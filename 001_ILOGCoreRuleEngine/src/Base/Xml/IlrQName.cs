@@ -72,8 +72,15 @@ namespace ILOG.CoreRuleEngine.Base.Xml
                 return true;
             }
             IlrQName q = (IlrQName)obj;
-            // The prefix takes no part in equality, and GetHashCode is not overridden.
+            // The prefix takes no part in equality or in the hash code.
             return IsSameIdentifier(q.namespaceURI, q.localPart);
+        }
+
+        [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
+        public override int GetHashCode()
+        {
+            int h = namespaceURI == null ? 0 : namespaceURI.GetHashCode();
+            return h * 31 + (localPart == null ? 0 : localPart.GetHashCode());
         }
 
         [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
