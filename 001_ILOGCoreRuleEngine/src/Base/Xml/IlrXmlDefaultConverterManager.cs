@@ -119,7 +119,9 @@ namespace ILOG.CoreRuleEngine.Base.Xml
 			System.String schemaLocVal = buf.ToString();
 			if (schemaLocVal.Length != 0)
 			{
-				elem.SetAttribute("xsi:schemaLocation", schemaLocVal);
+				XmlAttribute schemaLocAtt = elem.OwnerDocument.CreateAttribute("xsi:schemaLocation", "http://www.w3.org/2000/10/XMLSchema-instance");
+				schemaLocAtt.Value = schemaLocVal;
+				elem.SetAttributeNode(schemaLocAtt);
 			}
 		}
 		
@@ -242,7 +244,7 @@ namespace ILOG.CoreRuleEngine.Base.Xml
 		{
 			// The lookup uses the exact runtime type as key, so a subclass without its own
 			// registration finds no converter.
-			return (IlrXmlConverter) ILOG.J2CsMapping.Collections.Generics.Collections.Get(converterFromClass, obj0.GetType());
+			return (IlrXmlConverter) ILOG.J2CsMapping.Collections.Generics.Collections.Get(converterFromClass, obj0 == null?NULLPLACEHOLDER:((System.Object) obj0.GetType()));
 		}
 		
 		/// <summary> Obtains the converter to read an XML element.
@@ -302,7 +304,7 @@ namespace ILOG.CoreRuleEngine.Base.Xml
 				// Registered singletons are written as an unqualified "singleton" element that
 				// holds only the registered name. The reader resolves that name through the
 				// singletons map.
-				System.String singleton = (System.String) ILOG.J2CsMapping.Collections.Generics.Collections.Get(enclosingInstance.singletonNames, obj0);
+				System.String singleton = (obj0 == null)?null:(System.String) ILOG.J2CsMapping.Collections.Generics.Collections.Get(enclosingInstance.singletonNames, obj0);
 				if (singleton != null)
 				{
 					XmlElement elem = CreateElement(null, "singleton");
