@@ -315,9 +315,10 @@ namespace ILOG.CoreRuleEngine.Bom.Dynamic
         [EditorBrowsable(EditorBrowsableState.Never)]
         public virtual bool MoveOut(IlrEnum enumeration)
         {
-            if (this.enums != null)
+            if ((this.enums != null) && this.enums.Contains(enumeration))
             {
                 Collections.Remove(this.enums, enumeration);
+                return true;
             }
             return false;
         }
