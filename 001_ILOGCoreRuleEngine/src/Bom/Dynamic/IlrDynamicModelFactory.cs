@@ -546,8 +546,8 @@ public class IlrDynamicModelFactory : IlrModelFactory
 	{
 		// A null name builds a package with no name from the model, and fires a creation event for
 		// it. A non-null name is handed to the model's MakePackage, and this factory fires no
-		// event for it. That call reads the field directly, so it needs the model to exist
-		// already.
+		// event for it. That call creates the model first if it does not exist
+		// yet.
 		if (name == null)
 		{
 			IlrMutablePackage pkg = new IlrDynamicPackage(
@@ -557,7 +557,7 @@ public class IlrDynamicModelFactory : IlrModelFactory
 		}
 		else
 		{
-			return (IlrMutablePackage)this.objectModel.MakePackage(name);
+			return (IlrMutablePackage)GetDynamicObjectModel().MakePackage(name);
 		}
 	}
 
