@@ -2460,7 +2460,7 @@ namespace ILOG.CoreRuleEngine.Bom.Dynamic
         [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
         internal void UpdateSuperclassChangeTimestamp(IlrDynamicClass clazz)
         {
-            this.superclassChangeTimestamp = DateTime.Now.Millisecond;
+            this.superclassChangeTimestamp = Math.Max(DateTime.Now.Ticks, this.superclassChangeTimestamp + 1);
             // The hierarchy is told which class changed after the change marker has been updated.
             this.inheritanceHierarchy.UpdateSuperClasses(clazz);
         }
@@ -2532,7 +2532,8 @@ namespace ILOG.CoreRuleEngine.Bom.Dynamic
         [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
         public static bool IsNumeric(int tag)
         {
-            return typeof(object).IsAssignableFrom(IlrNativeBinding.GetWrapperClass(tag));
+            TypeCode code = Type.GetTypeCode(IlrNativeBinding.GetWrapperClass(tag));
+            return code >= TypeCode.SByte && code <= TypeCode.Decimal;
         }
 
         /// <summary>
