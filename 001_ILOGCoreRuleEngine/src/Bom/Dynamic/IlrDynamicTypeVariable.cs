@@ -90,10 +90,9 @@ namespace ILOG.CoreRuleEngine.Bom.Dynamic
 			if (obj is ILOG.CoreRuleEngine.Bom.IlrTypeVariable)
 			{
 				ILOG.CoreRuleEngine.Bom.IlrTypeVariable typeVariable = (ILOG.CoreRuleEngine.Bom.IlrTypeVariable)obj;
-				// Declaring elements are compared by reference. Bounds go through object.Equals,
-				// which on arrays compares references, so equal contents in different arrays do
-				// not match.
-				return typeVariable.GetDeclaringElement() == declaringElement && typeVariable.GetName().Equals(GetName()) && object.Equals(GetBounds(), typeVariable.GetBounds());
+				// Declaring elements are compared by reference. Bounds are compared element by
+				// element.
+				return typeVariable.GetDeclaringElement() == declaringElement && typeVariable.GetName().Equals(GetName()) && ILOG.CoreRuleEngine.Util.IlrUtils.Equals(GetBounds(), typeVariable.GetBounds());
 			}
 			return false;
 		}
