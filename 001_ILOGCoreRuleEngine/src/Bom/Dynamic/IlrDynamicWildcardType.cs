@@ -90,9 +90,9 @@ namespace ILOG.CoreRuleEngine.Bom.Dynamic
 			if (obj is ILOG.CoreRuleEngine.Bom.IlrWildcardType)
 			{
 				ILOG.CoreRuleEngine.Bom.IlrWildcardType wt = (ILOG.CoreRuleEngine.Bom.IlrWildcardType)obj;
-				// object.Equals on arrays compares references, so two wildcards are equal only
-				// when they share the same bound arrays or both have null bounds.
-				return object.Equals(upperBounds, wt.GetUpperBounds()) && object.Equals(lowerBounds, wt.GetLowerBounds());
+				// Bounds are compared element by element, so two wildcards are equal when their
+				// bound arrays hold equal types in the same order or both have null bounds.
+				return ILOG.CoreRuleEngine.Util.IlrUtils.Equals(upperBounds, wt.GetUpperBounds()) && ILOG.CoreRuleEngine.Util.IlrUtils.Equals(lowerBounds, wt.GetLowerBounds());
 			}
 			return false;
 		}
