@@ -805,6 +805,9 @@ namespace ILOG.CoreRuleEngine.Bom.Serializer
         private void FormatValues()
         {
             int size = unformatedValues.Count;
+            // Values still waiting for their type are kept for a later run; the others are
+            // formatted once only.
+            IList pending = new ArrayList();
             for (int i = 0; i < size; i++)
             {
                 IlrMutableActualValue value = (IlrMutableActualValue)unformatedValues[i];
@@ -834,8 +837,13 @@ namespace ILOG.CoreRuleEngine.Bom.Serializer
                             SyntaxError(exc.Message);
                         }
                     }
+                    else
+                    {
+                        pending.Add(value);
+                    }
                 }
             }
+            unformatedValues = pending;
         }
 
         internal static IlrMethod GetReadMethod(IlrComponentProperty property, string readMethodName)
@@ -1409,7 +1417,7 @@ namespace ILOG.CoreRuleEngine.Bom.Serializer
                             try
                             {
                                 Type customFormatterClass = outerThis.GetObjectModel().GetNativeBinding().LoadClass(outerThis.GetObjectModel().GetClassLoader(), (string)value);
-                                IlFormat formatter = (IlFormat)customFormatterClass.GetConstructor(null).Invoke(null);
+                                IlFormat formatter = (IlFormat)customFormatterClass.GetConstructor(Type.EmptyTypes).Invoke(null);
                                 outerThis.GetModelFactory().GetOrCreateModel().GetFormat().SetFormat(clazz, formatter);
                             }
                             catch (TypeLoadException)
@@ -1654,7 +1662,7 @@ namespace ILOG.CoreRuleEngine.Bom.Serializer
                         else if ("private".Equals(mod))
                             clazz.SetPrivate();
                         else if ("protected".Equals(mod))
-                            clazz.SetPrivate();
+                            clazz.SetProtected();
                         else if ("final".Equals(mod))
                             clazz.SetSealed(true);
                         else if ("abstract".Equals(mod))
@@ -1956,7 +1964,7 @@ namespace ILOG.CoreRuleEngine.Bom.Serializer
                 {
                     IlrType[] bounds = new IlrType[0];
                     bounds = (IlrType[])lowerBounds.ToArray(bounds.GetType().GetElementType());
-                    _wildcardType.SetUpperBounds(bounds);
+                    _wildcardType.SetLowerBounds(bounds);
                 }
                 return _wildcardType;
             }
@@ -2239,7 +2247,7 @@ namespace ILOG.CoreRuleEngine.Bom.Serializer
                         else if ("private".Equals(mod))
                             GetOrCreateMember().SetPrivate();
                         else if ("protected".Equals(mod))
-                            GetOrCreateMember().SetPrivate();
+                            GetOrCreateMember().SetProtected();
                         else if ("final".Equals(mod))
                             GetOrCreateMember().SetFinal(true);
                         else 
@@ -3077,7 +3085,11 @@ namespace ILOG.CoreRuleEngine.Bom.Serializer
             {
                 if (method == null)
                 {
-                    method = outerThis.GetModelFactory().CreateConstructor(GetCurrentClass());
+                    // A name starting with '~' is the class's destructor.
+                    if (memberName != null && memberName.StartsWith("~"))
+                        method = outerThis.GetModelFactory().CreateDestructor(GetCurrentClass());
+                    else
+                        method = outerThis.GetModelFactory().CreateConstructor(GetCurrentClass());
                 }
                 return method;
             }
@@ -3092,6 +3104,11 @@ namespace ILOG.CoreRuleEngine.Bom.Serializer
                 if (!finishDone)
                 {
                     finishDone = true;
+                    if (GetOrCreateMethod() is IlrDestructor)
+                    {
+                        ApplyModifiers();
+                        return;
+                    }
                     IlrConstructor c = ((IlrClass)GetCurrentClass()).GetConstructor(GetParameterTypes());
                     if (c == null)
                     {
@@ -3106,7 +3123,9 @@ namespace ILOG.CoreRuleEngine.Bom.Serializer
                     }
                     if (typeParameters != null)
                     {
-                        method.SetTypeParameters((IlrMutableTypeVariable[])typeParameters);
+                        IlrMutableTypeVariable[] mtypeParamerters = new IlrMutableTypeVariable[typeParameters.Length];
+                        System.Array.Copy(typeParameters, 0, mtypeParamerters, 0, typeParameters.Length);
+                        method.SetTypeParameters(mtypeParamerters);
                     }
                     ApplyModifiers();
                     ApplyParameters();
