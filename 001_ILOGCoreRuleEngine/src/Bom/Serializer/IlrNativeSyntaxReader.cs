@@ -695,8 +695,8 @@ namespace ILOG.CoreRuleEngine.Bom.Serializer
 			}
 		}
 		/// <summary>
-		/// An import may precede each declaration. After it, anything that is not an enum is read
-		/// as a class.
+		/// An import may precede each declaration. Anything else that is not an enum is read as a
+		/// class.
 		/// </summary>
 		internal virtual void  ReadPackageContent()
 		{
@@ -706,7 +706,7 @@ namespace ILOG.CoreRuleEngine.Bom.Serializer
 				{
 					ReadImportClause();
 				}
-				if (IsToken(Tokens_Constants.ENUM))
+				else if (IsToken(Tokens_Constants.ENUM))
 				{
 					ReadEnum();
 				}
@@ -937,6 +937,9 @@ namespace ILOG.CoreRuleEngine.Bom.Serializer
 				{
 					SyntaxError("bom.Parsing.InvalidConstructor");
 				}
+				// The destructor is read as a constructor element named "~" and the class name.
+				ReadMethod("~" + constructorClassName, null, modifiers, true, null, null);
+				return ;
 			}
 			// A "domain" member emits only a domain for the enclosing class and nothing else.
 			if (IsToken(Tokens_Constants.DOMAIN))
