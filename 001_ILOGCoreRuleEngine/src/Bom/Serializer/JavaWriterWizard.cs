@@ -644,7 +644,7 @@ namespace ILOG.CoreRuleEngine.Bom.Serializer
 			if (cardinality.GetElementDomain() != null)
 			{
 				Space();
-				Inspect(cardinality.GetElementDomain());
+				Visit(cardinality.GetElementDomain());
 			}
 		}
 		
