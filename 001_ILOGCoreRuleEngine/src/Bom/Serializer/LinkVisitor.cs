@@ -251,7 +251,11 @@ namespace ILOG.CoreRuleEngine.Bom.Serializer
 		{
 			if (domain.GetElementType() != null)
 			{
-				domain.SetElementType(FixElementType(GetCurrentElement(), domain.GetElementType()));
+				IlrType recoveredType = FixElementType(GetCurrentElement(), domain.GetElementType());
+				if (recoveredType != null)
+				{
+					domain.SetElementType(recoveredType);
+				}
 			}
 			Visit(domain.GetElementDomain());
 		}
