@@ -235,6 +235,7 @@ namespace ILOG.CoreRuleEngine.Bom.Util
                             // The class is added to the needed set before its own dependencies are
                             // walked, so a cycle that reaches it again stops at the IsNeeded check
                             // instead of recursing forever.
+                            bool previousSuccess = outerInstance.success;
                             outerInstance.success = true;
                             IlrClass_Constants.IlrGenericClassInfo info = aClass.GetGenericInfo();
                             // For a generic instance, the generic definition is recorded instead
@@ -265,6 +266,7 @@ namespace ILOG.CoreRuleEngine.Bom.Util
                                 outerInstance.Rejects(aClass);
                                 ILOG.J2CsMapping.Collections.Collections.Remove(outerInstance.neededClasses, aClass);
                             }
+                            outerInstance.success = previousSuccess && outerInstance.success;
 						}
 					}
 					else
