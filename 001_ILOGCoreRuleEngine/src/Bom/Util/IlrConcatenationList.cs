@@ -169,6 +169,28 @@ namespace ILOG.CoreRuleEngine.Bom.Util
 			return new ConcatenationListEnumerator(this);
 		}
 
+		public override int Count
+		{
+			get { return Size(); }
+		}
+
+		public override object this[int index]
+		{
+			get
+			{
+				if (index < 0 || index >= Size())
+					throw new ArgumentOutOfRangeException("index");
+				return Get(index);
+			}
+		}
+
+		public override void CopyTo(Array array, int arrayIndex)
+		{
+			int size = Size();
+			for (int i = 0; i < size; i++)
+				array.SetValue(Get(i), arrayIndex + i);
+		}
+
 	}
 	internal class ConcatenationListEnumerator : IEnumerator
 	{
