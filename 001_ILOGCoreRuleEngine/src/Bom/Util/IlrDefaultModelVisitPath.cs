@@ -104,11 +104,12 @@ namespace ILOG.CoreRuleEngine.Bom.Util {
                     IlrClass superclass = (IlrClass)superclasses[i];
                     if (!Collections.Contains((object)superclass, forbiddenNestedClasses) &&
                         !vis.VisitClass(superclass)) {
+                        Collections.Remove((ISet)forbiddenNestedClasses, aClass);
                         return false;
                     }
                 }
             }
-            // Reached only on success; an early false return leaves the class in the set.
+            // The class is taken back out of the set on every return.
             Collections.Remove((ISet)forbiddenNestedClasses, aClass);
             return true;
         }
