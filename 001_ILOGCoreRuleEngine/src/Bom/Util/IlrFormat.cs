@@ -299,6 +299,21 @@ namespace ILOG.CoreRuleEngine.Bom.Util
             { 
                 return true;
             }
+            if (Array.IndexOf(new Type[] {
+                    typeof (SoapDuration), typeof (SoapDateTime), typeof (SoapTime),
+                    typeof (SoapYearMonth), typeof (SoapDay), typeof (SoapMonth),
+                    typeof (SoapMonthDay), typeof (SoapDate), typeof (SoapYear),
+                    typeof (SoapNonPositiveInteger), typeof (SoapNegativeInteger),
+                    typeof (SoapNonNegativeInteger), typeof (SoapPositiveInteger),
+                    typeof (SoapNormalizedString), typeof (SoapToken), typeof (SoapLanguage),
+                    typeof (SoapName), typeof (SoapNcName), typeof (SoapId), typeof (SoapIdref),
+                    typeof (SoapEntity), typeof (SoapNmtokens), typeof (SoapIdrefs),
+                    typeof (SoapEntities), typeof (SoapAnyUri), typeof (SoapQName),
+                    typeof (SoapNotation), typeof (SoapHexBinary), typeof (SoapBase64Binary)
+                }, aclass) >= 0)
+            {
+                return true;
+            }
             // Types whose full name starts with "org.apache.axis" are accepted when they have a
             // public constructor taking one string. Parse tries that constructor before valueOf.
             if (aclass.FullName.StartsWith("org.apache.axis"))
@@ -652,7 +667,7 @@ namespace ILOG.CoreRuleEngine.Bom.Util
             { 
                 return ((IlrType)obj).GetFullyQualifiedName();
             }
-            if (obj != null || obj is bool) 
+            if (!(obj is string)) 
             {
                 return obj.ToString();
             }
@@ -757,6 +772,10 @@ namespace ILOG.CoreRuleEngine.Bom.Util
                     {
                         // Floating-point values are parsed with the shared NumberFormatProvider
                         // format, so the result does not depend on the current thread culture.
+                        if (source.EndsWith("d") || source.EndsWith("D"))
+                        {
+                            source = source.Substring(0, source.Length - 1);
+                        }
                         return Double.Parse(source,
                                             NumberFormatProvider.
                                                 NumberFormat);
@@ -764,6 +783,10 @@ namespace ILOG.CoreRuleEngine.Bom.Util
                     if (aclass == typeof (float) || aclass == typeof (float))
                     {
 
+                        if (source.EndsWith("f") || source.EndsWith("F"))
+                        {
+                            source = source.Substring(0, source.Length - 1);
+                        }
                         return Single.Parse(source,
                                             NumberFormatProvider.NumberFormat);
                     }
