@@ -28,7 +28,7 @@ namespace ILOG.CoreRuleEngine.Bom.Util.Platform
             // Walks outward through DeclaringType, so a public class nested in an internal class
             // is still refused.
             for(Type type = clazz ;type != null; type = type.DeclaringType)
-                if (!type.IsPublic)
+                if (!type.IsPublic && !type.IsNestedPublic)
                     return null;
             return base.CreateClass(objectModel, clazz);
         }
@@ -173,9 +173,9 @@ namespace ILOG.CoreRuleEngine.Bom.Util.Platform
                     { 
                         PropertyInfo descriptor = properties[i];
                         string name = descriptor.Name;
-                        // Every index-parameter array that is returned is handed to
+                        // A property that has index parameters is handed to
                         // CreateIndexedComponentProperty as well.
-                        if (descriptor.GetIndexParameters() != null) 
+                        if (descriptor.GetIndexParameters().Length > 0) 
                         {
                             PropertyInfo indexedDescriptor = descriptor;
                             if (propertyIndexTypes == null) 
