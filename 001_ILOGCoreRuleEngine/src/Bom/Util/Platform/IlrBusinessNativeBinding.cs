@@ -39,7 +39,7 @@ namespace ILOG.CoreRuleEngine.Bom.Util.Platform
         protected internal override IlrType CreateClass(IlrMutableObjectModel objectModel, Type clazz)
         {
             for (Type type = clazz; type != null; type = type.DeclaringType)
-                if (!type.IsPublic)
+                if (!(type.IsPublic || type.IsNestedPublic))
                     return null;
             return base.CreateClass(objectModel, clazz);
         }
@@ -167,7 +167,7 @@ namespace ILOG.CoreRuleEngine.Bom.Util.Platform
                 { 
                     PropertyInfo descriptor = properties[i];
                     string name = descriptor.Name;
-                    if (descriptor.GetIndexParameters() != null) 
+                    if (descriptor.GetIndexParameters().Length > 0) 
                     {
                         PropertyInfo indexedDescriptor = descriptor;
                         if (propertyIndexTypes == null) 
