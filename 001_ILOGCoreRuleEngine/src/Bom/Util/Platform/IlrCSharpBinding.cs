@@ -477,7 +477,7 @@ public class IlrCSharpBinding : IlrNativeBinding {
     foreach (ParameterInfo pInfo in pInfos) {
       types[i++] = pInfo.ParameterType;
     }
-    return GetMethod(methods, name, pInfos);
+    return IlrNativeBinding.GetMethod(methods, name, pInfos);
   }
 
   public override Type GetNativeArrayClass(IlrType type) {
@@ -865,8 +865,8 @@ public override void CreateConstructors (
                   // An entry is skipped when it equals the FullName of an assembly already in the
                   // domain. Since FullName is a display name, a path entry only matches one that
                   // was written in display-name form.
-                  if ((path != null) && !alreadyPresentInDomain(path)) {
-                      Assembly ass = AppDomain.CurrentDomain.Load(
+                  if ((path != null) && path.Length > 0 && !alreadyPresentInDomain(path)) {
+                      Assembly ass = Assembly.LoadFrom(
                               baseDirectory + path);
                       assemblyPath.Add(ass);
                   }
