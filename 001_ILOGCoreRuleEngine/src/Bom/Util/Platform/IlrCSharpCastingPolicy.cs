@@ -293,7 +293,7 @@ namespace ILOG.CoreRuleEngine.Bom.Util.Platform {
 			// Identity on either the model type or its native class counts as assignable before
 			// any table lookup. The identity diagonal of implicitCast is never set, so this check
 			// is what makes the same-type case true.
-			if ((object)targetType == (object)sourceType || (targetJavaType == sourceJavaType)) {
+			if ((object)targetType == (object)sourceType || (targetJavaType != null && targetJavaType == sourceJavaType)) {
 				return true;
 			}
             // Enums are rejected unless identical. This check must stay before the primitive
@@ -340,7 +340,7 @@ namespace ILOG.CoreRuleEngine.Bom.Util.Platform {
 					IlrType sourceComponentType = sourceClass.GetComponentType();
 					return targetComponentType.IsAssignableFrom(sourceComponentType);                    
 				}
-                return targetModel.IsCloneableInterface(targetClass) || targetModel.IsObjectClass(targetClass) || targetClass.GetNativeClass().IsAssignableFrom(sourceClass.GetNativeClass());
+                return targetModel.IsCloneableInterface(targetClass) || targetModel.IsObjectClass(targetClass) || (targetClass.GetNativeClass() != null && targetClass.GetNativeClass().IsAssignableFrom(sourceClass.GetNativeClass()));
             }
 			
 			// A non-array source never fits an array target.
@@ -421,15 +421,15 @@ namespace ILOG.CoreRuleEngine.Bom.Util.Platform {
 		
 		/// <summary>
 		/// Two equal Boolean codes count as narrow directly, because the conversion table has no
-		/// Boolean row. Otherwise the wider type is the "from" side of the lookup.
+		/// Boolean row. Otherwise type is the "from" side of the lookup and widerType the "to" side.
 		/// </summary>
 		public bool IsNarrow(IlrClass type, IlrClass widerType) {
-			TypeCode myType = GetTypeCode(type.GetType());
-			TypeCode wideType = GetTypeCode(widerType.GetType());
+			TypeCode myType = GetTypeCode(type.GetNativeClass());
+			TypeCode wideType = GetTypeCode(widerType.GetNativeClass());
 			if(myType == wideType)
 				if(myType == TypeCode.Boolean)
 					return true;
-			return PrimitiveTypesConversion[ComputeIndex(wideType, myType)] == YES;
+			return PrimitiveTypesConversion[ComputeIndex(myType, wideType)] == YES;
         }
     }
 }
