@@ -64,11 +64,10 @@ namespace ILOG.CoreRuleEngine.Bom.Util.Platform {
         [EditorBrowsable(EditorBrowsableState.Never)]
         protected internal override IlrClass CreateCloneableInterface() 
         {
-            // This builds a class named after GetNumberClassname, not ICloneable, and gives it the
-            // serializable interface as a superclass.
-            IlrMutableClass numberClass = CreateClass(GetNumberClassname());
-            numberClass.AddSuperclass(GetObjectModel().GetSerializableInterface());
-            return numberClass;
+            // Built as an interface named after ICloneable.
+            IlrMutableClass cloneableInterface = CreateClass(GetCloneableClassname());
+            cloneableInterface.SetInterface(true);
+            return cloneableInterface;
         }
 
         [EditorBrowsable(EditorBrowsableState.Never)]
