@@ -55,7 +55,7 @@ namespace ILOG.CoreRuleEngine.Bom.Util.Platform
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public override string NativeLanguageToRuntimeName(string runtimeName)
 		{
-			return this.regularBinding.NativeRuntimeToLanguageName(runtimeName);
+			return this.regularBinding.NativeLanguageToRuntimeName(runtimeName);
 		}
 
 		[EditorBrowsable(EditorBrowsableState.Never)]
@@ -193,7 +193,7 @@ namespace ILOG.CoreRuleEngine.Bom.Util.Platform
 			Type nativeClass = null;
 			if (clazzName != null)
 			{
-				IlrCSharpBinding.GetNativeType(clazzName);
+				nativeClass = IlrCSharpBinding.GetNativeType(clazzName);
 			}
 			if ((nativeClass == null) && (ilrMutableClass.GetComponentType() != null))
 			{
@@ -591,6 +591,10 @@ namespace ILOG.CoreRuleEngine.Bom.Util.Platform
 						Type typeVariable = genericArguments[i];
 						Mutable.IlrMutableTypeVariable ilrTypeVariable = this.CreateTypeVariable(bindings, clazz.GetMutableObjectModel(), typeVariable);
 						typeVariables[i] = ilrTypeVariable;
+					}
+					for (int j = 0; (j < genericArguments.Length); j = (j + 1))
+					{
+						this.BindTypeVariable(bindings, typeVariables[j], genericArguments[j]);
 					}
 					ilrMethod.SetTypeParameters(typeVariables);
 				}
