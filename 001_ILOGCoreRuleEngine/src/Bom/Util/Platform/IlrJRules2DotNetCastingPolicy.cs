@@ -266,9 +266,9 @@ namespace ILOG.CoreRuleEngine.Bom.Util.Platform
 			IlrClass actualType = type;
 			IlrClass widerJavaType = widerType;
 
-			// The result is true only when the table entry, with the row for widerType and the
-			// column for type, is YES.
-			return PrimitiveTypesConversion[GetTypeTag(widerJavaType)][GetTypeTag(actualType)] == YES;
+			// The result is true only when the table entry, with the row for type and the
+			// column for widerType, is YES.
+			return PrimitiveTypesConversion[GetTypeTag(actualType)][GetTypeTag(widerJavaType)] == YES;
 		}
 	}
 }
