@@ -204,13 +204,13 @@ namespace ILOG.CoreRuleEngine.Bom.Util.Platform
 			IlrDynamicObjectModel objectModel = (IlrDynamicObjectModel) GetObjectModel();
 			
 		IlrJavaSerializer reader = new IlrJavaSerializer();
-		// The text declares String with Serializable in its extends clause and Comparable in its
-		// implements clause. Types named only in member signatures, such as java.util.Comparator
+		// The text declares String with Object in its extends clause and Serializable and
+		// Comparable in its implements clause. Types named only in member signatures, such as java.util.Comparator
 		// or java.util.Locale, are not defined by this text.
 		string input = "package java.lang;"
 		+ "\n" + "public final class String"
-		+ "\n" + "extends java.io.Serializable"
-		+ "\n" + "implements java.lang.Comparable"
+		+ "\n" + "extends java.lang.Object"
+		+ "\n" + "implements java.io.Serializable, java.lang.Comparable"
 		+ "\n" + "{"
 		+ "\n" + "public static final readonly java.util.Comparator CASE_INSENSITIVE_ORDER;"
 		+ "\n" + "public readonly byte[] bytes;"
