@@ -149,7 +149,7 @@ namespace ILOG.CoreRuleEngine.Bom.Util.Platform
 		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)] // hides field/method from the standard user
 		public override String GetNumberClassname()
 		{
-			return "java.io.Serializable";
+			return "java.lang.Number";
 		}
 
 		/// <summary>
