@@ -146,7 +146,7 @@ namespace ILOG.CoreRuleEngine.Bom.Util.Platform {
 
             public ConstructorInfo[] GetConstructors(Type clazz) {
                 try {
-                    return clazz.GetConstructors();
+                    return clazz.GetConstructors(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
                 } 
 				catch (System.Security.SecurityException) {
                     
@@ -156,7 +156,7 @@ namespace ILOG.CoreRuleEngine.Bom.Util.Platform {
 
             public MethodInfo[] GetMethods(Type clazz) {
                 try {
-                    return clazz.GetMethods();
+                    return clazz.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static);
                 } 
 				catch (System.Security.SecurityException) {
                     
@@ -166,7 +166,7 @@ namespace ILOG.CoreRuleEngine.Bom.Util.Platform {
 
             public FieldInfo[] GetFields(Type clazz) {
                 try {
-                    return clazz.GetFields();
+                    return clazz.GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static);
                 } 
 				catch (System.Security.SecurityException) {
                     
