@@ -393,15 +393,15 @@ namespace ILOG.CoreRuleEngine.Datasource
             }
             
             /// <summary>
-            /// Removes the row at the cursor position and steps the cursor back by one. Indexes of
+            /// Removes the row last returned by NextRow and steps the cursor back by one. Indexes of
             /// the rows that follow are not renumbered here as they are in TableDS.RemoveRow.
             /// </summary>
             [EditorBrowsable(EditorBrowsableState.Never)]
             public void Remove()
             {
-                if (nextIx < rows.Count)
+                if (nextIx > 0 && nextIx <= rows.Count)
                 {
-                    this.rows.RemoveAt(nextIx);
+                    this.rows.RemoveAt(nextIx - 1);
                     nextIx--;
                 }
             }
