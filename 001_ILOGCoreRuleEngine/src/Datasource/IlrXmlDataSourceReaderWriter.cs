@@ -79,7 +79,7 @@ namespace ILOG.CoreRuleEngine.Datasource
 		public IlrDataSourcePool ReadPool(System.IO.TextReader reader, System.String sourcePublicId)
 		{
 			Hashtable map = new Hashtable();
-			return (IlrDataSourcePool)ReadObject(reader, sourcePublicId, map, typeof(IlrTableDataSource));
+			return (IlrDataSourcePool)ReadObject(reader, sourcePublicId, map, typeof(IlrDataSourcePool));
 		}
 
 		/// <summary>
@@ -171,14 +171,15 @@ namespace ILOG.CoreRuleEngine.Datasource
 				XmlDocument doc = context.GetDocument();
 				dsElement.SetAttribute("name", ds.GetName());
 				context.WriteObject(ds.GetModel(), dsElement);
-				// Any exception while writing rows is discarded. The model and any rows already
-				// appended stay in the element.
+				// Any exception while writing rows is passed on to the caller. The model and any
+				// rows already appended stay in the element.
 				try
 				{
 					WriteRows(dsElement, ds, doc, context);
 				}
 				catch (System.Exception)
 				{
+					throw;
 				}
 			}
 
