@@ -55,6 +55,7 @@ namespace ILOG.CoreRuleEngine.Engine.Analysis
             {
                 return true;
             }
+            memberCollector.Reset();
             memberCollector.ExploreTests(tests);
             ILOG.J2CsMapping.Collections.ISet observed = memberCollector.GetObservers();
             IIterator iter = new IteratorAdapter(((System.Collections.IEnumerable) observed).GetEnumerator());
