@@ -86,7 +86,8 @@ namespace ILOG.CoreRuleEngine.Engine.Base
             // level is passed on unchanged to both operand checks.
             return tester.Equals(value_ren.tester)
 					&& first.IsEquivalentTo(value_ren.first, level)
-					&& second.IsEquivalentTo(value_ren.second, level);
+					&& ((second == null) ? value_ren.second == null
+							: (value_ren.second != null && second.IsEquivalentTo(value_ren.second, level)));
         }
 
         ///
