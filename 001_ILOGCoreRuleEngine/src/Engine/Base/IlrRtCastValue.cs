@@ -66,7 +66,7 @@ namespace ILOG.CoreRuleEngine.Engine.Base
             arg = IlrRtValue.UnwrapValue(arg);
             // Ensure arg is congruent
             return type == arg.type
-				&& value_ren.IsEquivalentTo(arg, level);
+				&& value_ren.IsEquivalentTo((arg is IlrRtCastValue) ? ((IlrRtCastValue)arg).value_ren : arg, level);
         }
 
         ///
