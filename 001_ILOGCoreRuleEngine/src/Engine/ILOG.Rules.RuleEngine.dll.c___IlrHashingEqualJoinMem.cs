@@ -234,6 +234,7 @@ namespace ILOG.CoreRuleEngine.Engine
                 }
                 ilrCell = ilrCell.next;
             }
+            TailUpdated(tail, tailSubPartials, flag, mask);
         }
 
         [EditorBrowsable(EditorBrowsableState.Never)]
