@@ -155,6 +155,8 @@ namespace ILOG.CoreRuleEngine.Engine
 			RuleInstance inst = PeekInstance();
 			while (inst != null && (!filter.ToFire(inst)))
 			{
+				PopInstance();
+				engine.eventDispatcher.NotifyRemoveInstance(inst);
 				inst = PeekInstance();
 			}
 			return inst;
