@@ -72,9 +72,9 @@ namespace ILOG.CoreRuleEngine.Engine
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		internal override bool GetContextDependency()
 		{
-			// A context dependency needs both a local dependency and one in the father. The base
+			// A context dependency comes from either a local dependency or one in the father. The base
 			// class returns no local dependency.
-			return GetContextLocalDependency() && this.father.GetContextDependency(false);
+			return GetContextLocalDependency() || this.father.GetContextDependency(false);
 		}
 	}
 }
