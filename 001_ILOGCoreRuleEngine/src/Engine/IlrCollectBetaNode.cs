@@ -86,10 +86,10 @@ namespace ILOG.CoreRuleEngine.Engine
 		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
 		internal override bool GetContextLocalDependency()
 		{
-			// Only the collect tests are examined; the collector value is not included in the
-			// check.
+			// Both the collector value and the collect tests are examined.
 			IlrRtContextValueExplorer ilrRtContextValueExplorer = new IlrRtContextValueExplorer();
-			return ilrRtContextValueExplorer.DependsOnContext(collectTests);
+			return ilrRtContextValueExplorer.DependsOnContext(collector)
+					|| ilrRtContextValueExplorer.DependsOnContext(collectTests);
 		}
 		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
 		internal IlrExecValue MakeExecutableCollector(IlrExecCompiler compiler)
