@@ -284,9 +284,9 @@ namespace ILOG.CoreRuleEngine.Engine
                 return;
             }
             ILOG.CoreRuleEngine.Inset.IlrMatchContext context = this.engine.matchContext;
-            object collection = this.enumerator.GetValue(context);
+            object collection = this.GetNavigatedObject();
             object existing;
-            if (this.IsObjectEnumerated(collection, obj0) && this.Evaluate(context, obj0))
+            if (collection != null && this.IsObjectEnumerated(collection, obj0) && this.Evaluate(context, obj0))
             {
                 // The stored instance found through the class support is passed on, not the
                 // argument, so dependents see the same object they were given on add.
