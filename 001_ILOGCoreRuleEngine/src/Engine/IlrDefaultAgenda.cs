@@ -363,8 +363,8 @@ namespace ILOG.CoreRuleEngine.Engine
                         return true;
                     }
                     RuleInstance inst = (RuleInstance)cell.value_ren;
-                    // An instance the filter rejects is neither counted nor reported as removed
-                    // here.
+                    // An instance the filter rejects is not fired or counted, but is still
+                    // reported as removed.
                     if (filter == null || filter.ToFire(inst))
                     {
                         try
@@ -383,6 +383,10 @@ namespace ILOG.CoreRuleEngine.Engine
                             throw uex;
                         }
                         nrules[0]++;
+                        outer_IlrDefaultAgenda.engine.eventDispatcher.NotifyRemoveInstance(inst);
+                    }
+                    else
+                    {
                         outer_IlrDefaultAgenda.engine.eventDispatcher.NotifyRemoveInstance(inst);
                     }
                 }
@@ -480,6 +484,10 @@ namespace ILOG.CoreRuleEngine.Engine
                             throw uex;
                         }
                         nrules[0]++;
+                        engine.eventDispatcher.NotifyRemoveInstance(linst[i]);
+                    }
+                    else
+                    {
                         engine.eventDispatcher.NotifyRemoveInstance(linst[i]);
                     }
                 }
