@@ -130,9 +130,9 @@ namespace ILOG.CoreRuleEngine.Engine
 
         public override int GetHashCode()
         {
-            // The hash comes from the ArrayList's reference identity, so two collectors that are
-            // Equal can hash differently.
-            return this.elements.GetHashCode();
+            // The hash comes from the concrete type and the count only, so two collectors that are
+            // Equal always hash the same, whatever the order or duplicates of their elements.
+            return this.GetType().GetHashCode() ^ this.InternalCount();
         }
 
         public bool Remove(object o)
