@@ -248,6 +248,10 @@ namespace ILOG.CoreRuleEngine.Engine
 					long timeStamp = this.ComputeTimeStamp(partial);
 					instance = this.NewRuleInstance(partial, priority, recencyTag, timeStamp);
 					this.memory.Insert(instance);
+					if (this.eventMask != 0)
+					{
+						this.engine.eventCollector.IncrEventCounts(partial, this.eventMask);
+					}
 					if (activated)
 					{
 						ilrDefaultAgenda.AddInstance(instance);
