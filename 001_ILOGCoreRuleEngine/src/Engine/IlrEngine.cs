@@ -313,6 +313,7 @@ namespace ILOG.CoreRuleEngine.Engine
         internal void RemoveTimeMem(IlrWatchMem timeMem)
         {
             timeMems.RemoveElement(timeMem);
+            contextMems.RemoveElement(timeMem);
         }
 
         [EditorBrowsable(EditorBrowsableState.Never)]
@@ -363,9 +364,9 @@ namespace ILOG.CoreRuleEngine.Engine
                 {
                     RuleBase rule = (RuleBase)rules[i];
                     eventDispatcher.NotifyAddRule(rule);
-                    // Without flow, only rules that have metadata and are initially activated are
+                    // Without flow, only rules that are initially activated are
                     // built into the network; the other rules only get the add notification.
-                    if (rule.HasMetadata() && rule.IsInitiallyActivated())
+                    if (rule.IsInitiallyActivated())
                     {
                         AddToNetworkInternal((IlrRuleNode)rule.ruleNode);
                     }
