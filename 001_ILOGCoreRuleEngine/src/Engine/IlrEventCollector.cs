@@ -357,9 +357,9 @@ namespace ILOG.CoreRuleEngine.Engine {
             IIterator elements = new IteratorAdapter(sortedTimers.GetEnumerator());
             while (elements.HasNext()) {
                 Timer timer = (Timer) elements.Next();
-                // Timers are sorted by date, so the scan stops at the first one due at or after
-                // newTime; a timer dated exactly newTime stays.
-                if (timer.date >= newTime) break;
+                // Timers are sorted by date, so the scan stops at the first one due after
+                // newTime; a timer dated exactly newTime expires.
+                if (timer.date > newTime) break;
                 Collections.Remove(timers, timer.key);
                 // Expired timers are collected first and removed afterwards because sortedTimers
                 // cannot change while its enumerator is in use.
