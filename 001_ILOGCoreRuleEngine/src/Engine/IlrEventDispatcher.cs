@@ -707,6 +707,15 @@ namespace ILOG.CoreRuleEngine.Engine
                 {
                     this.lock_controller = 0;
                 }
+                // Locks held by later tools follow their owners down one position.
+                if (this.lock_stepper > toolId)
+                {
+                    this.lock_stepper--;
+                }
+                if (this.lock_controller > toolId)
+                {
+                    this.lock_controller--;
+                }
             }
             this.ntools = this.connectedTools.Count;
         }
@@ -730,6 +739,15 @@ namespace ILOG.CoreRuleEngine.Engine
                 if (index + 1 == this.lock_controller)
                 {
                     this.lock_controller = 0;
+                }
+                // Locks held by later tools follow their owners down one position.
+                if (this.lock_stepper > index + 1)
+                {
+                    this.lock_stepper--;
+                }
+                if (this.lock_controller > index + 1)
+                {
+                    this.lock_controller--;
                 }
             }
             this.ntools = this.connectedTools.Count;
