@@ -1087,10 +1087,11 @@ namespace ILOG.CoreRuleEngine.Engine
             public Object ExploreBody(IlrFunctionBody.LookupTableBody body)
             {
                 IlrLutPool_Constants.Key key = outer_IlrExecCompiler.lookupTableCache.GetLutKey(body.GetTableModel());
-                IlrExecValue[] args = outer_IlrExecCompiler.MakeValues(functionValue.arguments);
+                IlrFunctionValue currentFunctionValue = functionValue;
+                IlrExecValue[] args = outer_IlrExecCompiler.MakeValues(currentFunctionValue.arguments);
                 IlrExecLookupTableValue lookupTableValue = new IlrExecLookupTableValue(key,
                                                                                        args,
-                                                                                       IlrExecLookupTableValue.GetOTupleConstructor(functionValue.type));
+                                                                                       IlrExecLookupTableValue.GetOTupleConstructor(currentFunctionValue.type));
                 return lookupTableValue;
             }
         }
