@@ -368,6 +368,8 @@ namespace ILOG.CoreRuleEngine.Engine
 			objectValue = containerObject;
 			EnterBlock();
 			ok = ExploreBindingsTests(arg.EnumerateCollectionBindings(), arg.GetCollectionTests(), result);
+			ExitBlock();
+			ExitBlock();
 			if (!ok)
 			{
 				return null;
