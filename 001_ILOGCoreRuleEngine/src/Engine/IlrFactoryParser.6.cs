@@ -494,7 +494,7 @@ public partial class IlrFactoryParser : IlrFactoryExplorer {
           rulesetBindingDependents.Clear();
         }
         exploringRulesetVariable = false;
-        if (packageVariableStack != null) {
+        if (pkg != null) {
           ILOG.J2CsMapping.Collections.Collections.Put((IDictionary)packageVariableStack, varb.shortName, varb);
         } else {
           rulesetVariableStack.AddObject(varb.shortName, varb);
