@@ -254,12 +254,12 @@ namespace ILOG.CoreRuleEngine.Engine
 				}
 				
 				/// <summary>
-				/// This passes the same node back to ProcessValue rather than one of its parts.
+				/// This visits the value being converted, as the cast overload does.
 				/// </summary>
 				[EditorBrowsable(EditorBrowsableState.Never)]
 				public virtual System.Object ExploreValue(IlrAsValue value_ren)
 				{
-						ProcessValue(value_ren);
+						ProcessValue(value_ren.GetValue());
 						return null;
 				}
 				
