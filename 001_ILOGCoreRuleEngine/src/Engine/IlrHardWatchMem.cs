@@ -269,6 +269,12 @@ namespace ILOG.CoreRuleEngine.Engine
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		internal override void RemoveFromNetwork(IlrPartialMem partialMem)
 		{
+			partialMems.RemoveElement(partialMem);
+			if (partialMems.Size() > 0)
+			{
+				ComputeDownMask();
+				return;
+			}
 			RemoveCommonMems();
 			memory = null;
 			otherPartials = null;
@@ -281,6 +287,7 @@ namespace ILOG.CoreRuleEngine.Engine
 				hm = (HeadMem)headMems.ElementAt(i);
 				hm.classMem.RemoveFromNetwork(hm);
 			}
+			headMems = new IlrVector(3);
 		}
 
 		[EditorBrowsable(EditorBrowsableState.Never)]
