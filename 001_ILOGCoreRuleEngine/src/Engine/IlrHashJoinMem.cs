@@ -25,7 +25,7 @@ namespace ILOG.CoreRuleEngine.Engine
 		private Table rightTable;
 		[NonSerialized()]
 		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
-		private System.Int32? key = 0;
+		private System.Object key = 0;
 		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
 		internal IlrHashJoinMem(IlrEngine engine, IlrJoinNode joinNode, System.Object[] hashvalues_0):base(engine, joinNode)
 		{
@@ -58,6 +58,7 @@ namespace ILOG.CoreRuleEngine.Engine
 			// The hash evaluators are not serialized, so they are rebuilt from hashvalues after
 			// reading.
 			stream.DefaultReadObject();
+			key = 0;
 			this.InitTransientData();
 		}
 		
@@ -71,6 +72,20 @@ namespace ILOG.CoreRuleEngine.Engine
 		internal override void  InitMemory()
 		{
 			IlrMatchContext mc = engine.matchContext;
+			if (!hasTailEvents && !isHeadEvent)
+			{
+				for (IlrCell c = discMem.memory.Get(); c != null; c = c.next)
+				{
+					IlrInfo fact = (IlrInfo) c.value_ren;
+					mc.Init(level, fact.obj0);
+					System.Int32? h = (System.Int32?) rightHash.GetValue(mc);
+					int hv = h.Value;
+					// The fact's hash is stored under the same key; UpdateInfo and RemoveInfo
+					// read it back to locate the fact's bucket.
+					fact.AddProp(key, h);
+					rightTable.Add(hv, fact);
+				}
+			}
 			for (IlrPartial head = leftMem.memory; head != null; head = head.next)
 			{
 				IlrSubPartial tail_0 = head.AddSubPartials(this);
@@ -85,8 +100,8 @@ namespace ILOG.CoreRuleEngine.Engine
 				head.AddProp(key, hash);
 				leftTable.Add(hashValue, head);
 				// The right-hand table and the initial matches are filled here only when the node
-				// has no event tails and no event head. Facts are then hashed once per left
-				// partial, so each fact is added to rightTable once for every partial.
+				// has no event tails and no event head. Facts are hashed once, before the
+				// partials are visited, so each fact is added to rightTable exactly once.
 				if (!hasTailEvents && !isHeadEvent)
 				{
 					IlrCell cells = discMem.memory.Get();
@@ -96,12 +111,6 @@ namespace ILOG.CoreRuleEngine.Engine
 						System.Object object_0 = info.obj0;
 						
 						mc.Init(level, object_0);
-						System.Int32? h = (System.Int32?) rightHash.GetValue(mc);
-						int hv = h.Value;
-						// The fact's hash is stored under the same key; UpdateInfo and RemoveInfo
-						// read it back to locate the fact's bucket.
-						info.AddProp(key, h);
-						rightTable.Add(hv, info);
 						// The fact and the partial are always tested with Evaluate. A shared
 						// bucket only narrows the candidates and is not itself a match.
 						if (Evaluate(mc, object_0, head))
