@@ -111,8 +111,8 @@ namespace ILOG.CoreRuleEngine.Engine
         internal void InitMemory()
         {
             // This rebuilds the buckets from the parent's facts and keeps only those that pass
-            // Evaluate. It inserts into keyMemory alone: no key property is set and nothing is
-            // sent to the join stages.
+            // Evaluate. It inserts into keyMemory and sets each fact's key property, but nothing
+            // is sent to the join stages.
             IlrMatchContext context = engine.matchContext;
             for (IlrCell c = discMem.memory.Get(); c != null; c = c.next)
             {
@@ -120,6 +120,7 @@ namespace ILOG.CoreRuleEngine.Engine
                 if (Evaluate(context, info.obj0))
                 {
                     object key = CalculateMemoryKey(info);
+                    AddMemoryKey(info, key);
                     keyMemory.Insert(info, key);
                 }
             }
@@ -299,8 +300,11 @@ namespace ILOG.CoreRuleEngine.Engine
                 return;
             }
             IlrMatchContext context = engine.matchContext;
-            object key = CalculateMemoryKey(info);
-            AddAndSendInfo(info, key);
+            if (Evaluate(context, info.obj0))
+            {
+                object key = CalculateMemoryKey(info);
+                AddAndSendInfo(info, key);
+            }
         }
 
         [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
