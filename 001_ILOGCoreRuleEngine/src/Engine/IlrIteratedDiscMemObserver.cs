@@ -522,9 +522,8 @@ namespace ILOG.CoreRuleEngine.Engine
 				for (IlrCell cell = m.currentCell;
 				     cell != null;
 				     cell = cell.next) {
-					// The cell's value is stored here as it is, unlike in the not observer, which
-					// stores the info's obj0.
-					objects[level] = cell.value_ren;
+					// As in the not observer, the info's obj0 is stored here.
+					objects[level] = ((IlrInfo) cell.value_ren).obj0;
 					if (tester.Evaluate(ctx)) {
 						m.SetEmpty();
 						return true;
