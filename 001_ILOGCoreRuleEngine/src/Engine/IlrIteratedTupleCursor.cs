@@ -172,7 +172,7 @@ namespace ILOG.CoreRuleEngine.Engine
                 for (int i = 1; i < this.size; i++)
                 {
                     IlrIteratedInfoCursor currentCursor =
-                        this.currentCursors[i];
+                        this.currentCursors[this.ixToLevel[i]];
                     if (currentCursor.cellRemovalDetected)
                     {
                         changedLevel = i;
@@ -373,7 +373,7 @@ namespace ILOG.CoreRuleEngine.Engine
                     cursor.cellRemovalDetected = false;
                     if (cursor.IsEmpty())
                     {
-                        return false;
+                        continue;
                     }
                     if (cursor.currentRecency < this.lastRecency)
                     {
