@@ -398,7 +398,7 @@ namespace ILOG.CoreRuleEngine.Engine
       [ComponentModel.EditorBrowsable(ComponentModel.EditorBrowsableState.Never)]
       internal IList SeparateInequalityValues(IlrRtClassCondition cond)
       {
-        this.usingEquals = true;
+        this.usingEquals = false;
         this.usingEquality = false;
         this.usingInequality = true;
         this.level = cond.index;
