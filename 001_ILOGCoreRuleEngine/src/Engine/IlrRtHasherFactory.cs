@@ -348,8 +348,8 @@ namespace ILOG.CoreRuleEngine.Engine
         /// <seealso cref="IlrRtAsValue"/>
         [System.ComponentModel.EditorBrowsable(EditorBrowsableState.Never)]
         public Object ExploreValue(IlrRtAsValue value_ren) {
-            IlrRtValue rvalue = value_ren.value_ren;
-            return new IlrRtAsValue(rvalue.type, rvalue, value_ren.operat);
+            IlrRtValue rvalue = this.MakeValue(value_ren.value_ren);
+            return new IlrRtAsValue(value_ren.type, rvalue, value_ren.operat);
         }
         
         /// <summary>
