@@ -187,14 +187,14 @@ namespace ILOG.CoreRuleEngine.Engine
 				nodes = graph.nodes;
 				roots = graph.roots;
 			} else {
-				int length = graph.roots.Count;
+				int length = graph.roots == null ? 0 : graph.roots.Count;
 				for(int i = 0; i < length; i++) {
 					RuleOverridingNode root = (RuleOverridingNode) graph.roots[i];
 					RuleOverridingNode rootMerged = MergeNode(root);
-					// MergeNode copies the incoming root flag onto the twin, so only roots of the
-					// other graph that stay roots here are added.
-					if(rootMerged.root) {
-						AddRoot(rootMerged);
+					// MergeNode sets the root flag on the twin, so roots of the other graph that
+					// stay roots here are added when missing from the list.
+					if(rootMerged.root && roots.IndexOf(rootMerged) == -1) {
+						Collections.Add(roots, rootMerged);
 					}
 				}
 			}
@@ -214,7 +214,7 @@ namespace ILOG.CoreRuleEngine.Engine
 				// list before its flag is overwritten below.
 				RemoveRoot(twin);
 			}
-			twin.root = node.root;
+			twin.root = node.root && twin.fathers.Count == 0;
 
 			if(node.children != null) {
 				int length = node.children.Count;
