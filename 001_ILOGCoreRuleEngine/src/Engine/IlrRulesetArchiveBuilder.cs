@@ -282,9 +282,9 @@ namespace ILOG.CoreRuleEngine.Engine {
             if (b2xTocs == null)
                 b2xTocs = new ArrayList();
             b2xTocs.Add(b2XPath);
-            // xomName stays null here, so every mapping is stored under the same null key and a
-            // later mapping replaces an earlier one in bom2XomNames.
-            Collections.Put(bom2XomNames, xomName, b2XPath); // Note: key may be null !
+            // xomName stays null here, so no name is recorded in bom2XomNames.
+            if (xomName != null)
+                Collections.Put(bom2XomNames, xomName, b2XPath);
         }
         /// <summary>
         /// Add a Dynamic Model entry in this archive.
