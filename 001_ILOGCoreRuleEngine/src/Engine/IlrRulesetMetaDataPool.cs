@@ -118,7 +118,7 @@ namespace ILOG.CoreRuleEngine.Engine {
 			}
 
 			void Read(BinaryReader input) {
-				int count = input.ReadInt16();
+				int count = input.ReadInt32();
 				for (int i = 0; i < count; i++) {
 					EntryData data = new EntryData(pool, input);
 					AddEntryData(data);
@@ -168,7 +168,7 @@ namespace ILOG.CoreRuleEngine.Engine {
 				}
 
 				void Read(BinaryReader input) {
-					int keyIndex = input.Read();
+					int keyIndex = input.ReadInt32();
 					keyData = pool.GetStringData(keyIndex);
 					value_ren = input.Read();
 				}
@@ -278,8 +278,8 @@ namespace ILOG.CoreRuleEngine.Engine {
 			/// </summary>
 			void Read(BinaryReader input) {
 				//packageData
-				int nameIndex = input.Read();
-				int contextClassDataIndex = input.Read();
+				int nameIndex = input.ReadInt32();
+				int contextClassDataIndex = input.ReadInt32();
 				nameData = pool.GetStringData(nameIndex);
 				contextClassData = pool.GetClassData(contextClassDataIndex);
 				//variables
@@ -380,7 +380,7 @@ namespace ILOG.CoreRuleEngine.Engine {
 			}
 
 			void ReadVariableDatas(BinaryReader input) {
-				int count = input.Read();
+				int count = input.ReadInt32();
 				for (int i = 0; i < count; i++) {
 					VariableData data = new VariableData(pool, input);
 					AddVariableData(data);
@@ -439,7 +439,7 @@ namespace ILOG.CoreRuleEngine.Engine {
 			}
 
 			void ReadTaskDatas(BinaryReader input) {
-				int count = input.Read();
+				int count = input.ReadInt32();
 				for (int i = 0; i < count; i++) {
 					TaskData data = new TaskData(pool, this, i, input);
 					AddTaskData(data);
@@ -500,7 +500,7 @@ namespace ILOG.CoreRuleEngine.Engine {
 			}
 
 			void ReadRuleDatas(BinaryReader input) {
-				int count = input.Read();
+				int count = input.ReadInt32();
 				for (int i = 0; i < count; i++) {
 					RuleData data = new RuleData(pool, this, i, input);
 					AddRuleData(data);
@@ -557,7 +557,7 @@ namespace ILOG.CoreRuleEngine.Engine {
 			}
 
 			void ReadFunctionDatas(BinaryReader input) {
-				int count = input.Read();
+				int count = input.ReadInt32();
 				for (int i = 0; i < count; i++) {
 					FunctionData data = new FunctionData(pool, this, i, input);
 					AddFunctionData(data);
@@ -669,10 +669,10 @@ namespace ILOG.CoreRuleEngine.Engine {
 			}
 
 			void Read(BinaryReader input) {
-				int taskKind = input.Read();
-				int nameIndex = input.Read();
-				int commentIndex = input.Read();
-				int contextClassIndex = input.Read();
+				int taskKind = input.ReadInt32();
+				int nameIndex = input.ReadInt32();
+				int commentIndex = input.ReadInt32();
+				int contextClassIndex = input.ReadInt32();
 				kind = taskKind;
 				nameData = pool.GetStringData(nameIndex);
 				commentData = pool.GetStringData(commentIndex);
@@ -796,9 +796,9 @@ namespace ILOG.CoreRuleEngine.Engine {
 			}
 
 			void Read(BinaryReader input) {
-				int nameIndex = input.Read();
-				int commentIndex = input.Read();
-				int contextClassIndex = input.Read();
+				int nameIndex = input.ReadInt32();
+				int commentIndex = input.ReadInt32();
+				int contextClassIndex = input.ReadInt32();
 				nameData = pool.GetStringData(nameIndex);
 				commentData = pool.GetStringData(commentIndex);
 				contextClassData = pool.GetClassData(contextClassIndex);
@@ -935,11 +935,11 @@ namespace ILOG.CoreRuleEngine.Engine {
 			}
 
 			void Read(BinaryReader input) {
-				int nameIndex = input.Read();
-				int signatureIndex = input.Read();
-				int commentIndex = input.Read();
-				int contextIndex = input.Read();
-				int returnIndex = input.Read();
+				int nameIndex = input.ReadInt32();
+				int signatureIndex = input.ReadInt32();
+				int commentIndex = input.ReadInt32();
+				int contextIndex = input.ReadInt32();
+				int returnIndex = input.ReadInt32();
 				nameData = pool.GetStringData(nameIndex);
 				signatureData = pool.GetStringData(signatureIndex);
 				commentData = pool.GetStringData(commentIndex);
@@ -962,9 +962,9 @@ namespace ILOG.CoreRuleEngine.Engine {
 			/// pool by index, in the original argument order.
 			/// </summary>
 			void ReadParameters(BinaryReader input) {
-				int count = input.ReadInt16();
+				int count = input.ReadInt32();
 				for (int i = 0; i < count; i++) {
-					int parameterIndex = input.Read();
+					int parameterIndex = input.ReadInt32();
 					IlrReflectPool.ClassData data = pool.GetClassData(parameterIndex);
 					AddParameterClassData(data);
 				}
@@ -1040,10 +1040,10 @@ namespace ILOG.CoreRuleEngine.Engine {
 			}
 
 			void Read(BinaryReader input) {
-				int modifiers = input.Read();
-				int nameIndex = input.Read();
-				int typeIndex = input.Read();
-				int packageIndex = input.Read();
+				int modifiers = input.ReadInt32();
+				int nameIndex = input.ReadInt32();
+				int typeIndex = input.ReadInt32();
+				int packageIndex = input.ReadInt32();
 				this.modifiers = modifiers;
 				nameData = pool.GetStringData(nameIndex);
 				typeData = pool.GetClassData(typeIndex);
@@ -1491,7 +1491,7 @@ namespace ILOG.CoreRuleEngine.Engine {
 		}
 
 		void ReadContextClassData(BinaryReader input) {
-			int classIndex = input.Read();
+			int classIndex = input.ReadInt32();
 			contextClassData = GetClassData(classIndex);
 		}
 
@@ -1520,7 +1520,7 @@ namespace ILOG.CoreRuleEngine.Engine {
 		/// holds no duplicates.
 		/// </summary>
 		void ReadInVariableDatas(BinaryReader input) {
-			int count = input.Read();
+			int count = input.ReadInt32();
 			for (int i = 0; i < count; i++) {
 				VariableData data = new VariableData(this, input);
 				AddInVariableData(data);
@@ -1537,7 +1537,7 @@ namespace ILOG.CoreRuleEngine.Engine {
 		}
 
 		void ReadOutVariableDatas(BinaryReader input) {
-			int count = input.Read();
+			int count = input.ReadInt32();
 			for (int i = 0; i < count; i++) {
 				VariableData data = new VariableData(this, input);
 				AddOutVariableData(data);
@@ -1558,7 +1558,7 @@ namespace ILOG.CoreRuleEngine.Engine {
 		/// was first created.
 		/// </summary>
 		void ReadPackageDatas(BinaryReader input) {
-			int count = input.Read();
+			int count = input.ReadInt32();
 			for (int i = 0; i < count; i++) {
 				PackageData data = new PackageData(this, i, input);
 				AddPackageData(data);
@@ -1591,10 +1591,10 @@ namespace ILOG.CoreRuleEngine.Engine {
 		/// package.
 		/// </summary>
 		void ReadRuleDataRefs(BinaryReader input) {
-			int count = input.Read();
+			int count = input.ReadInt32();
 			for (int i = 0; i < count; i++) {
-				int packageDataIndex = input.Read();
-				int dataIndex = input.Read();
+				int packageDataIndex = input.ReadInt32();
+				int dataIndex = input.ReadInt32();
 				PackageData packageData = GetPackageData(packageDataIndex);
 				RuleData data = packageData.GetRuleData(dataIndex);
 				AddRuleData(data);
@@ -1729,11 +1729,14 @@ namespace ILOG.CoreRuleEngine.Engine {
 		}
 
 		/// <summary>
-		/// This needs a package record with the empty name. Without one, GetDefaultPackageData
-		/// returns null and the loop throws NullReferenceException.
+		/// Without a package record with the empty name, GetDefaultPackageData returns null and
+		/// no default package variables are written.
 		/// </summary>
 		void AddDefaultPackageVariablesTo(StringBuilder buffer) {
 			PackageData defaultPackageData = GetDefaultPackageData();
+			if (defaultPackageData == null) {
+				return;
+			}
 			for (int i = 0, n = defaultPackageData.GetVariableDataCount(); i < n; i++) {
 				VariableData data = defaultPackageData.GetVariableData(i);
 				AddVariableTo(data, buffer);
