@@ -38,13 +38,19 @@ namespace ILOG.CoreRuleEngine.Engine
         [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
         internal override void RemoveFromNetwork(IlrPartialMem partialMem)
         {
-            // Removal clears both partial lists and detaches from the engine before the father is
-            // told.
-            RemoveCommonMems();
-            memory = null;
-            otherPartials = null;
-            engine.RemoveLeftMem(this);
-            father.RemoveFromNetwork(this);
+            // Removal of the last partial memory clears both partial lists and detaches from the
+            // engine before the father is told.
+            partialMems.RemoveElement(partialMem);
+            if (partialMems.IsEmpty())
+            {
+                RemoveCommonMems();
+                memory = null;
+                otherPartials = null;
+                engine.RemoveLeftMem(this);
+                father.RemoveFromNetwork(this);
+            }
+            else
+                ComputeDownMask();
         }
 
         [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
