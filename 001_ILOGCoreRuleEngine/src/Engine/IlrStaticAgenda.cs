@@ -169,13 +169,17 @@ namespace ILOG.CoreRuleEngine.Engine
             [EditorBrowsable(EditorBrowsableState.Never)]
             public void AddRuleMem(IlrPullRuleMem mem)
             {
+                if (mems.Contains(mem))
+                {
+                    return;
+                }
                 int i = mems.Count;
                 for (int j = 0; j < i; j++)
                 {
                     IlrPullRuleMem reference = (IlrPullRuleMem)mems[j];
-                    // A memory that is already listed is not added again. The check only covers
-                    // entries ahead of the insertion point, because the scan stops at the first
-                    // entry the new one precedes.
+                    // A memory that is already listed is not added again. The whole list is
+                    // checked before the scan, which stops at the first entry the new one
+                    // precedes.
                     if (mem == reference)
                     {
                         return;
@@ -296,7 +300,7 @@ namespace ILOG.CoreRuleEngine.Engine
                 int i = mems.Count;
                 for (int j = 0; j < i;j++) {
                     IlrPullRuleMem reference = (IlrPullRuleMem)mems[j];
-                   if (mems.Count != 0)
+                   if (!reference.IsMemoryEmpty())
                        return false;
                 }
                 return true;
