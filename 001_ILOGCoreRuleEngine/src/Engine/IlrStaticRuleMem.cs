@@ -29,7 +29,7 @@ namespace ILOG.CoreRuleEngine.Engine
         public  IlrStaticRuleMem(IlrEngine engine, IlrRuleNode ruleNode)
             : base(engine, ruleNode)
 		{
-            recencyPropKey = "";
+            recencyPropKey = Guid.NewGuid().ToString();
 			this.state = new IlrStaticRuleMem.State();
 			this.cursors = new ArrayList();
 			// Builds the shared action invoker once per rule node, so it must run again after
