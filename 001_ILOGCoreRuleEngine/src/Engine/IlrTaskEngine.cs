@@ -92,7 +92,7 @@ namespace ILOG.CoreRuleEngine.Engine
 		/// <param name="task">  the task that needs to be checked
 		/// </param>
 		/// <returns> true if the task has no work item in the session or its
-		/// work item is still in the initialized state, false otherwise
+		/// work item is in the completed state, false otherwise
 		/// </returns>
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		internal bool IsTaskCompleted(TaskBase task)
@@ -106,8 +106,8 @@ namespace ILOG.CoreRuleEngine.Engine
 			{
 				return true;
 			}
-			// An item that has not started yet counts as having no pending work.
-			return item.state == RuleEngineBase.Initialized;
+			// Only an item in the completed state counts as having no pending work.
+			return item.state == RuleEngineBase.Completed;
 		}
 
 
@@ -148,10 +148,15 @@ namespace ILOG.CoreRuleEngine.Engine
 				IlrWorkItem wi = session.Peek();
 				// With no named current task, a top item that is completed or only initialized is
 				// not the running one. It is popped briefly to read the task of the item under it,
-				// then pushed back. This needs at least two items on the stack.
+				// then pushed back. With no item under it, null is returned.
 				if (wi.state == RuleEngineBase.Completed || wi.state == RuleEngineBase.Initialized)
 				{
 					session.Pop();
+					if (session.Empty())
+					{
+						session.Push(wi);
+						return null;
+					}
 					IlrWorkItem owi = session.Peek();
 					TaskBase otask = ruleset.GetTask(owi.GetTask());
 					session.Push(wi);
