@@ -166,9 +166,10 @@ private void UpdateMemoryTail(IlrPartial tail, bool flag, int mask,
 long limit)
 {
 long time = engine.context.time;
-for (IlrPartial partial = memory; partial != null; partial
-= partial.next)
+for (IlrPartial partial = memory, next; partial != null; partial
+= next)
 {
+next = partial.next;
 if (partial.tail == tail)
 {
 if (flag)
@@ -201,9 +202,10 @@ private void UpdateOtherPartialTail(IlrPartial tail, bool flag,
 int mask, long limit)
 {
 long time = engine.context.time;
-for (IlrPartial partial = otherPartials; partial != null; partial
-= partial.next)
+for (IlrPartial partial = otherPartials, next; partial != null; partial
+= next)
 {
+next = partial.next;
 if (partial.tail == tail)
 {
 if (flag)
@@ -212,9 +214,11 @@ if (flag)
 // A waiting partial whose new deadline has passed is sent downstream and moved into memory.
 if (time >= limit)
 {
+RemoveOtherPartial(partial);
+partial.previous = null;
+partial.next = null;
 SendAdd(partial, mask);
 AddElement(partial);
-RemoveOtherPartial(partial);
 }
 }
 }
@@ -313,6 +317,7 @@ long num = engine.context.time;
 IlrPartial partial = memory;
 while (partial != null)
 {
+IlrPartial next = partial.next;
 if (flag)
 {
 long deadline = handler.GetDeadline(num, partial.tail,
@@ -335,7 +340,7 @@ else
 {
 SendUpdate(partial, flag, mask);
 }
-partial = partial.next;
+partial = next;
 }
 }
 }
