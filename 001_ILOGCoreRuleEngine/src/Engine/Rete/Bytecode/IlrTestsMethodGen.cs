@@ -183,7 +183,8 @@ namespace ILOG.CoreRuleEngine.Engine.Rete.Bytecode
                     binding = var;
                     bindings.Push(var);
                     newValue = (IlrRtValue)var.value_ren.ExploreValue(this);
-                    binding = (IlrVariableBinding)bindings.Pop();
+                    bindings.Pop();
+                    binding = bindings.Count > 0 ? (IlrVariableBinding)bindings.Peek() : null;
                 }
                 // The replacement is recorded only after the bound value has been fully explored.
                 replacer.AddVariableReplacement(var, newValue);
@@ -422,7 +423,7 @@ namespace ILOG.CoreRuleEngine.Engine.Rete.Bytecode
         {
             IlrRtValue leftValue = (IlrRtValue)arg.GetLeftValue().ExploreValue(this);
             IlrRtValue rightValue = (IlrRtValue)arg.GetRightValue().ExploreValue(this);
-            return new IlrRtIntervalValue(arg.reflect, arg.type, leftValue, rightValue, arg.GetRightOpen(), arg.GetRightOpen());
+            return new IlrRtIntervalValue(arg.reflect, arg.type, leftValue, rightValue, arg.GetLeftOpen(), arg.GetRightOpen());
         }
 
         public Object ExploreValue(IlrRtPropertyAccessValue arg)
