@@ -73,8 +73,8 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential.Code {
             // The loop only repeats for kind 12, which replaces the type with its underlying type
             // and switches again.
             while (true) {
-                // Kinds not listed here, such as 8, 13 and 14, match no case and the loop never
-                // ends, so every kind passed in must be one handled below.
+                // Kinds not listed here, such as 8, 13 and 14, match no case and are rejected
+                // with an exception, so every kind passed in must be one handled below.
                 switch (kind) {
                 case 0:
                     return 8;
@@ -93,6 +93,7 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential.Code {
                 case 9:
                 case 10:
                 case 11:
+                case 21:
                     return 8;
                 case 12:
                     // The underlying type is switched on in turn, so a chain of kind-12 types is
@@ -111,6 +112,8 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential.Code {
                     return 6;
                 case 20:
                     return 7;
+                default:
+                    throw new System.ArgumentException("Unsupported JIT type kind: " + kind);
                 }
             }
         }
