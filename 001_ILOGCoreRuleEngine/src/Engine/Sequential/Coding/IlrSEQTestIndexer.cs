@@ -852,7 +852,7 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential.Coding
 			}
 			else if (second is IlrInterval)
 			{
-				return -1;
+				return 1;
 			}
 			else if (first is IList)
 			{
@@ -984,19 +984,19 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential.Coding
 		{
 			if (first is byte || first is short || first is int)
 			{
-				int _value = (int) first;
+				int _value = Convert.ToInt32(first);
 				int value_1 = _value;
 
 				if (second is byte || second is short || second is int)
 				{
-					int _type = (int) second;
+					int _type = Convert.ToInt32(second);
 					int type2 = _type;
 					return type2 == value_1 - 1;
 				}
 				else if (second is sbyte || second is ushort || second is uint)
 				{
-					uint _type = (uint) second;
-					uint type2 = _type;
+					long _type = Convert.ToInt64(second);
+					long type2 = _type;
 					return type2 == value_1 - 1;
 				}
 				else if (second is long)
@@ -1043,14 +1043,14 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential.Coding
 
 				if (second is byte || second is short || second is int)
 				{
-					int _type = (int) second;
+					int _type = Convert.ToInt32(second);
 					int type2 = _type;
 					return type2 == value_1 - 1;
 				}
 				else if (second is sbyte || second is ushort || second is uint)
 				{
-					uint _type = (uint) second;
-					uint type2 = _type;
+					long _type = Convert.ToInt64(second);
+					long type2 = _type;
 					return type2 == value_1 - 1;
 				}
 				else if (second is long)
@@ -1103,8 +1103,8 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential.Coding
 				}
 				else if (second is sbyte || second is ushort || second is uint)
 				{
-					uint _type = (uint) second;
-					uint type2 = _type;
+					decimal _type = Convert.ToDecimal(second);
+					decimal type2 = _type;
 					return type2 == value_1 - 1;
 				}
 				else if (second is long)
@@ -1151,14 +1151,14 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential.Coding
 
 				if (second is byte || second is short || second is int)
 				{
-					int _type = (int) second;
+					int _type = Convert.ToInt32(second);
 					int type2 = _type;
 					return type2 == value_1 - 1;
 				}
 				else if (second is sbyte || second is ushort || second is uint)
 				{
-					uint _type = (uint) second;
-					uint type2 = _type;
+					long _type = Convert.ToInt64(second);
+					long type2 = _type;
 					return type2 == value_1 - 1;
 				}
 				else if (second is long)
@@ -1203,14 +1203,14 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential.Coding
 
 				if (second is byte || second is short || second is int)
 				{
-					int _type = (int) second;
+					int _type = Convert.ToInt32(second);
 					int type2 = _type;
 					return type2 == value_1 - 1;
 				}
 				else if (second is sbyte || second is ushort || second is uint)
 				{
-					uint _type = (uint) second;
-					uint type2 = _type;
+					long _type = Convert.ToInt64(second);
+					long type2 = _type;
 					return type2 == value_1 - 1;
 				}
 				else if (second is long)
@@ -1255,7 +1255,7 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential.Coding
 
 				if (second is byte || second is short || second is int)
 				{
-					int _type = (int) second;
+					int _type = Convert.ToInt32(second);
 					int type2 = _type;
 					// The prefix decrement changes only the local copy, so the expression compares
 					// the second value with first - 1.
@@ -1263,8 +1263,8 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential.Coding
 				}
 				else if (second is sbyte || second is ushort || second is uint)
 				{
-					uint _type = (uint) second;
-					uint type2 = _type;
+					long _type = Convert.ToInt64(second);
+					long type2 = _type;
 					return type2 == --value_1;
 				}
 				else if (second is long)
