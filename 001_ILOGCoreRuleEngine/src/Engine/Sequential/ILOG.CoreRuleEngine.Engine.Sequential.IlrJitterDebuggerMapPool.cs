@@ -562,7 +562,7 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential
 			public  FunctionSignature( IlrReflectPool reflectPool,  int index)
 			{
 				this.reflectPool = reflectPool;
-				this.index = -1;
+				this.index = index;
 				nameData = null;
 				parameterClassDataList = new ArrayList();
 			}
