@@ -83,8 +83,8 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential
             [EditorBrowsable(EditorBrowsableState.Never)]
             public void AddValue(IlrRtValue value_ren, int rank)
             {
-                // A later AddValue for the same value overwrites its rank, so the map keeps the
-                // last rank recorded, not necessarily the minimum.
+                // A later AddValue for the same value replaces its rank only when smaller, so the
+                // map keeps the minimal rank recorded.
                 Int32? rank0 = GetRankWrapper(rank);
                 // maxRank never decreases, even when an overwritten value had held the highest
                 // rank.
@@ -92,7 +92,11 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential
                 {
                     maxRank = rank;
                 }
-                Collections.Put(valueRankMap, value_ren, rank0);
+                int oldRank = GetRank(value_ren);
+                if (oldRank == NOT_RANKED || rank < oldRank)
+                {
+                    Collections.Put(valueRankMap, value_ren, rank0);
+                }
             }
 
             // Cached here to avoid unnecessary object creation
