@@ -242,8 +242,15 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential {
 
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		protected internal SolbevanJITLocal GetTopException() {
-			Scope scope = GetTopScope();
-			return scope.GetException();
+			int size = scopes.Count;
+			for (int index = size - 1; index >= 0; index--) {
+				Scope scope = (Scope) scopes[index];
+				SolbevanJITLocal result = scope.GetException();
+				if (result != null) {
+					return result;
+				}
+			}
+			return null;
 		}
 
 		[EditorBrowsable(EditorBrowsableState.Never)]
@@ -2731,8 +2738,8 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential {
 				SolbevanJITStat nextActionStat = jitFactory.MakeStat(nextAction);
 				jitActions.AddStatement(nextActionStat);
 			}
-			// A throw with no value rethrows the exception local recorded on the top scope by a
-			// catch block.
+			// A throw with no value rethrows the exception local recorded on the nearest
+			// enclosing scope by a catch block.
 			if (exceptionV == null) {
 				SolbevanJITLocal jitVar = GetTopException();
 				SolbevanJITLocalExpr jitVarRef = jitFactory.MakeRef(jitVar);
