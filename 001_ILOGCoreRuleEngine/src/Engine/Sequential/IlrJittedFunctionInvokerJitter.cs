@@ -362,9 +362,9 @@ public class IlrJittedFunctionInvokerJitter : IlrActionRunnerJitter
             SolbevanJITExpr invokeMethod2 = MakeInvokeInvokeFunction(jitThis, jitMethod2, args, invokerArity);
             SolbevanJITStat hi = jitFactory.MakeReturn(invokeMethod1, jitMethod);
             SolbevanJITStat lo = jitFactory.MakeReturn(invokeMethod2, jitMethod);
-            // The dispatcher sends the index argument to the first helper when it is below
-            // secondBeginIndex, and to the second helper otherwise.
-            SolbevanJITExpr testHI = jitFactory.MakeInt(secondBeginIndex);
+            // The dispatcher sends the index argument to the first helper when it is below the
+            // definition index of the function at secondBeginIndex, and to the second otherwise.
+            SolbevanJITExpr testHI = jitFactory.MakeInt(definition.GetFunctionIndex((IlrFunction)functions[secondBeginIndex]));
             SolbevanJITExpr testExpr = jitFactory.MakeLT(indexParam, testHI);
             SolbevanJITStat body = jitFactory.MakeIf(testExpr, hi, lo);
             jitMethod.SetBody(body);
