@@ -35,10 +35,10 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential
         [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
         private void SetWriteStaticDateMethod()
         {
-            SolbevanJITType decimalType = jitReflect.GetDecimalType();
+            SolbevanJITType dateType = jitReflect.GetType(typeof(DateTime));
             jitWriteStaticDateMethod =
                 jitReflect.GetMethod(jitDriverType, "WriteDate",
-                                      new SolbevanJITType[] { jitIntType, decimalType });
+                                      new SolbevanJITType[] { jitIntType, dateType });
         }
 
         /// <summary>
