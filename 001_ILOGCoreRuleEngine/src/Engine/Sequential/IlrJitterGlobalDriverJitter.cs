@@ -320,7 +320,7 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential
 
         [EditorBrowsable(EditorBrowsableState.Never)]
         private void SetSetGlobalDateMethod() {
-            ILOG.CoreRuleEngine.Jit.SolbevanJITType jitType = jitReflect.GetDecimalType();
+            ILOG.CoreRuleEngine.Jit.SolbevanJITType jitType = jitReflect.GetType(typeof(System.DateTime));
             ILOG.CoreRuleEngine.Jit.SolbevanJITType[] jitParamTypes =
                 new ILOG.CoreRuleEngine.Jit.SolbevanJITType[]{ jitIntType, jitIntType, jitType };
             ILOG.CoreRuleEngine.Jit.SolbevanJITMethod jit = jitReflect.
