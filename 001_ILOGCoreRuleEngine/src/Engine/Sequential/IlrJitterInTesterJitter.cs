@@ -260,7 +260,7 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential
                 solbevanJITType,
                 this.jitIntervalType
             };
-            solbevanJITMethod = this.jitReflect.GetMethod(this.jitInTesterType, "isObjectIn", parTypes);
+            solbevanJITMethod = this.jitReflect.GetMethod(this.jitInTesterType, "IsObjectIn", parTypes);
             this.jitIsObjectInIntervalMethod = solbevanJITMethod;
         }
 
@@ -763,6 +763,10 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential
                         return this.jitIsDoubleInIntervalMethod;
                     case 7:
                         return this.jitIsCharInIntervalMethod;
+                    case 9:
+                    case 10:
+                    case 11:
+                        return this.jitIsObjectInIntervalMethod;
                     case 12:
                         // Kind 12 is not resolved directly: the loop replaces the type with its
                         // underlying type and switches again, so a chain of such types is followed
@@ -781,7 +785,7 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential
                         return this.jitIsDecimalInIntervalMethod;
                     case 20:
                         return this.jitIsDateInIntervalMethod;
-                    // Any kind without a case, including kind 0 and kinds 9 to 11, yields null
+                    // Any kind without a case, including kind 0, yields null
                     // here, and MakeIsInInterval passes that null straight to MakeInvoke without a
                     // check.
                     default:
