@@ -395,19 +395,21 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential
                 // field pairs needed; register 32 needs word 1, so two pairs.
                 int testWordIndex = TestMaskSet.GetWordIndex(registerIndex) + 1;
                 int cacheFieldCount = GetSingleTestCacheFieldCount();
-                // A new field pair is added only when the register crosses into a word not yet
-                // backed by fields, so every 32 single registers share one pair.
+                // Field pairs are added only when the register falls in a word not yet backed by
+                // fields, so every 32 single registers share one pair.
                 bool enlargeTestCache = (testWordIndex > cacheFieldCount);
                 string jitMethodName = MakeTestCacheMethodName(registerIndex);
                 SolbevanJITMethodFactory jitMethod = MakeTestCacheMethodHead(jitMethodName, testParameters);
                 SolbevanJITExpr topThis = mainJitter.GetTopNativeObject();
                 SolbevanJITExpr jitMethodInvoke = MakeTestCacheMethodInvoke(topThis, jitMethod, testParameters, testParameters);
-                if (enlargeTestCache) {
+                while (enlargeTestCache) {
                     string jitAvailFieldName = MakeTestCacheAvailFieldName(cacheFieldCount);
                     string jitValueFieldName = MakeTestCacheValueFieldName(cacheFieldCount);
                     SolbevanJITFieldFactory availField = MakeSingleTestCacheAvailField(jitAvailFieldName);
                     SolbevanJITFieldFactory valueField = MakeSingleTestCacheValueField(jitValueFieldName);
                     AddSingleTestCacheFields(availField, valueField);
+                    cacheFieldCount = GetSingleTestCacheFieldCount();
+                    enlargeTestCache = (testWordIndex > cacheFieldCount);
                 }
                 // A null field marks the register as single; IsSingle relies on this.
                 register = new IlrTestCacheJitter.TestRegister(registerIndex, test, testParameters, null, jitMethod);
@@ -418,11 +420,11 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential
                 AddTestRegister(register);
                 return jitMethodInvoke;
             }
-            // Multiple registers also consume an index from the shared sequence, so their value
-            // field and method names never collide with single ones.
+            // Multiple registers also consume an index from the shared sequence, so their method
+            // names never collide with single ones; their value fields use a distinct name form.
             int multipleIndex = GetTestRegisterCount();
             int testArity = testParameters.Size();
-            string jitFieldName = MakeTestCacheValueFieldName(multipleIndex);
+            string jitFieldName = TEST_VALUE_FIELD_NAME_PREFIX + "m" + multipleIndex;
             SolbevanJITFieldFactory jitField = MakeMultipleTestCacheValueField(testArity, jitFieldName);
             string multipleMethodName = MakeTestCacheMethodName(multipleIndex);
             SolbevanJITMethodFactory multipleMethod = MakeTestCacheMethodHead(multipleMethodName, testParameters);
@@ -677,9 +679,8 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential
                 int mapped = 0;
                 // Ensure we don't map to the same index as any previous mapping
                 while (true) {
-                    // Searching resumes from the last rejected index; if the argument is absent or
-                    // all matches are claimed, this loop relies on IndexOf returning a fresh index
-                    // and can otherwise repeat.
+                    // Searching resumes just after the last rejected index, so each retry looks
+                    // for a further match.
                     mapped = parameters.IndexOf(argument, mapped);
                     bool alreadyMapped = false;
                     for (int j = 0; j < i; j++) {
@@ -692,6 +693,7 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential
                     if (!alreadyMapped) {
                         break;
                     }
+                    mapped++;
                 }
                 mapping[i] = mapped;
             }
@@ -1338,7 +1340,7 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential
             IlrRtValueSet testParameters = register.GetParameters();
             // Assumes each dependent parameter also appears among the parent parameters; the
             // mapping gives, for each dependent slot, the parent parameter index.
-            int[] mapping = MakeTestCacheMethodInvokeMapping(parentParameters, testParameters);
+            int[] mapping = MakeTestCacheMethodInvokeMapping(testParameters, parentParameters);
             int testArity = testParameters.Size();
             SolbevanJITExpr[] jitArguments = new SolbevanJITExpr[testArity];
             for (int i = 0; i < testArity; i++) {
