@@ -1031,8 +1031,7 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential
 		{
 			ArrayList tests = value_ren.objectTests;
 			int n = tests.Count;
-			// With no tests nothing is added at all, so an "in" loop with no tests leaves the
-			// container empty.
+			// With no tests every element is added unconditionally.
 			if (n != 0)
 			{
 				SolbevanJITNaryExpr tests_expr = jitFactory.MakeCOND_AND();
@@ -1049,6 +1048,12 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential
 					tests_expr.AddArgument(jitTest);
 				}
 				jitBlock.AddStatement(if_stat);
+			}
+			else
+			{
+				SolbevanJITExpr add_expr = MakeAddCollectionObject
+					(jitContainerRef, jitObjectRef);
+				jitBlock.AddStatement(jitFactory.MakeStat(add_expr));
 			}
 		}
 
