@@ -24,13 +24,16 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential.Platform
         }
         /// <summary>
         /// Package mappings are put before class mappings; both come from the refactoring passed
-        /// in, so it must not be null here.
+        /// in, and a null refactoring leaves the mapping empty.
         /// </summary>
         private static SolbevanJITRefactoring GetJITRefactoring(IlrCompiledTaskRefactoring refactoring)
         {
             SolbevanJITRefactoring jitRefactoring = new SolbevanJITRefactoring();
-            PutPackageNameRefactorings(refactoring, jitRefactoring);
-            PutClassNameRefactorings(refactoring, jitRefactoring);
+            if (refactoring != null)
+            {
+                PutPackageNameRefactorings(refactoring, jitRefactoring);
+                PutClassNameRefactorings(refactoring, jitRefactoring);
+            }
             return jitRefactoring;
         }
         private static void PutPackageNameRefactorings(IlrCompiledTaskRefactoring refactoring, SolbevanJITRefactoring jitRefactoring)
