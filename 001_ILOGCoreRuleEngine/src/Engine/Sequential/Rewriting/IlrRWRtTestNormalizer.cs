@@ -211,7 +211,7 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential.Rewriting
 				{
 					// The commuted tester is looked up with the swapped operand types, matching
 					// the new operand order.
-					ILOG.CoreRuleEngine.Factory.IlrBinaryTester commutedTester = GetCommutedTester(tester, secondValue, firstValue);
+					ILOG.CoreRuleEngine.Factory.IlrBinaryTester commutedTester = GetCommutedTester(tester, firstValue, secondValue);
 					return new ILOG.CoreRuleEngine.Engine.Base.IlrRtBinaryTest(secondValue, firstValue, commutedTester);
 				}
 				if (firstValue == test.first && secondValue == test.second)
@@ -225,7 +225,7 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential.Rewriting
 			ILOG.CoreRuleEngine.Factory.IlrBinaryTester negatedTester = GetNegatedTester(tester, firstValue, secondValue);
 			if (needsToCommute)
 			{
-				ILOG.CoreRuleEngine.Factory.IlrBinaryTester negatedCommutedTester = GetCommutedTester(negatedTester, secondValue, firstValue);
+				ILOG.CoreRuleEngine.Factory.IlrBinaryTester negatedCommutedTester = GetCommutedTester(negatedTester, firstValue, secondValue);
 				return new ILOG.CoreRuleEngine.Engine.Base.IlrRtBinaryTest(secondValue, firstValue, negatedCommutedTester);
 			}
 			return new ILOG.CoreRuleEngine.Engine.Base.IlrRtBinaryTest(firstValue, secondValue, negatedTester);
