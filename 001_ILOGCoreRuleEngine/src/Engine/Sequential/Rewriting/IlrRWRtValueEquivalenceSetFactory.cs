@@ -97,7 +97,7 @@ public class IlrRWRtValueEquivalenceSetFactory : IlrRtValueEquivalenceSetFactory
         for (int count = normalized_values.Length, index = 0; index < count; index++)
         {
             IlrRtValue normalized_value = normalized_values[index];
-            IlrRtValue value_Renamed = set.GetNormalizedValue(normalized_value);
+            IlrRtValue value_Renamed = normalized_value;
             IlrRtValueSet variables = GetVariables(value_Renamed);
             // IlrRtValueSet is the hash key, so its equality decides grouping.
             System.Collections.ArrayList bucket = (System.Collections.ArrayList) ILOG.J2CsMapping.Collections.Collections.Get(buckets, variables);
