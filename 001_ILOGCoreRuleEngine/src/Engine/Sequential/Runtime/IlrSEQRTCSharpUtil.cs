@@ -33,6 +33,12 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential.Runtime
             for (int i = 0; i < length; i++)
             {
                 char c = str[i];
+                if (char.IsHighSurrogate(c) && i + 1 < length && char.IsLowSurrogate(str[i + 1]))
+                {
+                    output.Write(new char[] { c, str[i + 1] });
+                    i++;
+                    continue;
+                }
                 output.Write(c);
             }
         }
@@ -47,8 +53,12 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential.Runtime
             char[] chars = new char[length];
             for (int i = 0; i < length; i++)
             {
-                char c = input.ReadChar();
-                chars[i] = c;
+                int read = input.Read(chars, i, length - i);
+                if (read == 0)
+                {
+                    throw new EndOfStreamException();
+                }
+                i += read - 1;
             }
             return new String(chars);
         }
