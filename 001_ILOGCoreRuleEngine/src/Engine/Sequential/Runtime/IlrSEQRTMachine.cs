@@ -579,7 +579,7 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential.Runtime {
         {
             // Highest tuple slot bound by an iterator or CST_LOAD_LOCAL during this run. Slots
             // bound only through other opcodes are not tracked here.
-            int maximumTupleNonNullIndex = 0;
+            int maximumTupleNonNullIndex = -1;
             bool finished = false;
             try {
                 while (!finished) {
@@ -1736,10 +1736,10 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential.Runtime {
                 // Drops the instances queried during this run so that the next run sees current
                 // facts.
                 ClearTypeInstances();
-                // Nothing was tracked when no iterator or local load bound a slot above 0; in that
+                // Nothing was tracked when no iterator or local load bound any slot; in that
                 // case the tuple is left as it is.
-                if (maximumTupleNonNullIndex != 0) {
-                    ClearTuple(maximumTupleNonNullIndex);
+                if (maximumTupleNonNullIndex != -1) {
+                    ClearTuple(maximumTupleNonNullIndex + 1);
                 }
             }
         }
