@@ -593,6 +593,7 @@ public class IlrSEQRTProgramData
 				IlrSEQRTIntEnumBinaryJumpTable.Element entry = table.Get(i);
 				int elements = entry.Size();
 				output.Write(elements);
+				output.Write(entry.GetAddress());
 				for (int j = 0; j < elements; j++)
 				{
 					int element = entry.Get(j);
@@ -823,6 +824,7 @@ public class IlrSEQRTProgramData
 				IlrSEQRTLongEnumBinaryJumpTable.Element entry = table.Get(i);
 				int elements = entry.Size();
 				output.Write(elements);
+				output.Write(entry.GetAddress());
 				for (int j = 0; j < elements; j++)
 				{
 					long element = entry.Get(j);
@@ -1053,6 +1055,7 @@ public class IlrSEQRTProgramData
 				IlrSEQRTFloatEnumBinaryJumpTable.Element entry = table.Get(i);
 				int elements = entry.Size();
 				output.Write(elements);
+				output.Write(entry.GetAddress());
 				for (int j = 0; j < elements; j++)
 				{
 					float element = entry.Get(j);
@@ -1282,6 +1285,7 @@ public class IlrSEQRTProgramData
 				IlrSEQRTDoubleEnumBinaryJumpTable.Element entry = table.Get(i);
 				int elements = entry.Size();
 				output.Write(elements);
+				output.Write(entry.GetAddress());
 				for (int j = 0; j < elements; j++)
 				{
 					double element = entry.Get(j);
@@ -1512,6 +1516,7 @@ public class IlrSEQRTProgramData
         IlrSEQRTUIntEnumBinaryJumpTable.Element entry = table.Get(i);
         int elements = entry.Size();
         output.Write(elements);
+        output.Write(entry.GetAddress());
         for (int j = 0; j < elements; j++)
         {
           uint element = entry.Get(j);
@@ -1741,6 +1746,7 @@ public class IlrSEQRTProgramData
 				IlrSEQRTULongEnumBinaryJumpTable.Element entry = table.Get(i);
 				int elements = entry.Size();
 				output.Write(elements);
+				output.Write(entry.GetAddress());
 				for (int j = 0; j < elements; j++)
 				{
           ulong element = entry.Get(j);
@@ -1970,6 +1976,7 @@ public class IlrSEQRTProgramData
         IlrSEQRTDecimalEnumBinaryJumpTable.Element entry = table.Get(i);
 				int elements = entry.Size();
 				output.Write(elements);
+				output.Write(entry.GetAddress());
 				for (int j = 0; j < elements; j++)
 				{
           decimal element = entry.Get(j);
@@ -2200,6 +2207,7 @@ public class IlrSEQRTProgramData
         IlrSEQRTDateEnumBinaryJumpTable.Element entry = table.Get(i);
 				int elements = entry.Size();
 				output.Write(elements);
+				output.Write(entry.GetAddress());
 				for (int j = 0; j < elements; j++)
 				{
           System.DateTime element = entry.Get(j);
