@@ -213,10 +213,10 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential.Runtime
                 case REFERENCE_KIND:
                     if (componentTypeName == null)
                     {
-                        // This branch compares the parameters but never fullName, so two different
-                        // class names with the same parameters compare equal; GetHashCode still
-                        // includes fullName.
+                        // This branch compares fullName and the parameters, the same fields that
+                        // GetHashCode includes.
                         return otherTypeName.componentTypeName == null
+                                && String.Equals(fullName, otherTypeName.fullName)
                                 && HaveEquivalentParameters(this, otherTypeName);
                     }
                     else 
@@ -342,8 +342,12 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential.Runtime
         [EditorBrowsable(EditorBrowsableState.Never)]
         public void AddParameter(IlrSEQRTTypeName.Parameter parameter)
         {
-            // This passes the field to a helper, even though ClearParameters and the constructors
-            // leave the field null.
+            // ClearParameters and the constructors leave the field null, so the list is created
+            // on first use.
+            if (parameters == null)
+            {
+                parameters = new ArrayList();
+            }
             Collections.Add(parameters, parameter);
         }
 
@@ -1085,6 +1089,10 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential.Runtime
             [EditorBrowsable(EditorBrowsableState.Never)]
             public void AddConstraint(IlrSEQRTTypeName.Constraint constraint)
             {
+                if (constraints == null)
+                {
+                    constraints = new ArrayList();
+                }
                 Collections.Add(constraints, constraint);
             }
 
