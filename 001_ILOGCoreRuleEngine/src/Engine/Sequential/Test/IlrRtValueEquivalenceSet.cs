@@ -45,7 +45,7 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential.Test
         {
             // Duplicate normalized keys are collapsed, so the array length counts distinct keys
             // and not added pairs.
-            ISet valuesSet=new ListSet(normalizedValues.Keys);
+            ISet valuesSet=new ListSet(originalValues.Keys);
             int size=valuesSet.Count;
             IlrRtValue[] normalizedValuesArray=new IlrRtValue[size];
             IlrRtValue[] result=(IlrRtValue[]) ((object[]) ILOG.J2CsMapping.Collections.Collections.ToArray((IExtendedCollection) valuesSet, normalizedValuesArray));
