@@ -595,9 +595,10 @@ public abstract class IlrRtValueEvalCostComputer : IlrRtValuePrioritizer, IlrVal
         IlrRtValue arg = value_ren.value_ren;
         IlrReflectClass argType = arg.type;
 
-        // Only the conversion is charged here. It is dynamic (30) if either side is dynamic,
-        // otherwise native (10).
+        // The operand is explored, then the conversion is charged. It is dynamic (30) if either
+        // side is dynamic, otherwise native (10).
         int add = GetCastEvalCost(argType, type);
+        AddEvalCost(arg);
 
         // add the cost of evaluating the cast
         evalCost += add;
