@@ -580,7 +580,12 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential.Test
         {
             if (steps != null)
             {
-                return steps.GetHashCode();
+                int hash = 1;
+                foreach (object step in steps)
+                {
+                    hash = unchecked(31 * hash + (step == null ? 0 : step.GetHashCode()));
+                }
+                return hash;
             }
             else
             {
@@ -724,7 +729,12 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential.Test
         {
             if (sequences != null)
             {
-                return sequences.GetHashCode();
+                int hash = 0;
+                foreach (object sequence in sequences)
+                {
+                    hash = unchecked(hash + (sequence == null ? 0 : sequence.GetHashCode()));
+                }
+                return hash;
             }
             else
             {
