@@ -157,6 +157,7 @@ public class IlrSEQCallUnifier : IlrSEQSecondTreeUnifier {
             // fused into one and called once.
             IlrSEQSubRoutine newSubRoutine = (IlrSEQSubRoutine) Unify(subRoutine, otherSubRoutine);
             IlrSEQCall newCall = new IlrSEQCall(newSubRoutine);
+            newSubRoutine.AddCall(newCall);
             result = newCall;
         } else {
             // At least one subroutine is shared, for example with callCount 1 and otherCallCount
