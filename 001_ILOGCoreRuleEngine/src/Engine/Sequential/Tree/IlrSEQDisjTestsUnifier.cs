@@ -247,7 +247,7 @@ public class IlrSEQDisjTestsUnifier : IlrSEQSecondTreeUnifier {
     }
     // With a false branch, reaching any old entry means the new test failed. Its false tree is
     // therefore merged into every old true tree and into the shared false tree, while the new
-    // test's own true tree is kept as it stands.
+    // test's own true tree takes the old false tree.
     IlrSEQTree falseTree = Unify(savedFalseTree, newFalseTree);
     IlrSEQDisjTests aResult = new IlrSEQDisjTests();
     IlrSEQDisjTests.Iterator iterator = first.GetIterator();
@@ -259,7 +259,7 @@ public class IlrSEQDisjTestsUnifier : IlrSEQSecondTreeUnifier {
       aResult.AddEntry(test, tree);
       iterator.Next();
     }
-    aResult.AddEntry(newTest, newTrueTree);
+    aResult.AddEntry(newTest, Unify(savedFalseTree, newTrueTree));
     aResult.SetFalseTree(falseTree);
     return aResult;
   }
@@ -346,11 +346,14 @@ public class IlrSEQDisjTestsUnifier : IlrSEQSecondTreeUnifier {
 [EditorBrowsable(EditorBrowsableState.Never)]
   private IlrSEQTree UnifySUPERTEST(IlrSEQDisjTests first, IlrSEQDisjTests.Iterator iterator, IlrSEQIfTest second) {
     IlrSEQDisjTests aResult = new IlrSEQDisjTests();
-    IlrSEQTree falseTree = first.GetFalseTree();
+    // The new test fails wherever the matching entry does not hold, so its false tree follows the
+    // other entries and the false tree.
+    IlrSEQTree newFalseTree = second.GetFalseTree();
+    IlrSEQTree falseTree = Unify(first.GetFalseTree(), newFalseTree);
     IlrSEQDisjTests.Iterator iterator2 = first.GetIterator();
     while (!iterator2.Reaches(iterator)) {
       IlrSEQDisjTests.Entry entry = iterator2.GetEntry();
-      aResult.AddEntry(entry);
+      aResult.AddEntry(entry.GetTest(), Unify(entry.GetTrueTree(), newFalseTree));
       iterator2.Next();
     }
     IlrSEQDisjTests.Entry matchEntry = iterator2.GetEntry();
@@ -361,7 +364,7 @@ public class IlrSEQDisjTestsUnifier : IlrSEQSecondTreeUnifier {
     iterator2.Next();
     while (iterator2.HasEntry()) {
       IlrSEQDisjTests.Entry entry = iterator2.GetEntry();
-      aResult.AddEntry(entry);
+      aResult.AddEntry(entry.GetTest(), Unify(entry.GetTrueTree(), newFalseTree));
       iterator2.Next();
     }
     aResult.SetFalseTree(falseTree);
@@ -379,10 +382,10 @@ public class IlrSEQDisjTestsUnifier : IlrSEQSecondTreeUnifier {
     IlrSEQTree newFalseTree = second.GetFalseTree();
     int entryCount = first.GetEntryCount();
     // When every entry is of kind 5, the whole first node is nested under the new test's true
-    // branch. The new false tree is left untouched.
+    // branch. The first node's false tree is merged into the new false tree.
     if (subCount == entryCount) {
       IlrSEQTree trueTree = Unify(first, newTrueTree);
-      IlrSEQIfTest tree = new IlrSEQIfTest(newTest, trueTree, newFalseTree);
+      IlrSEQIfTest tree = new IlrSEQIfTest(newTest, trueTree, Unify(first.GetFalseTree(), newFalseTree));
       return tree;
     }
     IlrSEQTree falseTree = first.GetFalseTree();
