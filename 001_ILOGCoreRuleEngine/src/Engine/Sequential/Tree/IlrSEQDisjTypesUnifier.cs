@@ -600,9 +600,9 @@ public class IlrSEQDisjTypesUnifier : IlrSEQSecondTreeUnifier
          IlrSEQTree st0 = Unify(t0, f1);
          res.AddEntry(type0, st0);
       }
-      // The tested type is appended after the existing entries; its true tree is kept as is
-      // because no existing entry can match the same value.
-      res.AddEntry(type1, t1);
+      // The tested type is appended after the existing entries; its true tree follows the
+      // disjunction's false tree because no existing entry can match the same value.
+      res.AddEntry(type1, Unify(f0, t1));
       res.SetFalseTree(f);
       return res;
    }
@@ -733,16 +733,17 @@ public class IlrSEQDisjTypesUnifier : IlrSEQSecondTreeUnifier
    {
       int index1 = first1.GetIndex();
       IlrSEQDisjTypes res = new IlrSEQDisjTypes(index1);
-      // The false tree and every other entry are left unchanged, because only a value of the
-      // matching entry can pass the if test.
-      IlrSEQTree f = first1.GetFalseTree();
+      // The false tree and every other entry are followed by the if node's false tree, because
+      // only a value of the matching entry can pass the if test.
+      IlrSEQTree f1 = second.GetFalseTree();
+      IlrSEQTree f = Unify(first1.GetFalseTree(), f1);
       int nbEntry = first1.GetEntryCount();
       int i;
       // add the entry prior the index of the super type entry
       for (i = 0; i < index; i++)
       {
          IlrSEQDisjTypes.Entry entry = first1.GetEntry(i);
-         res.AddEntry(entry);
+         res.AddEntry(entry.GetType(), Unify(entry.GetTrueTree(), f1));
       }
       // unify the super type entry
       IlrSEQDisjTypes.Entry super = first1.GetEntry(index);
@@ -756,7 +757,7 @@ public class IlrSEQDisjTypesUnifier : IlrSEQSecondTreeUnifier
       for (i = index + 1; i < nbEntry; i++)
       {
          IlrSEQDisjTypes.Entry entry = first1.GetEntry(i);
-         res.AddEntry(entry);
+         res.AddEntry(entry.GetType(), Unify(entry.GetTrueTree(), f1));
       }
       res.SetFalseTree(f);
       return res;
@@ -791,7 +792,7 @@ public class IlrSEQDisjTypesUnifier : IlrSEQSecondTreeUnifier
       if (nbSubIndexes == nb)
       {
          IlrSEQTree t10 = Unify(first1, t1);
-         IlrSEQIfType if10 = new IlrSEQIfType(index, type1, t10, f1);
+         IlrSEQIfType if10 = new IlrSEQIfType(index, type1, t10, Unify(first1.GetFalseTree(), f1));
          return if10;
       }
       IlrSEQTree f0 = first1.GetFalseTree();
