@@ -344,7 +344,8 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential.Tree
                 return ilrSEQDisjTests;
             }
             // Whichever disjoint test fires, first's test is false there. So every entry is merged
-            // with first's false tree, while first's true tree stays alone on its own new entry.
+            // with first's false tree, while first's true tree is merged with second's false tree
+            // on its own new entry.
             IlrSEQTree tree = this.Unify(falseTree, falseTree2);
             IlrSEQDisjTests ilrSEQDisjTests2 = new IlrSEQDisjTests();
             for (IlrSEQDisjTests.Iterator iterator = second.GetIterator(); iterator.HasEntry(); iterator.Next())
@@ -355,7 +356,7 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential.Tree
                 IlrSEQTree tree2 = this.Unify(falseTree, trueTree2);
                 ilrSEQDisjTests2.AddEntry(test2, tree2);
             }
-            ilrSEQDisjTests2.AddEntry(test, trueTree);
+            ilrSEQDisjTests2.AddEntry(test, this.Unify(trueTree, falseTree2));
             ilrSEQDisjTests2.SetFalseTree(tree);
             return ilrSEQDisjTests2;
         }
@@ -440,12 +441,15 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential.Tree
         private IlrSEQTree UnifySUBTEST(IlrSEQIfTest first, IlrSEQDisjTests second, IlrSEQDisjTests.Iterator iterator)
         {
             IlrSEQDisjTests ilrSEQDisjTests = new IlrSEQDisjTests();
-            IlrSEQTree falseTree = second.GetFalseTree();
+            // first's test fails wherever the matching entry does not hold, so first's false tree
+            // comes before the other entries and the false tree.
+            IlrSEQTree firstFalseTree = first.GetFalseTree();
+            IlrSEQTree falseTree = this.Unify(firstFalseTree, second.GetFalseTree());
             IlrSEQDisjTests.Iterator iterator2 = second.GetIterator();
             while (!iterator2.Reaches(iterator))
             {
                 IlrSEQDisjTests.Entry entry = iterator2.GetEntry();
-                ilrSEQDisjTests.AddEntry(entry);
+                ilrSEQDisjTests.AddEntry(entry.GetTest(), this.Unify(firstFalseTree, entry.GetTrueTree()));
                 iterator2.Next();
             }
             IlrSEQDisjTests.Entry entry2 = iterator2.GetEntry();
@@ -457,7 +461,7 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential.Tree
             while (iterator2.HasEntry())
             {
                 IlrSEQDisjTests.Entry entry3 = iterator2.GetEntry();
-                ilrSEQDisjTests.AddEntry(entry3);
+                ilrSEQDisjTests.AddEntry(entry3.GetTest(), this.Unify(firstFalseTree, entry3.GetTrueTree()));
                 iterator2.Next();
             }
             ilrSEQDisjTests.SetFalseTree(falseTree);
@@ -477,11 +481,11 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential.Tree
             IlrSEQTree falseTree = first.GetFalseTree();
             int entryCount = second.GetEntryCount();
             // If every entry implies first's test, the entire disjunction sits under first's true
-            // branch, and first's false branch is kept as it is.
+            // branch, and first's false branch is merged with second's false tree.
             if (count == entryCount)
             {
                 IlrSEQTree tree = this.Unify(trueTree, second);
-                IlrSEQIfTest ilrSEQIfTest = new IlrSEQIfTest(test, tree, falseTree);
+                IlrSEQIfTest ilrSEQIfTest = new IlrSEQIfTest(test, tree, this.Unify(falseTree, second.GetFalseTree()));
                 return ilrSEQIfTest;
             }
             IlrSEQTree falseTree2 = second.GetFalseTree();
