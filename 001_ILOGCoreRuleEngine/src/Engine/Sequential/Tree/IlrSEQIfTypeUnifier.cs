@@ -475,8 +475,8 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential.Tree
         }
         
         /// <summary>
-        /// Entries other than index are copied unchanged; only the entry at index nests the whole
-        /// first test under its true tree.
+        /// Entries other than index and the global false tree take the first test's false tree;
+        /// the entry at index nests the whole first test under its true tree.
         /// </summary>
         [EditorBrowsable(EditorBrowsableState.Never)]
         IlrSEQTree UnifySUBTEST(IlrSEQIfType first, IlrSEQDisjTypes second,
@@ -484,14 +484,15 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential.Tree
         {
             int firstIndex = first.GetIndex();
             IlrSEQDisjTypes disjTypesTest = new IlrSEQDisjTypes(firstIndex);
-            // The first test is not merged into the global false tree; it only runs under the
-            // entry at index.
-            IlrSEQTree globalFalseTree = second.GetFalseTree();
+            // The first test fails wherever the entry at index does not match, so its false tree
+            // is merged into the other entries and the global false tree.
+            IlrSEQTree firstFalseTree = first.GetFalseTree();
+            IlrSEQTree globalFalseTree = Unify(firstFalseTree, second.GetFalseTree());
             int entryCount = second.GetEntryCount();
             for (int i = 0; i < index; ++ i)
             {
                 IlrSEQDisjTypes.Entry entry = second.GetEntry(i);
-                disjTypesTest.AddEntry(entry);
+                disjTypesTest.AddEntry(entry.GetType(), Unify(firstFalseTree, entry.GetTrueTree()));
             }
             IlrSEQDisjTypes.Entry subEntry = second.GetEntry(index);
             IlrReflectClass subType = subEntry.GetType();
@@ -501,7 +502,7 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential.Tree
             for (int i = index + 1; i < entryCount; ++ i)
             {
                 IlrSEQDisjTypes.Entry entry = second.GetEntry(i);
-                disjTypesTest.AddEntry(entry);
+                disjTypesTest.AddEntry(entry.GetType(), Unify(firstFalseTree, entry.GetTrueTree()));
             }
             disjTypesTest.SetFalseTree(globalFalseTree);
             return disjTypesTest;
@@ -528,12 +529,12 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential.Tree
 			IlrSEQTree firstFalseTree = first.GetFalseTree();
 			int secondEntryCount = second.GetEntryCount();
             // When every entry is marked, the whole second test goes under the true branch and the
-            // false branch keeps the first false tree alone.
+            // false branch merges both false trees.
             if (superCount == secondEntryCount)
             {
                 IlrSEQTree tree1 = Unify(firstTrueTree, second);
                 IlrSEQIfType res = new IlrSEQIfType(firstIndex, firstType, tree1,
-                        firstFalseTree);
+                        Unify(firstFalseTree, second.GetFalseTree()));
                 return res;
             }
             IlrSEQTree globalFalseTree = second.GetFalseTree();
