@@ -813,6 +813,8 @@ namespace ILOG.CoreRuleEngine.Engine
 				return Collections.EmptyList();
 			}
 			ArrayList classNames = new ArrayList();
+			if (taskset == null)
+				return classNames;
 			IList tasks = taskset.GetTasks();
 			for (int count = tasks.Count, index = 0; index < count; index++)
 			{
