@@ -40,12 +40,13 @@ namespace ILOG.CoreRuleEngine.Factory
 		    }
 		    catch (MemberAccessException)
 		    {
+		        throw;
 		    }
 		    catch (TargetInvocationException)
 		    {
+		        throw;
 		    }
-		    // Access or invocation failures are not reported; they produce null as if the operator
-		    // had returned nothing.
+		    // Access or invocation failures are passed on to the caller.
 		    return null;
 		}
 
