@@ -113,7 +113,7 @@ namespace ILOG.CoreRuleEngine.Factory
 			
 			// A varargs match needs a varargs signature. A non-varargs match needs the two lengths
 			// to be equal.
-			if (matchKind == IlrReflectArgument.MatchKind.VARARGS && !varargs)
+			if (matchKind == IlrReflectArgument.MatchKind.VARARGS && (!varargs || argumentTypes.Length < p - 1))
 				return false;
 			if (matchKind != IlrReflectArgument.MatchKind.VARARGS && p != argumentTypes.Length)
 				return false;
