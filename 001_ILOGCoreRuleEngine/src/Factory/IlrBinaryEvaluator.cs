@@ -881,7 +881,11 @@ namespace ILOG.CoreRuleEngine.Factory
 		public static IlrBinaryOperator GetEvaluator(Type t1, int kind)
 		{
 			int type1 = CheckType(t1);
-			return businessEvaluators[type1];
+			if (type1 == BadType)
+			{
+				return null;
+			}
+			return businessEvaluators[ComputeIndex(kind, type1)];
 		}
 		
 		/// <summary>
@@ -941,9 +945,14 @@ namespace ILOG.CoreRuleEngine.Factory
 			// The choice is made from t1 alone.
 			if (t1 != null && t1.GetReflect().IsBusiness())
 			{
-				// A BadType from FindJavaType yields index (kind - ADD) * 512 - 32, which falls in
-				// the previous kind's block or, for ADD, is negative.
-				return businessEvaluators[ComputeIndex(kind, FindJavaType(t1, t2))];
+				// A BadType from FindJavaType has no slot in the business table, so null is
+				// returned.
+				int javaType = FindJavaType(t1, t2);
+				if (javaType == BadType)
+				{
+					return null;
+				}
+				return businessEvaluators[ComputeIndex(kind, javaType)];
 			}
 			IlrBinaryOperator evaluator = IlrCustomBinaryEvaluator.GetOperator(t1, t2, kind);
 			if (evaluator != null)
@@ -1075,6 +1084,10 @@ namespace ILOG.CoreRuleEngine.Factory
 			if (type1 == reflect.StringClass() || type2 == reflect.StringClass())
 			{
 				return evaluators[ComputeIndex(kind, TypeCode.String)];
+			}
+			if (type1 == null || type2 == null)
+			{
+				return null;
 			}
 			// Only numbers, char and decimal reach the table. decimal is compared through MapClass
 			// because it may not be reported as a number.
