@@ -1128,6 +1128,11 @@ namespace ILOG.CoreRuleEngine.Factory
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public object ExploreStatement(IlrTaskWhileNodeStatement node)
 		{
+			if (Collections.Contains(node, visitedNodes))
+			{
+				return null;
+			}
+			Collections.Add(visitedNodes, node);
 			MakeTest(node.GetTest());
 			IlrFlowNodeStatement[] output = node.GetOutputNodes();
 			for (int i = 0; i < output.Length; i++)
