@@ -100,9 +100,9 @@ namespace ILOG.CoreRuleEngine.Factory
 		[EditorBrowsable(EditorBrowsableState.Never)]
         public override IlrReflectClass GetReflectType()
         {
-            // Reports the reflect class of the runtime type of the stored class object, not the
-            // stored class itself; use GetReflectValue for that.
-            return reflect.MapClass(((object)clazz).GetType());
+            // Reports the reflect class of System.Type, the type of the value this expression
+            // evaluates to, not the stored class itself; use GetReflectValue for that.
+            return reflect.MapClass(typeof(System.Type));
         }
 
         /// <summary>
