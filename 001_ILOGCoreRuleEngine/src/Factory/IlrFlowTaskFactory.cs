@@ -97,9 +97,9 @@ namespace ILOG.CoreRuleEngine.Factory
 		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
 		public override void Reset()
 		{
-			// Leaves flow null, so HasEmptyBody and Compile throw a NullReferenceException until
+			// Replaces flow with an empty graph, so HasEmptyBody and Compile still work until
 			// SetFlow or SetRoot is called.
-			flow = null;
+			CreateEmptyBody();
 		}
 		
 		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
