@@ -425,10 +425,10 @@ namespace ILOG.CoreRuleEngine.Factory
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public virtual  object ExploreStatement(IlrForeachStatement statement)
 		{
-			// The body state is returned as is, so a foreach whose body always returns counts as
-			// always returning.
+			// The body may run zero times, so a foreach never counts as always returning, even
+			// when its body always returns.
 			object state = ExploreStatements((IlrStatementBlock) statement);
-			return state;
+			return GetMinimum(state, MAY_RETURN);
 		}
 
 		[EditorBrowsable(EditorBrowsableState.Never)]
@@ -553,10 +553,10 @@ namespace ILOG.CoreRuleEngine.Factory
 			object state = ExploreStatements((IlrStatementBlock) statement);
 			if (!statement.HasCatchClause())
 			{
-				// With no catch clause the result needs both the try body and the finally block to
-				// always return.
+				// With no catch clause the statement always returns when either the try body or the
+				// finally block always returns.
 				object finallyState = ExploreStatements((IlrStatementBlock) statement.GetFinallyBlock());
-				return GetMinimum(state, finallyState);
+				return finallyState == ALWAYS_RETURN ? ALWAYS_RETURN : state;
 			}
 			int i;
 			object catchState;
@@ -575,9 +575,9 @@ namespace ILOG.CoreRuleEngine.Factory
 			if (statement.HasFinallyClause())
 			{
 				object finallyState = ExploreStatements((IlrStatementBlock) statement.GetFinallyBlock());
-				// When a finally clause exists it must also always return, on top of the try body
-				// and every catch block.
-				return GetMinimum(minState, finallyState);
+				// A finally clause that always returns makes the whole statement always return;
+				// otherwise the try body and every catch block decide.
+				return finallyState == ALWAYS_RETURN ? ALWAYS_RETURN : minState;
 			}
 			return minState;
 		}
