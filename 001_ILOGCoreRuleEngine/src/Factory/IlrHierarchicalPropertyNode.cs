@@ -169,7 +169,7 @@ namespace ILOG.CoreRuleEngine.Factory
 
 			String name = (String)startPath[0];
 			IlrHierarchicalPropertyNode node = GetChild(name);
-			if (startPath.Count == 1)
+			if (startPath.Count == 1 || node == null)
 			{
 				return node;
 			}
