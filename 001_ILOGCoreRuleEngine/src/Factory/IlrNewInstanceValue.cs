@@ -37,6 +37,10 @@ namespace ILOG.CoreRuleEngine.Factory
                     useVarArgs = true;
                 }
             }
+            else
+            {
+                useVarArgs = false;
+            }
         }
 
         private void WriteObject(IlObjectOutputStream stream)
