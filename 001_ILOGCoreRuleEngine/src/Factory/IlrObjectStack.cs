@@ -228,8 +228,8 @@ namespace ILOG.CoreRuleEngine.Factory
         public void ExitBlock()
         {
             int i = System.Convert.ToInt32(stack.Pop());
-            // Only removes from objects; the keys remain in keysIndexed, so GetSize still includes
-            // them.
+            // Removes the block's keys from objects and from keysIndexed, so GetSize no longer
+            // includes them.
             if (i != keysIndexed.Count && i < keysIndexed.Count)
             {
                 // Removing a key that was also added before the block removes the outer entry as
@@ -238,6 +238,7 @@ namespace ILOG.CoreRuleEngine.Factory
                 {
                     objects.Remove(key);
                 }
+                keysIndexed.RemoveRange(i, keysIndexed.Count - i);
             }
         }
 
