@@ -1114,15 +1114,15 @@ namespace ILOG.CoreRuleEngine.Factory
 
         internal IList GetReflectClasses()
         {
-            // Without imported functions an empty list is returned, so classes used by this
-            // package's own rules and functions are not collected in that case.
+            // Without imported functions, only classes used by this package's own elements are
+            // collected.
             if (importedFunctions != null)
             {
                 return GetReflectClasses(importedFunctions);
             }
             else
             {
-                return new ArrayList();
+                return GetReflectClasses(new ArrayList());
             }
         }
 
