@@ -146,7 +146,7 @@ namespace ILOG.CoreRuleEngine.Factory
       public override bool IsApplicable(IlrReflectClass clazz)
       {
           // Without a method or a key mapping the finder cannot be used, so it is rejected.
-          if (method == null || mapping == null || IsInequalitySupported()) {
+          if (method == null || mapping == null) {
               return false;
           }
           // A single finder returns one object directly, so its return type is checked with
