@@ -669,7 +669,10 @@ namespace ILOG.CoreRuleEngine.Factory
 			{
 				clazz = data.GetReflectClass();
 			}
-			classDataMap[clazz] = data;
+			if (clazz != null)
+			{
+				classDataMap[clazz] = data;
+			}
 			classDataList.Add(data);
 		}
 
@@ -1773,7 +1776,7 @@ namespace ILOG.CoreRuleEngine.Factory
 								// Arrays are rebuilt from the component's class, recursing until a
 								// non-array type is reached.
 								IlrReflectClass component = componentClassData.GetReflectClass();
-								reflectClass = component.GetReflectArrayClass();
+								reflectClass = component == null ? null : component.GetReflectArrayClass();
 								break;
 							}
 					}
