@@ -1099,9 +1099,9 @@ namespace ILOG.CoreRuleEngine.Factory
                     OpenBlock();
                     if (hash.GetSize() != 31)
                         WriteLine("property size = " + hash.GetSize() + ';');
-                    WriteLine("property final = " + hash.IsConstant() + ';');
-                    WriteLine("property accurate = " + hash.IsAccurate() + ';');
-                    WriteLine("property ordered = " + hash.IsOrdered() + ';');
+                    WriteLine("property final = " + (hash.IsConstant() ? "true" : "false") + ';');
+                    WriteLine("property accurate = " + (hash.IsAccurate() ? "true" : "false") + ';');
+                    WriteLine("property ordered = " + (hash.IsOrdered() ? "true" : "false") + ';');
                     CloseBlock(false);
                 }
                 WriteLine(';');
@@ -1613,6 +1613,7 @@ namespace ILOG.CoreRuleEngine.Factory
             int size = classes.Count;
             ArrayList bshortnames = new ArrayList(size);
             ArrayList conflictClasses = new ArrayList(size);
+            ArrayList firstClasses = new ArrayList(size);
             for (int j = 0; j < size; j++)
             {
                 IlrReflectClass clazz = (IlrReflectClass)classes[j];
@@ -1621,13 +1622,13 @@ namespace ILOG.CoreRuleEngine.Factory
                 if (index == -1)
                 {
                     bshortnames.Add(basename);
+                    firstClasses.Add(clazz);
                 }
                 else
                 {
-                    // bshortnames grows only for new names, so an index into it matches the
-                    // classes list only while no duplicate has been skipped earlier. After a skip,
-                    // classes[index] can name a different class.
-                    Object prev = classes[index];
+                    // firstClasses grows in step with bshortnames, so the same index gives the
+                    // first class that had this short name.
+                    Object prev = firstClasses[index];
                     if (!conflictClasses.Contains(prev))
                     {
                         conflictClasses.Add(prev);
@@ -1889,23 +1890,25 @@ namespace ILOG.CoreRuleEngine.Factory
             // The buffer is built with the invariant number format, so a long bound is printed
             // without culture-specific separators.
             StringWriter localOut = new StringWriter(NumberFormatInfo.InvariantInfo);
-            TextWriter oldOut = System.Console.Out;
+            TextWriter oldOut = writer;
             // Can be a long, which .ToString() representation uses the
             // current culture to print the "." in large numbers...
             // Thus, we set the ".Net" Invariant culture with the 'NumberFormatInfo' here:
-            System.Console.SetOut(localOut);
-            // Console.Out is swapped only around the nested print and is always restored in the
+            writer = localOut;
+            // The writer is swapped only around the nested print and is always restored in the
             // finally block, even if printing throws.
             try
             {
-                PrintValue(bound);
+                if (bound == null)
+                    writer.Write("null");
+                else
+                    PrintValue(bound);
             }
             finally
             {
-                System.Console.SetOut(oldOut);
+                writer = oldOut;
             }
-            // The buffer holds only what went to Console.Out; the writer's own Write methods go to
-            // the wrapped writer, not to this buffer.
+            // The buffer holds everything printed for the bound.
             var buf = localOut.ToString();
             // Print time bounds:
             if (buf.Equals("null"))
@@ -2084,11 +2087,11 @@ namespace ILOG.CoreRuleEngine.Factory
         {
             IlrReflectClass pclass = value.GetReflectType();
             Object obj = value.GetValue();
-            // A null constant becomes the text "null". Its class is still consulted, so a null of
-            // a primitive class goes through the primitive printer with a string.
+            // A null constant is printed as the keyword null, whatever its class.
             if (obj == null)
             {
-                obj = "null";
+                Write("null");
+                return null;
             }
             if (pclass == null)
             {
