@@ -52,7 +52,7 @@ namespace ILOG.CoreRuleEngine.Factory {
         public const int Out = 4;
 
         [EditorBrowsable(EditorBrowsableState.Never)]
-        public const int All = 1;
+        public const int All = RulesetBind | In | Out;
 
         /// <summary>
         /// Property keys read as strings. Changing these values breaks matching against data that
