@@ -135,7 +135,9 @@ namespace ILOG.CoreRuleEngine.Factory
 																// value type get Activator's default instance (all
 																// fields zeroed). The cast assumes such a class is
 																// an IlrXomClass.
-																if (rtype.IsApplicable(reflect.GetClass(typeof(System.ValueType).FullName)))
+																ILOG.CoreRuleEngine.Bom.IlrClass valueType = reflect.GetClass(typeof(System.ValueType).FullName);
+																// ValueType is in the model only once a class has mapped it.
+																if (valueType == null || valueType.IsApplicable(rtype))
 																{
 																	System.Type type = ((IlrXomClass)rtype).GetJavaClass();
 																	if (type.IsValueType)
