@@ -89,9 +89,8 @@ namespace ILOG.CoreRuleEngine.Factory
             {
                 IlrPackageElementFactory pElem = ((IlrPackageElementFactory)subList[i]);
                 ILOG.J2CsMapping.Collections.Collections.Remove(packages, pElem);
-                // This removes the element object as a key from the name-keyed map. The map entry
-                // under the package name is not removed by this call.
-                ILOG.J2CsMapping.Collections.Collections.Remove(packagesByName, pElem);
+                // The map is keyed by package name, so the element's entry is removed by its name.
+                ILOG.J2CsMapping.Collections.Collections.Remove(packagesByName, pElem.GetName());
             }
             if (packages.Count == 0)
             {
