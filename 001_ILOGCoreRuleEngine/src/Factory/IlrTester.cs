@@ -243,9 +243,8 @@ namespace ILOG.CoreRuleEngine.Factory
 			testers[ComputeIndex(kind, System.TypeCode.Char, System.TypeCode.Int32)] = eqIntTester;
 			testers[ComputeIndex(kind, System.TypeCode.Char, System.TypeCode.Int64)] = eqLongTester;
 			testers[ComputeIndex(kind, System.TypeCode.Char, System.TypeCode.Byte)] = eqUIntTester;
-			// Char against SByte uses the sbyte tester, which converts the left operand with
-			// Convert.ToSByte. That conversion throws OverflowException for a code unit above 127.
-			testers[ComputeIndex(kind, System.TypeCode.Char, System.TypeCode.SByte)] = eqSByteTester;
+			// Char against SByte compares as Int32, like the other operators for that pair.
+			testers[ComputeIndex(kind, System.TypeCode.Char, System.TypeCode.SByte)] = eqIntTester;
 			testers[ComputeIndex(kind, System.TypeCode.Char, System.TypeCode.UInt16)] = eqUIntTester;
 			testers[ComputeIndex(kind, System.TypeCode.Char, System.TypeCode.UInt32)] = eqUIntTester;
 			testers[ComputeIndex(kind, System.TypeCode.Char, System.TypeCode.UInt64)] = eqULongTester;
@@ -2397,7 +2396,7 @@ namespace ILOG.CoreRuleEngine.Factory
 							System.TypeCode type2 = System.Convert.GetTypeCode(o);
 							Int32 index = ComputeIndex(EQUAL, type2, type1);
 							IlrPredefinedBinaryTester binaryTester = testers[index];
-							if (binaryTester == null || !binaryTester.Invoke(obj, o, reflect))
+							if (binaryTester == null || !binaryTester.Invoke(o, obj, reflect))
 								continue;
 							return true;
 						}
