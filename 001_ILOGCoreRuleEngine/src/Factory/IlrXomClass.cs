@@ -279,9 +279,9 @@ namespace ILOG.CoreRuleEngine.Factory
                 }
 
                 IlrDynamicArray value = (IlrDynamicArray) obj0;
-                // A value with at least as many levels as this class is accepted, provided its
+                // A value with exactly as many levels as this class is accepted, provided its
                 // component class is assignable to this one.
-                return dimension <= value.GetDimension() && componentClass.IsAssignableFrom(value.GetComponentClass());
+                return dimension == value.GetDimension() && componentClass.IsAssignableFrom(value.GetComponentClass());
             }
         }
 
