@@ -625,8 +625,8 @@ namespace ILOG.CoreRuleEngine.Factory.Proxy
         
         /// <summary>
         /// Assumes both argument arrays have the same length, indexing otherParams by this class's
-        /// count. The first wildcard pair decides the result immediately, so later parameters are
-        /// not checked.
+        /// count. A wildcard pair that does not match decides the result immediately; otherwise
+        /// later parameters are still checked.
         /// </summary>
         private bool MatchingTypeParameters(IlrClass_Constants.IlrGenericClassInfo thisGenericInfo,
                                             IlrClass_Constants.IlrGenericClassInfo otherGenericInfo)
@@ -645,7 +645,10 @@ namespace ILOG.CoreRuleEngine.Factory.Proxy
                     IlrWildcardType wildcard = (IlrWildcardType) otherParam;
                     if (param.IsWildcardType())
                     {
-                        return MatchWildcardBounds((IlrWildcardType) param, wildcard);
+                        if (!MatchWildcardBounds((IlrWildcardType) param, wildcard))
+                        {
+                            return false;
+                        }
                     }
                     else
                     {
