@@ -44,9 +44,10 @@ public class IlrGenericMethodInfoProxy : ILOG.CoreRuleEngine.Bom.IlrMethod_Const
       ILOG.CoreRuleEngine.Bom.Util.IlrGenericParameters right = new ILOG.CoreRuleEngine.Bom.Util.IlrGenericParameters(typeProxy);
       if (left.Equals(right))
       {
-        // The matching underlying method is returned as is, with no method proxy, unlike
+        // The matching underlying method is returned as its method proxy, like
         // GetInstances and GetRawMethod.
-        return method;
+        IlrClassProxy cls = (IlrClassProxy) compositeModel.GetClassProxy(realMethod.GetDeclaringClass());
+        return cls.GetMethodProxy(method);
       }
       i++;
     }
