@@ -84,7 +84,7 @@ namespace ILOG.CoreRuleEngine.Factory.Proxy
 				// same instance.
 				return otherTypeVariable.GetDeclaringElement() == GetDeclaringElement() &&
 						otherTypeVariable.GetName().Equals(GetName()) &&
-						System.Object.Equals(GetBounds(), otherTypeVariable.GetBounds());
+						ILOG.CoreRuleEngine.Util.IlrUtils.Equals(GetBounds(), otherTypeVariable.GetBounds());
 			}
 			return false;
 		}
