@@ -45,10 +45,10 @@ namespace ILOG.CoreRuleEngine.Factory.Proxy
 			if (obj is IlrWildcardType)
 			{
 				IlrWildcardType wildcard = (IlrWildcardType)obj;
-				// Object.Equals on arrays compares references unless both are null, so freshly
-				// built bound arrays from GetTypeProxies may not compare equal.
-				return System.Object.Equals(GetUpperBounds(), wildcard.GetUpperBounds()) &&
-						System.Object.Equals(GetLowerBounds(), wildcard.GetLowerBounds());
+				// Bound arrays are compared element by element, since GetTypeProxies builds
+				// fresh arrays on each call.
+				return ILOG.CoreRuleEngine.Util.IlrUtils.Equals(GetUpperBounds(), wildcard.GetUpperBounds()) &&
+						ILOG.CoreRuleEngine.Util.IlrUtils.Equals(GetLowerBounds(), wildcard.GetLowerBounds());
 			}
 			return false;
 		}
