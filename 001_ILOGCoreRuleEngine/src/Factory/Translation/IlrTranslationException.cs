@@ -15,7 +15,7 @@ namespace ILOG.CoreRuleEngine.Factory.Translation {
 	/// </summary>
 	/// <seealso cref="IlrTranslationErrorHandler"/>
 	[EditorBrowsable(EditorBrowsableState.Never)]
-    public class IlrTranslationException {
+    public class IlrTranslationException : System.Exception {
         /// <summary>
 		/// Field message.
 		/// </summary>
