@@ -37,9 +37,13 @@ namespace ILOG.Rules
 /// <summary>Copy constructor. </summary>
 		public PropertyList(PropertyList other)
 		{
-			// The table is shared, not copied, so this "copy" and the original see each other's
-			// changes, while the hierarchical list begins empty.
-			this.encapsulatedMap = (System.Collections.Hashtable) other.Dictionary;
+			// Each entry is copied into a new table, so this copy and the original change
+			// independently; hierarchical entries are recorded again by Put.
+			this.encapsulatedMap = new System.Collections.Hashtable();
+			foreach (PropertyListEntry otherEntry in other.encapsulatedMap.Values)
+			{
+				this.Put(otherEntry.Key, otherEntry.Value, otherEntry.Hierarchical, otherEntry.staticField, otherEntry.staticValues);
+			}
 		}
 
 		public System.Collections.ArrayList GetHierarchicalProperties()
@@ -66,9 +70,11 @@ namespace ILOG.Rules
 				int i, n;
 				for (i = properties.GetHierarchicalProperties().Count, n = 0; n < i; n++)
 				{
-					// Appended without checking for duplicates, so the same entry can be listed
-					// twice in the hierarchical list.
-					this.hierarchicalProperties.Add(properties.GetHierarchicalProperties()[n]);
+					// Entries already listed, such as those Put has just recorded, are skipped.
+					if (!this.hierarchicalProperties.Contains(properties.GetHierarchicalProperties()[n]))
+					{
+						this.hierarchicalProperties.Add(properties.GetHierarchicalProperties()[n]);
+					}
 				}
 			}
 		}
