@@ -117,11 +117,15 @@ namespace ILOG.Rules
                         }
                     }
                 }
-                // If recency is lower, this falls through to the level test rather than returning
-                // false, so a less recent instance can still be ahead on level or name length.
+                // If recency is lower, this returns false rather than falling through to the
+                // level test, so a less recent instance is never ahead on level or name length.
                 if (recency > instance.recency)
                 {
                     return true;
+                }
+                if (recency < instance.recency)
+                {
+                    return false;
                 }
                 comp = ruleMem.level - instance.ruleMem.level;
                 if (comp > 0)
