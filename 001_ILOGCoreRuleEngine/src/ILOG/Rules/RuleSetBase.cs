@@ -1033,7 +1033,7 @@ namespace ILOG.Rules
                 return;
 
             bool rulesetModified = pkg.AddRule(rule);
-            if (rulesetModified)
+            if (rulesetModified && network != null)
                 network.AddRule(rule);
         }
 
@@ -1062,7 +1062,8 @@ namespace ILOG.Rules
             // network, and every task that held it is recompiled.
             if (RemoveRuleEntry(rule))
             {
-                network.RemoveRule(rule);
+                if (network != null)
+                    network.RemoveRule(rule);
                 IList modifiedTasks = new ArrayList();
                 RemoveRuleFromTasks(modifiedTasks, rule);
                 for (int i = 0; i < modifiedTasks.Count; i++)
@@ -1140,10 +1141,11 @@ namespace ILOG.Rules
             // add.
             RuleBase rule = pkg.GetRule(newRule.name);
             if (rule != null)
-                pkg.RemoveRuleEntry(rule);
+                RemoveRule(rule);
 
             pkg.AddRule(newRule);
-            network.AddRule(newRule);
+            if (network != null)
+                network.AddRule(newRule);
         }
 
         /// <summary>
