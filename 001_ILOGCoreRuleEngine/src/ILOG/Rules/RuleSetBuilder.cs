@@ -126,10 +126,10 @@ namespace ILOG.Rules
 		{
 			IlrReflectClass reflectClass = FindReflectClass(type);
 			ILOG.CoreRuleEngine.Bom.IlrType type2 = reflectClass.GetXOMClass();
-			Type type1 = type2.GetType();
+			Type type1 = type2.GetNativeClass();
 			// Value-type output parameters get their type's default instance as an initial value;
 			// reference types get no default.
-			Object value = type1.IsValueType ? Activator.CreateInstance(type1) : null;
+			Object value = (type1 != null && type1.IsValueType) ? Activator.CreateInstance(type1) : null;
 			IlrValue defaultValue = (value == null)
 				? null
 				: new IlrConstantValue(reflect, reflectClass, value); 
