@@ -124,8 +124,10 @@ namespace ILOG.Rules
 
         public bool MoveNext()
         {
-            // MoveNext only peeks. If Current is not read between two MoveNext calls, the iterator
-            // does not advance and the same element is seen again.
+            // MoveNext only peeks. If Current was not read since the previous MoveNext, the pending
+            // element is consumed first so the iterator still advances.
+            if (moveNextCalled)
+                current = (ILOG.CoreRuleEngine.Engine.Util.IlrInfo)adaptee.Next();
             moveNextCalled = true;
             return (this.adaptee.Peek()!=null)?true:false;
         }
