@@ -21,8 +21,7 @@ public sealed class IlrExecLookupTableValue : IlrExecNaryValue,  IlrExecStatemen
 	[EditorBrowsable(EditorBrowsableState.Never)]
 	internal IlrLutPool_Constants.Key lutId;
 	/// <summary>
-	/// Input tuple, created on first use and then reused, so concurrent calls on one instance share
-	/// it.
+	/// Input tuple field; GetValue creates its own input tuple for each call.
 	/// </summary>
 	[EditorBrowsable(EditorBrowsableState.Never)]
 	internal IlrTuple iTuple;
@@ -50,12 +49,11 @@ public sealed class IlrExecLookupTableValue : IlrExecNaryValue,  IlrExecStatemen
 
         try
         {
-            // Created lazily from the invoker of the first context that evaluates this value.
-            if (iTuple == null)
-                iTuple = env.lookupTableInvoker.CreateInputTuple(lutId);
-            iTuple.SetValues(args);
+            // Created for each call from the invoker of the context that evaluates this value.
+            IlrTuple inputTuple = env.lookupTableInvoker.CreateInputTuple(lutId);
+            inputTuple.SetValues(args);
 
-            IlrTuple oTuple = env.lookupTableInvoker.Invoke(lutId, iTuple);
+            IlrTuple oTuple = env.lookupTableInvoker.Invoke(lutId, inputTuple);
             return GetReturnArgument(oTuple, oTupleConstructor);
         }
         catch (Exception err)
