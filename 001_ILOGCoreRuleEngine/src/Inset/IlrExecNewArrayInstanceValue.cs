@@ -251,18 +251,18 @@ namespace ILOG.CoreRuleEngine.Inset
 			// at least len slots and values must hold at least len items.
 			System.Type type = obj.GetType();
             System.Type c = type.GetElementType();
-            // Reference and decimal elements would take this object[] path, but decimal is
-            // excluded here because a decimal[] cannot be cast to object[].
+            // Reference and non-primitive value elements take this path; decimal has its own
+            // filler below.
             if (!c.IsPrimitive && System.Type.GetTypeCode(c) != System.TypeCode.Decimal)
             {
-				// Arrays of reference types can be cast to object[] by array covariance; value
-				// types cannot, hence the typed fillers below.
-				object[] initValues = (object[]) obj;
+				// Elements are set through System.Array so that reference and non-primitive value
+				// element types are both stored; primitives use the typed fillers below.
+				System.Array initValues = (System.Array) obj;
 				IlrExecValue value_Renamed;
 				for (int index = 0; index < len; index++)
 				{
 					value_Renamed = (IlrExecValue) values[index];
-					initValues[index] = value_Renamed.GetValue(env);
+					initValues.SetValue(value_Renamed.GetValue(env), index);
 				}
 			}
 			else if (c == typeof(bool))
