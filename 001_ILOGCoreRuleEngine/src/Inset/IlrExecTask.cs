@@ -308,7 +308,7 @@ namespace ILOG.CoreRuleEngine.Inset
       }
       // This runs also when executeAll is false, which is a resume. The level raised on an earlier
       // call is then undone here.
-      if (item.state == ILOG.Rules.RuleEngineBase.Running)
+      if (item.state == ILOG.Rules.RuleEngineBase.Running && !(executeAll && flow.GetRoot() == null))
       {
         engine.SetCurrentExecTask(this);
         context.DecrementLevel();
