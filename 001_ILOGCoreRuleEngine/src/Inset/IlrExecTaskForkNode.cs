@@ -33,11 +33,12 @@ namespace ILOG.CoreRuleEngine.Inset
         public override void ComputeNext(IlrMatchContext env, IlrWorkItem item)
         {
             // Each call hands out the next branch in list order and advances numBranch. Once the
-            // branches are used up, next keeps its previous value, so the work item is given that
-            // node again.
+            // branches are used up, next is cleared, so the work item is given no further node.
             IList nodes = outputNodes;
             if (nodes != null && item.numBranch < nodes.Count)
                 next = (IlrExecFlowNode) nodes[item.numBranch];
+            else
+                next = null;
             item.numBranch++;
             item.SetNext(next);
         }
