@@ -64,8 +64,8 @@ namespace ILOG.CoreRuleEngine.Inset
             // constants repeat.
             next = null;
             int k = -1;
-            // -1 when no default branch was added; with no matching case that index is then used
-            // on outputNodes.
+            // -1 when no default branch was added; with no matching case the switch is then left
+            // through its join node.
             int defaultIndex = ((ArrayList)alternatives).IndexOf(null);
             int i;
             for (i = 0; i < ((ArrayList)alternatives).Count; i++)
@@ -88,9 +88,13 @@ namespace ILOG.CoreRuleEngine.Inset
             {
                 next = (IlrExecFlowNode)outputNodes[k];
             }
-            else
+            else if (defaultIndex >= 0)
             {
                 next = (IlrExecFlowNode)outputNodes[defaultIndex];
+            }
+            else
+            {
+                next = joinNode;
             }
 
             int affectedIndex;
