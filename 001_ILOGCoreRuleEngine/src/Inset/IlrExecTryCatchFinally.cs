@@ -141,7 +141,7 @@ namespace ILOG.CoreRuleEngine.Inset
 			}
 			finally
 			{
-				if (flag && index == -1)
+				if (flag && index != -1)
 				{
 					env.actionKey.level = level;
 				}
