@@ -650,15 +650,15 @@ namespace ILOG.CoreRuleEngine.Jit.Code
 		/// <summary>
 		/// Appends a conversion only when the types differ, and then returns the argument chain
 		/// itself. This lets callers keep appending to the same head. When the target type is
-		/// generic, no cast is emitted at all.
+		/// generic, the conversion is made to its raw type.
 		/// </summary>
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public SolbevanJITCode MakeCast(SolbevanJITCode argument, SolbevanJITType argumentType, SolbevanJITType toType)
 		{
 			if (toType.IsGeneric())
 			{
-				toType.GetRawType();
-				return argument;
+				SolbevanJITType rawToType = toType.GetRawType();
+				return MakeCast(argument, argumentType, rawToType);
 			}
 			else
 			{
