@@ -484,9 +484,9 @@ namespace ILOG.CoreRuleEngine.Jit.CodeDom {
 			if (SolbevanJITModifier.IsProtected(mod)) {
 				modifier = modifier | MemberAttributes.Family;
 			}
-			// A member with none of public, protected or private gets FamilyAndAssembly added,
-			// even when internal was set.
-			if (!SolbevanJITModifier.IsPublic(mod) && !SolbevanJITModifier.IsProtected(mod) && !SolbevanJITModifier.IsPrivate(mod)) {
+			// A member with none of public, protected, private or internal gets FamilyAndAssembly
+			// added.
+			if (!SolbevanJITModifier.IsPublic(mod) && !SolbevanJITModifier.IsProtected(mod) && !SolbevanJITModifier.IsPrivate(mod) && !SolbevanJITModifier.IsInternal(mod)) {
 				modifier = modifier | MemberAttributes.FamilyAndAssembly;
 			}
 			return modifier;
