@@ -85,14 +85,14 @@ namespace ILOG.CoreRuleEngine.Jit.CodeDom {
 						buf.Append("&&");
 						break;
 					case CodeBinaryOpType.COND_AND_ASSIGN:
-						buf.Append("&&=");
+						buf.Append("= " + lExpr + " &&");
 						assignmentop = true;
 						break;
 					case CodeBinaryOpType.COND_OR:
 						buf.Append("||");
 						break;
 					case CodeBinaryOpType.COND_OR_ASSIGN:
-						buf.Append("||=");
+						buf.Append("= " + lExpr + " ||");
 						assignmentop = true;
 						break;
 					case CodeBinaryOpType.DIV:
