@@ -47,8 +47,7 @@ namespace ILOG.CoreRuleEngine.Jit.CodeDom
         /// <param name="initializers">An array of type <code>CodeExpression</code> containing the initial variables for the elements of array.</param>
         public CodeJaggedArrayCreateExpression(CodeTypeReference createType, params CodeExpression[] initializers)
         {
-            // The initializers are stored but Validate never writes them, so these constructors
-            // produce an array of size 0.
+            // The initializers are stored and Validate writes them as the array's initial values.
             this.createType = createType;
             this.initializers.AddRange(initializers);
         }
@@ -216,10 +215,14 @@ namespace ILOG.CoreRuleEngine.Jit.CodeDom
             {
                 initializer = initializer + codegen.GetString(SizeExpression) + "]";
             }
+            else if (initializers.Count > 0)
+            {
+                initializer = initializer + "]";
+            }
             else
             {
-                // The integer size is used when no size expression is set, for example Size 5
-                // gives "new T[5]".
+                // The integer size is used when no size expression or initializer is set, for
+                // example Size 5 gives "new T[5]".
                 initializer = initializer + Size + "]";
             }
 
@@ -231,6 +234,16 @@ namespace ILOG.CoreRuleEngine.Jit.CodeDom
             for (CodeTypeReference arrayType = CreateType.ArrayElementType; arrayType.ArrayElementType != null; arrayType = arrayType.ArrayElementType)
             {
                 initializer = initializer + "[]";
+            }
+
+            if (initializers.Count > 0)
+            {
+                initializer = initializer + " {";
+                for (int i = 0; i < initializers.Count; i++)
+                {
+                    initializer = initializer + (i > 0 ? ", " : " ") + codegen.GetString(initializers[i]);
+                }
+                initializer = initializer + " }";
             }
 
             this.Value = initializer;
