@@ -33,6 +33,10 @@ namespace ILOG.CoreRuleEngine.Jit.CodeDom
 
         protected CodeGenerator codegen = new CodeGenerator();
 
+        private static int letCount = 0;
+
+        private readonly int letId = System.Threading.Interlocked.Increment(ref letCount);
+
         /// <summary>
         /// Initializes a new instance of the <code>CodeLetStatementExpression</code> class.
         /// </summary>
@@ -102,10 +106,9 @@ namespace ILOG.CoreRuleEngine.Jit.CodeDom
         /// <returns>A <code>CodeMemberMethod</code> method that represents the anonymous method.</returns>
         public CodeMemberMethod GetAnonymousFunction() {
             CodeMemberMethod method = new CodeMemberMethod();
-            // Unlike CodeLetExpression, there is no per-instance number in the name, so two let
-            // statements over variables with the same name produce helper methods with the same
-            // name and signature clash.
-            method.Name = variable.GetName() + "LetFunction";
+            // A per-instance number is appended to the name, so two let statements over
+            // variables with the same name produce helper methods with distinct names.
+            method.Name = variable.GetName() + "LetFunction" + letId;
             string name = variable.GetName();
             string type = variable.GetType().GetFullName();
             CodeParameterDeclarationExpression expr = new CodeParameterDeclarationExpression(type, name);
@@ -142,7 +145,7 @@ namespace ILOG.CoreRuleEngine.Jit.CodeDom
             if (initValue != null) {
                 StringBuilder b = new StringBuilder();
                 // This must be the same name that GetAnonymousFunction gives the helper.
-                b.Append(variable.GetName() + "LetFunction(");
+                b.Append(variable.GetName() + "LetFunction" + letId + "(");
                 b.Append(codegen.GetString(initValue));
                 foreach(SolbevanJITLocal l in extraParameters) {
                     b.Append(",");
