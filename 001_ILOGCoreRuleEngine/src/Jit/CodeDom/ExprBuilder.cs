@@ -699,7 +699,11 @@ internal class ExprBuilder : SolbevanJITExprVisitor, SolbevanJITMutableExprVisit
 	 SolbevanJITExpr array = ilxjitlengthexpr.GetArray();
 	 SolbevanJITExpr dim = ilxjitlengthexpr.GetDimension();
 	 CodeExpression codeDomArray = Generate(array);
-	 CodePropertyReferenceExpression expr =new CodePropertyReferenceExpression(codeDomArray,"Length");
+	 CodeExpression expr;
+	 if (dim != null)
+	   expr = new CodeMethodInvokeExpression(codeDomArray, "GetLength", new CodeExpression[] { Generate(dim) });
+	 else
+	   expr =new CodePropertyReferenceExpression(codeDomArray,"Length");
 	 SetResult(expr);
 	}
 
