@@ -351,12 +351,17 @@ namespace ILOG.CoreRuleEngine.Jit.CodeDom
 		}
 
 		/// <summary>
-		/// Only the array is visited; the index expressions are not walked, so locals used only as
-		/// indices are not collected.
+		/// The array and every index expression are visited, so locals used as indices are
+		/// collected.
 		/// </summary>
 		public void Visit(SolbevanJITIndexExpr ilxjitindexexpr)
 		{
 			ilxjitindexexpr.GetArray().Accept(this);
+			int count = ilxjitindexexpr.GetIndexCount();
+			for (int i = 0; i < count; i++)
+			{
+				ilxjitindexexpr.GetIndexAt(i).Accept(this);
+			}
 		}
 
 		#endregion
@@ -469,10 +474,11 @@ namespace ILOG.CoreRuleEngine.Jit.CodeDom
 		}
 
 		/// <summary>
-		/// Only case bodies are visited; the switch value and case labels are not walked.
+		/// The switch value and case bodies are visited; case labels are not walked.
 		/// </summary>
 		void SolbevanJITStatVisitor.Visit(ILOG.CoreRuleEngine.Jit.Lang.SolbevanJITSwitchStat ilxjitswitchstat)
 		{
+			ilxjitswitchstat.GetValue().Accept(this);
 			int caseCount = ilxjitswitchstat.GetCaseCount();
 			for (int i=0; i<caseCount; i++)
 			{
