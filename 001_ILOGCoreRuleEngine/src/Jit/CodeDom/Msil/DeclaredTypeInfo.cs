@@ -207,13 +207,12 @@ namespace ILOG.CoreRuleEngine.Jit.CodeDom.Msil
 		}
 
 		/// <summary>
-		/// Hash comes from the declaration object while equality compares FullName, so two
-		/// instances wrapping different declarations with the same name are equal yet may hash
-		/// differently.
+		/// Hash comes from FullName, as equality does, so two instances wrapping different
+		/// declarations with the same name are equal and hash the same.
 		/// </summary>
 		public override int GetHashCode()
 		{
-			return declaredType.GetHashCode();
+			return this.FullName.GetHashCode();
 		}
 
 		public override bool Equals(object rhs)
