@@ -63,6 +63,10 @@ namespace ILOG.CoreRuleEngine.Jit.CodeDom.Msil
         private Type generatedType;
         private string returnLabel;
         private string returnVar;
+        private Label? methodReturnLabel;
+        private LocalBuilder methodReturnLocal;
+        private Dictionary<string, Label> gotoLabels = new Dictionary<string, Label>();
+        private object gotoLabelsOwner;
         private enum ManagedPointerKind
         {
             /// <summary>
@@ -108,6 +112,23 @@ namespace ILOG.CoreRuleEngine.Jit.CodeDom.Msil
 
         private void StartTryCatchFinally()
         {
+            leaveLabels.Push(String.Empty);
+        }
+
+        private Label GetGotoLabel(string name)
+        {
+            if (gotoLabelsOwner != (object)typeStore.il)
+            {
+                gotoLabels.Clear();
+                gotoLabelsOwner = typeStore.il;
+            }
+            Label lbl;
+            if (!gotoLabels.TryGetValue(name, out lbl))
+            {
+                lbl = typeStore.il.DefineLabel();
+                gotoLabels[name] = lbl;
+            }
+            return lbl;
         }
 
         private string TryCatchFinallyLeaveLabel
@@ -318,8 +339,8 @@ namespace ILOG.CoreRuleEngine.Jit.CodeDom.Msil
             }
             else if (toInfo == typeof(char) || toInfo == typeof(byte))
             {
-                // conv.i1 expects a byte (or whatever) so we don't care
-                typeStore.il.Emit(OpCodes.Conv_I1);
+                // char is converted without sign to 16 bits and byte to 8 bits.
+                typeStore.il.Emit(toInfo == typeof(char) ? OpCodes.Conv_U2 : OpCodes.Conv_U1);
                 return;
             }
             else if (toInfo == typeof(short))
@@ -717,6 +738,9 @@ namespace ILOG.CoreRuleEngine.Jit.CodeDom.Msil
                 return;
             }
 
+            typeStore.constructorBuilder = typeStore.typeBuilder.DefineTypeInitializer();
+            typeStore.il = typeStore.constructorBuilder.GetILGenerator();
+
             if (e.CustomAttributes.Count > 0)
             {
                 GenerateAttributes(e.CustomAttributes);
@@ -1030,7 +1054,14 @@ namespace ILOG.CoreRuleEngine.Jit.CodeDom.Msil
             }
             else if (e.Value is Decimal)
             {
-                typeStore.il.Emit(OpCodes.Ldc_R4, typeStore.GetPrimitiveExpressionOutput(e.Value));
+                int[] bits = Decimal.GetBits((decimal)e.Value);
+                typeStore.il.Emit(OpCodes.Ldc_I4, bits[0]);
+                typeStore.il.Emit(OpCodes.Ldc_I4, bits[1]);
+                typeStore.il.Emit(OpCodes.Ldc_I4, bits[2]);
+                typeStore.il.Emit(bits[3] < 0 ? OpCodes.Ldc_I4_1 : OpCodes.Ldc_I4_0);
+                typeStore.il.Emit(OpCodes.Ldc_I4, (bits[3] >> 16) & 0xFF);
+                typeStore.il.Emit(OpCodes.Newobj, typeof(decimal).GetConstructor(
+                    new Type[] { typeof(int), typeof(int), typeof(int), typeof(bool), typeof(byte) }));
             }
             else if (e.Value is Boolean)
             {
@@ -1333,9 +1364,8 @@ namespace ILOG.CoreRuleEngine.Jit.CodeDom.Msil
             {
                 MethodInfo methodInfo = (MethodInfo)typeStore.ResolveMember(e.Expression).Member;
                 if (methodInfo != null && methodInfo.ReturnType != null &&
-                        !methodInfo.IsStatic &&
-                        string.CompareOrdinal(methodInfo.ReturnType.BaseType.FullName, "System.Void") != 0 &&
-                        string.CompareOrdinal(methodInfo.ReturnType.BaseType.FullName, "void") != 0)
+                        string.CompareOrdinal(methodInfo.ReturnType.FullName, "System.Void") != 0 &&
+                        string.CompareOrdinal(methodInfo.ReturnType.FullName, "void") != 0)
                 {
                     typeStore.il.Emit(OpCodes.Pop);
                 }
@@ -1399,7 +1429,6 @@ namespace ILOG.CoreRuleEngine.Jit.CodeDom.Msil
 
         protected override void GenerateMethodReturnStatement(CodeMethodReturnStatement e)
         {
-            Label returnLbl = typeStore.il.DefineLabel();
             if (e.Expression != null)
             {
                 GenerateExpression(e.Expression);
@@ -1420,18 +1449,42 @@ namespace ILOG.CoreRuleEngine.Jit.CodeDom.Msil
             // Inside a try, the return must leave the protected region rather than branch.
             if (TryCatchFinallyLeaveLabel != null)
             {
-                typeStore.il.Emit(OpCodes.Leave, returnLbl);
+                if (methodReturnLabel == null)
+                {
+                    methodReturnLabel = typeStore.il.DefineLabel();
+                }
+                if (e.Expression != null && returnVar == null)
+                {
+                    if (methodReturnLocal == null)
+                    {
+                        methodReturnLocal = typeStore.il.DeclareLocal(typeStore.methodBuilder.ReturnType);
+                    }
+                    typeStore.il.Emit(OpCodes.Stloc, methodReturnLocal);
+                }
+                typeStore.il.Emit(OpCodes.Leave, methodReturnLabel.Value);
             }
-            else if (returnLabel != null)
+            else
             {
-                typeStore.il.MarkLabel(returnLbl);
+                if (returnVar != null)
+                {
+                    typeStore.EmitLoadLocal(typeStore.GetLocal(returnVar));
+                }
+                typeStore.il.Emit(OpCodes.Ret);
             }
         }
 
         protected override void GenerateConditionStatement(CodeConditionStatement e)
         {
-            // for now, always execute all of the true statements
+            // The true statements run when the condition holds, otherwise the false statements.
+            Label falseLbl = typeStore.il.DefineLabel();
+            Label endLbl = typeStore.il.DefineLabel();
+            GenerateExpression(e.Condition);
+            typeStore.il.Emit(OpCodes.Brfalse, falseLbl);
             GenerateStatements(e.TrueStatements);
+            typeStore.il.Emit(OpCodes.Br, endLbl);
+            typeStore.il.MarkLabel(falseLbl);
+            GenerateStatements(e.FalseStatements);
+            typeStore.il.MarkLabel(endLbl);
         }
 
         protected override void GenerateTryCatchFinallyStatement(CodeTryCatchFinallyStatement e)
@@ -1491,7 +1544,10 @@ namespace ILOG.CoreRuleEngine.Jit.CodeDom.Msil
             if (e.FinallyStatements.Count > 0)
             {
                 // This closes the inner try/catch so the finally attaches to the outer block.
-                typeStore.il.EndExceptionBlock();
+                if (e.CatchClauses.Count > 0)
+                {
+                    typeStore.il.EndExceptionBlock();
+                }
                 typeStore.il.BeginFinallyBlock();
                 GenerateStatements(e.FinallyStatements);
             }
@@ -1609,13 +1665,13 @@ namespace ILOG.CoreRuleEngine.Jit.CodeDom.Msil
 
         protected override void GenerateGotoStatement(CodeGotoStatement e)
         {
-            typeStore.il.Emit(OpCodes.Br, e.Label);
+            typeStore.il.Emit(OpCodes.Br, GetGotoLabel(e.Label));
         }
 
         protected override void GenerateLabeledStatement(CodeLabeledStatement e)
         {
             Indent--;
-            typeStore.il.Emit(OpCodes.Br, e.Label);
+            typeStore.il.MarkLabel(GetGotoLabel(e.Label));
             Indent++;
 
             if (e.Statement != null)
@@ -1919,7 +1975,7 @@ namespace ILOG.CoreRuleEngine.Jit.CodeDom.Msil
                 }
                 else
                 {
-                    if (fieldInfo.IsStatic || fieldInfo.IsInitOnly)
+                    if (fieldInfo.IsStatic)
                     {
                         if (initializer != null)
                         {
@@ -2288,6 +2344,14 @@ namespace ILOG.CoreRuleEngine.Jit.CodeDom.Msil
                 Indent -= 1;
                 Indent += 1;
 
+                if (methodReturnLabel != null)
+                {
+                    typeStore.il.MarkLabel(methodReturnLabel.Value);
+                    if (methodReturnLocal != null)
+                    {
+                        typeStore.il.Emit(OpCodes.Ldloc, methodReturnLocal);
+                    }
+                }
                 // The return variable's value is pushed so that ret returns it.
                 if (returnVar != null)
                 {
@@ -2299,6 +2363,8 @@ namespace ILOG.CoreRuleEngine.Jit.CodeDom.Msil
                 // These are per-method and are cleared so the next method starts without them.
                 returnVar = null;
                 returnLabel = null;
+                methodReturnLabel = null;
+                methodReturnLocal = null;
             }
         }
 
@@ -2476,7 +2542,8 @@ namespace ILOG.CoreRuleEngine.Jit.CodeDom.Msil
                         break;
                     case CodeBinaryOpType.NE:
                         typeStore.il.Emit(OpCodes.Ceq);
-                        typeStore.il.Emit(OpCodes.Not);
+                        typeStore.il.Emit(OpCodes.Ldc_I4_0);
+                        typeStore.il.Emit(OpCodes.Ceq);
                         break;
                     case CodeBinaryOpType.EQ:
                         typeStore.il.Emit(OpCodes.Ceq);
