@@ -168,7 +168,7 @@ namespace ILOG.CoreRuleEngine.Jit.CodeDom.Msil {
                     MsilType argtype = ResolveTypeFromTypeReference(arg);
                     // A type argument that cannot be resolved is skipped, which makes the name
                     // list shorter than the `N arity and the lookup then finds nothing.
-                    if (argtype != null)
+                    if ((argtype != null) && (argtype.Type != null))
                     {
                         str = str + ((first) ? string.Empty : ",") 
                                        + argtype.Type.FullName;
@@ -267,12 +267,11 @@ namespace ILOG.CoreRuleEngine.Jit.CodeDom.Msil {
                     CodeBinaryOpExpression op = (CodeBinaryOpExpression)e;
                     MsilType left = this.ResolveTypeFromExpression(op.Left);
                     MsilType right = this.ResolveTypeFromExpression(op.Right);
-                    // If either side is decimal and neither is a string, the result is decimal
-                    // whatever the operator, so even a comparison between decimals resolves as
-                    // decimal and not bool.
+                    // If either side is decimal and neither is a string, an operator that is not
+                    // a comparison gives decimal; comparisons still resolve as bool.
                     if ((!right.IsString && !left.IsString) && (left.IsDecimal || right.IsDecimal))
                     {
-                        return MsilType.Decimal;
+                        resolvedType = MsilType.Decimal;
                     }
                     switch (op.Operator)
                     {
@@ -288,9 +287,9 @@ namespace ILOG.CoreRuleEngine.Jit.CodeDom.Msil {
                             resolvedType = MsilType.Boolean;
                             break;
                         default:
-                            // Arithmetic and other operators that are not comparisons take the
-                            // type of the left operand.
-                            resolvedType = left;
+                            // Arithmetic and other operators that are not comparisons keep the
+                            // decimal set above, or else take the type of the left operand.
+                            resolvedType = resolvedType ?? left;
                             break;
                     }
                 }
@@ -407,7 +406,23 @@ namespace ILOG.CoreRuleEngine.Jit.CodeDom.Msil {
                 }
                 else if (e is CodeBinaryOperatorExpression)
                 {
-                    resolvedType = this.ResolveTypeFromExpression(((CodeBinaryOperatorExpression)e).Left);
+                    switch (((CodeBinaryOperatorExpression)e).Operator)
+                    {
+                        case CodeBinaryOperatorType.IdentityEquality:
+                        case CodeBinaryOperatorType.IdentityInequality:
+                        case CodeBinaryOperatorType.ValueEquality:
+                        case CodeBinaryOperatorType.BooleanAnd:
+                        case CodeBinaryOperatorType.BooleanOr:
+                        case CodeBinaryOperatorType.LessThan:
+                        case CodeBinaryOperatorType.LessThanOrEqual:
+                        case CodeBinaryOperatorType.GreaterThan:
+                        case CodeBinaryOperatorType.GreaterThanOrEqual:
+                            resolvedType = MsilType.Boolean;
+                            break;
+                        default:
+                            resolvedType = this.ResolveTypeFromExpression(((CodeBinaryOperatorExpression)e).Left);
+                            break;
+                    }
                 }
                 else if (e is CodeParameterDeclarationExpression)
                 {
@@ -689,52 +704,51 @@ namespace ILOG.CoreRuleEngine.Jit.CodeDom.Msil {
         public MethodAttributes GetMethodAttributesFrom(
                                        MemberAttributes memberAttributes)
         {
-            // The result starts as Public and access flags are ORed onto it, so Assembly or Family
-            // end up combined with the Public bits and do not replace them.
+            // The result starts as Public; a requested access level replaces the Public bits.
             MethodAttributes methodAttributes = MethodAttributes.Public;
-            if ((memberAttributes & MemberAttributes.Abstract) == 
+            if ((memberAttributes & MemberAttributes.ScopeMask) == 
                                     MemberAttributes.Abstract)
             {
                 methodAttributes |= MethodAttributes.Abstract;
             }
-            if ((memberAttributes & MemberAttributes.Assembly) == 
+            if ((memberAttributes & MemberAttributes.AccessMask) == 
                                     MemberAttributes.Assembly)
             {
-                methodAttributes |= MethodAttributes.Assembly;
+                methodAttributes = (methodAttributes & ~MethodAttributes.MemberAccessMask) | MethodAttributes.Assembly;
             }
-            if ((memberAttributes & MemberAttributes.Family) == 
+            if ((memberAttributes & MemberAttributes.AccessMask) == 
                                     MemberAttributes.Family)
             {
-                methodAttributes |= MethodAttributes.Family;
+                methodAttributes = (methodAttributes & ~MethodAttributes.MemberAccessMask) | MethodAttributes.Family;
             }
-            if ((memberAttributes & MemberAttributes.FamilyAndAssembly) == 
+            if ((memberAttributes & MemberAttributes.AccessMask) == 
                                     MemberAttributes.FamilyAndAssembly)
             {
-                methodAttributes |= MethodAttributes.FamANDAssem;
+                methodAttributes = (methodAttributes & ~MethodAttributes.MemberAccessMask) | MethodAttributes.FamANDAssem;
             }
-            if ((memberAttributes & MemberAttributes.FamilyOrAssembly) == 
+            if ((memberAttributes & MemberAttributes.AccessMask) == 
                                     MemberAttributes.FamilyOrAssembly)
             {
-                methodAttributes |= MethodAttributes.FamORAssem;
+                methodAttributes = (methodAttributes & ~MethodAttributes.MemberAccessMask) | MethodAttributes.FamORAssem;
             }
-            if ((memberAttributes & MemberAttributes.Final) == 
+            if ((memberAttributes & MemberAttributes.ScopeMask) == 
                                     MemberAttributes.Final)
             {
                 methodAttributes |= MethodAttributes.Final;
             }
-            if ((memberAttributes & MemberAttributes.Override) == 
+            if ((memberAttributes & MemberAttributes.ScopeMask) == 
                                     MemberAttributes.Override)
             {
                 // Override is mapped to a virtual method that reuses the base slot.
                 methodAttributes |= MethodAttributes.ReuseSlot;
                 methodAttributes |= MethodAttributes.Virtual;
             }
-            if ((memberAttributes & MemberAttributes.Public) == 
+            if ((memberAttributes & MemberAttributes.AccessMask) == 
                                     MemberAttributes.Public)
             {
-                methodAttributes |= MethodAttributes.Public;
+                methodAttributes = (methodAttributes & ~MethodAttributes.MemberAccessMask) | MethodAttributes.Public;
             }
-            if ((memberAttributes & MemberAttributes.Static) == 
+            if ((memberAttributes & MemberAttributes.ScopeMask) == 
                                     MemberAttributes.Static)
             {
                 methodAttributes |= MethodAttributes.Static;
@@ -811,8 +825,8 @@ namespace ILOG.CoreRuleEngine.Jit.CodeDom.Msil {
         }
 
         /// <summary>
-        /// The opcode is chosen by ReflectedType, not by the type itself. For a top-level type this
-        /// is null, so types like int fall through to Stind_Ref. Array types emit nothing.
+        /// The opcode is chosen by the type itself; types not listed fall through to Stind_Ref.
+        /// Array types emit nothing.
         /// </summary>
         public void EmitStIndGetTypePostfixNoUnsigned(Type typeInfo)
         {
@@ -820,26 +834,26 @@ namespace ILOG.CoreRuleEngine.Jit.CodeDom.Msil {
             {
                 if (!typeInfo.IsArray)
                 {
-                    if ((typeInfo.ReflectedType == typeof(int)) || 
-                        (typeInfo.ReflectedType == typeof(uint)))
+                    if ((typeInfo == typeof(int)) || 
+                        (typeInfo == typeof(uint)))
                     {
                         this.il.Emit(OpCodes.Stind_I4);
                     }
-                    else if ((typeInfo.ReflectedType == typeof(short)) || 
-                             (typeInfo.ReflectedType == typeof(ushort)))
+                    else if ((typeInfo == typeof(short)) || 
+                             (typeInfo == typeof(ushort)))
                     {
                         this.il.Emit(OpCodes.Stind_I2);
                     }
-                    else if ((typeInfo.ReflectedType == typeof(long)) || 
-                             (typeInfo.ReflectedType == typeof(ulong)))
+                    else if ((typeInfo == typeof(long)) || 
+                             (typeInfo == typeof(ulong)))
                     {
                         this.il.Emit(OpCodes.Stind_I8);
                     }
-                    else if (typeInfo.ReflectedType == typeof(float))
+                    else if (typeInfo == typeof(float))
                     {
                         this.il.Emit(OpCodes.Stind_R4);
                     }
-                    else if (typeInfo.ReflectedType == typeof(double))
+                    else if (typeInfo == typeof(double))
                     {
                         this.il.Emit(OpCodes.Stind_R8);
                     }
@@ -857,7 +871,7 @@ namespace ILOG.CoreRuleEngine.Jit.CodeDom.Msil {
         }
         /// <summary>
         /// Ld/stelem selection defaults to the _Ref form, and all comparisons are made against
-        /// ReflectedType, as in the stind case.
+        /// the type itself, as in the stind case.
         /// </summary>
         private OpCode EmitLdElemGetTypePostfixNoUnsigned(CodeTypeReference typeRef)
         {
@@ -872,26 +886,26 @@ namespace ILOG.CoreRuleEngine.Jit.CodeDom.Msil {
             {
                 if (!typeInfo.IsArray)
                 {
-                    if ((typeInfo.ReflectedType == typeof(int)) || 
-                        (typeInfo.ReflectedType == typeof(uint)))
+                    if ((typeInfo == typeof(int)) || 
+                        (typeInfo == typeof(uint)))
                     {
                         result = OpCodes.Ldelem_I4;
                     }
-                    else if ((typeInfo.ReflectedType == typeof(short)) || 
-                             (typeInfo.ReflectedType == typeof(ushort)))
+                    else if ((typeInfo == typeof(short)) || 
+                             (typeInfo == typeof(ushort)))
                     {
                         result = OpCodes.Ldelem_I2;
                     }
-                    else if ((typeInfo.ReflectedType == typeof(long)) || 
-                             (typeInfo.ReflectedType == typeof(ulong)))
+                    else if ((typeInfo == typeof(long)) || 
+                             (typeInfo == typeof(ulong)))
                     {
                         result = OpCodes.Ldelem_I8;
                     }
-                    else if (typeInfo.ReflectedType == typeof(float))
+                    else if (typeInfo == typeof(float))
                     {
                         result = OpCodes.Ldelem_R4;
                     }
-                    else if (typeInfo.ReflectedType == typeof(double))
+                    else if (typeInfo == typeof(double))
                     {
                         result = OpCodes.Ldelem_R8;
                     }
@@ -913,26 +927,26 @@ namespace ILOG.CoreRuleEngine.Jit.CodeDom.Msil {
             {
                 if (!typeInfo.IsArray)
                 {
-                    if ((typeInfo.ReflectedType == typeof(int)) || 
-                        (typeInfo.ReflectedType == typeof(uint)))
+                    if ((typeInfo == typeof(int)) || 
+                        (typeInfo == typeof(uint)))
                     {
                         result = OpCodes.Stelem_I4;
                     }
-                    else if ((typeInfo.ReflectedType == typeof(short)) || 
-                             (typeInfo.ReflectedType == typeof(ushort)))
+                    else if ((typeInfo == typeof(short)) || 
+                             (typeInfo == typeof(ushort)))
                     {
                         result = OpCodes.Stelem_I2;
                     }
-                    else if ((typeInfo.ReflectedType == typeof(long)) || 
-                             (typeInfo.ReflectedType == typeof(ulong)))
+                    else if ((typeInfo == typeof(long)) || 
+                             (typeInfo == typeof(ulong)))
                     {
                         result = OpCodes.Stelem_I8;
                     }
-                    else if (typeInfo.ReflectedType == typeof(float))
+                    else if (typeInfo == typeof(float))
                     {
                         result = OpCodes.Stelem_R4;
                     }
-                    else if (typeInfo.ReflectedType == typeof(double))
+                    else if (typeInfo == typeof(double))
                     {
                         result = OpCodes.Stelem_R8;
                     }
@@ -1046,40 +1060,40 @@ namespace ILOG.CoreRuleEngine.Jit.CodeDom.Msil {
             {
                 if (!typeInfo.IsArray)
                 {
-                    if ((typeInfo.ReflectedType == typeof(byte)) || 
-                        (typeInfo.ReflectedType == typeof(char)))
+                    if ((typeInfo == typeof(byte)) || 
+                        (typeInfo == typeof(char)))
                     {
                         this.il.Emit(OpCodes.Ldind_I1);
                     }
-                    else if (typeInfo.ReflectedType == typeof(short))
+                    else if (typeInfo == typeof(short))
                     {
                         this.il.Emit(OpCodes.Ldind_I2);
                     }
-                    else if (typeInfo.ReflectedType == typeof(ushort))
+                    else if (typeInfo == typeof(ushort))
                     {
                         this.il.Emit(OpCodes.Ldind_U2);
                     }
-                    else if (typeInfo.ReflectedType == typeof(int))
+                    else if (typeInfo == typeof(int))
                     {
                         this.il.Emit(OpCodes.Ldind_I4);
                     }
-                    else if (typeInfo.ReflectedType == typeof(uint))
+                    else if (typeInfo == typeof(uint))
                     {
                         this.il.Emit(OpCodes.Ldind_U4);
                     }
-                    else if (typeInfo.ReflectedType == typeof(long))
+                    else if (typeInfo == typeof(long))
                     {
                         this.il.Emit(OpCodes.Ldind_I8);
                     }
-                    else if (typeInfo.ReflectedType == typeof(ulong))
+                    else if (typeInfo == typeof(ulong))
                     {
                         throw new Exception("The method or operation is not implemented : LdInd_U8");
                     }
-                    else if (typeInfo.ReflectedType == typeof(float))
+                    else if (typeInfo == typeof(float))
                     {
                         this.il.Emit(OpCodes.Ldind_R4);
                     }
-                    else if (typeInfo.ReflectedType == typeof(double))
+                    else if (typeInfo == typeof(double))
                     {
                         this.il.Emit(OpCodes.Ldind_R8);
                     }
@@ -1510,9 +1524,8 @@ namespace ILOG.CoreRuleEngine.Jit.CodeDom.Msil {
             {
                 return "float32(0x7F80000)";
             }
-            // Finite values go through the current culture's ToString, so the decimal separator
-            // depends on the thread culture.
-            return s.ToString();
+            // Finite values are written in round-trip form with the invariant culture.
+            return s.ToString("R", CultureInfo.InvariantCulture);
         }
 
         string GetDoubleValue(double d)
@@ -1529,8 +1542,9 @@ namespace ILOG.CoreRuleEngine.Jit.CodeDom.Msil {
             {
                 return "float64(0x7F8000000000000)";
             }
-            // Finite doubles, like floats, are formatted with the current culture.
-            return d.ToString();
+            // Finite doubles, like floats, are formatted in round-trip form with the invariant
+            // culture.
+            return d.ToString("R", CultureInfo.InvariantCulture);
         }
 
         public string GetPrimitiveExpressionOutput(object e)
