@@ -191,8 +191,8 @@ namespace ILOG.CoreRuleEngine.Jit.CodeDom.Msil
         }
 
         /// <summary>
-        /// Unlike methods, only public constructors are found; isStatic picks the type initializer
-        /// (true) or an instance constructor (false).
+        /// Unlike methods, only public instance constructors are found; isStatic picks the type
+        /// initializer (true), which is always private, or an instance constructor (false).
         /// </summary>
         private TypeMemberInfo GetConstructorWork(TypeInfo[] parameters,
                                                    bool isStatic) {
@@ -203,7 +203,7 @@ namespace ILOG.CoreRuleEngine.Jit.CodeDom.Msil
             try {
                 mi = reflectedType.GetConstructor
                     (BindingFlags.Public
-                     | (isStatic ? BindingFlags.Static : BindingFlags.Instance),
+                     | (isStatic ? BindingFlags.Static | BindingFlags.NonPublic : BindingFlags.Instance),
                      null,
                      TypeInfoArrayToTypeArray(parameters),
                      null);
