@@ -853,9 +853,25 @@ namespace ILOG.CoreRuleEngine.Jit.CodeDom.Msil
 			}
 			else if (e is CodeBinaryOperatorExpression)
 			{
-				// The left operand's type is used for every operator, so comparisons give the
-				// operand type rather than bool.
-				toReturn = ResolveTypeFromExpression(((CodeBinaryOperatorExpression) e).Left);
+				// Comparison and boolean operators give bool; other operators use the left
+				// operand's type.
+				CodeBinaryOperatorType op = ((CodeBinaryOperatorExpression) e).Operator;
+				if (op == CodeBinaryOperatorType.IdentityEquality
+					|| op == CodeBinaryOperatorType.IdentityInequality
+					|| op == CodeBinaryOperatorType.ValueEquality
+					|| op == CodeBinaryOperatorType.LessThan
+					|| op == CodeBinaryOperatorType.LessThanOrEqual
+					|| op == CodeBinaryOperatorType.GreaterThan
+					|| op == CodeBinaryOperatorType.GreaterThanOrEqual
+					|| op == CodeBinaryOperatorType.BooleanAnd
+					|| op == CodeBinaryOperatorType.BooleanOr)
+				{
+					toReturn = ResolveTypeFromType(typeof (bool));
+				}
+				else
+				{
+					toReturn = ResolveTypeFromExpression(((CodeBinaryOperatorExpression) e).Left);
+				}
 			}
 			else if (e is CodeParameterDeclarationExpression)
 			{
