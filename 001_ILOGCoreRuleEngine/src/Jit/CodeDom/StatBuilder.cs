@@ -217,8 +217,7 @@ namespace ILOG.CoreRuleEngine.Jit.CodeDom
                 initList.AddRange(statBuilder.Generate());
             }
 
-            // These initializer expressions are built but never added to the for statement; only
-            // the local declarations reach Inits.
+            // These initializer expressions are added to Inits after the local declarations.
             int initializerCount = stat.GetInitializerCount();
             // we build initializers expression
             CodeExpressionCollection initExprCol = new CodeExpressionCollection();
@@ -253,6 +252,8 @@ namespace ILOG.CoreRuleEngine.Jit.CodeDom
             // Inits is filled last, but CodeDom emits parts in fixed order, so the position of
             // this call does not change the generated loop.
             forStat.Inits.AddRange(initList);
+            foreach (CodeExpression initExprItem in initExprCol)
+                forStat.Inits.Add(new CodeExpressionStatement(initExprItem));
             statCollection.Add(forStat);
         }
 		//foreach statement
