@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Globalization;
 using System.Text;
 
 using ILOG.CoreRuleEngine.Jit.Code;
@@ -354,7 +355,27 @@ namespace ILOG.CoreRuleEngine.Jit.Coding
                 return;
             }
             decimal @value = expression.GetDecimal();
-            this.code = this.factory.MakePushInt((int)@value);
+            // The constant is pushed as its invariant text and parsed back as a decimal with the
+            // invariant culture, so no digits are lost.
+            SolbevanJITType stringType = this.reflect.GetType(typeof(string));
+            SolbevanJITType providerType = this.reflect.GetType(typeof(System.IFormatProvider));
+            SolbevanJITType cultureType = this.reflect.GetType(typeof(CultureInfo));
+            SolbevanJITMethod invariant =
+                this.reflect.GetMethod(cultureType, "get_InvariantCulture", (SolbevanJITType[])null);
+            SolbevanJITCode providerCode =
+                this.factory.MakeInvoke(invariant, false, new SolbevanJITCode[0], new SolbevanJITType[0]);
+            SolbevanJITType[] parseTypes = { stringType, providerType };
+            SolbevanJITMethod parse =
+                this.reflect.GetMethod(this.reflect.GetType(typeof(decimal)), "Parse", parseTypes);
+            SolbevanJITCode textCode =
+                this.factory.MakePushString(@value.ToString(CultureInfo.InvariantCulture));
+            this.code =
+                this.factory.MakeInvoke(
+                    parse,
+                    false,
+                    new SolbevanJITCode[] { textCode, providerCode },
+                    parseTypes
+                );
         }
 
         [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
