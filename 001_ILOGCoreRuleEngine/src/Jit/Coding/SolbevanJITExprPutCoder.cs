@@ -739,9 +739,9 @@ namespace ILOG.CoreRuleEngine.Jit.Coding
 				}
 				else
 				{
-                    SolbevanJITCode codeDup = this.factory.MakeDup(fieldType);
-                    codeValueCast.Append(codeDup);
-                    codeDup.Append(codePut);
+                    SolbevanJITCode codeDupAt = this.factory.MakeDupAt(fieldType, declaringType);
+                    codeValueCast.Append(codeDupAt);
+                    codeDupAt.Append(codePut);
 				}
 				code = codeObjectCast;
 			}
@@ -1464,15 +1464,14 @@ namespace ILOG.CoreRuleEngine.Jit.Coding
 			int argCount = expression.GetArgumentCount();
 			if (isStatement)
 			{
-				// The value argument is added before the index arguments, so the setter receives
-				// it first, whereas the plain put adds it after them.
-				setInvokeExpr.AddArgument(assignment);
+				// The value argument is added after the index arguments, as in the plain put.
 				for (int i = 0; i < argCount; i++)
 				{
                     SolbevanJITExpr arg = expression.GetArgumentAt(i);
                     getInvokeExpr.AddArgument(arg);
                     setInvokeExpr.AddArgument(arg);
 				}
+				setInvokeExpr.AddArgument(assignment);
 				code = CodeStatGet(setInvokeExpr);
 			}
 			else
