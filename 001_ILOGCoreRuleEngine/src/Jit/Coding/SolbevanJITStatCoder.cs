@@ -345,7 +345,9 @@ namespace ILOG.CoreRuleEngine.Jit.Coding{
 	            // coded.
 	            context.PushBreakTarget(statement, breakTarget);
 	            try {
-	                code = Code(body);
+	                SolbevanJITCode bodyCode = Code(body);
+	                bodyCode.Append(breakTarget);
+	                code = bodyCode;
 	            }finally {
 	                context.PopEvent();
 	            }
@@ -2101,7 +2103,11 @@ namespace ILOG.CoreRuleEngine.Jit.Coding{
 	        }
 	        if (caseBlock is SolbevanJITBlockStat){
 	            SolbevanJITBlockStat blockBlock = (SolbevanJITBlockStat)caseBlock;
-	            caseBlock = blockBlock.GetStatementAt(blockBlock.GetStatementCount() - 1);
+	            int blockCount = blockBlock.GetStatementCount();
+	            if (blockCount == 0){
+	                return false;
+	            }
+	            caseBlock = blockBlock.GetStatementAt(blockCount - 1);
 	        }
 	        return (caseBlock is SolbevanJITBreakStat) || (caseBlock is SolbevanJITReturnStat);
 	    }
