@@ -148,6 +148,18 @@ rule Late { packet = late; when { ?p: Person(Age > 35); } then { context.WriteNo
             Assert.Equal("low Bob", notes.Last());
             Assert.Equal(1, engine.FirePacket("late"));
             Assert.Equal("late Bob", notes.Last());
+            // A one-rule task stops at the first instance that its filter rejects.
+            engine = Engine(@"
+using ILOG.CoreRuleEngine.Tests;
+rule Low { priority = 1; when { ?p: Person(); } then { } }
+rule High { priority = 5; when { ?p: Person(); } then { } }
+ruletask OneRule { firing = rule; agendafilter = filter(?i) { return ?i.GetRule().GetShortName() == ""High""; } body = { Low, High } }
+");
+            engine.SetMainTask("OneRule");
+            engine.Insert(new Person("Ann", 30));
+            System.Threading.Tasks.Task<int> run = System.Threading.Tasks.Task.Run(() => engine.Execute());
+            Assert.True(run.Wait(20000));
+            Assert.Equal(1, run.Result);
         }
 
         private class LowOnly : ILOG.CoreRuleEngine.Engine.IlrAgendaFilter
