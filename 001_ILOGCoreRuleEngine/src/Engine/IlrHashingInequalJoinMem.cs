@@ -223,6 +223,7 @@ namespace ILOG.CoreRuleEngine.Engine {
                     // whose right key lies above 5 and up to 10.
                     UpdateTailByRemovingOldPartials(tail, flag, mask, subPartials, oldTailMemoryKey, newTailMemoryKey);
                 }
+                TailUpdated(tail, subPartials, flag, mask);
             }
         }
 
