@@ -142,6 +142,7 @@ rule Unflagged { when { ?c: Client(); not Flag(Name == ?c.Name); } then { unflag
 using System;
 using ILOG.CoreRuleEngine.Tests;
 ruleset Actions { out string log = """"; }
+function int Same(int n) { try { return n; } finally { n = 0; } }
 setup { log = log + ""setup;""; }
 rule Birthday {
   when { ?c: Client(Age == 12); }
@@ -160,7 +161,7 @@ rule Teen {
     insert Flag(?c.Name);
     ?c.Accepted = true;
     update ?c;
-    log = log + n;
+    log = log + Same(n);
   }
 }
 rule Flagged { when { ?f: Flag(); } then { log = log + "";flag "" + ?f.Name; } }
