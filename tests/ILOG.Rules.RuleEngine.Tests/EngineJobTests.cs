@@ -118,6 +118,12 @@ rule Major {
             engine.Insert(ann);
             engine.FireAllRules();
             Assert.Equal(2, engine.GetWorkingMemorySize());
+            // Counting with MoveNext alone, without reading Current, ends.
+            System.Collections.IEnumerator items = engine.WorkingMemory.GetEnumerator();
+            int count = 0;
+            while (items.MoveNext() && count < 3)
+                count++;
+            Assert.Equal(2, count);
             ann.Age = 10;
             engine.Update(ann);
             Assert.Equal(new object[] { ann }, engine.WorkingMemory.ToArray());
