@@ -187,6 +187,7 @@ ruletask YoungTask { body = { Young } }
 functiontask Count { body { k = k + 1; log = log + k + "";""; } }
 flowtask main {
   body {
+    switch (k) { case 9: { Count; } }
     while (k < 2) { Count; }
     switch (k) { case 2: { OldTask; } default: { YoungTask; } }
     fork { Count; } && { YoungTask; }
