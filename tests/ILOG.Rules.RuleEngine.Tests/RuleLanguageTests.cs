@@ -178,18 +178,22 @@ rule Grow { when { ?c: Client(Age < 3); } then { modify refresh ?c { Age = Age +
         public void RuleflowWithFunctionTaskLoopsSwitchForkAndGoto()
         {
             RuleEngine engine = Run(@"
+using System;
 using ILOG.CoreRuleEngine.Tests;
 ruleset Flow { out string log = """"; out int k = 0; }
 rule Old { when { ?c: Client(Age > 20); } then { log = log + ""old "" + ?c.Name + "";""; } }
 rule Young { when { ?c: Client(Age < 20); } then { log = log + ""young "" + ?c.Name + "";""; } }
+rule Fresh { when { ?c: Client(Age > 20; Since.Equals(TimeSpan.Zero)); } then { foreach (string s in collect string() from ?c.Name) { log = log + ""fresh "" + s + "";""; } } }
+rule Stale { when { ?c: Client(Age > 20; Since.Equals(TimeSpan.MaxValue)); } then { log = log + ""stale;""; } }
 ruletask OldTask { algorithm = sequential; ordering = literal; body = { Old } }
+ruletask FreshTask { property ilog.rules.engine.sequential.fastpath = true; algorithm = sequential; ordering = literal; body = { Fresh, Stale } }
 ruletask YoungTask { body = { Young } }
 functiontask Count { body { k = k + 1; log = log + k + "";""; } }
 flowtask main {
   body {
     switch (k) { case 9: { Count; } }
     while (k < 2) { Count; }
-    switch (k) { case 2: { OldTask; } default: { YoungTask; } }
+    switch (k) { case 2: { OldTask; FreshTask; } default: { YoungTask; } }
     fork { Count; } && { YoungTask; }
     if (k == 3) { goto last; }
     Count;
@@ -197,7 +201,7 @@ flowtask main {
   }
 }
 ", new Client("Ann", 30), new Client("Bob", 12));
-            Assert.Equal("1;2;old Ann;3;young Bob;4;", engine.GetReturnValues()["log"]);
+            Assert.Equal("1;2;old Ann;fresh Ann;3;young Bob;4;", engine.GetReturnValues()["log"]);
         }
     }
 
@@ -213,6 +217,7 @@ flowtask main {
         public string Name { get; set; }
         public int Age { get; set; }
         public bool Accepted { get; set; }
+        public TimeSpan Since { get; set; }
     }
 
     /// <summary>Test data: a name flagged for the rules.</summary>
