@@ -263,9 +263,9 @@ namespace ILOG.CoreRuleEngine.Jit.CodeDom
 			SolbevanJITExpr inValue = stat.GetCollection();
 			SolbevanJITLocal local = stat.GetLocal();
 			
-			// The loop variable type is taken from its full name as text, not through
-			// classBuilder.MakeType as local declarations are.
-			System.CodeDom.CodeTypeReference type = new CodeTypeReference(local.GetType().GetFullName());
+			// The loop variable type is made by classBuilder.MakeType, as for local declarations,
+			// so generic types keep their type arguments.
+			System.CodeDom.CodeTypeReference type = classBuilder.MakeType(local.GetType());
 			CodeForeachStatement forEachStat = new CodeForeachStatement(local.GetName(), type);
 			//create an new statement builder
 			StatBuilder statBuilder = new StatBuilder(classBuilder, body);
