@@ -181,11 +181,15 @@ rule Grow { when { ?c: Client(Age < 3); } then { modify refresh ?c { Age = Age +
 using System;
 using ILOG.CoreRuleEngine.Tests;
 ruleset Flow { out string log = """"; out int k = 0; }
-rule Old { when { ?c: Client(Age > 20); } then { log = log + ""old "" + ?c.Name + "";""; } }
+rule Old {
+  when { ?c: Client(Age > 20; Name in { ""Ann"", ""Eve"" }); }
+  then { foreach (System.Collections.Generic.List<string> l in new System.Collections.ArrayList()) { } log = log + ""old "" + ?c.Name + "";""; }
+}
+rule Rich { when { ?c: Client(Age > 20; Name in { ""Max"", ""Zed"" }); } then { log = log + ""rich;""; } }
 rule Young { when { ?c: Client(Age < 20); } then { log = log + ""young "" + ?c.Name + "";""; } }
 rule Fresh { when { ?c: Client(Age > 20; Since.Equals(TimeSpan.Zero)); } then { foreach (string s in collect string() from ?c.Name) { log = log + ""fresh "" + s + "";""; } } }
 rule Stale { when { ?c: Client(Age > 20; Since.Equals(TimeSpan.MaxValue)); } then { log = log + ""stale;""; } }
-ruletask OldTask { algorithm = sequential; ordering = literal; body = { Old } }
+ruletask OldTask { algorithm = sequential; ordering = literal; body = { Old, Rich } }
 ruletask FreshTask { property ilog.rules.engine.sequential.fastpath = true; algorithm = sequential; ordering = literal; body = { Fresh, Stale } }
 ruletask YoungTask { body = { Young } }
 functiontask Count { body { k = k + 1; log = log + k + "";""; } }
