@@ -130,15 +130,17 @@ namespace ILOG.CoreRuleEngine.Engine
                 return;
             // A mask of -1 sets every bit, so the update is treated as touching all tests.
             System.Int32 mask = -1;
-            for (IlrPartial partial = memory; partial != null; partial = partial.next)
+            for (IlrPartial partial = memory, next; partial != null; partial = next)
             {
+                next = partial.next;
                 if (flag)
                     UpdateWatchdog(partial, mask);
                 else
                     SendUpdate(partial, flag, mask);
             }
-            for (IlrPartial partial = otherPartials; partial != null; partial = partial.next)
+            for (IlrPartial partial = otherPartials, next; partial != null; partial = next)
             {
+                next = partial.next;
                 IlrWatchEvent watchedEvent = (IlrWatchEvent)(partial.head);
                 if (flag)
                 {
