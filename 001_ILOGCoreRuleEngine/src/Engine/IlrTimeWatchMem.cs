@@ -53,6 +53,12 @@ ComputeDownMask();
 [EditorBrowsable(EditorBrowsableState.Never)]
 internal override void RemoveFromNetwork(IlrPartialMem partialMem)
 {
+partialMems.RemoveElement(partialMem);
+if (!partialMems.IsEmpty())
+{
+ComputeDownMask();
+return;
+}
 if (handler.IsTimeSensitive())
 {
 engine.RemoveTimeMem(this);
