@@ -132,6 +132,18 @@ rule Major {
             engine.Insert(ann);
             engine.Reset();
             Assert.Empty(engine.WorkingMemory);
+            // A join on equal ages, hashed for Person, follows an update.
+            RuleSet pairs = new RuleSet();
+            pairs.GetReflect().GetResources().PutBoolean(typeof(Person).FullName + ".useHashers", true);
+            Assert.True(pairs.ParseString(@"using ILOG.CoreRuleEngine.Tests;
+rule Pair { when { ?a: Person(); Person(Age == ?a.Age; Name != ?a.Name); } then { ?a.Accepted = true; } }"));
+            engine = new RuleEngine(pairs);
+            Person bob = new Person("Bob", 40);
+            engine.Insert(ann);
+            engine.Insert(bob);
+            bob.Age = 10;
+            engine.Update(bob);
+            Assert.Equal(2, engine.FireAllRules());
         }
 
         [Fact]
