@@ -209,6 +209,8 @@ flowtask main { body { Clean; if (accepted == 0) { Accept; } Count; } }
             Assert.Equal(new[] { "Clean", "Accept", "Count" }, main.Tasks.Select(t => t.Name).ToArray());
             List<string> events = new List<string>();
             engine.RuleflowStarted += (sender, e) => events.Add("flow " + e.Ruleflow.Name);
+            // At its start the flow runs no task yet.
+            engine.RuleflowStarted += (sender, e) => Assert.Null(engine.CurrentTask);
             engine.TaskStarted += (sender, e) => events.Add(e.Task.Name);
             engine.Ruleflow = main;
             Person ann = new Person("Ann", 30);
