@@ -223,6 +223,31 @@ flowtask main { body { Clean; if (accepted == 0) { Accept; } Count; } }
         }
 
         [Fact]
+        public void AStructuralSequentialTaskRunsTheThenAndElsePartsThatHold()
+        {
+            RuleEngine engine = Engine(@"
+using ILOG.CoreRuleEngine.Tests;
+ruleset Seq { in Person p; out string log = """"; }
+rule Young { when { ?q: Person(Age < 20) from p; } then { log = log + ""young;""; } }
+rule Old { when { ?q: Person(Age > 20) from p; } then { log = log + ""old;""; } }
+rule Baby { when { ?q: Person() from p; evaluate (?q.Age <= 0); } then { log = log + ""baby;""; } else { log = log + ""grown;""; } }
+ruletask Main { property ilog.rules.engine.sequential.structural = true; algorithm = sequential; ordering = literal; body = { Young, Old, Baby } }
+flowtask main { body { Main; } }
+");
+            engine.Ruleflow = engine.RuleSet.Ruleflows["main"];
+            string log = "";
+            foreach (int age in new[] { 0, 20, 30 })
+            {
+                engine.SetParameterValue("p", new Person("Ann", age));
+                engine.SetParameterValue("log", "");
+                engine.Execute();
+                log += engine.GetReturnValues()["log"] + "|";
+                engine.Reset();
+            }
+            Assert.Equal("young;baby;|grown;|old;grown;|", log);
+        }
+
+        [Fact]
         public void AMainRuleTaskRaisesItsTaskEvents()
         {
             RuleEngine engine = Engine(Flow.Replace("ALGORITHM", ""));
