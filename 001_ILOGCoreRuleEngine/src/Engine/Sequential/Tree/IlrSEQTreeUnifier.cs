@@ -297,9 +297,10 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential.Tree
         }
 
         /// <summary>
-        /// Result codes: 4 means equal classes, 5 means first is a supertype of second, 3 means
-        /// first is a subtype of second, and 1 means unrelated. Equality is checked first because a
-        /// class is assignable from itself and would otherwise give 5.
+        /// Result codes, as in IlrRtTestRelation: 4 means equal classes, 3 means first is a
+        /// supertype of second, 5 means first is a subtype of second, and 1 means unrelated.
+        /// Equality is checked first because a class is assignable from itself and would otherwise
+        /// give 3.
         /// </summary>
         [EditorBrowsable(EditorBrowsableState.Never)]
         public int GetRelationKind(IlrReflectClass first, IlrReflectClass second_0)
@@ -310,11 +311,11 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential.Tree
             }
             if (((IlrType)first).IsAssignableFrom(second_0))
             {
-                return 5;
+                return 3;
             }
             if (((IlrType)second_0).IsAssignableFrom(first))
             {
-                return 3;
+                return 5;
             }
             return 1;
         }
