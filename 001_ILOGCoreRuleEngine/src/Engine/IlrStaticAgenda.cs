@@ -169,6 +169,8 @@ namespace ILOG.CoreRuleEngine.Engine
             [EditorBrowsable(EditorBrowsableState.Never)]
             public void AddRuleMem(IlrPullRuleMem mem)
             {
+                // A memory that is already listed is not added again. The whole list is checked
+                // before the scan, which stops at the first entry the new one precedes.
                 if (mems.Contains(mem))
                 {
                     return;
@@ -177,13 +179,6 @@ namespace ILOG.CoreRuleEngine.Engine
                 for (int j = 0; j < i; j++)
                 {
                     IlrPullRuleMem reference = (IlrPullRuleMem)mems[j];
-                    // A memory that is already listed is not added again. The whole list is
-                    // checked before the scan, which stops at the first entry the new one
-                    // precedes.
-                    if (mem == reference)
-                    {
-                        return;
-                    }
                     if (IsRuleMemBefore(mem, reference))
                     {
                         mems.Insert(j, mem);

@@ -32,22 +32,9 @@ namespace ILOG.CoreRuleEngine.Factory
         [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
 		public virtual object Evaluate(object arg1, object arg2)
 		{
-		    try
-		    {
-		        // The call is static: there is no target instance and both operands are passed as
-		        // arguments.
-		        return method.GetReflect().Invoke(null, method.GetXOMMethod(), new object[]{arg1, arg2});
-		    }
-		    catch (MemberAccessException)
-		    {
-		        throw;
-		    }
-		    catch (TargetInvocationException)
-		    {
-		        throw;
-		    }
-		    // Access or invocation failures are passed on to the caller.
-		    return null;
+		    // The call is static: there is no target instance and both operands are passed as
+		    // arguments. Access or invocation failures are passed on to the caller.
+		    return method.GetReflect().Invoke(null, method.GetXOMMethod(), new object[]{arg1, arg2});
 		}
 
 		// retrieves custom evaluator IlrReflectMethod

@@ -20,11 +20,6 @@ public sealed class IlrExecLookupTableValue : IlrExecNaryValue,  IlrExecStatemen
 	/// </summary>
 	[EditorBrowsable(EditorBrowsableState.Never)]
 	internal IlrLutPool_Constants.Key lutId;
-	/// <summary>
-	/// Input tuple field; GetValue creates its own input tuple for each call.
-	/// </summary>
-	[EditorBrowsable(EditorBrowsableState.Never)]
-	internal IlrTuple iTuple;
 	[EditorBrowsable(EditorBrowsableState.Never)]
 	internal IlrClassDriver_Constants.Constructor oTupleConstructor;
 	[EditorBrowsable(EditorBrowsableState.Never)]
