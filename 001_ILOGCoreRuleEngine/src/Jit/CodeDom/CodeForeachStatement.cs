@@ -79,7 +79,7 @@ namespace ILOG.CoreRuleEngine.Jit.CodeDom {
 				string bdy = codegen.GetString(body);
 				StringBuilder buf = new StringBuilder();
 				buf.Append("foreach(");
-				buf.Append(TypeName(type));
+				buf.Append(codegen.GetString(type));
 				buf.Append(" ");
 				buf.Append(name);
 				buf.Append(" in ");
@@ -92,30 +92,6 @@ namespace ILOG.CoreRuleEngine.Jit.CodeDom {
 			} else {
 				return false;
 			}
-		}
-
-		private static string TypeName(CodeTypeReference t) {
-			if (t.ArrayRank > 0 && t.ArrayElementType != null) {
-				return TypeName(t.ArrayElementType) + "[" + new string(',', t.ArrayRank - 1) + "]";
-			}
-			string baseName = t.BaseType;
-			int tick = baseName.IndexOf('`');
-			if (tick >= 0) {
-				baseName = baseName.Substring(0, tick);
-			}
-			if (t.TypeArguments.Count == 0) {
-				return baseName;
-			}
-			StringBuilder sb = new StringBuilder(baseName);
-			sb.Append("<");
-			for (int i = 0; i < t.TypeArguments.Count; i++) {
-				if (i > 0) {
-					sb.Append(", ");
-				}
-				sb.Append(TypeName(t.TypeArguments[i]));
-			}
-			sb.Append(">");
-			return sb.ToString();
 		}
 	}
 }

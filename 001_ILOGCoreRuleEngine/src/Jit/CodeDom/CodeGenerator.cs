@@ -61,11 +61,8 @@ namespace ILOG.CoreRuleEngine.Jit.CodeDom {
         /// <param name="expr">The <code>CodeTypeReference</code>.</param>
         /// <returns>Returns the C# code.</returns>
         public string GetString(CodeTypeReference expr) {
-            // The writer is never passed to the generator, so this overload always returns the
-            // text of an empty writer and ignores the type reference.
-            StringWriter sw = new StringWriter();
-            string statement = sw.ToString();
-            return statement;
+            // The generator writes the type with its generic arguments and array ranks.
+            return gen.GetTypeOutput(expr);
         }
 
         /// <summary>
