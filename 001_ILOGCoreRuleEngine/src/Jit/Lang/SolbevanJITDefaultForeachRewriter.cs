@@ -58,7 +58,7 @@ namespace ILOG.CoreRuleEngine.Jit.Lang
         {
             SolbevanJITExpr collection = statement.GetCollection();
             SolbevanJITType collectionType = collection.GetType();
-            SolbevanJITType enumerableType = reflect.GetType(typeof(IEnumerable));
+            SolbevanJITType enumerableType = reflect.GetType(typeof(IList));
             if (reflect.IsRuntimeSubTypeOf(collectionType, enumerableType))
             {
                 return RewriteArrayList(statement);
