@@ -126,9 +126,9 @@ public class SolbevanJITExprWriter : SolbevanJITExprVisitor, SolbevanJITMutableE
       }
       while (i < argumentCount)
       {
-        // i continues counting from positionalArgumentCount here, so the index passed to the
-        // named-argument lookup starts after the positional ones.
-        SolbevanJITAnnotationFactory.NamedArgument namedArgument = annotation.GetNamedArgumentAt(i);
+        // i continues counting from positionalArgumentCount here, so the positional count is
+        // subtracted before the named-argument lookup.
+        SolbevanJITAnnotationFactory.NamedArgument namedArgument = annotation.GetNamedArgumentAt(i - positionalArgumentCount);
         String argumentName = namedArgument.GetName();
         SolbevanJITExpr argument = namedArgument.GetValue();
         writer.Write(argumentName);
@@ -248,8 +248,8 @@ public class SolbevanJITExprWriter : SolbevanJITExprVisitor, SolbevanJITMutableE
   }
 
   /// <summary>
-  /// Puts the child in its own precedence. Children of equal precedence are never bracketed, so a -
-  /// (b - c) would print as a - b - c.
+  /// Puts the child in its own precedence. Children of equal precedence are not bracketed here; the
+  /// binary visitor brackets such a right operand of - and /.
   /// </summary>
   private void Print(SolbevanJITExpr expression)
   {
@@ -283,6 +283,11 @@ public class SolbevanJITExprWriter : SolbevanJITExprVisitor, SolbevanJITMutableE
     {
       writer.Write("\\");
       writer.Write(quote);
+      return ;
+    }
+    if (value == '\\')
+    {
+      writer.Write("\\\\");
       return ;
     }
     if (char.IsControl(value))
@@ -645,6 +650,20 @@ public class SolbevanJITExprWriter : SolbevanJITExprVisitor, SolbevanJITMutableE
     {
       throw new RuntimeException();
     }}
+    if (op == SolbevanJITBinaryExpr.SUB || op == SolbevanJITBinaryExpr.DIV)
+    {
+      int oldPrecedence = this.precedence;
+      this.precedence = oldPrecedence - 1;
+      try
+      {
+        Print(arg1);
+      }
+      finally
+      {
+        this.precedence = oldPrecedence;
+      }
+      return ;
+    }
     Print(arg1);
   }
 
