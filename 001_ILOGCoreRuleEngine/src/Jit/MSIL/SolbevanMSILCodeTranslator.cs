@@ -274,8 +274,9 @@ namespace ILOG.CoreRuleEngine.Jit.MSIL
         [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
         public virtual void Visit(Code.SolbevanJITArrayStore code)
         {
-            // Only Int16, Int32 and Int64 primitives get a typed element store. Decimal values are
-            // written with stobj. All other component types are stored as references.
+            // Int16, Int32 and Int64 primitives get a typed element store, and other primitives use
+            // stelem with their type. Decimal values are written with stobj. All other component
+            // types are stored as references.
             Type actualType = SolbevanMSILClassTranslator.GetNativeType(code.GetArrayType().GetComponentType() );
             if (actualType != null && actualType.IsPrimitive)
             {
@@ -294,6 +295,11 @@ namespace ILOG.CoreRuleEngine.Jit.MSIL
                     case "System.Int64":
                         {
                             mv.Emit(Emit.OpCodes.Stelem_I8);
+                            break;
+                        }
+                    default:
+                        {
+                            mv.Emit(Emit.OpCodes.Stelem, actualType);
                             break;
                         }
                 }
@@ -400,22 +406,22 @@ namespace ILOG.CoreRuleEngine.Jit.MSIL
                         {
                             case 13:
                                 {
-                                    mv.Emit(Emit.OpCodes.Blt, l1);
+                                    mv.Emit(kind == 17 ? Emit.OpCodes.Blt_Un : Emit.OpCodes.Blt, l1);
                                     break;
                                 }
                             case 14:
                                 {
-                                    mv.Emit(Emit.OpCodes.Ble, l1);
+                                    mv.Emit(kind == 17 ? Emit.OpCodes.Ble_Un : Emit.OpCodes.Ble, l1);
                                     break;
                                 }
                             case 15:
                                 {
-                                    mv.Emit(Emit.OpCodes.Bgt, l1);
+                                    mv.Emit(kind == 17 ? Emit.OpCodes.Bgt_Un : Emit.OpCodes.Bgt, l1);
                                     break;
                                 }
                             case 16:
                                 {
-                                    mv.Emit(Emit.OpCodes.Bge, l1);
+                                    mv.Emit(kind == 17 ? Emit.OpCodes.Bge_Un : Emit.OpCodes.Bge, l1);
                                     break;
                                 }
                         }
@@ -433,22 +439,22 @@ namespace ILOG.CoreRuleEngine.Jit.MSIL
                         {
                             case 13:
                                 {
-                                    mv.Emit(Emit.OpCodes.Blt, l1);
+                                    mv.Emit(kind == 18 ? Emit.OpCodes.Blt_Un : Emit.OpCodes.Blt, l1);
                                     break;
                                 }
                             case 14:
                                 {
-                                    mv.Emit(Emit.OpCodes.Ble, l1);
+                                    mv.Emit(kind == 18 ? Emit.OpCodes.Ble_Un : Emit.OpCodes.Ble, l1);
                                     break;
                                 }
                             case 15:
                                 {
-                                    mv.Emit(Emit.OpCodes.Bgt, l1);
+                                    mv.Emit(kind == 18 ? Emit.OpCodes.Bgt_Un : Emit.OpCodes.Bgt, l1);
                                     break;
                                 }
                             case 16:
                                 {
-                                    mv.Emit(Emit.OpCodes.Bge, l1);
+                                    mv.Emit(kind == 18 ? Emit.OpCodes.Bge_Un : Emit.OpCodes.Bge, l1);
                                     break;
                                 }
                         }
@@ -959,7 +965,7 @@ namespace ILOG.CoreRuleEngine.Jit.MSIL
                             case 16:
                             case 17:
                                 {
-                                    mv.Emit(Emit.OpCodes.Conv_Ovf_I4_Un);
+                                    mv.Emit(Emit.OpCodes.Conv_Ovf_U4);
                                     break;
                                 }
                             case 2:
@@ -1325,11 +1331,15 @@ namespace ILOG.CoreRuleEngine.Jit.MSIL
 
         /// <summary>
         /// Only lists of equal length are checked element by element, and each declared parameter
-        /// type must be assignable from the given type. A null parameter list, or lists of
-        /// different length, also yield true.
+        /// type must be assignable from the given type. A null parameter list also yields true,
+        /// and lists of different length yield false.
         /// </summary>
         private static bool CompatibleParameters(Type[] parameterTypes, ParameterInfo[] parameters)
         {
+            if (parameters != null && parameters.Length != parameterTypes.Length)
+            {
+                return false;
+            }
             if (parameters != null && parameters.Length == parameterTypes.Length )
             {
                 for (int i = 0; i < parameterTypes.Length; i++)
@@ -1575,22 +1585,22 @@ namespace ILOG.CoreRuleEngine.Jit.MSIL
                                 }
                             case 2:
                                 {
-                                    opcode = Emit.OpCodes.Blt;
+                                    opcode = code.GetType().GetKind() == 17 ? Emit.OpCodes.Blt_Un : Emit.OpCodes.Blt;
                                     break;
                                 }
                             case 3:
                                 {
-                                    opcode = Emit.OpCodes.Ble;
+                                    opcode = code.GetType().GetKind() == 17 ? Emit.OpCodes.Ble_Un : Emit.OpCodes.Ble;
                                     break;
                                 }
                             case 4:
                                 {
-                                    opcode = Emit.OpCodes.Bgt;
+                                    opcode = code.GetType().GetKind() == 17 ? Emit.OpCodes.Bgt_Un : Emit.OpCodes.Bgt;
                                     break;
                                 }
                             case 5:
                                 {
-                                    opcode = Emit.OpCodes.Bge;
+                                    opcode = code.GetType().GetKind() == 17 ? Emit.OpCodes.Bge_Un : Emit.OpCodes.Bge;
                                     break;
                                 }
                             default:
@@ -1617,22 +1627,22 @@ namespace ILOG.CoreRuleEngine.Jit.MSIL
                                 }
                             case 2:
                                 {
-                                    opcode = Emit.OpCodes.Blt;
+                                    opcode = code.GetType().GetKind() == 18 ? Emit.OpCodes.Blt_Un : Emit.OpCodes.Blt;
                                     break;
                                 }
                             case 3:
                                 {
-                                    opcode = Emit.OpCodes.Ble;
+                                    opcode = code.GetType().GetKind() == 18 ? Emit.OpCodes.Ble_Un : Emit.OpCodes.Ble;
                                     break;
                                 }
                             case 4:
                                 {
-                                    opcode = Emit.OpCodes.Bgt;
+                                    opcode = code.GetType().GetKind() == 18 ? Emit.OpCodes.Bgt_Un : Emit.OpCodes.Bgt;
                                     break;
                                 }
                             case 5:
                                 {
-                                    opcode = Emit.OpCodes.Bge;
+                                    opcode = code.GetType().GetKind() == 18 ? Emit.OpCodes.Bge_Un : Emit.OpCodes.Bge;
                                     break;
                                 }
                             default:
@@ -1954,10 +1964,10 @@ namespace ILOG.CoreRuleEngine.Jit.MSIL
                 }
             }
             Emit.OpCode opcode;
-            // Super calls are emitted as callvirt.
+            // Super calls are emitted as call.
             if (code.IsSuper())
             {
-                opcode = Emit.OpCodes.Callvirt;
+                opcode = Emit.OpCodes.Call;
             }
             else
             {
@@ -1997,10 +2007,8 @@ namespace ILOG.CoreRuleEngine.Jit.MSIL
         }
 
         /// <summary>
-        /// Picks the first member whose parameter count equals the argument count. Because macth
-        /// always returns true, parameter types are never compared, so with overloads of equal
-        /// arity the reflection order decides which one wins. If no member has that count, the
-        /// result is null.
+        /// Picks the first member whose parameter count equals the argument count and whose
+        /// parameter types all match through macth. If no member matches, the result is null.
         /// </summary>
         private MethodInfo selectBestMethod(MemberInfo[] members, Type[] parameterTypes)
         {
@@ -2024,13 +2032,12 @@ namespace ILOG.CoreRuleEngine.Jit.MSIL
                     }
                     if (matched)
                     {
-						// A generic method is closed with one type per parameter. For an array
-						// argument against an array parameter, the element type is used. For a
-						// generic argument against a generic parameter, its first type argument is
-						// used. Otherwise the argument type itself is used. For example, an int[]
-						// argument for a T[] parameter gives T = int. MakeGenericMethod throws
-						// ArgumentException when this count differs from the method's number of
-						// generic arguments.
+						// A type is first inferred per parameter. For an array argument against an
+						// array parameter, the element type is used. For a generic argument against
+						// a generic parameter, its first type argument is used. Otherwise the
+						// argument type itself is used. For example, an int[] argument for a T[]
+						// parameter gives T = int. Each inferred type then closes the method's
+						// generic argument that its parameter declares.
 						if(procurar.IsGenericMethod)
 						{
 							Type[] genericTypes = new Type[parameterTypes.Length];
@@ -2042,7 +2049,18 @@ namespace ILOG.CoreRuleEngine.Jit.MSIL
 								 	genericTypes[r] = parameterTypes[r].GetGenericArguments()[0];
 								 else genericTypes[r] = parameterTypes[r];
 							}
-							MethodInfo result = procurar.MakeGenericMethod(genericTypes);
+							Type[] methodTypes = new Type[procurar.GetGenericArguments().Length];
+							for(int r=0; r<parameterTypes.Length;r++)
+							{
+								Type declared = procurar.GetParameters()[r].ParameterType;
+								if(parameterTypes[r].IsArray && declared.IsArray)
+									declared = declared.GetElementType();
+								else if(parameterTypes[r].IsGenericType && declared.IsGenericType)
+									declared = declared.GetGenericArguments()[0];
+								if(declared.IsGenericParameter && declared.DeclaringMethod != null)
+									methodTypes[declared.GenericParameterPosition] = genericTypes[r];
+							}
+							MethodInfo result = procurar.MakeGenericMethod(methodTypes);
 							return result;
 						}
 						else
@@ -2054,11 +2072,11 @@ namespace ILOG.CoreRuleEngine.Jit.MSIL
         }
 
         /// <summary>
-        /// Always returns true, so selectBestMethod matches on parameter count alone.
+        /// Returns true when the declared type is open generic or is assignable from the argument type.
         /// </summary>
         private bool macth(Type type, Type currentParameter)
         {
-            return true;
+            return type.ContainsGenericParameters || type.IsAssignableFrom(currentParameter);
         }
         [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
         public virtual void Visit(Code.SolbevanJITJsr code)
@@ -2531,7 +2549,7 @@ namespace ILOG.CoreRuleEngine.Jit.MSIL
         {
             SolbevanJITLocal local = code.GetLocal();
             int index = this.GetLocalIndex(local );
-            mv.Emit(Emit.OpCodes.Ret, index);
+            mv.Emit(Emit.OpCodes.Ret);
         }
         [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
         public virtual void Visit(Code.SolbevanJITReturn code)
@@ -2627,9 +2645,8 @@ namespace ILOG.CoreRuleEngine.Jit.MSIL
         [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
         public virtual void Visit(Code.SolbevanJITSwitch code)
         {
-            // The CIL switch instruction dispatches on a zero-based index into keys in case order.
-            // A stack value of i goes to case i, and any value outside 0..n-1 falls through to the
-            // br to the default.
+            // The stack value is compared with each case value in case order and goes to the first
+            // matching case. A value matching no case falls through to the br to the default.
             int length = code.GetCaseCount();
             Emit.Label[] keys = new Emit.Label[length];
             int[] values = new int[keys.Length];
@@ -2649,7 +2666,20 @@ namespace ILOG.CoreRuleEngine.Jit.MSIL
             {
                 defaultTarget = GetLabel(code.GetDefaultTarget());
             }
-            mv.Emit(Emit.OpCodes.Switch, keys);
+            {
+                int i;
+                for (i = 0; i < values.Length; i++)
+                {
+                    Emit.Label next = mv.DefineLabel();
+                    mv.Emit(Emit.OpCodes.Dup);
+                    PushInt(values[i]);
+                    mv.Emit(Emit.OpCodes.Bne_Un, next);
+                    mv.Emit(Emit.OpCodes.Pop);
+                    mv.Emit(Emit.OpCodes.Br, keys[i]);
+                    mv.MarkLabel(next);
+                }
+            }
+            mv.Emit(Emit.OpCodes.Pop);
             mv.Emit(Emit.OpCodes.Br, defaultTarget);                        
         }
         [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
@@ -2670,15 +2700,17 @@ namespace ILOG.CoreRuleEngine.Jit.MSIL
                     labels[i] = GetLabel(code.GetTargetAt(i));
                 }
             }            
-            // The stack value is used as a zero-based index into labels. Out-of-range values fall
-            // through to the default branch.
+            // The first case value is subtracted so the stack value becomes a zero-based index
+            // into labels. Out-of-range values fall through to the default branch.
+            PushInt(offset);
+            mv.Emit(Emit.OpCodes.Sub);
             mv.Emit(Emit.OpCodes.Switch, labels);            
             mv.Emit(Emit.OpCodes.Br, defaultTarget);
         }
         /// <summary>
         /// Marks the branch destination for this target. If a branch seen earlier already created
-        /// the label, marking it here resolves those forward branches. The entry is then dropped
-        /// from the map. When the target comes first, a fresh label is defined and stored, so later
+        /// the label, marking it here resolves those forward branches. The entry stays in the map
+        /// for later backward branches. When the target comes first, a fresh label is defined and stored, so later
         /// backward branches to it reuse the same label.
         /// </summary>
         [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
@@ -2688,7 +2720,6 @@ namespace ILOG.CoreRuleEngine.Jit.MSIL
             if (targetToLabel.ContainsKey(code))
             {
                 label = targetToLabel[code];
-                targetToLabel.Remove(code);
 				mv.MarkLabel(label);
                 return;
             }
