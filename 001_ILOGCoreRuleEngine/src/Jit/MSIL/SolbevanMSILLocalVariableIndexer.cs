@@ -65,8 +65,8 @@ namespace ILOG.CoreRuleEngine.Jit.MSIL
                 {
                     int rank = local.GetType().GetDimensionCount();
                     t = SolbevanMSILClassTranslator.GetNativeType(local.GetType().GetComponentType());
-                    if (t != null) t = t.MakeArrayType(rank);
-                    else t = moduleBuilder.GetType(local.GetType().GetComponentType()).GetTypeBuilder().MakeArrayType(rank);
+                    if (t == null) t = moduleBuilder.GetType(local.GetType().GetComponentType()).GetTypeBuilder();
+                    t = rank == 1 ? t.MakeArrayType() : t.MakeArrayType(rank);
                 }
                 else
                 {
