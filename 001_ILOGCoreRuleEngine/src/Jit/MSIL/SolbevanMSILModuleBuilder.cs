@@ -54,7 +54,7 @@ namespace ILOG.CoreRuleEngine.Jit.MSIL
             if (type.IsArray())
             {
                 SolbevanJITType componentType = type.GetComponentType();
-                SolbevanMSILTypeBuilder typeComponent = GetType(componentType.GetFullName());
+                SolbevanMSILTypeBuilder typeComponent = GetType(componentType);
                 return typeComponent.MakeArrayType(1);
             }
             return GetType(type.GetFullName());
