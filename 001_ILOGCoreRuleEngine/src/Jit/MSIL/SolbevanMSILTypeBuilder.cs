@@ -33,6 +33,11 @@ namespace ILOG.CoreRuleEngine.Jit.MSIL
 
         private int rank = -1;
 
+        /// <summary>
+        /// Array view that is the component of this one, for an array of arrays; null otherwise.
+        /// </summary>
+        private SolbevanMSILTypeBuilder component;
+
 
         /// <summary>
         /// Array view of the component type; the stores start empty and are not shared with the
@@ -61,7 +66,8 @@ namespace ILOG.CoreRuleEngine.Jit.MSIL
         {      
             if (rank != -1)
             {
-                return typeBuilder.MakeArrayType(rank);
+                Type element = component != null ? component.GetTypeBuilder() : typeBuilder;
+                return rank == 1 ? element.MakeArrayType() : element.MakeArrayType(rank);
             }
             else
             {
@@ -183,7 +189,9 @@ namespace ILOG.CoreRuleEngine.Jit.MSIL
 
         internal SolbevanMSILTypeBuilder MakeArrayType(int p)
         {
-           return new SolbevanMSILTypeBuilder(typeBuilder, p);
+           SolbevanMSILTypeBuilder array = new SolbevanMSILTypeBuilder(typeBuilder, p);
+           if (rank != -1) array.component = this;
+           return array;
         }
     }
 }
