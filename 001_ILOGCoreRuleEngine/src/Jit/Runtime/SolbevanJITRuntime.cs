@@ -8,7 +8,7 @@ namespace ILOG.CoreRuleEngine.Jit.Runtime
     using System;
     /// <summary>
     /// Static factory and cache for runtime type descriptors. Primitive class types are created
-    /// once on demand; rectangle types of two and three dimensions are cached per component kind.
+    /// once on demand; rectangle types of two and three dimensions are cached per primitive component kind.
     /// </summary>
     public abstract class SolbevanJITRuntime
     {
@@ -404,15 +404,14 @@ namespace ILOG.CoreRuleEngine.Jit.Runtime
        typeIndex = dimensionCount - DIMENSION_OFFSET;
             // Dimension counts of 4 or more bypass the cache and produce a new descriptor on every
             // call, so identity comparison of such types does not hold.
-            if (typeIndex < DIMENSION_LENGTH)
+            if (typeIndex < DIMENSION_LENGTH && componentTypeIndex != OBJECT_INDEX)
             {
                 // A component kind index of -1, or a dimension count below 2, gives a negative
                 // index here and throws.
                 ILOG.CoreRuleEngine.Jit.Runtime.SolbevanJITRectangleType[]
            rectangleTypeArray = rectangleTypes[componentTypeIndex];
-                // The object row is shared by every class component, so the first component type
-                // that fills a slot is the one that slot returns for all later class components of
-                // the same dimension count.
+                // Class components do not reach this row lookup, since the object row cannot tell
+                // one class component type from another.
                 if (rectangleTypeArray[typeIndex] == null)
                 {
                     rectangleTypeArray[typeIndex] = new ILOG.CoreRuleEngine.Jit.Runtime.SolbevanJITRectangleType
@@ -491,8 +490,7 @@ namespace ILOG.CoreRuleEngine.Jit.Runtime
         }
 
         /// <summary>
-        /// Goes through the shared object row, so the component type given is stored only if this
-        /// call is the first to fill that slot.
+        /// Class components are not cached, so each call builds a descriptor for the component type given.
         /// </summary>
         public static ILOG.CoreRuleEngine.Jit.Runtime.SolbevanJITRectangleType
   GetObjectRectangleType(ILOG.CoreRuleEngine.Jit.Runtime.SolbevanJITRuntimeType
