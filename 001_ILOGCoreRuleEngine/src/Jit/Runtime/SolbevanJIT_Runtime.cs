@@ -76,16 +76,16 @@ namespace ILOG.CoreRuleEngine.Jit.Runtime {
             if (dimensionCount != 2) {
                 throw new InvalidCastException();
             }
-            if (i1 >= length0) {
+            if (i1 < 0 || i1 >= length0) {
                 throw new IndexOutOfRangeException(i1.ToString());
             }
-            if (i2 >= length1) {
+            if (i2 < 0 || i2 >= length1) {
                 throw new IndexOutOfRangeException(i2.ToString());
             }
         }
         /// <summary>
         /// Three-dimensional form of the same check. A rank mismatch throws InvalidCastException
-        /// and an over-long index throws IndexOutOfRangeException.
+        /// and an index out of range throws IndexOutOfRangeException.
         /// </summary>
         protected internal void Check(int i1, int i2, int i3) {
             int dimensionCount = GetDimensionCount();
@@ -95,19 +95,19 @@ namespace ILOG.CoreRuleEngine.Jit.Runtime {
             if (dimensionCount != 3) {
                 throw new InvalidCastException();
             }
-            if (i1 >= length0) {
+            if (i1 < 0 || i1 >= length0) {
                 throw new IndexOutOfRangeException(i1.ToString());
             }
-            if (i2 >= length1) {
+            if (i2 < 0 || i2 >= length1) {
                 throw new IndexOutOfRangeException(i2.ToString());
             }
-            if (i3 >= length2) {
+            if (i3 < 0 || i3 >= length2) {
                 throw new IndexOutOfRangeException(i3.ToString());
             }
         }
         /// <summary>
         /// The number of indexes must equal the rank. Indexes are tested from the last dimension
-        /// back, so when several are too large the one reported is the highest-numbered dimension.
+        /// back, so when several are out of range the one reported is the highest-numbered dimension.
         /// </summary>
         protected internal void Check(int[] indexes) {
             int dimensionCount = GetDimensionCount();
@@ -118,7 +118,7 @@ namespace ILOG.CoreRuleEngine.Jit.Runtime {
             for (int index = indexesLength - 1; index >= 0; index--) {
                 int i = indexes[index];
                 int length = GetLength(index);
-                if (i >= length) {
+                if (i < 0 || i >= length) {
                     throw new IndexOutOfRangeException(i.ToString());
                 }
             }
@@ -134,7 +134,7 @@ namespace ILOG.CoreRuleEngine.Jit.Runtime {
         protected internal int GetBaseIndex(int i1, int i2, int i3) {
             int length2 = GetLength(2);
             int length1 = GetLength(1);
-            return i1 * (length1 * length2) + i2 * length1 + i3;
+            return i1 * (length1 * length2) + i2 * length2 + i3;
         }
         /// <summary>
         /// Row-major offset for any rank, with the stride built up from the last dimension. For
