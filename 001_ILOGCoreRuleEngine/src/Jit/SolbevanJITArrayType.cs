@@ -387,9 +387,9 @@ namespace ILOG.CoreRuleEngine.Jit
         {
             int a = componentType.GetModifiers();
             int b = 0;
-            SolbevanJITModifier.AddSynchronized(b);
-            SolbevanJITModifier.AddFinal(b);
-            SolbevanJITModifier.AddVisibility(b, a);
+            b = SolbevanJITModifier.AddSynchronized(b);
+            b = SolbevanJITModifier.AddFinal(b);
+            b = SolbevanJITModifier.AddVisibility(b, a);
             return b;
         }
     }
