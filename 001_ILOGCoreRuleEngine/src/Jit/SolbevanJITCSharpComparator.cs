@@ -45,23 +45,22 @@ namespace ILOG.CoreRuleEngine.Jit
 		}
 
 		/// <summary>
-		/// Convert.ToUInt32 throws OverflowException for a negative i, so this comparison fails on
-		/// negative right-hand values instead of ordering them below every uint.
+		/// A negative i is ordered below every uint; other values are converted with
+		/// Convert.ToUInt32 and compared.
 		/// </summary>
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public static int Compare(uint @uint , int i)
 		{
-			return @uint. CompareTo(Convert.ToUInt32(i));
+			return i < 0 ? 1 : @uint. CompareTo(Convert.ToUInt32(i));
 		}
 
 		/// <summary>
-		/// The uint is widened losslessly; a negative l makes Convert.ToUInt64 throw
-		/// OverflowException.
+		/// The uint is widened losslessly; a negative l is ordered below every uint.
 		/// </summary>
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public static int Compare(uint @uint , long l)
 		{
-			return Convert.ToUInt64(@uint). CompareTo(Convert.ToUInt64(l));
+			return l < 0 ? 1 : Convert.ToUInt64(@uint). CompareTo(Convert.ToUInt64(l));
 		}
 
 		/// <summary>
@@ -105,18 +104,18 @@ namespace ILOG.CoreRuleEngine.Jit
 		}
 
 		/// <summary>
-		/// Convert.ToUInt64 throws OverflowException when i is negative.
+		/// A negative i is ordered below every ulong.
 		/// </summary>
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public static int Compare(ulong @ulong , int i)
 		{
-			return @ulong. CompareTo(Convert.ToUInt64(i));
+			return i < 0 ? 1 : @ulong. CompareTo(Convert.ToUInt64(i));
 		}
 
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public static int Compare(ulong @ulong , long l)
 		{
-			return @ulong. CompareTo(Convert.ToUInt64(l));
+			return l < 0 ? 1 : @ulong. CompareTo(Convert.ToUInt64(l));
 		}
 
 		/// <summary>
