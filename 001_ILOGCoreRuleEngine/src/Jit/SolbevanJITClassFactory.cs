@@ -234,8 +234,16 @@ namespace ILOG.CoreRuleEngine.Jit
 				SolbevanJITReflect reflect = GetReflect();
 				classAdapter = reflect.NewClassFactoryAdapter(this);
 			}
-			// Calling this drops any cached enum or annotation adapter; a later enum or annotation
-			// request builds a fresh one.
+			if (typeKind == ENUM_TYPE)
+			{
+				return GetEnumFactoryAdapter();
+			}
+			if (typeKind == ANNOTATION_TYPE)
+			{
+				return GetAnnotationFactoryAdapter();
+			}
+			// For a plain class type, calling this drops any cached enum or annotation adapter; a
+			// later enum or annotation request builds a fresh one.
 			enumAdapter = null;
 			annotationAdapter = null;
 			return classAdapter;
@@ -771,9 +779,8 @@ namespace ILOG.CoreRuleEngine.Jit
 		public SolbevanJITEnumFieldFactory AddEnumField()
 		{
 			SolbevanJITEnumFieldFactory @field = NewEnumField();
-			// The field takes whatever underlying type is set at this moment, possibly null;
-			// setting the underlying type later does not update constants added earlier.
-			SolbevanJITType type = GetUnderlyingType();
+			// The field takes this enum type as its type, whatever underlying type is set.
+			SolbevanJITType type = this;
 			@field.SetType(type);
 			enumFields.Add(@field);
 			// The new constant joins both the enum list, whose index is its ordinal, and the
@@ -1122,8 +1129,8 @@ namespace ILOG.CoreRuleEngine.Jit
 			}
 		}
 		/// <summary>
-		/// The parameter is not used. The body calls the superclass's default constructor with no
-		/// arguments and then returns. The constructor copies the class modifiers.
+		/// The parameter gives the constructor modifiers. The body calls the superclass's default
+		/// constructor with no arguments and then returns.
 		/// </summary>
 		public SolbevanJITConstructorFactory AddDefaultConstructor(int i)
 		{
@@ -1139,7 +1146,7 @@ namespace ILOG.CoreRuleEngine.Jit
 			SolbevanJITBlockStat body = factory.MakeBlock(new SolbevanJITStat[0]);
 			body.AddStatement(superCallStat);
 			body.AddStatement(returnStat);
-			@ctor.SetModifiers(GetModifiers());
+			@ctor.SetModifiers(i);
 			@ctor.SetBody(body);
 			return @ctor;
 		}
