@@ -232,7 +232,13 @@ namespace ILOG.CoreRuleEngine.Jit
 		/// </summary>
 		public static System.String GetArrayDescriptor(System.String componentDescriptor, int dimensionCount)
 		{
-			return "[" + componentDescriptor;
+			System.Text.StringBuilder b = new System.Text.StringBuilder();
+			for (int i = 0; i < dimensionCount; i++)
+			{
+				b.Append('[');
+			}
+			b.Append(componentDescriptor);
+			return b.ToString();
 		}
 		
 		/// <summary> Parses a full name and returns the corresponding parsed name
@@ -262,10 +268,10 @@ namespace ILOG.CoreRuleEngine.Jit
 			{
 				return ParseNonGenericFullName(fullName, begin, end);
 			}
-			// The first '>' after '<' must be the last character of the range, otherwise the name
+			// The last '>' must be the last character of the range, otherwise the name
 			// is rejected with null. For example, "a.B<c.D>" parses into tokens [a, B] with
 			// parameter [c, D].
-			int genend = fullName.IndexOf('>', genbeg);
+			int genend = fullName.LastIndexOf('>', end - 1);
 			if (genend == end - 1)
 			{
 				SolbevanJITParsedClassName name = ParseNonGenericFullName(fullName, begin, genbeg);
@@ -305,16 +311,21 @@ namespace ILOG.CoreRuleEngine.Jit
 		}
 		
 		/// <summary>
-		/// Splits the text between '&lt;' and '&gt;' on ',' and parses each piece as a parameter. A
-		/// piece that fails to parse, such as an empty one, is added as a null parameter.
+		/// Splits the text between '&lt;' and '&gt;' on the ',' outside nested brackets and parses
+		/// each piece as a parameter. A piece that fails to parse, such as an empty one, is added
+		/// as a null parameter.
 		/// </summary>
 		private static void ParseGenericFullName(SolbevanJITParsedClassName name, System.String fullName, int genbeg, int genend)
 		{
 			int suiv = genbeg + 1;
 			while (true)
 			{
-				int comma = fullName.IndexOf(',', suiv);
-				if (comma != - 1 && comma < genend)
+				int comma = suiv;
+				for (int depth = 0; comma < genend && (fullName[comma] != ',' || depth != 0); comma++)
+				{
+					depth += (fullName[comma] == '<') ? 1 : (fullName[comma] == '>') ? - 1 : 0;
+				}
+				if (comma < genend)
 				{
 					SolbevanJITParsedClassName parameter = ParseFullName(fullName, suiv, comma);
 					name.AddParameter(parameter);
