@@ -214,7 +214,7 @@ namespace ILOG.CoreRuleEngine.Jit
             // print clauses
             if (interfaceCount != 0)
             {
-                writer.Write(", ");
+                writer.Write((kind != 10 && factory.GetSuperClass() != null) ? ", " : " : ");
                 for (int i = 0; i < interfaceCount; ++i )
                 {
                     SolbevanJITType itf = factory.GetSuperInterfaceAt(i);
@@ -275,13 +275,14 @@ namespace ILOG.CoreRuleEngine.Jit
         }
 
         /// <summary>
-        /// Prints nothing when there are no class initialisers. The margin is decremented twice on
-        /// this path, once in finally and once after.
+        /// Prints nothing when there are no class initialisers. The margin is raised for the body
+        /// and restored in finally.
         /// </summary>
         private void PrintClinit(SolbevanJITClassFactory classFactory)
         {
             if (classFactory.GetClassInitializerCount() > 0)
             {
+                IncrMargin();
                 try
                 {
                     writer.WriteLine("static {");
@@ -303,7 +304,6 @@ namespace ILOG.CoreRuleEngine.Jit
                 {
                     DecrMargin();
                 }
-                DecrMargin();
             }
         }
 
