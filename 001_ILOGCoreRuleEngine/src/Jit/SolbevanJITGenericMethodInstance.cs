@@ -317,18 +317,39 @@ namespace ILOG.CoreRuleEngine.Jit
             if (o == null || GetType() != o.GetType()) return false;
 
             SolbevanJITGenericMethodInstance that = (SolbevanJITGenericMethodInstance)o;
-            // object.Equals on the arrays compares references, so two instances are equal only
-            // when they share the same type parameter array object.
+            // The type parameter arrays are compared element by element.
             return method.Equals(that.method) &&
-                    object.Equals(typeParameters, that.typeParameters);
+                    ArrayEquals(typeParameters, that.typeParameters);
         }
 
         public override int GetHashCode()
         {
             int result = 0;
             result = 31 * result + method.GetHashCode();
-            // Uses the array's reference hash, consistent with the reference comparison in Equals.
-            result = 31 * result + ((typeParameters != null) ? typeParameters.GetHashCode() : 0);
+            // Uses an element-wise hash, consistent with the element comparison in Equals.
+            result = 31 * result + ArrayHashCode(typeParameters);
+            return result;
+        }
+
+        private static bool ArrayEquals(SolbevanJITType[] a, SolbevanJITType[] b)
+        {
+            if (a == b) return true;
+            if (a == null || b == null || a.Length != b.Length) return false;
+            for (int i = 0; i < a.Length; i++)
+            {
+                if (!object.Equals(a[i], b[i])) return false;
+            }
+            return true;
+        }
+
+        private static int ArrayHashCode(SolbevanJITType[] a)
+        {
+            if (a == null) return 0;
+            int result = 1;
+            foreach (SolbevanJITType t in a)
+            {
+                result = 31 * result + ((t != null) ? t.GetHashCode() : 0);
+            }
             return result;
         }
     }
