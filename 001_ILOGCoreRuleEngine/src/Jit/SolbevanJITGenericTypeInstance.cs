@@ -1,5 +1,6 @@
 using ILOG.J2CsMapping.Collections.Generics;
 using System.Collections.Generic;
+using System.Linq;
 namespace ILOG.CoreRuleEngine.Jit
 {
 
@@ -500,9 +501,9 @@ namespace ILOG.CoreRuleEngine.Jit
         /// <seealso cref="SolbevanJITType.IsArray()"/>
         public int GetDimensionCount()
         {
-            // Reads the field directly without lazy initialization, so it fails if
-            // GetComponentType has not filled it first.
-            return componentType.GetDimensionCount();
+            // Non-array instantiations have no component type and report zero dimensions.
+            SolbevanJITType component = GetComponentType();
+            return component == null ? 0 : component.GetDimensionCount();
         }
 
         /// <summary>
@@ -960,18 +961,20 @@ namespace ILOG.CoreRuleEngine.Jit
 
             SolbevanJITGenericTypeInstance that = (SolbevanJITGenericTypeInstance)o;
 
-            // Equality compares only the generic type, not the arguments, so all instantiations of
-            // one generic type count as equal here.
-            return genericType.Equals(that.genericType);
+            // Equality compares the generic type and the type arguments in order.
+            return genericType.Equals(that.genericType)
+                && typeArguments.SequenceEqual(that.typeArguments);
         }
 
         public override int GetHashCode()
         {
             int result = 0;
             result = 31 * result + genericType.GetHashCode();
-            // The array's reference hash is used, so instances equal by Equals may still hash
-            // differently when their argument arrays differ.
-            result = 31 * result + typeArguments.GetHashCode();
+            // Each argument's hash is combined in order, matching Equals.
+            foreach (SolbevanJITType typeArgument in typeArguments)
+            {
+                result = 31 * result + typeArgument.GetHashCode();
+            }
 
             return result;
         }
