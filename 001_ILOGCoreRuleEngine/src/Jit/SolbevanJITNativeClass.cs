@@ -824,9 +824,9 @@ namespace ILOG.CoreRuleEngine.Jit {
             if (typeSubstitution == null) {
                 SolbevanJITReflect reflect = GetReflect();
 
-                // GetGenericType on this class always returns null, so the reflect receives null
-                // here.
-                SolbevanJITType genericType = GetGenericType();
+                // This native class declares its own type parameters, so the reflect receives
+                // this type here.
+                SolbevanJITType genericType = this;
                 SolbevanJITType[] declaredTypeParameters = reflect.GetDeclaredTypeParameters(genericType);
                 SolbevanJITTypeSubstitution result = reflect.GetTypeSubstitution(declaredTypeParameters, typeParameters);
                 typeSubstitution = result;
