@@ -18,15 +18,24 @@ namespace ILOG.CoreRuleEngine.Jit
         }
 
         /// <summary>
-        /// Throws if no token was ever added. The hash uses the list objects' own hashes, not their
-        /// contents.
+        /// Throws if no token was ever added. The hash uses the contents of the lists.
         /// </summary>
         public sealed override int GetHashCode()
         {
-            int h = tokens.GetHashCode();
-            if (parameterNames != null)
+            int h = 0;
+            unchecked
             {
-                h += parameterNames.GetHashCode();
+                foreach (string t in tokens)
+                {
+                    h = 31 * h + ((t == null) ? 0 : t.GetHashCode());
+                }
+                if (parameterNames != null)
+                {
+                    foreach (SolbevanJITParsedClassName p in parameterNames)
+                    {
+                        h = 31 * h + ((p == null) ? 0 : p.GetHashCode());
+                    }
+                }
             }
             return h;
         }
@@ -40,11 +49,27 @@ namespace ILOG.CoreRuleEngine.Jit
             if (obj0 is SolbevanJITParsedClassName)
             {
                 SolbevanJITParsedClassName other = (SolbevanJITParsedClassName)obj0;
-                // Tokens are compared with the list's Equals and parameters element by element; a
-                // null tokens list throws here.
-                return tokens.Equals(other.tokens) && EqualParameterNames(other);
+                // Tokens and parameters are compared element by element.
+                return EqualTokens(other) && EqualParameterNames(other);
             }
             return false;
+        }
+
+        private bool EqualTokens(SolbevanJITParsedClassName other)
+        {
+            int n = this.GetTokenCount();
+            if (n != other.GetTokenCount())
+            {
+                return false;
+            }
+            for (int i = 0; i < n; i++)
+            {
+                if (!String.Equals(GetToken(i), other.GetToken(i)))
+                {
+                    return false;
+                }
+            }
+            return true;
         }
 
         private bool EqualParameterNames(SolbevanJITParsedClassName other)
