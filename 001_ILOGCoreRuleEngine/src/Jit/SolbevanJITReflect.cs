@@ -1302,9 +1302,10 @@ private void AddDeclaredMethodsTo(SolbevanJITType type,
     if (method is SolbevanJITNativeMethod && 
         ((SolbevanJITNativeMethod) method).GetNativeMethod().IsGenericMethod) {
       MethodInfo mi = ((SolbevanJITNativeMethod) method).GetNativeMethod();
-      // Only native generic methods whose parameter count equals the argument count are closed.
-      // Others with a different count add nothing.
-      if (mi.GetParameters().Length == argTypes.Length) {
+      // Only native generic methods whose parameter count and type parameter count both equal the
+      // argument count are closed. Others with a different count add nothing.
+      if (mi.GetParameters().Length == argTypes.Length &&
+          mi.GetGenericArguments().Length == argTypes.Length) {
         Type[] typeParameters = new Type[argTypes.Length];
         for (int i=0; i<argTypes.Length; ++i) {
           Type parameterType = mi.GetParameters()[i].ParameterType;
