@@ -35,9 +35,9 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
 			int i = 0;
 			SolbevanJITNativeClass ilxjitnativeclass =
 			  ilxjitreflect.GetAnnotationSuperType ();
-			// The result of AddInterface is discarded, so i stays 0 and AddModifiers below
-			// receives 0.
-			SolbevanJITModifier.AddInterface(i);
+			// AddInterface returns the modifiers with the interface flag set, and AddModifiers
+			// below receives them.
+			i = SolbevanJITModifier.AddInterface(i);
 			ilxjitclassfactory.AddModifiers (i);
 			// The annotation super type is added only when the generated type is not already a
 			// static subtype of it, so it is never declared twice.
