@@ -72,7 +72,7 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
 
         public SolbevanJITExpr GetGetTypeExpr(SolbevanJITType ilxjittype)
         {
-            if (getTypeMethod != null)
+            if (getTypeMethod == null)
             {
                 AddGetTypeMethodHeader();
             }
@@ -335,9 +335,8 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
             SolbevanJITMethodFactory ilxjitmethodfactory = classFactory.AddMethod();
             SolbevanJITReflect ilxjitreflect = classFactory.GetReflect();
             SolbevanJITNodeFactory ilxjitnodefactory = ilxjitreflect.GetNodeFactory();
-            // The return type is taken from typesField, so typesField must already be set when
-            // this header is built.
-            SolbevanJITType ilxjittype = typesField.GetType();
+            // The return type is the runtime-type type, the element type of typesField.
+            SolbevanJITType ilxjittype = ilxjitreflect.GetRuntimeTypeType();
             SolbevanJITNativeClass ilxjitnativeclass = ilxjitreflect.GetIntType();
             SolbevanJITLocal ilxjitlocal = ilxjitnodefactory.MakeLocal(0, ilxjitnativeclass, "index");
             int i = 18;
@@ -709,8 +708,12 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
             // candidates too.
             foreach (KeyValuePair<SolbevanJITMethod, ISet<SolbevanJITMethod>> pair in idictionary)
             {
+                string name = pair.Key.GetName();
+                int modifiers = pair.Key.GetModifiers();
                 foreach (SolbevanJITMethod m in pair.Value)
                 {
+                    ((SolbevanJITMethodFactory)pair.Key).SetName(name);
+                    ((SolbevanJITMethodFactory)pair.Key).SetModifiers(modifiers);
                     AddCovariantMethod(pair.Key, m);
                 }
             }
