@@ -192,7 +192,7 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
 			SolbevanJITClassFactory ilxjitclassfactory = GetClassFactory ();
 			SolbevanJITFieldFactory ilxjitfieldfactory =
 			  ilxjitclassfactory.AddField ();
-			int modifier = 18;
+			int modifier = 19;
 			SolbevanJITType ilxjittype = ilxjitclassfactory.GetArrayType ();
 			ilxjitfieldfactory.SetModifiers (modifier);
 			ilxjitfieldfactory.SetType (ilxjittype);
