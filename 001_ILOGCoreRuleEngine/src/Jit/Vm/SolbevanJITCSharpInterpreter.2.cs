@@ -695,7 +695,7 @@ internal partial class SolbevanJITCSharpInterpreter : SolbevanJITNativeInterpret
 			SolbevanJITAnnotationFactory newAnnotation = new SolbevanJITAnnotationFactory(reflect);
 			SolbevanJITType annotationType = annotation.GetType();
 			int positionalArgumentCount = annotation.GetPositionalArgumentCount();
-			annotation.GetPositionalArgumentCount();
+			int namedArgumentCount = annotation.GetNamedArgumentCount();
 			newAnnotation.SetType(annotationType);
 			for (int i = 0; i < positionalArgumentCount; i++)
 			{
@@ -703,7 +703,7 @@ internal partial class SolbevanJITCSharpInterpreter : SolbevanJITNativeInterpret
 				SolbevanJITExpr argumentValue = Reduce(argumentExpr);
 				newAnnotation.AddPositionalArgument(argumentValue);
 			}
-			for (int i = 0; i < positionalArgumentCount; i++)
+			for (int i = 0; i < namedArgumentCount; i++)
 			{
 				SolbevanJITAnnotationFactory.NamedArgument namedArgument = annotation.GetNamedArgumentAt(i);
 				System.String name = namedArgument.GetName();
@@ -863,14 +863,16 @@ internal partial class SolbevanJITCSharpInterpreter : SolbevanJITNativeInterpret
 				
 				case 11: 
 					EvaluateCOND_AND((SolbevanJITCallExpr) ilxjitnaryexpr);
-					EvaluateCOND_OR((SolbevanJITCallExpr) ilxjitnaryexpr);
 					break;
 				
 				case 12: 
 					EvaluateCOND_OR((SolbevanJITCallExpr) ilxjitnaryexpr);
 					break;
+				
+				default: 
+					type = 0;
+					break;
 				}
-			type = 0;
 		}
 
 		
@@ -1247,7 +1249,10 @@ internal partial class SolbevanJITCSharpInterpreter : SolbevanJITNativeInterpret
 						break;
 					}
 			}
-			type = 0;
+			else
+			{
+				type = 0;
+			}
 		}
 		
 		
