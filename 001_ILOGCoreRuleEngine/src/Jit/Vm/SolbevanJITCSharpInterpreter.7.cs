@@ -35,9 +35,9 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
                     return;
 
                 case LONG:
-                    // A long result is rejected with an exception rather than compared. Callers
-                    // must be ready for InvalidOperationException here.
-                    throw new InvalidOperationException();
+                    type = BOOLEAN;
+                    booleanValue = i <= longValue;
+                    return;
 
                 case FLOAT:
                     type = BOOLEAN;
