@@ -905,7 +905,15 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
 		}
 		public bool IsSByte(long l)
 		{
-			return true;
+			try
+			{
+				Convert.ToSByte(l);
+				return true;
+			}
+			catch (System.OverflowException overflow)
+			{
+				return false;
+			}
 		}
 		public bool IsUShort(long l)
 		{
