@@ -391,14 +391,14 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
 
 		public override SolbevanJITType GetIfType(SolbevanJITType first, SolbevanJITType second)
 		{
-			// The result is the operand that is a runtime subtype of the other. When neither
+			// The result is the operand that the other is a runtime subtype of. When neither
 			// converts to the other, null marks the two branches as incompatible. For equal types
 			// the first operand is returned.
-			if (IsRuntimeSubTypeOf(first, second))
+			if (IsRuntimeSubTypeOf(second, first))
 			{
 				return first;
 			}
-			else if (IsRuntimeSubTypeOf(second, first))
+			else if (IsRuntimeSubTypeOf(first, second))
 			{
 				return second;
 			}
@@ -1428,7 +1428,7 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
 						case SolbevanJITType_Constants.CLASS:
 							// For class against class, either equivalence or a superclass link is
 							// enough.
-							return (IsSuperTypeOf(subType, superType) ||
+							return (IsSuperTypeOf(superType, subType) ||
 							        IsSuperClassOf(superType, subType));
 
 						case SolbevanJITType_Constants.INTERFACE:
@@ -2128,9 +2128,9 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
 					case TYPE_EQ:
 						return TYPE_SUPER;
 					case TYPE_SUB:
-						return TYPE_SUPER;
-					case TYPE_SUPER:
 						return TYPE_INCONSISTENT;
+					case TYPE_SUPER:
+						return TYPE_SUPER;
 					default:
 						return TYPE_INCONSISTENT;
 				}
