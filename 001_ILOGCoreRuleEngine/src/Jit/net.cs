@@ -358,8 +358,8 @@ namespace ILOG.CoreRuleEngine.Jit {
         }
     
         /// <summary>
-        /// Resets to a null list rather than clearing it, which matters for Equals: a cleared
-        /// parameter compares equal to a fresh one.
+        /// Resets to a null list rather than clearing it. A cleared parameter compares equal to a
+        /// fresh one.
         /// </summary>
         public void ClearConstraints() {
             constraints = null;
@@ -379,10 +379,9 @@ namespace ILOG.CoreRuleEngine.Jit {
             }
             
             SolbevanJITTypeParameterFactory other = (SolbevanJITTypeParameterFactory) o;
-            // When this side has no constraint list, the other side must also have a null list; an
-            // emptied but non-null list on the other side therefore makes them unequal even though
-            // both report zero constraints.
-            if (kind == other.kind && ((constraints != null)? EqualsConstraints(this, other) : other.constraints == null) && ((name != null)? name.Equals(other.name) : other.name == null)) {
+            // A null constraint list and an emptied one both report zero constraints, so they
+            // compare equal from either side.
+            if (kind == other.kind && ((constraints != null)? EqualsConstraints(this, other) : other.GetConstraintCount() == 0) && ((name != null)? name.Equals(other.name) : other.name == null)) {
                 return true;
             } else {
                 return false;
