@@ -416,8 +416,8 @@ namespace ILOG.CoreRuleEngine.Lut.Compilation{
 			public void CheckOutParameters(IlrLutModel_Constants.Parameter[] inPs, IlrTableDataSourceModel_Constants.Table dsTable_0){
 				dsTable = dsTable_0;
 				// Unlike the input side, operators are explored even when name or type errors were
-				// already recorded. An output parameter whose type is null would then reach
-				// GetNativeClass in the constant-operator branch.
+				// already recorded. An output parameter whose type is null is skipped in the
+				// constant-operator branch.
 				CheckParameters(inPs);
 				for (int i = 0; i < inPs.Length; i++) {
 					currentParameter = inPs[i];
@@ -441,6 +441,7 @@ namespace ILOG.CoreRuleEngine.Lut.Compilation{
       [EditorBrowsable(EditorBrowsableState.Never)]
       public override Object ExploreOperator(IlrConstantOperator operat)
 				{
+				if (currentParameter.GetType() == null) return null;
 				Type parameterClazz = currentParameter.GetType().GetNativeClass();
 				CheckDSColumn(operat.GetDSColumn(), parameterClazz);
 				return null;
