@@ -37,13 +37,13 @@ namespace ILOG.CoreRuleEngine.Lut.Interval
 		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
         public override object GetMinValue()
         {
-            // These return boxed ints, not longs, with the int range -2147483648..2147483647.
-            return System.Int32.MinValue;
+            // These return boxed longs, with the full long range.
+            return System.Int64.MinValue;
         }
         [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
         public override object GetMaxValue()
         {
-            return System.Int32.MaxValue;
+            return System.Int64.MaxValue;
         }
     }
 }
