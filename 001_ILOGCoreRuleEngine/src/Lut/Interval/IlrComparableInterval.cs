@@ -51,9 +51,8 @@ namespace ILOG.CoreRuleEngine.Lut.Interval
 		private int CompareMaxBound(IlrInterval interval)
 		{
 			IlrComparableInterval staticInterval = (IlrComparableInterval) interval;
-			// Only the value -1 counts as "less" here. Any other negative result falls through to
-			// the final return 1.
-			int communCompare = this.max.CompareTo(staticInterval.max);
+			// The comparison result is reduced to its sign, so any negative result counts as "less".
+			int communCompare = Math.Sign(this.max.CompareTo(staticInterval.max));
 			
 			if (communCompare == - 1)
 				return - 1;
@@ -80,7 +79,7 @@ namespace ILOG.CoreRuleEngine.Lut.Interval
 		private int CompareMinBound(IlrInterval interval)
 		{
 			IlrComparableInterval staticInterval = (IlrComparableInterval) interval;
-			int communCompare = this.min.CompareTo(staticInterval.min);
+			int communCompare = Math.Sign(this.min.CompareTo(staticInterval.min));
 			
 			if (communCompare == - 1)
 				return - 1;
@@ -109,10 +108,10 @@ namespace ILOG.CoreRuleEngine.Lut.Interval
 			IComparable c = (IComparable) element;
 			
 			// min.CompareTo(c) == -1 means min < c. For example, [2,4) contains 2 and 3 but not 4.
-			int compMax = this.min.CompareTo(c);
+			int compMax = Math.Sign(this.min.CompareTo(c));
 			bool bInfMax = (compMax == - 1) || (this.minIncluded && compMax == 0);
 			
-			int compMin = this.max.CompareTo(c);
+			int compMin = Math.Sign(this.max.CompareTo(c));
 			bool bSupMin = (compMin == 1) || (this.maxIncluded && compMin == 0);
 			
 			return (bInfMax && bSupMin);
@@ -122,8 +121,8 @@ namespace ILOG.CoreRuleEngine.Lut.Interval
 		public override int Locate(Object element)
 		{
 			IComparable c = (IComparable) element;
-			int compMax = this.min.CompareTo(c);
-			int compMin = this.max.CompareTo(c);
+			int compMax = Math.Sign(this.min.CompareTo(c));
+			int compMin = Math.Sign(this.max.CompareTo(c));
 			bool bInfMax = (compMax == - 1) || (this.minIncluded && compMax == 0);
 			bool bSupMin = (compMin == 1) || (this.maxIncluded && compMin == 0);
 			
@@ -141,8 +140,8 @@ namespace ILOG.CoreRuleEngine.Lut.Interval
 		public override bool IsIncludedIn(IlrInterval interval)
 		{
 			IlrComparableInterval compInterval = (IlrComparableInterval) interval;
-			int compMax = compInterval.min.CompareTo(this.min);
-			int compMin = compInterval.max.CompareTo(this.max);
+			int compMax = Math.Sign(compInterval.min.CompareTo(this.min));
+			int compMin = Math.Sign(compInterval.max.CompareTo(this.max));
 			// At equal lower values, this interval stays inside when the outer end is closed or
 			// this end is open. For example, (1,3] is included in [1,3], but [1,3] is not included
 			// in (1,3].
@@ -156,8 +155,8 @@ namespace ILOG.CoreRuleEngine.Lut.Interval
 		public override bool IsIntersecting(IlrInterval interval)
 		{
 			IlrComparableInterval compInterval = (IlrComparableInterval) interval;
-			int compMax = this.min.CompareTo(compInterval.max);
-			int compMin = this.max.CompareTo(compInterval.min);
+			int compMax = Math.Sign(this.min.CompareTo(compInterval.max));
+			int compMin = Math.Sign(this.max.CompareTo(compInterval.min));
 			// At touching ends, both ends must be closed for the ranges to overlap. So [1,2] and
 			// [2,3] intersect, while [1,2) and [2,3] do not.
 			bool bInfMax = (compMax == - 1) || ((this.minIncluded && compInterval.maxIncluded) && compMax == 0);
@@ -172,7 +171,7 @@ namespace ILOG.CoreRuleEngine.Lut.Interval
 			IlrComparableInterval compInterval = (IlrComparableInterval) interval;
 			// Each side takes the farther bound. At equal values, a closed end wins. For example,
 			// [1,2) joined with (1,5] gives [1,5].
-			int communCompare = compInterval.min.CompareTo(this.min);
+			int communCompare = Math.Sign(compInterval.min.CompareTo(this.min));
 			if (communCompare == - 1)
 			{
 				this.min = compInterval.min;
@@ -182,7 +181,7 @@ namespace ILOG.CoreRuleEngine.Lut.Interval
 			{
 				this.minIncluded = compInterval.minIncluded;
 			}
-			communCompare = compInterval.max.CompareTo(this.max);
+			communCompare = Math.Sign(compInterval.max.CompareTo(this.max));
 			if (communCompare == 1)
 			{
 				this.max = compInterval.max;
@@ -196,7 +195,7 @@ namespace ILOG.CoreRuleEngine.Lut.Interval
 		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
 		public override bool IsEmpty()
 		{
-			int comp = this.min.CompareTo(this.max);
+			int comp = Math.Sign(this.min.CompareTo(this.max));
 			return comp == 1 || (comp == 0 && (!this.minIncluded || !this.maxIncluded));
 		}
 		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
