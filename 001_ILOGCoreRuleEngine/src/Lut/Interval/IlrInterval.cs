@@ -28,6 +28,7 @@ namespace ILOG.CoreRuleEngine.Lut.Interval
 		internal bool maxIncluded = true;
 		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
 		internal static System.Collections.Hashtable  intervalFromClass = null;
+		private static readonly Object intervalFromClassLock = new Object();
 		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
 		public abstract IlrInterval NewInterval(Object min, Object max, bool minIncluded, bool maxIncluded);
 		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
@@ -68,7 +69,9 @@ namespace ILOG.CoreRuleEngine.Lut.Interval
     [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
 		public static IlrInterval NewInterval(Type clazz)
 		{
-			// The table is built lazily on first use, without any locking.
+			// The table is built lazily on first use, under a lock.
+			lock (intervalFromClassLock)
+			{
 			if (intervalFromClass == null)
 			{
 				intervalFromClass = new System.Collections.Hashtable();
@@ -83,6 +86,7 @@ namespace ILOG.CoreRuleEngine.Lut.Interval
 				ILOG.J2CsMapping.Collections.Collections.Put(intervalFromClass, typeof(ILOG.J2CsMapping.Util.Calendar) , new IlrCalendarInterval(new ILOG.J2CsMapping.Util.GregorianCalendar(), new ILOG.J2CsMapping.Util.GregorianCalendar(), true, true));
 				ILOG.J2CsMapping.Collections.Collections.Put(intervalFromClass, typeof(decimal) , new IlrBigDecimalInterval(new decimal(0), new decimal(0), true, true));
 				ILOG.J2CsMapping.Collections.Collections.Put(intervalFromClass, typeof(long) , new IlrBigIntegerInterval(0L, 0L, true, true));
+			}
 			}
 			
 			// A type with no entry makes the lookup return null, and the call on the next line
