@@ -224,15 +224,15 @@ namespace ILOG.CoreRuleEngine.Lut.Interval
         [EditorBrowsable(EditorBrowsableState.Never)]
         public override object GetMinValue()
         {
-            // These limits equal int.MinValue and int.MaxValue boxed as long, so bounds such as
-            // 3000000000 lie outside them.
-            return -2147483648L;
+            // These limits equal long.MinValue and long.MaxValue boxed as long, so every long
+            // bound lies within them.
+            return long.MinValue;
         }
 
         [EditorBrowsable(EditorBrowsableState.Never)]
         public override object GetMaxValue()
         {
-            return 2147483647L;
+            return long.MaxValue;
         }
 
         [EditorBrowsable(EditorBrowsableState.Never)]
