@@ -31,7 +31,8 @@ namespace ILOG.CoreRuleEngine.Lut.Runtime.Impl
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		protected internal void CheckInputTuple(object[] values, bool matchingInvoke)
 		{
-			// The per-value checks run only when the value count equals the declared input count.
+			// The per-value checks run only when the value count equals the declared input count;
+			// any other count is rejected.
 			if (values.Length == inputTypes.Length)
 			{
 				for (int i = 0; i < values.Length; i++)
@@ -54,6 +55,10 @@ namespace ILOG.CoreRuleEngine.Lut.Runtime.Impl
 						ThrowRuntimeException("ERROR_RTLUT_006", new string[0]);
 					}
 				}
+			}
+			else
+			{
+				ThrowRuntimeException("ERROR_RTLUT_006", new string[0]);
 			}
 		}
 		[EditorBrowsable(EditorBrowsableState.Never)]
@@ -221,6 +226,10 @@ namespace ILOG.CoreRuleEngine.Lut.Compilation.Impl
 			// be loaded or compiled.
 			CheckInputTuple(inputTuple, false);
 			IlrLutCacheImpl cache = GetCache(inputTuple);
+			if (cache == null)
+			{
+				ThrowRuntimeException("ERROR_RTLUT_005", new string[] { fqn });
+			}
 			return ((IlrLookUpTable)cache.GetLut()).Invoke(inputTuple);
 		}
 		[EditorBrowsable(EditorBrowsableState.Never)]
@@ -294,7 +303,7 @@ namespace ILOG.CoreRuleEngine.Lut.Compilation.Impl
 			{
 				object key = finder.GetKey(iTuple);
 				// When the finder yields no key, nothing is loaded or evicted and null is
-				// returned. The callers below then dereference that null.
+				// returned. Invoke then reports ERROR_RTLUT_005.
 				if (key != null)
 				{
 					cache = (IlrLutCacheImpl)Collections.Get(keyToCache, key);
@@ -305,12 +314,12 @@ namespace ILOG.CoreRuleEngine.Lut.Compilation.Impl
 						IlrMatchingLookUpTable lut = cacheCompiler.Compile(rows);
 						// The row count is recorded on the cache so that totalRowCount can be
 						// adjusted by the same amount when the cache is removed.
-						cache = new IlrLutCacheImpl(lut, key, rows.Length, DateTime.Now.Millisecond);
+						cache = new IlrLutCacheImpl(lut, key, rows.Length, DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond);
 						AddCache(cache);
 					}
 					else
 					{
-						cache.NotifyInvocation(DateTime.Now.Millisecond);
+						cache.NotifyInvocation(DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond);
 					}
 					// Eviction runs after every keyed access, whether the cache was just built or
 					// found. A cache added in this call can therefore be evicted at once if the
