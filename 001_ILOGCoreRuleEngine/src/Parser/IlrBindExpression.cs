@@ -232,7 +232,16 @@ namespace ILOG.CoreRuleEngine.Parser
 			{
 				// Any conversion failure, such as overflow or a bad format, gives null, and
 				// CanBind then falls back to its assignability checks.
-				return System.Convert.ChangeType(b.GetValue(), ((IlrType) clazz).GetNativeClass());
+				object source = b.GetValue();
+				object converted = System.Convert.ChangeType(source, ((IlrType) clazz).GetNativeClass());
+				// A fractional floating value that would lose its fraction also gives null.
+				if ((source is double || source is float || source is decimal)
+					&& !(converted is double || converted is float || converted is decimal)
+					&& System.Convert.ToDouble(source) != System.Math.Truncate(System.Convert.ToDouble(source)))
+				{
+					return null;
+				}
+				return converted;
 			}
 			catch (System.Exception)
 			{
