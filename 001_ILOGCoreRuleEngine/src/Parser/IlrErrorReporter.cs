@@ -150,9 +150,9 @@ namespace ILOG.CoreRuleEngine.Parser
             // Be sure that previously stored information will be released.
             ILOG.J2CsMapping.Collections.Collections.Clear(errors);
             // Clearing the exception set lets a ParseException seen before the reset be reported
-            // again. The orderedErrors list is not cleared here, so it keeps growing across
-            // resets.
+            // again.
             ILOG.J2CsMapping.Collections.Collections.Clear(exceptions);
+            ILOG.J2CsMapping.Collections.Collections.Clear(orderedErrors);
             this.table.Clear();
             ILOG.J2CsMapping.Collections.Collections.Clear(warnings);
             this.warningTable.Clear();
