@@ -64,13 +64,13 @@ namespace ILOG.CoreRuleEngine.Parser
 			IlrIfStatement.ElseBlock @else = null;
 			if (this.elsePart != null)
 			{
-				// Unlike the then-block, a failed else-block does not abort: the if is still
-				// built, just without its else branch.
+				// Like the then-block, a failed else-block discards the entire if statement.
 				IlrStatement[] elseStatements = this.elsePart.ExploreActions(explorer, null);
-				if (elseStatements != null)
+				if (elseStatements == null)
 				{
-					@else = new IlrIfStatement.ElseBlock(elseStatements);
+					return null;
 				}
+				@else = new IlrIfStatement.ElseBlock(elseStatements);
 			}
 			IlrIfStatement result = new IlrIfStatement(test, statements, @else);
 			SetSourceZone(explorer, result);
