@@ -283,12 +283,13 @@ namespace ILOG.CoreRuleEngine.Parser
 			if (argumentList != null)
 			{
 				// Size expressions are evaluated inside a class scope of the component type. The
-				// early return on bad sizes skips EndClassScope.
+				// early return on bad sizes closes the scope first.
 				explorer.BeginClassScope(componentType);
 				args = GetArgumentValues(explorer);
 				bool isOk = (args != null && CheckArguments(parser, args));
 				if (!isOk)
 				{
+					explorer.EndClassScope();
 					return null;
 				}
 				args = CompleteArguments(parser.GetReflect(), args, argumentList.dimension);
@@ -634,7 +635,7 @@ namespace ILOG.CoreRuleEngine.Parser
 		private int InferDimension(Factory.IlrValue value_Renamed)
 		{
 			Factory.IlrReflectClass type = value_Renamed.GetReflectType();
-			if (!type.IsArray())
+			if (type == null || !type.IsArray())
 			{
 				return - 1;
 			}
@@ -686,7 +687,7 @@ namespace ILOG.CoreRuleEngine.Parser
 			int n = initValues_0.Count;
 			IlrExpression expression = null;
 			object entry = null;
-			ArrayList res = null;
+			ArrayList res = new ArrayList();
 			bool errorsHappened = false;
 			for (int i = 0; i < n; i++)
 			{
@@ -698,8 +699,8 @@ namespace ILOG.CoreRuleEngine.Parser
 					{
 						if (res == null)
 						{
-							// The result list is created lazily, so an empty initializer yields
-							// null rather than an empty list.
+							// The result list is created up front, so an empty initializer yields
+							// an empty list rather than null.
 							res = new ArrayList();
 						}
 						res.Add(l);
