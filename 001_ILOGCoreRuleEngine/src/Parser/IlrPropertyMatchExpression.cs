@@ -72,8 +72,8 @@ namespace ILOG.CoreRuleEngine.Parser
 			}
 			IlrPropertyAccessValue ppv = (IlrPropertyAccessValue) val1;
 			System.String propertyName = ppv.GetProperty();
-			// The property must be registered. A registered but non-hierarchical property produces
-			// null without reporting a new error here.
+			// The property must be registered. A registered but non-hierarchical property is
+			// reported as incompatible and produces null.
 			System.Object type_ren = registry.GetPropertyType(propertyName);
 			if (type_ren == null)
 			{
@@ -85,7 +85,10 @@ namespace ILOG.CoreRuleEngine.Parser
 				return null;
 			}
 			if (!(type_ren is IlrHierarchicalPropertyElement))
+			{
+				this.ReportIncompatibleValues(parser);
 				return null;
+			}
 			IlrHierarchicalPropertyElement hiprop = (IlrHierarchicalPropertyElement) type_ren;
 			result_ren.SetHierarchy(hiprop);
 			this.SetSourceZone(explorer, result_ren);
