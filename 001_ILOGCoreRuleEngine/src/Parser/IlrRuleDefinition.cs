@@ -421,6 +421,7 @@ namespace ILOG.CoreRuleEngine.Parser
         if (obrace != null)
         {
           parser.EndCodeBlock();
+          parser.EndElement();
         }
 
         explorer.RemoveRulesetVariables();
