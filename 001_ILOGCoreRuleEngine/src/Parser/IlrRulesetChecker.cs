@@ -114,7 +114,7 @@ namespace ILOG.CoreRuleEngine.Parser
 			System.Collections.IList importErrors = new System.Collections.ArrayList();
 			for (int i = 0; i < errors.Length; i++)
 			{
-				if (errors[i].support != null)
+				if (errors[i].support != null && ("import".Equals(errors[i].support.GetKeyword()) || "using".Equals(errors[i].support.GetKeyword())))
 				{
 					ILOG.J2CsMapping.Collections.Collections.Add(importErrors, errors[i]);
 				}
