@@ -230,7 +230,8 @@ namespace ILOG.CoreRuleEngine.Parser
                 paraClass.Append ('[');
                 for (int i = 0; i < n; i++)
                 {
-                    // The argument resolution results are used without a null check here.
+                    // An argument that could not be resolved makes the whole type unresolved.
+                    if (paras [i] == null) return null;
                     String basesig = paras [i].GetClassName ();
 
                     paraClass.Append ('[');
@@ -278,10 +279,12 @@ namespace ILOG.CoreRuleEngine.Parser
                     if (current == '<')
                     {
                         matche += current;
+                        int depth = 1;
                         while (++i < l)
                         {
                             matche += tab [i];
-                            if (tab [i] == '>') break;
+                            if (tab [i] == '<') depth++;
+                            else if (tab [i] == '>' && --depth == 0) break;
                         }
                     }
                     else if (current == ',')
