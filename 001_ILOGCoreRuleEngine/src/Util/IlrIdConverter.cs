@@ -93,7 +93,7 @@ public class IlrIdConverter {
             }
             else if (identifierChar == '_') 
             {
-                buffy.Append("_");
+                buffy.Append("$_$");
             }
             else if (!ILOG.J2CsMapping.Util.Character.IsCSharpIdentifierPart(identifierChar)) 
             {
