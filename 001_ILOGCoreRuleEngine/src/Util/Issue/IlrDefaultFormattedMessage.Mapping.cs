@@ -81,10 +81,22 @@ namespace ILOG.CoreRuleEngine.Util.Issue
 				return false;
 			if (!id.Equals(that.id))
 				return false;
-			// Arrays are compared by reference, so equal contents in different arrays are not
+			// Arrays are compared element by element, so equal contents in different arrays are
 			// equal.
-			if (!(object.Equals(parameters, that.parameters)))
+			if (!ArraysEqual(parameters, that.parameters))
 				return false;
+			return true;
+		}
+		
+		private static bool ArraysEqual(object[] a, object[] b)
+		{
+			if (a == b)
+				return true;
+			if (a == null || b == null || a.Length != b.Length)
+				return false;
+			for (int i = 0; i < a.Length; i++)
+				if (!object.Equals(a[i], b[i]))
+					return false;
 			return true;
 		}
 		
@@ -94,7 +106,10 @@ namespace ILOG.CoreRuleEngine.Util.Issue
 			// Uses the same fields as Equals; a null baseName, id or parameters array throws here.
 			int result = baseName.GetHashCode();
 			result = 31 * result + id.GetHashCode();
-			result = 31 * result + parameters.GetHashCode();
+			int paramsHash = 1;
+			foreach (object p in parameters)
+				paramsHash = 31 * paramsHash + (p == null ? 0 : p.GetHashCode());
+			result = 31 * result + paramsHash;
 			return result;
 		}
 	}
