@@ -89,7 +89,7 @@ namespace ILOG.CoreRuleEngine.Util.Issue
 				ResourceManager bundle = new ResourceManager(baseName,loader);
 				// Returns null when the id is missing from a resource that exists, and a null id
 				// throws.
-				return bundle.GetString(id);
+				return bundle.GetString(id, locale);
 			}
 			return id;
 		}
