@@ -86,9 +86,9 @@ namespace ILOG.CoreRuleEngine.Util.Issue
 		{
 			if (location != null)
 			{
-				return GetMessage();
+				return location.GetMessage(locale, location.GetType().Assembly) + " " + GetMessage(locale, GetType().Assembly);
 			}
-			return GetMessage();
+			return GetMessage(locale, GetType().Assembly);
 		}
 	}
 }
