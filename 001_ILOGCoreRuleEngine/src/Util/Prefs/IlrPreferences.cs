@@ -429,7 +429,7 @@ namespace ILOG.CoreRuleEngine.Util.Prefs
 		/// <br />
 		/// This method is an alias of <code>PropertyBundle.getFloat(String key, float defaultValue)</code>.
 		/// </summary>
-		/// <param name="bundle"> The bundle (not used for the lookup). </param>
+		/// <param name="bundle"> The bundle to look up (may be <code>null</code>). </param>
 		/// <param name="key"> The property key. </param>
 		/// <param name="defaultValue"> The default value. </param>
 		/// <returns> The property value, or <code>defaultValue</code>. </returns>
@@ -441,9 +441,8 @@ namespace ILOG.CoreRuleEngine.Util.Prefs
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public static float GetFloat(IlrPropertyBundle bundle, string key, float defaultValue)
 		{
-		    // Unlike the other typed getters, this ignores the bundle argument and always reads
-		    // the process-wide preferences.
-		    string value_ = GetPreferences().GetValue(key);
+		    // Like the other typed getters, a null bundle reads the process-wide preferences.
+		    string value_ = GetPreferenceString(bundle, key);
 			if (value_ == null)
 			{
 				return defaultValue;
