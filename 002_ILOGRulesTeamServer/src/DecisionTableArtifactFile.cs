@@ -91,7 +91,7 @@ namespace ILOG.Rules.TeamServer
         /// </summary>
         [CLSCompliant(false)]
         public DecisionTableArtifactFile(string name, string folder, RuleModel ruleModel, BomModel businessObjectModel)
-            : base(folder, name, RuleArtifactContainerType.DecisionTableArtifactStore)
+            : base(name, folder, RuleArtifactContainerType.DecisionTableArtifactStore)
         {
             _bom = businessObjectModel;
             ChangeRuleModel(ruleModel);
@@ -131,9 +131,9 @@ namespace ILOG.Rules.TeamServer
         private void Initialize(DTDocument dtDocument)
         {
             var ruleArtifact = GetRuleElement(dtDocument.DocumentElement);
-            // The artifact wraps the given DTDocument, while _content is still unassigned at this
-            // point.
+            // The artifact wraps the given DTDocument, which is also the content that Save writes.
             AddRuleArtifact(new DecisionTableArtifact(dtDocument, ruleArtifact, Descriptor));
+            _content = dtDocument;
         }
 
         /// <summary>
