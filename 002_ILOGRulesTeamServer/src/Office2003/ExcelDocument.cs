@@ -213,7 +213,6 @@ namespace ILOG.Rules.TeamServer.Office2003
                     {
                         case RowState.OtherRow:
                             writer.WriteNode(reader, true);
-                            reader.Read();
                             break;
                         case RowState.StartRow:
                             // In StartRow the cell tag is also held back, because the row may be
@@ -249,16 +248,16 @@ namespace ILOG.Rules.TeamServer.Office2003
                             }
                             else
                             {
-                                // The held-back Row, Cell and Data start tags are written now. The
-                                // first Data text has already been read, so WriteNode copies the
-                                // end tag that follows. OtherRow then closes Cell and Row at their
-                                // end tags.
+                                // The held-back Row, Cell and Data start tags and the first Data
+                                // text already read are written now, and WriteNode copies the end
+                                // tag that follows. OtherRow then closes Cell and Row at their end
+                                // tags.
                                 writer.WriteStartElement("Row");
                                 writer.WriteStartElement("Cell");
                                 writer.WriteStartElement("Data");
+                                writer.WriteString(textContent);
                                 state = RowState.OtherRow;
                                 writer.WriteNode(reader, true);
-                                reader.Read();
                             }
                             break;
                         case RowState.SynchronizationRow:
