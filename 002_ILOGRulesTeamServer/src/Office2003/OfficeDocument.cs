@@ -63,9 +63,9 @@ namespace ILOG.Rules.TeamServer.Office2003
         [EditorBrowsable(EditorBrowsableState.Never)]
         public override bool IsDeleted(Guid uuid)
         {
-            // Any state other than Uninitialized is reported as deleted, so Created, Modified and
-            // Synchronized all count here.
-            return _synchronizationStatus.GetStatus(uuid).State != SynchronizationStatusState.Uninitialized;
+            // An artifact is deleted when it still has a status but is no longer in the document;
+            // one never published has none, and one still in the document is live.
+            return Find(uuid) == null && _synchronizationStatus.GetStatus(uuid).State != SynchronizationStatusState.Uninitialized;
         }
 
         /// <summary>
