@@ -453,9 +453,9 @@ namespace ILOG.Rules.TeamServer.Office2003
 				_replacedBlxNodes = new Hashtable();
 			}
 
-			// Hashtable.Add throws if the same rule GUID is replaced twice before the records are
-			// cleared.
-			_replacedBlxNodes.Add(QueryGuid(newElement), newElement);
+			// A later replacement of the same rule GUID overwrites the earlier record until the
+			// records are cleared.
+			_replacedBlxNodes[QueryGuid(newElement)] = newElement;
 		}
 
 		private void RemoveBlxNode(XmlElement element)
@@ -483,8 +483,8 @@ namespace ILOG.Rules.TeamServer.Office2003
 				_replacedRfxNodes = new Hashtable();
 			}
 
-			// Same rule as for rules: a second replacement of the same ruleflow GUID throws.
-			_replacedRfxNodes.Add(QueryGuid(newElement), newElement);
+			// Same rule as for rules: a second replacement of the same ruleflow GUID overwrites the first.
+			_replacedRfxNodes[QueryGuid(newElement)] = newElement;
 		}
 
 		private void RemoveRfxNode(XmlElement element)
@@ -513,10 +513,11 @@ namespace ILOG.Rules.TeamServer.Office2003
 			else
 			{
 				RuleflowArtifact rf = (RuleflowArtifact)artifact;
-				XmlElement element = rf.Content;
-				// A copy is appended to the ruleflow document, while the record of added nodes
-				// keeps the caller's original element.
-				_rfxContent.DocumentElement.AppendChild(_rfxContent.ImportNode(element, true));
+				XmlElement element = (XmlElement)_rfxContent.ImportNode(rf.Content, true);
+				// A copy is appended to the ruleflow document and becomes the artifact's content,
+				// and the record of added nodes keeps that copy.
+				_rfxContent.DocumentElement.AppendChild(element);
+				rf.Content = element;
 				AddRfxNode(element);
 				
 				ILOG.Rules.Model.RuleArtifact newBalArtifact = RuleModel.CreateNewRuleArtifact(RuleArtifactType.Ruleflow);
@@ -589,8 +590,8 @@ namespace ILOG.Rules.TeamServer.Office2003
 				if (index != -1)
 				{
 					// The new element is imported into the ruleflow document so it can replace the
-					// old node in that tree. The artifact then takes the caller's content, not the
-					// imported copy.
+					// old node in that tree. The artifact then takes the imported copy as its
+					// content.
 					XmlElement newElement = (XmlElement)_rfxContent.ImportNode(rf.Content, true);
 
 					RuleflowArtifact bf = (RuleflowArtifact)GetRuleArtifact(index);
@@ -598,7 +599,7 @@ namespace ILOG.Rules.TeamServer.Office2003
 
 					ReplaceRfxNode(newElement);
 					oldElement.ParentNode.ReplaceChild(newElement, oldElement);
-					bf.Content = rf.Content;
+					bf.Content = newElement;
 				}
 			}
 		}
