@@ -182,7 +182,7 @@ namespace ILOG.Rules.TeamServer.Office2007.Excel
                 styles.Save(styleDocument);
                 // The document is written back to the same part's stream. Any exception from
                 // loading or saving makes the method return false.
-                styleDocument.Save(stylePackage.GetStream());
+                styleDocument.Save(stylePackage.GetStream(FileMode.Create, FileAccess.Write));
             }
             catch (Exception)
             {
@@ -338,6 +338,18 @@ namespace ILOG.Rules.TeamServer.Office2007.Excel
             return ret;
         }
 
+        private static int ColumnIndex(string address)
+        {
+            int n = 0;
+            foreach (char ch in address)
+            {
+                if (!char.IsLetter(ch))
+                    break;
+                n = n * 26 + (char.ToUpperInvariant(ch) - 'A' + 1);
+            }
+            return n;
+        }
+
         private static bool RemoveSheetInAppPart(Package xlPackage, string sheetToDelete)
         {
             PackagePart appPart = OpenXmlUtilities.GetAppPart(xlPackage);
@@ -412,7 +424,7 @@ namespace ILOG.Rules.TeamServer.Office2007.Excel
 
                     XmlNamespaceManager nsmgr = new XmlNamespaceManager(bookDoc.NameTable);
                     nsmgr.AddNamespace("d", bookDoc.DocumentElement.NamespaceURI);
-                    nsmgr.AddNamespace("w", "http://schemas.openxmlformats.org/spreadsheetml/2006/5/main");
+                    nsmgr.AddNamespace("w", "http://schemas.openxmlformats.org/spreadsheetml/2006/main");
 
                     XmlNode node = null;
                     foreach (XmlElement sheet in bookDoc.SelectNodes("//d:sheet", nsmgr))
@@ -448,7 +460,7 @@ namespace ILOG.Rules.TeamServer.Office2007.Excel
                             // find the cell
                             if (cell_node == null)
                             {
-                                cell_node = worksheetDoc.CreateElement("c", "http://schemas.openxmlformats.org/spreadsheetml/2006/5/main");
+                                cell_node = worksheetDoc.CreateElement("c", "http://schemas.openxmlformats.org/spreadsheetml/2006/main");
 
                                 cell_node.Attributes.Append(worksheetDoc.CreateAttribute("r"));
                                 cell_node.Attributes["r"].Value = addressName;
@@ -471,7 +483,7 @@ namespace ILOG.Rules.TeamServer.Office2007.Excel
                                     XmlNode sheetDataNode = worksheetDoc.SelectSingleNode("//w:sheetData", nsmgr);
                                     if (sheetDataNode != null)
                                     {
-                                        row_node = worksheetDoc.CreateElement("row", "http://schemas.openxmlformats.org/spreadsheetml/2006/5/main");
+                                        row_node = worksheetDoc.CreateElement("row", "http://schemas.openxmlformats.org/spreadsheetml/2006/main");
                                         row_node.Attributes.Append(worksheetDoc.CreateAttribute("r"));
                                         row_node.Attributes["r"].Value = rowName;
                                         row_node.AppendChild(cell_node);
@@ -492,7 +504,7 @@ namespace ILOG.Rules.TeamServer.Office2007.Excel
                                     // none does.
                                     foreach (XmlNode c in row_node.ChildNodes)
                                     {
-                                        if (double.Parse(c.Attributes["r"].Value) > double.Parse(addressName))
+                                        if (ColumnIndex(c.Attributes["r"].Value) > ColumnIndex(addressName))
                                         {
                                             next_cell = c;
                                             break;
@@ -516,7 +528,7 @@ namespace ILOG.Rules.TeamServer.Office2007.Excel
                             XmlNode value_node = cell_node.SelectSingleNode(".//w:v", nsmgr);
                             if (value_node == null)
                             {
-                                value_node = worksheetDoc.CreateElement("v", "http://schemas.openxmlformats.org/spreadsheetml/2006/5/main");
+                                value_node = worksheetDoc.CreateElement("v", "http://schemas.openxmlformats.org/spreadsheetml/2006/main");
                                 cell_node.AppendChild(value_node);
                             }
 
