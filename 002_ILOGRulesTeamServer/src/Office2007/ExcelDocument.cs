@@ -401,8 +401,8 @@ namespace ILOG.Rules.TeamServer.Office2007
         }
 
         /// <summary>
-        /// Removes the calc-chain entries whose i attribute equals sheetId, together with every
-        /// following sibling that has no i attribute. Those siblings carry no sheet index of their
+        /// Removes the calc-chain entries whose i attribute equals sheetId, together with the run
+        /// of siblings right after each that have no i attribute. Those siblings carry no sheet index of their
         /// own and belong to the sheet named by the last entry before them. The removal is done per
         /// matched node, so a run shared by two matched entries is only removed once from the
         /// parent.
@@ -416,13 +416,12 @@ namespace ILOG.Rules.TeamServer.Office2007
                 XmlNode parent = list[0].ParentNode;
                 foreach (XmlNode node in list)
                 {
-                    XmlNodeList list2 = node.SelectNodes("following-sibling::*[not(@i)]");
-                    if (list2 != null)
+                    XmlElement node2 = node.NextSibling as XmlElement;
+                    while ((node2 != null) && !node2.HasAttribute("i"))
                     {
-                        foreach (XmlNode node2 in list2)
-                        {
-                            parent.RemoveChild(node2);
-                        }
+                        XmlElement next = node2.NextSibling as XmlElement;
+                        parent.RemoveChild(node2);
+                        node2 = next;
                     }
                     parent.RemoveChild(node);
                 }
@@ -494,7 +493,7 @@ namespace ILOG.Rules.TeamServer.Office2007
         #region On modification events
 
         /// <summary>
-        /// Marks the table Created before its content is normalised, so that the save adds its
+        /// Marks the table Created once it has been added, so that the save adds its
         /// sheet, workbook entry and workbook data. The content is read again after the DT document
         /// is set, because setting it may rebuild the content.
         /// </summary>
@@ -506,7 +505,6 @@ namespace ILOG.Rules.TeamServer.Office2007
             {
                 return;
             }
-            RegisterDTStatus(dtArtifact.Descriptor.Uuid, SynchroStatus.Created);
             XmlElement elt = dtArtifact.Content;
             DTDocument documentN = CreateDtxDocument(elt);
             dtArtifact.DTDocument = documentN;
@@ -516,6 +514,7 @@ namespace ILOG.Rules.TeamServer.Office2007
             AddRuleElementToRuleModel(ad, TeamServerResources.GetString("ExcelDocumentDTAlreadyIxbeLixModel"));
 
             AddRuleArtifact(artifact);
+            RegisterDTStatus(dtArtifact.Descriptor.Uuid, SynchroStatus.Created);
         }
 
         /// <summary>
@@ -606,6 +605,18 @@ namespace ILOG.Rules.TeamServer.Office2007
                 // Update the DTX Document.
                 DTDocument dtXDocument = CreateDtxDocument(dtArtifact.Content);
                 dtxArtifact.DTDocument = dtXDocument;
+
+                // A table added since the last save has no sheet or workbook data yet. It stays
+                // Created, and its sheet is written from the current content on save.
+                Guid addedUuid = dtArtifact.Descriptor.Uuid;
+                DecisionTableContainer pending;
+                if (_dtContainers.TryGetValue(addedUuid, out pending) && (pending != null) &&
+                    (pending.Status == SynchroStatus.Created))
+                {
+                    FindRule(RuleModel, artifact.Uuid).Properties.Deserialize(artifact.Content);
+                    GetRuleArtifact(dtIndex).Content = dtArtifact.Content;
+                    return;
+                }
 
                 // Update the WorkbookData.
                 XmlElement dtXElt = (XmlElement)_workbookGlobalDataDocument.ImportNode(dtArtifact.Content, true);
@@ -743,7 +754,7 @@ namespace ILOG.Rules.TeamServer.Office2007
 
             foreach (KeyValuePair<Guid, DecisionTableContainer> pair in _dtContainers)
             {
-                if (pair.Value.Status == SynchroStatus.Removed)
+                if ((pair.Value.Status == SynchroStatus.Removed) && (pair.Value.SheetIndex > 0))
                 {
                     RemoveSheetPart(documentRelsPart, pair.Key);
                     RemoveWorksheetInWorkbook(mainworkbookDocument, pair.Key);
