@@ -378,7 +378,7 @@ namespace ILOG.Rules.TeamServer.Office2007
         /// <summary>
         /// Collects parts with content type application/xml whose text contains the XML Schema
         /// namespace. Each is keyed by the value of the first xmlns="..." found. Two parts with the
-        /// same key make Add throw.
+        /// same key keep the first one found.
         /// </summary>
         private static Dictionary<string, PackagePart> GetUserSchemaParts(System.IO.Packaging.Package package)
         {
@@ -401,7 +401,10 @@ namespace ILOG.Rules.TeamServer.Office2007
                                 startTargetNamespaceValue += 7;
                                 int endTargetNamespaceValue = xml.IndexOf('\"', startTargetNamespaceValue);
                                 string targetNamespace = xml.Substring(startTargetNamespaceValue, endTargetNamespaceValue - startTargetNamespaceValue);
-                                schemaParts.Add(targetNamespace, part);
+                                if (!schemaParts.ContainsKey(targetNamespace))
+                                {
+                                    schemaParts.Add(targetNamespace, part);
+                                }
                             }
                         }
                     }
@@ -690,6 +693,7 @@ namespace ILOG.Rules.TeamServer.Office2007
                 output.Write(buffer, 0, read);
             }
             
+            output.Seek(0, SeekOrigin.Begin);
             UpdateLastModifiedByAndModificationDate(output);
 			output.Seek(0, SeekOrigin.Begin);
             SaveCustomParts(output);
