@@ -76,6 +76,7 @@ namespace ILOG.Rules.TeamServer.Office2007
 
         private const string NoFileProvided = "No File name & path provided";
         private const string NoTemplate = "No template provided, case not implemented !";
+        private const string CustomXmlPropsNs = "http://schemas.openxmlformats.org/officeDocument/2006/customXml";
         
         /// <summary>
         /// Returns the namespace declared in an open xml file.
@@ -206,18 +207,18 @@ namespace ILOG.Rules.TeamServer.Office2007
             using (XmlWriter writer = XmlWriter.Create(propXmlPart.GetStream(FileMode.Create), settings))
             {
                 writer.WriteStartDocument();
-                // The ds prefix is bound to CustomXmlRelType; every element and attribute of the
+                // The ds prefix is bound to CustomXmlPropsNs; every element and attribute of the
                 // properties part is written in that namespace.
-                writer.WriteStartElement("ds","datastoreItem", CustomXmlRelType);
+                writer.WriteStartElement("ds","datastoreItem", CustomXmlPropsNs);
                 // The itemID is the GUID in upper case wrapped in braces, for example "{0F8A...}".
-                writer.WriteAttributeString("ds", "itemID", CustomXmlRelType, "{" + gid.ToString().ToUpper() + "}");
-                writer.WriteStartElement("ds", "schemaRefs", CustomXmlRelType);
+                writer.WriteAttributeString("ds", "itemID", CustomXmlPropsNs, "{" + gid.ToString().ToUpper() + "}");
+                writer.WriteStartElement("ds", "schemaRefs", CustomXmlPropsNs);
                 // An empty xmlns array still writes an empty schemaRefs element; a null array
                 // throws here after both parts already exist.
                 foreach (string ns in xmlns)
                 {
-                    writer.WriteStartElement("ds", "schemaRef", CustomXmlRelType);
-                    writer.WriteAttributeString("ds", "uri", CustomXmlRelType, ns);
+                    writer.WriteStartElement("ds", "schemaRef", CustomXmlPropsNs);
+                    writer.WriteAttributeString("ds", "uri", CustomXmlPropsNs, ns);
                     writer.WriteEndElement();
                 }
                 writer.WriteEndElement();
