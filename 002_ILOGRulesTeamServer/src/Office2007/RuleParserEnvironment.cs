@@ -63,8 +63,15 @@ namespace ILOG.Rules.TeamServer.Office2007
             // environment's models only on a miss. Other callers are not affected.
             EventHandler<NewRuleParserEventArgs> handler = NewRuleParser;
             RuleParserCache.DefaultCache.NewRuleParser += handler;
-            var result = RuleParserCache.DefaultCache.GetAndLock(_generator.GetUniqueID(_definition), out _lockHandle);
-            RuleParserCache.DefaultCache.NewRuleParser -= handler;
+            RuleParser result;
+            try
+            {
+                result = RuleParserCache.DefaultCache.GetAndLock(_generator.GetUniqueID(_definition), out _lockHandle);
+            }
+            finally
+            {
+                RuleParserCache.DefaultCache.NewRuleParser -= handler;
+            }
             result.VariableProvider = GetVariableProvider();
             // Only one lock handle is kept, so a second call before Release replaces the first
             // handle and that lock is never released.
