@@ -289,12 +289,19 @@ namespace ILOG.Rules.TeamServer.Office2007.Trinity {
 
                 // Remove nodes with attribute 'i' equal to target value '_sheetId'.
                 foreach ( XmlNode node in nodes ) {
-                    // Select nodes without a 'i' attribute in the incorrect siblings following node
-                    XmlNodeList brokenFollowingNodes = node.SelectNodes( "following-sibling::*[not(@i)]" );
+                    // Select the siblings following node, up to the next one with a 'i' attribute
+                    XmlNodeList brokenFollowingNodes = node.SelectNodes( "following-sibling::*" );
 
                     if ( brokenFollowingNodes != null ) {
-                        // Remove them from the parent node
+                        List<XmlNode> brokenNodes = new List<XmlNode>();
                         foreach ( XmlNode brokenNode in brokenFollowingNodes ) {
+                            if ( brokenNode.Attributes["i"] != null ) {
+                                break;
+                            }
+                            brokenNodes.Add( brokenNode );
+                        }
+                        // Remove them from the parent node
+                        foreach ( XmlNode brokenNode in brokenNodes ) {
                             parent.RemoveChild( brokenNode );
                         }
                     }
@@ -405,7 +412,11 @@ namespace ILOG.Rules.TeamServer.Office2007.Trinity {
                 // The container records the sheet index found when it was first created. Later
                 // removal of the sheet part and index entries uses the index looked up again from
                 // the workbook data, which is still present at that point.
-                RegisterDTStatus( dtArtifact.Uuid, SynchroStatus.Removed );
+                if ( _dtContainers.ContainsKey( dtArtifact.Uuid ) && _dtContainers[dtArtifact.Uuid].Status == SynchroStatus.Created ) {
+                    _dtContainers.Remove( dtArtifact.Uuid );
+                } else {
+                    RegisterDTStatus( dtArtifact.Uuid, SynchroStatus.Removed );
+                }
 
                 // Removes element from DOM
                 artifactElement.ParentNode.RemoveChild(artifactElement);
@@ -444,16 +455,19 @@ namespace ILOG.Rules.TeamServer.Office2007.Trinity {
                 Guid guid = artifact.Descriptor.Uuid;
                 XmlNode sheetNode = GetSheetNode( guid );
 
-                // Changes dt status and recomputes artifact hashes.
-                RegisterDTStatus( guid, SynchroStatus.Updated );
-                // The hash is taken after the Properties element has been removed, so it covers
-                // only the stored table data.
-                RegisterDtxHash( guid, HashUtilities.GetHash( newElement.OuterXml ) );
+                bool createdInSession = _dtContainers.ContainsKey( guid ) && _dtContainers[guid].Status == SynchroStatus.Created;
+                if ( !createdInSession ) {
+                    // Changes dt status and recomputes artifact hashes.
+                    RegisterDTStatus( guid, SynchroStatus.Updated );
+                    // The hash is taken after the Properties element has been removed, so it covers
+                    // only the stored table data.
+                    RegisterDtxHash( guid, HashUtilities.GetHash( newElement.OuterXml ) );
 
-                XmlElement dtNode = GetDecisionTableNode( guid );
-                // This assumes the sheet already has a DecisionTable node. A table created in this
-                // session has none, so this throws.
-                sheetNode.ReplaceChild( newElement, dtNode );
+                    XmlElement dtNode = GetDecisionTableNode( guid );
+                    // This assumes the sheet already has a DecisionTable node. A table created in this
+                    // session has none yet and keeps its Created status.
+                    sheetNode.ReplaceChild( newElement, dtNode );
+                }
 
                 RuleArtifact newArtifact = GetRuleArtifact( index );
                 // Replace with a new element
@@ -606,8 +620,9 @@ namespace ILOG.Rules.TeamServer.Office2007.Trinity {
                 RegisterSheetHash( dtGuid, HashUtilities.GetHash( sheetPart.GetStream() ) );
             } catch ( Exception e ) {
                 // A failure while writing leaves the part in place, possibly empty, and no sheet
-                // hash registered.
+                // hash registered. The failure is passed on to the caller.
                 string str = e.Message;
+                throw;
             }
         }
 
