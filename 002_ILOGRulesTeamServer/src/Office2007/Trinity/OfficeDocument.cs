@@ -394,9 +394,12 @@ namespace ILOG.Rules.TeamServer.Office2007.Trinity
                                 beginNamespace += 7;
                                 int endNamespace = data.IndexOf('"', beginNamespace);
                                 string schemaNamespace = data.Substring(beginNamespace, endNamespace - beginNamespace);
-                                // Add throws on a duplicate key, so two schema parts declaring the
-                                // same default namespace make resolver construction fail.
-                                result.Add(schemaNamespace, packagePart);
+                                // When several schema parts declare the same default namespace,
+                                // the first one found is kept.
+                                if (!result.ContainsKey(schemaNamespace))
+                                {
+                                    result.Add(schemaNamespace, packagePart);
+                                }
                             }
                         }
                     }
