@@ -66,6 +66,7 @@ namespace ILOG.Rules.TeamServer.Office2007.Trinity
         public WordDocument()
             : base("wordDocument.docx", @"C:\tmp\", RuleArtifactContainerType.WordDocument)
         {
+            _rfxContent = new XmlDocument();
         }
 
         /// <summary>
@@ -455,9 +456,9 @@ namespace ILOG.Rules.TeamServer.Office2007.Trinity
                     ReplaceRfxNode(ruleflowArtifact.Content);
                     if (previousRfxElement != null)
                         oldDiagramPath.ParentNode.ReplaceChild(previousRfxElement, oldDiagramPath);
-                    // The saved artifact then points at the caller's content, while the ruleflow
-                    // document holds the imported copy.
-                    saved.Content = ruleflowArtifact.Content;
+                    // The saved artifact then points at the imported copy held by the ruleflow
+                    // document.
+                    saved.Content = previousRfxElement;
                 }
             }
         }
@@ -504,7 +505,7 @@ namespace ILOG.Rules.TeamServer.Office2007.Trinity
             XmlElement node = ruleFlowArtifact.Content;
             EnsureRootElementCreation();
             if (_rfxContent.DocumentElement != null)
-                _rfxContent.DocumentElement.AppendChild(_rfxContent.ImportNode(node, true));
+                ruleFlowArtifact.Content = (XmlElement)_rfxContent.DocumentElement.AppendChild(_rfxContent.ImportNode(node, true));
             AddRfxNode(node);
             ILOG.Rules.Model.RuleArtifact ruleArtifact = RuleModel.CreateNewRuleArtifact(RuleArtifactType.Ruleflow);
             ruleArtifact.Properties.Deserialize(node);
@@ -721,9 +722,9 @@ namespace ILOG.Rules.TeamServer.Office2007.Trinity
         {
             if (_replacedBlxNodes == null)
                 _replacedBlxNodes = new Dictionary<Guid, XmlElement>();
-            // Dictionary.Add throws when the same Guid is replaced twice before these pending
-            // changes are cleared.
-            _replacedBlxNodes.Add(XmlRuleUtilities.GetRuleArtifactGuid(newElement), newElement);
+            // A Guid replaced twice before these pending changes are cleared keeps only its latest
+            // element.
+            _replacedBlxNodes[XmlRuleUtilities.GetRuleArtifactGuid(newElement)] = newElement;
         }
 
         /// <summary>
@@ -734,7 +735,7 @@ namespace ILOG.Rules.TeamServer.Office2007.Trinity
         {
             if (_replacedRfxNodes == null)
                 _replacedRfxNodes = new Dictionary<Guid, XmlElement>();
-            _replacedRfxNodes.Add(XmlRuleUtilities.GetRuleArtifactGuid(newElement), newElement);
+            _replacedRfxNodes[XmlRuleUtilities.GetRuleArtifactGuid(newElement)] = newElement;
         }
 
         /// <summary>
