@@ -88,7 +88,7 @@ namespace ILOG.Rules.TeamServer.Office2007 {
       }
       string result = string.Empty;
       if (partSettings == null) {
-        return WordDocumentUtilities.GetDefaultRuleFormat(Culture);
+        result = WordDocumentUtilities.GetDefaultRuleFormat(Culture);
       }
       else {
         // The first element with the default rule style name gives the format, read as the value
@@ -247,9 +247,13 @@ namespace ILOG.Rules.TeamServer.Office2007 {
         reloadNeeded = true;
       }
       if (_removedRfxNodes != null) {
-        foreach (Pair<Guid, string> guidAndId in _removedRfxNodes) {
-          RemoveImage(guidAndId.Second, package);
-          serializer.RuleFlowsToRemove.Add(guidAndId.First);
+        // The picture of a removed rule flow is the one of its content control in the markup.
+        Dictionary<Guid, string> imageIds = GetRuleflowIds(package);
+        foreach (Guid guid in _removedRfxNodes) {
+          if (imageIds.ContainsKey(guid)) {
+            RemoveImage(imageIds[guid], package);
+          }
+          serializer.RuleFlowsToRemove.Add(guid);
         }
       }
       if (_replacedRfxNodes != null) {
@@ -508,9 +512,10 @@ namespace ILOG.Rules.TeamServer.Office2007 {
     }
 
     static void RemoveImage(string id, Package package) {
-      // The relationship is removed first because its target URI names the image part to delete.
+      // The relationship is removed first because its target URI, relative to the main document
+      // part, names the image part to delete.
       Uri imgUri = OpenXmlUtilities.RemoveRelationship(package, id);
-      package.DeletePart(imgUri);
+      package.DeletePart(PackUriHelper.ResolvePartUri(OpenXmlUtilities.GetMainDocumentPart(package).Uri, imgUri));
     }
 
     static void ReplaceImage(IFormattable id, Package package, byte[] metafileData, IDictionary<Guid, Uri> imgIds) {
@@ -686,8 +691,8 @@ namespace ILOG.Rules.TeamServer.Office2007 {
         _replacedBlxNodes = new Dictionary<Guid, XmlElement>();
       }
 
-      // A rule updated twice before a save throws here, since Add rejects a duplicate guid.
-      _replacedBlxNodes.Add(XmlRuleUtilities.GetRuleArtifactGuid(newElement), newElement);
+      // A rule updated twice before a save keeps only its latest element.
+      _replacedBlxNodes[XmlRuleUtilities.GetRuleArtifactGuid(newElement)] = newElement;
     }
 
     void RemoveBlxNode(XmlElement element) {
@@ -714,18 +719,16 @@ namespace ILOG.Rules.TeamServer.Office2007 {
         _replacedRfxNodes = new Dictionary<Guid, XmlElement>();
       }
 
-      // As with rules, a second update of the same rule flow before saving throws on the duplicate
-      // guid.
-      _replacedRfxNodes.Add(XmlRuleUtilities.GetRuleArtifactGuid(newElement), newElement);
+      // As with rules, a second update of the same rule flow before saving keeps only the latest
+      // element.
+      _replacedRfxNodes[XmlRuleUtilities.GetRuleArtifactGuid(newElement)] = newElement;
     }
 
     void RemoveRfxNode(XmlElement element) {
       if (_removedRfxNodes == null) {
-        _removedRfxNodes = new List<Pair<Guid, string>>();
+        _removedRfxNodes = new List<Guid>();
       }
-      // The image relationship id is captured now because the element is detached right after and
-      // the image is removed only on save.
-      _removedRfxNodes.Add(new Pair<Guid, string>(XmlRuleUtilities.GetRuleArtifactGuid(element), GetImageRelationshipId(element)));
+      _removedRfxNodes.Add(XmlRuleUtilities.GetRuleArtifactGuid(element));
     }
     #endregion
 
@@ -765,10 +768,10 @@ namespace ILOG.Rules.TeamServer.Office2007 {
       XmlElement element = ruleFlowArtifact.Content;
       EnsureRootElementCreation();
 
-      // A rule flow is copied into the rfx document, while the original element is queued for the
-      // markup update.
+      // A rule flow is copied into the rfx document and the artifact takes that copy, while the
+      // original element is queued for the markup update.
       if (_rfxContent.DocumentElement != null) {
-        _rfxContent.DocumentElement.AppendChild(_rfxContent.ImportNode(element, true));
+        ruleFlowArtifact.Content = (XmlElement)_rfxContent.DocumentElement.AppendChild(_rfxContent.ImportNode(element, true));
       }
       AddRfxNode(element);
 
@@ -873,8 +876,8 @@ namespace ILOG.Rules.TeamServer.Office2007 {
           ILOG.Rules.Model.RuleArtifact artifactIxbeLixModel = FindRule(RuleModel, artifact.Uuid);
           artifactIxbeLixModel.Properties.Deserialize(element);
 
-          // The imported copy replaces the old node in the rfx document, while the artifact keeps
-          // the caller's element.
+          // The imported copy replaces the old node in the rfx document and becomes the artifact's
+          // content.
           XmlElement newElement = _rfxContent.ImportNode(ruleFlowArtifact.Content, true) as XmlElement;
           RuleflowArtifact oldartifact = (RuleflowArtifact)GetRuleArtifact(i);
           XmlElement old = oldartifact.Content;
@@ -882,7 +885,7 @@ namespace ILOG.Rules.TeamServer.Office2007 {
           if (newElement != null) {
             old.ParentNode.ReplaceChild(newElement, old);
           }
-          oldartifact.Content = ruleFlowArtifact.Content;
+          oldartifact.Content = newElement;
         }
       }
     }
@@ -1007,16 +1010,6 @@ namespace ILOG.Rules.TeamServer.Office2007 {
       get { return _dataStoreItemId.ToString("B", CultureInfo.InvariantCulture).ToUpperInvariant(); }
     }
 
-    static string GetImageRelationshipId(XmlNode element) {
-      XmlNamespaceManager mgr = new XmlNamespaceManager(element.OwnerDocument.NameTable);
-      mgr.AddNamespace("a", _drawingMlNs);
-      mgr.AddNamespace("r", "http://schemas.openxmlformats.org/officeDocument/2006/relationships");
-      // The search is document-wide from the root, so the first picture anywhere in the owner
-      // document is used; with none, Value throws on null.
-      XmlNode embedAttr = element.SelectSingleNode("//a:blip/@r:embed", mgr);
-      return embedAttr.Value;
-    }
-
     /// <summary>
     /// Determines if a stream has the right format for a WordDocument.
     /// </summary>
@@ -1119,7 +1112,7 @@ namespace ILOG.Rules.TeamServer.Office2007 {
     #region private fields for Ruleflow modification operation
     XmlDocument _rfxContent;
     List<XmlElement> _addedRfxNodes = null;
-    List<Pair<Guid, string>> _removedRfxNodes = null;
+    List<Guid> _removedRfxNodes = null;
     Dictionary<Guid, XmlElement> _replacedRfxNodes = null;
     int _ruleFlowId = 0;
     #endregion
