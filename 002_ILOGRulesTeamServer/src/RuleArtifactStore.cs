@@ -271,7 +271,7 @@ namespace ILOG.Rules.TeamServer
         [CLSCompliant(false)]
         [EditorBrowsable(EditorBrowsableState.Never)]
         public BalArtifactFile(string name, string folder, RuleModel ruleModel, bool addToRuleModel)
-            : base(folder, name, RuleArtifactContainerType.BalArtifactStore)
+            : base(name, folder, RuleArtifactContainerType.BalArtifactStore)
         {
             _ruleItemContainerMediator = new RuleItemContainerMediator(this, addToRuleModel);
             ChangeRuleModel(ruleModel);
