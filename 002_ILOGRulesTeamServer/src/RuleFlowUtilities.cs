@@ -176,7 +176,9 @@ namespace ILOG.Rules.TeamServer
         graphics.ReleaseHdc(dc);
         // Width and height come from the metafile's recorded bounds, not from the editor's size.
         Size size = new Size(metafile.Width, metafile.Height);
-        return new Pair<byte[], Size>(stream.ToArray(), size);
+        byte[] data = stream.ToArray();
+        metafile.Dispose();
+        return new Pair<byte[], Size>(data, size);
       }
     }
     #endregion
