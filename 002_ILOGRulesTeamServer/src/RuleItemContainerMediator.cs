@@ -172,13 +172,15 @@ namespace ILOG.Rules.TeamServer
     public void AddElement(RuleArtifact artifact, NodeAction addNode) 
     {
       BalArtifact ba = (BalArtifact)artifact;
-      XmlElement element = ba.Content;
+      XmlElement element = (XmlElement)_content.ImportNode(ba.Content, true);
       // Appends to the last child of the document, which is the root element only when the
       // document was built by CreateContent or has nothing after the root.
-      _content.LastChild.AppendChild(_content.ImportNode(element, true));
+      _content.LastChild.AppendChild(element);
+      // The artifact is repointed to the imported copy so that a later RemoveElement or
+      // UpdateElement finds a node that is attached to the content document.
+      ba.Content = element;
 
-      // addNode receives the artifact's own element, not the copy imported into the content
-      // document.
+      // addNode receives the element now held by both the artifact and the content document.
       addNode(element);
       if (_addToRuleModel)
       {
