@@ -101,9 +101,9 @@ namespace ILOG.Rules.TeamServer
 			var refactoringResult = apply(Content.OwnerDocument, loaderEnvironment, FullName);
 			if (refactoringResult.Completed && refactoringResult.DocumentChanged)
 			{
-				// The first child is assumed to be the ruleflow element. A leading declaration or
-				// comment node would make this cast fail.
-				Content = (XmlElement)refactoringResult.Document.FirstChild;
+				// The root element is taken as the ruleflow element; leading declaration or
+				// comment nodes are skipped.
+				Content = (XmlElement)refactoringResult.Document.DocumentElement;
 			}
 		}
 
