@@ -64,7 +64,7 @@ namespace ILOG.Rules.TeamServer
         [EditorBrowsable(EditorBrowsableState.Never)]
         [CLSCompliant(false)]
         public RuleflowArtifactFile(string name, string folder, RuleModel ruleModel)
-            : base(folder, name, RuleArtifactContainerType.RuleFlowArtifactStore)
+            : base(name, folder, RuleArtifactContainerType.RuleFlowArtifactStore)
         {
             // This constructor leaves _content unset. CreateContent must assign it before any
             // method reads the document.
