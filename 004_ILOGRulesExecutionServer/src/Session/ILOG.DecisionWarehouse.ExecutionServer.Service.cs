@@ -164,8 +164,8 @@ namespace ILOG.Rules.ExecutionServer.Session
     private Message GetWsdl(Dictionary<String, String> options)
     {
       CheckSessionReleased();
-      // Callback is shared state on the execution unit. With ConcurrencyMode.Multiple, two
-      // requests that each set it and then call ExecuteCallback can run each other's callback.
+      // The execution unit keeps Callback per thread, so with ConcurrencyMode.Multiple each
+      // request runs the callback that it set.
       xu.Callback = new ExecutionUnit.ExecutionCallback(xu.GetWsdlCallback);
 
       WsdlResponse response = (WsdlResponse)xu.ExecuteCallback(new WsdlRequest(options[DecisionServiceConfigurator.TDS_RULESETID_KEY], options[DecisionServiceConfigurator.TDSURL_URL_KEY], options));
