@@ -60,6 +60,7 @@ namespace ILOG.Rules.ExecutionServer.Session.Logging
             mIsInfoEnabled = LoggingUtil.IsInfoEnabled();
             mIsWarningEnabled = LoggingUtil.IsWarningEnabled();
             mIsErrorEnabled = LoggingUtil.IsErrorEnabled();
+            logger = new AppDomainSessionLoggingUtil();
         }
 
         /// <summary>
@@ -85,7 +86,7 @@ namespace ILOG.Rules.ExecutionServer.Session.Logging
         public void LogWarning(string message)
         {
             // The flag is checked locally to avoid a cross-domain call for a disabled level. With
-            // the parameterless constructor, logger is null and an enabled level throws.
+            // the parameterless constructor, logger writes within the current domain.
             if(mIsWarningEnabled)
             {
                 logger.LogWarning(message);   
