@@ -72,14 +72,14 @@ namespace ILOG.Rules.ExecutionServer.Session
         }
 
         /// <summary>
-        /// This toggles the disabled flag on any change, whatever the property is, and does not set
-        /// it from newValue. A null oldValue throws.
+        /// This sets the disabled flag from newValue when the property is the status; other
+        /// properties leave it as it was.
         /// </summary>
         public void UpdateRulesetProperty(string property, string oldValue, string newValue)
         {
-            if (!oldValue.Equals(newValue))
+            if (IRulesetArchivePropertiesFields.KEY_STATUS.Equals(property))
             {
-                this.disabled = !this.disabled;
+                this.disabled = IRulesetArchivePropertiesFields.VALUE_STATUS_DISABLED.Equals(newValue);
             }
         }
 
