@@ -100,6 +100,8 @@ namespace ILOG.Rules.ExecutionServer.Session.Util
         {
             // A thread only takes a resource directly when nobody is waiting. Otherwise it must be
             // at the head of the queue, which keeps the order fair.
+            lock (this.mPoolQueueLock)
+            {
             if (this.mPoolQueue.Count == 0)
             {
                 T resource = this.mPoolManager.ReleaseObject();
@@ -137,6 +139,7 @@ namespace ILOG.Rules.ExecutionServer.Session.Util
                     }
                     return resourceInPool;
                 }
+            }
             }
             return null;
         }
