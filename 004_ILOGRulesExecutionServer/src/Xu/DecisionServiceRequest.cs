@@ -11,12 +11,12 @@ namespace ILOG.Rules.ExecutionServer.Xu
     class DecisionServiceRequest : ILOG.Rules.ExecutionServer.Session.IInputData
     {
       /// <summary>
-      /// Fields are readonly and set only by the constructor, so a request never changes once
-      /// built; the array is stored as given, not copied.
+      /// Fields are set only by the constructor or by deserialization, so a request never changes
+      /// once built; the array is stored as given, not copied.
       /// </summary>
-      readonly String _ruleFlowname;
-      readonly String[] _parameters;
-      readonly String _ruleSetPath;
+      String _ruleFlowname;
+      String[] _parameters;
+      String _ruleSetPath;
 
       /// <summary>
       /// No argument is checked, so any of the three may be null and is passed on as such.
@@ -36,18 +36,21 @@ namespace ILOG.Rules.ExecutionServer.Xu
       internal String RuleFlowname
       {
           get { return _ruleFlowname; }
+          private set { _ruleFlowname = value; }
       }
 
       [System.Runtime.Serialization.DataMember()]
       internal String[] Parameters
       {
           get { return _parameters; }
+          private set { _parameters = value; }
       }
 
       [System.Runtime.Serialization.DataMember()]
       public String RuleSetPath
       {
           get { return _ruleSetPath; }
+          private set { _ruleSetPath = value; }
       }
 
     }
