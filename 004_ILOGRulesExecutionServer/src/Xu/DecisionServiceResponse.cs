@@ -22,6 +22,7 @@ namespace ILOG.Rules.ExecutionServer.Xu
         internal string Response
         {
             get { return _response; }
+            private set { _response = value; }
         }
 
         public override String ToString()
