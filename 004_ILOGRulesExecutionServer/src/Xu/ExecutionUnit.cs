@@ -14,17 +14,22 @@ namespace ILOG.Rules.ExecutionServer.Xu
     public class ExecutionUnit
     {
         internal delegate IOutputData ExecutionCallback(IInputData inputMessage);
-        private ExecutionCallback callback;
+        /// <summary>
+        /// Kept per thread, so concurrent requests each run the callback that they set.
+        /// </summary>
+        [ThreadStatic]
+        private static ExecutionCallback callback;
 
         /// <summary>
         /// Guards the pool lookup and the PendingExecution counts of ruleset executions.
         /// </summary>
         private readonly SynchroObject xuLock = new SynchroObject("XuLock");
         /// <summary>
-        /// Shared by every caller and overwritten on each ExecuteCallback. The callbacks read it
-        /// after the lock is released, so concurrent requests can see each other's execution.
+        /// The execution of the request running on this thread, so concurrent requests do not see
+        /// each other's.
         /// </summary>
-        private IRulesetExecution currentRulesetExecution;
+        [ThreadStatic]
+        private static IRulesetExecution currentRulesetExecution;
         private RulesetPool rulesetPool;
 
 	    /// <summary>
@@ -129,8 +134,7 @@ namespace ILOG.Rules.ExecutionServer.Xu
                 try
                 {
                     SynchroUtil.Lock("ExecutionUnit.Execute - After execution", xuLock);
-                    // Re-reads the shared field, which another request may have replaced since the
-                    // increment.
+                    // The execution that this request counted at the increment.
                     currentRulesetExecution.PendingExecution--;
                     // Test for invalidation.
                     if (currentRulesetExecution.Invalidated && currentRulesetExecution.PendingExecution == 0)
