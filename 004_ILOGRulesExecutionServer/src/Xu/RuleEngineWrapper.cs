@@ -200,6 +200,8 @@ namespace ILOG.Rules.ExecutionServer.Xu
                 }
             }
 
+            try
+            {
             //Set the given parameters
             if (parameters != null)
             {
@@ -314,6 +316,12 @@ namespace ILOG.Rules.ExecutionServer.Xu
                 this.mTaskList = null;
                 this.mRuleList = null;
             }
+            }
+            catch
+            {
+                DetachTraceListeners();
+                throw;
+            }
 
             return response;
         }
@@ -321,6 +329,30 @@ namespace ILOG.Rules.ExecutionServer.Xu
         void NotifyNoteWritten(object sender, NoteEventArgs e)
         {
             outputString.AppendLine(e.Note);
+        }
+
+        /// <summary>
+        /// Removes every trace listener and releases the trace stream after a failed execution.
+        /// </summary>
+        private void DetachTraceListeners()
+        {
+            ruleEngine.Agenda.RuleInstanceExecuting -= new AgendaEventHandler(NotifyRuleFireStarted);
+            ruleEngine.Agenda.RuleInstanceExecuted -= new AgendaEventHandler(NotifyRuleFireEnded);
+            ruleEngine.RuleflowStarted -= new RuleflowEventHandler(NotifyRuleflowStarted);
+            ruleEngine.RuleflowEnded -= new RuleflowEventHandler(NotifyRuleflowEnded);
+            ruleEngine.TaskStarted -= new RuleflowEventHandler(NotifyTaskStarted);
+            ruleEngine.TaskEnded -= new RuleflowEventHandler(NotifyTaskEnded);
+            ruleEngine.Agenda.RuleInstanceExecuting -= new AgendaEventHandler(NotifyRuleFireForRulesNotFired);
+            ruleEngine.TaskStarted -= new RuleflowEventHandler(NotifyTaskExecuted);
+            ruleEngine.NoteWritten -= new EventHandler<NoteEventArgs>(NotifyNoteWritten);
+            if (traceStream != null)
+            {
+                traceStream.Dispose();
+                traceStream = null;
+            }
+            writer = null;
+            this.mTaskList = null;
+            this.mRuleList = null;
         }
 
 
