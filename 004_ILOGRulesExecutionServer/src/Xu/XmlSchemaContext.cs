@@ -233,9 +233,15 @@ namespace ILOG.Rules.ExecutionServer.Xu
           string typeName = paramInfo.TypeName;
           OperationParameterDirection dir = paramInfo.Direction;
           
-          // Null when the type is not loaded; the next line then throws NullReferenceException
-          // outside the per-parameter try block.
+          // Null when the type is not loaded; such a parameter is reported as a service exception
+          // before its type is used.
           Type paramType = GetParameterType(typeName);                  
+
+          if (paramType == null)
+          {
+            Session.HandlerException.ThrowNewServiceException("RESES_TDS_0011", new object[] { paramName, typeName, "Type not found: " + typeName });
+            continue;
+          }
 
           //Get the namespace(s)
           XmlRootAttribute rootAttribute = new XmlRootAttribute();          
@@ -327,7 +333,7 @@ namespace ILOG.Rules.ExecutionServer.Xu
                 object[] attrs = paramType.GetCustomAttributes(typeof(XmlTypeAttribute), false);
 
                 string typeNameSpace;
-                if (attrs.Length != 0)
+                if (attrs.Length != 0 && ((XmlTypeAttribute)attrs[0]).Namespace != null)
                 {
                   // An explicit XmlType namespace on the type takes precedence over the root
                   // namespace when choosing the prefix.
