@@ -56,16 +56,17 @@ namespace ILOG.Rules.Office.Common.Server
             if (sslPolicyErrors == SslPolicyErrors.None)
                 return true;
 
-            //	Accepts self-signed certificates.
-            if ((sslPolicyErrors &
-                System.Net.Security.SslPolicyErrors.RemoteCertificateChainErrors) != 0)
+            //	Accepts self-signed certificates listed in the user's trusted people store.
+            if (sslPolicyErrors ==
+                System.Net.Security.SslPolicyErrors.RemoteCertificateChainErrors)
             {
                 if (chain != null && chain.ChainStatus != null)
                 {
                     foreach (X509ChainStatus s in chain.ChainStatus)
                     {
                         if (((certificate.Subject == certificate.Issuer) &&
-                            (s.Status == X509ChainStatusFlags.UntrustedRoot))
+                            (s.Status == X509ChainStatusFlags.UntrustedRoot) &&
+                            IsTrustedPeer(certificate))
                                 || (s.Status == X509ChainStatusFlags.NoError))
                             continue;
                         else
@@ -76,6 +77,21 @@ namespace ILOG.Rules.Office.Common.Server
             }
 
             return false;
+        }
+
+        private static bool IsTrustedPeer(X509Certificate certificate)
+        {
+            X509Store store = new X509Store(StoreName.TrustedPeople, StoreLocation.CurrentUser);
+            try
+            {
+                store.Open(OpenFlags.ReadOnly);
+                string thumbprint = new X509Certificate2(certificate).Thumbprint;
+                return store.Certificates.Find(X509FindType.FindByThumbprint, thumbprint, false).Count > 0;
+            }
+            finally
+            {
+                store.Close();
+            }
         }
 
         /// <summary>
