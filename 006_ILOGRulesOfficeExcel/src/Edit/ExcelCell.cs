@@ -60,9 +60,14 @@ namespace ILOG.Rules.Office.Excel.Edit
 				}
 				
                 // When the cell has no condition of its own, the definition is chosen by column
-                // index through the parent condition. This throws when there is no parent, for
-                // instance in the first column.
-                return (DTConditionDefinition)ParentCondition.Definition.DTDocument.SelectDefinitions().First(def => def is DTConditionDefinition && def.DefinitionIndex == this._col);
+                // index through the parent condition. When there is no parent, for instance in
+                // the first column, no definition is returned.
+                DTCondition parent = ParentCondition;
+                if ( parent == null )
+                {
+                    return null;
+                }
+                return (DTConditionDefinition)parent.Definition.DTDocument.SelectDefinitions().First(def => def is DTConditionDefinition && def.DefinitionIndex == this._col);
 			}
 		}
 
