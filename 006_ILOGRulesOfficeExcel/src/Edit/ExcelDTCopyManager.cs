@@ -207,7 +207,7 @@ namespace ILOG.Rules.Office.Excel.Edit
                {
                   Excel.Range subCol = (Excel.Range)
                                        copiedColRange.Cells[copiedColRange.RowCount(), i + 1];
-                  if (subCol.Column == copiedCells.Column)
+                  if (subCol.Column == endCol)
                   {
                      copiedSubEnd = i;
                      break;
@@ -217,7 +217,7 @@ namespace ILOG.Rules.Office.Excel.Edit
 
                if (copiedSubEnd < 0)
                {
-                  copiedSubEnd = copiedCells.Column - copiedColRange.Column;
+                  copiedSubEnd = endCol - copiedColRange.Column;
                }
             }
 
@@ -257,10 +257,10 @@ namespace ILOG.Rules.Office.Excel.Edit
             DTGridDescriptor pastedCol = store.GetDescriptor(_worksheet, store.FirstDTRow,
                pastedArea.Column);
             DTDefinition definition = store.DTEdit.GetDefinition(pastedCol);
-            // The range is resolved with copiedStore, not the target store, and copiedStore is
-            // null when the data came from CSV or text.
+            // The range is resolved with the target store, since copiedStore is null when the
+            // data came from CSV or text.
             Excel.Range pastedColRange = ExcelUtilities.GetExcelRange(_worksheet,
-               copiedStore, definition, true);
+               store, definition, true);
 
             // Starts at 0 so that a target column not found among the sub-columns pastes at the
             // start of the definition.
