@@ -432,8 +432,8 @@ namespace ILOG.Rules.Office.Excel
                     return manager.IsSortAllowed ;
                 case "CellsInsertDialog":
                     // With cells on the clipboard, Excel's insert dialog follows
-                    // ExcelInsertCopiedCells, which is true for a cut only when the target is
-                    // outside the table.
+                    // ExcelInsertCopiedCells, which is true only when the target is outside the
+                    // table.
                     if (AddIn.Application.CutCopyMode != 0)
                         return IsEnabled(ControlId.ExcelInsertCopiedCells);
                     return !isAllowed;
@@ -721,11 +721,11 @@ namespace ILOG.Rules.Office.Excel
                 var selection = AddIn.Application.ActiveWindow.RangeSelection;
                 var isCut = AddIn.Application.CutCopyMode == XlCutCopyMode.xlCut;
 
-                // Cells[1, 1] is the top-left cell of the selection. Pasting cut cells through
-                // Excel is allowed only when that cell lies below the last table row or right of
-                // the last table column, so cut cells never land inside the table.
+                // Cells[1, 1] is the top-left cell of the selection. Pasting copied or cut cells
+                // through Excel is allowed only when that cell lies below the last table row or
+                // right of the last table column, so such cells never land inside the table.
                 var cell = selection.Cells[1, 1] as Range;
-                _commandStatus[ControlId.ExcelInsertCopiedCells] = isCut && cell!=null &&
+                _commandStatus[ControlId.ExcelInsertCopiedCells] = cell!=null &&
                     ( cell.Row > lastRow || cell.Column> lastColumn);
 
                 // Row and column editing commands are only evaluated when the selection is inside
