@@ -37,12 +37,12 @@ namespace ILOG.Rules.Office.Excel.Forms
   class ErrorStyles
   {
     #region Color Definition
-    private static readonly int DefaultErrorInteriorColor = Color.FromArgb(0xcc, 0xcc, 0xff).ToArgb();
-    private static readonly int DefaultErrorFontColor = Color.FromArgb(0x06, 0x00, 0x9c).ToArgb();
+    private static readonly int DefaultErrorInteriorColor = ColorTranslator.ToOle(Color.FromArgb(0xcc, 0xcc, 0xff));
+    private static readonly int DefaultErrorFontColor = ColorTranslator.ToOle(Color.FromArgb(0x06, 0x00, 0x9c));
 
-    private static readonly int DefaultGapWarningInteriorColor = Color.FromArgb(0xcc, 0xff, 0xff).ToArgb();
-    private static readonly int DefaultOverlapWarningInteriorColor = Color.FromArgb(0x99, 0xcc, 0xff).ToArgb();
-    private static readonly int DefaultWarningFontColor = Color.FromArgb(0x00, 0x00, 0x00).ToArgb();
+    private static readonly int DefaultGapWarningInteriorColor = ColorTranslator.ToOle(Color.FromArgb(0xcc, 0xff, 0xff));
+    private static readonly int DefaultOverlapWarningInteriorColor = ColorTranslator.ToOle(Color.FromArgb(0x99, 0xcc, 0xff));
+    private static readonly int DefaultWarningFontColor = ColorTranslator.ToOle(Color.FromArgb(0x00, 0x00, 0x00));
     #endregion
 
     private static readonly Dictionary<StyleType, object> _styles = new Dictionary<StyleType, object>();
@@ -64,19 +64,24 @@ namespace ILOG.Rules.Office.Excel.Forms
       RegisterStyleFormat(StyleType.OverlapWarning, style, DefaultOverlapWarningInteriorColor, DefaultWarningFontColor);
 
       style = GetExcelStyle(workbook, "Normal");
-      double interiorColor = style == null ? Color.White.ToArgb() : (double)style.Interior.Color;
-      double fontColor = style == null ? Color.Black.ToArgb() : (double)style.Font.Color;
+      double interiorColor = style == null ? ColorTranslator.ToOle(Color.White) : (double)style.Interior.Color;
+      double fontColor = style == null ? ColorTranslator.ToOle(Color.Black) : (double)style.Font.Color;
       style = GetExcelStyle(workbook, "Condition");
       RegisterStyleFormat(StyleType.Condition | StyleType.Cell, style, interiorColor, fontColor);
 
       style = GetExcelStyle(workbook, "DT Header1");
-      RegisterStyleFormat(StyleType.Condition | StyleType.Header, style, Convert.ToUInt32("FFECE9D8", 16), fontColor);
+      RegisterStyleFormat(StyleType.Condition | StyleType.Header, style, ToBgr("FFECE9D8"), fontColor);
 
       style = GetExcelStyle(workbook, "DT Header2");
-      RegisterStyleFormat(StyleType.Action | StyleType.Header, style, Convert.ToUInt32("FFECE9D8", 16), Convert.ToUInt32("FF000000", 16));
+      RegisterStyleFormat(StyleType.Action | StyleType.Header, style, ToBgr("FFECE9D8"), ToBgr("FF000000"));
 
       style = GetExcelStyle(workbook, "Action");
-      RegisterStyleFormat(StyleType.Action | StyleType.Cell, style, Convert.ToUInt32("FF376091", 16), Convert.ToUInt32("FF000000", 16));
+      RegisterStyleFormat(StyleType.Action | StyleType.Cell, style, ToBgr("FF376091"), ToBgr("FF000000"));
+    }
+
+    private static int ToBgr(string argbHex)
+    {
+      return ColorTranslator.ToOle(Color.FromArgb(unchecked((int)Convert.ToUInt32(argbHex, 16))));
     }
 
     private static void RegisterStyleFormat(StyleType type, Excel.Style excelStyle, double defaultInteriorColor, double defaultFontColor)
