@@ -167,6 +167,7 @@ namespace ILOG.Rules.Office.Excel.Forms
             // Reloading after making the editor read-only throws away unconfirmed edits from the
             // previously active sheet.
             UpdatePreconditions();
+            SetPreconditionsEditable(false);
         }
 
         // Called when the Workbook is activated.
@@ -228,9 +229,9 @@ namespace ILOG.Rules.Office.Excel.Forms
 
             if ( this._dtEdit != null )
             {
-				// InitializePreconditionsEditor adds its handlers with += on every call, so
-				// repeated updates without a release in between attach the handlers more than
-				// once.
+				// InitializePreconditionsEditor adds its handlers with += on every call, so the
+				// earlier ones are released first.
+				ReleasePreconditionsEditor();
 				InitializePreconditionsEditor();
 				DTPreconditions dtPreconditions = _dtEdit.Document.Preconditions;
 				// A table with no preconditions shows as empty text rather than null.
