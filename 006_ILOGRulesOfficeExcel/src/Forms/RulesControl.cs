@@ -164,9 +164,10 @@ namespace ILOG.Rules.Office.Excel.Forms
                 _currentRow = row;
               }
             }
-            // If no selected row up to the header row has a rule, _currentRow stays -1 and this
-            // lookup throws KeyNotFoundException.
-            SelectRule(_rulesIndex[_currentRow]);
+            // If no selected row up to the header row has a rule, _currentRow stays -1 and no
+            // rule is selected.
+            if (_rulesIndex.ContainsKey(_currentRow))
+              SelectRule(_rulesIndex[_currentRow]);
             return;
           }
         }
