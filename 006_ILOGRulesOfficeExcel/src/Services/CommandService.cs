@@ -187,13 +187,13 @@ namespace ILOG.Rules.Office.Excel.Services
 		{
 			get 
 			{
-				// Unlike CanUndo, this returns the negation of the editor's CanRedo, and read-only
+				// Unlike CanUndo, this returns the editor's CanRedo, and read-only
 				// state is not checked.
 				if (AddIn.ActiveWorkbookManager != null && AddIn.ActiveWorkbookManager.WorkbookStore.CurrentSheetIndex > 0)
 				{
 					RuleEditor re = AddIn.GetFocusedTextBox() as RuleEditor;
 					if (re == null) return false;
-					return !re.CanRedo;					
+					return re.CanRedo;					
 				}
 				return true;
 			}
