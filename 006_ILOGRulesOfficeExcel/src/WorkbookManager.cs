@@ -276,10 +276,10 @@ namespace ILOG.Rules.Office.Excel
             get { return this._sheetRenaming; }
             set
             {
-                _sheetRenaming = value;
                 // Setting this property in either direction raises the name-changed notification
-                // for the active sheet, and that notification resets the flag to false.
+                // for the active sheet; the flag is then set to the given value.
                 OnWorksheetNameChanged(Application.ActiveSheet as Excel.Worksheet);
+                _sheetRenaming = value;
             }
         }
 
@@ -1230,7 +1230,7 @@ namespace ILOG.Rules.Office.Excel
                     DTDefinition definition = this.WorkbookStore.DTEdit.GetDefinition(descriptor);
                     DTColumnExpressionDescriptor exprDesc;
                     //fix for CR 767045
-                    if (descriptor.ElementType == DTGridType.Condition || descriptor.ElementType == DTGridType.Action)
+                    if (descriptor.ElementType == DTGridType.Condition)
                     {
                         ExcelPredicateDescriptor descriptor2 = new ExcelPredicateDescriptor(new ExcelDTColumn(workbookStore, workbookStore.DTEdit, descriptor));
                         editorForm = new DTColumnPredicateEditorForm(descriptor2);
