@@ -982,7 +982,7 @@ namespace ILOG.Rules.Office.Word.Forms.Ruleflow
 
       // Select object in diagram view, and check selection 
       GraphicObject node = element as GraphicObject;
-      if (element != null)
+      if (node != null)
         Selection.SetSelectedObjects(new [] { node });
       // Check specified object from editor
       EditorService.CheckError(element, error);
