@@ -586,7 +586,7 @@ namespace ILOG.Rules.Office.Word.Forms.Ruleflow
             panel.Orientation = orientation;
 
             float ratio;
-            if (_docManager.RuleDocPane.Width != 0 && _docManager.RuleDocPane.Height != 0)
+            if (_docManager.RuleDocPane.Width == 0 || _docManager.RuleDocPane.Height == 0)
             {
                 // The expanded size is stored along the docking axis, so switching orientation
                 // rescales it by the width-to-height ratio to keep a similar share of the pane;
