@@ -85,8 +85,13 @@ namespace ILOG.Rules.Office.Word.Forms.Ruleflow
 			_diagram.DesignerView.Transform = Transform.Identity;
 			_diagram.AlignDiagram(System.Windows.Forms.VisualStyles.HorizontalAlign.Center, System.Windows.Forms.VisualStyles.VerticalAlignment.Center);
 
-			// Each call adds another handler; calling it twice with the same theme refreshes the
-			// preview twice per change.
+			// The handler on the previous theme is removed so only the current theme refreshes
+			// the preview.
+			if (_theme != null)
+			{
+				_theme.ThemeChanged -= OnThemeChanged;
+			}
+			_theme = theme;
 			theme.ThemeChanged += OnThemeChanged;
 		}
 
@@ -106,6 +111,11 @@ namespace ILOG.Rules.Office.Word.Forms.Ruleflow
 			if (disposing && components != null)
 			{
 				components.Dispose();
+			}
+			if (disposing && _theme != null)
+			{
+				_theme.ThemeChanged -= OnThemeChanged;
+				_theme = null;
 			}
 			base.Dispose(disposing);
 		}
