@@ -165,7 +165,7 @@ namespace ILOG.Rules.Office.Word.Forms
             try
             {
                // Check duplicated rule gallery entry
-               Word.Template template = WordUtilities.GetNormalTemplate(((WordAddIn)AddIn).Application);
+               Word.Template template = Template ?? WordUtilities.GetNormalTemplate(((WordAddIn)AddIn).Application);
                object entryName = EntryName;
                Word.BuildingBlock entry = template.BuildingBlockEntries.Item(ref entryName);
                if (entry != null)
