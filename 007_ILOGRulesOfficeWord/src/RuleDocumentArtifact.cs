@@ -936,7 +936,10 @@ namespace ILOG.Rules.Office.Word
             if (isSelected)
             {
                 Word.Range range = GetErrorRange(parsingError);
-                range.Select();
+                if (range != null)
+                {
+                    range.Select();
+                }
             }
             if (focus)
             {
