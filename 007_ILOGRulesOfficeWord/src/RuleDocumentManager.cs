@@ -740,6 +740,8 @@ namespace ILOG.Rules.Office.Word
             {
                 _documentDisposed = true;
 
+                AddIn.WordOptions.OptionsReset -= OnOptionsReset;
+
                 if (_ruleDocServices != null)
                 {
                     _ruleDocServices.DisposeAll();
