@@ -286,7 +286,7 @@ namespace ILOG.Rules.Office.Word.Services
 						// relative to the insertion start; otherwise the caret is put right after
 						// the proposal.
 						range.Start += selection.GetOffset();
-						range.End = range.Start + proposal.Length + selection.GetLength();
+						range.End = range.Start + selection.GetLength();
 					}
 					else
 					{
