@@ -9,7 +9,7 @@ namespace ILOG.Rules.Office.Word.Services
 
         /// <summary>
         /// Set while replaying a grouped command; OnUndoRedo keeps calling Undo or Redo until the
-        /// closing marker sets it back to Idle.
+        /// closing marker sets it back to Idle, or until a call has no effect.
         /// </summary>
         enum UndoRedoState
         {
@@ -38,11 +38,13 @@ namespace ILOG.Rules.Office.Word.Services
             {
                 if (_undoRedoState == UndoRedoState.Undoing)
                 {
-                    DocumentManager.Document.Undo(ref missing);
+                    if (!DocumentManager.Document.Undo(ref missing))
+                        _undoRedoState = UndoRedoState.Idle;
                 }
                 else if (_undoRedoState == UndoRedoState.Redoing)
                 {
-                    DocumentManager.Document.Redo(ref missing);
+                    if (!DocumentManager.Document.Redo(ref missing))
+                        _undoRedoState = UndoRedoState.Idle;
                 }
             }
             DocumentManager.Document.Application.ScreenUpdating = true;
