@@ -229,22 +229,19 @@ namespace ILOG.Rules.Office.Word.Utilities {
       writer.WriteEndElement();  // wElement:sdtPr.
       // Content
       WordMLUtilities.StartWElement(writer, "sdtContent");
-      // With InsertSpaceAfter, the content is left empty and no WordMLContent is written, because
+      // With InsertSpaceAfter and no WordMLContent, the content is left empty, because
       // the control already sits inside the outer paragraph.
-      if (!InsertSpaceAfter) {
-        if (this.WordMLContent != null) {
-          writer.WriteRaw(this.WordMLContent);
-        }
-        else {
-          WordMLUtilities.StartParagraph(writer);
-          writer.WriteEndElement();
-        }
+      if (this.WordMLContent != null) {
+        writer.WriteRaw(this.WordMLContent);
+      }
+      else if (!InsertSpaceAfter) {
+        WordMLUtilities.StartParagraph(writer);
+        writer.WriteEndElement();
       }
       writer.WriteEndElement();
       writer.WriteEndElement();  // wElement:sdt
-      // The outer paragraph opened above is only closed in this branch. With InsertSpaceAfter set
-      // and WordMLContent non-null, that paragraph stays open and is closed by the body end call,
-      // which leaves the nesting off by one.
+      // The outer paragraph opened above is closed in this branch, or in the following one when
+      // WordMLContent is non-null.
       if (this.InsertSpaceAfter && (this.WordMLContent == null)) {
         // Space after is not required if WordML content is user provided
         WordMLUtilities.StartRun(writer);  // wElement:r
@@ -255,6 +252,9 @@ namespace ILOG.Rules.Office.Word.Utilities {
         writer.WriteString(" ");
         writer.WriteEndElement();
         WordMLUtilities.EndRun(writer);
+        writer.WriteEndElement();  // wElement:p
+      }
+      else if (this.InsertSpaceAfter) {
         writer.WriteEndElement();  // wElement:p
       }
       writer.WriteEndElement();  // wElement:body
