@@ -493,7 +493,8 @@ namespace ILOG.Rules.Office.Word
             EventHandler<RuleDocumentEventArgs> handler = DocumentChanged;
             if (handler != null)
             {
-                RuleDocumentEventArgs e = new RuleDocumentEventArgs(Application.ActiveDocument, ActiveDocumentManager);
+                Document activeDocument = (Application.Documents.Count > 0) ? Application.ActiveDocument : null;
+                RuleDocumentEventArgs e = new RuleDocumentEventArgs(activeDocument, ActiveDocumentManager);
                 handler(this, e);
             }
         }
