@@ -34,8 +34,7 @@ namespace ILOG.Rules
         /// </summary>
         private bool _loading;
         /// <summary>
-        /// Counts every loaded rule, ruleflow and decision table, and is written as the properties
-        /// count.
+        /// Counts every loaded rule, ruleflow and decision table.
         /// </summary>
         private int _elementCount;
         private BinaryRuleSetEncoder _encoder;
@@ -331,8 +330,7 @@ namespace ILOG.Rules
             // EmbedRuleProperties.
             _loading = true;
             XmlElement properties = XmlUtilities.GetChildElement(element, "Properties");
-            // An element without Properties adds to _elementCount but adds no string, so the count
-            // and the number of strings written can differ.
+            // An element without Properties adds to _elementCount but adds no string.
             if (properties == null)
                 return;
             if (!_embedRuleProperties)
@@ -377,8 +375,8 @@ namespace ILOG.Rules
 
         private void WriteProperties(BinaryWriter writer)
         {
-            // Written as the element count, then one string per element that has properties.
-            writer.Write(_elementCount);
+            // Written as the string count, then one string per element that has properties.
+            writer.Write(_properties.Count);
             foreach (string properties in _properties)
                 writer.Write(properties);
         }
