@@ -600,8 +600,8 @@ namespace ILOG.Rules.BusinessModel
 		protected BomRuntimeMemberCollection AddNumericOperators(BomType type, BomRuntimeMemberCollection members)
 		{
 			// The shared empty collection is replaced before adding, so the shared instance is
-			// never modified; a null argument is not handled here and Add would throw.
-			if (members == BomRuntimeMemberCollection.EmptyRuntimeMembers)
+			// never modified; a null argument is replaced by a new collection as well.
+			if (members == null || members == BomRuntimeMemberCollection.EmptyRuntimeMembers)
 			{
 				members = new BomRuntimeMemberCollection();
 			}
@@ -642,7 +642,7 @@ namespace ILOG.Rules.BusinessModel
 			BomMemberProperties.SetTranslation(method, "(({this} >= {0}) && ({this} <= {1}))");
 			// The bracket style marks the bounds: "[" and "]" facing inward include a bound, and
 			// when they face outward the bound is excluded, as in the variants below.
-			BomMemberProperties.SetShortFormatter(method, "[{0},{0}]");
+			BomMemberProperties.SetShortFormatter(method, "[{0},{1}]");
 			BomMemberProperties.SetDisplayText(method, "{this} is between {0} and {1}");
 			BomMemberProperties.SetVisible(method, true);
 			members.Add(method);
@@ -651,7 +651,7 @@ namespace ILOG.Rules.BusinessModel
 			method = new BomMethod(type, "IsBetweenEE", boolTypeRef,
 				new BomParameter[] { new BomParameter("min", type.TypeRef), new BomParameter("max", type.TypeRef) });
 			BomMemberProperties.SetTranslation(method, "(({this} > {0}) && ({this} < {1}))");
-			BomMemberProperties.SetShortFormatter(method, "]{0},{0}[");
+			BomMemberProperties.SetShortFormatter(method, "]{0},{1}[");
 			BomMemberProperties.SetDisplayText(method, "{this} is strictly between {0} and {1}");
 			BomMemberProperties.SetVisible(method, true);
 			members.Add(method);
@@ -660,7 +660,7 @@ namespace ILOG.Rules.BusinessModel
 			method = new BomMethod(type, "IsBetweenEI", boolTypeRef,
 				new BomParameter[] { new BomParameter("min", type.TypeRef), new BomParameter("max", type.TypeRef) });
 			BomMemberProperties.SetTranslation(method, "(({this} > {0}) && ({this} <= {1}))");
-			BomMemberProperties.SetShortFormatter(method, "]{0},{0}]");
+			BomMemberProperties.SetShortFormatter(method, "]{0},{1}]");
 			BomMemberProperties.SetDisplayText(method, "{this} is more than {0} and at most {1}");
 			BomMemberProperties.SetVisible(method, true);
 			members.Add(method);
@@ -669,7 +669,7 @@ namespace ILOG.Rules.BusinessModel
 			method = new BomMethod(type, "IsBetweenIE", boolTypeRef,
 				new BomParameter[] { new BomParameter("min", type.TypeRef), new BomParameter("max", type.TypeRef) });
 			BomMemberProperties.SetTranslation(method, "(({this} >= {0}) && ({this} < {1}))");
-			BomMemberProperties.SetShortFormatter(method, "[{0},{0}[");
+			BomMemberProperties.SetShortFormatter(method, "[{0},{1}[");
 			BomMemberProperties.SetDisplayText(method, "{this} is at least {0} and less than {1}");
 			BomMemberProperties.SetVisible(method, true);
 			members.Add(method);
