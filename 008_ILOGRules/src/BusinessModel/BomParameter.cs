@@ -102,8 +102,9 @@ namespace ILOG.Rules.BusinessModel
 				// descriptors.
 				if (_parameterProperties == null)
 				{
-					_parameterProperties = new BomPropertyHolder();
-					AddCommonProperties(_parameterProperties);
+					BomPropertyHolder holder = new BomPropertyHolder();
+					AddCommonProperties(holder);
+					_parameterProperties = holder;
 				}
 				return _parameterProperties;
 			}
@@ -122,9 +123,10 @@ namespace ILOG.Rules.BusinessModel
 					{
 						if (_parameterPropertiesWithElementType == null)
 						{
-							_parameterPropertiesWithElementType = new BomPropertyHolder();
-							AddCommonProperties(_parameterPropertiesWithElementType);
-							AddElementTypeProperties(_parameterPropertiesWithElementType);
+							BomPropertyHolder holder = new BomPropertyHolder();
+							AddCommonProperties(holder);
+							AddElementTypeProperties(holder);
+							_parameterPropertiesWithElementType = holder;
 						}
 					}
 				}
