@@ -75,11 +75,11 @@ namespace ILOG.Rules.BusinessModel
       // First parameter is "this"
       foreach (BomMethod meth in meths)
       {
-        // A count of zero means no parameters remain after the leading ones, and such a method is
-        // returned without checking types; a negative count means too few parameters.
-        int count = meth.Parameters.Count - args.Count + extra;
-        if (count == 0 || (count > 0 &&
-                           BomUtilities.ParametersMatch(meth.Parameters, extra, args, 0, args.Count)))
+        // A count of zero means no parameters remain after the leading ones and args; a negative
+        // count means too few parameters. Otherwise the types of args are checked.
+        int count = meth.Parameters.Count - args.Count - extra;
+        if (count >= 0 &&
+            BomUtilities.ParametersMatch(meth.Parameters, extra, args, 0, args.Count))
         {
           return meth;
         }
