@@ -376,10 +376,13 @@ namespace ILOG.Rules.BusinessModel
         }
         bomMethod.SetParameters(args);
 
-        // This overwrites the return type set above, so this one is what remains. A declared type
-        // that is void resolves through its type name here.
-        IlrType bomRetType = _bom.GetTypeReference(GetBOMTypeRefFullName(method.DeclaredType));
-        bomMethod.SetReturnType(bomRetType);
+        // For a non-void declared type, this overwrites the return type set above, so this one is
+        // what remains. A void return keeps the model's void type set above.
+        if (method.DeclaredType.TypeId != BomTypeId.Void)
+        {
+          IlrType bomRetType = _bom.GetTypeReference(GetBOMTypeRefFullName(method.DeclaredType));
+          bomMethod.SetReturnType(bomRetType);
+        }
 
         this.ConfigureBOMProperties(bomMethod, method);
         ConfigureBOMDomain(bomMethod, method);
@@ -729,7 +732,9 @@ namespace ILOG.Rules.BusinessModel
           }
           else
           {
-            IlrDynamicPackage pkge = GetOrCreatePackage(type.ModelNamespace);
+            IlrDynamicPackage pkge = type.ModelNamespace == null
+              ? (IlrDynamicPackage) _bom.GetDefaultPackage()
+              : GetOrCreatePackage(type.ModelNamespace);
             bclass = DoCreateClass(type, pkge);
           }
         }
