@@ -104,9 +104,9 @@ namespace ILOG.Rules.BusinessModel {
 			{
 				baseMatching = targetType.BaseType.GetMatching();
 			}
-			// The copy keeps the base TargetType, so a derived extender reports the base type as
-			// its target whenever the base type has matching.
+			// The copy takes the base type's rules, and its target is then set to the extended type.
 			matching = (baseMatching != null) ? new BomTypeMatching(baseMatching) : new BomTypeMatching(targetType);
+			matching._targetType = targetType;
 			// search for Predicate, In and From methods
       foreach (ILOG.Rules.BusinessObjectModel.ExtenderMethodAttribute attr in extender.MethodAttributes)
       {
