@@ -253,7 +253,8 @@ namespace ILOG.Rules.BusinessModel.Value
 			/// <summary>
 			/// Undoes ToParsableText. The prefix and suffix are stripped only when they are
 			/// actually present, then a string or character loses its first and last characters.
-			/// Text of two characters or fewer is left as is, so '' keeps its quotes.
+			/// Character text of two characters or fewer is left as is, so '' keeps its quotes; the
+			/// two quotes of an empty string are stripped to empty text.
 			/// </summary>
 			public string ToConvertibleText(string text)
 			{
@@ -268,7 +269,7 @@ namespace ILOG.Rules.BusinessModel.Value
 				}
 				if (_valueCategory == LiteralValueCategory.String || _valueCategory == LiteralValueCategory.Character)
 				{
-					text = text.Length > 2 ? text.Substring(1, text.Length - 2) : text;
+					text = text.Length > 2 || (text.Length == 2 && _valueCategory == LiteralValueCategory.String) ? text.Substring(1, text.Length - 2) : text;
 				}
 				return text;
 			}
