@@ -849,9 +849,9 @@ namespace ILOG.Rules.Compilers.Blx
                                 "BlxCompiler.WrongArgumentType", memberElt.InnerText.Trim(), argType.FullName,
                                 runtimeMember.Parameters[argIndex].TypeRef.FullName));
                         }
-                        // This cast assumes the next sibling is an element or null. A text or
-                        // comment node between arguments would make the cast throw.
-                        argElt = (XmlElement)argElt.NextSibling;
+                        // Text and comment nodes between arguments are skipped; only the next
+                        // element sibling, or null, is taken.
+                        argElt = XmlUtilities.GetNextSiblingElement(argElt);
                         ++argIndex;
                     }
                     // Reports too few arguments. Example: a member declaring 3 parameters with 2
