@@ -711,7 +711,7 @@ namespace ILOG.Rules.Compilers.Blx {
                 // Inside foreach actions, LocalVariable always refers to the innermost loop
                 // variable.
                 if (_localVariables != null) {
-                    _env.RuleSetBuilder.Variable(GetVariableName(_localVariables.Peek()));
+                    _env.RuleSetBuilder.Variable(GetVariableName(_localVariableAlias.Peek()));
                 } else {
                     _env.RuleSetBuilder.Variable(GetVariableIdentifier(member));
                 }
@@ -861,10 +861,9 @@ namespace ILOG.Rules.Compilers.Blx {
                     BuildValue(rhs);
                     break;
                 case "Path":
-                    // The binding lookup here uses the list element rather than the argument's own
-                    // Path.
-                    if (_context.VariablesNodes[elt] != null)
-                        _env.RuleSetBuilder.Variable(this.GetVariableName((string) _context.VariablesNodes[elt]));
+                    // The binding lookup here uses the argument's own Path.
+                    if (_context.VariablesNodes[rhs] != null)
+                        _env.RuleSetBuilder.Variable(this.GetVariableName((string) _context.VariablesNodes[rhs]));
                     else
                         this.BuildPath(rhs);
                     break;
@@ -1062,7 +1061,7 @@ namespace ILOG.Rules.Compilers.Blx {
         private void BuildStartForeachAction(CodeGeneratorContext.Action action)
         {
           _localVariables.Push(action.variable);
-          _localVariableAlias.Push(action.variableAlias);
+          _localVariableAlias.Push(action.variableAlias == "" ? action.variable : action.variableAlias);
           string txt = action.variableAlias;
           // An empty alias falls back to the variable's own name for the loop variable.
           if(txt == "")
