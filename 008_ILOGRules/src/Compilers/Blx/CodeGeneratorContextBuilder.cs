@@ -641,7 +641,7 @@ namespace ILOG.Rules.Compilers.Blx
 	        
 	        // Calls inside the assigned value may update their own objects. This is separate from
 	        // updating the target itself.
-	        BuildActionUpdateStatements(value, act, elseAction);
+	        BuildActionUpdateStatements(value != null ? XmlUtilities.GetFirstChildElement(value) : null, act, elseAction);
 	        
 	        if(target == null)
 	            return;
