@@ -100,11 +100,11 @@ namespace ILOG.Rules.Compilers
 			}
 			else
 			{
-				// All decision-table rows decoded during one Generate share this single
-				// DecisionTable, built from the metadata of the first row's DtUuid. Later rows
-				// keep that object even when their own DtUuid differs. Generate resets it to null,
+				// Consecutive decision-table rows of the same table share one DecisionTable,
+				// built from the metadata of their DtUuid. A row whose DtUuid differs gets a new
+				// object. Generate resets it to null,
 				// so the next load starts without one.
-				if (_dtObject == null)
+				if (_dtObject == null || _dtObject.Uuid != e.DtUuid)
 				{
 					// Retrieve the DT info from this row.
 					XmlElement dtElement = _elements[e.DtUuid];
