@@ -42,11 +42,11 @@ namespace ILOG.Rules.Compilers
 
         public void Combine(CompilerResults r)
         {
-            // r.Errors holds only Error and Fatal messages, so warnings from r are never merged.
+            // All stored messages of r are merged, warnings included.
             // Union also removes duplicates by Equals.
-            if (r.Errors.Any())
+            if (r._errors.Any())
             {
-                _errors = _errors.Union(r.Errors).ToArray();
+                _errors = _errors.Union(r._errors).ToArray();
             }
 
             // The first non-null artifact wins, and its path is taken with it, so an artifact and
