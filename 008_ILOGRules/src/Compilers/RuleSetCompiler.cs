@@ -182,7 +182,8 @@ namespace ILOG.Rules.Compilers
                 return optionsResult;
             }
 
-            return CompileCore(options, documents);
+            optionsResult.Combine(CompileCore(options, documents));
+            return optionsResult;
         }
 
         /// <summary>
