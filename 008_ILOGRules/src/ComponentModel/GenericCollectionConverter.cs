@@ -104,9 +104,9 @@ namespace ILOG.Rules.ComponentModel
             foreach (string itemStr in str.Itemize('{', '}', ','))
             {
                 object item = TypeDescriptor.GetConverter(itemType).ConvertFromString(context, culture, itemStr);
-                // Add is looked up on the declared property type, which for an interface must
-                // itself declare Add(itemType).
-                MethodInfo addMethod = objType.GetMethod("Add", new Type[] { itemType });
+                // Add is looked up on the runtime type of the created collection, which declares
+                // Add(itemType).
+                MethodInfo addMethod = result.GetType().GetMethod("Add", new Type[] { itemType });
                 addMethod.Invoke(result, new object[] { item });
             }
 
