@@ -181,7 +181,8 @@ namespace ILOG.Rules.Dtx
             // children.
             if( Actions.SequenceEqual( list ) ) return;
 
-            this.RemoveAll();
+            foreach( DTAction action in list)
+                this.RemoveChild(action);
             foreach( DTAction action in list)
                 this.AppendChild(action);
         }
