@@ -1839,7 +1839,7 @@ namespace ILOG.Rules.Dtx
 					DTElement dt = attNode.OwnerElement as DTElement;
 					if (dt != null && IsInDocument(dt))
 					{
-						OnElementAttributeChanged(dt, e.Node.LocalName, e.OldValue, e.NewValue);
+						OnElementAttributeChanged(dt, attNode.LocalName, e.OldValue, e.NewValue);
 					}
 				}
 			}
