@@ -88,9 +88,9 @@ namespace ILOG.Rules.Dtx
 
         private static List<DTError> CollectErrors(DTDefinition definition, DTErrorCause origin, List<DTError> errors)
 		{
-			// The name is inverted: this is true when the column expression is valid. BRL errors
-			// are still reported for a valid expression whenever HasBrlErrors is set.
-			bool severeProblem = definition.ExpressionDefinition.IsValid;
+			// The name is inverted: this is true when the column expression is specified and valid.
+			// BRL errors are still reported for a valid expression whenever HasBrlErrors is set.
+			bool severeProblem = definition.ExpressionDefinition.IsSpecified && definition.ExpressionDefinition.IsValid;
 			if ((origin & DTErrorCause.Expression) != 0)
 			{
 				if (!severeProblem || definition.ExpressionDefinition.HasBrlErrors)
@@ -99,10 +99,15 @@ namespace ILOG.Rules.Dtx
                     {
                         errors = new List<DTError>();
                     }					
+					int errorCount = errors.Count;
 					foreach (IlrDTError error in definition.ExpressionDefinition.GetBrlErrors())
 					{
 						string message = GetColumnExpressionInvalidMessage(error.GetFormattedMessage(definition.DTDocument, false));
                         errors.Add(new DTError(definition, error, message));
+					}
+					if (errorCount == errors.Count)
+					{
+                        errors.Add(new DTError(definition, DefinitionExpressionInvalidMessage, DTErrorCause.Expression));
 					}
 				}
 			}
