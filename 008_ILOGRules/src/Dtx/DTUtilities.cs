@@ -378,8 +378,8 @@ namespace ILOG.Rules.Dtx
             string nsTag = String.Empty;
             if (nsMgr != null)
             {
-                // If the manager returns null for an unknown URI, the Length check below throws.
-                nsTag = nsMgr.LookupPrefix(nsUri);
+                // An unknown URI gives null from the manager, which is treated as no prefix.
+                nsTag = nsMgr.LookupPrefix(nsUri) ?? String.Empty;
             }
 
             // Default cases for the rule language and the decision table namespaces
@@ -999,9 +999,9 @@ namespace ILOG.Rules.Dtx
                 return -1;
             }
 
-            // An action set sits below every condition column, so its depth is one less than the
-            // number of condition definitions.
-            return actionSet.DTDocument.ConditionDefinitions.Count - 1;
+            // An action set sits below every condition column, so its depth is the number of
+            // condition definitions.
+            return actionSet.DTDocument.ConditionDefinitions.Count;
         }
 
         public static string GetElementPath(DTElement element)
