@@ -222,7 +222,7 @@ namespace ILOG.Rules.Dtx.Services.Check
             // insertion point.
             int index = intervals.BinarySearch(interval);
             // A non-negative index means an interval with the same minimum and minimum inclusion
-            // is already present, and the new interval is then dropped, whatever its maximum.
+            // is already present, and the new interval is then merged into that entry.
             if (index < 0)
             {
                 // Turns the bitwise complement from BinarySearch back into the insertion point: -4
@@ -255,6 +255,15 @@ namespace ILOG.Rules.Dtx.Services.Check
                     }
                 }
                 intervals.Insert(index, interval);
+            }
+            else
+            {
+                DTInterval<T> merged = interval.Merge(intervals[index]);
+                if (merged != null)
+                {
+                    intervals[index] = merged;
+                    ProcessIntervals(intervals, index);
+                }
             }
         }
 
