@@ -35,6 +35,9 @@ namespace ILOG.Rules.Dtx.Services.Check {
                if(!GetMinValue(out minValue) || !GetMaxValue(out maxValue)) {
                   return null;
                }
+               if (values.Length == 0) {
+                  return new DTInterval<T>[] { new DTInterval<T>(minValue, true, maxValue, true) };
+               }
                if (values.Length == 1) {
                   return new DTInterval<T>[] {
                      new DTInterval<T>(minValue, true, values[0], false),
