@@ -137,7 +137,7 @@ namespace ILOG.Rules.Dtx.Services.Check
 
             // Compares the partition-wide state after the recheck with the state captured before
             // it.
-            return IsOverlapped(condition.From) != wasOverlapped;
+            return IsOverlapped(condition.Partition) != wasOverlapped;
         }
 
         void UpdateCheck(DTActionSet actionSet)
