@@ -165,7 +165,7 @@ namespace ILOG.Rules.Model
       // With addParent false the package goes straight into this list; that path is used once the
       // right parent collection has been found.
       string parentName = addParent ? package.GetParentName() : null;
-      if (parentName != null)
+      if (parentName != null && !(_owner != null && string.Equals(parentName, _owner.FullName, StringComparison.Ordinal)))
       {
         // If the parent of <code>rulePackage</code> is not a member of this model,
         // it creates intermediate parents in order to nest <code>rulePackage</code>.
@@ -316,6 +316,11 @@ namespace ILOG.Rules.Model
       if (package == null)
       {
         throw new System.ArgumentException(string.Empty);
+      }
+      if (oldPackage.FullName != package.FullName && _table.Contains(package.FullName))
+      {
+        throw new System.ArgumentException(
+          ShellResources.GetString("RuleModel.PackageAlreadyExists.Error", new object[] { package.FullName }));
       }
 
       // A replaced package is detached before the new one is registered, so reusing the same name
