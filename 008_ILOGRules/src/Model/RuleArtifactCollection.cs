@@ -135,6 +135,9 @@ namespace ILOG.Rules.Model
 		}
 
 		protected override void OnSetComplete(int index, object oldValue, object newValue) {
+			Guid newGuid = ((RuleArtifact) newValue).Guid;
+			if (!((RuleArtifact) oldValue).Guid.Equals(newGuid) && _table.Contains(newGuid))
+				throw new ArgumentException();
 			OnRuleArtifactRemoved((RuleArtifact) oldValue);
 			OnRuleArtifactAdded((RuleArtifact) newValue);
 		}
