@@ -253,9 +253,9 @@ namespace ILOG.Rules.Model
 			_allArtifacts.CopyTo(artifacts, 0);
 			foreach (RuleArtifact artifact in artifacts)
 			{
-				// Paths are compared ignoring case. An artifact with a null SourcePath throws
-				// here, and EndUpdate is then never called, which leaves notifications held back.
-				if (artifact.SourcePath.Equals(path, StringComparison.InvariantCultureIgnoreCase))
+				// Paths are compared ignoring case. An artifact with a null SourcePath never
+				// matches and is kept.
+				if (artifact.SourcePath != null && artifact.SourcePath.Equals(path, StringComparison.InvariantCultureIgnoreCase))
 				{
 					this.RemoveRuleArtifact(artifact);
 				}
@@ -741,10 +741,16 @@ namespace ILOG.Rules.Model
 		{
 			// Holding updates across remove and reload gives a single ModelChanged for the whole
 			// reload instead of one per artifact.
-			BeginUpdate();
-			this.RemoveAllRuleArtifacts(fileName);
-			this.LoadRuleArtifacts(fileName);
-			EndUpdate();
+			try
+			{
+				BeginUpdate();
+				this.RemoveAllRuleArtifacts(fileName);
+				this.LoadRuleArtifacts(fileName);
+			}
+			finally
+			{
+				EndUpdate();
+			}
 		}
 
 		/// <summary>
