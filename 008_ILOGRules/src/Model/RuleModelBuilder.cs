@@ -431,6 +431,7 @@ namespace ILOG.Rules.Model
 
             try
             {
+                _model.BeginUpdate();
                 foreach (RuleArtifact artifact in artifacts)
                 {
                     bool madeFromTemplate = false;
@@ -499,8 +500,7 @@ namespace ILOG.Rules.Model
             }
             finally
             {
-                // EndUpdate runs here with no BeginUpdate in this method, so callers are expected
-                // to have opened the update bracket themselves, as ImportFileContents does.
+                // EndUpdate closes the update bracket opened at the start of this method.
                 _model.EndUpdate();
             }
             return artifacts;
