@@ -102,6 +102,8 @@ namespace ILOG.Rules.Model
             RuleSetParameter newParameter = newValue as RuleSetParameter;
             if (newParameter == null)
                 throw new System.ArgumentException(string.Empty);
+            if (oldParameter.Name != newParameter.Name && _table.Contains(newParameter.Name))
+                throw new System.ArgumentException("RuleModel.ParameterNameAlreadyExists.Error");
             OnParameterRemoved(oldParameter);
             OnParameterAdded(newParameter);
         }
@@ -112,11 +114,12 @@ namespace ILOG.Rules.Model
         }
 
         /// <summary>
-        /// Only the table is cleared here; parameters keep their model reference and the owner gets
-        /// no removal notifications.
+        /// Each parameter is detached and the owner notified before the table is cleared.
         /// </summary>
         protected override void OnClear()
         {
+            foreach (RuleSetParameter parameter in InnerList)
+                OnParameterRemoved(parameter);
             _table.Clear();
         }
 
