@@ -105,10 +105,11 @@ namespace ILOG.Rules.Parser.Caching
             get { return _capacity; }
             set
             {
-                // Collect runs with the old capacity still set, so it trims to a share of the old
-                // size, not the new one.
+                // The new capacity is set before Collect runs, so it trims to a share of the new
+                // size.
                 if (value < _capacity)
                 {
+                    _capacity = value;
                     //need to collect the parsers.
                     Collect();
                 }
@@ -126,12 +127,16 @@ namespace ILOG.Rules.Parser.Caching
             get { return _slidingExpiration; }
             set
             {
-                // Collect runs before the new value is stored, so it drops entries against the
-                // old, longer span.
+                // The new value is stored under the lock before the sweep, so it drops entries
+                // against the new, shorter span.
                 if (value.CompareTo(_slidingExpiration) < 0)
                 {
-                    //need to collect it now.
-                    CollectExpired();
+                    lock (_syncLock)
+                    {
+                        _slidingExpiration = value;
+                        //need to collect it now.
+                        CollectExpired();
+                    }
                 }
                 _slidingExpiration = value;
             }
@@ -337,9 +342,9 @@ namespace ILOG.Rules.Parser.Caching
                 //set the variable provider to null to allow collect the referenced objects(model).
                 cacheEntry.RuleParser.VariableProvider = null;
 
-                // The pool is trimmed only when it is exactly full; pools that grew past Capacity
-                // through Add are not trimmed here.
-                if (_parserPool.Count == _capacity)
+                // The pool is trimmed when it is full, including pools that grew past Capacity
+                // through Add.
+                if (_parserPool.Count >= _capacity)
                 {
                     //need to collect some parsers.
                     Collect();
