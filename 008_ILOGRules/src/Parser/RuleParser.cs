@@ -137,9 +137,9 @@ namespace ILOG.Rules.Parser {
 			if (ruleModel != null) {
 				parser._variableProvider = new RuleSetParameterVariableProvider(ruleModel);
 			}
-			// Only the first parser made over a vocabulary registers its service container; later
-			// calls keep that container and the rule model held in it.
-			if (!vocabulary.HasProperty(typeof(IServiceContainer).Name)) {
+			// Only the first parser made over a vocabulary with a rule model registers its service
+			// container; later calls keep that container and the rule model held in it.
+			if (ruleModel != null && !vocabulary.HasProperty(typeof(IServiceContainer).Name)) {
 
 				IServiceContainer serviceContainer = new ServiceContainer();
 				serviceContainer.AddService(typeof(RuleModel), ruleModel);
