@@ -111,10 +111,10 @@ namespace ILOG.Rules.Parser
         {
             foreach (RuleTextRegion region in regions)
             {
-                // Both bounds are strict. A region at offset 5 ending at 8 matches only offsets 6
-                // and 7, never its own start or end. The first matching region in the collection's
-                // order wins.
-                if (region.Offset < offset && offset < region.End)
+                // The start bound is inclusive and the end bound strict. A region at offset 5 ending
+                // at 8 matches offsets 5, 6 and 7, never its own end. The first matching region in
+                // the collection's order wins.
+                if (region.Offset <= offset && offset < region.End)
                 {
                     return region;
                 }
