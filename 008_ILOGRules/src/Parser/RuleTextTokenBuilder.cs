@@ -131,10 +131,10 @@ namespace ILOG.Rules.Parser
 
                     // Replace intersecting tokens by separately styled ones
                     RuleTextToken beginToken = result[beginIndex];
+                    RuleTextToken endToken = result[endIndex];
 
-                    // Splitting uses only the begin token's bounds and style; when the error spans
-                    // several tokens, the text after the error inside later tokens is replaced by
-                    // the error token alone.
+                    // Text before the error keeps the begin token's style and text after it keeps
+                    // the end token's style; tokens in between are covered by the error token.
                     int length = error.Offset - beginToken.Offset;
                     if (length > 0)
                     {
@@ -146,12 +146,12 @@ namespace ILOG.Rules.Parser
                         "error"));
                     // For a token at 0 with length 10 and an error from 3 to 5, this produces text
                     // 0..3, error 3..5 and text 5..10, the last two reusing the token style.
-                    length = beginToken.Offset + beginToken.Length - end;
+                    length = endToken.Offset + endToken.Length - end;
                     if (length > 0)
                     {
                         // After error: reuse style of intersected token
                         errorTokens.Add(RuleTextToken.CreateText(end, length,
-                                                                 beginToken.StyleName));
+                                                                 endToken.StyleName));
                     }
 
                     // The removal covers every token from begin to end index, so the tokens
