@@ -231,7 +231,7 @@ namespace ILOG.Rules.Query
                 // A bad operand string leaves the value null instead of failing the whole load.
                 try
                 {
-                    _value = propDesc.Converter.ConvertFromString(attr.InnerText);
+                    _value = propDesc.Converter.ConvertFromInvariantString(attr.InnerText);
                 }
                 catch { }
             }
