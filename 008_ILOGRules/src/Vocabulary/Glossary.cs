@@ -197,7 +197,7 @@ namespace ILOG.Rules.Vocabulary
                 else if (notification.GetEventType() == 3)
                 {
                     this._glossaryChanged(this, new GlossaryChangeEventArgs((IlrTerm) notification
-                            .GetNewValue(), GlossaryChangeAction.TermRemoved));
+                            .GetOldValue(), GlossaryChangeAction.TermRemoved));
                 }
             }
             else if (notification.GetFeatureID() == 132)
