@@ -95,9 +95,11 @@ namespace ILOG.Rules.Vocabulary
       {
         // Counts existing exceptions first, because earlier errors may already be in the list and
         // only growth matters.
-        int size = IlrBRLDFRegistry.GetBRLDFRegistryExceptions().Count;
+        ArrayList before = IlrBRLDFRegistry.GetBRLDFRegistryExceptions();
+        int size = before == null ? 0 : before.Count;
         IlrBRLDFRegistry.LoadRegisteredVerbalizer(ci);
-        return IlrBRLDFRegistry.GetBRLDFRegistryExceptions().Count == size;
+        ArrayList after = IlrBRLDFRegistry.GetBRLDFRegistryExceptions();
+        return (after == null ? 0 : after.Count) == size;
       }
       catch { }
       return false;
