@@ -36,12 +36,12 @@ namespace ILOG.Rules.Xml {
       public BomModel BusinessObjectModel {
          get { return bomModel; }
          // Clearing the cached converter makes the next access rebuild it against the new model.
-         set { blxConverter = null; bomModel = value; }
+         set { blxConverter = null; parser = null; bomModel = value; }
       }
 
       public RuleModel RuleModel {
          get { return ruleModel; }
-         set { blxConverter = null; ruleModel = value; }
+         set { blxConverter = null; parser = null; ruleModel = value; }
       }
 
       public RuleParser Parser {
