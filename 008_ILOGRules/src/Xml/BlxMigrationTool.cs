@@ -91,9 +91,8 @@ namespace ILOG.Rules.Xml
         }
 
         /// <summary>
-        /// Only 7.0 documents are validated; any other namespace returns null. The errors list is
-        /// replaced on each pass, so only the result for the last Rule element is returned. Null
-        /// means no errors.
+        /// Only 7.0 documents are validated; any other namespace returns null. The errors of every
+        /// Rule element are gathered into one list. Null means no errors.
         /// </summary>
         protected internal override ErrorMessage[] ValidateDocument(XmlDocument document)
         {
@@ -102,7 +101,7 @@ namespace ILOG.Rules.Xml
                 List<ErrorMessage> errors = null;
                 foreach (XmlElement ruleElement in document.DocumentElement.Elements("Rule"))
                 {
-                    errors = CheckPropertiesAndBodyElements(ruleElement, null);
+                    errors = CheckPropertiesAndBodyElements(ruleElement, errors);
                 }
 
                 if (errors != null)
