@@ -136,6 +136,7 @@ namespace ILOG.Rules.Xml
 			private readonly BlxConverter _selectBlxConverter;
 			private XmlElement _newTaskList;
 			private XmlElement _newNodeList;
+			private XmlElement _body;
 
 			public Rfx7Converter(ILoaderEnvironment environment)
 			{
@@ -203,6 +204,7 @@ namespace ILOG.Rules.Xml
 
 				// Body
 				XmlElement body = output.DocumentElement.CreateElement("Body");
+				_body = body;
 
 				// TaskList
 				XmlElement oldTaskList = input.DocumentElement.GetChildElement("TaskList");
@@ -893,14 +895,13 @@ namespace ILOG.Rules.Xml
 				if (_newTaskList == null)
 				{
 					_newTaskList = document.DocumentElement.CreateElement("TaskList");
-					XmlElement properties = document.DocumentElement.GetChildElement("Properties");
-					document.DocumentElement.InsertAfter(_newTaskList, properties);
+					_body.PrependChild(_newTaskList);
 				}
 
 				if (_newNodeList == null)
 				{
 					_newNodeList = document.DocumentElement.CreateElement("NodeList");
-					document.DocumentElement.InsertAfter(_newNodeList, _newTaskList);
+					_body.InsertAfter(_newNodeList, _newTaskList);
 				}
 			}
 
