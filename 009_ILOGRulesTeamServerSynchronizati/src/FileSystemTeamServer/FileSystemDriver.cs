@@ -149,6 +149,7 @@ namespace ILOG.Rules.TeamServer.Synchronization.FileSystemTeamServer
         // The file must be deleted first because File.Move fails when the target exists. The
         // restored backup is then made writable and the lock released.
         string path = this.GetPath(modifiedDescriptor);
+        this.SetReadWrite(modifiedDescriptor);
         File.Delete(path);
         File.Move(GetSavedVersionPath(path), path);
         this.SetReadWrite(modifiedDescriptor);
@@ -158,8 +159,8 @@ namespace ILOG.Rules.TeamServer.Synchronization.FileSystemTeamServer
       foreach (RuleArtifactContainerDescriptor addedDescriptor in addedDescriptors)
       {
         string path = this.GetPath(addedDescriptor);
-        File.Delete(path);
         this.Unlock(addedDescriptor);
+        File.Delete(path);
         notification.Progressing(1, String.Format(CultureInfo.CurrentUICulture, progressionMessage, addedDescriptor.Name));
       }
       // Releases the remaining locks from Lock for documents that were neither modified nor added
