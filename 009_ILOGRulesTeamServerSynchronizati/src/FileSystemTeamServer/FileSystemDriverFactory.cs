@@ -134,6 +134,10 @@ namespace ILOG.Rules.TeamServer.Synchronization.FileSystemTeamServer
                     // This branch is reached when the last segment has only an extension.
                     // "C:\Rules\.cfg" gives "\Rules", keeping the leading separator.
                     directory = Path.GetDirectoryName(directory);
+                    if (directory == null)
+                    {
+                        return "DeployedRules";
+                    }
                     result = directory.Substring(directory.LastIndexOf(Path.DirectorySeparatorChar));
                     return result;
                 }
