@@ -335,9 +335,9 @@ namespace ILOG.Rules.TeamServer.Synchronization.JavaRuleTeamServer
          /// <returns></returns>
          public override INewArtifactPolicy GetDefaultNewArtifactPolicy(string defaultName)
          {
-             // Only a null project name falls back to defaultName. An empty string, the value set
-             // in the constructor, is passed on unchanged.
-             return new TeamServerForJavaNewArtifactPolicy(ProjectName ?? defaultName);
+             // A null or empty project name, the latter being the value set in the constructor,
+             // falls back to defaultName.
+             return new TeamServerForJavaNewArtifactPolicy(string.IsNullOrEmpty(ProjectName) ? defaultName : ProjectName);
          }
 
          /// <summary>
