@@ -585,10 +585,20 @@ namespace ILOG.Rules.TeamServer.Synchronization.JavaRuleTeamServer
 			XmlDocument doc = element.OwnerDocument;
 			// Body and Resources come from another document, so they are imported into the
 			// container's document first.
-			XmlElement importBody = doc.ImportNode(ruleflow.Body, true) as XmlElement;
-			element.AppendChild(importBody);
-			XmlElement importResources = doc.ImportNode(ruleflow.Resources, true) as XmlElement;
-			element.AppendChild(importResources);
+			if (ruleflow.Body != null)
+			{
+				XmlElement importBody = doc.ImportNode(ruleflow.Body, true) as XmlElement;
+				element.AppendChild(importBody);
+			}
+			else
+			{
+				element.AppendChild(container.Content.CreateElement("Body", "http://schemas.ilog.com/Rules/7.0/Ruleflow"));
+			}
+			if (ruleflow.Resources != null)
+			{
+				XmlElement importResources = doc.ImportNode(ruleflow.Resources, true) as XmlElement;
+				element.AppendChild(importResources);
+			}
 			RuleArtifact artifact = new RuleflowArtifact(element, modelArtifact, container.Descriptor);
 			return artifact;
 		}
