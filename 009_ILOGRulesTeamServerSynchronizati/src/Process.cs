@@ -816,7 +816,7 @@ namespace ILOG.Rules.TeamServer.Synchronization
 
       document = XmlRuleUtilities2.ConvertToLatestNamespaceURI(document);
       XmlRuleUtilities.AddMissingFragments(document.DocumentElement);
-      return element;
+      return document.DocumentElement;
     }
 
     /// <summary>
