@@ -129,8 +129,7 @@ namespace ILOG.Rules.TeamServer.Synchronization
         #region Methods
         /// <summary>
         /// A backup is made only when a status file exists. Otherwise _inTransaction stays false
-        /// and EndTransaction does nothing. File.Copy does not overwrite, so a leftover backup file
-        /// makes this throw.
+        /// and EndTransaction does nothing. A leftover backup file is overwritten.
         /// </summary>
         public void BeginTransaction(Notification notification)
         {
@@ -138,7 +137,7 @@ namespace ILOG.Rules.TeamServer.Synchronization
             {
                 if (File.Exists(_statusFile))
                 {
-                    File.Copy(_statusFile, _statusFile + _backupExtension);
+                    File.Copy(_statusFile, _statusFile + _backupExtension, true);
                     _inTransaction = true;
                 }
             }
