@@ -277,9 +277,8 @@ namespace ILOG.Rules.TeamServer.Synchronization
 
         private void AnalyseSignature(string uid, string actualSignature, Func<StatusInfo, String> getSignature, Action<string> addUnchanged, Action<string, string> addModified, Action<string, string> addAdded, Action<string> addRemoved)
         {
-            // Only a null stored value means "never recorded". UpdateSignature stores "" for a
-            // side that had no signature, so a later non-empty signature there reads as modified,
-            // not added.
+            // Only a null stored value means "never recorded". UpdateSignature stores null for a
+            // side that had no signature, so a later signature there reads as added.
             bool hasSignature = Signatures.ContainsKey(uid) && getSignature(Signatures[uid]) != null;
             if (actualSignature == null)
             {
@@ -360,9 +359,9 @@ namespace ILOG.Rules.TeamServer.Synchronization
             // An existing StatusInfo is updated in place, so no re-insert is needed.
             StatusInfo info = exists ? Signatures[uid] : new StatusInfo();
             // Both sides are refreshed from the current managers, and a missing signature is
-            // stored as "" rather than null.
-            info.ClientSignature = _clientManager.GetSignature(uid) ?? "";
-            info.ServerSignature = _serverManager.GetSignature(uid) ?? "";
+            // stored as null.
+            info.ClientSignature = _clientManager.GetSignature(uid);
+            info.ServerSignature = _serverManager.GetSignature(uid);
             if (!exists)
             {
                 Signatures.Add(uid, info);
