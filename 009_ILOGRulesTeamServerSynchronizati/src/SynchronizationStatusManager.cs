@@ -296,9 +296,9 @@ namespace ILOG.Rules.TeamServer.Synchronization
       // The suffix is appended without a dot, e.g. "client.psx" gives "client.psxold".
       string oldStatusfile = statusFile + ExtensionConcatenationForOldFile;
       try {
-        // File.Copy does not overwrite and throws when a file of that name already exists. On
+        // File.Copy overwrites a file of that name left from an earlier migration. On
         // success the copy stays on disk next to the migrated file.
-        File.Copy(statusFile, oldStatusfile);
+        File.Copy(statusFile, oldStatusfile, true);
         TranslateXml(oldStatusfile, statusFile);
       }
       catch {
@@ -667,6 +667,7 @@ namespace ILOG.Rules.TeamServer.Synchronization
       // FileMode.Create truncates the file. The previous content now exists only in the backup,
       // which the nested call reads as its merge input.
       using (Stream outputStream = new FileStream(statusFile, FileMode.Create, FileAccess.ReadWrite)) {
+        bool saved = false;
         try {
           XmlTextWriter writer = new XmlTextWriter(outputStream, System.Text.Encoding.UTF8);
           writer.Formatting = Formatting.Indented;
@@ -674,10 +675,11 @@ namespace ILOG.Rules.TeamServer.Synchronization
           // closes the stream.
           SaveSignatures(oldStatusFile, writer, factory.NormalizeSynchronizationName(clientName), signatures, currentVersion,
             synchronizationLanguage, synchronizationQueryFile, properties, isPublishing);
+          saved = true;
         }
         finally {
-          // Runs after the nested write returns or throws.
-          if (oldStatusFile != null)
+          // Runs after the nested write returns or throws. The backup is kept when it throws.
+          if (oldStatusFile != null && saved)
           {
             File.Delete(oldStatusFile);
           }
@@ -869,9 +871,10 @@ namespace ILOG.Rules.TeamServer.Synchronization
     private static void SaveArtifactNode(XmlWriter writer, string uid, StatusInfo info) {
       writer.WriteStartElement(_artifactNodeTag);
       writer.WriteAttributeString(_uidAttributeTag, uid);
-      SaveNode(writer, _serverSignatureNodeTag, info.ServerSignature);
-      // A null client signature leaves the element out, and ReadSignature reads that back as null.
-      // A null server signature still writes an empty element, which reads back as "".
+      // A null signature leaves its element out, and ReadSignature reads that back as null.
+      if (info.ServerSignature != null) {
+        SaveNode(writer, _serverSignatureNodeTag, info.ServerSignature);
+      }
       if (info.ClientSignature != null) {
         SaveNode(writer, _clientSignatureNodeTag, info.ClientSignature);
       }
@@ -929,7 +932,7 @@ namespace ILOG.Rules.TeamServer.Synchronization
     /// <param name="modifiedArtifacts">The signatures of the modified artifacts.</param>
     /// <param name="unchangedArtifacts">The unchanged artifacts.</param>
     private static void AnalyzeBlx(string file, IDictionary<string, StatusInfo> signatures, IDictionary<string, string> addedArtifacts, IDictionary<string, string> modifiedArtifacts, ICollection<string> unchangedArtifacts) {
-      XmlTextReader reader = new XmlTextReader(file);
+      using (XmlTextReader reader = new XmlTextReader(file)) {
       // Whitespace is kept in the fragment read below, and GetSignature removes it again before
       // computing the signature.
       reader.WhitespaceHandling = WhitespaceHandling.All;
@@ -960,6 +963,7 @@ namespace ILOG.Rules.TeamServer.Synchronization
           }
         }
       }
+      }
     }
 
     /// <summary>
@@ -971,7 +975,7 @@ namespace ILOG.Rules.TeamServer.Synchronization
     /// <param name="modifiedArtifacts">The signatures of the modified artifacts.</param>
     /// <param name="unchangedArtifacts">The unchanged artifacts.</param>
     private static void AnalyzeDtx(string file, IDictionary<string, StatusInfo> signatures, IDictionary<string, string> addedArtifacts, IDictionary<string, string> modifiedArtifacts, ICollection<string> unchangedArtifacts) {
-      XmlTextReader reader = new XmlTextReader(file);
+      using (XmlTextReader reader = new XmlTextReader(file)) {
       reader.WhitespaceHandling = WhitespaceHandling.All;
       reader.XmlResolver = null;
       reader.MoveToContent();
@@ -993,6 +997,7 @@ namespace ILOG.Rules.TeamServer.Synchronization
           }
         }
       }
+      }
     }
 
     /// <summary>
@@ -1004,7 +1009,7 @@ namespace ILOG.Rules.TeamServer.Synchronization
     /// <param name="modifiedArtifacts">The signatures of the modified artifacts.</param>
     /// <param name="unchangedArtifacts">The unchanged artifacts.</param>
     private static void AnalyzeRfx(string file, IDictionary<string, StatusInfo> signatures, IDictionary<string, string> addedArtifacts, IDictionary<string, string> modifiedArtifacts, ICollection<string> unchangedArtifacts) {
-      XmlTextReader reader = new XmlTextReader(file);
+      using (XmlTextReader reader = new XmlTextReader(file)) {
       reader.WhitespaceHandling = WhitespaceHandling.All;
       reader.XmlResolver = null;
       reader.MoveToContent();
@@ -1017,6 +1022,7 @@ namespace ILOG.Rules.TeamServer.Synchronization
       }
       else {
         AnalyzeRuleflowNode(reader, signatures, addedArtifacts, modifiedArtifacts, unchangedArtifacts);
+      }
       }
     }
 
