@@ -16,6 +16,8 @@ namespace ILOG.Rules.TeamServer.Synchronization.UI
 
     private object _result;
 
+    private readonly int _uiThreadId = System.Threading.Thread.CurrentThread.ManagedThreadId;
+
     private System.ComponentModel.IContainer components;
     private Panel _centerPanel;
     private Label _waitLabel;
@@ -149,7 +151,7 @@ namespace ILOG.Rules.TeamServer.Synchronization.UI
         // The value is stored before the dialog closes, so code reading Result after the dialog
         // ends sees it.
         _result = value;
-        if (this.InvokeRequired)
+        if (this.InvokeRequired || (!this.IsHandleCreated && System.Threading.Thread.CurrentThread.ManagedThreadId != _uiThreadId))
         {
           while (!this.IsHandleCreated)
           {
