@@ -243,7 +243,8 @@ namespace ILOG.Rules.TeamServer.Synchronization.WSSTeamServer
                     in fallible.Descriptors)
                 {
                     if (ruleDescriptor.Name == desc.Name &&
-                        ruleDescriptor.Folder == ruleDescriptor.Folder)
+                        String.Compare(desc.Folder, RootPath + ruleDescriptor.Folder, true,
+                            CultureInfo.InvariantCulture) == 0)
                     {
                         iaResult = _webService.BeginRemove(_docLibName, ruleDescriptor, null, null);
                         WaitForWebService(iaResult);
@@ -976,10 +977,11 @@ namespace ILOG.Rules.TeamServer.Synchronization.WSSTeamServer
             RuleArtifactDocumentWSDescriptor desc)
         {
             int documentNum;
+            int start = 0;
             do
             {
                 IAsyncResult iaResult =
-                    _webService.BeginGetRuleArtifactWSDescriptors(_docLibName, desc, 0, 10000, null, null);
+                    _webService.BeginGetRuleArtifactWSDescriptors(_docLibName, desc, start, 10000, null, null);
                 WaitForWebService(iaResult);
                 RuleArtifactWSDescriptorArrayFallible fallible =
                     _webService.EndGetRuleArtifactWSDescriptors(iaResult);
@@ -1003,6 +1005,7 @@ namespace ILOG.Rules.TeamServer.Synchronization.WSSTeamServer
                         };
                     descriptor.RuleArtifactDescriptors.Add(ruleArtifEscriptor);
                 }
+                start += documentNum;
             }
             while (documentNum == 10000);
         }
