@@ -246,7 +246,7 @@ namespace ILOG.Rules.VisualStudio.RuleProject.Automation
     public string get_FileNames(short index)
     {
       CheckValidity();
-      // Indexes are 1-based. 1 is this item's save name, and any n above 1 goes to child n,
+      // Indexes are 1-based. 1 is this item's save name, and any n above 1 goes to child n-1,
       // returning that child's first file. 0 or a negative index throws E_INVALIDARG.
       if (index > 0) {
         if (index == 1) {
@@ -255,7 +255,7 @@ namespace ILOG.Rules.VisualStudio.RuleProject.Automation
           return (string)data;
         }
         if (ProjectItems != null) {
-          return ProjectItems.Item(index).get_FileNames(1);
+          return ProjectItems.Item(index - 1).get_FileNames(1);
         }
       }
       throw new COMException("Invalid index.",VSConstants.E_INVALIDARG);
@@ -266,9 +266,9 @@ namespace ILOG.Rules.VisualStudio.RuleProject.Automation
       get
       {
         CheckValidity();
-        // Both directions forward to Saved, so reading gives the saved state and setting throws
-        // E_NOTIMPL.
-        return Saved;
+        // Both directions forward to Saved, so reading gives the negated saved state and setting
+        // throws E_NOTIMPL.
+        return !Saved;
       }
       set
       {
@@ -370,9 +370,8 @@ namespace ILOG.Rules.VisualStudio.RuleProject.Automation
         return;
       }
       if (FileName == null || FileName.Length == 0) {
-        // Both branches use SaveCopyAs. An empty name saves a copy under the item's own current
-        // file name.
-        SaveItem(VSSAVEFLAGS.VSSAVE_SaveCopyAs,get_FileNames(1));
+        // An empty name saves the item under its own current file name.
+        SaveItem(VSSAVEFLAGS.VSSAVE_Save,get_FileNames(1));
       } else {
         SaveItem(VSSAVEFLAGS.VSSAVE_SaveCopyAs,FileName);
       }
@@ -384,7 +383,7 @@ namespace ILOG.Rules.VisualStudio.RuleProject.Automation
       if (GetFolderItem() != null) {
         return false;
       }
-      return SaveItem(VSSAVEFLAGS.VSSAVE_SaveCopyAs,NewFileName);
+      return SaveItem(VSSAVEFLAGS.VSSAVE_SaveAs,NewFileName);
     }
 
     public void ExpandView()
@@ -421,8 +420,17 @@ namespace ILOG.Rules.VisualStudio.RuleProject.Automation
     public void Remove()
     {
       CheckValidity();
-      // Remove behaves the same as Delete, so the file is removed from disk too.
-      Delete();
+      // Remove only takes the item out of the project; the file stays on disk.
+      IVsExtensibility extensibility = _project.Package.Extensibility;
+      extensibility.EnterAutomationFunction();
+      try {
+        int hr = _project.DeleteItem((uint)__VSDELETEITEMOPERATION.DELITEMOP_RemoveFromProject,_itemID);
+        if (Com.Failed(hr)) {
+          throw new COMException("Remove failed.",hr);
+        }
+      } finally {
+        extensibility.ExitAutomationFunction();
+      }
     }
 
     // Returns the project contained in this item.
@@ -571,7 +579,7 @@ namespace ILOG.Rules.VisualStudio.RuleProject.Automation
     /// <param name="flags">Saving flags.</param>
     /// <param name="filename">The new filename or null if the file should be saved under
     /// its current name.</param>
-    /// <returns>True if the project reports the save as cancelled, false otherwise.</returns>
+    /// <returns>False if the project reports the save as cancelled, true otherwise.</returns>
     private bool SaveItem(VSSAVEFLAGS flags,string filename)
     {
       IVsExtensibility extensibility = _project.Package.Extensibility;
@@ -584,9 +592,9 @@ namespace ILOG.Rules.VisualStudio.RuleProject.Automation
         try {
           int canceled;
           _project.SaveItem(flags,filename,_itemID,dataPtr,out canceled);
-          // Returns true only when the project reports the save as cancelled, so SaveAs returns
-          // true on cancel.
-          return canceled != 0;
+          // Returns false only when the project reports the save as cancelled, so SaveAs returns
+          // true on success.
+          return canceled == 0;
         } finally {
           Marshal.Release(dataPtr);
         }
