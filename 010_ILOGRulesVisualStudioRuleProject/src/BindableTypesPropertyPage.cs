@@ -136,10 +136,14 @@ namespace ILOG.Rules.VisualStudio.RuleProject
 
     public void Show(uint nCmdShow)
     {
-      // The control reloads its list from the project each time the page is shown, which discards
-      // any unapplied edits.
-      Control.BindableTypes = _project.BindableTypes;
-      Control.Show();
+      // The control reloads its list from the project each time the page is shown, unless it holds
+      // unapplied edits.
+      if (!IsDirty)
+        Control.BindableTypes = _project.BindableTypes;
+      if (nCmdShow == 0) // SW_HIDE
+        Control.Hide();
+      else
+        Control.Show();
     }
     #endregion
 
