@@ -1236,7 +1236,7 @@ namespace ILOG.Rules.VisualStudio.RuleProject
 			{
 				IVsWindowFrame docFrame;
                 foreach (var file in from p in ProjectFileItems
-                                     where p.BuildAction == skdHierarchy.BuildActionType.NoneBuildAction
+                                     where p.BuildAction == skdHierarchy.BuildActionType.CompileBuildAction
                                      select p)
                 {
 					if (IsFileOpen(file.Name, out docFrame))
