@@ -98,6 +98,24 @@ rule Rate {
         }
 
         [Fact]
+        public void ALongInputBelowARowLimitFindsThatRow()
+        {
+            RuleSet ruleset = new RuleSet();
+            IlrDefaultDataSourceModel dsModel = new IlrDefaultDataSourceModel();
+            IlrDefaultTableModel table = (IlrDefaultTableModel)dsModel.CreateTable("Rates");
+            table.AddColumn(table.CreateColumn("limit", typeof(long)));
+            table.AddColumn(table.CreateColumn("rate", typeof(int)));
+            dsModel.AddTable(table);
+            IlrMemTableDataSource ds = new IlrMemTableDataSource("rates", dsModel);
+            ds.AddRow("Rates").SetCells(new object[] { 5000000000L, 3 });
+            IlrTableLutModel lut = new IlrTableLutModel("rate", "Rates", ds);
+            lut.AddInputParameter(lut.CreateParameter("amount", ruleset.GetReflect().LongType(), new IlrComparisonOperator("limit", IlrComparisonOperator.LOWER)));
+            lut.AddOutputParameter(lut.CreateParameter("rate", ruleset.GetReflect().IntType(), new IlrConstantOperator("rate")));
+            Assert.True(DeclareTable(ruleset, lut), string.Join("\n", ruleset.GetErrorMessages()));
+            Assert.Equal(3, new RuleEngine(ruleset).InvokeFunction("rate", new object[] { 3000000000L }));
+        }
+
+        [Fact]
         public void ATableWithoutDataSourceIsRefusedWithTheEngineMessage()
         {
             RuleSet ruleset = new RuleSet();
