@@ -50,6 +50,23 @@ rule Minor {
             Assert.Equal(new object[] { ann }, engine.WorkingMemory.ToArray());
         }
 
+        [Fact]
+        public void ConstantsBindToLocalVariablesOfTheirTypeOnly()
+        {
+            // An empty array is a value like any other; a fraction does not fit an int.
+            RuleEngine engine = Engine(@"
+using ILOG.CoreRuleEngine.Tests;
+rule Empty { when { ?p: Person(); } then { int[] none = new int[] {}; ?p.Age = none.Length; } }");
+            Person ann = new Person("Ann", 30);
+            engine.Insert(ann);
+            Assert.Equal(1, engine.Execute());
+            Assert.Equal(0, ann.Age);
+            RuleSet ruleset = new RuleSet();
+            Assert.False(ruleset.ParseString(@"
+using ILOG.CoreRuleEngine.Tests;
+rule Half { when { ?p: Person(); } then { int half = 2.5; ?p.Age = half; } }"));
+        }
+
         /// <summary>The rule Adult of People, built by builder calls.</summary>
         private class BuiltRuleSet : RuleSet
         {
