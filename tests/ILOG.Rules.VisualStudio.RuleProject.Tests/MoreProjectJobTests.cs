@@ -241,6 +241,24 @@ namespace ILOG.Rules.VisualStudio.RuleProject.Tests
 		}
 
 		[Fact]
+		public void BindableTypesPageHidesAndKeepsItsEditsWhileAnotherPageShows()
+		{
+			Project project = BehindTheLicence.OpenInSolution(_host, _package, WriteProject("Keep.rulep", ""));
+			object browseObject;
+			Assert.Equal(0, project.NativeProject.GetProperty(VSITEMID_ROOT, (int)__VSHPROPID.VSHPROPID_BrowseObject, out browseObject));
+			BindableTypesPropertyPage page = new BindableTypesPropertyPage();
+			OpenAndApply(page, browseObject, control =>
+			{
+				control.Controls.OfType<RadioButton>().OrderBy(r => r.Top).Last().Checked = true;
+				// The user looks at another page of the frame, then comes back before applying.
+				page.Show(0);
+				Assert.False(control.Visible);
+				page.Show(1);
+			});
+			Assert.Empty(project.BindableTypes);
+		}
+
+		[Fact]
 		public void PublisherSchemaLibraryAndRuleSetParametersPagesOpenAndApply()
 		{
 			File.WriteAllText(Path.Combine(_dir, "orders.xsd"), "<xs:schema xmlns:xs=\"http://www.w3.org/2001/XMLSchema\" targetNamespace=\"urn:orders\"><xs:element name=\"order\" type=\"xs:string\" /></xs:schema>");
