@@ -307,6 +307,25 @@ namespace ILOG.Rules.Office.Excel.Tests
         }
 
         [Fact]
+        public void AfterACopyExcelsInsertCellsDialogIsOfferedBelowTheTableButNotInIt()
+        {
+            using (User user = new User())
+            {
+                XL.Worksheet sheet;
+                WorkbookManager manager = ExcelJobTests.Discounts(user, out sheet);
+                ((XL.Range)sheet.Cells[5, 3]).Copy();
+                System.Func<int, bool> insertDialog = row =>
+                {
+                    ((XL.Range)sheet.Cells[row, 1]).Select();
+                    return manager.AddIn.XLRibbon.GetCommandEnabled(new RibbonControl("CellsInsertDialog"));
+                };
+                using (Host.Ribbon(manager.AddIn))
+                    Assert.Equal(new[] { true, false }, new[] { insertDialog(20), insertDialog(4) });
+                Assert.True(user.Seen.Count == 0, string.Join("\n", user.Seen));
+            }
+        }
+
+        [Fact]
         public void SavesAServerWorkbooksDraftThenChecksInAndDiscardsTheCheckoutThroughTheServer()
         {
             string root = System.IO.Path.Combine(System.IO.Path.GetTempPath(), System.Guid.NewGuid().ToString("N"));
