@@ -199,6 +199,22 @@ namespace ILOG.Rules.Office.Excel.Tests
         }
 
         [Fact]
+        public void AFixedCellTakesTheDefaultActionFillInAWorkbookWithoutTheTableStyles()
+        {
+            using (User user = new User())
+            {
+                XL.Worksheet sheet;
+                WorkbookManager manager = Discounts(user, out sheet);
+                ((XL.Range)sheet.Cells[5, 3]).Value2 = "twenty";
+                Assert.NotEmpty(Problems(manager));
+                ((XL.Range)sheet.Cells[5, 3]).Value2 = "20";
+                Assert.Empty(Problems(manager));
+                // The default fill of action cells, 376091, as Excel's colour (0xBBGGRR).
+                Assert.Equal(0x916037, System.Convert.ToInt32(((XL.Range)sheet.Cells[5, 3]).Interior.Color));
+            }
+        }
+
+        [Fact]
         public void DeletesTheSelectedRowAndInsertsColumnsAfterTheSelectedOneAndBeforeTheFirst()
         {
             using (User user = new User())
