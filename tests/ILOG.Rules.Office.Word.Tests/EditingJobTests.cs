@@ -36,6 +36,32 @@ namespace ILOG.Rules.Office.Word.Tests
         }
 
         [Fact]
+        public void SavingARuleUnderANameTheChosenTemplateHoldsAsksFirst()
+        {
+            RuleDocumentManager manager = Host.RuleDocument();
+            RuleDocumentArtifact rule = manager.InsertNewRuleArtifact(RuleCreationInfo.Default, true);
+            rule.BodyRange.Text = ValidRule;
+            // A template other than Normal that holds an entry "adults".
+            WordApi.Template template = Host.Application.Templates.Add("Rules " + Guid.NewGuid().ToString("N") + ".dotx", WordApi.WdTemplateType.wdAttachedTemplate);
+            object description = string.Empty;
+            template.BuildingBlockEntries.Add("adults", WordApi.WdBuildingBlockTypes.wdTypeCustom1, "Rules", rule.BodyRange, ref description, WordApi.WdDocPartInsertOptions.wdInsertParagraph);
+            using (User user = new User(form =>
+            {
+                if (!(form is SaveIxbeLixGalleryDialog))
+                    return;
+                ComboBox saveIn = (ComboBox)form.Controls.Find("_saveInComboBox", true).Single();
+                saveIn.SelectedIndex = saveIn.Items.Count - 1;
+                form.Controls.Find("_nameTextBox", true).Single().Text = "adults";
+                ((SaveIxbeLixGalleryDialog)form).Apply.PerformClick();
+            }))
+            {
+                manager.SaveIxbeLixGallery(rule);
+                // The dialog, then the box asking whether to replace the entry.
+                Assert.True(user.Seen.Count == 2, string.Join("\n", user.Seen));
+            }
+        }
+
+        [Fact]
         public void EditsARuleWithTheCompletionMenu()
         {
             RuleDocumentManager manager = Host.RuleDocument();
