@@ -15,6 +15,7 @@ using ILOG.Rules.Compilers;
 using ILOG.Rules.Compilers.Blx;
 using ILOG.Rules.Compilers.Dtx;
 using ILOG.Rules.Compilers.Rfx;
+using ILOG.Rules.Dtx;
 using ILOG.Rules.Model;
 using ILOG.Rules.Parser;
 using ILOG.Rules.Utilities;
@@ -175,6 +176,15 @@ namespace ILOG.Rules.Tests
         }
 
         [Fact]
+        public void ACommentAfterAnArgumentIsNoArgument()
+        {
+            XmlElement rule = StructuredRule();
+            XmlElement argument = rule.SelectNodes("//*[local-name()='Argument']").Cast<XmlElement>().Single();
+            argument.ParentNode.InsertAfter(rule.OwnerDocument.CreateComment("the age of majority"), argument);
+            Assert.Empty(Validate(new BlxCodeValidator(), Environment(null), rule));
+        }
+
+        [Fact]
         public void J2_TurnsABusinessRuleIntoBuilderCalls()
         {
             Recorder recorder = new Recorder();
@@ -239,6 +249,23 @@ namespace ILOG.Rules.Tests
             middle.ParentNode.RemoveChild(middle);
             ErrorMessage error = Assert.Single(Validate(new DtxValidator(), Environment(null), table));
             Assert.Contains("gap", error.MessageText, StringComparison.OrdinalIgnoreCase);
+        }
+
+        [Fact]
+        public void EachRowOfADecisionTableHasAPathToItself()
+        {
+            DTDocument table = new DTDocument(new DTEnvironment(bom, ruleModel, English));
+            table.Load(Data("discounts.dtx"));
+            foreach (DTActionSet row in table.ActionSets)
+                Assert.Same(row, DTUtilities.GetNodeFromPath(table, DTUtilities.GetNodePath(row)));
+        }
+
+        [Fact]
+        public void AWarningOfACombinedResultFailsWhenWarningsAreErrors()
+        {
+            CompilerResults results = new CompilerResults();
+            results.Combine(new CompilerResults(new ErrorMessage(ErrorMessageSeverity.Warning, "adults", "A warning.")));
+            Assert.True(results.Failed(new CompilerParameters { TreatWarningsAsErrors = true }));
         }
 
         private CompilerResults Compile(CompilerOutputTypes outputs, params string[] files)
