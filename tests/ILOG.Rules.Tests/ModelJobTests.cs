@@ -102,6 +102,41 @@ namespace ILOG.Rules.Tests
         }
 
         [Fact]
+        public void ARuleflowWithTasksButNoNodesIsMigratedIntoItsBody()
+        {
+            DocumentLoader loader = DocumentLoader.CreateDefaultLoader();
+            loader.Environment = new LoaderEnvironment(bom, ruleModel, English);
+            DocumentLoaderResult flow = loader.Migrate(Xml("<Ruleflow xmlns='http://schemas.ilog.com/Rules/3.0/Ruleflow'>"
+                + Properties("c47d9e21-5b8a-4f3c-a1d6-2e9b8c7f6a02", "main") + "<TaskList/>"
+                + "<LinkList><Link Source='[start]' Target='[end]'/></LinkList></Ruleflow>"));
+            Assert.True(flow.Succeeded, string.Join("; ", (flow.Errors ?? new ErrorMessage[0]).Select(e => e.MessageText + " " + e.Exception)));
+            Assert.Equal(2, flow.Document.SelectNodes("//*[local-name()='Body']/*[local-name()='NodeList']/*").Count);
+        }
+
+        [Fact]
+        public void TheModelHoldsItsChangeEventUntilTheUpdateEnds()
+        {
+            RuleModel model = new RuleModel();
+            int changes = 0;
+            model.ModelChanged += (sender, e) => changes++;
+            Assert.ThrowsAny<Exception>(() => model.ReloadRuleArtifacts(Data("missing.brl")));
+            changes = 0;
+            model.BeginUpdate();
+            model.LoadRuleArtifacts(Data("adults.brl"));
+            Assert.Equal(0, changes);
+            model.EndUpdate();
+            Assert.Equal(1, changes);
+        }
+
+        [Fact]
+        public void APackageTakesItsDirectSubpackage()
+        {
+            RulePackage pricing = new RuleModel().Packages.Add("pricing");
+            RulePackage seasonal = pricing.Packages.Add("pricing.seasonal");
+            Assert.Same(seasonal, pricing.Packages["seasonal"]);
+        }
+
+        [Fact]
         public void J9_ReadsQueriesAndSerializesTheRuleModel()
         {
             RuleModel model = new RuleModel();

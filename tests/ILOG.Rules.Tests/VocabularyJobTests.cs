@@ -131,6 +131,27 @@ namespace ILOG.Rules.Tests
         }
 
         [Fact]
+        public void AnErrorOverSeveralTokensKeepsTheTextAfterIt()
+        {
+            RuleModel ruleModel = new RuleModel();
+            ruleModel.Parameters.Add(new RuleSetParameter("the shopper", ShopperType, RuleSetParameterModes.In));
+            RuleParser parser = RuleParser.Create(VocabularyBuilder.CreateVocabulary(ShopperModel(true), English), ruleModel, "ILOG/Rules/Brl/Bal60/bal");
+            string text = "if the age of 'the shopper' is at least 18 then set the age of 'the shopper' to 3;";
+            SimpleParserInput input = new SimpleParserInput(text, true);
+            parser.Parse(input, true);
+            IList<RuleTextToken> tokens = new RuleTextTokenBuilder().BuildTokens(text, input.SyntaxTree,
+                new[] { new RuleTextRegion(1, 8) }, RuleTextTokenBuilderModes.Syntax | RuleTextTokenBuilderModes.Errors);
+            // The error ends inside "age"; the rest of that word is not shown as an error.
+            Assert.NotEqual("error", tokens.Last(t => t.Offset <= 9).StyleName);
+        }
+
+        [Fact]
+        public void AParserIsMadeWithoutARuleModel()
+        {
+            Assert.NotNull(RuleParser.Create(VocabularyBuilder.CreateVocabulary(ShopperModel(true), English), null, "ILOG/Rules/Brl/Bal60/bal"));
+        }
+
+        [Fact]
         public void ModelIsSavedLoadedCheckedAndMerged()
         {
             string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".bmx");
