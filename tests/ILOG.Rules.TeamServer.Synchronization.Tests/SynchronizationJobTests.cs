@@ -361,5 +361,21 @@ namespace ILOG.Rules.TeamServer.Synchronization.Tests
                 Assert.Equal(java.PromptNewLoginMessage, publish(java).Message.Trim());
             }
         }
+
+        /// <summary>
+        /// A run stopped before its end leaves the backup of the status file; the next run still goes.
+        /// </summary>
+        [Fact]
+        public void ABackupLeftByAnInterruptedRunDoesNotStopTheNextOne()
+        {
+            string local = Folder("local"), server = Folder("server");
+            File.WriteAllText(Path.Combine(local, "rules.blx"), "<Rules xmlns=\"http://schemas.ilog.com/Rules/7.0/RuleLanguage\">" + Rule("adults.brl").OuterXml + "</Rules>");
+            string psx = Path.Combine(local, "project.psx");
+            FileSystemFactory.Directory = server;
+            string name = FileSystemFactory.Get(null).Name;
+            Synchronize(SynchronizeOperation.Publish, ProjectManager(local), FolderManager(server), psx, name, true);
+            File.Copy(psx, psx + ".BAK");
+            Assert.All(Synchronize(SynchronizeOperation.Update, ProjectManager(local), FolderManager(server), psx, name), s => Assert.Equal(RuleArtifactState.Unchanged, s.TeamServerState));
+        }
     }
 }
