@@ -185,7 +185,10 @@ namespace ILOG.Rules.VisualStudio.RuleProject {
 		/// This method will show the page.
 		/// </summary>
 		public void Show(uint nCmdShow) {
-			PropertyGrid.Show();
+			if (nCmdShow == 0) // SW_HIDE
+				PropertyGrid.Hide();
+			else
+				PropertyGrid.Show();
 		}
 
 		/// <summary>
