@@ -152,7 +152,10 @@ namespace ILOG.Rules.VisualStudio.RuleProject
 
     public void Show(uint nCmdShow)
     {
-      PropertyGrid.Show();
+      if (nCmdShow == 0) // SW_HIDE
+        PropertyGrid.Hide();
+      else
+        PropertyGrid.Show();
     }
 
     /// <summary>
