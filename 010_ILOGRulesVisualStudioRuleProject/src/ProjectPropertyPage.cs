@@ -96,7 +96,10 @@ namespace ILOG.Rules.VisualStudio.RuleProject
 
 		public void Show(uint nCmdShow)
 		{
-			Control.Show();
+			if (nCmdShow == 0) // SW_HIDE
+				Control.Hide();
+			else
+				Control.Show();
 		}
 
 		public int IsPageDirty()
