@@ -571,12 +571,20 @@ namespace ILOG.Rules.VisualStudio.Project
 			}
 			string newName;
 			int hr = docData.SaveDocData(dwSave, out newName, out pfCanceled);
-			if (Com.Succeeded(hr) && pszSilentSaveAsName != null && dwSave == VSSAVEFLAGS.VSSAVE_SaveCopyAs)
+			if (Com.Succeeded(hr) && pszSilentSaveAsName != null && (dwSave == VSSAVEFLAGS.VSSAVE_SaveCopyAs || dwSave == VSSAVEFLAGS.VSSAVE_SaveAs))
 			{
 				Item item = hierarchy.GetItem(itemid);
 				if (item != null && File.Exists(item.Name) && !string.Equals(item.Name, pszSilentSaveAsName, StringComparison.OrdinalIgnoreCase))
 				{
-					File.Copy(item.Name, pszSilentSaveAsName, true);
+					// Save as moves the item to the new file; save a copy as leaves it where it is.
+					if (dwSave == VSSAVEFLAGS.VSSAVE_SaveAs)
+					{
+						item.RenameItem(pszSilentSaveAsName);
+					}
+					else
+					{
+						File.Copy(item.Name, pszSilentSaveAsName, true);
+					}
 				}
 			}
 			return hr;
