@@ -61,6 +61,34 @@ namespace ILOG.Rules.TeamServer.Tests
             Assert.Equal(SynchronizationStatusState.Synchronized, reopened.GetStatus(reopened.Find(table.Uuid).Descriptor).State);
         }
 
+        /// <summary>
+        /// Rows before the status row are copied whole when the status is written back.
+        /// </summary>
+        [Fact]
+        public void Excel2003WorkbookKeepsTheRowsBeforeItsStatus()
+        {
+            DecisionTableArtifact table = new Excel2003(new RuleArtifactContainerDescriptor(Path.GetTempPath(), "tables.xml", RuleArtifactContainerType.ExcelDocument), new BomModel(), null, null).NewDecisionTable;
+            table.UpdateName("prices");
+            StringWriter text = new StringWriter();
+            using (XmlWriter writer = XmlWriter.Create(text, new XmlWriterSettings { OmitXmlDeclaration = true }))
+            {
+                writer.WriteStartElement("Workbook", RuleExcelMLDocumentSerialization.SpreadsheetNamespace);
+                writer.WriteAttributeString("xmlns", "ss", null, RuleExcelMLDocumentSerialization.SpreadsheetNamespace);
+                writer.WriteStartElement("Worksheet");
+                writer.WriteAttributeString("ss", "Name", RuleExcelMLDocumentSerialization.SpreadsheetNamespace, RuleExcelMLDocumentSerialization.GlobalVariableSheetName);
+                writer.WriteStartElement("Table");
+                RuleExcelMLDocumentSerializer.WriteRow(writer, RuleExcelMLDocumentSerialization.BusinessObjectModelRow, new BomModel().SaveModel);
+                RuleExcelMLDocumentSerializer.WriteRow(writer, RuleExcelMLDocumentSerialization.UserSchemasRow, w => w.WriteElementString("UserSchemas", ""));
+                RuleExcelMLDocumentSerializer.WriteRow(writer, RuleExcelMLDocumentSerialization.DecisionTableRow, table.Content.WriteTo);
+                RuleExcelMLDocumentSerializer.WriteSynchronizationStatus(writer, new ArtifactSynchronizationStatus().Save);
+                writer.WriteEndDocument();
+            }
+            MemoryStream output = new MemoryStream();
+            new Excel2003("tables.xml", Path.GetTempPath(), XmlReader.Create(new StringReader(text.ToString())), true).Save(new MemoryStream(System.Text.Encoding.UTF8.GetBytes(text.ToString())), output, English);
+            Excel2003 reopened = new Excel2003("tables.xml", Path.GetTempPath(), XmlReader.Create(new MemoryStream(output.ToArray())), true);
+            Assert.Equal("prices", reopened.Find(table.Uuid).Name);
+        }
+
         [Fact]
         public void BomParametersAndSchemasOfADocumentAreRefreshed()
         {
