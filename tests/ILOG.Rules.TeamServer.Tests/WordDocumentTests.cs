@@ -133,6 +133,30 @@ namespace ILOG.Rules.TeamServer.Tests
         }
 
         [Fact]
+        public void RemovingARuleflowDropsOnlyItsPicture()
+        {
+            RuleArtifactDocument document = New("2007");
+            RuleflowArtifact[] flows = new RuleflowArtifact[2];
+            for (int i = 0; i < flows.Length; i++)
+            {
+                XmlDocument content = ArtifactFileTests.Ruleflow(Guid.NewGuid().ToString(), "flow" + i);
+                ILOG.Rules.Model.RuleArtifact artifact = document.RuleModel.CreateNewRuleArtifact(RuleArtifactType.Ruleflow);
+                artifact.Properties.Deserialize(content.DocumentElement);
+                flows[i] = new RuleflowArtifact(content, artifact);
+                document.AddElement(flows[i]);
+            }
+            byte[] saved = Save(document, null);
+            RuleArtifactDocument reopened = Open("2007", saved);
+            reopened.RemoveElement(reopened.Find(flows[0].Uuid).Descriptor);
+
+            using (Package package = Package.Open(new MemoryStream(Save(reopened, saved))))
+            {
+                Assert.False(package.PartExists(new Uri("/word/media/" + flows[0].Uuid + ".emf", UriKind.Relative)));
+                Assert.True(package.PartExists(new Uri("/word/media/" + flows[1].Uuid + ".emf", UriKind.Relative)));
+            }
+        }
+
+        [Fact]
         public void EachRuleKeepsItsSynchronizationStatus()
         {
             RuleArtifactDocument document = New("2003");
