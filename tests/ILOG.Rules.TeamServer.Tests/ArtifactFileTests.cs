@@ -105,6 +105,23 @@ namespace ILOG.Rules.TeamServer.Tests
     
 
         [Fact]
+        public void DecisionTableFileIsSavedWithItsContent()
+        {
+            RuleModel model = new RuleModel();
+            ILOG.Rules.Dtx.DTDocument content = ILOG.Rules.Dtx.DTDocument.CreateEmptyDocument(new ILOG.Rules.Dtx.DTEnvironment(new BomModel(), model));
+            ILOG.Rules.Dtx.DTUtilities.FillEmptyDTDocument(content, 3, 2, 5);
+            content.DocumentElement["Properties"]["Name", PropertiesNamespace].InnerText = "prices";
+            string path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".dtx");
+            content.Save(path);
+            model.LoadRuleArtifacts(path);
+
+            DecisionTableArtifactFile file = new DecisionTableArtifactFile("prices.dtx", Path.GetTempPath(), model, new BomModel(), content);
+            StringWriter output = new StringWriter();
+            file.Save(output);
+            Assert.Contains(">prices<", output.ToString());
+        }
+
+        [Fact]
         public void RuleFileIsReadDuplicatedDeactivatedAndSaved()
         {
             string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()) + Path.DirectorySeparatorChar;
