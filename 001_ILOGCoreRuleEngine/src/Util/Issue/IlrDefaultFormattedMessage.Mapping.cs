@@ -83,20 +83,8 @@ namespace ILOG.CoreRuleEngine.Util.Issue
 				return false;
 			// Arrays are compared element by element, so equal contents in different arrays are
 			// equal.
-			if (!ArraysEqual(parameters, that.parameters))
+			if (!IlrUtils.Equals(parameters, that.parameters))
 				return false;
-			return true;
-		}
-		
-		private static bool ArraysEqual(object[] a, object[] b)
-		{
-			if (a == b)
-				return true;
-			if (a == null || b == null || a.Length != b.Length)
-				return false;
-			for (int i = 0; i < a.Length; i++)
-				if (!object.Equals(a[i], b[i]))
-					return false;
 			return true;
 		}
 		
