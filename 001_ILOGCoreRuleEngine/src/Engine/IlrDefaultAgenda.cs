@@ -383,12 +383,8 @@ namespace ILOG.CoreRuleEngine.Engine
                             throw uex;
                         }
                         nrules[0]++;
-                        outer_IlrDefaultAgenda.engine.eventDispatcher.NotifyRemoveInstance(inst);
                     }
-                    else
-                    {
-                        outer_IlrDefaultAgenda.engine.eventDispatcher.NotifyRemoveInstance(inst);
-                    }
+                    outer_IlrDefaultAgenda.engine.eventDispatcher.NotifyRemoveInstance(inst);
                 }
                 return false;
             }
@@ -484,12 +480,8 @@ namespace ILOG.CoreRuleEngine.Engine
                             throw uex;
                         }
                         nrules[0]++;
-                        engine.eventDispatcher.NotifyRemoveInstance(linst[i]);
                     }
-                    else
-                    {
-                        engine.eventDispatcher.NotifyRemoveInstance(linst[i]);
-                    }
+                    engine.eventDispatcher.NotifyRemoveInstance(linst[i]);
                 }
                 return false;
             }

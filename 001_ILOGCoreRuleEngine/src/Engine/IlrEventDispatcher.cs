@@ -707,17 +707,22 @@ namespace ILOG.CoreRuleEngine.Engine
                 {
                     this.lock_controller = 0;
                 }
-                // Locks held by later tools follow their owners down one position.
-                if (this.lock_stepper > toolId)
-                {
-                    this.lock_stepper--;
-                }
-                if (this.lock_controller > toolId)
-                {
-                    this.lock_controller--;
-                }
+                ShiftLocksDown(toolId);
             }
             this.ntools = this.connectedTools.Count;
+        }
+
+        // Locks held by tools after the removed id follow their owners down one position.
+        private void ShiftLocksDown(int removedId)
+        {
+            if (this.lock_stepper > removedId)
+            {
+                this.lock_stepper--;
+            }
+            if (this.lock_controller > removedId)
+            {
+                this.lock_controller--;
+            }
         }
 
         [EditorBrowsable(EditorBrowsableState.Never)]
@@ -740,15 +745,7 @@ namespace ILOG.CoreRuleEngine.Engine
                 {
                     this.lock_controller = 0;
                 }
-                // Locks held by later tools follow their owners down one position.
-                if (this.lock_stepper > index + 1)
-                {
-                    this.lock_stepper--;
-                }
-                if (this.lock_controller > index + 1)
-                {
-                    this.lock_controller--;
-                }
+                ShiftLocksDown(index + 1);
             }
             this.ntools = this.connectedTools.Count;
         }
