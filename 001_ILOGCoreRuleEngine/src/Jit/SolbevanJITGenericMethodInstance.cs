@@ -319,7 +319,7 @@ namespace ILOG.CoreRuleEngine.Jit
             SolbevanJITGenericMethodInstance that = (SolbevanJITGenericMethodInstance)o;
             // The type parameter arrays are compared element by element.
             return method.Equals(that.method) &&
-                    ArrayEquals(typeParameters, that.typeParameters);
+                    ILOG.CoreRuleEngine.Util.IlrUtils.Equals(typeParameters, that.typeParameters);
         }
 
         public override int GetHashCode()
@@ -329,17 +329,6 @@ namespace ILOG.CoreRuleEngine.Jit
             // Uses an element-wise hash, consistent with the element comparison in Equals.
             result = 31 * result + ArrayHashCode(typeParameters);
             return result;
-        }
-
-        private static bool ArrayEquals(SolbevanJITType[] a, SolbevanJITType[] b)
-        {
-            if (a == b) return true;
-            if (a == null || b == null || a.Length != b.Length) return false;
-            for (int i = 0; i < a.Length; i++)
-            {
-                if (!object.Equals(a[i], b[i])) return false;
-            }
-            return true;
         }
 
         private static int ArrayHashCode(SolbevanJITType[] a)

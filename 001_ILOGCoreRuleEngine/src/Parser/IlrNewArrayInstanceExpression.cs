@@ -687,6 +687,8 @@ namespace ILOG.CoreRuleEngine.Parser
 			int n = initValues_0.Count;
 			IlrExpression expression = null;
 			object entry = null;
+			// The result list is created up front, so an empty initializer yields an empty list
+			// rather than null.
 			ArrayList res = new ArrayList();
 			bool errorsHappened = false;
 			for (int i = 0; i < n; i++)
@@ -697,12 +699,6 @@ namespace ILOG.CoreRuleEngine.Parser
 					ArrayList l = ComputeInitValues(explorer, (ArrayList) entry);
 					if (l != null)
 					{
-						if (res == null)
-						{
-							// The result list is created up front, so an empty initializer yields
-							// an empty list rather than null.
-							res = new ArrayList();
-						}
 						res.Add(l);
 					}
 				}
@@ -712,10 +708,6 @@ namespace ILOG.CoreRuleEngine.Parser
 					lvalue = expression.GetValue(explorer);
 					if (lvalue != null)
 					{
-						if (res == null)
-						{
-							res = new ArrayList();
-						}
 						res.Add(lvalue);
 					}
 					else

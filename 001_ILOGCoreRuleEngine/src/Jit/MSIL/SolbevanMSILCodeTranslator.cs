@@ -2040,25 +2040,23 @@ namespace ILOG.CoreRuleEngine.Jit.MSIL
 						// generic argument that its parameter declares.
 						if(procurar.IsGenericMethod)
 						{
-							Type[] genericTypes = new Type[parameterTypes.Length];
-							for(int r=0; r<parameterTypes.Length;r++)
-							{
-								if(parameterTypes[r].IsArray && procurar.GetParameters()[r].ParameterType.IsArray)
-									genericTypes[r] = parameterTypes[r].GetElementType();
-								 else if(parameterTypes[r].IsGenericType && procurar.GetParameters()[r].ParameterType.IsGenericType)
-								 	genericTypes[r] = parameterTypes[r].GetGenericArguments()[0];
-								 else genericTypes[r] = parameterTypes[r];
-							}
 							Type[] methodTypes = new Type[procurar.GetGenericArguments().Length];
 							for(int r=0; r<parameterTypes.Length;r++)
 							{
-								Type declared = procurar.GetParameters()[r].ParameterType;
-								if(parameterTypes[r].IsArray && declared.IsArray)
+								Type argument = parameterTypes[r];
+								Type declared = parameters[r].ParameterType;
+								if(argument.IsArray && declared.IsArray)
+								{
+									argument = argument.GetElementType();
 									declared = declared.GetElementType();
-								else if(parameterTypes[r].IsGenericType && declared.IsGenericType)
+								}
+								else if(argument.IsGenericType && declared.IsGenericType)
+								{
+									argument = argument.GetGenericArguments()[0];
 									declared = declared.GetGenericArguments()[0];
+								}
 								if(declared.IsGenericParameter && declared.DeclaringMethod != null)
-									methodTypes[declared.GenericParameterPosition] = genericTypes[r];
+									methodTypes[declared.GenericParameterPosition] = argument;
 							}
 							MethodInfo result = procurar.MakeGenericMethod(methodTypes);
 							return result;

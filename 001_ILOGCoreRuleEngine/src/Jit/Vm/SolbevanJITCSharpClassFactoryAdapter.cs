@@ -708,14 +708,15 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
             // candidates too.
             foreach (KeyValuePair<SolbevanJITMethod, ISet<SolbevanJITMethod>> pair in idictionary)
             {
-                string name = pair.Key.GetName();
-                int modifiers = pair.Key.GetModifiers();
                 foreach (SolbevanJITMethod m in pair.Value)
                 {
-                    ((SolbevanJITMethodFactory)pair.Key).SetName(name);
-                    ((SolbevanJITMethodFactory)pair.Key).SetModifiers(modifiers);
                     AddCovariantMethod(pair.Key, m);
                 }
+                // Once all its bridges are made, the defined method is renamed with an "Overr"
+                // suffix and its override flag is removed, so it never clashes with them.
+                SolbevanJITMethodFactory methodDefined = (SolbevanJITMethodFactory)pair.Key;
+                methodDefined.SetModifiers(SolbevanJITModifier.RemoveOverride(methodDefined.GetModifiers()));
+                methodDefined.SetName(methodDefined.GetName() + "Overr");
             }
         }
 
@@ -796,11 +797,8 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
             SolbevanJITReturnStat iilxjitreturnstat = ilxjitnodefactory.MakeReturn(iilxjitinvokeexpr, ilxjitmethodfactory);
             // The bridge keeps the original name and modifiers but takes the overridden method's
             // return type, so it satisfies the inherited signature and forwards every argument to
-            // the defined method. The defined method is then renamed with an "Overr" suffix and
-            // its override flag is removed, so the two never clash by name and signature.
+            // the defined method, which the caller renames once all its bridges are made.
             ilxjitmethodfactory.SetBody(iilxjitreturnstat);
-            ((SolbevanJITMethodFactory)methodDefined).SetModifiers(SolbevanJITModifier.RemoveOverride(i));
-            ((SolbevanJITMethodFactory)methodDefined).SetName(methodDefined.GetName() + "Overr");
         }
 
         bool IsCovariantMethod(SolbevanJITMethod firstMethod, SolbevanJITMethod secondMethod)
