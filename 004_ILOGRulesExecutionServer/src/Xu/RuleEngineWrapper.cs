@@ -272,49 +272,14 @@ namespace ILOG.Rules.ExecutionServer.Xu
                 writer.Flush();
 
                 byte[] serializedTrace = traceStream.ToArray();
-                traceStream.Dispose();
-                traceStream = null;
-                writer = null;
                 // The writer's bytes are decoded as UTF-8 to give the trace string.
                 string traceXml = new System.Text.UTF8Encoding().GetString(serializedTrace);
 
-                // Remove listeners
                 response.TraceNotNull.SerializedExecutionTrace = traceXml;
-                // Handlers are removed with new delegates for the same methods, which works
-                // because delegate equality compares target and method.
-                if (ContainsTraceFilterEventTypes(filters.EventFilters, EventFilterCategories.ExecutedRules))
-                {
-                    ruleEngine.Agenda.RuleInstanceExecuting -= new AgendaEventHandler(NotifyRuleFireStarted);
-                    ruleEngine.Agenda.RuleInstanceExecuted -= new AgendaEventHandler(NotifyRuleFireEnded);
-                }
-                if (ContainsTraceFilterEventTypes(filters.EventFilters, EventFilterCategories.ExecutedTasks))
-                {
-                    ruleEngine.RuleflowStarted -= new RuleflowEventHandler(NotifyRuleflowStarted);
-                    ruleEngine.RuleflowEnded -= new RuleflowEventHandler(NotifyRuleflowEnded);
-                    ruleEngine.TaskStarted -= new RuleflowEventHandler(NotifyTaskStarted);
-                    ruleEngine.TaskEnded -= new RuleflowEventHandler(NotifyTaskEnded);
-                }
-                if (ContainsTraceFilterEventTypes(filters.EventFilters, EventFilterCategories.TotalNotExecutedRules) ||
-                    ContainsTraceFilterEventTypes(filters.EventFilters, EventFilterCategories.NotExecutedRules))
-                {
-                    ruleEngine.Agenda.RuleInstanceExecuting -= new AgendaEventHandler(NotifyRuleFireForRulesNotFired);
-                }
-
-                if (ContainsTraceFilterEventTypes(filters.EventFilters, EventFilterCategories.TotalNotExecutedTasks) ||
-                    ContainsTraceFilterEventTypes(filters.EventFilters, EventFilterCategories.TotalExecutedTasks) ||
-                    ContainsTraceFilterEventTypes(filters.EventFilters, EventFilterCategories.NotExecutedTasks))
-                {
-                    ruleEngine.TaskStarted -= new RuleflowEventHandler(NotifyTaskExecuted);
-                }
-                if (ContainsTraceFilterEventTypes(filters.EventFilters, EventFilterCategories.OutputString))
-                {
-                    ruleEngine.NoteWritten -= new EventHandler<NoteEventArgs>(NotifyNoteWritten);
-                }
+                DetachTraceListeners();
                 // This clears only the parameter; the filters field keeps the last value until the
                 // next Execute.
                 filters = null;
-                this.mTaskList = null;
-                this.mRuleList = null;
             }
             }
             catch
@@ -332,7 +297,9 @@ namespace ILOG.Rules.ExecutionServer.Xu
         }
 
         /// <summary>
-        /// Removes every trace listener and releases the trace stream after a failed execution.
+        /// Removes every trace listener and releases the trace stream. Handlers are removed with
+        /// new delegates for the same methods, which works because delegate equality compares
+        /// target and method; removing one that was never added does nothing.
         /// </summary>
         private void DetachTraceListeners()
         {
