@@ -289,21 +289,12 @@ namespace ILOG.Rules.TeamServer.Office2007.Trinity {
 
                 // Remove nodes with attribute 'i' equal to target value '_sheetId'.
                 foreach ( XmlNode node in nodes ) {
-                    // Select the siblings following node, up to the next one with a 'i' attribute
-                    XmlNodeList brokenFollowingNodes = node.SelectNodes( "following-sibling::*" );
-
-                    if ( brokenFollowingNodes != null ) {
-                        List<XmlNode> brokenNodes = new List<XmlNode>();
-                        foreach ( XmlNode brokenNode in brokenFollowingNodes ) {
-                            if ( brokenNode.Attributes["i"] != null ) {
-                                break;
-                            }
-                            brokenNodes.Add( brokenNode );
-                        }
-                        // Remove them from the parent node
-                        foreach ( XmlNode brokenNode in brokenNodes ) {
-                            parent.RemoveChild( brokenNode );
-                        }
+                    // Remove the siblings following node, up to the next one with a 'i' attribute
+                    XmlElement brokenNode = node.NextSibling as XmlElement;
+                    while ( brokenNode != null && !brokenNode.HasAttribute( "i" ) ) {
+                        XmlElement next = brokenNode.NextSibling as XmlElement;
+                        parent.RemoveChild( brokenNode );
+                        brokenNode = next;
                     }
 
                     // Remove target node
