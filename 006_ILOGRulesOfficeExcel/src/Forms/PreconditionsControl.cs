@@ -227,11 +227,11 @@ namespace ILOG.Rules.Office.Excel.Forms
             var store = this._addIn.ActiveWorkbookManager != null ? this._addIn.ActiveWorkbookManager.WorkbookStore : null;
             this._dtEdit = store != null ? store.DTEdit : null;
 
+            // InitializePreconditionsEditor adds its handlers with += on every call, so the earlier
+            // ones are released first.
+            ReleasePreconditionsEditor();
             if ( this._dtEdit != null )
             {
-				// InitializePreconditionsEditor adds its handlers with += on every call, so the
-				// earlier ones are released first.
-				ReleasePreconditionsEditor();
 				InitializePreconditionsEditor();
 				DTPreconditions dtPreconditions = _dtEdit.Document.Preconditions;
 				// A table with no preconditions shows as empty text rather than null.
@@ -239,7 +239,6 @@ namespace ILOG.Rules.Office.Excel.Forms
             }
             else
             {
-				ReleasePreconditionsEditor();
 				_preconditionsEditor.SetTextCore( string.Empty );
             }
         }
