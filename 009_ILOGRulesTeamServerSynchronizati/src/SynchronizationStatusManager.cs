@@ -667,23 +667,17 @@ namespace ILOG.Rules.TeamServer.Synchronization
       // FileMode.Create truncates the file. The previous content now exists only in the backup,
       // which the nested call reads as its merge input.
       using (Stream outputStream = new FileStream(statusFile, FileMode.Create, FileAccess.ReadWrite)) {
-        bool saved = false;
-        try {
-          XmlTextWriter writer = new XmlTextWriter(outputStream, System.Text.Encoding.UTF8);
-          writer.Formatting = Formatting.Indented;
-          // The writer is not disposed here. The nested call flushes it before the using block
-          // closes the stream.
-          SaveSignatures(oldStatusFile, writer, factory.NormalizeSynchronizationName(clientName), signatures, currentVersion,
-            synchronizationLanguage, synchronizationQueryFile, properties, isPublishing);
-          saved = true;
-        }
-        finally {
-          // Runs after the nested write returns or throws. The backup is kept when it throws.
-          if (oldStatusFile != null && saved)
-          {
-            File.Delete(oldStatusFile);
-          }
-        }
+        XmlTextWriter writer = new XmlTextWriter(outputStream, System.Text.Encoding.UTF8);
+        writer.Formatting = Formatting.Indented;
+        // The writer is not disposed here. The nested call flushes it before the using block
+        // closes the stream.
+        SaveSignatures(oldStatusFile, writer, factory.NormalizeSynchronizationName(clientName), signatures, currentVersion,
+          synchronizationLanguage, synchronizationQueryFile, properties, isPublishing);
+      }
+      // Reached only when the nested write returns, so the backup is kept when it throws.
+      if (oldStatusFile != null)
+      {
+        File.Delete(oldStatusFile);
       }
     }
 
