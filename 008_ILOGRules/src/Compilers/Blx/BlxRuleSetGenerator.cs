@@ -1060,12 +1060,12 @@ namespace ILOG.Rules.Compilers.Blx {
 
         private void BuildStartForeachAction(CodeGeneratorContext.Action action)
         {
-          _localVariables.Push(action.variable);
-          _localVariableAlias.Push(action.variableAlias == "" ? action.variable : action.variableAlias);
           string txt = action.variableAlias;
           // An empty alias falls back to the variable's own name for the loop variable.
           if(txt == "")
             txt = action.variable;
+          _localVariables.Push(action.variable);
+          _localVariableAlias.Push(txt);
           _env.RuleSetBuilder.StartForeach(GetVariableName(txt), GetTypeTranslation(action.patternType));
           BuildPath(action.inNode);
         }
