@@ -399,15 +399,20 @@ namespace ILOG.Rules.VisualStudio.RuleProject.Automation
     public void Delete()
     {
       CheckValidity();
+      // The item is deleted from storage as well as from the project, not just removed.
+      DeleteItem(__VSDELETEITEMOPERATION.DELITEMOP_DeleteFromStorage,"Delete failed.");
+    }
+
+    private void DeleteItem(__VSDELETEITEMOPERATION operation,string failure)
+    {
       IVsExtensibility extensibility = _project.Package.Extensibility;
       // Enter and Exit are paired in finally, so a failed delete still leaves the automation
       // function.
       extensibility.EnterAutomationFunction();
       try {
-        // The item is deleted from storage as well as from the project, not just removed.
-        int hr = _project.DeleteItem((uint)__VSDELETEITEMOPERATION.DELITEMOP_DeleteFromStorage,_itemID);
+        int hr = _project.DeleteItem((uint)operation,_itemID);
         if (Com.Failed(hr)) {
-          throw new COMException("Delete failed.",hr);
+          throw new COMException(failure,hr);
         }
       } finally {
         extensibility.ExitAutomationFunction();
@@ -421,16 +426,7 @@ namespace ILOG.Rules.VisualStudio.RuleProject.Automation
     {
       CheckValidity();
       // Remove only takes the item out of the project; the file stays on disk.
-      IVsExtensibility extensibility = _project.Package.Extensibility;
-      extensibility.EnterAutomationFunction();
-      try {
-        int hr = _project.DeleteItem((uint)__VSDELETEITEMOPERATION.DELITEMOP_RemoveFromProject,_itemID);
-        if (Com.Failed(hr)) {
-          throw new COMException("Remove failed.",hr);
-        }
-      } finally {
-        extensibility.ExitAutomationFunction();
-      }
+      DeleteItem(__VSDELETEITEMOPERATION.DELITEMOP_RemoveFromProject,"Remove failed.");
     }
 
     // Returns the project contained in this item.
