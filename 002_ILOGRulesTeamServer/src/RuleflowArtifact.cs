@@ -103,7 +103,7 @@ namespace ILOG.Rules.TeamServer
 			{
 				// The root element is taken as the ruleflow element; leading declaration or
 				// comment nodes are skipped.
-				Content = (XmlElement)refactoringResult.Document.DocumentElement;
+				Content = refactoringResult.Document.DocumentElement;
 			}
 		}
 
