@@ -608,9 +608,8 @@ namespace ILOG.Rules.TeamServer.Office2007
 
                 // A table added since the last save has no sheet or workbook data yet. It stays
                 // Created, and its sheet is written from the current content on save.
-                Guid addedUuid = dtArtifact.Descriptor.Uuid;
                 DecisionTableContainer pending;
-                if (_dtContainers.TryGetValue(addedUuid, out pending) && (pending != null) &&
+                if (_dtContainers.TryGetValue(dtArtifact.Descriptor.Uuid, out pending) && (pending != null) &&
                     (pending.Status == SynchroStatus.Created))
                 {
                     FindRule(RuleModel, artifact.Uuid).Properties.Deserialize(artifact.Content);
