@@ -416,12 +416,12 @@ namespace ILOG.Rules.TeamServer.Office2007
                 XmlNode parent = list[0].ParentNode;
                 foreach (XmlNode node in list)
                 {
-                    XmlElement node2 = node.NextSibling as XmlElement;
-                    while ((node2 != null) && !node2.HasAttribute("i"))
+                    XmlElement sibling = node.NextSibling as XmlElement;
+                    while ((sibling != null) && !sibling.HasAttribute("i"))
                     {
-                        XmlElement next = node2.NextSibling as XmlElement;
-                        parent.RemoveChild(node2);
-                        node2 = next;
+                        XmlElement next = sibling.NextSibling as XmlElement;
+                        parent.RemoveChild(sibling);
+                        sibling = next;
                     }
                     parent.RemoveChild(node);
                 }
