@@ -347,8 +347,8 @@ namespace ILOG.Rules.Rfx.Forms
 				}
 				element.SetAttribute("Identifier", node.Identifier);
 				nodeList.AppendChild(element);
-				Rectangle2D b = node.Bounds;
-				AddData(common, node.Identifier + "#Rectangle", string.Join(",", new[] { b.X, b.Y, b.Width, b.Height }.Select(Format)));
+				Rectangle2D bounds = node.Bounds;
+				AddData(common, node.Identifier + "#Rectangle", string.Join(",", new[] { bounds.X, bounds.Y, bounds.Width, bounds.Height }.Select(Format)));
 			}
 			foreach (Transition transition in Content.Objects.OfType<Transition>())
 			{
