@@ -119,9 +119,9 @@ namespace ILOG.Rules.Dtx
 				{
 					// These flags pick which checks run from the origin bit mask. With neither
 					// Overlap nor Gap set, the partition scan is skipped entirely.
-					bool c1 = (origin & DTErrorCause.Overlap) != 0;
-					bool c2 = (origin & DTErrorCause.Gap) != 0;
-					if (c1 || c2)
+					bool checkOverlap = (origin & DTErrorCause.Overlap) != 0;
+					bool checkGap = (origin & DTErrorCause.Gap) != 0;
+					if (checkOverlap || checkGap)
 					{
 						// A definition gets at most one overlap error and one gap error, however
 						// many partitions are affected. The loop ends early once both have been
@@ -132,7 +132,7 @@ namespace ILOG.Rules.Dtx
 						{
 							// Once an overlap is found, conditions in later partitions are not
 							// tested again.
-							if (c1 && !overlapError)
+							if (checkOverlap && !overlapError)
 							{
 								foreach (DTCondition condition in partition.Conditions)
 								{
@@ -143,7 +143,7 @@ namespace ILOG.Rules.Dtx
 									}
 								}
 							}
-							if (c2)
+							if (checkGap)
 							{
 								// The first partition with a gap settles the result, and later
 								// partitions are not read.
