@@ -88,12 +88,12 @@ namespace ILOG.Rules.Dtx
 
         private static List<DTError> CollectErrors(DTDefinition definition, DTErrorCause origin, List<DTError> errors)
 		{
-			// The name is inverted: this is true when the column expression is specified and valid.
-			// BRL errors are still reported for a valid expression whenever HasBrlErrors is set.
-			bool severeProblem = definition.ExpressionDefinition.IsSpecified && definition.ExpressionDefinition.IsValid;
+			// True when the column expression is specified and valid. BRL errors are still
+			// reported for a valid expression whenever HasBrlErrors is set.
+			bool validExpression = definition.ExpressionDefinition.IsSpecified && definition.ExpressionDefinition.IsValid;
 			if ((origin & DTErrorCause.Expression) != 0)
 			{
-				if (!severeProblem || definition.ExpressionDefinition.HasBrlErrors)
+				if (!validExpression || definition.ExpressionDefinition.HasBrlErrors)
 				{
                     if (errors == null)
                     {
