@@ -114,10 +114,10 @@ namespace ILOG.Rules.Parser
             {
                 get
                 {
-                    var x1 = vocabulary as IlrBOMVocabularyImpl;
-                    if (x1 != null)
+                    var bomVocabulary = vocabulary as IlrBOMVocabularyImpl;
+                    if (bomVocabulary != null)
                     {
-                        return x1.GetObjectModel();
+                        return bomVocabulary.GetObjectModel();
                     }
                     return null;
                 }
