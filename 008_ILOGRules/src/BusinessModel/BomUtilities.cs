@@ -269,11 +269,11 @@ namespace ILOG.Rules.BusinessModel {
     public static bool SameDisplayText(string text1, string text2) {
       TextParser parser1 = new TextParser(text1);
       TextParser parser2 = new TextParser(text2);
-      bool b1, b2;
+      bool read1, read2;
       // The non-short-circuit "&" makes both parsers advance on every pass, so when the loop stops
-      // b1 and b2 show whether both texts ended together; "&&" would skip parser2 once parser1
+      // read1 and read2 show whether both texts ended together; "&&" would skip parser2 once parser1
       // ends.
-      while ((b1 = parser1.Read()) & (b2 = parser2.Read())) {
+      while ((read1 = parser1.Read()) & (read2 = parser2.Read())) {
         if (parser1.TokenType != parser2.TokenType) {
           return false;
         }
@@ -294,7 +294,7 @@ namespace ILOG.Rules.BusinessModel {
       }
       // Texts with one token sequence as a prefix of the other differ; only equal-length sequences
       // match.
-      return b1 == b2;
+      return read1 == read2;
     }
 
     /// <summary> Tests if the member is visible, in a BRL sense. </summary>
