@@ -20,9 +20,9 @@ namespace ILOG.Rules.Zip
 			if (input.CanSeek && input.Length - input.Position >= 2)
 			{
 				long start = input.Position;
-				int b0 = input.ReadByte();
-				int b1 = input.ReadByte();
-				if (!((b0 & 0x0F) == 8 && ((b0 << 8) | b1) % 31 == 0))
+				int cmf = input.ReadByte();
+				int flg = input.ReadByte();
+				if (!((cmf & 0x0F) == 8 && ((cmf << 8) | flg) % 31 == 0))
 				{
 					input.Position = start;
 				}
