@@ -406,8 +406,7 @@ namespace ILOG.Rules.Model
 			{
 				foreach (Attribute attribute in attributes)
 				{
-					Attribute a = attribute;
-					selected = selected.Where(d => d.Attributes[a.GetType()] == null ? a.IsDefaultAttribute() : d.Attributes[a.GetType()].Match(a));
+					selected = selected.Where(d => d.Attributes[attribute.GetType()] == null ? attribute.IsDefaultAttribute() : d.Attributes[attribute.GetType()].Match(attribute));
 				}
 			}
 			return new PropertyDescriptorCollection(selected.ToArray(), true);
