@@ -108,14 +108,14 @@ namespace ILOG.CoreRuleEngine.Engine
 					for (; cells != null; cells = cells.next)
 					{
 						IlrInfo info = (IlrInfo) cells.value_ren;
-						System.Object object_0 = info.obj0;
+						System.Object fact = info.obj0;
 						
-						mc.Init(level, object_0);
+						mc.Init(level, fact);
 						// The fact and the partial are always tested with Evaluate. A shared
 						// bucket only narrows the candidates and is not itself a match.
-						if (Evaluate(mc, object_0, head))
+						if (Evaluate(mc, fact, head))
 						{
-							IlrPartial newSubPartial = new IlrPartial(object_0, head);
+							IlrPartial newSubPartial = new IlrPartial(fact, head);
 							tail_0.Insert(newSubPartial);
 						}
 					}
@@ -256,14 +256,14 @@ namespace ILOG.CoreRuleEngine.Engine
 			if (!activated)
 				return false;
 			IlrMatchContext mc = engine.matchContext;
-			System.Object object_0 = info.obj0;
+			System.Object fact = info.obj0;
 			
-			mc.Init(level, object_0);
+			mc.Init(level, fact);
 			System.Int32? h = (System.Int32?) rightHash.GetValue(mc);
 			int hv = h.Value;
 			info.AddProp(key, h);
 			rightTable.Add(hv, info);
-			MapLeftAdd(mc, object_0, hv);
+			MapLeftAdd(mc, fact, hv);
 			return false;
 		}
 		
@@ -273,11 +273,11 @@ namespace ILOG.CoreRuleEngine.Engine
 			if (!activated)
 				return ;
 			IlrMatchContext mc = engine.matchContext;
-			System.Object object_0 = info.obj0;
+			System.Object fact = info.obj0;
 			IlrPropertyCell cell = info.GetProp(key);
 			System.Int32? oldHash = (System.Int32?) cell.value_ren;
 			
-			mc.Init(level, object_0);
+			mc.Init(level, fact);
 			System.Int32? newHash = (System.Int32?) rightHash.GetValue(mc);
 			int oldHashValue = oldHash.Value;
 			int newHashValue = newHash.Value;
@@ -286,7 +286,7 @@ namespace ILOG.CoreRuleEngine.Engine
 			// ones are removed.
 			if (oldHashValue == newHashValue)
 			{
-				MapLeftUpdate(mc, object_0, flag, oldHashValue);
+				MapLeftUpdate(mc, fact, flag, oldHashValue);
 				return ;
 			}
 			// On a hash change the fact is moved between buckets and the stored hash is replaced
@@ -297,8 +297,8 @@ namespace ILOG.CoreRuleEngine.Engine
 			cell.value_ren = newHash;
 			// Only partials in the old bucket can hold a match for this fact, because matches are
 			// only ever made between same-bucket pairs.
-			MapLeftRemove(mc, object_0, oldHashValue);
-			MapLeftAdd(mc, object_0, newHashValue);
+			MapLeftRemove(mc, fact, oldHashValue);
+			MapLeftAdd(mc, fact, newHashValue);
 		}
 		
 		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
@@ -307,14 +307,14 @@ namespace ILOG.CoreRuleEngine.Engine
 			if (!activated)
 				return ;
 			IlrMatchContext mc = engine.matchContext;
-			System.Object object_0 = info.obj0;
+			System.Object fact = info.obj0;
 			// RemoveProp both reads and detaches the stored hash, so the fact must have been added
 			// while the memory was active.
 			IlrPropertyCell cell = info.RemoveProp(key);
 			System.Int32? oldHash = (System.Int32?) cell.value_ren;
 			int oldHashValue = oldHash.Value;
 			rightTable.Remove(oldHashValue, info);
-			MapLeftRemove(mc, object_0, oldHashValue);
+			MapLeftRemove(mc, fact, oldHashValue);
 		}
 		
 		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
@@ -330,10 +330,10 @@ namespace ILOG.CoreRuleEngine.Engine
 			for (int i = es.Count - 1; i >= 0; i--)
 			{
 				IlrInfo info = (IlrInfo) es[i];
-				System.Object object_0 = info.obj0;
-				if (Evaluate(env, object_0, tail))
+				System.Object fact = info.obj0;
+				if (Evaluate(env, fact, tail))
 				{
-					IlrPartial newSubPartial = new IlrPartial(object_0, tail);
+					IlrPartial newSubPartial = new IlrPartial(fact, tail);
 					subPartials.Insert(newSubPartial);
 					AddPartial(newSubPartial, subPartials, mask);
 				}
@@ -347,13 +347,13 @@ namespace ILOG.CoreRuleEngine.Engine
 			for (int i = es.Count - 1; i >= 0; i--)
 			{
 				IlrInfo info = (IlrInfo) es[i];
-				System.Object object_0 = info.obj0;
-				if (Evaluate(env, object_0, tail))
+				System.Object fact = info.obj0;
+				if (Evaluate(env, fact, tail))
 				{
-					IlrPartial oldSubPartial = subPartials.GetHead(object_0);
+					IlrPartial oldSubPartial = subPartials.GetHead(fact);
 					if (oldSubPartial == null)
 					{
-						IlrPartial newSubPartial = new IlrPartial(object_0, tail);
+						IlrPartial newSubPartial = new IlrPartial(fact, tail);
 						subPartials.Insert(newSubPartial);
 						AddPartial(newSubPartial, subPartials, mask);
 					}
@@ -366,7 +366,7 @@ namespace ILOG.CoreRuleEngine.Engine
 				{
 					// A fact that no longer passes the test loses its match with this partial, if
 					// it had one.
-					IlrPartial oldSubPartial = subPartials.RemoveHead(object_0);
+					IlrPartial oldSubPartial = subPartials.RemoveHead(fact);
 					if (oldSubPartial != null)
 					{
 						RemovePartial(oldSubPartial, subPartials, mask);
@@ -382,8 +382,8 @@ namespace ILOG.CoreRuleEngine.Engine
 			for (int i = es.Count - 1; i >= 0; i--)
 			{
 				IlrInfo info = (IlrInfo) es[i];
-				System.Object object_0 = info.obj0;
-				IlrPartial oldSubPartial = subPartials.RemoveHead(object_0);
+				System.Object fact = info.obj0;
+				IlrPartial oldSubPartial = subPartials.RemoveHead(fact);
 				if (oldSubPartial != null)
 				{
 					RemovePartial(oldSubPartial, subPartials, mask);
