@@ -1107,9 +1107,9 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential {
 										, IlrRtValue value_ren) {
 
 			IlrReflectField field = assignable.field;
-			IlrRtValue object_0 = assignable.objectValue;
+			IlrRtValue objectValue = assignable.objectValue;
 			SolbevanJITExpr jitDriver = MakeClassDriverExpr();
-			SolbevanJITExpr jitObject = MakeExpr(object_0);
+			SolbevanJITExpr jitObject = MakeExpr(objectValue);
 			SolbevanJITExpr jitValue = MakeExpr(value_ren);
 			IlrJitterClassDriverJitter djit = GetClassDriverJitter();
 			SolbevanJITExpr jitAssignment = djit.MakeSet(field, jitDriver
@@ -1123,10 +1123,10 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential {
 										, IlrRtValue value_ren) {
 
 			// Primary object
-			IlrRtValue object_0 = assignable.objectValue;
+			IlrRtValue objectValue = assignable.objectValue;
 			// The object is bound to a local so it is evaluated once, even though the class driver
 			// both reads and writes the field through it.
-			SolbevanJITExpr jitLiteValue = MakeExpr(object_0);
+			SolbevanJITExpr jitLiteValue = MakeExpr(objectValue);
 			SolbevanJITType javaType = jitLiteValue.GetType();
 			String varName = GetNextName();
 			SolbevanJITLocal jitVar = jitFactory.MakeLocal(0, javaType, varName);
@@ -1177,8 +1177,8 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential {
 			SolbevanJITExpr tmpVarRef = jitFactory.MakeRef(tmpVar);
 			SolbevanJITExpr defValue = jitFactory.MakeDefaultValue(javaType);
 			SolbevanJITLetExpr tmpLet = jitFactory.MakeLet(tmpVar, defValue);
-			IlrRtValue object_0 = assignable.objectValue;
-			SolbevanJITExpr lValue = MakeExpr(object_0);
+			IlrRtValue objectValue = assignable.objectValue;
+			SolbevanJITExpr lValue = MakeExpr(objectValue);
 			String varName2 = GetNextName();
 			SolbevanJITType javaType2 = lValue.GetType();
 			SolbevanJITLocal jitVar = jitFactory.MakeLocal(0, javaType2, varName2);
@@ -1358,8 +1358,8 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential {
 										, new SolbevanJITExpr[]{jitValue});
 				return jitAssignment;
 			} else {
-				IlrRtValue object_0 = assignable.objectValue;
-				SolbevanJITExpr jitValue2 = MakeExpr(object_0);
+				IlrRtValue objectValue = assignable.objectValue;
+				SolbevanJITExpr jitValue2 = MakeExpr(objectValue);
 				SolbevanJITExpr jitAssignment = jitFactory.MakeInvoke(jitValue2
 										, javaMethod, new SolbevanJITExpr[]{jitValue});
 				return jitAssignment;
@@ -1387,8 +1387,8 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential {
 										, new SolbevanJITExpr[]{jitValue2});
 				return jitAssignment;
 			} else {
-				IlrRtValue object_0 = assignable.objectValue;
-				SolbevanJITExpr jitPrimary = MakeExpr(object_0);
+				IlrRtValue objectValue = assignable.objectValue;
+				SolbevanJITExpr jitPrimary = MakeExpr(objectValue);
 				SolbevanJITType primaryType = jitPrimary.GetType();
 				String tmpVarName = GetNextName();
 				SolbevanJITLocal tmpVar = jitFactory.MakeLocal(0, primaryType
@@ -1457,8 +1457,8 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential {
 				SolbevanJITExpr jitValue = jitFactory.MakeRef(jitTmp);
 				SolbevanJITExpr tmpValue = jitFactory.MakeDefaultValue(javaType);
 				SolbevanJITLetExpr jitLet = jitFactory.MakeLet(jitTmp, tmpValue);
-				IlrRtValue object_0 = assignable.objectValue;
-				SolbevanJITExpr jitObject = MakeExpr(object_0);
+				IlrRtValue objectValue = assignable.objectValue;
+				SolbevanJITExpr jitObject = MakeExpr(objectValue);
 				String varName2 = GetNextName();
 				SolbevanJITType javaType3 = jitObject.GetType();
 				SolbevanJITLocal jitObjectTmp = jitFactory.MakeLocal(0, javaType3
@@ -1495,8 +1495,8 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential {
 								, jitValue);
 				return jitAssignment;
 			} else {
-				IlrRtValue object_0 = assignable.objectValue;
-				SolbevanJITExpr jitObject = MakeExpr(object_0);
+				IlrRtValue objectValue = assignable.objectValue;
+				SolbevanJITExpr jitObject = MakeExpr(objectValue);
 				SolbevanJITExpr jitAssignment = djit.MakeWrite(property, jitDriver
 										, jitObject, jitValue);
 				return jitAssignment;
@@ -1520,8 +1520,8 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential {
 										, jitValue2);
 				return jitAssignment;
 			} else {
-				IlrRtValue object_0 = assignable.objectValue;
-				SolbevanJITExpr jitObject = MakeExpr(object_0);
+				IlrRtValue objectValue = assignable.objectValue;
+				SolbevanJITExpr jitObject = MakeExpr(objectValue);
 				SolbevanJITType javaType = jitObject.GetType();
 				String varName = GetNextName();
 				SolbevanJITLocal jitVar = jitFactory.MakeLocal(0, javaType, varName);
@@ -1580,8 +1580,8 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential {
 				jitLet3.AddExpression(jitAssignment);
 				return jitLet3;
 			} else {
-				IlrRtValue object_0 = assignable.objectValue;
-				SolbevanJITExpr jitObject = MakeExpr(object_0);
+				IlrRtValue objectValue = assignable.objectValue;
+				SolbevanJITExpr jitObject = MakeExpr(objectValue);
 				String varName2 = GetNextName();
 				SolbevanJITType javaType_0 = jitObject.GetType();
 				SolbevanJITLocal tmpVar2 = jitFactory.MakeLocal(0, javaType_0, varName2);
@@ -1617,8 +1617,8 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential {
 				jitAssignment.AddArgument(jitValue);
 				return jitAssignment;
 			} else {
-				IlrRtValue object_0 = assignable.objectValue;
-				SolbevanJITExpr jitValue2 = MakeExpr(object_0);
+				IlrRtValue objectValue = assignable.objectValue;
+				SolbevanJITExpr jitValue2 = MakeExpr(objectValue);
 				SolbevanJITInvokeExpr jitAssignment = jitFactory.MakeInvoke(jitValue2
 						, javaMethod, jitIndexes);
 				jitAssignment.AddArgument(jitValue);
@@ -1677,8 +1677,8 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential {
 					return jitLet2;
 				}
 			} else {
-				IlrRtValue object_0 = assignable.objectValue;
-				SolbevanJITExpr jitObject = MakeExpr(object_0);
+				IlrRtValue objectValue = assignable.objectValue;
+				SolbevanJITExpr jitObject = MakeExpr(objectValue);
 				SolbevanJITType objectType = jitObject.GetType();
 				String varName = GetNextName();
 				SolbevanJITLocal objectVar = jitFactory.MakeLocal(0, objectType
@@ -1757,8 +1757,8 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential {
 				jitGet.AddArgument(jitOperation);
 				return jitLet;
 			} else {
-				IlrRtValue object_0 = assignable.objectValue;
-				SolbevanJITExpr jitObject = MakeExpr(object_0);
+				IlrRtValue objectValue = assignable.objectValue;
+				SolbevanJITExpr jitObject = MakeExpr(objectValue);
 				String varName2 = GetNextName();
 				SolbevanJITType javaType_0 = jitObject.GetType();
 				SolbevanJITLocal jitVar = jitFactory.MakeLocal(0, javaType_0, varName2);
@@ -1797,8 +1797,8 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential {
 								, jitIndexes, jitValue);
 				return jitAssignment;
 			} else {
-				IlrRtValue object_0 = assignable.objectValue;
-				SolbevanJITExpr jitValue2 = MakeExpr(object_0);
+				IlrRtValue objectValue = assignable.objectValue;
+				SolbevanJITExpr jitValue2 = MakeExpr(objectValue);
 				SolbevanJITExpr jitAssignment = djit.MakeWriteAt(property, jitDriver
 								, jitValue2, jitIndexes, jitValue);
 				return jitAssignment;
@@ -1847,8 +1847,8 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential {
 					return jitLet2;
 				}
 			} else {
-				IlrRtValue object_0 = assignable.objectValue;
-				SolbevanJITExpr jitObject = MakeExpr(object_0);
+				IlrRtValue objectValue = assignable.objectValue;
+				SolbevanJITExpr jitObject = MakeExpr(objectValue);
 				SolbevanJITType javaType_0 = jitObject.GetType();
 				String varName = GetNextName();
 				SolbevanJITLocal jitVar = jitFactory.MakeLocal(0, javaType_0
@@ -1923,8 +1923,8 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential {
 				last.AddExpression(jitSet);
 				return jitLet3;
 			} else {
-				IlrRtValue object_0 = assignable.objectValue;
-				SolbevanJITExpr jitObject = MakeExpr(object_0);
+				IlrRtValue objectValue = assignable.objectValue;
+				SolbevanJITExpr jitObject = MakeExpr(objectValue);
 				String varName2 = GetNextName();
 				SolbevanJITType javaType_0 = jitObject.GetType();
 				SolbevanJITLocal varObject = jitFactory.MakeLocal(0, javaType_0
