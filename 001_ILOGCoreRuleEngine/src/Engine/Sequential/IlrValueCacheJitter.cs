@@ -46,19 +46,19 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential
       [EditorBrowsable(EditorBrowsableState.Never)]
 			public ValueRegister(): this(0,null,null,false,null,null) {}
       [EditorBrowsable(EditorBrowsableState.Never)]
-			internal ValueRegister(int index_0,
+			internal ValueRegister(int index,
 															 IlrRtValue value_ren,
-															 IlrRtValueSet parameters_1,
-															 bool    isSingle_2,
-															 SolbevanJITFieldFactory field_3,
-															 SolbevanJITMethodFactory    method_4)
+															 IlrRtValueSet parameters,
+															 bool    isSingle,
+															 SolbevanJITFieldFactory field,
+															 SolbevanJITMethodFactory    method)
 			{
-				index          = index_0;
+				this.index     = index;
 				this.value_ren = value_ren;
-				parameters     = parameters_1;
-				isSingle       = isSingle_2;
-				field          = field_3;
-				method         = method_4;
+				this.parameters = parameters;
+				this.isSingle  = isSingle;
+				this.field     = field;
+				this.method    = method;
 				equivalentValues = null;
 			}
 			
@@ -1238,32 +1238,32 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential
     // --------------------------------------------------------------------------
 
     [EditorBrowsable(EditorBrowsableState.Never)]
-		private void MakeClearValueCacheAvailField(SolbevanJITExpr thisExpr_0,
-																			 SolbevanJITFieldFactory field_1,
-																			 SolbevanJITBlockStat block_2)
+		private void MakeClearValueCacheAvailField(SolbevanJITExpr thisExpr,
+																			 SolbevanJITFieldFactory field,
+																			 SolbevanJITBlockStat block)
 		{
 			SolbevanJITExpr jitField_3 = 
-				jitFactory.MakeField(thisExpr_0, field_1);
+				jitFactory.MakeField(thisExpr, field);
 			SolbevanJITExpr jitClear_4 = jitFactory.MakeASSIGN(jitField_3, 0);
 			SolbevanJITStat jitClear_5 = jitFactory.MakeStat(jitClear_4);
-			block_2.AddStatement(jitClear_5);
+			block.AddStatement(jitClear_5);
 		}
 
     // --------------------------------------------------------------------------
 
     [EditorBrowsable(EditorBrowsableState.Never)]
-		private void MakeClearValueCacheField(SolbevanJITExpr thisExpr_0,
-																	SolbevanJITFieldFactory field_1,
-																	SolbevanJITBlockStat block_2)
+		private void MakeClearValueCacheField(SolbevanJITExpr thisExpr,
+																	SolbevanJITFieldFactory field,
+																	SolbevanJITBlockStat block)
 		{
-			SolbevanJITType jitType_3 = field_1.GetType();
-			if (jitReflect.IsReferenceType(jitType_3))
+			SolbevanJITType jitType = field.GetType();
+			if (jitReflect.IsReferenceType(jitType))
 			{
 				SolbevanJITExpr jitField_4 =
-					jitFactory.MakeField(thisExpr_0, field_1);
+					jitFactory.MakeField(thisExpr, field);
 				SolbevanJITExpr jitClear_5 = jitFactory.MakeASSIGNNull(jitField_4);
 				SolbevanJITStat jitClear_6 = jitFactory.MakeStat(jitClear_5);
-				block_2.AddStatement(jitClear_6);
+				block.AddStatement(jitClear_6);
 			}
 		}
 
