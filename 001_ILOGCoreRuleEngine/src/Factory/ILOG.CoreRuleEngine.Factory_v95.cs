@@ -393,17 +393,17 @@ namespace ILOG.CoreRuleEngine.Factory
         }
 
         [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
-        public IlrStaticFieldValue(IlrReflect reflect, System.Reflection.FieldInfo field_0)
+        public IlrStaticFieldValue(IlrReflect reflect, System.Reflection.FieldInfo field)
             : base(reflect)
         {
-            this.field = reflect.MapField(field_0);
+            this.field = reflect.MapField(field);
         }
 
         [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
-        public IlrStaticFieldValue(ILOG.CoreRuleEngine.Bom.IlrAttribute field_0)
-            : base((IlrReflect)field_0.GetObjectModel())
+        public IlrStaticFieldValue(ILOG.CoreRuleEngine.Bom.IlrAttribute field)
+            : base((IlrReflect)field.GetObjectModel())
         {
-            this.field = reflect.MapField(field_0);
+            this.field = reflect.MapField(field);
         }
 
         [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
@@ -414,10 +414,10 @@ namespace ILOG.CoreRuleEngine.Factory
         }
 
         [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
-        public IlrStaticFieldValue(IlrReflectField field_0)
-            : base(field_0.GetReflect())
+        public IlrStaticFieldValue(IlrReflectField field)
+            : base(field.GetReflect())
         {
-            this.field = field_0;
+            this.field = field;
         }
 
 
@@ -703,10 +703,10 @@ namespace ILOG.CoreRuleEngine.Factory
         }
 
         [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
-        public IlrStaticMethodInvocation(ILOG.CoreRuleEngine.Bom.IlrClass clazz, string methodName, IlrValue[] arguments, IlrReflectClass[] genericArgs_0)
+        public IlrStaticMethodInvocation(ILOG.CoreRuleEngine.Bom.IlrClass clazz, string methodName, IlrValue[] arguments, IlrReflectClass[] genericArgs)
             : base((IlrReflect)clazz.GetObjectModel(), arguments)
         {
-            this.genericArgs = genericArgs_0;
+            this.genericArgs = genericArgs;
             InitMethod(reflect.MapClass(clazz), methodName);
         }
 
@@ -729,11 +729,11 @@ namespace ILOG.CoreRuleEngine.Factory
         }
 
         [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
-        public IlrStaticMethodInvocation(IlrReflectMethod method_0, IlrValue[] arguments, bool useVarArgs_1)
-            : base(method_0.GetReflect(), arguments)
+        public IlrStaticMethodInvocation(IlrReflectMethod method, IlrValue[] arguments, bool useVarArgs)
+            : base(method.GetReflect(), arguments)
         {
-            this.method = method_0;
-            this.useVarArgs = useVarArgs_1;
+            this.method = method;
+            this.useVarArgs = useVarArgs;
             // A null method is allowed here, and in that case the arguments are left as they are.
             if (this.method != null)
             {
@@ -742,10 +742,10 @@ namespace ILOG.CoreRuleEngine.Factory
         }
 
         [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
-        public IlrStaticMethodInvocation(IlrReflect reflect, System.Reflection.MethodInfo method_0, IlrValue[] arguments)
+        public IlrStaticMethodInvocation(IlrReflect reflect, System.Reflection.MethodInfo methodInfo, IlrValue[] arguments)
             : base(reflect, arguments)
         {
-            method = reflect.MapMethod(method_0);
+            method = reflect.MapMethod(methodInfo);
             if (method != null)
             {
                 AdaptArguments(method.GetArgumentTypes());
@@ -753,13 +753,13 @@ namespace ILOG.CoreRuleEngine.Factory
         }
 
         [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
-        public IlrStaticMethodInvocation(ILOG.CoreRuleEngine.Bom.IlrMethod method_0, IlrValue[] arguments)
-            : base((IlrReflect)method_0.GetObjectModel(), arguments)
+        public IlrStaticMethodInvocation(ILOG.CoreRuleEngine.Bom.IlrMethod method, IlrValue[] arguments)
+            : base((IlrReflect)method.GetObjectModel(), arguments)
         {
-            this.method = (IlrReflectMethod)method_0;
+            this.method = (IlrReflectMethod)method;
             // Unlike the other constructors, this one does not check for null, so a null or
             // non-reflect method throws.
-            AdaptArguments(method.GetArgumentTypes());
+            AdaptArguments(this.method.GetArgumentTypes());
         }
 
 

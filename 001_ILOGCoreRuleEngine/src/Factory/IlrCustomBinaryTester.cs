@@ -19,10 +19,10 @@ namespace ILOG.CoreRuleEngine.Factory
 		private int kind;
 
 		[EditorBrowsable(EditorBrowsableState.Never)]
-		public IlrCustomBinaryTester(int kind_0, IlrReflectMethod method_1)
+		public IlrCustomBinaryTester(int kind, IlrReflectMethod method)
 		{
-			kind = kind_0;
-			method = method_1;
+			this.kind = kind;
+			this.method = method;
 		}
 
 		[EditorBrowsable(EditorBrowsableState.Never)]

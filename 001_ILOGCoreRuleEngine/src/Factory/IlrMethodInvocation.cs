@@ -121,28 +121,28 @@ namespace ILOG.CoreRuleEngine.Factory
 		}
 		
 		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
-		public IlrMethodInvocation(IlrValue obj0, System.String methodName, IlrValue[] arguments, IlrReflectClass[] genericArgs_0):base(obj0.reflect, arguments)
+		public IlrMethodInvocation(IlrValue obj0, System.String methodName, IlrValue[] arguments, IlrReflectClass[] genericArgs):base(obj0.reflect, arguments)
 		{
 			this.obj0 = obj0;
-			this.genericArgs = genericArgs_0;
+			this.genericArgs = genericArgs;
 			this.InitMethod(obj0.GetReflectType(), methodName);
 		}
 		
 		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
-		public IlrMethodInvocation(IlrValue obj0, System.Reflection.MethodInfo method_0, IlrValue[] arguments):base(obj0.reflect, arguments)
+		public IlrMethodInvocation(IlrValue obj0, System.Reflection.MethodInfo methodInfo, IlrValue[] arguments):base(obj0.reflect, arguments)
 		{
 			this.obj0 = obj0;
 			// The method may map to null, and in that case arguments are left unadapted.
-			this.method = reflect.MapMethod(method_0);
+			this.method = reflect.MapMethod(methodInfo);
 			if (this.method != null)
 				AdaptArguments(this.method.GetArgumentTypes());
 		}
 		
 		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
-		public IlrMethodInvocation(IlrValue obj0, IlrReflectMethod method_0, System.Boolean varargs, IlrValue[] arguments):base(obj0.reflect, arguments)
+		public IlrMethodInvocation(IlrValue obj0, IlrReflectMethod method, System.Boolean varargs, IlrValue[] arguments):base(obj0.reflect, arguments)
 		{
 			this.obj0 = obj0;
-			this.method = method_0;
+			this.method = method;
 			this.useVarArgs = varargs;
 			if (this.method != null)
 			{

@@ -16,10 +16,10 @@ namespace ILOG.CoreRuleEngine.Inset
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public FieldInfo field;
 		[EditorBrowsable(EditorBrowsableState.Never)]
-		public IlrExecFieldValue(IlrExecValue obj0, FieldInfo field_0)
+		public IlrExecFieldValue(IlrExecValue obj0, FieldInfo field)
 		{
             objectValue = obj0;
-			field = field_0;
+			this.field = field;
 		}
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public override object GetValue(IlrMatchContext env)

@@ -31,12 +31,12 @@ namespace ILOG.CoreRuleEngine.Jit
         /// <param name="declaringType">generic method's declaring type
         /// instantiation</param>
         /// <param name="method">generic method</param>
-        public SolbevanJITGenericMethodInstance(SolbevanJITType declaringType, SolbevanJITMethod method_0)
-            : base(declaringType, method_0)
+        public SolbevanJITGenericMethodInstance(SolbevanJITType declaringType, SolbevanJITMethod method)
+            : base(declaringType, method)
         {
-            this.method = method_0;
+            this.method = method;
             substitution = declaringType.GetTypeSubstitution();
-            typeParameters = GetReflect().GetDeclaredTypeParameters(method_0);
+            typeParameters = GetReflect().GetDeclaredTypeParameters(method);
             returnType = null;
             instantiatedMethods = null;
 
@@ -81,11 +81,11 @@ namespace ILOG.CoreRuleEngine.Jit
         /// </summary>
         /// <param name="method">generic method</param>
         /// <param name="typeArguments">type arguments</param>
-        public SolbevanJITGenericMethodInstance(SolbevanJITMethod method_0, SolbevanJITType[] typeArguments)
+        public SolbevanJITGenericMethodInstance(SolbevanJITMethod method, SolbevanJITType[] typeArguments)
             :
-            base(method_0.GetDeclaringType(), method_0)
+            base(method.GetDeclaringType(), method)
         {
-            this.method = method_0;
+            this.method = method;
             this.substitution = null;
             this.typeParameters = typeArguments;
             this.returnType = null;
@@ -134,11 +134,11 @@ namespace ILOG.CoreRuleEngine.Jit
         /// </summary>
         /// <param name="method">generic method</param>
         /// <param name="substitution">type substitutions</param>
-        public SolbevanJITGenericMethodInstance(SolbevanJITMethod method_0, SolbevanJITTypeSubstitution substitution_1)
-            : base(method_0.GetDeclaringType(), method_0)
+        public SolbevanJITGenericMethodInstance(SolbevanJITMethod method, SolbevanJITTypeSubstitution substitution)
+            : base(method.GetDeclaringType(), method)
         {
-            this.method = method_0;
-            this.substitution = substitution_1;
+            this.method = method;
+            this.substitution = substitution;
             this.typeParameters = null;
             this.returnType = null;
             this.instantiatedMethods = null;

@@ -14,10 +14,10 @@ namespace ILOG.CoreRuleEngine.Engine.Base
 		/// <summary>
 		/// The value's type is the method's return type.
 		/// </summary>
-		public IlrMethodValue(IlrRtValue obj0, IlrReflectMethod method_0, IlrRtValue[] args) : base(method_0.GetReflectReturnType(), args)
+		public IlrMethodValue(IlrRtValue obj0, IlrReflectMethod method, IlrRtValue[] args) : base(method.GetReflectReturnType(), args)
 		{
 			objectValue = obj0;
-			method = method_0;
+			this.method = method;
 		}
 		public override bool IsEquivalentTo(IlrRtValue arg, int level)
 		{

@@ -20,10 +20,10 @@ namespace ILOG.CoreRuleEngine.Engine.Base
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public IlrReflectField field;
 		[EditorBrowsable(EditorBrowsableState.Never)]
-		public IlrRtFieldValue(IlrRtValue obj0, IlrReflectField field_0) : base(obj0.reflect, field_0.GetReflectType())
+		public IlrRtFieldValue(IlrRtValue obj0, IlrReflectField field) : base(obj0.reflect, field.GetReflectType())
 		{
 			objectValue = obj0;
-			field = field_0;
+			this.field = field;
 		}
 		
 		[EditorBrowsable(EditorBrowsableState.Never)]

@@ -23,10 +23,10 @@ namespace ILOG.CoreRuleEngine.Engine.Base
 
 		/// <summary>Creates a value that represents static field access</summary>
 		[EditorBrowsable(EditorBrowsableState.Never)]
-		public IlrRtStaticFieldValue(IlrReflectField field_0, IlrRtValue objectValue_1):base(field_0.GetReflect(), field_0.GetReflectType())
+		public IlrRtStaticFieldValue(IlrReflectField field, IlrRtValue objectValue):base(field.GetReflect(), field.GetReflectType())
 		{
-			this.field = field_0;
-			this.objectValue = objectValue_1;
+			this.field = field;
+			this.objectValue = objectValue;
 		}
 
 		/// <summary>
