@@ -1372,18 +1372,18 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential {
 										, IlrRtValue value_ren) {
 
 			IlrReflectComponentProperty property = assignable.property;
-			System.Reflection.MethodInfo method1 = property.GetNativeReadMethod();
-			System.Reflection.MethodInfo method2 = property.GetNativeWriteMethod();
-			SolbevanJITMethod javaMethod1 = jitReflect.GetMethod(method1);
-			SolbevanJITMethod javaMethod2 = jitReflect.GetMethod(method2);
+			System.Reflection.MethodInfo readMethod = property.GetNativeReadMethod();
+			System.Reflection.MethodInfo writeMethod = property.GetNativeWriteMethod();
+			SolbevanJITMethod javaReadMethod = jitReflect.GetMethod(readMethod);
+			SolbevanJITMethod javaWriteMethod = jitReflect.GetMethod(writeMethod);
 			SolbevanJITExpr jitValue = MakeExpr(value_ren);
 			if (assignable.IsStatic()) {
 				// A static property's getter and setter are called without a target. For
 				// instances, the object is bound once to a local used by both calls.
-				SolbevanJITExpr jitPrimaryGet = jitFactory.MakeInvoke(javaMethod1);
+				SolbevanJITExpr jitPrimaryGet = jitFactory.MakeInvoke(javaReadMethod);
 				SolbevanJITExpr jitValue2 = MakeAssignmentValue(jitPrimaryGet, oper
 										, jitValue);
-				SolbevanJITExpr jitAssignment = jitFactory.MakeInvoke(javaMethod2
+				SolbevanJITExpr jitAssignment = jitFactory.MakeInvoke(javaWriteMethod
 										, new SolbevanJITExpr[]{jitValue2});
 				return jitAssignment;
 			} else {
@@ -1395,11 +1395,11 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential {
 										, tmpVarName);
 				SolbevanJITLocalExpr tmpVarRef = jitFactory.MakeRef(tmpVar);
 				SolbevanJITExpr jitPrimaryGet = jitFactory.MakeInvoke(tmpVarRef
-										, javaMethod1);
+										, javaReadMethod);
 				SolbevanJITExpr jitValue2 = MakeAssignmentValue(jitPrimaryGet, oper
 										, jitValue);
 				SolbevanJITExpr jitAssignment = jitFactory.MakeInvoke(tmpVarRef
-										, javaMethod2, new SolbevanJITExpr[]{
+										, javaWriteMethod, new SolbevanJITExpr[]{
 										jitValue2});
 				SolbevanJITType javaType = jitAssignment.GetType();
 				int kind = javaType.GetKind();
@@ -1432,10 +1432,10 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential {
 
 			IlrReflectComponentProperty property = assignable.property;
 			IlrReflectClass class_ = property.GetType();
-			System.Reflection.MethodInfo method1 = property.GetNativeReadMethod();
-			System.Reflection.MethodInfo method2 = property.GetNativeWriteMethod();
-			SolbevanJITMethod javaMethod1 = jitReflect.GetMethod(method1);
-			SolbevanJITMethod javaMethod2 = jitReflect.GetMethod(method2);
+			System.Reflection.MethodInfo readMethod = property.GetNativeReadMethod();
+			System.Reflection.MethodInfo writeMethod = property.GetNativeWriteMethod();
+			SolbevanJITMethod javaReadMethod = jitReflect.GetMethod(readMethod);
+			SolbevanJITMethod javaWriteMethod = jitReflect.GetMethod(writeMethod);
 			String varName = GetNextName();
 			SolbevanJITType javaType = MakeType(class_);
 			// Static property increment: the let binds the getter's result to the temporary, and
@@ -1443,9 +1443,9 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential {
 			if (assignable.IsStatic()) {
 				SolbevanJITLocal jitTmp = jitFactory.MakeLocal(0, javaType, varName);
 				SolbevanJITExpr jitValue = jitFactory.MakeRef(jitTmp);
-				SolbevanJITInvokeExpr jitGet = jitFactory.MakeInvoke(javaMethod2
+				SolbevanJITInvokeExpr jitGet = jitFactory.MakeInvoke(javaWriteMethod
 										, new SolbevanJITExpr[]{});
-				SolbevanJITExpr jitSet = jitFactory.MakeInvoke(javaMethod1
+				SolbevanJITExpr jitSet = jitFactory.MakeInvoke(javaReadMethod
 										, new SolbevanJITExpr[]{});
 				SolbevanJITLetExpr jitLet = jitFactory.MakeLet(jitTmp, jitSet
 										, new SolbevanJITExpr[]{jitGet});
@@ -1468,11 +1468,11 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential {
 				// The getter result is assigned to the temporary before the setter call is built
 				// with the incremented value, so the property is read once.
 				SolbevanJITExpr jitMethod1 = jitFactory.MakeInvoke(jitObjectRef
-											, javaMethod1);
+											, javaReadMethod);
 				SolbevanJITExpr jitOperation1 = jitFactory.MakeASSIGN(jitValue
 											, jitMethod1);
 				SolbevanJITInvokeExpr jitMethod2 = jitFactory.MakeInvoke(jitObjectRef
-											, javaMethod2);
+											, javaWriteMethod);
 				SolbevanJITExpr jitOperation2 = MakeIncrValue(oper, jitValue);
 				jitLet.AddExpression(jitLet2);
 				jitLet2.AddExpression(jitOperation1);
@@ -1632,10 +1632,10 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential {
 										, IlrRtValue value_ren) {
 
 			IlrReflectIndexedComponentProperty property = assignable.index;
-			System.Reflection.MethodInfo method1 = property.GetNativeReadMethod();
-			System.Reflection.MethodInfo method2 = property.GetNativeWriteMethod();
-			SolbevanJITMethod javaMethod1 = jitReflect.GetMethod(method1);
-			SolbevanJITMethod javaMethod2 = jitReflect.GetMethod(method2);
+			System.Reflection.MethodInfo readMethod = property.GetNativeReadMethod();
+			System.Reflection.MethodInfo writeMethod = property.GetNativeWriteMethod();
+			SolbevanJITMethod javaReadMethod = jitReflect.GetMethod(readMethod);
+			SolbevanJITMethod javaWriteMethod = jitReflect.GetMethod(writeMethod);
 			IlrRtValue[] indexes = assignable.arguments;
 			int nbIndexes = indexes.Length;
 			SolbevanJITExpr[] jitValues = MakeExprs(indexes);
@@ -1648,12 +1648,12 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential {
 			SolbevanJITLocalExpr[] jitIndexVars = MakeLocalRefs(jitIndexes);
 			SolbevanJITExpr jitValue = MakeExpr(value_ren);
 			if (assignable.IsStatic()) {
-				SolbevanJITExpr jitPrimaryGet = jitFactory.MakeInvoke(javaMethod1
+				SolbevanJITExpr jitPrimaryGet = jitFactory.MakeInvoke(javaReadMethod
 													, jitIndexVars);
 				SolbevanJITExpr jitValue2 = MakeAssignmentValue(jitPrimaryGet
 													, oper, jitValue);
 				SolbevanJITInvokeExpr jitPrimarySet = jitFactory.MakeInvoke(
-													javaMethod2
+													javaWriteMethod
 													, jitIndexVars);
 				SolbevanJITType javaType = jitPrimarySet.GetType();
 				int kind = javaType.GetKind();
@@ -1685,12 +1685,12 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential {
 													, varName);
 				SolbevanJITLocalExpr objectVarRef = jitFactory.MakeRef(objectVar);
 				SolbevanJITExpr jitPrimaryGet = jitFactory.MakeInvoke(objectVarRef
-													, javaMethod1
+													, javaReadMethod
 													, jitIndexVars);
 				SolbevanJITExpr jitPrimaryValue = MakeAssignmentValue(jitPrimaryGet
 													, oper, jitValue);
 				SolbevanJITInvokeExpr jitPrimarySet = jitFactory.MakeInvoke(objectVarRef
-													, javaMethod2
+													, javaWriteMethod
 													, jitIndexVars);
 				SolbevanJITType javaType = jitPrimarySet.GetType();
 				int kind = javaType.GetKind();
@@ -1726,10 +1726,10 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential {
 
 			IlrReflectIndexedComponentProperty property = assignable.index;
 			IlrReflectClass class_ = ((IlrReflectComponentProperty) property).GetType();
-			System.Reflection.MethodInfo method1 = property.GetNativeReadMethod();
-			System.Reflection.MethodInfo method2 = property.GetNativeWriteMethod();
-			SolbevanJITMethod javaMethod1 = jitReflect.GetMethod(method1);
-			SolbevanJITMethod javaMethod2 = jitReflect.GetMethod(method2);
+			System.Reflection.MethodInfo readMethod = property.GetNativeReadMethod();
+			System.Reflection.MethodInfo writeMethod = property.GetNativeWriteMethod();
+			SolbevanJITMethod javaReadMethod = jitReflect.GetMethod(readMethod);
+			SolbevanJITMethod javaWriteMethod = jitReflect.GetMethod(writeMethod);
 			String varName = GetNextName();
 			SolbevanJITType javaType = MakeType(class_);
 			SolbevanJITLocal jitTmp = jitFactory.MakeLocal(0, javaType, varName);
@@ -1744,11 +1744,11 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential {
 			SolbevanJITLetExpr last = jitIndexLets[nbIndexes - 1];
 			SolbevanJITLocalExpr[] jitIndexes = MakeLocalRefs(jitIndexLets);
 			if (assignable.IsStatic()) {
-				SolbevanJITInvokeExpr jitValue = jitFactory.MakeInvoke(javaMethod1
+				SolbevanJITInvokeExpr jitValue = jitFactory.MakeInvoke(javaReadMethod
 													, jitIndexes);
 				SolbevanJITExpr jitAssignment = jitFactory.MakeASSIGN(jitTmpRef
 													, jitValue);
-				SolbevanJITInvokeExpr jitGet = jitFactory.MakeInvoke(javaMethod2
+				SolbevanJITInvokeExpr jitGet = jitFactory.MakeInvoke(javaWriteMethod
 													, jitIndexes);
 				SolbevanJITExpr jitOperation = MakeIncrValue(oper, jitTmpRef);
 				jitLet.AddExpression(first);
@@ -1768,11 +1768,11 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential {
 				SolbevanJITLetExpr jitLet2 = jitFactory.MakeLet(jitVar, jitObject
 													, new SolbevanJITExpr[]{first});
 				SolbevanJITInvokeExpr jitPrimaryGet = jitFactory.MakeInvoke(jitVarRef
-													, javaMethod1, jitIndexes);
+													, javaReadMethod, jitIndexes);
 				SolbevanJITExpr jitAssignment = jitFactory.MakeASSIGN(jitTmpRef
 													, jitPrimaryGet);
 				SolbevanJITInvokeExpr jitPrimarySet = jitFactory.MakeInvoke(jitVarRef
-													, javaMethod2, jitIndexes);
+													, javaWriteMethod, jitIndexes);
 				SolbevanJITExpr jitOperation = MakeIncrValue(oper, jitTmpRef);
 				jitLet.AddExpression(jitLet2);
 				last.AddExpression(jitAssignment);
