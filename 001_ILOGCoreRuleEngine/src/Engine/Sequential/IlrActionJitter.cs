@@ -1443,14 +1443,14 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential {
 			if (assignable.IsStatic()) {
 				SolbevanJITLocal jitTmp = jitFactory.MakeLocal(0, javaType, varName);
 				SolbevanJITExpr jitValue = jitFactory.MakeRef(jitTmp);
-				SolbevanJITInvokeExpr jitGet = jitFactory.MakeInvoke(javaWriteMethod
+				SolbevanJITInvokeExpr jitSet = jitFactory.MakeInvoke(javaWriteMethod
 										, new SolbevanJITExpr[]{});
-				SolbevanJITExpr jitSet = jitFactory.MakeInvoke(javaReadMethod
+				SolbevanJITExpr jitGet = jitFactory.MakeInvoke(javaReadMethod
 										, new SolbevanJITExpr[]{});
-				SolbevanJITLetExpr jitLet = jitFactory.MakeLet(jitTmp, jitSet
-										, new SolbevanJITExpr[]{jitGet});
+				SolbevanJITLetExpr jitLet = jitFactory.MakeLet(jitTmp, jitGet
+										, new SolbevanJITExpr[]{jitSet});
 				SolbevanJITExpr jitOperation = MakeIncrValue(oper, jitValue);
-				jitGet.AddArgument(jitOperation);
+				jitSet.AddArgument(jitOperation);
 				return jitLet;
 			} else {
 				SolbevanJITLocal jitTmp = jitFactory.MakeLocal(0, javaType, varName);
@@ -1748,13 +1748,13 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential {
 													, jitIndexes);
 				SolbevanJITExpr jitAssignment = jitFactory.MakeASSIGN(jitTmpRef
 													, jitValue);
-				SolbevanJITInvokeExpr jitGet = jitFactory.MakeInvoke(javaWriteMethod
+				SolbevanJITInvokeExpr jitSet = jitFactory.MakeInvoke(javaWriteMethod
 													, jitIndexes);
 				SolbevanJITExpr jitOperation = MakeIncrValue(oper, jitTmpRef);
 				jitLet.AddExpression(first);
 				last.AddExpression(jitAssignment);
-				last.AddExpression(jitGet);
-				jitGet.AddArgument(jitOperation);
+				last.AddExpression(jitSet);
+				jitSet.AddArgument(jitOperation);
 				return jitLet;
 			} else {
 				IlrRtValue objectValue = assignable.objectValue;
