@@ -427,8 +427,8 @@ namespace ILOG.CoreRuleEngine.Engine
 					simplifiedList.Add(group);
 				}
 			}
-			ArrayList list2 = ApplyOverridingOnNodes(list);
-			for(IIterator it = new IteratorAdapter(list2.GetEnumerator()); it.HasNext(); ) {
+			ArrayList notOverriddenNodes = ApplyOverridingOnNodes(list);
+			for(IIterator it = new IteratorAdapter(notOverriddenNodes.GetEnumerator()); it.HasNext(); ) {
 				RuleOverridingNode node = (RuleOverridingNode) it.Next();
 				simplifiedList.Add(node.group);
 			}

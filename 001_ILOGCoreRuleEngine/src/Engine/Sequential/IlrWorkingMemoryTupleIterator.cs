@@ -120,8 +120,8 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential {
 			// Compares only with earlier slots, so the index returned always refers to a list that
 			// is already filled.
 			for (int i = 0; i < index; i++) {
-				IlrReflectClass class2 = slotClasses[i];
-				if (clazz.Equals(class2)) return i;
+				IlrReflectClass slotClass = slotClasses[i];
+				if (clazz.Equals(slotClass)) return i;
 			}
 			return - 1;
 		}

@@ -993,7 +993,7 @@ namespace ILOG.CoreRuleEngine.Factory.Proxy
 		{
             protected internal override IIterator GetRootIterator()
 			{
-				return GetSubIterator(class1);
+				return GetSubIterator(rootClass);
 			}
 			
             protected internal override IIterator GetSubIterator(object node)
@@ -1008,11 +1008,11 @@ namespace ILOG.CoreRuleEngine.Factory.Proxy
 				return null;
 			}
 			
-			private readonly IlrClass class1;
+			private readonly IlrClass rootClass;
 			
-			public SuperclassIterator(IlrClass class1)
+			public SuperclassIterator(IlrClass rootClass)
 			{
-				this.class1 = class1;
+				this.rootClass = rootClass;
 			}
 		}
     }
