@@ -1681,19 +1681,19 @@ namespace ILOG.CoreRuleEngine.Parser
             Token t = LA(1);
             switch (t.kind)
             {
-                case EQ: Next(); return new IlrComparativeExpression(2, v, Additive());
-                case NE: Next(); return new IlrComparativeExpression(3, v, Additive());
-                case GT: Next(); return new IlrComparativeExpression(4, v, Additive());
-                case GE: Next(); return new IlrComparativeExpression(5, v, Additive());
-                case LT: Next(); return new IlrComparativeExpression(6, v, Additive());
-                case LE: Next(); return new IlrComparativeExpression(7, v, Additive());
-                case K.IN: Next(); return new IlrContainExpression(8, v, Additive());
+                case EQ: Next(); return new IlrComparativeExpression(IlrBinaryTester_Constants.EQUAL, v, Additive());
+                case NE: Next(); return new IlrComparativeExpression(IlrBinaryTester_Constants.NOT_EQUAL, v, Additive());
+                case GT: Next(); return new IlrComparativeExpression(IlrBinaryTester_Constants.GREATER_THAN, v, Additive());
+                case GE: Next(); return new IlrComparativeExpression(IlrBinaryTester_Constants.GREATER_OR_EQUAL, v, Additive());
+                case LT: Next(); return new IlrComparativeExpression(IlrBinaryTester_Constants.LESS_THAN, v, Additive());
+                case LE: Next(); return new IlrComparativeExpression(IlrBinaryTester_Constants.LESS_OR_EQUAL, v, Additive());
+                case K.IN: Next(); return new IlrContainExpression(IlrBinaryTester_Constants.IN, v, Additive());
                 case BANG:
                     if (Kind(2) == K.IN)
                     {
                         Next();
                         Next();
-                        return new IlrContainExpression(9, v, Additive());
+                        return new IlrContainExpression(IlrBinaryTester_Constants.NOT_IN, v, Additive());
                     }
                     break;
                 case K.IS:
@@ -1717,7 +1717,10 @@ namespace ILOG.CoreRuleEngine.Parser
                 case K.MATCH:
                 {
                     Next();
-                    int kind = Accept(K.UP) != null ? 101 : Accept(K.DOWN) != null ? 102 : Accept(K.UPDOWN) != null ? 103 : 100;
+                    int kind = Accept(K.UP) != null ? IlrBinaryTester_Constants.MATCH_UP
+                        : Accept(K.DOWN) != null ? IlrBinaryTester_Constants.MATCH_DOWN
+                        : Accept(K.UPDOWN) != null ? IlrBinaryTester_Constants.MATCH_UPDOWN
+                        : IlrBinaryTester_Constants.MATCH;
                     return new IlrPropertyMatchExpression(kind, v, Additive());
                 }
                 case K.IDENTIFIER:
