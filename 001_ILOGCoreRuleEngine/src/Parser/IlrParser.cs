@@ -1514,8 +1514,7 @@ namespace ILOG.CoreRuleEngine.Parser
                     Next();
                     return new IlrContinueExpression(t, Expect(K.SEMICOLON));
             }
-            IlrActionExpression action = SimpleStatement(true);
-            return action;
+            return SimpleStatement(true);
         }
 
         /// <summary>An optional "refresh" word before the object of update and modify.</summary>
