@@ -1,4 +1,4 @@
-// The package's jobs that rest on the IDE's solution, DTE and documents (issue 15), on projects opened
+// The package's jobs that rest on the IDE's solution, DTE and documents, on projects opened
 // through the host's solution as the IDE opens them.
 using System;
 using System.Collections.Generic;

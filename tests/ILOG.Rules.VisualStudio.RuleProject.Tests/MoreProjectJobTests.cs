@@ -1,4 +1,4 @@
-// More of the package's jobs (issue 15), on small rule projects made for each test.
+// More of the package's jobs, on small rule projects made for each test.
 using System;
 using System.IO;
 using System.Linq;
