@@ -13,10 +13,6 @@ namespace ILOG.Rules.VisualStudio.RuleProject
 	/// </summary>
 	public class ProjectMigrationTool
 	{
-		private const uint LevelInformation = 0;
-		private const uint LevelWarning = 1;
-		private const uint LevelError = 2;
-
 		private readonly IVsUpgradeLogger _logger;
 
 		public ProjectMigrationTool(IVsUpgradeLogger logger)
@@ -44,11 +40,11 @@ namespace ILOG.Rules.VisualStudio.RuleProject
 				string file = Path.GetFileName(e.Filename);
 				if (e.Result.MigrationPerformed)
 				{
-					_logger.LogMessage(LevelInformation, Project.ProjectName, file, RuleProjectResources.GetString("UpgradeProject.FileMigrated"));
+					_logger.LogMessage((uint)__VSUL_ERRORLEVEL.VSUL_INFORMATIONAL, Project.ProjectName, file, RuleProjectResources.GetString("UpgradeProject.FileMigrated"));
 				}
 				foreach (ErrorMessage error in e.Result.Errors)
 				{
-					uint level = error.Severity == ErrorMessageSeverity.Warning ? LevelWarning : LevelError;
+					uint level = (uint)(error.Severity == ErrorMessageSeverity.Warning ? __VSUL_ERRORLEVEL.VSUL_WARNING : __VSUL_ERRORLEVEL.VSUL_ERROR);
 					_logger.LogMessage(level, Project.ProjectName, file, error.MessageText);
 				}
 			};

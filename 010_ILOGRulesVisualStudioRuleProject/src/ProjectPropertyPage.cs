@@ -116,7 +116,7 @@ namespace ILOG.Rules.VisualStudio.RuleProject
 		{
 			if (!project.ProjectHierarchy.ProjectRootItem.QueryEdit())
 			{
-				throw new COMException(Vs.GetResourceString("Project.Error.CanEditProjectFile"), unchecked((int)0x8004000C));
+				throw new COMException(Vs.GetResourceString("Project.Error.CanEditProjectFile"), VSConstants.OLE_E_PROMPTSAVECANCELLED);
 			}
 			ApplyChanges();
 			IsDirty = false;
