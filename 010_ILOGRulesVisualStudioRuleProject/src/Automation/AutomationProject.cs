@@ -227,7 +227,7 @@ namespace ILOG.Rules.VisualStudio.RuleProject.Automation
                 if ( _items == null )
                 {
                     // Built once on first use and reused; Close closes and releases it.
-                    _items = new AutomationProjectItems( _project, this, unchecked( (uint)Microsoft.VisualStudio.VSConstants.VSITEMID_ROOT ) );
+                    _items = new AutomationProjectItems( _project, this, Microsoft.VisualStudio.VSConstants.VSITEMID_ROOT );
                 }
                 return _items;
             }
