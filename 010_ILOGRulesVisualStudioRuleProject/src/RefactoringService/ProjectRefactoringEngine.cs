@@ -278,15 +278,15 @@ namespace ILOG.Rules.VisualStudio.RuleProject.RefactoringService
             }
             EndSession();
             OnRefactoringPerformed(new RefactoringPerformedEventArgs(refacteurs));
-            var files2 = new String[refacteurs.Count];
-            refacteurs.Keys.CopyTo(files2, 0);
+            var refactoredFiles = new String[refacteurs.Count];
+            refacteurs.Keys.CopyTo(refactoredFiles, 0);
             // If the user or source control refuses to make the changed files editable, nothing is
             // written and EndRefactor is never raised.
-            if (!_project.QueryEditFiles(files2, false))
+            if (!_project.QueryEditFiles(refactoredFiles, false))
                 return;
             if (KeepRefactoredFilesOpened)
             {
-                foreach (string file in files2)
+                foreach (string file in refactoredFiles)
                 {
                     IVsWindowFrame windowFrame;
                     if (!_project.IsFileOpen(file, out windowFrame))
@@ -299,11 +299,11 @@ namespace ILOG.Rules.VisualStudio.RuleProject.RefactoringService
             }
             else
             {
-                if (files2.Length > 0)
+                if (refactoredFiles.Length > 0)
                 {
-                    OnBeginSave(new ProjectFilesEventArgs(files2));
+                    OnBeginSave(new ProjectFilesEventArgs(refactoredFiles));
                     var settings = new XmlWriterSettings { CloseOutput = true, Indent = true };
-                    foreach (string file in files2)
+                    foreach (string file in refactoredFiles)
                     {
                         //disable rule document editor events
                         RuleDocumentEditor ruleEditor = GetRuleDocumentEditor(file);
