@@ -1,6 +1,7 @@
 // Stands in for the Visual Studio error list (SVsErrorList / IVsTaskList).
 using System;
 using System.Collections.Generic;
+using Microsoft.VisualStudio;
 using Microsoft.VisualStudio.OLE.Interop;
 using Microsoft.VisualStudio.Shell.Interop;
 
@@ -11,7 +12,6 @@ namespace VisualStudioHost
 	/// </summary>
 	public class ErrorList : IVsTaskList
 	{
-		private const int E_NOTIMPL = unchecked((int)0x80004001);
 		private readonly Dictionary<uint, IVsTaskProvider> _providers = new Dictionary<uint, IVsTaskProvider>();
 		private readonly Dictionary<uint, List<string>> _tasks = new Dictionary<uint, List<string>>();
 		private uint _nextCookie = 1;
@@ -27,14 +27,14 @@ namespace VisualStudioHost
 			pdwProviderCookie = _nextCookie++;
 			_providers[pdwProviderCookie] = pProvider;
 			_tasks[pdwProviderCookie] = new List<string>();
-			return 0;
+			return VSConstants.S_OK;
 		}
 
 		public int UnregisterTaskProvider(uint dwProviderCookie)
 		{
 			_providers.Remove(dwProviderCookie);
 			_tasks.Remove(dwProviderCookie);
-			return 0;
+			return VSConstants.S_OK;
 		}
 
 		public int RefreshTasks(uint dwProviderCookie)
@@ -42,16 +42,16 @@ namespace VisualStudioHost
 			IVsTaskProvider provider;
 			if (!_providers.TryGetValue(dwProviderCookie, out provider))
 			{
-				return unchecked((int)0x80070057);
+				return VSConstants.E_INVALIDARG;
 			}
 			List<string> texts = new List<string>();
 			IVsEnumTaskItems items;
-			if (provider.EnumTaskItems(out items) == 0 && items != null)
+			if (provider.EnumTaskItems(out items) == VSConstants.S_OK && items != null)
 			{
 				items.Reset();
 				IVsTaskItem[] item = new IVsTaskItem[1];
 				uint[] fetched = new uint[1];
-				while (items.Next(1, item, fetched) == 0 && fetched[0] == 1)
+				while (items.Next(1, item, fetched) == VSConstants.S_OK && fetched[0] == 1)
 				{
 					string text;
 					item[0].get_Text(out text);
@@ -59,49 +59,49 @@ namespace VisualStudioHost
 				}
 			}
 			_tasks[dwProviderCookie] = texts;
-			return 0;
+			return VSConstants.S_OK;
 		}
 
 		public int EnumTaskItems(out IVsEnumTaskItems ppenum)
 		{
 			ppenum = null;
-			return E_NOTIMPL;
+			return VSConstants.E_NOTIMPL;
 		}
 
 		public int AutoFilter(VSTASKCATEGORY cat)
 		{
-			return 0;
+			return VSConstants.S_OK;
 		}
 
 		public int UpdateProviderInfo(uint dwProviderCookie)
 		{
-			return 0;
+			return VSConstants.S_OK;
 		}
 
 		public int SetSilentOutputMode(int fSilent)
 		{
-			return 0;
+			return VSConstants.S_OK;
 		}
 
 		public int DumpOutput(uint dwReserved, VSTASKCATEGORY cat, IStream pstmOutput, out int pfOutputWritten)
 		{
 			pfOutputWritten = 0;
-			return E_NOTIMPL;
+			return VSConstants.E_NOTIMPL;
 		}
 
 		public int RegisterCustomCategory(ref Guid guidCat, uint dwSortOrder, VSTASKCATEGORY[] pCat)
 		{
-			return E_NOTIMPL;
+			return VSConstants.E_NOTIMPL;
 		}
 
 		public int UnregisterCustomCategory(VSTASKCATEGORY catAssigned)
 		{
-			return E_NOTIMPL;
+			return VSConstants.E_NOTIMPL;
 		}
 
 		public int AutoFilter2(ref Guid guidCustomView)
 		{
-			return 0;
+			return VSConstants.S_OK;
 		}
 	}
 }

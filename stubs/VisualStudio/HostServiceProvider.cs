@@ -3,6 +3,7 @@ using System;
 using IServiceProvider = Microsoft.VisualStudio.OLE.Interop.IServiceProvider;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
+using Microsoft.VisualStudio;
 using Microsoft.VisualStudio.OLE.Interop;
 
 namespace VisualStudioHost
@@ -13,7 +14,6 @@ namespace VisualStudioHost
 	/// </summary>
 	public class HostServiceProvider : IServiceProvider
 	{
-		private const int E_NOINTERFACE = unchecked((int)0x80004002);
 		private readonly Dictionary<Guid, object> _services = new Dictionary<Guid, object>();
 		private readonly Dictionary<Guid, IServiceProvider> _proffered = new Dictionary<Guid, IServiceProvider>();
 
@@ -51,7 +51,7 @@ namespace VisualStudioHost
 			object service;
 			if (!_services.TryGetValue(guidService, out service))
 			{
-				return E_NOINTERFACE;
+				return VSConstants.E_NOINTERFACE;
 			}
 			IntPtr unknown = Marshal.GetIUnknownForObject(service);
 			try

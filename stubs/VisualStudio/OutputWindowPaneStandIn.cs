@@ -3,6 +3,7 @@
 using System;
 using System.Text;
 using EnvDTE;
+using Microsoft.VisualStudio;
 using Microsoft.VisualStudio.Shell.Interop;
 using static VisualStudioHost.StandIn;
 
@@ -41,11 +42,11 @@ namespace VisualStudioHost
 		public void ForceItemsToTaskList() { throw NotHeld(); }
 		public void OutputTaskItemString(string Text, vsTaskPriority Priority, string SubCategory, vsTaskIcon Icon, string FileName, int Line, string Description, bool Force) { throw NotHeld(); }
 
-		int IVsOutputWindowPane.OutputString(string pszOutputString) { OutputString(pszOutputString); return 0; }
-		int IVsOutputWindowPane.OutputStringThreadSafe(string pszOutputString) { OutputString(pszOutputString); return 0; }
-		int IVsOutputWindowPane.Activate() { Activate(); return 0; }
-		int IVsOutputWindowPane.Clear() { Clear(); return 0; }
-		int IVsOutputWindowPane.GetName(ref string pbstrPaneName) { pbstrPaneName = _name; return 0; }
+		int IVsOutputWindowPane.OutputString(string pszOutputString) { OutputString(pszOutputString); return VSConstants.S_OK; }
+		int IVsOutputWindowPane.OutputStringThreadSafe(string pszOutputString) { OutputString(pszOutputString); return VSConstants.S_OK; }
+		int IVsOutputWindowPane.Activate() { Activate(); return VSConstants.S_OK; }
+		int IVsOutputWindowPane.Clear() { Clear(); return VSConstants.S_OK; }
+		int IVsOutputWindowPane.GetName(ref string pbstrPaneName) { pbstrPaneName = _name; return VSConstants.S_OK; }
 		int IVsOutputWindowPane.SetName(string pszPaneName) { throw NotHeld(); }
 		int IVsOutputWindowPane.Hide() { throw NotHeld(); }
 		int IVsOutputWindowPane.FlushToTaskList() { throw NotHeld(); }

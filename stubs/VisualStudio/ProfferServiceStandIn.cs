@@ -1,6 +1,7 @@
 // Stands in for the Visual Studio shell's service proffering (SProfferService).
 using System;
 using System.Collections.Generic;
+using Microsoft.VisualStudio;
 using Microsoft.VisualStudio.Shell.Interop;
 using IOleServiceProvider = Microsoft.VisualStudio.OLE.Interop.IServiceProvider;
 
@@ -25,7 +26,7 @@ namespace VisualStudioHost
 			pdwCookie = _nextCookie++;
 			_cookies[pdwCookie] = rguidService;
 			_provider.AddProfferedService(rguidService, psp);
-			return 0;
+			return VSConstants.S_OK;
 		}
 
 		public int RevokeService(uint dwCookie)
@@ -33,11 +34,11 @@ namespace VisualStudioHost
 			Guid service;
 			if (!_cookies.TryGetValue(dwCookie, out service))
 			{
-				return unchecked((int)0x80070057);
+				return VSConstants.E_INVALIDARG;
 			}
 			_cookies.Remove(dwCookie);
 			_provider.RemoveProfferedService(service);
-			return 0;
+			return VSConstants.S_OK;
 		}
 	}
 }

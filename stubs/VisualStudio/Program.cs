@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
+using Microsoft.VisualStudio;
 using Microsoft.VisualStudio.Shell.Interop;
 using ILOG.Rules.VisualStudio.RuleProject.Synchronization;
 
@@ -74,7 +75,7 @@ namespace VisualStudioHost
 			Guid iid = typeof(IVsHierarchy).GUID;
 			IntPtr pointer;
 			int hr = host.Solution.CreateProject(ref type, file, System.IO.Path.GetDirectoryName(file), System.IO.Path.GetFileNameWithoutExtension(file), 0, ref iid, out pointer);
-			if (hr != 0)
+			if (hr != VSConstants.S_OK)
 			{
 				Console.WriteLine("CreateProject: 0x" + hr.ToString("X8"));
 				return null;
@@ -82,9 +83,9 @@ namespace VisualStudioHost
 			IVsHierarchy hierarchy = (IVsHierarchy)Marshal.GetObjectForIUnknown(pointer);
 			Marshal.Release(pointer);
 			object name;
-			hierarchy.GetProperty(VSITEMID_ROOT, (int)__VSHPROPID.VSHPROPID_Name, out name);
+			hierarchy.GetProperty(VSConstants.VSITEMID_ROOT, (int)__VSHPROPID.VSHPROPID_Name, out name);
 			Console.WriteLine("Project: " + name);
-			PrintItems(hierarchy, VSITEMID_ROOT, "  ");
+			PrintItems(hierarchy, VSConstants.VSITEMID_ROOT, "  ");
 			return hierarchy;
 		}
 
@@ -95,7 +96,7 @@ namespace VisualStudioHost
 		{
 			int hr = host.BuildManager.StartSimpleUpdateProjectConfiguration(project, null, null, (uint)VSSOLNBUILDUPDATEFLAGS.SBF_OPERATION_BUILD, 0, 0);
 			Console.Write(host.BuildManager.BuildPane.Text);
-			Console.WriteLine("Build: " + (hr != 0 ? "0x" + hr.ToString("X8") : host.BuildManager.LastBuildSucceeded == true ? "succeeded" : "failed"));
+			Console.WriteLine("Build: " + (hr != VSConstants.S_OK ? "0x" + hr.ToString("X8") : host.BuildManager.LastBuildSucceeded == true ? "succeeded" : "failed"));
 			foreach (List<string> tasks in host.ErrorList.Tasks.Values)
 			{
 				foreach (string task in tasks)
@@ -113,18 +114,15 @@ namespace VisualStudioHost
 		{
 			Guid group = NativePackage.CommandGroupGuid;
 			uint id = command == "update" ? SynchronizationCommands.Update : SynchronizationCommands.Publish;
-			int hr = ((IVsUIHierarchy)project).ExecCommand(VSITEMID_ROOT, ref group, id, 0, IntPtr.Zero, IntPtr.Zero);
+			int hr = ((IVsUIHierarchy)project).ExecCommand(VSConstants.VSITEMID_ROOT, ref group, id, 0, IntPtr.Zero, IntPtr.Zero);
 			Console.WriteLine("Command " + command + ": 0x" + hr.ToString("X8"));
 		}
-
-		private const uint VSITEMID_ROOT = 0xFFFFFFFE;
-		private const uint VSITEMID_NIL = 0xFFFFFFFF;
 
 		private static void PrintItems(IVsHierarchy hierarchy, uint parent, string indent)
 		{
 			object child;
 			hierarchy.GetProperty(parent, (int)__VSHPROPID.VSHPROPID_FirstChild, out child);
-			for (uint id = Convert.ToUInt32(child); id != VSITEMID_NIL; )
+			for (uint id = Convert.ToUInt32(child); id != VSConstants.VSITEMID_NIL; )
 			{
 				object caption;
 				hierarchy.GetProperty(id, (int)__VSHPROPID.VSHPROPID_Caption, out caption);

@@ -1,6 +1,7 @@
 // Stands in for the Visual Studio shell's project type registry (SVsRegisterProjectTypes).
 using System;
 using System.Collections.Generic;
+using Microsoft.VisualStudio;
 using Microsoft.VisualStudio.Shell.Interop;
 
 namespace VisualStudioHost
@@ -17,12 +18,12 @@ namespace VisualStudioHost
 		{
 			pdwCookie = _nextCookie++;
 			_factories[pdwCookie] = new KeyValuePair<Guid, IVsProjectFactory>(rguidProjType, pVsPF);
-			return 0;
+			return VSConstants.S_OK;
 		}
 
 		public int UnregisterProjectType(uint dwCookie)
 		{
-			return _factories.Remove(dwCookie) ? 0 : unchecked((int)0x80070057);
+			return _factories.Remove(dwCookie) ? VSConstants.S_OK : VSConstants.E_INVALIDARG;
 		}
 
 		/// <summary>The factory registered for a project type, or null.</summary>

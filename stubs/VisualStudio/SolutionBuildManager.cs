@@ -3,6 +3,7 @@
 // command does it: the project's buildable configuration builds, reporting to the manager's build
 // callbacks, writing to the output window's "Build" pane.
 using System;
+using Microsoft.VisualStudio;
 using Microsoft.VisualStudio.Shell.Interop;
 
 namespace VisualStudioHost
@@ -12,9 +13,6 @@ namespace VisualStudioHost
 	/// </summary>
 	public class SolutionBuildManager : IVsSolutionBuildManager2, IVsBuildStatusCallback
 	{
-		private const int E_NOTIMPL = unchecked((int)0x80004001);
-		private const int E_FAIL = unchecked((int)0x80004005);
-		private const uint VSITEMID_ROOT = 0xFFFFFFFE;
 		private readonly Dte _dte;
 
 		public SolutionBuildManager(Dte dte)
@@ -33,7 +31,7 @@ namespace VisualStudioHost
 		public int FindActiveProjectCfg(IntPtr pvReserved1, IntPtr pvReserved2, IVsHierarchy pIVsHierarchy_RequestedProject, IVsProjectCfg[] ppIVsProjectCfg_Active)
 		{
 			object provider;
-			pIVsHierarchy_RequestedProject.GetProperty(VSITEMID_ROOT, (int)__VSHPROPID.VSHPROPID_ConfigurationProvider, out provider);
+			pIVsHierarchy_RequestedProject.GetProperty(VSConstants.VSITEMID_ROOT, (int)__VSHPROPID.VSHPROPID_ConfigurationProvider, out provider);
 			uint[] count = new uint[1];
 			((IVsCfgProvider)provider).GetCfgs(0, null, count, null);
 			IVsCfg[] configurations = new IVsCfg[count[0]];
@@ -48,7 +46,7 @@ namespace VisualStudioHost
 					ppIVsProjectCfg_Active[0] = configuration;
 				}
 			}
-			return ppIVsProjectCfg_Active[0] == null ? E_FAIL : 0;
+			return ppIVsProjectCfg_Active[0] == null ? VSConstants.E_FAIL : VSConstants.S_OK;
 		}
 
 		/// <summary>
@@ -68,7 +66,7 @@ namespace VisualStudioHost
 			buildable.QueryStartBuild(0, supported, ready);
 			if (supported[0] == 0)
 			{
-				return E_FAIL;
+				return VSConstants.E_FAIL;
 			}
 			uint cookie;
 			buildable.AdviseBuildStatusCallback(this, out cookie);
@@ -104,43 +102,43 @@ namespace VisualStudioHost
 		{
 			pfContinue = 1;
 			LastBuildSucceeded = null;
-			return 0;
+			return VSConstants.S_OK;
 		}
 
 		public int BuildEnd(int fSuccess)
 		{
 			LastBuildSucceeded = fSuccess != 0;
-			return 0;
+			return VSConstants.S_OK;
 		}
 
 		public int Tick(ref int pfContinue)
 		{
 			pfContinue = 1;
-			return 0;
+			return VSConstants.S_OK;
 		}
 
 		#endregion
 
-		public int StartSimpleUpdateSolutionConfiguration(uint dwFlags, uint dwDefQueryResults, int fSuppressUI) { return E_NOTIMPL; }
-		public int AdviseUpdateSolutionEvents(IVsUpdateSolutionEvents pIVsUpdateSolutionEvents, out uint pdwCookie) { pdwCookie = default(uint); return E_NOTIMPL; }
-		public int UnadviseUpdateSolutionEvents(uint dwCookie) { return E_NOTIMPL; }
-		public int UpdateSolutionConfigurationIsActive(out int pfIsActive) { pfIsActive = 0; return 0; }
-		public int CanCancelUpdateSolutionConfiguration(out int pfCanCancel) { pfCanCancel = 0; return 0; }
-		public int CancelUpdateSolutionConfiguration() { return E_NOTIMPL; }
-		public int QueryDebugLaunch(uint grfLaunch, out int pfCanLaunch) { pfCanLaunch = 0; return E_NOTIMPL; }
-		public int DebugLaunch(uint grfLaunch) { return E_NOTIMPL; }
-		public int get_StartupProject(out IVsHierarchy ppHierarchy) { ppHierarchy = null; return E_NOTIMPL; }
-		public int set_StartupProject(IVsHierarchy pHierarchy) { return E_NOTIMPL; }
-		public int GetProjectDependencies(IVsHierarchy pHier, uint celt, IVsHierarchy[] rgpHier, uint[] pcActual) { return E_NOTIMPL; }
-		public int QueryBuildManagerBusy(out int pfBuildManagerBusy) { pfBuildManagerBusy = 0; return 0; }
-		public int get_IsDebug(out int pfIsDebug) { pfIsDebug = 0; return E_NOTIMPL; }
-		public int put_IsDebug(int fIsDebug) { return E_NOTIMPL; }
-		public int get_CodePage(out uint puiCodePage) { puiCodePage = 0; return E_NOTIMPL; }
-		public int put_CodePage(uint uiCodePage) { return E_NOTIMPL; }
-		public int StartUpdateProjectConfigurations(uint cProjs, IVsHierarchy[] rgpHierProjs, uint dwFlags, int fSuppressUI) { return E_NOTIMPL; }
-		public int StartUpdateSpecificProjectConfigurations(uint cProjs, IVsHierarchy[] rgpHier, IVsCfg[] rgpcfg, uint[] rgdwCleanFlags, uint[] rgdwBuildFlags, uint[] rgdwDeployFlags, uint dwFlags, int fSuppressUI) { return E_NOTIMPL; }
-		public int SaveDocumentsBeforeBuild(IVsHierarchy pHier, uint itemid, uint docCookie) { return E_NOTIMPL; }
-		public int QueryProjectDependency(IVsHierarchy pHier, IVsHierarchy pHierDependentOn, out int pfIsDependentOn) { pfIsDependentOn = 0; return E_NOTIMPL; }
-		public int CalculateProjectDependencies() { return E_NOTIMPL; }
+		public int StartSimpleUpdateSolutionConfiguration(uint dwFlags, uint dwDefQueryResults, int fSuppressUI) { return VSConstants.E_NOTIMPL; }
+		public int AdviseUpdateSolutionEvents(IVsUpdateSolutionEvents pIVsUpdateSolutionEvents, out uint pdwCookie) { pdwCookie = default(uint); return VSConstants.E_NOTIMPL; }
+		public int UnadviseUpdateSolutionEvents(uint dwCookie) { return VSConstants.E_NOTIMPL; }
+		public int UpdateSolutionConfigurationIsActive(out int pfIsActive) { pfIsActive = 0; return VSConstants.S_OK; }
+		public int CanCancelUpdateSolutionConfiguration(out int pfCanCancel) { pfCanCancel = 0; return VSConstants.S_OK; }
+		public int CancelUpdateSolutionConfiguration() { return VSConstants.E_NOTIMPL; }
+		public int QueryDebugLaunch(uint grfLaunch, out int pfCanLaunch) { pfCanLaunch = 0; return VSConstants.E_NOTIMPL; }
+		public int DebugLaunch(uint grfLaunch) { return VSConstants.E_NOTIMPL; }
+		public int get_StartupProject(out IVsHierarchy ppHierarchy) { ppHierarchy = null; return VSConstants.E_NOTIMPL; }
+		public int set_StartupProject(IVsHierarchy pHierarchy) { return VSConstants.E_NOTIMPL; }
+		public int GetProjectDependencies(IVsHierarchy pHier, uint celt, IVsHierarchy[] rgpHier, uint[] pcActual) { return VSConstants.E_NOTIMPL; }
+		public int QueryBuildManagerBusy(out int pfBuildManagerBusy) { pfBuildManagerBusy = 0; return VSConstants.S_OK; }
+		public int get_IsDebug(out int pfIsDebug) { pfIsDebug = 0; return VSConstants.E_NOTIMPL; }
+		public int put_IsDebug(int fIsDebug) { return VSConstants.E_NOTIMPL; }
+		public int get_CodePage(out uint puiCodePage) { puiCodePage = 0; return VSConstants.E_NOTIMPL; }
+		public int put_CodePage(uint uiCodePage) { return VSConstants.E_NOTIMPL; }
+		public int StartUpdateProjectConfigurations(uint cProjs, IVsHierarchy[] rgpHierProjs, uint dwFlags, int fSuppressUI) { return VSConstants.E_NOTIMPL; }
+		public int StartUpdateSpecificProjectConfigurations(uint cProjs, IVsHierarchy[] rgpHier, IVsCfg[] rgpcfg, uint[] rgdwCleanFlags, uint[] rgdwBuildFlags, uint[] rgdwDeployFlags, uint dwFlags, int fSuppressUI) { return VSConstants.E_NOTIMPL; }
+		public int SaveDocumentsBeforeBuild(IVsHierarchy pHier, uint itemid, uint docCookie) { return VSConstants.E_NOTIMPL; }
+		public int QueryProjectDependency(IVsHierarchy pHier, IVsHierarchy pHierDependentOn, out int pfIsDependentOn) { pfIsDependentOn = 0; return VSConstants.E_NOTIMPL; }
+		public int CalculateProjectDependencies() { return VSConstants.E_NOTIMPL; }
 	}
 }

@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Runtime.InteropServices;
+using Microsoft.VisualStudio;
 using Microsoft.VisualStudio.Shell.Interop;
 
 namespace VisualStudioHost
@@ -14,9 +15,6 @@ namespace VisualStudioHost
 	/// </summary>
 	public class SolutionStandIn : IVsSolution, IVsSolution2
 	{
-		private const int E_NOTIMPL = unchecked((int)0x80004001);
-		private const int E_INVALIDARG = unchecked((int)0x80070057);
-		private const uint VSITEMID_ROOT = 0xFFFFFFFE;
 		private readonly RegisterProjectTypes _projectTypes;
 		private readonly OpenDocuments _documents;
 		private readonly Dictionary<Guid, IVsHierarchy> _projects = new Dictionary<Guid, IVsHierarchy>();
@@ -43,24 +41,24 @@ namespace VisualStudioHost
 			IVsProjectFactory factory = _projectTypes.GetFactory(rguidProjectType);
 			if (factory == null)
 			{
-				return E_INVALIDARG;
+				return VSConstants.E_INVALIDARG;
 			}
 			Guid iidHierarchy = typeof(IVsHierarchy).GUID;
 			IntPtr pointer;
 			int canceled;
 			int hr = factory.CreateProject(lpszMoniker, lpszLocation, lpszName, grfCreateFlags, ref iidHierarchy, out pointer, out canceled);
-			if (hr != 0)
+			if (hr != VSConstants.S_OK)
 			{
 				return hr;
 			}
 			IVsHierarchy hierarchy = (IVsHierarchy)Marshal.GetObjectForIUnknown(pointer);
 			Guid projectGuid;
-			hierarchy.GetGuidProperty(VSITEMID_ROOT, (int)__VSHPROPID.VSHPROPID_ProjectIDGuid, out projectGuid);
+			hierarchy.GetGuidProperty(VSConstants.VSITEMID_ROOT, (int)__VSHPROPID.VSHPROPID_ProjectIDGuid, out projectGuid);
 			_projects[projectGuid] = hierarchy;
 			string projectFile;
 			uint cookie;
-			hierarchy.GetCanonicalName(VSITEMID_ROOT, out projectFile);
-			_documents.RegisterAndLockDocument((uint)_VSRDTFLAGS.RDT_EditLock, projectFile, hierarchy, VSITEMID_ROOT, pointer, out cookie);
+			hierarchy.GetCanonicalName(VSConstants.VSITEMID_ROOT, out projectFile);
+			_documents.RegisterAndLockDocument((uint)_VSRDTFLAGS.RDT_EditLock, projectFile, hierarchy, VSConstants.VSITEMID_ROOT, pointer, out cookie);
 			foreach (IVsSolutionEvents sink in new List<IVsSolutionEvents>(_sinks.Values))
 			{
 				sink.OnAfterOpenProject(hierarchy, 1);
@@ -79,18 +77,18 @@ namespace VisualStudioHost
 		{
 			pdwCookie = _nextCookie++;
 			_sinks[pdwCookie] = pSink;
-			return 0;
+			return VSConstants.S_OK;
 		}
 
 		public int UnadviseSolutionEvents(uint dwCookie)
 		{
 			_sinks.Remove(dwCookie);
-			return 0;
+			return VSConstants.S_OK;
 		}
 
 		public int GetProjectOfGuid(ref Guid rguidProjectID, out IVsHierarchy ppHierarchy)
 		{
-			return _projects.TryGetValue(rguidProjectID, out ppHierarchy) ? 0 : E_INVALIDARG;
+			return _projects.TryGetValue(rguidProjectID, out ppHierarchy) ? VSConstants.S_OK : VSConstants.E_INVALIDARG;
 		}
 
 		public int GetGuidOfProject(IVsHierarchy pHierarchy, out Guid pguidProjectID)
@@ -100,11 +98,11 @@ namespace VisualStudioHost
 				if (project.Value == pHierarchy)
 				{
 					pguidProjectID = project.Key;
-					return 0;
+					return VSConstants.S_OK;
 				}
 			}
 			pguidProjectID = Guid.Empty;
-			return E_INVALIDARG;
+			return VSConstants.E_INVALIDARG;
 		}
 
 		public int GetSolutionInfo(out string pbstrSolutionDirectory, out string pbstrSolutionFile, out string pbstrUserOptsFile)
@@ -112,40 +110,40 @@ namespace VisualStudioHost
 			pbstrSolutionFile = SolutionFile;
 			pbstrSolutionDirectory = SolutionFile == null ? null : Path.GetDirectoryName(SolutionFile) + Path.DirectorySeparatorChar;
 			pbstrUserOptsFile = SolutionFile == null ? null : Path.ChangeExtension(SolutionFile, ".suo");
-			return 0;
+			return VSConstants.S_OK;
 		}
 
-		public int GetProjectEnum(uint grfEnumFlags, ref Guid rguidEnumOnlyThisType, out IEnumHierarchies ppenum) { ppenum = default(IEnumHierarchies); return E_NOTIMPL; }
-		public int GenerateUniqueProjectName(string lpszRoot, out string pbstrProjectName) { pbstrProjectName = default(string); return E_NOTIMPL; }
-		public int SaveSolutionElement(uint grfSaveOpts, IVsHierarchy pHier, uint docCookie) { return E_NOTIMPL; }
-		public int CloseSolutionElement(uint grfCloseOpts, IVsHierarchy pHier, uint docCookie) { return E_NOTIMPL; }
-		public int GetProjectOfProjref(string pszProjref, out IVsHierarchy ppHierarchy, out string pbstrUpdatedProjref, VSUPDATEPROJREFREASON[] puprUpdateReason) { ppHierarchy = default(IVsHierarchy); pbstrUpdatedProjref = default(string); return E_NOTIMPL; }
-		public int GetProjrefOfProject(IVsHierarchy pHierarchy, out string pbstrProjref) { pbstrProjref = default(string); return E_NOTIMPL; }
-		public int GetProjectInfoOfProjref(string pszProjref, int propid, out object pvar) { pvar = default(object); return E_NOTIMPL; }
-		public int AddVirtualProject(IVsHierarchy pHierarchy, uint grfAddVPFlags) { return E_NOTIMPL; }
-		public int GetItemOfProjref(string pszProjref, out IVsHierarchy ppHierarchy, out uint pitemid, out string pbstrUpdatedProjref, VSUPDATEPROJREFREASON[] puprUpdateReason) { ppHierarchy = default(IVsHierarchy); pitemid = default(uint); pbstrUpdatedProjref = default(string); return E_NOTIMPL; }
-		public int GetProjrefOfItem(IVsHierarchy pHierarchy, uint itemid, out string pbstrProjref) { pbstrProjref = default(string); return E_NOTIMPL; }
-		public int GetItemInfoOfProjref(string pszProjref, int propid, out object pvar) { pvar = default(object); return E_NOTIMPL; }
-		public int GetProjectOfUniqueName(string pszUniqueName, out IVsHierarchy ppHierarchy) { ppHierarchy = default(IVsHierarchy); return E_NOTIMPL; }
-		public int GetUniqueNameOfProject(IVsHierarchy pHierarchy, out string pbstrUniqueName) { pbstrUniqueName = default(string); return E_NOTIMPL; }
-		public int GetProperty(int propid, out object pvar) { pvar = default(object); return E_NOTIMPL; }
-		public int SetProperty(int propid, object var) { return E_NOTIMPL; }
-		public int OpenSolutionFile(uint grfOpenOpts, string pszFilename) { return E_NOTIMPL; }
-		public int QueryEditSolutionFile(out uint pdwEditResult) { pdwEditResult = default(uint); return E_NOTIMPL; }
-		public int CreateSolution(string lpszLocation, string lpszName, uint grfCreateFlags) { return E_NOTIMPL; }
-		public int GetProjectFactory(uint dwReserved, ref Guid pguidProjectType, string pszMkProject, out IVsProjectFactory ppProjectFactory) { ppProjectFactory = default(IVsProjectFactory); return E_NOTIMPL; }
-		public int GetProjectTypeGuid(uint dwReserved, string pszMkProject, out Guid pguidProjectType) { pguidProjectType = default(Guid); return E_NOTIMPL; }
-		public int OpenSolutionViaDlg(string pszStartDirectory, int fDefaultToAllProjectsFilter) { return E_NOTIMPL; }
-		public int AddVirtualProjectEx(IVsHierarchy pHierarchy, uint grfAddVPFlags, ref Guid rguidProjectID) { return E_NOTIMPL; }
-		public int QueryRenameProject(IVsProject pProject, string pszMkOldName, string pszMkNewName, uint dwReserved, out int pfRenameCanContinue) { pfRenameCanContinue = default(int); return E_NOTIMPL; }
-		public int OnAfterRenameProject(IVsProject pProject, string pszMkOldName, string pszMkNewName, uint dwReserved) { return E_NOTIMPL; }
-		public int RemoveVirtualProject(IVsHierarchy pHierarchy, uint grfRemoveVPFlags) { return E_NOTIMPL; }
-		public int CreateNewProjectViaDlg(string pszExpand, string pszSelect, uint dwReserved) { return E_NOTIMPL; }
-		public int GetVirtualProjectFlags(IVsHierarchy pHierarchy, out uint pgrfAddVPFlags) { pgrfAddVPFlags = default(uint); return E_NOTIMPL; }
-		public int GenerateNextDefaultProjectName(string pszBaseName, string pszLocation, out string pbstrProjectName) { pbstrProjectName = default(string); return E_NOTIMPL; }
-		public int GetProjectFilesInSolution(uint grfGetOpts, uint cProjects, string[] rgbstrProjectNames, out uint pcProjectsFetched) { pcProjectsFetched = default(uint); return E_NOTIMPL; }
-		public int CanCreateNewProjectAtLocation(int fCreateNewSolution, string pszFullProjectFilePath, out int pfCanCreate) { pfCanCreate = default(int); return E_NOTIMPL; }
-		public int UpdateProjectFileLocation(IVsHierarchy pHierarchy) { return E_NOTIMPL; }
-		public int GetProjectFactory(uint dwReserved, Guid[] pguidProjectType, string pszMkProject, out IVsProjectFactory ppProjectFactory) { ppProjectFactory = default(IVsProjectFactory); return E_NOTIMPL; }
+		public int GetProjectEnum(uint grfEnumFlags, ref Guid rguidEnumOnlyThisType, out IEnumHierarchies ppenum) { ppenum = default(IEnumHierarchies); return VSConstants.E_NOTIMPL; }
+		public int GenerateUniqueProjectName(string lpszRoot, out string pbstrProjectName) { pbstrProjectName = default(string); return VSConstants.E_NOTIMPL; }
+		public int SaveSolutionElement(uint grfSaveOpts, IVsHierarchy pHier, uint docCookie) { return VSConstants.E_NOTIMPL; }
+		public int CloseSolutionElement(uint grfCloseOpts, IVsHierarchy pHier, uint docCookie) { return VSConstants.E_NOTIMPL; }
+		public int GetProjectOfProjref(string pszProjref, out IVsHierarchy ppHierarchy, out string pbstrUpdatedProjref, VSUPDATEPROJREFREASON[] puprUpdateReason) { ppHierarchy = default(IVsHierarchy); pbstrUpdatedProjref = default(string); return VSConstants.E_NOTIMPL; }
+		public int GetProjrefOfProject(IVsHierarchy pHierarchy, out string pbstrProjref) { pbstrProjref = default(string); return VSConstants.E_NOTIMPL; }
+		public int GetProjectInfoOfProjref(string pszProjref, int propid, out object pvar) { pvar = default(object); return VSConstants.E_NOTIMPL; }
+		public int AddVirtualProject(IVsHierarchy pHierarchy, uint grfAddVPFlags) { return VSConstants.E_NOTIMPL; }
+		public int GetItemOfProjref(string pszProjref, out IVsHierarchy ppHierarchy, out uint pitemid, out string pbstrUpdatedProjref, VSUPDATEPROJREFREASON[] puprUpdateReason) { ppHierarchy = default(IVsHierarchy); pitemid = default(uint); pbstrUpdatedProjref = default(string); return VSConstants.E_NOTIMPL; }
+		public int GetProjrefOfItem(IVsHierarchy pHierarchy, uint itemid, out string pbstrProjref) { pbstrProjref = default(string); return VSConstants.E_NOTIMPL; }
+		public int GetItemInfoOfProjref(string pszProjref, int propid, out object pvar) { pvar = default(object); return VSConstants.E_NOTIMPL; }
+		public int GetProjectOfUniqueName(string pszUniqueName, out IVsHierarchy ppHierarchy) { ppHierarchy = default(IVsHierarchy); return VSConstants.E_NOTIMPL; }
+		public int GetUniqueNameOfProject(IVsHierarchy pHierarchy, out string pbstrUniqueName) { pbstrUniqueName = default(string); return VSConstants.E_NOTIMPL; }
+		public int GetProperty(int propid, out object pvar) { pvar = default(object); return VSConstants.E_NOTIMPL; }
+		public int SetProperty(int propid, object var) { return VSConstants.E_NOTIMPL; }
+		public int OpenSolutionFile(uint grfOpenOpts, string pszFilename) { return VSConstants.E_NOTIMPL; }
+		public int QueryEditSolutionFile(out uint pdwEditResult) { pdwEditResult = default(uint); return VSConstants.E_NOTIMPL; }
+		public int CreateSolution(string lpszLocation, string lpszName, uint grfCreateFlags) { return VSConstants.E_NOTIMPL; }
+		public int GetProjectFactory(uint dwReserved, ref Guid pguidProjectType, string pszMkProject, out IVsProjectFactory ppProjectFactory) { ppProjectFactory = default(IVsProjectFactory); return VSConstants.E_NOTIMPL; }
+		public int GetProjectTypeGuid(uint dwReserved, string pszMkProject, out Guid pguidProjectType) { pguidProjectType = default(Guid); return VSConstants.E_NOTIMPL; }
+		public int OpenSolutionViaDlg(string pszStartDirectory, int fDefaultToAllProjectsFilter) { return VSConstants.E_NOTIMPL; }
+		public int AddVirtualProjectEx(IVsHierarchy pHierarchy, uint grfAddVPFlags, ref Guid rguidProjectID) { return VSConstants.E_NOTIMPL; }
+		public int QueryRenameProject(IVsProject pProject, string pszMkOldName, string pszMkNewName, uint dwReserved, out int pfRenameCanContinue) { pfRenameCanContinue = default(int); return VSConstants.E_NOTIMPL; }
+		public int OnAfterRenameProject(IVsProject pProject, string pszMkOldName, string pszMkNewName, uint dwReserved) { return VSConstants.E_NOTIMPL; }
+		public int RemoveVirtualProject(IVsHierarchy pHierarchy, uint grfRemoveVPFlags) { return VSConstants.E_NOTIMPL; }
+		public int CreateNewProjectViaDlg(string pszExpand, string pszSelect, uint dwReserved) { return VSConstants.E_NOTIMPL; }
+		public int GetVirtualProjectFlags(IVsHierarchy pHierarchy, out uint pgrfAddVPFlags) { pgrfAddVPFlags = default(uint); return VSConstants.E_NOTIMPL; }
+		public int GenerateNextDefaultProjectName(string pszBaseName, string pszLocation, out string pbstrProjectName) { pbstrProjectName = default(string); return VSConstants.E_NOTIMPL; }
+		public int GetProjectFilesInSolution(uint grfGetOpts, uint cProjects, string[] rgbstrProjectNames, out uint pcProjectsFetched) { pcProjectsFetched = default(uint); return VSConstants.E_NOTIMPL; }
+		public int CanCreateNewProjectAtLocation(int fCreateNewSolution, string pszFullProjectFilePath, out int pfCanCreate) { pfCanCreate = default(int); return VSConstants.E_NOTIMPL; }
+		public int UpdateProjectFileLocation(IVsHierarchy pHierarchy) { return VSConstants.E_NOTIMPL; }
+		public int GetProjectFactory(uint dwReserved, Guid[] pguidProjectType, string pszMkProject, out IVsProjectFactory ppProjectFactory) { ppProjectFactory = default(IVsProjectFactory); return VSConstants.E_NOTIMPL; }
 	}
 }

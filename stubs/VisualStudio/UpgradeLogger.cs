@@ -1,6 +1,7 @@
 // Stands in for the IDE's upgrade report (SVsUpgradeLogger): it keeps the messages a project upgrade logs.
 using System;
 using System.Collections.Generic;
+using Microsoft.VisualStudio;
 using Microsoft.VisualStudio.Shell.Interop;
 
 namespace VisualStudioHost
@@ -20,12 +21,12 @@ namespace VisualStudioHost
 		public int LogMessage(uint ErrorLevel, string bstrProject, string bstrSource, string bstrDescription)
 		{
 			_messages.Add(ErrorLevel + "|" + bstrProject + "|" + bstrSource + "|" + bstrDescription);
-			return 0;
+			return VSConstants.S_OK;
 		}
 
 		public int Flush()
 		{
-			return 0;
+			return VSConstants.S_OK;
 		}
 	}
 }
