@@ -131,23 +131,23 @@ namespace ILOG.Rules.Office.Word
 		internal void OnDocumentDataLoaded()
 		{
 			// Scan all types in the preferred order.
-			List<RuleArtifactType> types = new List<RuleArtifactType>(ModelDefinition.ArtifactTypes.
+			List<RuleArtifactType> brlTypes = new List<RuleArtifactType>(ModelDefinition.ArtifactTypes.
 					Where(type => type.IsA(RuleArtifactType.BrlRule) && !type.IsAbstract));
 			// Types are ordered by display name so the list order is stable.
-			types.Sort(delegate(RuleArtifactType t1, RuleArtifactType t2)
+			brlTypes.Sort(delegate(RuleArtifactType t1, RuleArtifactType t2)
 			{
 				return t1.DisplayName.CompareTo(t2.DisplayName);
 			});
-			_brlTypes = types.ToArray();
+			_brlTypes = brlTypes.ToArray();
 
 			// Scan all types in the preferred order.
-			List<RuleArtifactType> types2 = new List<RuleArtifactType>(ModelDefinition.ArtifactTypes.
+			List<RuleArtifactType> ruleflowTypes = new List<RuleArtifactType>(ModelDefinition.ArtifactTypes.
 					Where(type => type.IsA(RuleArtifactType.Ruleflow) && !type.IsAbstract));
-			types2.Sort(delegate(RuleArtifactType t1, RuleArtifactType t2)
+			ruleflowTypes.Sort(delegate(RuleArtifactType t1, RuleArtifactType t2)
 			{
 				return t1.DisplayName.CompareTo(t2.DisplayName);
 			});
-			_ruleflowTypes = types2.ToArray();
+			_ruleflowTypes = ruleflowTypes.ToArray();
 		}
 
 		protected override RuleArtifact CreateRuleArtifact(RuleArtifactType type, RuleProperties properties)

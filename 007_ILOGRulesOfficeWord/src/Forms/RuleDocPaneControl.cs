@@ -742,11 +742,11 @@ namespace ILOG.Rules.Office.Word.Forms
             RichImageTableColumn col, int rowIndex, Point p)
         {
             string text = string.Empty;
-            object text2 = col.GetColumnValueAtRow(rowIndex);
-            if (text2 is RuleDocumentErrorCode)
+            object value = col.GetColumnValueAtRow(rowIndex);
+            if (value is RuleDocumentErrorCode)
             {
                 RuleDocumentErrorCode ruleDocErrorCode =
-                    (RuleDocumentErrorCode)text2;
+                    (RuleDocumentErrorCode)value;
                 switch (ruleDocErrorCode)
                 {
                     case RuleDocumentErrorCode.InvalidPropertyValue:
