@@ -16,7 +16,7 @@ using IlrIBRLSemanticContextPosition = ILOG.Rules.Brl.Semantic.IlrBRLSemanticCon
 using IlrIBRLParsingSemanticContext = ILOG.Rules.Brl.Parsing.IlrBRLParsingSemanticContext;
 using IlrIBRLValueContext = ILOG.Rules.Brl.Brldf.IlrBRLValueContext;
 using IlrIParserPrediction = ILOG.Rules.Brl.Parsing.Parser.Prediction.IlrParserPrediction;
-using IlrIyntaxTree = ILOG.Rules.Brl.SyntaxTree.IlrSyntaxTree;
+using IlrISyntaxTree = ILOG.Rules.Brl.SyntaxTree.IlrSyntaxTree;
 using VirtualKeys = ILOG.Rules.Windows.Win32.VirtualKeys;
 
 using ILOG.Rules.BusinessModel;
@@ -425,7 +425,7 @@ namespace ILOG.Rules.Office.Word.Services
                     return true;
                 }
 
-                IlrIyntaxTree.Node node = DocumentManager.Parser.GetRuleParser(rule).BrlParser.FindNode(rule.SyntaxTree, offset);
+                IlrISyntaxTree.Node node = DocumentManager.Parser.GetRuleParser(rule).BrlParser.FindNode(rule.SyntaxTree, offset);
                 if (node != null)
                 {
                     int selectionOffset = -1;
@@ -435,7 +435,7 @@ namespace ILOG.Rules.Office.Word.Services
                     // probably the one holding the decorator.
                     if (node.IsVocabularyElement())
                     {
-                        IlrIyntaxTree.Node parentNode = node.GetParent();
+                        IlrISyntaxTree.Node parentNode = node.GetParent();
                         while (parentNode.IsVocabularyElement())
                         {
                             node = parentNode;
@@ -699,7 +699,7 @@ namespace ILOG.Rules.Office.Word.Services
             }
         }
 
-        private void ShowCompletionMenu(RuleDocumentArtifact rule, Range placeHolderRange, IlrIyntaxTree.Node placeHolderNode)
+        private void ShowCompletionMenu(RuleDocumentArtifact rule, Range placeHolderRange, IlrISyntaxTree.Node placeHolderNode)
         {
             // Compute predictions.
             string text = rule.BodyText;
