@@ -1232,15 +1232,15 @@ namespace ILOG.Rules.Office.Excel
                     //fix for CR 767045
                     if (descriptor.ElementType == DTGridType.Condition)
                     {
-                        ExcelPredicateDescriptor descriptor2 = new ExcelPredicateDescriptor(new ExcelDTColumn(workbookStore, workbookStore.DTEdit, descriptor));
-                        editorForm = new DTColumnPredicateEditorForm(descriptor2);
-                        exprDesc = descriptor2;
+                        ExcelPredicateDescriptor predicateDescriptor = new ExcelPredicateDescriptor(new ExcelDTColumn(workbookStore, workbookStore.DTEdit, descriptor));
+                        editorForm = new DTColumnPredicateEditorForm(predicateDescriptor);
+                        exprDesc = predicateDescriptor;
                     }
                     else
                     {
-                        ExcelStatementDescriptor descriptor2 = new ExcelStatementDescriptor(new ExcelDTColumn(workbookStore, workbookStore.DTEdit, descriptor));
-                        editorForm = new DTColumnStatementEditorForm(descriptor2);
-                        exprDesc = descriptor2;
+                        ExcelStatementDescriptor statementDescriptor = new ExcelStatementDescriptor(new ExcelDTColumn(workbookStore, workbookStore.DTEdit, descriptor));
+                        editorForm = new DTColumnStatementEditorForm(statementDescriptor);
+                        exprDesc = statementDescriptor;
                     }
                     editorForm.HelpRequested += new HelpEventHandler(new ILOG.Rules.ComponentModel.Design.EditorHelpHandler(exprDesc).OnHelpRequested);
                     editorForm.Font = (System.Drawing.Font)exprDesc.GetEditorResource("Font");

@@ -803,18 +803,18 @@ namespace ILOG.Rules.Office.Excel.Data {
       internal DTCellDescriptor GetCellDescriptor(string coord) {
          // A coordinate has the form "row.column.argument". For "4.2.0" this yields row 4 and
          // table column 2. The trailing argument part is ignored here.
-         int index = coord.IndexOf(".");
-         int index2 = Convert.ToInt32(coord.Substring(0, index), CultureInfo.InvariantCulture);
-         int index3 = coord.LastIndexOf(".");
+         int firstDot = coord.IndexOf(".");
+         int row = Convert.ToInt32(coord.Substring(0, firstDot), CultureInfo.InvariantCulture);
+         int lastDot = coord.LastIndexOf(".");
          // Length of the column field between the first and the last dot. In "4.2.0" the dots sit
          // at 1 and 3, so the length is 3 - 1 - 1 = 1.
-         int lg = index3 - index - ".".Length;
-         int column = Convert.ToInt32(coord.Substring(index + ".".Length, lg), CultureInfo.InvariantCulture);
+         int lg = lastDot - firstDot - ".".Length;
+         int column = Convert.ToInt32(coord.Substring(firstDot + ".".Length, lg), CultureInfo.InvariantCulture);
          DTGridType type = IsAConditionCell(column) ? DTGridType.ConditionCell : DTGridType.ActionCell;
          // Action arguments are counted from the first action. With 3 conditions, table column 5
          // becomes action argument 2.
          int argColumn = type == DTGridType.ConditionCell ? EnsureCondition(column) : column - DTEdit.ConditionCount;
-         return new DTCellDescriptor(type, index2, argColumn);
+         return new DTCellDescriptor(type, row, argColumn);
       }
 
       internal DTCellDescriptor GetCellDescriptor(int row, int column) {
@@ -842,15 +842,15 @@ namespace ILOG.Rules.Office.Excel.Data {
 
          // Same "row.column.argument" layout as GetCellDescriptor, but the argument after the last
          // dot is kept. "4.2.1" yields (4, 2, 1).
-         int index = coord.IndexOf('.');
-         int index3 = coord.LastIndexOf('.');
-         int index2 = Convert.ToInt32(coord.Substring(0, index), CultureInfo.InvariantCulture);
-         int lg = index3 - index - 1;
-         int column = Convert.ToInt32(coord.Substring(index + 1, lg),
+         int firstDot = coord.IndexOf('.');
+         int lastDot = coord.LastIndexOf('.');
+         int row = Convert.ToInt32(coord.Substring(0, firstDot), CultureInfo.InvariantCulture);
+         int lg = lastDot - firstDot - 1;
+         int column = Convert.ToInt32(coord.Substring(firstDot + 1, lg),
                                             CultureInfo.InvariantCulture);
-         int argColumn = Convert.ToInt32(coord.Substring(index3 + 1),
+         int argColumn = Convert.ToInt32(coord.Substring(lastDot + 1),
                                                 CultureInfo.InvariantCulture);
-         return new DTArgumentDescriptor(index2, column, argColumn);
+         return new DTArgumentDescriptor(row, column, argColumn);
       }
 
       internal void UpdateRowRelations(Excel.Range range, int count) {
@@ -934,10 +934,10 @@ namespace ILOG.Rules.Office.Excel.Data {
       internal bool IsAConditionCell(Excel.Range range) {
          string coord = GetCoordinate(range);
          if (!String.IsNullOrEmpty(coord)) {
-            int index = coord.IndexOf(".");
-            int index3 = coord.LastIndexOf(".");
-            int lg = index3 - index - ".".Length;
-            int column = Convert.ToInt32(coord.Substring(index + ".".Length, lg), CultureInfo.InvariantCulture);
+            int firstDot = coord.IndexOf(".");
+            int lastDot = coord.LastIndexOf(".");
+            int lg = lastDot - firstDot - ".".Length;
+            int column = Convert.ToInt32(coord.Substring(firstDot + ".".Length, lg), CultureInfo.InvariantCulture);
             return IsAConditionCell(column);
          }
          return false;
@@ -1428,11 +1428,11 @@ namespace ILOG.Rules.Office.Excel.Data {
             }
 
             CustomXMLNode fallback = null;
-            foreach (CustomXMLNode element2 in enclosingNode.ChildNodes) {
+            foreach (CustomXMLNode child in enclosingNode.ChildNodes) {
                // Keeps the properties in name order by inserting the new node before the first
                // element whose name sorts after it.
-               if (element2.NodeType == MsoCustomXMLNodeType.msoCustomXMLNodeElement && element2.BaseName.CompareTo(propertyName) > 0) {
-                  fallback = element2;
+               if (child.NodeType == MsoCustomXMLNodeType.msoCustomXMLNodeElement && child.BaseName.CompareTo(propertyName) > 0) {
+                  fallback = child;
                   break;
                }
             }
