@@ -35,9 +35,9 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
         }
 
         /// <summary>
-        /// Returns the shared empty array, never null, even when var_class is null.
+        /// Returns the shared empty array, never null, even when clazz is null.
         /// </summary>
-        public FieldInfo[] GetDeclaredEnumFields(Type var_class)
+        public FieldInfo[] GetDeclaredEnumFields(Type clazz)
         {
             return NO_NATIVE_FIELDS;
         }

@@ -27,54 +27,54 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
         /// Type.GetMethods returns public methods, both static and instance, including inherited
         /// ones. So inherited accessors can pair here directly, before any base-type lookup.
         /// </summary>
-        public SolbevanJITNativeProperty[] GetDeclaredProperties(System.Type var_class)
+        public SolbevanJITNativeProperty[] GetDeclaredProperties(System.Type clazz)
         {
-	        System.Reflection.MethodInfo[] methods = var_class.GetMethods();
-	        ArrayList arraylist = GetDeclaredGetProperties(methods);
-	        ArrayList arraylist0 = GetDeclaredSetProperties(methods);
-	        ArrayList arraylist1 = MergeProperties(var_class, arraylist, arraylist0);
-	        int var_int = arraylist1.Count;
-	        SolbevanJITNativeProperty[] ilxjitnativeproperty = new SolbevanJITNativeProperty[var_int];
-	        SolbevanJITNativeProperty[] ilxjitnativeproperty0 = ((SolbevanJITNativeProperty[]) ((object[])ILOG.J2CsMapping.Collections.Collections.ToArray(arraylist1, (object[])ilxjitnativeproperty)));
+	        System.Reflection.MethodInfo[] methods = clazz.GetMethods();
+	        ArrayList getProperties = GetDeclaredGetProperties(methods);
+	        ArrayList setProperties = GetDeclaredSetProperties(methods);
+	        ArrayList properties = MergeProperties(clazz, getProperties, setProperties);
+	        int count = properties.Count;
+	        SolbevanJITNativeProperty[] propertyArray = new SolbevanJITNativeProperty[count];
+	        SolbevanJITNativeProperty[] ilxjitnativeproperty0 = ((SolbevanJITNativeProperty[]) ((object[])ILOG.J2CsMapping.Collections.Collections.ToArray(properties, (object[])propertyArray)));
 	        return ilxjitnativeproperty0;
 	    }
 
         ArrayList GetDeclaredGetProperties(System.Reflection.MethodInfo[] methods)
         {
-	        ArrayList arraylist = new ArrayList();
-	        CollectDeclaredGetProperties(methods, arraylist);
-	        return arraylist;
+	        ArrayList getProperties = new ArrayList();
+	        CollectDeclaredGetProperties(methods, getProperties);
+	        return getProperties;
 	    }
 
         ArrayList GetDeclaredSetProperties(System.Reflection.MethodInfo[] methods)
         {
-	        ArrayList arraylist = new ArrayList();
-	        CollectDeclaredSetProperties(methods, arraylist);
-	        return arraylist;
+	        ArrayList setProperties = new ArrayList();
+	        CollectDeclaredSetProperties(methods, setProperties);
+	        return setProperties;
 	    }
 
-        void CollectDeclaredGetProperties(System.Reflection.MethodInfo[] methods, ArrayList arraylist)
+        void CollectDeclaredGetProperties(System.Reflection.MethodInfo[] methods, ArrayList getProperties)
         {
-	        for (int i = methods.Length, var_int0_ = 0; var_int0_ < i; var_int0_++)
+	        for (int count = methods.Length, i = 0; i < count; i++)
             {
-		        System.Reflection.MethodInfo method = methods[var_int0_];
-		        SolbevanJITNativeProperty ilxjitnativeproperty = MakeGetProperty(method);
-		        if (ilxjitnativeproperty != null)
+		        System.Reflection.MethodInfo method = methods[i];
+		        SolbevanJITNativeProperty property = MakeGetProperty(method);
+		        if (property != null)
                 {
-		            arraylist.Add(ilxjitnativeproperty);
+		            getProperties.Add(property);
 		        }
             }
         }
 
-        void CollectDeclaredSetProperties(System.Reflection.MethodInfo[] methods, ArrayList arraylist)
+        void CollectDeclaredSetProperties(System.Reflection.MethodInfo[] methods, ArrayList setProperties)
         {
-	        for (int i = methods.Length, var_int0_ = 0; var_int0_ < i; var_int0_++)
+	        for (int count = methods.Length, i = 0; i < count; i++)
             {
-		        System.Reflection.MethodInfo method = methods[var_int0_];
-		        SolbevanJITNativeProperty ilxjitnativeproperty = MakeSetProperty(method);
-		        if (ilxjitnativeproperty != null)
+		        System.Reflection.MethodInfo method = methods[i];
+		        SolbevanJITNativeProperty property = MakeSetProperty(method);
+		        if (property != null)
                 {
-		            arraylist.Add(ilxjitnativeproperty);
+		            setProperties.Add(property);
 		        }
             }
         }
@@ -85,19 +85,19 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
         /// </summary>
         SolbevanJITNativeProperty MakeGetProperty(System.Reflection.MethodInfo method)
         {
-	        System.String str = GetGetPropertyName(method);
-	        if (str != null)
+	        System.String name = GetGetPropertyName(method);
+	        if (name != null)
             {
-		        System.Type var_class = GetGetPropertyNativeType(method);
-		        if (var_class != null)
+		        System.Type nativeType = GetGetPropertyNativeType(method);
+		        if (nativeType != null)
                 {
-		            System.Type[] vars_classes = GetGetPropertyIndexNativeTypes(method);
-		            if (vars_classes != null)
+		            System.Type[] indexTypes = GetGetPropertyIndexNativeTypes(method);
+		            if (indexTypes != null)
                     {
-		                System.Object obj = GetGetPropertyModifiers(method);
-		                if (obj != null)
+		                System.Object modifiers = GetGetPropertyModifiers(method);
+		                if (modifiers != null)
                         {
-		                    SolbevanJITNativeProperty ilxjitnativeproperty = new SolbevanJITNativeProperty(reflect, System.Convert.ToInt32(obj), var_class, str, vars_classes, method, null);
+		                    SolbevanJITNativeProperty ilxjitnativeproperty = new SolbevanJITNativeProperty(reflect, System.Convert.ToInt32(modifiers), nativeType, name, indexTypes, method, null);
 		                    return ilxjitnativeproperty;
 		                }
                     }
@@ -111,19 +111,19 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
         /// </summary>
         SolbevanJITNativeProperty MakeSetProperty(System.Reflection.MethodInfo method)
         {
-	        System.String str = GetSetPropertyName(method);
-	        if (str != null)
+	        System.String name = GetSetPropertyName(method);
+	        if (name != null)
             {
-		        System.Type var_class = GetSetPropertyNativeType(method);
-		        if (var_class != null)
+		        System.Type nativeType = GetSetPropertyNativeType(method);
+		        if (nativeType != null)
                 {
-		            System.Type[] vars_classes = GetSetPropertyIndexNativeTypes(method);
-		            if (vars_classes != null)
+		            System.Type[] indexTypes = GetSetPropertyIndexNativeTypes(method);
+		            if (indexTypes != null)
                     {
-		                System.Object obj = GetSetPropertyModifiers(method);
-		                if (obj != null)
+		                System.Object modifiers = GetSetPropertyModifiers(method);
+		                if (modifiers != null)
                         {
-		                    SolbevanJITNativeProperty ilxjitnativeproperty = new SolbevanJITNativeProperty(reflect, System.Convert.ToInt32(obj), var_class, str, vars_classes, null, method);
+		                    SolbevanJITNativeProperty ilxjitnativeproperty = new SolbevanJITNativeProperty(reflect, System.Convert.ToInt32(modifiers), nativeType, name, indexTypes, null, method);
 		                    return ilxjitnativeproperty;
 		                }
                     }
@@ -137,39 +137,39 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
         /// leftover setters. Both lists are changed in place by the first step, so the two Add
         /// calls must run after it.
         /// </summary>
-        ArrayList MergeProperties(System.Type var_class, ArrayList arraylist, ArrayList arraylist0)
+        ArrayList MergeProperties(System.Type type, ArrayList getProperties, ArrayList setProperties)
         {
-	        ArrayList arraylist1 = new ArrayList();
-	        MergeDeclaredProperties(arraylist, arraylist0, arraylist1);
-	        AddGetProperties(var_class, arraylist, arraylist1);
-	        AddSetProperties(var_class, arraylist0, arraylist1);
-	        return arraylist1;
+	        ArrayList properties = new ArrayList();
+	        MergeDeclaredProperties(getProperties, setProperties, properties);
+	        AddGetProperties(type, getProperties, properties);
+	        AddSetProperties(type, setProperties, properties);
+	        return properties;
 	    }
 
         void MergeDeclaredProperties(ArrayList getProperties, ArrayList setProperties, ArrayList mergedProperties)
         {
-	        int var_i = getProperties.Count;
-	        int i0 = setProperties.Count;
-	        for (int var_int0_ = 0; var_int0_ < var_i; var_int0_++)
+	        int getCount = getProperties.Count;
+	        int setCount = setProperties.Count;
+	        for (int i = 0; i < getCount; i++)
             {
-		        SolbevanJITNativeProperty ilxjitnativeproperty = (SolbevanJITNativeProperty)getProperties[var_int0_];
-		        for (int i1 = 0; i1 < i0; i1++)
+		        SolbevanJITNativeProperty getProperty = (SolbevanJITNativeProperty)getProperties[i];
+		        for (int j = 0; j < setCount; j++)
                 {
-		            SolbevanJITNativeProperty ilxjitnativeproperty0 = (SolbevanJITNativeProperty)setProperties[i1];
-		            SolbevanJITNativeProperty ilxjitnativeproperty1 = MergeProperties(ilxjitnativeproperty, ilxjitnativeproperty0);
-		            if (ilxjitnativeproperty1 != null)
+		            SolbevanJITNativeProperty setProperty = (SolbevanJITNativeProperty)setProperties[j];
+		            SolbevanJITNativeProperty mergedProperty = MergeProperties(getProperty, setProperty);
+		            if (mergedProperty != null)
                     {
-		                mergedProperties.Add(ilxjitnativeproperty1);
+		                mergedProperties.Add(mergedProperty);
 		                // Removing at the current index shifts later getters down by one, so the
 		                // count and the loop index are both stepped back; the next pass then reads
 		                // the element that moved into this slot.
-		                ILOG.J2CsMapping.Collections.Collections.RemoveAt(getProperties, var_int0_);
-		                var_i--;
-		                var_int0_--;
+		                ILOG.J2CsMapping.Collections.Collections.RemoveAt(getProperties, i);
+		                getCount--;
+		                i--;
 		                // The inner loop ends here, so shrinking the setter count only matters for
 		                // the next getter.
-		                ILOG.J2CsMapping.Collections.Collections.RemoveAt(setProperties, i1);
-		                i0--;
+		                ILOG.J2CsMapping.Collections.Collections.RemoveAt(setProperties, j);
+		                setCount--;
 		                break;
 		            }
                 }
@@ -180,25 +180,25 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
         /// Each leftover getter gets a setter from a base class or interface when one merges with
         /// it. Otherwise it is kept as a read-only property.
         /// </summary>
-        void AddGetProperties(System.Type var_class, ArrayList arraylist, ArrayList arraylist0)
+        void AddGetProperties(System.Type type, ArrayList getProperties, ArrayList properties)
         {
-	        for (int var_i = arraylist.Count, var_int0_ = 0; var_int0_ < var_i; var_int0_++)
+	        for (int count = getProperties.Count, i = 0; i < count; i++)
             {
-		        SolbevanJITNativeProperty ilxjitnativeproperty = (SolbevanJITNativeProperty)arraylist[var_int0_];
-		        System.Reflection.MethodInfo methodinfo = GetSuperGetPropertySetter(var_class, ilxjitnativeproperty);
-		        if (methodinfo != null)
+		        SolbevanJITNativeProperty getProperty = (SolbevanJITNativeProperty)getProperties[i];
+		        System.Reflection.MethodInfo setMethod = GetSuperGetPropertySetter(type, getProperty);
+		        if (setMethod != null)
                 {
-		            int _var_int = ilxjitnativeproperty.GetModifiers();
-		            System.Type var_class0 = ilxjitnativeproperty.GetNativeType();
-		            System.String str = ilxjitnativeproperty.GetName();
-		            System.Type[] vars_classes = ilxjitnativeproperty.GetIndexNativeTypes();
-		            System.Reflection.MethodInfo methodinfo0 = ilxjitnativeproperty.GetNativeGetMethod();
-		            SolbevanJITNativeProperty ilxjitnativeproperty0 = new SolbevanJITNativeProperty(reflect, _var_int, var_class0, str, vars_classes, methodinfo0, methodinfo);
-		            arraylist0.Add(ilxjitnativeproperty0);
+		            int modifiers = getProperty.GetModifiers();
+		            System.Type nativeType = getProperty.GetNativeType();
+		            System.String name = getProperty.GetName();
+		            System.Type[] indexTypes = getProperty.GetIndexNativeTypes();
+		            System.Reflection.MethodInfo getMethod = getProperty.GetNativeGetMethod();
+		            SolbevanJITNativeProperty mergedProperty = new SolbevanJITNativeProperty(reflect, modifiers, nativeType, name, indexTypes, getMethod, setMethod);
+		            properties.Add(mergedProperty);
 		        }
  else
                 {
-		            arraylist0.Add(ilxjitnativeproperty);
+		            properties.Add(getProperty);
 		        }
             }
         }
@@ -207,25 +207,25 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
         /// The mirror of AddGetProperties: each leftover setter gets a matching getter from a base
         /// type when one exists, or stays write-only.
         /// </summary>
-        void AddSetProperties(System.Type var_class, ArrayList arraylist, ArrayList arraylist0)
+        void AddSetProperties(System.Type type, ArrayList setProperties, ArrayList properties)
         {
-	        for (int var_i = arraylist.Count, var_int0_ = 0; var_int0_ < var_i; var_int0_++)
+	        for (int count = setProperties.Count, i = 0; i < count; i++)
             {
-		        SolbevanJITNativeProperty ilxjitnativeproperty = (SolbevanJITNativeProperty)arraylist[var_int0_];
-		        System.Reflection.MethodInfo methodinfo = GetSuperSetPropertyGetter(var_class, ilxjitnativeproperty);
-		        if (methodinfo != null)
+		        SolbevanJITNativeProperty setProperty = (SolbevanJITNativeProperty)setProperties[i];
+		        System.Reflection.MethodInfo getMethod = GetSuperSetPropertyGetter(type, setProperty);
+		        if (getMethod != null)
                 {
-		            int _var_int = ilxjitnativeproperty.GetModifiers();
-		            System.Type var_class0 = ilxjitnativeproperty.GetNativeType();
-		            System.String str = ilxjitnativeproperty.GetName();
-		            System.Type[] vars_classes = ilxjitnativeproperty.GetIndexNativeTypes();
-		            System.Reflection.MethodInfo methodinfo0 = ilxjitnativeproperty.GetNativeSetMethod();
-		            SolbevanJITNativeProperty ilxjitnativeproperty0 = new SolbevanJITNativeProperty(reflect, _var_int, var_class0, str, vars_classes, methodinfo, methodinfo0);
-		            arraylist0.Add(ilxjitnativeproperty0);
+		            int modifiers = setProperty.GetModifiers();
+		            System.Type nativeType = setProperty.GetNativeType();
+		            System.String name = setProperty.GetName();
+		            System.Type[] indexTypes = setProperty.GetIndexNativeTypes();
+		            System.Reflection.MethodInfo setMethod = setProperty.GetNativeSetMethod();
+		            SolbevanJITNativeProperty mergedProperty = new SolbevanJITNativeProperty(reflect, modifiers, nativeType, name, indexTypes, getMethod, setMethod);
+		            properties.Add(mergedProperty);
 		        }
  else
                 {
-		            arraylist0.Add(ilxjitnativeproperty);
+		            properties.Add(setProperty);
 		        }
             }
         }
@@ -234,117 +234,117 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
         /// The whole base-class chain is searched before any interface, so a class match always
         /// wins over an interface match.
         /// </summary>
-        System.Reflection.MethodInfo GetSuperGetPropertySetter(System.Type var_class, SolbevanJITNativeProperty ilxjitnativeproperty)
+        System.Reflection.MethodInfo GetSuperGetPropertySetter(System.Type type, SolbevanJITNativeProperty getProperty)
         {
-	        System.Reflection.MethodInfo methodinfo = GetSuperClassGetPropertySetter(var_class, ilxjitnativeproperty);
-	        if (methodinfo == null)
+	        System.Reflection.MethodInfo setter = GetSuperClassGetPropertySetter(type, getProperty);
+	        if (setter == null)
             {
-		        methodinfo = GetSuperInterfacesGetPropertySetter(var_class, ilxjitnativeproperty);
+		        setter = GetSuperInterfacesGetPropertySetter(type, getProperty);
 		    }
-	        return methodinfo;
+	        return setter;
 	    }
 
-        System.Reflection.MethodInfo GetSuperSetPropertyGetter(System.Type var_class, SolbevanJITNativeProperty ilxjitnativeproperty)
+        System.Reflection.MethodInfo GetSuperSetPropertyGetter(System.Type type, SolbevanJITNativeProperty setProperty)
         {
-	        System.Reflection.MethodInfo methodinfo = GetSuperClassSetPropertyGetter(var_class, ilxjitnativeproperty);
-	        if (methodinfo == null)
+	        System.Reflection.MethodInfo getter = GetSuperClassSetPropertyGetter(type, setProperty);
+	        if (getter == null)
             {
-		        methodinfo = GetSuperInterfacesSetPropertyGetter(var_class, ilxjitnativeproperty);
+		        getter = GetSuperInterfacesSetPropertyGetter(type, setProperty);
 		    }
-	        return methodinfo;
+	        return getter;
 	    }
 
         /// <summary>
         /// Walks up BaseType one level per call until a type has no base, so the nearest ancestor
         /// with a matching setter wins.
         /// </summary>
-        System.Reflection.MethodInfo GetSuperClassGetPropertySetter(System.Type var_class, SolbevanJITNativeProperty ilxjitnativeproperty)
+        System.Reflection.MethodInfo GetSuperClassGetPropertySetter(System.Type type, SolbevanJITNativeProperty getProperty)
         {
-	        System.Type type = var_class.BaseType;
-	        if (type == null)
+	        System.Type baseType = type.BaseType;
+	        if (baseType == null)
             {
 		        return null;
 		    }
-	        System.Reflection.MethodInfo methodinfo = GetDeclaredGetPropertySetter(type, ilxjitnativeproperty);
-	        if (methodinfo != null)
+	        System.Reflection.MethodInfo setter = GetDeclaredGetPropertySetter(baseType, getProperty);
+	        if (setter != null)
             {
-		        return methodinfo;
+		        return setter;
 		    }
-	        return GetSuperClassGetPropertySetter(type, ilxjitnativeproperty);
+	        return GetSuperClassGetPropertySetter(baseType, getProperty);
 	    }
 
-        System.Reflection.MethodInfo GetSuperClassSetPropertyGetter(System.Type var_class, SolbevanJITNativeProperty ilxjitnativeproperty)
+        System.Reflection.MethodInfo GetSuperClassSetPropertyGetter(System.Type type, SolbevanJITNativeProperty setProperty)
         {
-	        System.Type type = var_class.BaseType;
-	        if (type == null)
+	        System.Type baseType = type.BaseType;
+	        if (baseType == null)
             {
 		        return null;
 		    }
-	        System.Reflection.MethodInfo methodinfo = GetDeclaredSetPropertyGetter(type, ilxjitnativeproperty);
-	        if (methodinfo != null)
+	        System.Reflection.MethodInfo getter = GetDeclaredSetPropertyGetter(baseType, setProperty);
+	        if (getter != null)
             {
-		        return methodinfo;
+		        return getter;
 		    }
-	        return GetSuperClassSetPropertyGetter(type, ilxjitnativeproperty);
+	        return GetSuperClassSetPropertyGetter(baseType, setProperty);
 	    }
 
         /// <summary>
         /// Takes the first interface, in GetInterfaces order, that declares a matching setter.
         /// Interfaces are not searched recursively here.
         /// </summary>
-        System.Reflection.MethodInfo GetSuperInterfacesGetPropertySetter(System.Type var_class, SolbevanJITNativeProperty ilxjitnativeproperty)
+        System.Reflection.MethodInfo GetSuperInterfacesGetPropertySetter(System.Type type, SolbevanJITNativeProperty getProperty)
         {
-	        System.Type[] types = var_class.GetInterfaces();
-	        for (int i = types.Length, var_int0_ = 0; var_int0_ < i; var_int0_++)
+	        System.Type[] interfaces = type.GetInterfaces();
+	        for (int count = interfaces.Length, i = 0; i < count; i++)
             {
-		        System.Type type = types[var_int0_];
-		        System.Reflection.MethodInfo methodinfo = GetDeclaredGetPropertySetter(type, ilxjitnativeproperty);
-		        if (methodinfo != null)
+		        System.Type interfaceType = interfaces[i];
+		        System.Reflection.MethodInfo setter = GetDeclaredGetPropertySetter(interfaceType, getProperty);
+		        if (setter != null)
                 {
-		            return methodinfo;
+		            return setter;
 		        }
             }
 	        return null;
 	    }
 
-        System.Reflection.MethodInfo GetSuperInterfacesSetPropertyGetter(System.Type var_class, SolbevanJITNativeProperty ilxjitnativeproperty)
+        System.Reflection.MethodInfo GetSuperInterfacesSetPropertyGetter(System.Type type, SolbevanJITNativeProperty setProperty)
         {
-	        System.Type[] types = var_class.GetInterfaces();
-	        for (int i = types.Length, var_int0_ = 0; var_int0_ < i; var_int0_++)
+	        System.Type[] interfaces = type.GetInterfaces();
+	        for (int count = interfaces.Length, i = 0; i < count; i++)
             {
-		        System.Type type = types[var_int0_];
-		        System.Reflection.MethodInfo methodinfo = GetDeclaredSetPropertyGetter(type, ilxjitnativeproperty);
-		        if (methodinfo != null)
+		        System.Type interfaceType = interfaces[i];
+		        System.Reflection.MethodInfo getter = GetDeclaredSetPropertyGetter(interfaceType, setProperty);
+		        if (getter != null)
                 {
-		            return methodinfo;
+		            return getter;
 		        }
             }
 	        return null;
 	    }
 
-        System.Reflection.MethodInfo GetDeclaredGetPropertySetter(System.Type var_class, SolbevanJITNativeProperty ilxjitnativeproperty)
+        System.Reflection.MethodInfo GetDeclaredGetPropertySetter(System.Type type, SolbevanJITNativeProperty getProperty)
         {
-	        System.Reflection.MethodInfo[] methodinfos = var_class.GetMethods();
-	        for (int i = methodinfos.Length, var_int0_ = 0; var_int0_ < i; var_int0_++)
+	        System.Reflection.MethodInfo[] methods = type.GetMethods();
+	        for (int count = methods.Length, i = 0; i < count; i++)
             {
-		        System.Reflection.MethodInfo methodinfo = methodinfos[var_int0_];
-		        if (IsGetPropertySetter(ilxjitnativeproperty, methodinfo))
+		        System.Reflection.MethodInfo method = methods[i];
+		        if (IsGetPropertySetter(getProperty, method))
                 {
-		            return methodinfo;
+		            return method;
 		        }
             }
 	        return null;
 	    }
 
-        System.Reflection.MethodInfo GetDeclaredSetPropertyGetter(System.Type var_class, SolbevanJITNativeProperty ilxjitnativeproperty)
+        System.Reflection.MethodInfo GetDeclaredSetPropertyGetter(System.Type type, SolbevanJITNativeProperty setProperty)
         {
-	        System.Reflection.MethodInfo[] methodinfos = var_class.GetMethods();
-	        for (int i = methodinfos.Length, var_int0_ = 0; var_int0_ < i; var_int0_++)
+	        System.Reflection.MethodInfo[] methods = type.GetMethods();
+	        for (int count = methods.Length, i = 0; i < count; i++)
             {
-		        System.Reflection.MethodInfo methodinfo = methodinfos[var_int0_];
-		        if (IsSetPropertyGetter(ilxjitnativeproperty, methodinfo))
+		        System.Reflection.MethodInfo method = methods[i];
+		        if (IsSetPropertyGetter(setProperty, method))
                 {
-		            return methodinfo;
+		            return method;
 		        }
             }
 	        return null;
@@ -354,28 +354,28 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
         /// A method matches only if it parses as a setter and merges with the getter under the same
         /// name, type, index and static rules used for declared pairs.
         /// </summary>
-        bool IsGetPropertySetter(SolbevanJITNativeProperty ilxjitnativeproperty, System.Reflection.MethodInfo method)
+        bool IsGetPropertySetter(SolbevanJITNativeProperty getProperty, System.Reflection.MethodInfo method)
         {
-	        SolbevanJITNativeProperty ilxjitnativeproperty0 = MakeSetProperty(method);
-	        if (ilxjitnativeproperty0 == null)
+	        SolbevanJITNativeProperty setProperty = MakeSetProperty(method);
+	        if (setProperty == null)
             {
 		        return false;
 		    }
-	        SolbevanJITNativeProperty ilxjitnativeproperty1 = MergeProperties(ilxjitnativeproperty, ilxjitnativeproperty0);
-	        return !(ilxjitnativeproperty1 == null);
+	        SolbevanJITNativeProperty mergedProperty = MergeProperties(getProperty, setProperty);
+	        return !(mergedProperty == null);
 	    }
 
-        bool IsSetPropertyGetter(SolbevanJITNativeProperty ilxjitnativeproperty, System.Reflection.MethodInfo method)
+        bool IsSetPropertyGetter(SolbevanJITNativeProperty setProperty, System.Reflection.MethodInfo method)
         {
-	        SolbevanJITNativeProperty ilxjitnativeproperty0 = MakeGetProperty(method);
-	        if (ilxjitnativeproperty0 == null)
+	        SolbevanJITNativeProperty getProperty = MakeGetProperty(method);
+	        if (getProperty == null)
             {
 		        return false;
 		    }
 	        // The getter is passed first because MergeProperties takes its get method from the
 	        // first argument and its set method from the second.
-	        SolbevanJITNativeProperty ilxjitnativeproperty1 = MergeProperties(ilxjitnativeproperty0, ilxjitnativeproperty);
-	        return !(ilxjitnativeproperty1 == null);
+	        SolbevanJITNativeProperty mergedProperty = MergeProperties(getProperty, setProperty);
+	        return !(mergedProperty == null);
 	    }
 
         /// <summary>
@@ -384,29 +384,29 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
         /// </summary>
         SolbevanJITNativeProperty MergeProperties(SolbevanJITNativeProperty getProperty, SolbevanJITNativeProperty setProperty)
         {
-	        System.String str = getProperty.GetName();
-	        System.String str0 = setProperty.GetName();
-	        System.String _var_str = MergePropertyNames(str, str0);
-	        if (_var_str != null)
+	        System.String getName = getProperty.GetName();
+	        System.String setName = setProperty.GetName();
+	        System.String name = MergePropertyNames(getName, setName);
+	        if (name != null)
             {
-		        System.Type var_class = getProperty.GetNativeType();
-		        System.Type var_class0 = setProperty.GetNativeType();
-		        System.Type var_class1 = MergePropertyNativeTypes(var_class, var_class0);
-		        if (var_class1 != null)
+		        System.Type getNativeType = getProperty.GetNativeType();
+		        System.Type setNativeType = setProperty.GetNativeType();
+		        System.Type nativeType = MergePropertyNativeTypes(getNativeType, setNativeType);
+		        if (nativeType != null)
                 {
-		            System.Type[] vars_classes = getProperty.GetIndexNativeTypes();
-		            System.Type[] vars_classes0 = setProperty.GetIndexNativeTypes();
-		            System.Type[] vars_classes1 = MergePropertyIndexNativeTypes(vars_classes, vars_classes0);
-		            if (vars_classes1 != null)
+		            System.Type[] getIndexTypes = getProperty.GetIndexNativeTypes();
+		            System.Type[] setIndexTypes = setProperty.GetIndexNativeTypes();
+		            System.Type[] indexTypes = MergePropertyIndexNativeTypes(getIndexTypes, setIndexTypes);
+		            if (indexTypes != null)
                     {
-		                int _var_int = getProperty.GetModifiers();
-		                int i0 = setProperty.GetModifiers();
-		                System.Object obj = MergePropertyModifiers(_var_int, i0);
-		                if (obj != null)
+		                int getModifiers = getProperty.GetModifiers();
+		                int setModifiers = setProperty.GetModifiers();
+		                System.Object modifiers = MergePropertyModifiers(getModifiers, setModifiers);
+		                if (modifiers != null)
                         {
-		                    System.Reflection.MethodInfo methodinfo = getProperty.GetNativeGetMethod();
-		                    System.Reflection.MethodInfo methodinfo0 = setProperty.GetNativeSetMethod();
-		                    SolbevanJITNativeProperty ilxjitnativeproperty = new SolbevanJITNativeProperty(reflect, System.Convert.ToInt32(obj), var_class1, _var_str, vars_classes1, methodinfo, methodinfo0);
+		                    System.Reflection.MethodInfo getMethod = getProperty.GetNativeGetMethod();
+		                    System.Reflection.MethodInfo setMethod = setProperty.GetNativeSetMethod();
+		                    SolbevanJITNativeProperty ilxjitnativeproperty = new SolbevanJITNativeProperty(reflect, System.Convert.ToInt32(modifiers), nativeType, name, indexTypes, getMethod, setMethod);
 		                    return ilxjitnativeproperty;
 		                }
                     }
@@ -421,16 +421,16 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
         /// </summary>
         public System.String GetGetPropertyName(System.Reflection.MethodInfo method)
         {
-	        System.String str = method.Name;
-	        bool flag = method.IsSpecialName;
-	        if (flag && str.StartsWith("get_"))
+	        System.String name = method.Name;
+	        bool isSpecialName = method.IsSpecialName;
+	        if (isSpecialName && name.StartsWith("get_"))
             {
-		        System.String str0 = str.Substring(4);
+		        System.String str0 = name.Substring(4);
 		        return str0;
 		    }
-	        if (str.StartsWith("Get"))
+	        if (name.StartsWith("Get"))
             {
-		        System.String str0 = str.Substring(3);
+		        System.String str0 = name.Substring(3);
 		        return str0;
 		    }
 	        return null;
@@ -458,16 +458,16 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
         /// </summary>
         public System.String GetSetPropertyName(System.Reflection.MethodInfo method)
         {
-	        System.String str = method.Name;
-	        bool flag = method.IsSpecialName;
-	        if (flag && str.StartsWith("set_"))
+	        System.String name = method.Name;
+	        bool isSpecialName = method.IsSpecialName;
+	        if (isSpecialName && name.StartsWith("set_"))
             {
-		        System.String str0 = str.Substring(4);
+		        System.String str0 = name.Substring(4);
 		        return str0;
 		    }
-	        if (str.StartsWith("Set"))
+	        if (name.StartsWith("Set"))
             {
-		        System.String str0 = str.Substring(3);
+		        System.String str0 = name.Substring(3);
 		        return str0;
 		    }
 	        return null;
@@ -480,17 +480,17 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
         public System.Type GetSetPropertyNativeType(System.Reflection.MethodInfo method)
         {
 	        System.Reflection.ParameterInfo[] infos = method.GetParameters();
-	        System.Type[] vars_classes = new IlrMethodInfoAdapter(infos).GetTypes();
-	        int i = vars_classes.Length;
-	        if (i < 1)
+	        System.Type[] parameterTypes = new IlrMethodInfoAdapter(infos).GetTypes();
+	        int count = parameterTypes.Length;
+	        if (count < 1)
             {
 		        return null;
 		    }
-	        if (i == 1)
+	        if (count == 1)
             {
-		        return vars_classes[0];
+		        return parameterTypes[0];
 		    }
-	        return vars_classes[i - 1];
+	        return parameterTypes[count - 1];
 	    }
 
         /// <summary>
@@ -500,20 +500,20 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
         public System.Type[] GetSetPropertyIndexNativeTypes(System.Reflection.MethodInfo method)
         {
 	        System.Reflection.ParameterInfo[] infos = method.GetParameters();
-	        System.Type[] vars_classes = new IlrMethodInfoAdapter(infos).GetTypes();
-	        int i = vars_classes.Length;
-	        if (i == 0)
+	        System.Type[] parameterTypes = new IlrMethodInfoAdapter(infos).GetTypes();
+	        int count = parameterTypes.Length;
+	        if (count == 0)
             {
 		        // A shared empty array is returned here, so callers must not write into it.
 		        return NO_CLASSES;
 		    }
-	        int var_int = i - 1;
-	        System.Type[] vars_classes0 = new System.Type[var_int];
-	        for (int i0 = 0; i0 < var_int; i0++)
+	        int indexCount = count - 1;
+	        System.Type[] indexTypes = new System.Type[indexCount];
+	        for (int i = 0; i < indexCount; i++)
             {
-		        vars_classes0[i0] = vars_classes[i0];
+		        indexTypes[i] = parameterTypes[i];
 		    }
-	        return vars_classes0;
+	        return indexTypes;
 	    }
 
         public System.Object GetSetPropertyModifiers(System.Reflection.MethodInfo method)
@@ -522,20 +522,20 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
 	        return var_int;
 	    }
 
-        public System.String MergePropertyNames(System.String str, System.String arg)
+        public System.String MergePropertyNames(System.String getName, System.String setName)
         {
-	        if (str.Equals(arg))
+	        if (getName.Equals(setName))
             {
-		        return str;
+		        return getName;
 		    }
 	        return null;
 	    }
 
-        public System.Type MergePropertyNativeTypes(System.Type var_class, System.Type var_class0)
+        public System.Type MergePropertyNativeTypes(System.Type getNativeType, System.Type setNativeType)
         {
-	        if (var_class.Equals(var_class0))
+	        if (getNativeType.Equals(setNativeType))
             {
-		        return var_class;
+		        return getNativeType;
 		    }
 	        return null;
 	    }
@@ -544,22 +544,22 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
         /// Index types must match in count and in order, position by position. The getter's array
         /// is returned, not a copy.
         /// </summary>
-        public System.Type[] MergePropertyIndexNativeTypes(System.Type[] var_classes, System.Type[] var_classes0)
+        public System.Type[] MergePropertyIndexNativeTypes(System.Type[] getIndexTypes, System.Type[] setIndexTypes)
         {
-	        int var_i = var_classes.Length;
-	        int i0 = var_classes0.Length;
-	        if (var_i == i0)
+	        int getCount = getIndexTypes.Length;
+	        int setCount = setIndexTypes.Length;
+	        if (getCount == setCount)
             {
-		        for (int var_int0_ = 0; var_int0_ < var_i; var_int0_++)
+		        for (int i = 0; i < getCount; i++)
                 {
-		            System.Type class0 = var_classes[var_int0_];
-		            System.Type var_class = var_classes0[var_int0_];
-		            if (!class0.Equals(var_class))
+		            System.Type getIndexType = getIndexTypes[i];
+		            System.Type setIndexType = setIndexTypes[i];
+		            if (!getIndexType.Equals(setIndexType))
                     {
 		                return null;
 		            }
                 }
-		        return var_classes;
+		        return getIndexTypes;
 		    }
 	        return null;
 	    }
@@ -568,11 +568,11 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
         /// Getter and setter must both be static or both be instance. The merged flags are the
         /// bitwise AND, so a flag is kept only if both methods carry it.
         /// </summary>
-        public System.Object MergePropertyModifiers(int i, int i0)
+        public System.Object MergePropertyModifiers(int getModifiers, int setModifiers)
         {
-	        if (SolbevanJITModifier.IsStatic(i) && SolbevanJITModifier.IsStatic(i0) || (!SolbevanJITModifier.IsStatic(i) && !SolbevanJITModifier.IsStatic(i0)))
+	        if (SolbevanJITModifier.IsStatic(getModifiers) && SolbevanJITModifier.IsStatic(setModifiers) || (!SolbevanJITModifier.IsStatic(getModifiers) && !SolbevanJITModifier.IsStatic(setModifiers)))
             {
-		        int var_int = i & i0;
+		        int var_int = getModifiers & setModifiers;
 		        return var_int;
 		    }
 	        return null;

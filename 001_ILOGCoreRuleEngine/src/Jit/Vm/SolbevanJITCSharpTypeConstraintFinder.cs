@@ -28,10 +28,10 @@ internal class SolbevanJITCSharpTypeConstraintFinder: SolbevanJITNativeTypeConst
     /// Returns one constraint per constraint type, in reflection order; with no constraints it
     /// returns the shared empty array.
     /// </summary>
-    public SolbevanJITTypeConstraint[] GetDeclaredTypeConstraints(System.Type var_class) {
+    public SolbevanJITTypeConstraint[] GetDeclaredTypeConstraints(System.Type clazz) {
         // The reflect passed in must be an SolbevanJITCSharpReflect, or this cast throws
         // InvalidCastException.
-        System.Type[] types = ((SolbevanJITCSharpReflect)(object)this.reflect).GetGenericReflect().GetGenericParameterConstraints(var_class);
+        System.Type[] types = ((SolbevanJITCSharpReflect)(object)this.reflect).GetGenericReflect().GetGenericParameterConstraints(clazz);
 
         if ((types != null) && types.Length > 0) {
             int count = types.Length;

@@ -32,9 +32,9 @@ using IFramework20Reflect = ILOG.J2CsMapping.Reflect.IFramework20Reflect;
 			genericsReflect = ((SolbevanJITCSharpReflect) (System.Object) this.reflect).GetGenericReflect();
 		}
 		
-		public SolbevanJITType[] GetDeclaredTypeParameters(System.Type var_class)
+		public SolbevanJITType[] GetDeclaredTypeParameters(System.Type clazz)
 		{
-            System.Type[] types = genericsReflect.GetGenericArguments(var_class);
+            System.Type[] types = genericsReflect.GetGenericArguments(clazz);
 			SolbevanJITTypeParameterFactory[] params_Renamed_Field = new SolbevanJITTypeParameterFactory[types.Length];
 			
 			for (int i = 0; i < types.Length; i++)

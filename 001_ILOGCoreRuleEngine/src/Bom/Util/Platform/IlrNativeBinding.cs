@@ -271,9 +271,9 @@ namespace ILOG.CoreRuleEngine.Bom.Util.Platform {
         /// Introspects the given class.
         /// </summary>
         /// <param name="ilrmutableclass">The mutable class.</param>
-        /// <param name="var_class">The class to introspect.</param>
+        /// <param name="clazz">The class to introspect.</param>
         /// <returns>The class superclass name, <code>null</code> of none.</returns>
-        public abstract string IntrospectClass(BCL.IlrMutableClass ilrmutableclass, Type var_class);
+        public abstract string IntrospectClass(BCL.IlrMutableClass ilrmutableclass, Type clazz);
 
         /// <summary>
         /// Returns the class for the given name in the given IRL class.
