@@ -35,8 +35,7 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
 	        ArrayList properties = MergeProperties(clazz, getProperties, setProperties);
 	        int count = properties.Count;
 	        SolbevanJITNativeProperty[] propertyArray = new SolbevanJITNativeProperty[count];
-	        SolbevanJITNativeProperty[] ilxjitnativeproperty0 = ((SolbevanJITNativeProperty[]) ((object[])ILOG.J2CsMapping.Collections.Collections.ToArray(properties, (object[])propertyArray)));
-	        return ilxjitnativeproperty0;
+	        return ((SolbevanJITNativeProperty[])ILOG.J2CsMapping.Collections.Collections.ToArray(properties, (object[])propertyArray));
 	    }
 
         ArrayList GetDeclaredGetProperties(System.Reflection.MethodInfo[] methods)
@@ -97,8 +96,7 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
 		                System.Object modifiers = GetGetPropertyModifiers(method);
 		                if (modifiers != null)
                         {
-		                    SolbevanJITNativeProperty ilxjitnativeproperty = new SolbevanJITNativeProperty(reflect, System.Convert.ToInt32(modifiers), nativeType, name, indexTypes, method, null);
-		                    return ilxjitnativeproperty;
+		                    return new SolbevanJITNativeProperty(reflect, System.Convert.ToInt32(modifiers), nativeType, name, indexTypes, method, null);
 		                }
                     }
 		        }
@@ -123,8 +121,7 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
 		                System.Object modifiers = GetSetPropertyModifiers(method);
 		                if (modifiers != null)
                         {
-		                    SolbevanJITNativeProperty ilxjitnativeproperty = new SolbevanJITNativeProperty(reflect, System.Convert.ToInt32(modifiers), nativeType, name, indexTypes, null, method);
-		                    return ilxjitnativeproperty;
+		                    return new SolbevanJITNativeProperty(reflect, System.Convert.ToInt32(modifiers), nativeType, name, indexTypes, null, method);
 		                }
                     }
 		        }
@@ -406,8 +403,7 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
                         {
 		                    System.Reflection.MethodInfo getMethod = getProperty.GetNativeGetMethod();
 		                    System.Reflection.MethodInfo setMethod = setProperty.GetNativeSetMethod();
-		                    SolbevanJITNativeProperty ilxjitnativeproperty = new SolbevanJITNativeProperty(reflect, System.Convert.ToInt32(modifiers), nativeType, name, indexTypes, getMethod, setMethod);
-		                    return ilxjitnativeproperty;
+		                    return new SolbevanJITNativeProperty(reflect, System.Convert.ToInt32(modifiers), nativeType, name, indexTypes, getMethod, setMethod);
 		                }
                     }
 		        }
@@ -425,13 +421,11 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
 	        bool isSpecialName = method.IsSpecialName;
 	        if (isSpecialName && name.StartsWith("get_"))
             {
-		        System.String str0 = name.Substring(4);
-		        return str0;
+		        return name.Substring(4);
 		    }
 	        if (name.StartsWith("Get"))
             {
-		        System.String str0 = name.Substring(3);
-		        return str0;
+		        return name.Substring(3);
 		    }
 	        return null;
 	    }
@@ -449,8 +443,7 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
 
         public System.Object GetGetPropertyModifiers(System.Reflection.MethodInfo method)
         {
-	        int var_int = new IlrModifier(method).GetModifiers();
-	        return var_int;
+	        return new IlrModifier(method).GetModifiers();
 	    }
 
         /// <summary>
@@ -462,13 +455,11 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
 	        bool isSpecialName = method.IsSpecialName;
 	        if (isSpecialName && name.StartsWith("set_"))
             {
-		        System.String str0 = name.Substring(4);
-		        return str0;
+		        return name.Substring(4);
 		    }
 	        if (name.StartsWith("Set"))
             {
-		        System.String str0 = name.Substring(3);
-		        return str0;
+		        return name.Substring(3);
 		    }
 	        return null;
 	    }
@@ -518,8 +509,7 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
 
         public System.Object GetSetPropertyModifiers(System.Reflection.MethodInfo method)
         {
-	        int var_int = new IlrModifier(method).GetModifiers();
-	        return var_int;
+	        return new IlrModifier(method).GetModifiers();
 	    }
 
         public System.String MergePropertyNames(System.String getName, System.String setName)
@@ -572,8 +562,7 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
         {
 	        if (SolbevanJITModifier.IsStatic(getModifiers) && SolbevanJITModifier.IsStatic(setModifiers) || (!SolbevanJITModifier.IsStatic(getModifiers) && !SolbevanJITModifier.IsStatic(setModifiers)))
             {
-		        int var_int = getModifiers & setModifiers;
-		        return var_int;
+		        return getModifiers & setModifiers;
 		    }
 	        return null;
 	    }
