@@ -68,5 +68,27 @@ rule Names { when { ?p: Person(?n: Name); } then {
             engine.Execute();
             Assert.Equal(2, engine.GetReturnValues()["count"]);
         }
+
+        [Fact]
+        public void AGenericMethodBindsATypeParameterRepeatedInItsBound()
+        {
+            RuleEngine engine = EngineJobTests.Engine(@"
+using ILOG.CoreRuleEngine.Tests;
+ruleset R { out string map = null; }
+rule Map { when { ?p: Person(); } then { map = GenericHelpers.MapName(?p.Age); } }");
+            engine.Insert(new Person("Ann", 30));
+            engine.Execute();
+            Assert.Equal(typeof(Dictionary<IComparable, IComparable>).ToString(), engine.GetReturnValues()["map"]);
+        }
+    }
+
+    /// <summary>Generic methods the rules call.</summary>
+    public static class GenericHelpers
+    {
+        /// <summary>T is bound by no argument, so the engine takes its bound, where K comes twice.</summary>
+        public static string MapName<K, T>(int size) where K : IComparable where T : Dictionary<K, K>, new()
+        {
+            return typeof(T).ToString();
+        }
     }
 }

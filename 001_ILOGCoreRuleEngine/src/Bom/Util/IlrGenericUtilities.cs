@@ -149,9 +149,9 @@ namespace ILOG.CoreRuleEngine.Bom.Util {
         }
 
         /// <summary>
-        /// Rebuilds a type so it no longer refers back to itself. Every type met so far is recorded
-        /// in dejaVu, and a second visit returns null so the cycle is cut. The caller owns dejaVu,
-        /// and it must start empty for a fresh walk.
+        /// Rebuilds a type so it no longer refers back to itself. Every type on the path down to the
+        /// current one is recorded in dejaVu, and meeting one of them again returns null so the
+        /// cycle is cut. The caller owns dejaVu, and it must start empty for a fresh walk.
         /// </summary>
         [EditorBrowsable(EditorBrowsableState.Never)]
         public static ILOG.CoreRuleEngine.Bom.IlrType GetUnrecursiveType(
@@ -177,9 +177,10 @@ namespace ILOG.CoreRuleEngine.Bom.Util {
                         new ILOG.CoreRuleEngine.Bom.IlrType[originalTypeParameter.Length];
                     for (int i = 0; i < originalTypeParameter.Length; i++)
                     {
-                        // A parameter already seen becomes null here and is passed on to the
-                        // binding as null.
-                        unrecursiveTypeParameters[i] = GetUnrecursiveType(model, originalTypeParameter[i], dejaVu);
+                        // Each parameter is walked with its own copy of dejaVu: a parameter that
+                        // closes a cycle becomes null and is passed on to the binding as null, but
+                        // a type repeated by a sibling parameter is kept.
+                        unrecursiveTypeParameters[i] = GetUnrecursiveType(model, originalTypeParameter[i], new HashedSet(dejaVu));
                     }
                     return genericClass.BindGenericParameters(unrecursiveTypeParameters);
                 }
@@ -238,7 +239,7 @@ namespace ILOG.CoreRuleEngine.Bom.Util {
             for (int j = 0; j < bounds.Length; j++)
             {
                 ILOG.CoreRuleEngine.Bom.IlrType unrecursiveBound = 
-                    GetUnrecursiveType(model, bounds[j], dejaVu);
+                    GetUnrecursiveType(model, bounds[j], new HashedSet(dejaVu));
                 if (unrecursiveBound != null)
                     unrecursiveBounds[numberOfFilteredBounds++] = unrecursiveBound;
             }
