@@ -80,6 +80,26 @@ rule Map { when { ?p: Person(); } then { map = GenericHelpers.MapName(?p.Age); }
             engine.Execute();
             Assert.Equal(typeof(Dictionary<IComparable, IComparable>).ToString(), engine.GetReturnValues()["map"]);
         }
+
+        [Fact]
+        public void AnIntConstantThatFitsIsAssignedToAByteOrSignedByte()
+        {
+            RuleEngine engine = EngineJobTests.Engine(@"
+using ILOG.CoreRuleEngine.Tests;
+rule Fill { when { ?b: ByteHolder(); } then { ?b.Unsigned = 200; ?b.Signed = 100; } }");
+            ByteHolder holder = new ByteHolder();
+            engine.Insert(holder);
+            engine.Execute();
+            Assert.Equal(200, holder.Unsigned);
+            Assert.Equal(100, holder.Signed);
+        }
+    }
+
+    /// <summary>Test data: a byte and a signed byte for the rules to set.</summary>
+    public class ByteHolder
+    {
+        public byte Unsigned { get; set; }
+        public sbyte Signed { get; set; }
     }
 
     /// <summary>Generic methods the rules call.</summary>

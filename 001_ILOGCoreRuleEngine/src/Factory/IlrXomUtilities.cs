@@ -126,9 +126,12 @@ using ILOG.CoreRuleEngine.Factory;
             // Only an int-typed value can narrow. It must be non-null, and is then range-checked
             // against the target; for example 200 fits byte here (0..255) and -1 does not.
             int intValue = (int)(System.Convert.ToInt32(rightValue));
-            // The byte range checked is 0..255, unsigned. A value such as -5 is refused even
-            // though some byte types would hold it.
+            // Byte is the unsigned .NET byte, so its range is 0..255; the signed SByte takes
+            // -128..127.
             if (leftType == reflect.ByteType() && intValue >= 0 && intValue <= 255) {
+                return true;
+            }
+            if (leftType == reflect.SByteType() && intValue >= - 128 && intValue <= 127) {
                 return true;
             }
             if (leftType == reflect.ShortType() && intValue >= - 32768 && intValue <= 32767) {
