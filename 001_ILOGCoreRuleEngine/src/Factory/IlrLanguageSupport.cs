@@ -42,10 +42,10 @@ namespace ILOG.CoreRuleEngine.Factory
 		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
 		public static System.Type GetWrappingType(System.Type clazz)
 		{
-			// Boolean maps to Object here and GetPrimitiveType maps Object back to Boolean, so the
-			// two methods are inverses for that pair.
+			// Each of these types is its own wrapping type, Boolean too, and GetPrimitiveType maps
+			// it back to itself, so the two methods are inverses.
 			if (clazz == typeof(System.Boolean))
-				return typeof(System.Object);
+				return typeof(System.Boolean);
 			if (clazz == typeof(System.Char))
 				return typeof(System.Char);
 			if (clazz == typeof(System.Byte))
@@ -66,7 +66,7 @@ namespace ILOG.CoreRuleEngine.Factory
 		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
 		public static System.Type GetPrimitiveType(System.Type clazz)
 		{
-			if (clazz == typeof(System.Object))
+			if (clazz == typeof(System.Boolean))
 				return typeof(System.Boolean);
 			if (clazz == typeof(System.Char))
 				return typeof(System.Char);
