@@ -76,7 +76,7 @@ public class IlrCompositeReflect : IlrReflect
         packageProxies = new Hashtable();
         classProxies = new Hashtable();
         // Only the BUSINESS kind gets a fallback model. For other kinds lastChanceModel stays
-        // null, and lookups then use only the path.
+        // null, lookups then use only the path, and the primitive types come from the base table.
         if (kind == IlrObjectModel_Constants.Kind.BUSINESS) {
             lastChanceModel = new IlrDynamicObjectModel(IlrObjectModel_Constants.Kind.BUSINESS);
             IlrJavaSerializer serializer = new IlrJavaSerializer();
@@ -118,7 +118,7 @@ public class IlrCompositeReflect : IlrReflect
     [EditorBrowsable(EditorBrowsableState.Never)]
     protected internal override void InitPrimitiveTypes()
     {
-        if (GetPlatform() == IlrObjectModel_Constants.Platform.JAVA) {
+        if (GetPlatform() == IlrObjectModel_Constants.Platform.JAVA || lastChanceModel == null) {
             base.InitPrimitiveTypes();
         } else {
             IList realPimitiveTypes = ((IlrDynamicObjectModel) lastChanceModel).GetPrimitiveTypes();
@@ -212,8 +212,8 @@ public class IlrCompositeReflect : IlrReflect
             return (IlrReflectClass) GetTypeProxy(realClass.GetComponentType()).GetArrayClass();
         }
         // On the business-in-Java platform, primitives come from the base class table rather than
-        // from the models. Everywhere else, primitives are proxied from the fallback model, as
-        // InitPrimitiveTypes does.
+        // from the models. Everywhere else, primitives are proxied from the models, as
+        // InitPrimitiveTypes does with the fallback model's primitives when there is one.
         if (GetPlatform() == IlrObjectModel_Constants.Platform.JAVA && realClass.IsPrimitiveType()) {
             return (IlrReflectClass) GetPrimitiveType(realClass.GetFullyQualifiedName());
         }
