@@ -342,5 +342,34 @@ flowtask main { body { Main; } }
             engine.Insert(new Person("Bob", 12));
             Assert.Equal(1, engine.Execute());
         }
+
+        [Fact]
+        public void HashedJoinsOnOneHasherKeepTheirOwnKeys()
+        {
+            // Both joins use the hasher on Age, one on the spouse's own age and one on its partner's.
+            RuleEngine engine = Engine(@"
+using ILOG.CoreRuleEngine.Tests;
+ruleset Keys { hasher(Spouse s) = s.Age; }
+rule Own { when { ?a: Person(Name == ""Ann""); Spouse(Age == ?a.Age); } then { context.WriteNote(""own""); } }
+rule OfPartner { when { ?a: Person(Name == ""Ann""); Spouse(Partner.Age == ?a.Age); } then { context.WriteNote(""partner""); } }
+");
+            List<string> notes = new List<string>();
+            engine.NoteWritten += (sender, e) => notes.Add(e.Note);
+            engine.Insert(new Person("Ann", 30));
+            engine.Insert(new Spouse("Pat", 60) { Partner = new Spouse("Kim", 30) });
+            engine.FireAllRules();
+            Assert.Equal(new[] { "partner" }, notes);
+        }
+    }
+
+    /// <summary>Test data: a person with a partner, whose age a rule reaches through a path.</summary>
+    public class Spouse : Person
+    {
+        public Spouse(string name, int age)
+            : base(name, age)
+        {
+        }
+
+        public Spouse Partner { get; set; }
     }
 }

@@ -206,13 +206,29 @@ namespace ILOG.CoreRuleEngine.Engine
 			for (int i = 0; i < count; i++)
 			{
                 node = (IlrDiscNode)this.childDiscNodes[i];
-				// Children are shared by hasher identity alone. keyRightValues is not compared.
-				if (node.IsHasherNode() && node.hasherInfo.hasher == hasher)
+				// Children are shared by hasher identity and equivalent key right values.
+				if (node.IsHasherNode() && node.hasherInfo.hasher == hasher && node.HasSameKeys(keyRightValues))
 				{
 					return node;
 				}
 			}
 			return null;
+		}
+
+		[EditorBrowsable(EditorBrowsableState.Never)]
+		private bool HasSameKeys(IlrRtValue[] keyRightValues)
+		{
+			// The keys are read on this node's own object, so they are compared at level 0 like the
+			// tests. The same hasher gives the same number of keys.
+			IlrRtValue[] keys = this.hasherInfo.keyRightValues;
+			for (int i = 0; i < keys.Length; i++)
+			{
+				if (!keys[i].IsEquivalentTo(keyRightValues[i], 0))
+				{
+					return false;
+				}
+			}
+			return true;
 		}
 
 		[EditorBrowsable(EditorBrowsableState.Never)]
