@@ -360,6 +360,23 @@ rule OfPartner { when { ?a: Person(Name == ""Ann""); Spouse(Partner.Age == ?a.Ag
             engine.FireAllRules();
             Assert.Equal(new[] { "partner" }, notes);
         }
+
+        [Fact]
+        public void AnAccurateHasherTakesANullKey()
+        {
+            // The key of a person without a name is null; both people are hashed under it.
+            RuleEngine engine = Engine(@"
+using ILOG.CoreRuleEngine.Tests;
+ruleset Keys { hasher(Person p) = p.Name { property accurate = true; }; }
+rule Namesake { when { ?a: Person(Age == 30); Person(Name == ?a.Name; Age != 30); } then { context.WriteNote(""namesake""); } }
+");
+            List<string> notes = new List<string>();
+            engine.NoteWritten += (sender, e) => notes.Add(e.Note);
+            engine.Insert(new Person(null, 30));
+            engine.Insert(new Person(null, 40));
+            engine.FireAllRules();
+            Assert.Equal(new[] { "namesake" }, notes);
+        }
     }
 
     /// <summary>Test data: a person with a partner, whose age a rule reaches through a path.</summary>

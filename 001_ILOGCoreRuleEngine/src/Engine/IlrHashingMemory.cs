@@ -105,8 +105,11 @@ namespace ILOG.CoreRuleEngine.Engine
 			[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
 			internal readonly IlrList VOID_LIST = new IlrList();
 
+			/// <summary>
+			/// Stands for a null key, which the table cannot hold. It equals no key value.
+			/// </summary>
 			[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
-			internal readonly string NULL_KEY = "";
+			internal readonly object NULL_KEY = System.DBNull.Value;
 
 			[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
 			protected internal SingleKeyAccurateMem():base()
@@ -218,7 +221,7 @@ namespace ILOG.CoreRuleEngine.Engine
 			[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
 			public override System.Object FinalizeMemoryKey(System.Object key)
 			{
-				return key;
+				return key == null ? NULL_KEY : key;
 			}
 			
 			[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
