@@ -377,6 +377,23 @@ rule Namesake { when { ?a: Person(Age == 30); Person(Name == ?a.Name; Age != 30)
             engine.FireAllRules();
             Assert.Equal(new[] { "namesake" }, notes);
         }
+
+        [Fact]
+        public void AHasherTakesALongKey()
+        {
+            // The hasher's key is a long past the int range.
+            RuleEngine engine = Engine(@"
+using ILOG.CoreRuleEngine.Tests;
+ruleset Keys { hasher(Person p) = p.Age * 100000000000L; }
+rule Peer { when { ?a: Person(Name == ""Ann""); Person(Age == ?a.Age; Name != ""Ann""); } then { context.WriteNote(""peer""); } }
+");
+            List<string> notes = new List<string>();
+            engine.NoteWritten += (sender, e) => notes.Add(e.Note);
+            engine.Insert(new Person("Ann", 30));
+            engine.Insert(new Person("Bob", 30));
+            engine.FireAllRules();
+            Assert.Equal(new[] { "peer" }, notes);
+        }
     }
 
     /// <summary>Test data: a person with a partner, whose age a rule reaches through a path.</summary>

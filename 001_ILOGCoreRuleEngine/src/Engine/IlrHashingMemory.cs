@@ -317,10 +317,11 @@ namespace ILOG.CoreRuleEngine.Engine
 			public override System.Object FinalizeMemoryKey(System.Object key)
 			{
 				int resKey;
-				// A null key always goes to bucket 0. The % operator keeps the sign of the
-				// dividend, so a negative result is shifted up. For example, with 8 buckets a key
-				// of -13 gives -5, which becomes 3.
-				resKey = key == null?0:System.Convert.ToInt32(key) % this.nbBucket;
+				// A null key always goes to bucket 0. The key is taken as a long, so a long key
+				// past the int range fits too. The % operator keeps the sign of the dividend, so a
+				// negative result is shifted up. For example, with 8 buckets a key of -13 gives -5,
+				// which becomes 3.
+				resKey = key == null?0:(int) (System.Convert.ToInt64(key) % this.nbBucket);
 				
 				if (resKey < 0)
 					resKey += this.nbBucket;
