@@ -118,9 +118,8 @@ namespace ILOG.CoreRuleEngine.Factory {
         }
 
         /// <summary>
-        /// Unlike the other constructors, the package is recorded only when the modifier is
-        /// nonzero. With a zero modifier, GetPackage returns null even though the name is still
-        /// package-qualified.
+        /// Any nonzero modifier marks the variable as a ruleset variable. The package is recorded
+        /// whatever the modifier, as in the constructor taking a type.
         /// </summary>
         [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
         public IlrVariable(String definitionName, IlrPackageFactory pkg, IlrValue value_ren, int modifier_0) : base(value_ren.reflect) {
@@ -133,9 +132,9 @@ namespace ILOG.CoreRuleEngine.Factory {
             this.value_ren = value_ren;
             type = value_ren.GetReflectType();
             modifier = modifier_0;
+            packageFactory = pkg;
             if (modifier_0 != 0) {
                 rulesetVariable = true;
-                packageFactory = pkg;
             }
         }
 
