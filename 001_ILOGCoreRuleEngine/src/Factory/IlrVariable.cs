@@ -26,7 +26,7 @@ namespace ILOG.CoreRuleEngine.Factory {
         internal IlrReflectClass type;
 
         [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
-        private int modifier;
+        internal int modifier;
 
         [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
         protected internal bool rulesetVariable;

@@ -41,7 +41,7 @@ namespace ILOG.CoreRuleEngine.Factory {
         }
 
         /// <summary>
-        /// When the element is an IlrVariable, its flags, modifier bits and package are copied, and
+        /// When the element is an IlrVariable, its flags, modifier and package replace those held, and
         /// the name is requalified with that package. Any other element is treated as a ruleset
         /// variable.
         /// </summary>
@@ -51,8 +51,7 @@ namespace ILOG.CoreRuleEngine.Factory {
             if (elt is IlrVariable) {
                 IlrVariable val = (IlrVariable)elt;
                 rulesetVariable = val.IsRulesetVariable();
-                // The modifier is ORed, so bits left from an earlier element stay set.
-                SetModifier(val.GetModifier());
+                modifier = val.GetModifier();
                 IlrPackageFactory pkgFactory = val.GetPackage();
                 SetPackage(pkgFactory);
                 String pkgName = pkgFactory == null ? null : pkgFactory.name;
