@@ -394,6 +394,26 @@ rule Peer { when { ?a: Person(Name == ""Ann""); Person(Age == ?a.Age; Name != ""
             engine.FireAllRules();
             Assert.Equal(new[] { "peer" }, notes);
         }
+
+        [Fact]
+        public void ASequentialTaskWithValueCachingFiresItsRules()
+        {
+            // Name.ToUpper() is shared by both rules, so value caching keeps it in a cache method.
+            RuleEngine engine = Engine(@"
+using ILOG.CoreRuleEngine.Tests;
+ruleset Cached { out string log = """";
+  property ilog.rules.engine.sequential.value.optimization.level = 1; }
+rule Long { when { ?p: Person(Name.ToUpper().Length > 2); } then { log = log + ?p.Name.ToUpper() + "";""; } }
+rule LongA { when { ?p: Person(Name.ToUpper().Length > 2; Name.ToUpper().StartsWith(""A"")); } then { log = log + ?p.Name.ToUpper() + "";""; } }
+ruletask Main { algorithm = sequential; ordering = literal; body = { Long, LongA } }
+flowtask main { body { Main; } }
+");
+            engine.Ruleflow = engine.RuleSet.Ruleflows["main"];
+            engine.Insert(new Person("Ann", 30));
+            engine.Insert(new Person("Al", 30));
+            engine.Execute();
+            Assert.Equal("ANN;ANN;", engine.GetReturnValues()["log"]);
+        }
     }
 
     /// <summary>Test data: a person with a partner, whose age a rule reaches through a path.</summary>

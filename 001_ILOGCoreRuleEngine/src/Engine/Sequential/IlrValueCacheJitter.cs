@@ -677,9 +677,9 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential
 			SolbevanJITMethodFactory jitMethod_3 = mainJitter.AddMethod();
 			SolbevanJITType jitReturnType_4 = mainJitter.MakeType(returnType_0);
 			int parameterCount_5 = parameters_2.Size();
-			// The method is marked static, yet the body reads fields through GetThisExpr. The
-			// jitter's handling of these modifiers decides what that means.
-			jitMethod_3.SetModifiers(SolbevanJITModifier.PRIVATE | SolbevanJITModifier.STATIC);
+			// The method is an instance method: it is invoked on this, and the body reads the
+			// cache fields through GetThisExpr.
+			jitMethod_3.SetModifiers(SolbevanJITModifier.PRIVATE);
 			jitMethod_3.SetReturnType(jitReturnType_4);
 			jitMethod_3.SetName(jitName_1);
 			for (int i_6 = 0; i_6 < parameterCount_5; i_6++)
