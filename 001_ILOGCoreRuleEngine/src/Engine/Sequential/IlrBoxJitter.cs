@@ -538,7 +538,7 @@ using ILOG.CoreRuleEngine.Jit.Lang;
 		SolbevanJITType javaClass = jitReflect.GetType(nativeClass);
 
 		// This mirrors MakeBox, with two differences. Void returns the expression as is, and
-		// class, array and interface kinds return it without a cast.
+		// class, array and interface kinds are cast to the target type.
 		while (true) {
 			switch (javaClass.GetKind()) {
 				case SolbevanJITType_Constants.VOID:
@@ -589,7 +589,7 @@ using ILOG.CoreRuleEngine.Jit.Lang;
 				case SolbevanJITType_Constants.CLASS:
 				case SolbevanJITType_Constants.ARRAY:
 				case SolbevanJITType_Constants.INTERFACE:
-					return expr;
+					return MakeUnboxObject(expr, javaClass);
 	
 				// An enum result is unboxed as its underlying kind. The loop repeats the switch on
 				// that kind.
