@@ -222,8 +222,8 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential
         [EditorBrowsable(EditorBrowsableState.Never)]
         private void SetSetDateMethod()
         {
-            SolbevanJITType jitDecType = jitReflect.GetDecimalType();
-            SolbevanJITType[] argList = new SolbevanJITType[]{jitObjectType, jitIntType, jitDecType};
+            SolbevanJITType jitDateType = jitReflect.GetDateType();
+            SolbevanJITType[] argList = new SolbevanJITType[]{jitObjectType, jitIntType, jitDateType};
             jitSetDateMethod = jitReflect.GetMethod(jitDriverType, "SetDate", argList);
         }
         /// <summary>

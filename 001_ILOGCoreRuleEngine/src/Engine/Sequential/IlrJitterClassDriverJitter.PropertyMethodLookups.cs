@@ -63,8 +63,6 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential
 				jitIntType,
 				decimalType
 			};
-			// SetDecimal and the SetDate lookup below use the same (int, decimal) parameter list.
-			// Only the method name tells them apart, so the name string must not change.
 			SolbevanJITMethod solbevanJITMethod = jitReflect.GetMethod(jitDriverType, "SetDecimal", jitParams);
 			jitSetStaticDecimalMethod = solbevanJITMethod;
 		}
@@ -72,11 +70,11 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		private void SetSetStaticDateMethod()
 		{
-			SolbevanJITType decimalType = jitReflect.GetDecimalType();
+			SolbevanJITType dateType = jitReflect.GetDateType();
 			SolbevanJITType[] jitParams = new SolbevanJITType[2]
 			{
 				jitIntType,
-				decimalType
+				dateType
 			};
 			SolbevanJITMethod solbevanJITMethod = jitReflect.GetMethod(jitDriverType, "SetDate", jitParams);
 			jitSetStaticDateMethod = solbevanJITMethod;
@@ -363,15 +361,12 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		private void SetWriteDateMethod()
 		{
-			// The value parameter here is resolved with GetDecimalType, the same as in
-			// SetWriteDecimalMethod. WriteDate and WriteDecimal are therefore told apart only by
-			// name.
-			SolbevanJITType decimalType = jitReflect.GetDecimalType();
+			SolbevanJITType dateType = jitReflect.GetDateType();
 			SolbevanJITType[] jitParams = new SolbevanJITType[3]
 			{
 				jitObjectType,
 				jitIntType,
-				decimalType
+				dateType
 			};
 			SolbevanJITMethod solbevanJITMethod = jitReflect.GetMethod(jitDriverType, "WriteDate", jitParams);
 			jitWriteDateMethod = solbevanJITMethod;

@@ -342,7 +342,7 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential
         [EditorBrowsable(EditorBrowsableState.Never)]
         private void SetIsDateInIntervalMethod()
         {
-            SolbevanJITType solbevanJITType = this.jitReflect.GetDecimalType();
+            SolbevanJITType solbevanJITType = this.jitReflect.GetDateType();
             SolbevanJITType[] parTypes;
             SolbevanJITMethod solbevanJITMethod;
             parTypes = new SolbevanJITType[]
@@ -608,7 +608,7 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential
         [EditorBrowsable(EditorBrowsableState.Never)]
         private void SetIsDateInCollectionMethod()
         {
-            SolbevanJITType solbevanJITType = this.jitReflect.GetDecimalType();
+            SolbevanJITType solbevanJITType = this.jitReflect.GetDateType();
             SolbevanJITType[] parTypes;
             SolbevanJITMethod solbevanJITMethod;
             parTypes = new SolbevanJITType[]
