@@ -765,15 +765,15 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential
 			for (int i_4 = 0; i_4 < argumentCount_2; i_4++)
 			{
 				IlrRtValue argument_ren_5 = arguments_0.Get(i_4);
-				int parameterIndex_6 = 0;
+				int parameterIndex_6 = -1;
 				for (;;)
 				{
-					// The search restarts from the last found index, so it moves past a slot that
-					// is already claimed. No exit is shown here for an argument that has no
+					// The search restarts just after the last found index, so it moves past a slot
+					// that is already claimed. No exit is shown here for an argument that has no
 					// matching parameter.
 					parameterIndex_6 =
 						parameters_1.IndexOf(argument_ren_5,
-																 parameterIndex_6);
+																 parameterIndex_6 + 1);
 					bool cached_7 = false;
 					for (int j_8 = 0; j_8 < i_4; j_8++) 
 					{
