@@ -93,6 +93,25 @@ rule Fill { when { ?b: ByteHolder(); } then { ?b.Unsigned = 200; ?b.Signed = 100
             Assert.Equal(200, holder.Unsigned);
             Assert.Equal(100, holder.Signed);
         }
+
+        [Theory]
+        // Two inequalities to different objects both hold for a third one.
+        [InlineData("(object)Name != null", "(object)Name != \"a\"", "one;two;")]
+        public void AStructuralSequentialTaskRunsTheRulesWhoseTestsHoldOnOneValue(string first, string second, string fired)
+        {
+            RuleEngine engine = EngineJobTests.Engine(@"
+using ILOG.CoreRuleEngine.Tests;
+ruleset Seq { in Person p; out string log = """"; }
+rule One { when { ?q: Person(FIRST) from p; } then { log = log + ""one;""; } }
+rule Two { when { ?q: Person(SECOND) from p; } then { log = log + ""two;""; } }
+ruletask Main { property ilog.rules.engine.sequential.structural = true; algorithm = sequential; ordering = literal; body = { One, Two } }
+flowtask main { body { Main; } }
+".Replace("FIRST", first).Replace("SECOND", second));
+            engine.Ruleflow = engine.RuleSet.Ruleflows["main"];
+            engine.SetParameterValue("p", new Person("Ann", 7));
+            engine.Execute();
+            Assert.Equal(fired, engine.GetReturnValues()["log"]);
+        }
     }
 
     /// <summary>Test data: a byte and a signed byte for the rules to set.</summary>

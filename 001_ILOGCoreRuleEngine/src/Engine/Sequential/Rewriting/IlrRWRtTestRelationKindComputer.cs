@@ -897,7 +897,7 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential.Rewriting
 						case TESTER_EQ:
 							return REL_UNKNOWN;
 						case TESTER_NE:
-							return REL_DISJOINT;
+							return REL_UNKNOWN;
 						default:
 							return REL_UNKNOWN;
 					}
