@@ -97,6 +97,8 @@ rule Fill { when { ?b: ByteHolder(); } then { ?b.Unsigned = 200; ?b.Signed = 100
         [Theory]
         // Two inequalities to different objects both hold for a third one.
         [InlineData("(object)Name != null", "(object)Name != \"a\"", "one;two;")]
+        // Half of 7 lies between the neighbouring whole numbers 3 and 4.
+        [InlineData("Age / 2.0 <= 3", "Age / 2.0 < 4", "two;")]
         public void AStructuralSequentialTaskRunsTheRulesWhoseTestsHoldOnOneValue(string first, string second, string fired)
         {
             RuleEngine engine = EngineJobTests.Engine(@"

@@ -115,6 +115,12 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential.Rewriting
 		private IlrRtTest secondTest;
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		private int result;
+		/// <summary>
+		/// This tells whether the operands of the two tests being compared hold whole numbers only.
+		/// It is set by GetRelationKind on the operands before the constant tables are read.
+		/// </summary>
+		[EditorBrowsable(EditorBrowsableState.Never)]
+		private bool wholeOperands;
 
 		/// <summary>
 		/// This holds a comparison rewritten from a CompareTo or Equals call, such as
@@ -445,6 +451,7 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential.Rewriting
 		private int GetRelationKind(IlrRtValue first1, int kind1, IlrRtValue second1, IlrRtValue first2, int kind2, IlrRtValue second2)
 		{
 			int kind = REL_UNKNOWN;
+			wholeOperands = IsWhole(first1) && IsWhole(second1) && IsWhole(first2) && IsWhole(second2);
 			// Operands are matched by structural equality. The remaining pair must be constants,
 			// or the result stays unknown. Tests with swapped operands, such as x < c and c > x,
 			// are handled by commuting a tester kind.
@@ -677,9 +684,11 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential.Rewriting
 				case CONSTANT_GT:
 					return GetGTRelationKind(k1, k2);
 				case CONSTANT_PRED:
-					return GetPREDRelationKind(k1, k2);
+					// Neighbouring whole constants leave no value between them only when the
+					// operand holds whole numbers; x / 2.0 can be 3.5, between 3 and 4.
+					return wholeOperands ? GetPREDRelationKind(k1, k2) : GetLTRelationKind(k1, k2);
 				case CONSTANT_SUCC:
-					return GetSUCCRelationKind(k1, k2);
+					return wholeOperands ? GetSUCCRelationKind(k1, k2) : GetGTRelationKind(k1, k2);
 				default:
 					return REL_UNKNOWN;
 			}
@@ -1800,6 +1809,21 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential.Rewriting
 		{
 			System.Object v = c.GetValue();
 			return v;
+		}
+
+		/// <summary>
+		/// A constant is judged by its own value in GetConstantRelationKind. Any other value holds
+		/// whole numbers only when its type is an integral type, such as int or char.
+		/// </summary>
+		[EditorBrowsable(EditorBrowsableState.Never)]
+		private bool IsWhole(IlrRtValue v)
+		{
+			if (v is IlrRtConstantValue)
+			{
+				return true;
+			}
+			TypeCode code = v.type == null ? TypeCode.Empty : Type.GetTypeCode(v.type.GetNativeClass());
+			return code >= TypeCode.Char && code <= TypeCode.UInt64;
 		}
 
 		[EditorBrowsable(EditorBrowsableState.Never)]
