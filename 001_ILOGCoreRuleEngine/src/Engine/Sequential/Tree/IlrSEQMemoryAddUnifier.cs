@@ -4,8 +4,8 @@ using System.ComponentModel;
 namespace ILOG.CoreRuleEngine.Engine.Sequential.Tree
 {
     /// <summary>
-    /// Unifies a fixed IlrSEQMemoryAdd with any second tree. Two unique adds of equivalent types
-    /// merge into one node, and their memories are linked as equivalent.
+    /// Unifies a fixed IlrSEQMemoryAdd with any second tree. Two unique adds at the same index, of
+    /// equivalent types, merge into one node, and their memories are linked as equivalent.
     /// </summary>
     [EditorBrowsable(EditorBrowsableState.Never)]
     public class IlrSEQMemoryAddUnifier : IlrSEQSecondTreeUnifier
@@ -69,20 +69,20 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential.Tree
                     IlrSEQMemory secondMemory = second.GetMemory();
                     IlrReflectClass firstType = firstMemory.GetType();
                     IlrReflectClass secondType = secondMemory.GetType();
-                    if (AreEquivalent(firstType, secondType))
+                    if (first.GetIndex() == second.GetIndex() && AreEquivalent(firstType, secondType))
                     {
                         // This side effect permanently joins the two memories' classes, so readers
                         // of the second memory later see objects added through the first, and the
                         // call cannot be undone.
                         firstMemory.SetEquivalent(secondMemory);
-                        // The first node stands in for both adds. Its own index is kept, and the
-                        // second node's index is not compared.
+                        // The first node stands in for both adds, which add the object at the
+                        // same index.
                         result = first;
                         return;
                     }
 
-                    // Adds whose memories hold types that are not equivalent stay separate, so
-                    // each memory receives only objects of its own type.
+                    // Adds of objects at different indexes, or whose memories hold types that are
+                    // not equivalent, stay separate, so each memory receives only its own objects.
                     result = UnifyUnrelated(first, second);
                     return;
                 }
