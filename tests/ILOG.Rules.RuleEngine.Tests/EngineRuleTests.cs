@@ -99,6 +99,11 @@ rule Fill { when { ?b: ByteHolder(); } then { ?b.Unsigned = 200; ?b.Signed = 100
         [InlineData("(object)Name != null", "(object)Name != \"a\"", "one;two;")]
         // Half of 7 lies between the neighbouring whole numbers 3 and 4.
         [InlineData("Age / 2.0 <= 3", "Age / 2.0 < 4", "two;")]
+        // Every string is comparable, but not every comparable object is a string.
+        [InlineData("(object)Age instanceof string", "(object)Age instanceof System.IComparable", "two;")]
+        [InlineData("(object)Age instanceof System.IComparable", "(object)Age instanceof string", "one;")]
+        // An object may implement two unrelated interfaces.
+        [InlineData("(object)Age instanceof System.IConvertible", "(object)Age instanceof System.IComparable", "one;two;")]
         public void AStructuralSequentialTaskRunsTheRulesWhoseTestsHoldOnOneValue(string first, string second, string fired)
         {
             RuleEngine engine = EngineJobTests.Engine(@"

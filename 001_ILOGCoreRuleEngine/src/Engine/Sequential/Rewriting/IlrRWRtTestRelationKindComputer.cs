@@ -1846,21 +1846,22 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential.Rewriting
 				IlrReflectClass c1 = t1.clazz;
 				IlrReflectClass c2 = t2.clazz;
 				// Same class gives EQUIVALENT. If c1 is assignable from c2, every c2 instance
-				// passes the first test, and the code reports SUB. Classes unrelated in either
-				// direction are treated as DISJOINT.
+				// passes the first test, and the code reports SUPER. Classes unrelated in either
+				// direction are treated as DISJOINT, unless one is an interface that an object
+				// of the other may also implement.
 				if (c1.Equals(c2))
 				{
 					result = REL_EQUIVALENT;
 				}
 				else if (((IlrType) c1).IsAssignableFrom(c2))
 				{
-					result = REL_SUB;
+					result = REL_SUPER;
 				}
 				else if (((IlrType) c2).IsAssignableFrom(c1))
 				{
-					result = REL_SUPER;
+					result = REL_SUB;
 				}
-				else
+				else if (!c1.IsInterface() && !c2.IsInterface())
 				{
 					result = REL_DISJOINT;
 				}
