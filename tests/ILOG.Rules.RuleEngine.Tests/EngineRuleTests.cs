@@ -104,6 +104,8 @@ rule Fill { when { ?b: ByteHolder(); } then { ?b.Unsigned = 200; ?b.Signed = 100
         [InlineData("(object)Age instanceof System.IComparable", "(object)Age instanceof string", "one;")]
         // An object may implement two unrelated interfaces.
         [InlineData("(object)Age instanceof System.IConvertible", "(object)Age instanceof System.IComparable", "one;two;")]
+        // A negative int and an unsigned constant on one value.
+        [InlineData("Age > -1", "Age < 5u", "one;")]
         public void AStructuralSequentialTaskRunsTheRulesWhoseTestsHoldOnOneValue(string first, string second, string fired)
         {
             RuleEngine engine = EngineJobTests.Engine(@"

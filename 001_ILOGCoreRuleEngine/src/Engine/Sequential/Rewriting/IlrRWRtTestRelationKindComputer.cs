@@ -2951,11 +2951,13 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential.Rewriting
 			{
 				return BOOLEAN_CONSTANT;
 			}
-			else if (v is System.Int32 || v is System.Int64 || v is System.Int16 || v is System.Char || v is System.SByte)
+			else if (v is System.Int32 || v is System.Int64 || v is System.Int16 || v is System.Char || v is System.SByte || v is System.UInt32 || v is System.UInt16 || v is System.Byte)
 			{
+				// Unsigned values narrower than ulong fit in a long, so they are compared as
+				// longs; a negative constant such as -1 cannot be turned into a ulong.
 				return LONG_CONSTANT;
 			}
-			else if (v is System.UInt32 || v is System.UInt64 || v is System.UInt16 || v is System.Byte)
+			else if (v is System.UInt64)
 			{
 				return ULONG_CONSTANT;
 			}
