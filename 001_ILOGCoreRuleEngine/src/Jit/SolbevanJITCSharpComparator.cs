@@ -203,54 +203,54 @@ namespace ILOG.CoreRuleEngine.Jit
 		}
 
 		/// <summary>
-		/// DateTime.CompareTo(object) accepts only null or a DateTime; the boxed decimal is
-		/// neither, so this and the DateTime overloads that follow with a numeric right operand
-		/// throw ArgumentException.
+		/// A DateTime is ordered against a number by its Ticks, both taken as decimal, as in the
+		/// decimal overloads above; this holds for the DateTime overloads that follow with a numeric
+		/// operand on either side.
 		/// </summary>
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public static int Compare(DateTime @decimal , int i)
 		{
-			return @decimal. CompareTo(Convert.ToDecimal(i));
+			return Convert.ToDecimal(@decimal.Ticks). CompareTo(Convert.ToDecimal(i));
 		}
 
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public static int Compare(DateTime @decimal , long l)
 		{
-			return @decimal. CompareTo(Convert.ToDecimal(l));
+			return Convert.ToDecimal(@decimal.Ticks). CompareTo(Convert.ToDecimal(l));
 		}
 
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public static int Compare(DateTime @decimal , float f)
 		{
-			return @decimal. CompareTo(Convert.ToDecimal(f));
+			return Convert.ToDecimal(@decimal.Ticks). CompareTo(Convert.ToDecimal(f));
 		}
 
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public static int Compare(DateTime @decimal , double d)
 		{
-			return @decimal. CompareTo(Convert.ToDecimal(d));
+			return Convert.ToDecimal(@decimal.Ticks). CompareTo(Convert.ToDecimal(d));
 		}
 
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public static int Compare(DateTime @decimal , uint @uint)
 		{
-			return @decimal. CompareTo(Convert.ToDecimal(@uint));
+			return Convert.ToDecimal(@decimal.Ticks). CompareTo(Convert.ToDecimal(@uint));
 		}
 
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public static int Compare(DateTime @decimal , ulong @ulong)
 		{
-			return @decimal. CompareTo(Convert.ToDecimal(@ulong));
+			return Convert.ToDecimal(@decimal.Ticks). CompareTo(Convert.ToDecimal(@ulong));
 		}
 
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public static int Compare(DateTime @decimal , decimal @decimal0)
 		{
-			return @decimal. CompareTo(@decimal0);
+			return Convert.ToDecimal(@decimal.Ticks). CompareTo(@decimal0);
 		}
 
 		/// <summary>
-		/// The only DateTime overload that orders by value: it compares the two instants' ticks.
+		/// Compares the two instants' ticks.
 		/// </summary>
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public static int Compare(DateTime @decimal , DateTime decimal0)
@@ -258,62 +258,58 @@ namespace ILOG.CoreRuleEngine.Jit
 			return @decimal. CompareTo(decimal0);
 		}
 
-		/// <summary>
-		/// Each primitive CompareTo(object) here receives a boxed DateTime, which is not its own
-		/// type, so these overloads throw ArgumentException for any input.
-		/// </summary>
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public static int Compare(int @decimal , DateTime decimal0)
 		{
-			return @decimal. CompareTo(decimal0);
+			return Convert.ToDecimal(@decimal). CompareTo(Convert.ToDecimal(decimal0.Ticks));
 		}
 
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public static int Compare(long @decimal , DateTime decimal0)
 		{
-			return @decimal. CompareTo(decimal0);
+			return Convert.ToDecimal(@decimal). CompareTo(Convert.ToDecimal(decimal0.Ticks));
 		}
 
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public static int Compare(short @decimal , DateTime decimal0)
 		{
-			return @decimal. CompareTo(decimal0);
+			return Convert.ToDecimal(@decimal). CompareTo(Convert.ToDecimal(decimal0.Ticks));
 		}
 
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public static int Compare(float @decimal , DateTime decimal0)
 		{
-			return @decimal. CompareTo(decimal0);
+			return Convert.ToDecimal(@decimal). CompareTo(Convert.ToDecimal(decimal0.Ticks));
 		}
 
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public static int Compare(double @decimal , DateTime decimal0)
 		{
-			return @decimal. CompareTo(decimal0);
+			return Convert.ToDecimal(@decimal). CompareTo(Convert.ToDecimal(decimal0.Ticks));
 		}
 
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public static int Compare(char @decimal , DateTime decimal0)
 		{
-			return @decimal. CompareTo(decimal0);
+			return Convert.ToDecimal((int)@decimal). CompareTo(Convert.ToDecimal(decimal0.Ticks));
 		}
 
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public static int Compare(uint @decimal , DateTime decimal0)
 		{
-			return @decimal. CompareTo(decimal0);
+			return Convert.ToDecimal(@decimal). CompareTo(Convert.ToDecimal(decimal0.Ticks));
 		}
 
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public static int Compare(ushort @decimal , DateTime decimal0)
 		{
-			return @decimal. CompareTo(decimal0);
+			return Convert.ToDecimal(@decimal). CompareTo(Convert.ToDecimal(decimal0.Ticks));
 		}
 
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public static int Compare(ulong @decimal , DateTime decimal0)
 		{
-			return @decimal. CompareTo(decimal0);
+			return Convert.ToDecimal(@decimal). CompareTo(Convert.ToDecimal(decimal0.Ticks));
 		}
 	}
 }
