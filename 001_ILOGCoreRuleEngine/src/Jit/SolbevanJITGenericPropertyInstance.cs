@@ -30,15 +30,19 @@ namespace ILOG.CoreRuleEngine.Jit
         }
 
         /// <summary>
-        /// The property type is instantiated with the declaring type's substitution; when
-        /// Instantiate returns null the declared type is kept.
+        /// The property type is looked up in the declaring type's substitution (it is itself a type
+        /// parameter), else instantiated with it; when both give null the declared type is kept.
         /// </summary>
         private void InitializeType()
         {
             SolbevanJITType declaringType_0 = GetDeclaringType();
             SolbevanJITTypeSubstitution declaringTypeSubstitution = declaringType_0.GetTypeSubstitution();
             SolbevanJITType type_1 = property.GetType();
-            SolbevanJITType instantiatedType = type_1.Instantiate(declaringTypeSubstitution);
+            SolbevanJITType instantiatedType = declaringTypeSubstitution.Get(type_1);
+            if (instantiatedType == null)
+            {
+                instantiatedType = type_1.Instantiate(declaringTypeSubstitution);
+            }
             if (instantiatedType == null)
             {
                 instantiatedType = type_1;
@@ -61,13 +65,16 @@ namespace ILOG.CoreRuleEngine.Jit
 
             SolbevanJITType[] jitTypes = new SolbevanJITType[count_0];
 
-            // Each index parameter type is instantiated with the declaring type's substitution and
-            // kept unchanged when that gives null.
+            // Each index parameter type is looked up in the declaring type's substitution, else
+            // instantiated with it, and kept unchanged when both give null.
             for (int i = 0; i < count_0; i++)
             {
                 SolbevanJITType indexParameterType = property.GetIndexParameterTypeAt(i);
-                SolbevanJITType instantiatedIndexParameterType
-                    = indexParameterType.Instantiate(substitution);
+                SolbevanJITType instantiatedIndexParameterType = substitution.Get(indexParameterType);
+                if (instantiatedIndexParameterType == null)
+                {
+                    instantiatedIndexParameterType = indexParameterType.Instantiate(substitution);
+                }
                 if (instantiatedIndexParameterType == null)
                 {
                     instantiatedIndexParameterType = indexParameterType;
@@ -136,9 +143,10 @@ namespace ILOG.CoreRuleEngine.Jit
         /// <returns>null if property not readable</returns>
         public SolbevanJITMethod GetGetMethod()
         {
-            // Accessors are returned from the generic property as they are, not instantiated for
-            // this declaring type.
-            return property.GetGetMethod();
+            // Accessors are instantiated for this declaring type, as the type's declared methods
+            // are, so their return and parameter types match this property's type and indexes.
+            SolbevanJITMethod getMethod = property.GetGetMethod();
+            return getMethod == null ? null : new SolbevanJITGenericMethodInstance(GetDeclaringType(), getMethod);
         }
 
         /// <summary>
@@ -147,7 +155,8 @@ namespace ILOG.CoreRuleEngine.Jit
         /// <returns>null if property not writable</returns>
         public SolbevanJITMethod GetSetMethod()
         {
-            return property.GetSetMethod();
+            SolbevanJITMethod setMethod = property.GetSetMethod();
+            return setMethod == null ? null : new SolbevanJITGenericMethodInstance(GetDeclaringType(), setMethod);
         }
 
         public bool IsIndexedBy(SolbevanJITType[] indexTypes)
