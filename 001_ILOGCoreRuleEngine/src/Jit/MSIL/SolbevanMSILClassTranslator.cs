@@ -144,9 +144,10 @@ namespace ILOG.CoreRuleEngine.Jit.MSIL
 
         /// <summary>
         /// Returns null for a type that is neither a native class nor a generic instance; callers
-        /// use that null to fall back to a type being built in this module.
+        /// use that null to fall back to a type being built in this module. A generic instance's
+        /// type arguments fall back the same way, to the given module's types.
         /// </summary>
-        public static System.Type GetNativeType(SolbevanJITType jitType)
+        public static System.Type GetNativeType(SolbevanJITType jitType, SolbevanMSILModuleBuilder moduleBuilder = null)
         {
             if (jitType is SolbevanJITNativeClass)
             {
@@ -172,10 +173,10 @@ namespace ILOG.CoreRuleEngine.Jit.MSIL
                 for (int i = 0; i < count; i++)
                 {
                     SolbevanJITType newClass = jitGenericInstance.GetDeclaredTypeParameterAt(i);
-                    newParameters[i] = GetNativeType(newClass);
+                    newParameters[i] = GetNativeType(newClass, moduleBuilder);
                     if (newParameters[i] == null)
                     {
-                        System.Console.WriteLine("");
+                        newParameters[i] = SolbevanMSILMethodTranslator.GetType(moduleBuilder, newClass);
                     }
                 }
                 // MakeGenericType needs an open definition, so a closed type is first turned back
@@ -210,7 +211,7 @@ namespace ILOG.CoreRuleEngine.Jit.MSIL
             Type parentType = typeof (Object);
             if (classFactory.GetSuperClass() != null)
             {
-                parentType = GetNativeType(classFactory.GetSuperClass());
+                parentType = GetNativeType(classFactory.GetSuperClass(), moduleBuilder);
                 // A super class not found among loaded types must already have been defined in
                 // this module, so a base must come before its subclasses in the factory array.
                 if (parentType == null)
@@ -225,7 +226,7 @@ namespace ILOG.CoreRuleEngine.Jit.MSIL
                 interfaces = new Type[classFactory.GetSuperInterfaceCount()];
                 for (int i = 0; i < classFactory.GetSuperInterfaceCount(); i++)
                 {
-                        interfaces[i] = GetNativeType(classFactory.GetSuperInterfaceAt(i));
+                        interfaces[i] = GetNativeType(classFactory.GetSuperInterfaceAt(i), moduleBuilder);
                     if (interfaces[i] == null)
                     {
                         interfaces[i] = moduleBuilder.GetType(classFactory.GetSuperInterfaceAt(i)).GetTypeBuilder();

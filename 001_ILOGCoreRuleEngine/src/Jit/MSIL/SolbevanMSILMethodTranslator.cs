@@ -37,7 +37,7 @@ namespace ILOG.CoreRuleEngine.Jit.MSIL
             }
             else
             {
-                Type t = SolbevanMSILClassTranslator.GetNativeType(jitType);
+                Type t = SolbevanMSILClassTranslator.GetNativeType(jitType, moduleBuilder);
                 if ( t == null) t = moduleBuilder.GetType(jitType).GetTypeBuilder();
                 return t;
             }
