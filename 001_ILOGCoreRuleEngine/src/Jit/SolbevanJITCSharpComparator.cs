@@ -203,50 +203,50 @@ namespace ILOG.CoreRuleEngine.Jit
 		}
 
 		/// <summary>
-		/// A DateTime is ordered against a number by its Ticks, both taken as decimal, as in the
-		/// decimal overloads above; this holds for the DateTime overloads that follow with a numeric
-		/// operand on either side.
+		/// A DateTime is ordered against a number by its Ticks, both taken as decimal: with the
+		/// number on the right, the decimal overloads above compare them. This holds for the
+		/// DateTime overloads that follow with a numeric operand on either side.
 		/// </summary>
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public static int Compare(DateTime @decimal , int i)
 		{
-			return Convert.ToDecimal(@decimal.Ticks). CompareTo(Convert.ToDecimal(i));
+			return Compare(Convert.ToDecimal(@decimal.Ticks), i);
 		}
 
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public static int Compare(DateTime @decimal , long l)
 		{
-			return Convert.ToDecimal(@decimal.Ticks). CompareTo(Convert.ToDecimal(l));
+			return Compare(Convert.ToDecimal(@decimal.Ticks), l);
 		}
 
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public static int Compare(DateTime @decimal , float f)
 		{
-			return Convert.ToDecimal(@decimal.Ticks). CompareTo(Convert.ToDecimal(f));
+			return Compare(Convert.ToDecimal(@decimal.Ticks), f);
 		}
 
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public static int Compare(DateTime @decimal , double d)
 		{
-			return Convert.ToDecimal(@decimal.Ticks). CompareTo(Convert.ToDecimal(d));
+			return Compare(Convert.ToDecimal(@decimal.Ticks), d);
 		}
 
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public static int Compare(DateTime @decimal , uint @uint)
 		{
-			return Convert.ToDecimal(@decimal.Ticks). CompareTo(Convert.ToDecimal(@uint));
+			return Compare(Convert.ToDecimal(@decimal.Ticks), @uint);
 		}
 
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public static int Compare(DateTime @decimal , ulong @ulong)
 		{
-			return Convert.ToDecimal(@decimal.Ticks). CompareTo(Convert.ToDecimal(@ulong));
+			return Compare(Convert.ToDecimal(@decimal.Ticks), @ulong);
 		}
 
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public static int Compare(DateTime @decimal , decimal @decimal0)
 		{
-			return Convert.ToDecimal(@decimal.Ticks). CompareTo(@decimal0);
+			return Compare(Convert.ToDecimal(@decimal.Ticks), @decimal0);
 		}
 
 		/// <summary>
