@@ -286,11 +286,11 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential.Coding
 				try
 				{
 					IlrSEQCode treeCode = Subcode(tree);
-					// The tree code can be null for an empty tree, which would make these links
-					// fail; Subcode returns null only for a null tree, and that case is already
-					// handled.
+					// The tree code is null when the tree codes to nothing (a test with both
+					// branches empty, an empty sequence); appending null is ignored, so the pop
+					// then follows the push directly.
 					pushMemoriesCode.AppendCode(treeCode);
-					treeCode.AppendCode(popMemoriesCode);
+					pushMemoriesCode.AppendCode(popMemoriesCode);
 					popMemoriesCode.AppendCode(endCode);
 					// Subroutine bodies are chained after the end code, so they are reachable only
 					// through jsr and never by fall-through.
