@@ -657,9 +657,8 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential
                 public Object ExploreValue(IlrRtPropertyAccessValue value_ren)
         {
             AddValue(value_ren);
-            // The object is recorded as a value rather than explored, so nothing inside it is
-            // collected.
-            AddValue(value_ren.obj0);
+            // The target object is explored, as a field's is.
+            AddValues(value_ren.obj0);
             return null;
         }
 
