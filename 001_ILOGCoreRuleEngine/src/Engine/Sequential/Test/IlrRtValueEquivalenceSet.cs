@@ -100,10 +100,14 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential.Test
         [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
         public bool IsEquivalentTo(IlrRtValue first, IlrRtValue second)
         {
-            // Classes are compared by instance. Two values that were never added both give null
-            // and therefore count as equivalent, even when they are distinct.
+            // Classes are compared by instance. A value outside any class is equivalent only to
+            // itself.
             HashedSet firstClass=GetEquivalenceClass(first);
             HashedSet secondClass=GetEquivalenceClass(second);
+            if (firstClass == null)
+            {
+                return secondClass == null && first.Equals(second);
+            }
             return firstClass == secondClass;
         }
         
