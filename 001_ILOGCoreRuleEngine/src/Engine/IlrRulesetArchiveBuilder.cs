@@ -343,7 +343,9 @@ namespace ILOG.CoreRuleEngine.Engine {
             }
             if (hierarchicalProperties == null)
                 hierarchicalProperties = new Hashtable();
-            // The value stored here is the lookup result from above, which is null at this point.
+            // The new property starts with its root node; FillHierarchicalProperty adds the rest.
+            pptyType = new IlrHierarchicalProperty(pptyName);
+            pptyType.CreateRoot(rootName);
             Collections.Put(hierarchicalProperties, pptyName, pptyType);
         }
         /// <summary>
