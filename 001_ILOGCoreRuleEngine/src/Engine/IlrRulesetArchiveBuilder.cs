@@ -302,8 +302,9 @@ namespace ILOG.CoreRuleEngine.Engine {
         /// <param name="type">The type of the business object for which a property is declared.</param>
         /// <param name="pptyName">The property name.</param>
         public virtual void AddPropertyType(object type, string pptyName) {
-            // propertyTypingDeclaration is never assigned by this class, so it must be set before
-            // this is called.
+            // The typing declarations are created lazily, on the first property typed.
+            if (propertyTypingDeclaration == null)
+                propertyTypingDeclaration = new IlrPropertyTypingFactory(reflect);
             propertyTypingDeclaration.AddPropertyDeclaration(type, pptyName);
         }
         /// <summary>
