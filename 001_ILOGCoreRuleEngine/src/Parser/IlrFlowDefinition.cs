@@ -245,11 +245,11 @@ namespace ILOG.CoreRuleEngine.Parser
 			int index = zoneComputed.IndexOf(node);
 			if (index == - 1)
 			{
-				// Only nodes without a scope are built here and recorded as done; scoped nodes are
-				// not recorded, so they may be visited again through other paths.
+				// Every node is recorded as visited, so cycles inside a scope end too; only nodes
+				// without a scope are built here, scoped ones are built by their split node.
+				J2CsMapping.Collections.Collections.Add(zoneComputed, node);
 				if (node.scope == null)
 				{
-					J2CsMapping.Collections.Collections.Add(zoneComputed, node);
 					node.BuildSupport(parser, support);
 				}
 				IlrFlowNodeExpression[] outputs = node.GetOutputNodes();
