@@ -121,6 +121,16 @@ flowtask main { body { Main; } }
             engine.Execute();
             Assert.Equal(fired, engine.GetReturnValues()["log"]);
         }
+
+        [Fact]
+        public void AWaitLabelStaysHiddenFromTheConditionsAfterIt()
+        {
+            // ?name is bound only once the wait is over, so the test on Name reads the ruleset parameter name.
+            EngineJobTests.Engine(@"
+using ILOG.CoreRuleEngine.Tests;
+ruleset R { in string name = ""Ann""; }
+rule W { when { ?q: Person(); ?name: wait 10 { Person(); } ?p: Person(Name == name); } then { } }");
+        }
     }
 
     /// <summary>Test data: a byte and a signed byte for the rules to set.</summary>

@@ -596,10 +596,10 @@ namespace ILOG.CoreRuleEngine.Parser
 		[EditorBrowsableAttribute(EditorBrowsableState.Never)]
 		internal IlrVariable GetBinding(string name, bool withDelayedBinding)
 		{
-			// A non-delayed binding shadows a delayed one with the same name. The flag argument
-			// has no effect on the lookup.
+			// A non-delayed binding shadows a delayed one with the same name; delayed bindings
+			// are looked up only when withDelayedBinding is true.
 			IlrVariable ret = (IlrVariable)variableStack.GetObject(name);
-			if (ret == null)
+			if (ret == null && withDelayedBinding)
 			{
 				ret = (IlrVariable)variableStack.GetDelayedObject(name);
 			}
