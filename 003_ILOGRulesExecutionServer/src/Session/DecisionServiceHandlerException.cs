@@ -70,11 +70,10 @@ namespace ILOG.Rules.ExecutionServer.Session
         internal static void ThrowNewServiceException(String stringMessage, Exception ex, bool log)
         {
             StringBuilder details = new StringBuilder();
-            // With no inner exception the detail stays empty, so an empty string is logged and
-            // sent as the fault detail.
+            // The message is always the detail; an inner exception is appended after it.
+            details.Append(stringMessage);
             if (ex != null)
             {
-                details.Append(stringMessage);
                 details.Append(ILOG.Rules.ExecutionServer.Execution.Properties.ExecutionCodeMessage.GetCausedBy());
                 details.Append(" ");
                 details.Append(ex);
