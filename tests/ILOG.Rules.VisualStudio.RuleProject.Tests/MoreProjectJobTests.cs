@@ -110,6 +110,20 @@ namespace ILOG.Rules.VisualStudio.RuleProject.Tests
 		}
 
 		[Fact]
+		public void AutomationSavedTellsAndSetsWhetherChangesAreUnsaved()
+		{
+			File.WriteAllText(Path.Combine(_dir, "a.blx"), "");
+			File.WriteAllText(Path.Combine(_dir, "b.blx"), "");
+			BehindTheLicence.OpenInSolution(_host, _package, WriteProject("Saved.rulep", "<File Path=\"a.blx\" />"));
+			EnvDTE.Project automation = _package.AutomationProjects.Item(1);
+			automation.ProjectItems.AddFromFile(Path.Combine(_dir, "b.blx"));
+			Assert.False(automation.Saved);
+			automation.Saved = true;
+			Assert.True(automation.Saved);
+			Assert.False(automation.IsDirty);
+		}
+
+		[Fact]
 		public void RenamedProjectIsSavedUnderItsNewName()
 		{
 			File.WriteAllText(Path.Combine(_dir, "a.blx"), "");

@@ -65,9 +65,9 @@ namespace ILOG.Rules.VisualStudio.RuleProject.Automation
         #region EnvDTE.Project interface implementation
         public bool Saved
         {
-            // Returns IsDirty as it stands, so true here means unsaved changes.
-            get { CheckValidity(); return IsDirty; }
-            set { CheckValidity(); IsDirty = value; }
+            // Saved is the opposite of IsDirty: true here means no unsaved changes.
+            get { CheckValidity(); return !IsDirty; }
+            set { CheckValidity(); IsDirty = !value; }
         }
 
         public string Kind
@@ -119,9 +119,8 @@ namespace ILOG.Rules.VisualStudio.RuleProject.Automation
         {
             // The native call reports dirty as 1; any other value is read as clean.
             get { CheckValidity(); int isDirty; _project.IsDirty( out isDirty ); return isDirty == 1; }
-            // The value is ignored; any assignment marks the project dirty and nothing here clears
-            // it.
-            set { CheckValidity(); lock ( _project.SyncRoot ) _project.Dirty(); }
+            // True marks the project dirty, false marks it clean.
+            set { CheckValidity(); lock ( _project.SyncRoot ) _project.ProjectHierarchy.IsDirty = value; }
         }
 
         public EnvDTE.ProjectItem ParentProjectItem
