@@ -89,8 +89,12 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
 		/// </summary>
 		private SolbevanJITNodeFactory nodeFactory;
 		
-		internal SolbevanJITCSharpInterpreter():this(null)
+		/// <summary> Allocates an interpreter with no reflection session; it starts with no
+		/// current value, and the session and node factory stay null.
+		/// </summary>
+		internal SolbevanJITCSharpInterpreter()
 		{
+			type = VARIABLE;
 		}
 		
 		
