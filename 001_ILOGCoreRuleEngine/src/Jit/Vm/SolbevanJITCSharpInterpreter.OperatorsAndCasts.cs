@@ -585,7 +585,8 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
         }
 
         /// <summary>
-        /// Greater-than is the negation of EvaluateLE's result. A VARIABLE result is left as VARIABLE.
+        /// Greater-than is the negation of EvaluateLE's result, except that a NaN operand, which
+        /// makes both comparisons false, gives false. A VARIABLE result is left as VARIABLE.
         /// </summary>
         private void EvaluateGT(SolbevanJITExpr lop, SolbevanJITExpr rop)
         {
@@ -593,6 +594,14 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
             if (type == BOOLEAN)
             {
                 booleanValue = !booleanValue;
+                if (booleanValue)
+                {
+                    // Only NaN is unequal to itself.
+                    EvaluateEQ(lop, lop);
+                    bool ordered = booleanValue;
+                    EvaluateEQ(rop, rop);
+                    booleanValue = ordered && booleanValue;
+                }
             }
         }
 
