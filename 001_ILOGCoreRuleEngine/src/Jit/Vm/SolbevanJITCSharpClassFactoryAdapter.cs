@@ -423,7 +423,8 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
             if (j == 11)
             {
                 // A one-dimensional kind-11 type is looked up by its dotted descriptor. Other
-                // dimension counts recurse into the component type.
+                // dimension counts recurse into the component type and ask the runtime for the
+                // rectangle type of that component with this dimension count.
                 int k = ilxjittype.GetDimensionCount();
                 if (k == 1)
                 {
@@ -443,7 +444,14 @@ namespace ILOG.CoreRuleEngine.Jit.Vm
                 }
                 SolbevanJITType ilxjittype1 = ilxjittype.GetComponentType();
                 SolbevanJITExpr iilxjitexpr = MakeGetType(ilxjitreflect, ilxjitnodefactory, ilxjittype1);
-                return null;
+                SolbevanJITType[] ailxjittype2 = new SolbevanJITType[2] {
+					ilxjitreflect.GetRuntimeTypeType(), ilxjitreflect.GetIntType()
+				};
+                SolbevanJITMethod ilxjitmethod2 = ilxjitreflect.GetDeclaredMethod(ilxjitnativeclass, "GetObjectRectangleType", ailxjittype2);
+                SolbevanJITExpr[] aiilxjitexpr2 = new SolbevanJITExpr[2] {
+					iilxjitexpr, ilxjitnodefactory.MakeInt(k)
+				};
+                return ilxjitnodefactory.MakeInvoke(ilxjitmethod2, aiilxjitexpr2);
             }
             return null;
         }
