@@ -317,9 +317,23 @@ namespace ILOG.CoreRuleEngine.Jit.CodeDom.Msil
 
 			foreach (CodeParameterDeclarationExpression o in parameters)
 			{
-				// The parameter's TypeInfo is taken from the shared cache, so setting Direction
-				// here changes it for every other use of that type.
+				// The parameter's TypeInfo is taken from the shared cache, so a ref or out
+				// parameter gets its own copy before Direction is set; every other use of that
+				// type keeps the cached one unchanged.
 				TypeInfo info = ResolveTypeFromExpression(o);
+				if (o.Direction != FieldDirection.In)
+				{
+					if (info.HasReflectedType)
+						info = new ReflectedTypeInfo(info.ReflectedType);
+					else if (info.IsArray)
+						info = new DeclaredTypeInfo(info.DeclaredType, info.FullName, info.BaseTypeInfo, info.ElementTypeInfo, info.ArrayRank);
+					else
+					{
+						DeclaredTypeInfo copy = new DeclaredTypeInfo(info.DeclaredType, info.FullName);
+						copy.BaseTypeInfo = info.BaseTypeInfo;
+						info = copy;
+					}
+				}
 				info.Direction = o.Direction;
 				param.Add(o.Name, info);
 			}
