@@ -162,15 +162,14 @@ namespace ILOG.CoreRuleEngine.Jit.CodeDom {
 						buf.Append("-=");
 						assignmentop = true;
 						break;
-					// Unsigned right shift has no separate C# operator, so it is written as ">>",
-					// whose result depends on the operand type.
+					// Unsigned right shift has no C# operator, and ">>" keeps the sign bit of a
+					// signed operand, so it is written as a call to UnsignedShiftRight below.
 					case CodeBinaryOpType.USHR:
-						buf.Append(">>");
-						break;
+						Value = "(" + UnsignedShiftRightCall(lExpr, rExpr) + ")";
+						return true;
 					case CodeBinaryOpType.USHR_ASSIGN:
-						buf.Append(">>=");
-						assignmentop = true;
-						break;
+						Value = lExpr + " = " + UnsignedShiftRightCall(lExpr, rExpr);
+						return true;
 					case CodeBinaryOpType.XOR:
 						buf.Append("^");
 						break;
@@ -196,5 +195,28 @@ namespace ILOG.CoreRuleEngine.Jit.CodeDom {
 			}
 		}
 
+		private static string UnsignedShiftRightCall(string lExpr, string rExpr) {
+			return "global::" + typeof(CodeBinaryOpExpression).FullName + ".UnsignedShiftRight(" + lExpr + ", " + rExpr + ")";
+		}
+
+		/// <summary>
+		/// Unsigned right shift for generated code: the operand is shifted as an unsigned value,
+		/// so zeros come in at the top. Narrower operands take the int form, as with ">>".
+		/// </summary>
+		public static int UnsignedShiftRight(int value, int count) {
+			return unchecked((int) ((uint) value >> count));
+		}
+
+		public static long UnsignedShiftRight(long value, int count) {
+			return unchecked((long) ((ulong) value >> count));
+		}
+
+		public static uint UnsignedShiftRight(uint value, int count) {
+			return value >> count;
+		}
+
+		public static ulong UnsignedShiftRight(ulong value, int count) {
+			return value >> count;
+		}
 	}
 }
