@@ -157,5 +157,35 @@ namespace ILOG.Rules.Office.Excel.Tests
                 Assert.Equal(new[] { 4, 3 }, new[] { manager.WorkbookStore.GetMatrix(1).DataSourceCount, manager.WorkbookStore.GetMatrix(2).DataSourceCount });
             }
         }
+
+        [Fact]
+        public void CopyingFromALineWithoutActionsTakesNoLineAboveTheSelection()
+        {
+            using (User user = new User())
+            {
+                // The categories table whose third line ("platinum", over 65) has no actions of its own.
+                XL.Workbook workbook = Host.RuleWorkbook();
+                string ns = "http://schemas.ilog.com/Rules/7.0/RuleDocumentTemplates", properties = "xmlns=\"http://schemas.ilog.com/Rules/1.1/Properties\"";
+                workbook.CustomXMLParts.SelectByNamespace(ns)[1].Delete();
+                workbook.CustomXMLParts.Add("<RuleDocumentTemplates xmlns=\"" + ns + "\"><DecisionTableTemplate><Properties><Uuid " + properties + ">6d2e0f1a-2b3c-4d5e-8f9a-0b1c2d3e4f60</Uuid><Name " + properties + ">categories</Name></Properties>"
+                    + Host.Data("categories.dtx").Replace("<Param>\"gold\"</Param></Expression><ActionSet><Action DefId=\"A1\"><Expression><Param>20</Param></Expression></Action></ActionSet>", "<Param>\"platinum\"</Param></Expression>")
+                    + "</DecisionTableTemplate></RuleDocumentTemplates>");
+                XL.Worksheet sheet;
+                WorkbookManager manager = ExcelJobTests.Discounts(user, out sheet, "categories", workbook);
+                // Its lines 3 and 4 copied from the category column, as Excel runs it, and pasted on line 2.
+                bool cancel = false;
+                using (Host.Ribbon(manager.AddIn))
+                {
+                    sheet.get_Range("C5", "C6").Select();
+                    manager.AddIn.XLRibbon.OnCommandAction(new Microsoft.Office.Core.RibbonControl("Copy"), ref cancel);
+                    Host.App.ActiveWindow.RangeSelection.Copy();
+                    ((XL.Range)sheet.Cells[4, 3]).Select();
+                    manager.AddIn.XLRibbon.OnCommandAction(new Microsoft.Office.Core.RibbonControl("Paste"), ref cancel);
+                }
+                Assert.True(user.Seen.Count == 0, string.Join("\n", user.Seen));
+                // The first line has no actions to start from: nothing is pasted, and no "gold" from line 1 above the selection.
+                Assert.Equal(new[] { "\"gold\"", "\"silver\"", "\"platinum\"", "\"silver\"" }, Enumerable.Range(3, 4).Select(r => System.Convert.ToString(((XL.Range)sheet.Cells[r, 3]).Value2)));
+            }
+        }
     }
 }

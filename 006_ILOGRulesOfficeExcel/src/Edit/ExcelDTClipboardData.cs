@@ -106,7 +106,7 @@ namespace ILOG.Rules.Office.Excel.Edit
 
                 // Get the condition cell for the first selected rule.
                 d = _store.GetDescriptor(sheet,
-                    selection.StartRow + _store.FirstDTRow, excelColumn);
+                    selection.StartRow + _store.FirstConditionRow, excelColumn);
                 DTCondition cd = _store.DTEdit.GetCondition(d);
                 firstActionSet = DTUtilities.GetFirstActionSet(cd);
             }
@@ -126,7 +126,7 @@ namespace ILOG.Rules.Office.Excel.Edit
 
                 // Get the condition cell for the last selected rule.
                 d = _store.GetDescriptor(sheet,
-                    selection.EndRow + _store.FirstDTRow, excelColumn);
+                    selection.EndRow + _store.FirstConditionRow, excelColumn);
                 DTCondition cd = _store.DTEdit.GetCondition(d);
                 lastActionSet = DTUtilities.GetLastActionSet(cd);
             }
