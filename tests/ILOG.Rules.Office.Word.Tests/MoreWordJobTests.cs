@@ -303,5 +303,23 @@ namespace ILOG.Rules.Office.Word.Tests
                 Assert.Contains(user.Seen, s => s.StartsWith("SetDefaultRuleTextDialog"));
             }
         }
+
+        [Fact]
+        public void TheDownArrowMovesTheOutlineSelectionToTheNextRule()
+        {
+            RuleDocumentManager manager = Host.RuleDocument();
+            manager.RuleDocPaneVisible = true;
+            RuleDocumentArtifact first = Rule(manager, ValidRule);
+            object end = manager.Document.Content.End - 1;
+            manager.Document.Range(ref end, ref end).Select();
+            RuleDocumentArtifact second = Rule(manager, ValidRule);
+            ILOG.Rules.Windows.Forms.RichTreeTable outline = (ILOG.Rules.Windows.Forms.RichTreeTable)manager.RuleDocPaneHost.Controls.Find("_outlineTable", true).Single();
+            outline.SetSelected(Enumerable.Range(0, outline.RowCount).Single(i => outline.GetValueAt(i) == first), true);
+            // The user presses the down arrow in the table, as Windows hands the keystroke to it.
+            System.Windows.Forms.Message key = System.Windows.Forms.Message.Create(outline.Handle, 0x100, (IntPtr)System.Windows.Forms.Keys.Down, IntPtr.Zero);
+            typeof(System.Windows.Forms.Control).GetMethod("WndProc", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(outline, new object[] { key });
+            Assert.Equal(new object[] { second }, outline.GetSelectedRows());
+            Assert.Same(second, ((System.Windows.Forms.PropertyGrid)manager.RuleDocPaneHost.Controls.Find("_rulePropertyGrid", true).Single()).SelectedObject);
+        }
     }
 }

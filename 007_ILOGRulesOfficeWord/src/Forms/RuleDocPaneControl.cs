@@ -833,9 +833,10 @@ namespace ILOG.Rules.Office.Word.Forms
                 {
                     artifact.Delete();
                 }
+                // The Delete key is marked handled; other keys are left to the table, which moves
+                // its selection on the arrow keys.
+                e.Handled = true;
             }
-            // Every key is marked handled, so the table itself never acts on keystrokes.
-            e.Handled = true;
         }
 
         private void OnShowOutlineTableColumnHeader(Object sender, EventArgs e)
