@@ -41,8 +41,8 @@ namespace ILOG.Rules.Dtx.Services.Check
         {
             ICollection<DTInterval<T>> intervals1 = _builder.CreateIntervals(predicate1.BrlExpressionInstance);
             ICollection<DTInterval<T>> intervals2 = _builder.CreateIntervals(predicate2.BrlExpressionInstance);
-            // When the builder cannot turn either predicate into intervals, the pair is reported
-            // as Distinct rather than as unknown.
+            // When the builder cannot turn either predicate into intervals, the pair cannot be
+            // analyzed and is reported as Undefined.
             if (intervals1 != null && intervals2 != null)
             {
                 foreach (DTInterval<T> interval1 in intervals1)
@@ -54,6 +54,8 @@ namespace ILOG.Rules.Dtx.Services.Check
                     }
                 }
             }
+            else
+                return OverlapCheckResult.Undefined;
             return OverlapCheckResult.Distinct;
         }
     }
