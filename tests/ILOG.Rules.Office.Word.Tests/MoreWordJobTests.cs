@@ -321,5 +321,32 @@ namespace ILOG.Rules.Office.Word.Tests
             Assert.Equal(new object[] { second }, outline.GetSelectedRows());
             Assert.Same(second, ((System.Windows.Forms.PropertyGrid)manager.RuleDocPaneHost.Controls.Find("_rulePropertyGrid", true).Single()).SelectedObject);
         }
+
+        [Fact]
+        public void MigratesTheRuleflowOfAVersion3Document()
+        {
+            // A 3.0 rule document: its text and data hold the ruleflow "main", its ruleflow part the definition going from start to end.
+            string uuid = "<Uuid xmlns=\"http://schemas.ilog.com/Rules/1.1/Properties\">c47d9e21-5b8a-4f3c-a1d6-2e9b8c7f6a03</Uuid>";
+            WordApi.Document document = Host.Document("settings.xml", "model.bmx", "templates.xml");
+            document.CustomXMLParts.Add("<RuleDocumentData xmlns=\"" + ILOG.Rules.Office.Common.Data.RsoDataStore.Data30NamespaceUri + "\"><RuleArtifacts><Ruleflow xmlns=\"http://schemas.ilog.com/Rules/3.0/Ruleflow\"><Properties>" + uuid
+                + "<Name xmlns=\"http://schemas.ilog.com/Rules/1.1/Properties\">main</Name><Package xmlns=\"http://schemas.ilog.com/Rules/1.1/Properties\">eligibility</Package></Properties></Ruleflow></RuleArtifacts></RuleDocumentData>");
+            document.Content.Text = "main";
+            object range = document.Content;
+            document.ContentControls.Add(WordApi.WdContentControlType.wdContentControlRichText, ref range).Tag = ILOG.Rules.Blx.Office.WordDocumentUtilities.RuleflowTagPrefix + "c47d9e21-5b8a-4f3c-a1d6-2e9b8c7f6a03";
+            document.CustomXMLParts.Add("<Ruleflows xmlns=\"http://schemas.ilog.com/Rules/3.0/Ruleflow\"><Ruleflow><Properties>" + uuid + "</Properties><LinkList><Link Source=\"[start]\" Target=\"[end]\" /></LinkList></Ruleflow></Ruleflows>");
+            RuleDocumentManager manager;
+            using (User user = new User())
+            {
+                manager = new RuleDocumentManager(Host.WordAddIn, document);
+                Assert.True(user.Seen.Count == 1 && user.Seen[0].Contains("migrated"), string.Join("\n", user.Seen));
+            }
+            // Opened, the ruleflow has its definition, migrated to 7.0 with start and stop tasks.
+            RuleDocumentArtifact ruleflow = manager.DocumentModel.SelectRuleflows().Cast<RuleDocumentArtifact>().Single();
+            System.Xml.XmlDocument definition = ILOG.Rules.Office.Word.Data.RuleDocumentStore.GetRuleflowDefinition(ruleflow);
+            Assert.NotNull(definition);
+            Assert.Equal("http://schemas.ilog.com/Rules/7.0/Ruleflow", definition.DocumentElement.NamespaceURI);
+            System.Xml.XmlElement transition = definition.SelectNodes("//*[local-name()='Transition']").Cast<System.Xml.XmlElement>().Single();
+            Assert.Equal(new[] { "startTaskNode1", "stopTaskNode1" }, new[] { transition.GetAttribute("Source"), transition.GetAttribute("Target") });
+        }
     }
 }

@@ -94,9 +94,10 @@ namespace ILOG.Rules.Office.Word.Data
 
       /// <summary>
       /// Ruleflow definitions already in the 7.0 namespace are loaded as they are. The first older
-      /// definition found tries to build a migration loader from the business model part. If that
-      /// part is missing, replaceDefinitions turns false and every later definition is loaded as it
-      /// stands. This method always returns true.
+      /// definition found tries to build a migration loader from the business model part, and each
+      /// older definition is migrated with it. If that part is missing, replaceDefinitions turns
+      /// false and that and every later definition is loaded as it stands. This method always
+      /// returns true.
       /// </summary>
       private bool LoadRuleflowDefinitions()
       {
@@ -114,29 +115,43 @@ namespace ILOG.Rules.Office.Word.Data
                {
                   InitializeRuleflowDefinition(rule, definition.XML);
                }
-               else if (rfxModel == null)
+               else
                {
-                  replaceDefinitions = false;
-
-                  CustomXMLPart bmxPart = CustomXmlParts.SelectSinglePart("http://schemas.ilog.com/Rules/1.1/BusinessModel");
-                  if (bmxPart != null)
+                  if (rfxModel == null)
                   {
-                     var bmxResult = LoadBmxPart(bmxPart);
-                     if (bmxResult.Error == null)
+                     replaceDefinitions = false;
+
+                     CustomXMLPart bmxPart = CustomXmlParts.SelectSinglePart("http://schemas.ilog.com/Rules/1.1/BusinessModel");
+                     if (bmxPart != null)
                      {
-                        var loaderEnv = new ILOG.Rules.Xml.LoaderEnvironment((BomModel)bmxResult.Data, _documentManager.DocumentModel);
-                        rfxModel = new ILOG.Rules.Xml.DocumentLoader { Environment = loaderEnv };
-                        rfxModel.Register(new RfxMigrationTool());
+                        var bmxResult = LoadBmxPart(bmxPart);
+                        if (bmxResult.Error == null)
+                        {
+                           var loaderEnv = new ILOG.Rules.Xml.LoaderEnvironment((BomModel)bmxResult.Data, _documentManager.DocumentModel);
+                           rfxModel = new ILOG.Rules.Xml.DocumentLoader { Environment = loaderEnv };
+                           rfxModel.Register(new RfxMigrationTool());
+                        }
+                     }
+                     // replaceDefinitions now records whether a business model part exists. When it
+                     // is false, the next older definitions go through the direct-load branch above.
+                     replaceDefinitions = bmxPart != null;
+                  }
+                  // This definition is migrated with the loader and the next ruleflow taken; without
+                  // a loader, or when the migration gives no document, it is loaded as it stands.
+                  if (rfxModel != null)
+                  {
+                     var oldDefinition = new XmlDocument();
+                     oldDefinition.XmlResolver = null;
+                     oldDefinition.LoadXml(definition.XML);
+                     ILOG.Rules.Xml.DocumentLoaderResult migrated = rfxModel.Migrate(oldDefinition);
+                     if (migrated.Completed)
+                     {
+                        SetRuleflowDefinition(rule, migrated.Document, false);
+                        // continue to the next ruleflow
+                        continue;
                      }
                   }
-                  // replaceDefinitions now records whether a business model part exists. When it
-                  // is false, the next older definitions go through the direct-load branch above.
-                  replaceDefinitions = bmxPart != null;
-                  if (replaceDefinitions)
-                  {
-                     // continue to the next ruleflow
-                     continue;
-                  }
+                  InitializeRuleflowDefinition(rule, definition.XML);
                }
             }
          }
