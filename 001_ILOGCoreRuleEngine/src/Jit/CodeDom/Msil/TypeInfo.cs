@@ -69,6 +69,14 @@ namespace ILOG.CoreRuleEngine.Jit.CodeDom.Msil
 				direction = value;
 			}
 		}
+		/// <summary>
+		/// A member-wise copy, so that a direction can be set without changing the cached original.
+		/// </summary>
+		public TypeInfo Copy()
+		{
+			return (TypeInfo)MemberwiseClone();
+		}
+
 		public abstract bool IsArray
 		{
 			get;

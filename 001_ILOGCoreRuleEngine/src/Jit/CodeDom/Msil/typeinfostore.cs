@@ -322,18 +322,7 @@ namespace ILOG.CoreRuleEngine.Jit.CodeDom.Msil
 				// type keeps the cached one unchanged.
 				TypeInfo info = ResolveTypeFromExpression(o);
 				if (o.Direction != FieldDirection.In)
-				{
-					if (info.HasReflectedType)
-						info = new ReflectedTypeInfo(info.ReflectedType);
-					else if (info.IsArray)
-						info = new DeclaredTypeInfo(info.DeclaredType, info.FullName, info.BaseTypeInfo, info.ElementTypeInfo, info.ArrayRank);
-					else
-					{
-						DeclaredTypeInfo copy = new DeclaredTypeInfo(info.DeclaredType, info.FullName);
-						copy.BaseTypeInfo = info.BaseTypeInfo;
-						info = copy;
-					}
-				}
+					info = info.Copy();
 				info.Direction = o.Direction;
 				param.Add(o.Name, info);
 			}
