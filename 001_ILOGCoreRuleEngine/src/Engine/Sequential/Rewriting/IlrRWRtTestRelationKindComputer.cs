@@ -1995,9 +1995,9 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential.Rewriting
 					switch (k2)
 					{
 						case REL_DISJOINT:
-							return REL_DISJOINT;
+						// A && B and !A && !B are only disjoint: both fail when A holds and B does not.
 						case REL_COMPLEMENTARY:
-							return REL_COMPLEMENTARY;
+							return REL_DISJOINT;
 					}
 					break;
 				case REL_SUPER:
