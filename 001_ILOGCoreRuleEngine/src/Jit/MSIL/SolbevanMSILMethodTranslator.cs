@@ -24,8 +24,8 @@ namespace ILOG.CoreRuleEngine.Jit.MSIL
         }
 
         /// <summary>
-        /// Arrays recurse on the component type and always yield a rank-one array, so a component
-        /// that is itself an array gives a jagged array.
+        /// Arrays recurse on the component type and take the array's dimension count as rank, as
+        /// array locals do, so a component that is itself an array gives a jagged array.
         /// </summary>
         public static Type GetType(SolbevanMSILModuleBuilder moduleBuilder, SolbevanJITType jitType)
         {
@@ -33,7 +33,8 @@ namespace ILOG.CoreRuleEngine.Jit.MSIL
             if (jitType.IsArray())
             {
                 Type _tComp = GetType(moduleBuilder, jitType.GetComponentType());
-                return _tComp.MakeArrayType();
+                int rank = jitType.GetDimensionCount();
+                return rank == 1 ? _tComp.MakeArrayType() : _tComp.MakeArrayType(rank);
             }
             else
             {
