@@ -823,8 +823,9 @@ namespace ILOG.CoreRuleEngine.Jit.CodeDom.Msil
 			}
 			else if (e is CodeArrayIndexerExpression)
 			{
-				// Gives the type of the indexed array itself, not of its element.
+				// Gives the element type of the indexed array.
 				toReturn = ResolveTypeFromExpression(((CodeArrayIndexerExpression) e).TargetObject);
+				if (toReturn != null) toReturn = toReturn.ElementTypeInfo;
 			}
 			else if (e is CodeMethodInvokeExpression || e is CodeFieldReferenceExpression
 				|| e is CodePropertyReferenceExpression || e is CodeEventReferenceExpression
