@@ -367,13 +367,13 @@ public class IlrCSharpBinding : IlrNativeBinding {
   }
 
   /// <summary>
-  /// Returns null for a null or empty list, so a parameterless member cannot be resolved through
-  /// GetConstructor or GetMethod here. A parameter whose model type has no native class also gives
+  /// Returns an empty array for a null or empty list, so a parameterless member is resolved
+  /// through GetConstructor or GetMethod. A parameter whose model type has no native class gives
   /// null. A parameter with no model type leaves a null slot in the array.
   /// </summary>
   public override Type[] GetNativeParameterClasses (IList paras) {
     if (paras == null || paras.Count == 0) {
-      return null;
+      return Type.EmptyTypes;
     }
     Type[] classes = new Type[paras.Count];
     int k = 0;
