@@ -1418,18 +1418,15 @@ namespace ILOG.Rules.TeamServer.Office2007
 			[EditorBrowsable (EditorBrowsableState.Never)]
 			public static bool IsExistingTarget(Stream psxStream, string teamServerName)
 			{
-				// Compares the url attribute with the server name lowercased. A target stored with
-				// uppercase letters does not match here, even though the analysis compares urls
-				// ignoring case.
+				// Compares the url attribute with the server name ignoring case, as the analysis does.
 				if (psxStream != null)
 				{
 					XmlDocument document = new XmlDocument { XmlResolver = null };
 					document.Load(psxStream);
-					string url = teamServerName.ToLowerInvariant();
 					foreach (XmlNode node in document.SelectNodes("//PublishItems/RuleDocLib"))
 					{
 						XmlAttribute urlAttribute = node.Attributes[_urlTag];
-						if (urlAttribute != null && urlAttribute.Value == url)
+						if (urlAttribute != null && string.Compare(teamServerName, urlAttribute.Value, true, CultureInfo.InvariantCulture) == 0)
 						{
 							return true;
 						}
