@@ -28,13 +28,6 @@ namespace ILOG.Rules.Office.Word.Forms
       public ToolboxPanel()
          : this(new ProfessionalColorTable())
       {
-         // Runs after the chained constructor; 10000 ms keeps each tooltip up for 10 seconds.
-         _toolTip = ToolTip;
-         //Change auto pop delay
-         if (_toolTip != null)
-         {
-            _toolTip.AutoPopDelay = 10000;
-         }
       }
 
       public ToolboxPanel(ProfessionalColorTable colorTable)
@@ -51,6 +44,13 @@ namespace ILOG.Rules.Office.Word.Forms
          _items = new ToolboxItemCollection(this);
          Renderer = new ToolboxRenderer(colorTable);
          AllowDrop = true;
+         // 10000 ms keeps each tooltip up for 10 seconds.
+         _toolTip = ToolTip;
+         //Change auto pop delay
+         if (_toolTip != null)
+         {
+            _toolTip.AutoPopDelay = 10000;
+         }
       }
 
       protected override void OnSystemColorsChanged(EventArgs e)
