@@ -195,5 +195,55 @@ namespace ILOG.Rules.TeamServer.Synchronization.Tests
                 Assert.Contains("1 rule published", Texts(summary));
             }
         }
+
+        /// <summary>
+        /// A form-login server whose login can be refused: a command without a session is sent on
+        /// to its login page.
+        /// </summary>
+        private sealed class FormLoginServer : ILOG.Rules.TeamServers.StandIns.LocalHttpServer
+        {
+            public volatile bool Refuse;
+            public int CommandsWithoutSession;
+            public FormLoginServer() : base(0) { }
+            protected override void Handle(System.Net.HttpListenerRequest request, System.Net.HttpListenerResponse response)
+            {
+                new StreamReader(request.InputStream).ReadToEnd();
+                bool inSession = request.Cookies["JSESSIONID"] != null;
+                string path = request.Url.AbsolutePath;
+                if (path.EndsWith("/j_security_check") && !Refuse)
+                    response.Headers.Add("Set-Cookie", "JSESSIONID=1; Path=/");
+                if (path.EndsWith("/rts-sync") && !inSession)
+                {
+                    System.Threading.Interlocked.Increment(ref CommandsWithoutSession);
+                    response.Redirect(BaseUrl + "login.html");
+                    return;
+                }
+                Write(response, "text/html", path.EndsWith("/servlet/SessionServlet") ? (inSession ? "access_ok" : "login required")
+                    : path.EndsWith("/rts-sync") ? "<comm:ListProjectNamesResponse xmlns:comm=\"http://schemas.ilog.com/brms/1.0/Commands\" Status=\"OK\"/>"
+                    : "<html><body>Please log in.<br></body></html>");
+            }
+        }
+
+        /// <summary>
+        /// The server refuses the login after the driver has connected: the driver's next command
+        /// is not sent without a session, and the project reads as missing.
+        /// </summary>
+        [Fact]
+        public void ACommandIsNotSentWhenTheLoginIsRefused()
+        {
+            using (FormLoginServer server = new FormLoginServer())
+            {
+                JavaRuleTeamServerDriverFactory java = (JavaRuleTeamServerDriverFactory)TeamServerDriverFactoryRegister.Instance[JavaRuleTeamServerDriverFactory.ReferenceName];
+                java.Parameters[JavaRuleTeamServerDriverFactory.TeamServerURLParameter] = server.BaseUrl + "teamserver";
+                java.Parameters[JavaRuleTeamServerDriverFactory.DataSourceParameter] = "jdbc/ilogDataSource";
+                java.Parameters[JavaRuleTeamServerDriverFactory.UserNameParameter] = "rtsAdmin";
+                java.Parameters[JavaRuleTeamServerDriverFactory.PasswordParameter] = "secret";
+                java.Parameters[JavaRuleTeamServerDriverFactory.ProjectNameParameter] = "customers";
+                ITeamServerDriver driver = java.Get(null);
+                server.Refuse = true;
+                Assert.False(driver.DoesTeamServerExist);
+                Assert.Equal(0, server.CommandsWithoutSession);
+            }
+        }
     }
 }

@@ -378,12 +378,17 @@ namespace ILOG.Rules.TeamServer.Synchronization.JavaRuleTeamServer
         public string Invoke( string message, ITaskNotification monitor)
         {
             // Each call logs in with a new cookie container, so no session is carried between
-            // commands. On any failure it returns null and clears the configuration. Every later
-            // call then returns null until Connect is called again.
+            // commands. A refused login returns null without sending the command and keeps the
+            // configuration, as Connect does. On any other failure it returns null and clears the
+            // configuration, after which every call returns null until Connect is called again.
             try
             {
                 CookieContainer cookieContainer = new CookieContainer();
                 isConnected = Authenticate(cookieContainer);
+                if (!isConnected)
+                {
+                    return null;
+                }
 
                 string urlString = Configuration.RemoteURL + "/rts-sync";
                 HttpWebRequest httpRequest = (HttpWebRequest)WebRequest.Create(urlString);
