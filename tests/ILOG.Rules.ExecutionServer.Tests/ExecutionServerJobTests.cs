@@ -219,5 +219,35 @@ namespace ILOG.Rules.ExecutionServer.Tests
                 Assert.Contains("ruleset signature contain 1", reply.Content.ReadAsStringAsync().Result);
             }
         }
+
+        [Fact]
+        public void DecisionServiceWritesAnOutParameterLeftNullAsNil()
+        {
+            // A ruleset without rules: in int limit, out string note, which nothing sets.
+            MemoryStream brc = new MemoryStream();
+            using (BinaryWriter writer = new BinaryWriter(new System.IO.Compression.GZipStream(brc, System.IO.Compression.CompressionMode.Compress)))
+            {
+                writer.Write(new byte[] { (byte)'B', (byte)'R', (byte)'C', 0x31 });
+                writer.Write("");
+                writer.Write(0);
+                foreach (string[] table in new[] { new[] { "limit", "System.Int32" }, new[] { "note", "System.String" }, new string[0] })
+                {
+                    writer.Write(table.Length / 2);
+                    foreach (string s in table)
+                        writer.Write(s);
+                }
+                writer.Write(0);
+                writer.Write(0);
+                writer.Write(0);
+            }
+            TestRuleset.Deploy(server.Folder, "note", brc.ToArray(), "status=enabled");
+            using (HttpClient http = new HttpClient())
+            {
+                HttpResponseMessage reply = Post(http, ServerFixture.DecisionServiceAddress + "/htds/app/note", "<limit>3</limit>");
+                Assert.Equal(HttpStatusCode.OK, reply.StatusCode);
+                XElement response = XDocument.Parse(reply.Content.ReadAsStringAsync().Result).Descendants(DecisionService + "DecisionServiceResponse").Single();
+                Assert.Equal("true", (string)response.Element(DecisionService + "note").Attribute(XName.Get("nil", "http://www.w3.org/2001/XMLSchema-instance")));
+            }
+        }
     }
 }

@@ -654,17 +654,22 @@ namespace ILOG.Rules.ExecutionServer.Xu
       
       // In/out parameters are written before out-only parameters, each group in the ruleset's own
       // order. Any parameter the ruleset declares but the response lacks aborts the whole
-      // response.
+      // response. A null value is written as an empty element marked xsi:nil, as an XmlSerializer
+      // writes a null.
       foreach (KeyValuePair<String, String> parameter in ruleset.InOutParameters)
       {
         if (!response.RulesetParameters.Contains(parameter.Key))
         {
           throw new ApplicationException("Unknow Out Parameter found in the response");
         }
-        // A null value here throws on GetType below. SerializeObject only sees the runtime type of
-        // the value, never the declared one.
+        // SerializeObject only sees the runtime type of the value, never the declared one.
         object parameterValue = response.RulesetParameters[parameter.Key];
 
+        if (parameterValue == null)
+        {
+          WriteNilElement(xmlWriter, parameter.Key);
+          continue;
+        }
         SerializeObject(xmlWriter, parameterValue.GetType().FullName, 
 			parameter.Key, parameterValue, ref serializerCache);
       }
@@ -677,12 +682,24 @@ namespace ILOG.Rules.ExecutionServer.Xu
         }
         object parameterValue = response.RulesetParameters[parameter.Key];
 
+        if (parameterValue == null)
+        {
+          WriteNilElement(xmlWriter, parameter.Key);
+          continue;
+        }
         SerializeObject(xmlWriter, parameterValue.GetType().FullName, 
 			parameter.Key, parameterValue, ref serializerCache);
       }
       xmlWriter.WriteEndElement();
       xmlWriter.Flush();
       return writer.ToString();
+    }
+
+    private static void WriteNilElement(XmlWriter writer, string nameElement)
+    {
+      writer.WriteStartElement(XmlConvert.EncodeName(nameElement));
+      writer.WriteAttributeString("xsi", "nil", "http://www.w3.org/2001/XMLSchema-instance", "true");
+      writer.WriteEndElement();
     }
 
     /// <summary>
