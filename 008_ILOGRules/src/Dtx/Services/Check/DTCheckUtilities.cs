@@ -29,10 +29,9 @@ namespace ILOG.Rules.Dtx.Services.Check
                         // the table only once.
                         if (DTCheckUtilities._predicateOpCodes == null)
                         {
-                            DTCheckUtilities._predicateOpCodes = new Dictionary<string, DTPredicateOpCode>();
-                            // InitPredicateOpCodes replaces the dictionary created just above with
-                            // its own fresh instance, so the seed table is what the property
-                            // returns.
+                            // InitPredicateOpCodes fills its own dictionary and sets the field only
+                            // once it is filled, so a reader that skips the lock never sees a
+                            // partly seeded table.
                             DTCheckUtilities.InitPredicateOpCodes();
                         }
                     }
@@ -43,34 +42,35 @@ namespace ILOG.Rules.Dtx.Services.Check
 
         private static void InitPredicateOpCodes()
         {
-            DTCheckUtilities._predicateOpCodes = new Dictionary<string, DTPredicateOpCode>();
+            Dictionary<string, DTPredicateOpCode> predicateOpCodes = new Dictionary<string, DTPredicateOpCode>();
 
-            DTCheckUtilities._predicateOpCodes["ilog.rules.brl.Object/is(ilog.rules.brl.Object)"] = DTPredicateOpCode.Equals;
-            DTCheckUtilities._predicateOpCodes["ilog.rules.brl.Object/isNot(ilog.rules.brl.Object)"] = DTPredicateOpCode.DoesNotEqual;
-            DTCheckUtilities._predicateOpCodes["ilog.rules.brl.Object/isIn(ilog.rules.brl.Object[])"] = DTPredicateOpCode.IsIn;
-            DTCheckUtilities._predicateOpCodes["ilog.rules.brl.Object/isNotIn(ilog.rules.brl.Object[])"] = DTPredicateOpCode.IsNotIn;
+            predicateOpCodes["ilog.rules.brl.Object/is(ilog.rules.brl.Object)"] = DTPredicateOpCode.Equals;
+            predicateOpCodes["ilog.rules.brl.Object/isNot(ilog.rules.brl.Object)"] = DTPredicateOpCode.DoesNotEqual;
+            predicateOpCodes["ilog.rules.brl.Object/isIn(ilog.rules.brl.Object[])"] = DTPredicateOpCode.IsIn;
+            predicateOpCodes["ilog.rules.brl.Object/isNotIn(ilog.rules.brl.Object[])"] = DTPredicateOpCode.IsNotIn;
 
-            DTCheckUtilities._predicateOpCodes["ilog.rules.brl.Number/equals(ilog.rules.brl.Number)"] = DTPredicateOpCode.Equals;
-            DTCheckUtilities._predicateOpCodes["ilog.rules.brl.Number/doesNotEqual(ilog.rules.brl.Number)"] = DTPredicateOpCode.DoesNotEqual;
-            DTCheckUtilities._predicateOpCodes["ilog.rules.brl.Number/isLessThan(ilog.rules.brl.Number)"] = DTPredicateOpCode.IsLessThan;
-            DTCheckUtilities._predicateOpCodes["ilog.rules.brl.Number/isLessThanOrEquals(ilog.rules.brl.Number)"] = DTPredicateOpCode.IsLessThanOrEquals;
-            DTCheckUtilities._predicateOpCodes["ilog.rules.brl.Number/isGreaterThan(ilog.rules.brl.Number)"] = DTPredicateOpCode.IsGreaterThan;
-            DTCheckUtilities._predicateOpCodes["ilog.rules.brl.Number/isGreaterThanOrEquals(ilog.rules.brl.Number)"] = DTPredicateOpCode.IsGreaterThanOrEquals;
-            DTCheckUtilities._predicateOpCodes["ilog.rules.brl.Number/isBetweenII(ilog.rules.brl.Number,ilog.rules.brl.Number)"] = DTPredicateOpCode.IsBetweenII;
-            DTCheckUtilities._predicateOpCodes["ilog.rules.brl.Number/isBetweenIE(ilog.rules.brl.Number,ilog.rules.brl.Number)"] = DTPredicateOpCode.IsBetweenIE;
-            DTCheckUtilities._predicateOpCodes["ilog.rules.brl.Number/isBetweenEI(ilog.rules.brl.Number,ilog.rules.brl.Number)"] = DTPredicateOpCode.IsBetweenEI;
-            DTCheckUtilities._predicateOpCodes["ilog.rules.brl.Number/isBetweenEE(ilog.rules.brl.Number,ilog.rules.brl.Number)"] = DTPredicateOpCode.IsBetweenEE;
+            predicateOpCodes["ilog.rules.brl.Number/equals(ilog.rules.brl.Number)"] = DTPredicateOpCode.Equals;
+            predicateOpCodes["ilog.rules.brl.Number/doesNotEqual(ilog.rules.brl.Number)"] = DTPredicateOpCode.DoesNotEqual;
+            predicateOpCodes["ilog.rules.brl.Number/isLessThan(ilog.rules.brl.Number)"] = DTPredicateOpCode.IsLessThan;
+            predicateOpCodes["ilog.rules.brl.Number/isLessThanOrEquals(ilog.rules.brl.Number)"] = DTPredicateOpCode.IsLessThanOrEquals;
+            predicateOpCodes["ilog.rules.brl.Number/isGreaterThan(ilog.rules.brl.Number)"] = DTPredicateOpCode.IsGreaterThan;
+            predicateOpCodes["ilog.rules.brl.Number/isGreaterThanOrEquals(ilog.rules.brl.Number)"] = DTPredicateOpCode.IsGreaterThanOrEquals;
+            predicateOpCodes["ilog.rules.brl.Number/isBetweenII(ilog.rules.brl.Number,ilog.rules.brl.Number)"] = DTPredicateOpCode.IsBetweenII;
+            predicateOpCodes["ilog.rules.brl.Number/isBetweenIE(ilog.rules.brl.Number,ilog.rules.brl.Number)"] = DTPredicateOpCode.IsBetweenIE;
+            predicateOpCodes["ilog.rules.brl.Number/isBetweenEI(ilog.rules.brl.Number,ilog.rules.brl.Number)"] = DTPredicateOpCode.IsBetweenEI;
+            predicateOpCodes["ilog.rules.brl.Number/isBetweenEE(ilog.rules.brl.Number,ilog.rules.brl.Number)"] = DTPredicateOpCode.IsBetweenEE;
 
             // Date comparisons reuse the numeric op codes: after maps to IsGreaterThan and before
             // to IsLessThan, so overlap checks treat dates as ordered values.
-            DTCheckUtilities._predicateOpCodes["ilog.rules.brl.Date/after(ilog.rules.brl.Date)"] = DTPredicateOpCode.IsGreaterThan;
-            DTCheckUtilities._predicateOpCodes["ilog.rules.brl.Date/afterOrEquals(ilog.rules.brl.Date)"] = DTPredicateOpCode.IsGreaterThanOrEquals;
-            DTCheckUtilities._predicateOpCodes["ilog.rules.brl.Date/before(ilog.rules.brl.Date)"] = DTPredicateOpCode.IsLessThan;
-            DTCheckUtilities._predicateOpCodes["ilog.rules.brl.Date/beforeOrEquals(ilog.rules.brl.Date)"] = DTPredicateOpCode.IsLessThanOrEquals;
-            DTCheckUtilities._predicateOpCodes["ilog.rules.brl.Date/isBetweenII(ilog.rules.brl.Date,ilog.rules.brl.Date)"] = DTPredicateOpCode.IsBetweenII;
-            DTCheckUtilities._predicateOpCodes["ilog.rules.brl.Date/isBetweenIE(ilog.rules.brl.Date,ilog.rules.brl.Date)"] = DTPredicateOpCode.IsBetweenIE;
-            DTCheckUtilities._predicateOpCodes["ilog.rules.brl.Date/isBetweenEI(ilog.rules.brl.Date,ilog.rules.brl.Date)"] = DTPredicateOpCode.IsBetweenEI;
-            DTCheckUtilities._predicateOpCodes["ilog.rules.brl.Date/isBetweenEE(ilog.rules.brl.Date,ilog.rules.brl.Date)"] = DTPredicateOpCode.IsBetweenEE;
+            predicateOpCodes["ilog.rules.brl.Date/after(ilog.rules.brl.Date)"] = DTPredicateOpCode.IsGreaterThan;
+            predicateOpCodes["ilog.rules.brl.Date/afterOrEquals(ilog.rules.brl.Date)"] = DTPredicateOpCode.IsGreaterThanOrEquals;
+            predicateOpCodes["ilog.rules.brl.Date/before(ilog.rules.brl.Date)"] = DTPredicateOpCode.IsLessThan;
+            predicateOpCodes["ilog.rules.brl.Date/beforeOrEquals(ilog.rules.brl.Date)"] = DTPredicateOpCode.IsLessThanOrEquals;
+            predicateOpCodes["ilog.rules.brl.Date/isBetweenII(ilog.rules.brl.Date,ilog.rules.brl.Date)"] = DTPredicateOpCode.IsBetweenII;
+            predicateOpCodes["ilog.rules.brl.Date/isBetweenIE(ilog.rules.brl.Date,ilog.rules.brl.Date)"] = DTPredicateOpCode.IsBetweenIE;
+            predicateOpCodes["ilog.rules.brl.Date/isBetweenEI(ilog.rules.brl.Date,ilog.rules.brl.Date)"] = DTPredicateOpCode.IsBetweenEI;
+            predicateOpCodes["ilog.rules.brl.Date/isBetweenEE(ilog.rules.brl.Date,ilog.rules.brl.Date)"] = DTPredicateOpCode.IsBetweenEE;
+            DTCheckUtilities._predicateOpCodes = predicateOpCodes;
         }
 
         public static DTPredicateOpCode GetPredicateOpCode(IlrDTExpressionInstance predicate)
