@@ -432,5 +432,18 @@ namespace ILOG.Rules.Tests
                 File.Delete(output);
             }
         }
+
+        [Fact]
+        public void J1_CompilesAProjectIntoAClassLibraryInMemory()
+        {
+            RuleSetCompiler compiler = new RuleSetCompiler { LoaderEnvironment = new LoaderEnvironment(bom, ruleModel, English) };
+            CompilerParameters parameters = new CompilerParameters { GenerateInMemory = true, OutputTypes = CompilerOutputTypes.Assembly, OutputBaseName = "customers", RuleSetQualifiedName = "Tests.InMemory.CustomerRules" };
+            CompilerResults results = compiler.Compile(parameters, new[] { "adults.brl", "discounts.dtx", "main.rfx" }.Select(Data));
+            Assert.Empty(results.Errors);
+            Customer eve = new Customer("Eve", 70);
+            Run((RuleSet)Activator.CreateInstance(results.CompiledAssembly.GetType("Tests.InMemory.CustomerRules")), eve);
+            Assert.Equal("adult", eve.Category);
+            Assert.Equal(20, eve.Discount);
+        }
     }
 }

@@ -278,7 +278,7 @@ namespace ILOG.Rules.Compilers
                 }
                 if ((options.OutputTypes & CompilerOutputTypes.Assembly) != 0)
                 {
-                    validationResult.Combine(GenerateClassLibrary(options, inputs));
+                    validationResult.Combine(GenerateClassLibrary(options, inputs, validationResult.CompiledBrc));
                 }
                 return validationResult;
             }
@@ -543,7 +543,7 @@ namespace ILOG.Rules.Compilers
         //  - the RuleSet class whose constructor just load the embedded BRC
         //    container.
         //  - the assembly info section with the options AssemblyInfos property.
-        private CompilerResults GenerateClassLibrary(CompilerParameters options, IEnumerable<XmlElement> inputs)
+        private CompilerResults GenerateClassLibrary(CompilerParameters options, IEnumerable<XmlElement> inputs, Stream compiledBrc)
         {
             var provider = new CSharpCodeProvider();
             var parameters = new System.CodeDom.Compiler.CompilerParameters();
@@ -551,12 +551,19 @@ namespace ILOG.Rules.Compilers
             parameters.ReferencedAssemblies.Add(RulesDllPath);
             parameters.ReferencedAssemblies.Add(RuleEngineDllPath);
             parameters.ReferencedAssemblies.Add("System.Xml.dll");
-            // Output assembly
-            parameters.OutputAssembly = GetDllPath(options);
+            // Output assembly, none in memory
+            parameters.OutputAssembly = options.GenerateInMemory ? null : GetDllPath(options);
             parameters.GenerateInMemory = options.GenerateInMemory;
             parameters.IncludeDebugInformation = options.IncludeDebugInformation;
-            // Embed the BRC container
-            parameters.EmbeddedResources.Add(GetBrcPath(options));
+            // Embed the BRC container. In memory it was never written, so its bytes go to a
+            // temporary file of the name the ruleset class loads.
+            string brcPath = options.GenerateInMemory ? Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"), Path.GetFileName(options.OutputBaseName + ".brc")) : GetBrcPath(options);
+            if (options.GenerateInMemory)
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(brcPath));
+                File.WriteAllBytes(brcPath, ((MemoryStream)compiledBrc).ToArray());
+            }
+            parameters.EmbeddedResources.Add(brcPath);
             if (options.EmbeddedResources != null && options.EmbeddedResources.Any())
             {
                 parameters.EmbeddedResources.AddRange(options.EmbeddedResources);
@@ -573,6 +580,10 @@ namespace ILOG.Rules.Compilers
             // Temporary source files are removed before errors are read. The error texts are
             // already held in memory.
             results.TempFiles.Delete();
+            if (options.GenerateInMemory)
+            {
+                Directory.Delete(Path.GetDirectoryName(brcPath), true);
+            }
             // Warnings count as well. Any entry, even a warning alone, makes the result carry
             // messages and omit the success result.
             if (results.Errors.Count > 0)
@@ -676,7 +687,7 @@ namespace ILOG.Rules.Compilers
                 code.AppendLine("};");
                 code.AppendLine("LoadSchemas(extensionSchemas);");
             }
-            string brc = Path.GetFileName(GetBrcPath(options));
+            string brc = Path.GetFileName(options.OutputBaseName + ".brc");
             code.AppendLine("LoadBinaryRuleSet(GetType().Assembly.GetManifestResourceStream(\"" + brc + "\"));");
             return code.ToString();
         }
