@@ -187,5 +187,22 @@ namespace ILOG.Rules.Office.Excel.Tests
                 Assert.Equal(new[] { "\"gold\"", "\"silver\"", "\"platinum\"", "\"silver\"" }, Enumerable.Range(3, 4).Select(r => System.Convert.ToString(((XL.Range)sheet.Cells[r, 3]).Value2)));
             }
         }
+
+        [Fact]
+        public void CellsWrittenOverTheHeadersAndFirstLineLeaveTheConditionsSecondColumnAConditionColumn()
+        {
+            using (User user = new User())
+            {
+                XL.Worksheet sheet;
+                // The discounts table (age condition in sheet columns A and B, the action in C), in the workbook with the table cell styles.
+                WorkbookManager manager = ExcelJobTests.Discounts(user, out sheet, "discounts", Host.WrittenRuleWorkbook());
+                // A block written over the headers and the first line, the action's header left empty (so its value is refused): the body cells are restyled.
+                sheet.get_Range("A1", "C3").Value2 = new object[,] { { "the age of 'the customer' is between <a number> and <a number>", null, "" }, { "<a number>", "<a number>", null }, { "0", "16", "0" } };
+                Assert.True(user.Seen.Count == 1 && user.Seen[0].Contains("no argument"), string.Join("\n", user.Seen));
+                // The age's upper bounds in column B stay condition cells; only column C takes the action style.
+                System.Func<int, int, string> style = (r, c) => ((XL.Style)((XL.Range)sheet.Cells[r, c]).Style).Name;
+                Assert.Equal(new[] { "Condition", "Condition", "Condition", "Action" }, new[] { style(3, 2), style(4, 2), style(5, 2), style(4, 3) });
+            }
+        }
     }
 }

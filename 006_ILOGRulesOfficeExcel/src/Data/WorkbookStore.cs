@@ -712,7 +712,7 @@ namespace ILOG.Rules.Office.Excel.Data {
                int startColumn = Convert.ToInt32(childNode.Text);
 
                if (!condition)
-                  startColumn += dtEdit.ConditionCount;
+                  startColumn += dtEdit.ConditionColumnsCount;
 
                int rows = dtEdit.DataSourceCount;
                int firstRow = startRow + dtEdit.HeaderRowSpan;
