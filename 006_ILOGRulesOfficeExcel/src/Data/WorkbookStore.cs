@@ -1538,7 +1538,7 @@ namespace ILOG.Rules.Office.Excel.Data {
          if (doc.DocumentElement != null) {
             XmlNode resourcesNode = doc.DocumentElement.SelectSingleNode("./" + ResourcesEltTag);
             if (resourcesNode != null)
-               doc.OwnerDocument.RemoveChild(resourcesNode);
+               doc.DocumentElement.RemoveChild(resourcesNode);
          }
 
          return doc;
