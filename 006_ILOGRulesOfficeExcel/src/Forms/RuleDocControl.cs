@@ -1058,6 +1058,11 @@ namespace ILOG.Rules.Office.Excel.Forms
          bool oldValue = true;
          try
          {
+            if (manager != null)
+            {
+               oldValue = manager.Workbook.Saved;
+            }
+
             ErrorStyles.InitializeDefaultColors(AddIn.Application.ActiveWorkbook);
 
             DefaultTreeModel model = (DefaultTreeModel) _errorTable.TreeModel;
@@ -1077,11 +1082,6 @@ namespace ILOG.Rules.Office.Excel.Forms
             // Clears the list before validating, so an early return below leaves it empty rather
             // than stale.
             model.RemoveRange(null, 0, model.GetChildCount(null));
-
-            if (manager != null)
-            {
-               oldValue = manager.Workbook.Saved;
-            }
 
             DTEdit dtedit;
             if (manager == null)
