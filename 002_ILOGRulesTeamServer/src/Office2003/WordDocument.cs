@@ -1165,9 +1165,9 @@ namespace ILOG.Rules.TeamServer.Office2003
 				if (varNode.Attributes.Count != 0)
 				{
 					string name = varNode.Attributes[WordDocVarNameAttr, WordMLNamespace].Value;
-					// StartsWith also matches other variables that share the prefix, such as
-					// ILOG.Rules and ILOG.Ruleflows. Their suffix then fails to parse as a number.
-					// A repeated rank makes SortedList.Add throw.
+					// StartsWith matches the variable and its numbered parts. No other variable's
+					// name starts with another's: ILOG.Ruleflows differs from ILOG.Rules at its
+					// tenth letter. A repeated rank makes SortedList.Add throw.
 					if (name.StartsWith(varName))
 					{
 						varValues.Add(GetVariableRank(name, varName), varNode.Attributes[WordDocVarValueAttr, WordMLNamespace]);
