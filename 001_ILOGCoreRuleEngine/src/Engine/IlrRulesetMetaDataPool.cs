@@ -162,15 +162,22 @@ namespace ILOG.CoreRuleEngine.Engine {
 					return value_ren;
 				}
 
+				/// <summary>
+				/// The value is stored as the index of its text in the reflect pool, the text
+				/// AddEntryDataTo puts in the rebuilt rule set. A null value is written as -1.
+				/// </summary>
 				public void Write(BinaryWriter output) {
 					int keyIndex = keyData.index;
+					int valueIndex = pool.PutStringData(pool.GetEntryDataValueAsString(value_ren)).index;
 					output.Write(keyIndex);
+					output.Write(valueIndex);
 				}
 
 				void Read(BinaryReader input) {
 					int keyIndex = input.ReadInt32();
+					int valueIndex = input.ReadInt32();
 					keyData = pool.GetStringData(keyIndex);
-					value_ren = input.Read();
+					value_ren = pool.GetStringData(valueIndex).value_ren;
 				}
 			}
 		}
