@@ -275,7 +275,20 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential.Rewriting
 				if (second is IlrNegatedTest)
 				{
 					IlrNegatedTest notSecond = (IlrNegatedTest) second;
-					return GetRelationKind(notFirst.test, notSecond.test);
+					// Negating both sides swaps SUB and SUPER. Disjoint tests may both fail, so
+					// their negations can overlap and DISJOINT carries no information.
+					int kind = GetRelationKind(notFirst.test, notSecond.test);
+					switch (kind)
+					{
+						case REL_DISJOINT:
+							return REL_UNKNOWN;
+						case REL_SUPER:
+							return REL_SUB;
+						case REL_SUB:
+							return REL_SUPER;
+						default:
+							return kind;
+					}
 				}
 				else
 				{
