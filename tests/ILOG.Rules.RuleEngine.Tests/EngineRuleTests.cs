@@ -131,6 +131,14 @@ using ILOG.CoreRuleEngine.Tests;
 ruleset R { in string name = ""Ann""; }
 rule W { when { ?q: Person(); ?name: wait 10 { Person(); } ?p: Person(Name == name); } then { } }");
         }
+
+        [Fact]
+        public void ACompareToTestedEqualToOneIsNotTakenForAnOrdering()
+        {
+            // Byte.CompareTo returns the difference, here 7 - 3 = 4, so only the ordering holds.
+            AStructuralSequentialTaskRunsTheRulesWhoseTestsHoldOnOneValue(
+                "((byte)Age).CompareTo((object)(byte)3) == 1", "((byte)3).CompareTo((object)(byte)Age) < 0", "two;");
+        }
     }
 
     /// <summary>Test data: a byte and a signed byte for the rules to set.</summary>

@@ -2752,13 +2752,9 @@ namespace ILOG.CoreRuleEngine.Engine.Sequential.Rewriting
 					{
 						return new BinaryComparison(first, TESTER_EQ, second);
 					}
-					else if (d < 0)
-					{
-						return new BinaryComparison(first, TESTER_LT, second);
-					}
 					else
 					{
-						return new BinaryComparison(first, TESTER_GT, second);
+						return null;
 					}
 				case TESTER_NE:
 					if (d == 0)
