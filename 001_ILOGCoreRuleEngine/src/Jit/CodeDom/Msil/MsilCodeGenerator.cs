@@ -66,6 +66,9 @@ namespace ILOG.CoreRuleEngine.Jit.CodeDom.Msil
         private Label? methodReturnLabel;
         private LocalBuilder methodReturnLocal;
         private Dictionary<string, Label> gotoLabels = new Dictionary<string, Label>();
+        // Constructors defined so far, keyed by type name and parameter types, so a chained
+        // constructor call can find the one it names.
+        private Dictionary<string, ConstructorBuilder> constructors = new Dictionary<string, ConstructorBuilder>();
         private object gotoLabelsOwner;
         private enum ManagedPointerKind
         {
@@ -939,9 +942,12 @@ namespace ILOG.CoreRuleEngine.Jit.CodeDom.Msil
             }
 
             CallingConventions cc = CallingConventions.Standard;
+            Type[] parameterTypes = typeStore.GetTypesFrom(e.Parameters);
             typeStore.constructorBuilder = typeStore.typeBuilder.DefineConstructor(
                 MethodAttributes.FamANDAssem | MethodAttributes.Family | MethodAttributes.HideBySig,
-                cc, typeStore.GetTypesFrom(e.Parameters));
+                cc, parameterTypes);
+            constructors[typeStore.typeBuilder.FullName + "(" + String.Join<Type>(",", parameterTypes)] =
+                typeStore.constructorBuilder;
             // Later emits go into the constructor body until another builder replaces this
             // generator.
             typeStore.il = typeStore.constructorBuilder.GetILGenerator();
@@ -974,11 +980,16 @@ namespace ILOG.CoreRuleEngine.Jit.CodeDom.Msil
             }
             else if (e.ChainedConstructorArgs.Count > 0)
             {
+                // The chained constructor must be declared before this one and take exactly the
+                // argument types.
+                ConstructorBuilder chained;
+                constructors.TryGetValue(typeParent.FullName + "(" + String.Join<Type>(",",
+                    typeStore.ResolveParameters(e.ChainedConstructorArgs)), out chained);
                 foreach (CodeExpression cde in e.ChainedConstructorArgs)
                 {
                     GenerateExpression(cde);
                 }
-                typeStore.il.Emit(OpCodes.Call, typeStore.constructorBuilder);
+                typeStore.il.Emit(OpCodes.Call, chained);
             }
             else
             {
