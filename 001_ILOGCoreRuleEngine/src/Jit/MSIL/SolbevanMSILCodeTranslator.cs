@@ -1355,7 +1355,9 @@ namespace ILOG.CoreRuleEngine.Jit.MSIL
         [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
         public virtual void Visit(Code.SolbevanJITDup code)
         {
-            // Size 2 duplicates the top value twice, and size 0 emits nothing.
+            // Size 2 is one long or double, a single stack entry here, or the array and index pair
+            // that the element load right after it reads; that pair is copied through two locals.
+            // Size 0 emits nothing.
             switch (code.GetSize())
             {
                 case 1:
@@ -1365,7 +1367,19 @@ namespace ILOG.CoreRuleEngine.Jit.MSIL
                     }
                 case 2:
                     {
-                        mv.Emit(Emit.OpCodes.Dup);
+                        Code.SolbevanJITArrayLoad load = code.GetNext() as Code.SolbevanJITArrayLoad;
+                        if (load != null)
+                        {
+                            Emit.LocalBuilder index = mv.DeclareLocal(typeof(int));
+                            Emit.LocalBuilder array = mv.DeclareLocal(SolbevanMSILMethodTranslator.GetType(moduleBuilder, load.GetArrayType()));
+                            mv.Emit(Emit.OpCodes.Stloc, index);
+                            mv.Emit(Emit.OpCodes.Dup);
+                            mv.Emit(Emit.OpCodes.Stloc, array);
+                            mv.Emit(Emit.OpCodes.Ldloc, index);
+                            mv.Emit(Emit.OpCodes.Ldloc, array);
+                            mv.Emit(Emit.OpCodes.Ldloc, index);
+                            break;
+                        }
                         mv.Emit(Emit.OpCodes.Dup);
                         break;
                     }
