@@ -2352,7 +2352,8 @@ namespace ILOG.CoreRuleEngine.Jit.MSIL
         [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
         public virtual void Visit(Code.SolbevanJITPop code)
         {
-            // Size n emits n pops, from 0 up to 4. Larger sizes are rejected.
+            // Size 2 is one long or double, a single stack entry here, so it emits one pop. Sizes 3
+            // and 4 emit that many pops, size 0 emits nothing and larger sizes are rejected.
             switch (code.GetSize())
             {
                 case 1:
@@ -2362,7 +2363,6 @@ namespace ILOG.CoreRuleEngine.Jit.MSIL
                     }
                 case 2:
                     {
-                        mv.Emit(Emit.OpCodes.Pop);
                         mv.Emit(Emit.OpCodes.Pop);
                         break;
                     }
