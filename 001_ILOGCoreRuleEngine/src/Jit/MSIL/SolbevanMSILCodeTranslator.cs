@@ -1411,15 +1411,19 @@ namespace ILOG.CoreRuleEngine.Jit.MSIL
                                     break;
                                 }
                             case 1:
-                                {
-                                    mv.Emit(Emit.OpCodes.Dup);
-                                    mv.Emit(Emit.OpCodes.Dup);
-                                    break;
-                                }
                             case 2:
                                 {
+                                    // The copy goes below the object, or the array and index, that
+                                    // the field or element store right after consumes, so the value is
+                                    // kept in a local across that store, translated here.
+                                    Code.SolbevanJITCode store = code.GetNext();
+                                    Emit.LocalBuilder value = mv.DeclareLocal(SolbevanMSILMethodTranslator.GetType(moduleBuilder, store is Code.SolbevanJITArrayStore
+                                        ? ((Code.SolbevanJITArrayStore)store).GetArrayType().GetComponentType() : ((Code.SolbevanJITPut)store).GetField().GetType()));
                                     mv.Emit(Emit.OpCodes.Dup);
-                                    mv.Emit(Emit.OpCodes.Dup);
+                                    mv.Emit(Emit.OpCodes.Stloc, value);
+                                    store.Accept(this);
+                                    mv.Emit(Emit.OpCodes.Ldloc, value);
+                                    code.SetNext(store.GetNext());
                                     break;
                                 }
                             default:
