@@ -33,5 +33,33 @@ namespace ILOG.Rules.TeamServer.Tests
             Assert.Equal(1, reopened.Count);
             Assert.Equal("prices", reopened.Find(table.Uuid).Name);
         }
+    
+        [Fact]
+        public void NewWorkbookSaveFailureIsReported()
+        {
+            // A workbook saved before is used as the template; writing its shared strings part
+            // again fails, and the half-written workbook must not pass for a saved one.
+            RuleArtifactContainerDescriptor descriptor = new RuleArtifactContainerDescriptor(Path.GetTempPath(), "tables.xlsx", RuleArtifactContainerType.ExcelDocument);
+            Excel2007 blank = new Excel2007(descriptor, new BomModel(), null, null);
+            MemoryStream template = new MemoryStream();
+            blank.Save(null, template, English);
+            string templateFile = Path.GetTempFileName();
+            File.WriteAllBytes(templateFile, template.ToArray());
+
+            Excel2007 workbook = new Excel2007(descriptor, new BomModel(), null, null);
+            workbook.TemplateFile = templateFile;
+            workbook.CreateContent();
+            DecisionTableArtifact table = workbook.NewDecisionTable;
+            table.UpdateName("prices");
+            workbook.AddElement(table);
+            try
+            {
+                Assert.ThrowsAny<System.Exception>(() => workbook.Save(null, new MemoryStream(), English));
+            }
+            finally
+            {
+                File.Delete(templateFile);
+            }
+        }
     }
 }

@@ -336,7 +336,8 @@ namespace ILOG.Rules.TeamServer.Office2007
         /// <summary>
         /// For a new workbook, only the first created sheet is selected, and the default template
         /// sheets are deleted. The sheet parts must be created before UpdateWorkbookPart, because
-        /// that reads _relationIds. Failures are swallowed and can leave the output partly written.
+        /// that reads _relationIds. A failure is passed on to the caller, since the output may then be
+        /// partly written.
         /// </summary>
         protected override void SaveNewDocument(Stream output)
         {
@@ -366,6 +367,7 @@ namespace ILOG.Rules.TeamServer.Office2007
             }
             catch (Exception)
             {
+                throw;
             }        
         }
 
