@@ -120,6 +120,7 @@ namespace ILOG.Rules.TeamServer.Office2007.Trinity {
                     }
                 } catch (Exception ex) {
                     string message = ex.Message;
+                    throw;
                 }
             }
         }
